@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// No members; the component does nothing.
+/// </summary>
+public class AnimationTest : MonoBehaviour {
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class DirectionTutorialOutGame_CompleteScene : DirectionTutorialOutGame
+{
+    public override bool OnRecvPacket(PACKET_BASE packet)
+    {
+        // Handles the packet only if the base class accepts it first.
+        if (false == base.OnRecvPacket(packet))
+            return false;
+
+        if (packet.type == 20070)
+        {
+            P_GC_USE_TUTORIAL packetTemp = (P_GC_USE_TUTORIAL)packet;
+            if (packetTemp.tutorialIndex == DataManager.instance.GetTutorial("tutorial_complete_scene").tutorialIndex)
+            {
+                // Marks this step done locally only after the server acknowledges this tutorial
+                // index.
+                GameGlobal.Instance().privileageInfo.tutorial[packetTemp.tutorialIndex] = 1;
+
+                return true; 
+            }
+        }
+        return false;
+    }
+}

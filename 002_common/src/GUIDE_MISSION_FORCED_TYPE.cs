@@ -1,0 +1,6 @@
+public enum GUIDE_MISSION_FORCED_TYPE
+{
+	NONE		= 0,
+	FORCED			,
+	FORCED_FINGER	,
+};

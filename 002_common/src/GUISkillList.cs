@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members beyond MonoBehaviour.
+/// </summary>
+public class GUISkillList : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty subclass of UIRootEx; all of its behaviour comes from the base class.
+/// </summary>
+public class ITEM_character_create_list : UIRootEx
+{
+	public ITEM_character_create_list() { }
+}

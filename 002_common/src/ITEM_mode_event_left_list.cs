@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty subclass of UIRootEx; all of its behaviour comes from the base class.
+/// </summary>
+public class ITEM_mode_event_left_list : UIRootEx
+{
+	public ITEM_mode_event_left_list() { }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Popup type that adds nothing to POPUP_Base.
+/// </summary>
+public class POPUP_character_popup_buy : POPUP_Base
+{
+}

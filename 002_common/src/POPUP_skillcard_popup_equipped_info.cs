@@ -1,0 +1,10 @@
+using UnityEngine;
+using Define;
+using Boomlagoon.JSON;
+
+/// <summary>
+/// Empty subclass of POPUP_Base; all of its behaviour comes from the base class.
+/// </summary>
+public class POPUP_skillcard_popup_equipped_info : POPUP_Base {
+    public POPUP_skillcard_popup_equipped_info() { }
+}

@@ -1,0 +1,7 @@
+public enum PRELOAD_DATA_TYPE 
+{
+	PDT_ATLAS,
+
+
+	PDT_MAX,
+}

@@ -1,0 +1,22 @@
+using System.IO;
+
+public class P_CG_LEAGUE_TOURNAMENT_RANK_LADDER_INFO : PACKET_BASE
+{
+	public P_CG_LEAGUE_TOURNAMENT_RANK_LADDER_INFO()
+	{
+		// Header-only request.
+		type = 10076;
+	}
+
+	public override byte[] Encoding()
+	{
+		MemoryStream ms = new MemoryStream();
+		byte[] bytes = base.Encoding();
+		ms.Write(bytes, 0, bytes.Length);
+		size = (int)ms.Length;
+		bytes = base.Encoding();
+		ms.Seek(0, SeekOrigin.Begin);
+		ms.Write(bytes, 0, bytes.Length);
+		return ms.ToArray();
+	}
+}

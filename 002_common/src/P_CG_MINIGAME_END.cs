@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public class P_CG_MINIGAME_END : PACKET_BASE
+{
+	public int finalStep;
+
+	public P_CG_MINIGAME_END()
+	{
+		type = 10054;
+	}
+
+	public override byte[] Encoding()
+	{
+		MemoryStream ms = new MemoryStream();
+		byte[] bytes = base.Encoding();
+		ms.Write(bytes, 0, bytes.Length);
+		// The final step is 4 bytes after the header.
+		ms.Write(BitConverter.GetBytes(finalStep), 0, 4);
+		size = (int)ms.Length;
+		bytes = base.Encoding();
+		ms.Seek(0, SeekOrigin.Begin);
+		ms.Write(bytes, 0, bytes.Length);
+		return ms.ToArray();
+	}
+}

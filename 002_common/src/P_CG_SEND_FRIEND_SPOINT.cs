@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+
+/// <summary>
+/// Same layout as the receive request, an 8-byte account sequence, but with its own type code.
+/// </summary>
+public class P_CG_SEND_FRIEND_SPOINT : PACKET_BASE
+{
+	public long friend_accountSeq;
+	public P_CG_SEND_FRIEND_SPOINT()
+	{
+		this.type = 10134;
+	}
+	public override byte[] Encoding()
+	{
+		MemoryStream memoryStream = new MemoryStream();
+		byte[] array = base.Encoding();
+		memoryStream.Write(array, 0, array.Length);
+		memoryStream.Write(BitConverter.GetBytes(this.friend_accountSeq), 0, 8);
+		// The size is the header plus 8 bytes. It is written into the header on the second pass.
+		this.size = (int)memoryStream.Length;
+		array = base.Encoding();
+		memoryStream.Seek(0L, SeekOrigin.Begin);
+		memoryStream.Write(array, 0, array.Length);
+		return memoryStream.ToArray();
+	}
+}

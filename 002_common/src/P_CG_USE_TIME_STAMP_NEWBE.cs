@@ -1,0 +1,22 @@
+using System.IO;
+
+public class P_CG_USE_TIME_STAMP_NEWBE : PACKET_BASE
+{
+	public P_CG_USE_TIME_STAMP_NEWBE()
+	{
+		// Header-only; differs from the other time stamp packets only by type code.
+		type = 10179;
+	}
+
+	public override byte[] Encoding()
+	{
+		MemoryStream ms = new MemoryStream();
+		byte[] bytes = base.Encoding();
+		ms.Write(bytes, 0, bytes.Length);
+		size = (int)ms.Length;
+		bytes = base.Encoding();
+		ms.Seek(0, SeekOrigin.Begin);
+		ms.Write(bytes, 0, bytes.Length);
+		return ms.ToArray();
+	}
+}

@@ -1,0 +1,24 @@
+// -- P_GC_BUY_CHARACTER_INVENTORY
+public class P_GC_BUY_CHARACTER_INVENTORY : PACKET_BASE 
+{
+    /// <summary>
+    /// Same layout as the goods inventory reply: capacity, counts, wallet.
+    /// </summary>
+    public int max_inventory;
+    public USER_INVENTORY_COUNT inventoryCount = new USER_INVENTORY_COUNT();
+    public WALLET_INFO walletInfo = new WALLET_INFO();
+
+    public P_GC_BUY_CHARACTER_INVENTORY() {}
+
+    public override int  Decoding(byte[] buffer, int startOffset)
+    {
+          int offset = startOffset;
+          offset = base.Decoding(buffer, offset);
+          max_inventory = System.BitConverter.ToInt32(buffer, offset);
+          offset += 4;
+            
+          offset = inventoryCount.Decoding(buffer, offset);
+          offset = walletInfo.Decoding(buffer, offset);
+         return offset;
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+
+public class P_GC_LOTTERY_EVENT_REWARD : PACKET_BASE
+{
+	public USER_MAIL_INFO userMailInfo = new USER_MAIL_INFO();
+
+	public byte[] strIndexTitle = new byte[32];
+
+	public byte[] strIndexContents = new byte[32];
+
+	public P_GC_LOTTERY_EVENT_REWARD()
+	{
+	}
+
+	public override byte[] Encoding()
+	{
+		MemoryStream memoryStream = new MemoryStream();
+		byte[] array = base.Encoding();
+		memoryStream.Write(array, 0, (int)array.Length);
+		// Encoding writes the mail record and two 32-byte strings in the same order Decoding reads
+		// them.
+		byte[] numArray = this.userMailInfo.Encoding();
+		memoryStream.Write(numArray, 0, (int)numArray.Length);
+		memoryStream.Write(this.strIndexTitle, 0, 32);
+		memoryStream.Write(this.strIndexContents, 0, 32);
+		// size is set after the body is written, but the header bytes already in the stream are
+		// not rewritten here.
+		this.size = (int)memoryStream.Length;
+		return memoryStream.ToArray();
+	}
+
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int num = base.Decoding(buffer, startOffset);
+		num = this.userMailInfo.Decoding(buffer, num);
+		// Two raw 32-byte fields follow the mail record, for 64 bytes after it.
+		Buffer.BlockCopy(buffer, num, this.strIndexTitle, 0, (int)this.strIndexTitle.Length);
+		num += (int)this.strIndexTitle.Length;
+		Buffer.BlockCopy(buffer, num, this.strIndexContents, 0, (int)this.strIndexContents.Length);
+		num += (int)this.strIndexContents.Length;
+		return num;
+	}
+}

@@ -1,0 +1,31 @@
+using System;
+
+public class P_GC_RECEIVE_MAIL_SELECTBOX : PACKET_BASE
+{
+	public long mailSeq;
+
+	public bool isInventory;
+
+	public USER_MAIL_INFO[] userMailInfo = new USER_MAIL_INFO[5];
+
+	public P_GC_RECEIVE_MAIL_SELECTBOX()
+	{
+	}
+
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int num = startOffset;
+		num = base.Decoding(buffer, num);
+		// An 8-byte sequence, a 1-byte flag, then 5 mail records.
+		this.mailSeq = BitConverter.ToInt64(buffer, num);
+		num += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, num);
+		num++;
+		for (int i = 0; i < 5; i++)
+		{
+			this.userMailInfo[i] = new USER_MAIL_INFO();
+			num = this.userMailInfo[i].Decoding(buffer, num);
+		}
+		return num;
+	}
+}

@@ -1,0 +1,35 @@
+using System;
+
+public class P_GC_RECEIVE_MAIL_TIMEBOX : PACKET_BASE
+{
+	public long mailSeq;
+
+	public bool isInventory;
+
+	public int createResult;
+
+	public USER_ITEM_OTHER[] userItemInfo = new USER_ITEM_OTHER[10];
+
+	public P_GC_RECEIVE_MAIL_TIMEBOX()
+	{
+	}
+
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int num = startOffset;
+		num = base.Decoding(buffer, num);
+		// An 8-byte sequence, a 1-byte flag and a 4-byte result are followed by 10 item records.
+		this.mailSeq = BitConverter.ToInt64(buffer, num);
+		num += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, num);
+		num++;
+		this.createResult = BitConverter.ToInt32(buffer, num);
+		num += 4;
+		for (int i = 0; i < 10; i++)
+		{
+			this.userItemInfo[i] = new USER_ITEM_OTHER();
+			num = this.userItemInfo[i].Decoding(buffer, num);
+		}
+		return num;
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class P_GC_TURN_OVER : PACKET_GAME_BASE
+{
+    
+	public P_GC_TURN_OVER() 
+	{ 
+
+	}
+
+	/// <summary>
+	/// Header-only packet; nothing follows the base part.
+	/// </summary>
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		
+		
+		return offset;
+	}
+}

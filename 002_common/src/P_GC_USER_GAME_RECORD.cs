@@ -1,0 +1,16 @@
+public class P_GC_USER_GAME_RECORD : PACKET_BASE
+{
+	public USER_GAME_RECORD usergamerecord = new USER_GAME_RECORD();
+
+	public P_GC_USER_GAME_RECORD()
+	{
+	}
+
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int num = startOffset;
+		num = base.Decoding(buffer, num);
+		num = this.usergamerecord.Decoding(buffer, num);
+		return num;
+	}
+}

@@ -1,0 +1,27 @@
+using System;
+
+public class P_GC_USER_SPOINT_LIST : PACKET_BASE
+{
+	public int maxCount;
+	public USER_MAIL_SPOINT_INFO[] mailList = new USER_MAIL_SPOINT_INFO[20];
+
+	public P_GC_USER_SPOINT_LIST()
+	{
+	}
+
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int num = startOffset;
+		num = base.Decoding(buffer, num);
+		// The loop ignores this count and reads exactly 20 records, matching the array's fixed
+		// length.
+		this.maxCount = BitConverter.ToInt32(buffer, num);
+		num += 4;
+		for (int i = 0; i < 20; i++)
+		{
+			this.mailList[i] = new USER_MAIL_SPOINT_INFO();
+			num = this.mailList[i].Decoding(buffer, num);
+		}
+		return num;
+	}
+}

@@ -1,0 +1,17 @@
+public class P_GC_USER_TIMEBOX_INFO : PACKET_BASE
+{
+	public USER_EQUIP_TIMEBOX userEquipTimeBox = new USER_EQUIP_TIMEBOX();
+
+	public P_GC_USER_TIMEBOX_INFO()
+	{
+	}
+
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int num = startOffset;
+		num = base.Decoding(buffer, num);
+		// The nested record's decoder sets the end offset.
+		num = this.userEquipTimeBox.Decoding(buffer, num);
+		return num;
+	}
+}

@@ -1,0 +1,26 @@
+using System;
+
+public class P_GC_USER_TITLE_LIST : PACKET_BASE
+{
+	public int maxCount;
+	public USER_TITLE[] itemList = new USER_TITLE[20];
+
+	public P_GC_USER_TITLE_LIST()
+	{
+	}
+
+	public override int Decoding(byte[] buffer, int startOffset)
+	{
+		int num = startOffset;
+		num = base.Decoding(buffer, num);
+		// The count is stored only; 20 title records are always decoded after it.
+		this.maxCount = BitConverter.ToInt32(buffer, num);
+		num += 4;
+		for (int i = 0; i < 20; i++)
+		{
+			this.itemList[i] = new USER_TITLE();
+			num = this.itemList[i].Decoding(buffer, num);
+		}
+		return num;
+	}
+}

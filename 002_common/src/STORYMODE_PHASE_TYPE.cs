@@ -1,0 +1,8 @@
+public enum STORYMODE_PHASE_TYPE
+{
+	TITLE = 0,
+	STORY,
+	GAME,
+	GAME_SUCCESS,
+	GAME_EXIT = 4
+}

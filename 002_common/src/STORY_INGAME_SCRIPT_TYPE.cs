@@ -1,0 +1,15 @@
+public enum STORY_INGAME_SCRIPT_TYPE
+{
+	BANKRUPT = 1,
+	GIVE_TURN,
+	SCRIPT_INDEX,
+	LOSE_JOY,
+	OWN_BLOCK,
+	BUFF_BLOCK,
+	LOAN,
+	USE_SKILL,
+	GOLD_COW,
+	ARRIVE_RESORT,
+	INPUT_DELAY,//인풋 받아 들이지 않고 대기를 걸어 놓는 경우.
+	ARRIVE_BLOCK,//특정 도시 혹은 블럭 도착시.
+}

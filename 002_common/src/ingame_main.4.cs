@@ -1,0 +1,1536 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+using EVENT = Define.EVENT;
+using PACKET_TYPE = Define.PACKET_TYPE;
+using CHARACTER_LOCATION = Define.CHARACTER_LOCATION;
+using STEP_TYPE = Define.STEP_TYPE;
+
+public partial class ingame_main : MonoBehaviour
+{
+	//==========================================================
+	// Public Method
+	//==========================================================
+	#region Public Method
+	void SettingBlocks()
+	{
+		// Runs once per board region. It sets depth, attaches the alert and buff-effect controls,
+		// and wires the special-block objects that the rest of the game reads through the cached
+		// fields.
+		foreach (var region in _regionMap)
+		{
+			GameObject go = region.Value;
+
+			// z 값 변경
+			Vector3 pos = go.transform.position;
+			// Depth follows screen height: z = y * 30, so a block at y = 0.5 sits at z = 15 and
+			// blocks lower on screen get a smaller z than those above them.
+			pos.z = pos.y * 30; // 뎁스
+			go.transform.position = pos;
+			
+			// alert 컨트롤
+			alert_control alert = go.AddComponent<alert_control>();
+			// The alert control is told to mount on the "char_mount" child, the same anchor that
+			// LoadBlockLineMap uses to place block lines.
+			alert.Init(this, "char_mount");
+
+			// buff effect 컨트롤
+			buffEffect_control buff_effect = go.AddComponent<buffEffect_control>();
+
+			Transform parent = util.FindChildRecursive(go.transform, "building_mount", false);
+			// Regions without a "building_mount" child get no toll-multiplier effect.
+			if (parent)
+			{
+				
+				// 버프 멀티플라이 
+				GameObject obj = util.AddChild(parent.gameObject, ResourceManager.Load<GameObject>("Prefab/INGAME_EFFECT_MULTIPLE_PRICE"));
+				BlockMultipleToll blockBuff = obj.GetComponent<BlockMultipleToll>();
+				// The owner lookup uses the region key, so every key in _regionMap must also be a
+				// key in _blocks, or the indexer throws.
+				blockBuff.Owner = _blocks[region.Key];
+			}
+
+			block_link blockLink = go.GetComponent<block_link>();
+			if (blockLink.blockType == Block.Type.BT_GOLD_COW)
+			{
+				// Initialize must run before Instance is read on the next line, which suggests the
+				// instance is only available after it.
+				util.Find(go, "block_ani/INGAME_OBJECT_GOLD_COW", false).GetComponent<PrefabInstance>().Initialize();
+				_goGoldCow = util.Find(go, "block_ani/INGAME_OBJECT_GOLD_COW", false).GetComponent<PrefabInstance>().Instance;
+				_goGoldCowLevel = util.Find(go, "block_ani/gold_cow_level", false);
+			}
+			else if (blockLink.blockType == Block.Type.BT_PRISON)
+			{
+				GameObject fish = util.Find(go, "fish");
+				if (fish)
+				{
+					fish.GetComponent<Animation>().Play("ingame_object_prison_fish_1_idle");
+				}
+			}
+			else if (blockLink.blockType == Block.Type.BT_MINI_BATTLE)
+			{
+				// The mini-battle block and the buff block both read a child named
+				// "block_ani/minibattle_number", but each asks for a different component type.
+				_miniBattleMultiple = util.Find(go, "block_ani/minibattle_number", false).GetComponent<MiniBattleMultiple>();
+			}
+			else if (blockLink.blockType == Block.Type.BT_REWARD)
+			{
+				// The tax-money effect is created hidden; it is only parented to the reward block
+				// here.
+				GameObject fxMoney = util.AddChild(go, ResourceManager.Load<GameObject>("Effect/Prefab/ingame/eff_money_in_tax"));
+				fxMoney.SetActive(false);
+			}
+			else if (blockLink.blockType == Block.Type.BT_BUFF_BLOCK)
+			{
+				_arriveRandomBlockBuffMultiple = util.Find(go, "block_ani/minibattle_number", false).GetComponent<BuffBlockMultiple>();
+			}
+
+			PolygonCollider2D[] cols = go.GetComponentsInChildren<PolygonCollider2D>(true);
+			// The break means only the first PolygonCollider2D found, including inactive ones,
+			// gets a BlockEventHandler.
+			foreach (PolygonCollider2D col in cols)
+			{
+				col.gameObject.AddComponent<BlockEventHandler>();
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Gives each character's "render_object" a local z so overlapping characters draw in a fixed
+	/// order. The front character is -9, the local player -7, and everyone else -1, -3, -5 in
+	/// dictionary order.
+	/// </summary>
+	void SortCharacterPos(long frontId)
+	{
+		int offsetZ = -1;
+		foreach (KeyValuePair<long, GameObject> pair in _characters)
+		{
+			GameObject go = pair.Value;
+
+			Transform trsnBody = go.transform.Find("render_object");
+			Vector3 v = trsnBody.localPosition;
+			if (pair.Key == frontId)
+			{
+				// If frontId is also the local player, this branch wins and the player goes to -9.
+				v.z = -9;
+			}
+			else if (pair.Key == CurrentMyPlayerID)
+			{
+				v.z = -7;
+			}
+			else
+			{
+				// Others start at -1 and step by 2. With four others they get -1, -3, -5 and -7;
+				// the fourth ties with the local player's -7.
+				v.z = offsetZ;
+				offsetZ -= 2;
+			}
+
+			trsnBody.localPosition = v;
+		}
+	}
+
+	/// <summary>
+	/// Rebuilds one hidden block-line UI object per region, placed over that region's "char_mount".
+	/// The map is cleared first so Add cannot hit a duplicate key on reload.
+	/// </summary>
+	void LoadBlockLineMap()
+	{
+		_regionLineMap.Clear();
+		foreach (var region in _regionMap)
+		{
+			GameObject go = region.Value;
+
+			GameObject goBlockLine = NGUITools.AddChild(_uiRoot, ResourceManager.Load<GameObject>("Prefab/INGAME_BLOCK_LINE"));
+			goBlockLine.SetActive(false);
+
+			GameObject trsnBlockMount = util.FindChildRecursive(go.transform, "char_mount", false).gameObject;
+			Camera cameraRC = NGUITools.FindCameraForLayer(trsnBlockMount.layer);
+			Camera cameraUI = NGUITools.FindCameraForLayer(goBlockLine.layer);
+
+			// For map ability 17 the UI camera is shrunk for the projection below. For example, 5
+			// / 5.75 is about 0.87.
+			if(MapLogicInfo.mapAbilityID == 17)
+            {
+				cameraUI.orthographicSize = 5f / 5.75f;				
+			}
+
+			// 버블 위치 설정
+			Vector3 v = trsnBlockMount.transform.position;
+			v.y += 0.2f;
+			// Converts from the board camera's world space to the UI camera's world space through
+			// shared viewport coordinates. The bubble sits 0.2 world units above the mount.
+			Vector3 q = cameraUI.ViewportToWorldPoint(cameraRC.WorldToViewportPoint(v));
+			// z is zeroed so the line stays on the UI plane whatever depth the board mount has.
+			q.z = 0;
+			goBlockLine.transform.position = q;
+
+			int id = region.Key;
+			_regionLineMap.Add(id, goBlockLine);
+
+			// The size is reset on every pass, so the tweak for map 17 only affects the projection
+			// on that pass. Any other orthographic size set on this camera is overwritten with 1.
+			cameraUI.orthographicSize = 1;
+		}
+	}
+	#endregion
+
+	//==========================================================
+	// Event
+	//==========================================================
+	#region Events
+
+	//==================================================
+	// Network
+	//==================================================
+
+	// 서버로부터 패킷을 받음
+	public void Receiver(int packetType, object packetObj)
+	{
+		// Game packets are mostly queued in _packetQueue for ordered playback. Only emoticons,
+		// chat, the local player's exit and failed room init act at once. Tutorial and
+		// matching-notice packets come through packetType instead.
+		if (packetObj is PACKET_GAME_BASE)
+		{
+			PACKET_GAME_BASE packet = (PACKET_GAME_BASE)packetObj;
+
+			switch ((Packet_GC.PACKET_GC)packet.type)
+			{
+				case Packet_GC.PACKET_GC.GC_EMOTICON:
+					var poEMOTICON = packet as P_GC_EMOTICON;
+					// Emotion types from 100 up belong to the mini-battle. They are never shown as
+					// board balloons, even when no mini-battle is open.
+					if (100 <= poEMOTICON.emotionType)
+					{
+						if (_curMiniBattle != null && GameGlobal.Instance().isObserverMode == false)
+						{
+							_curMiniBattle.ShowEmoticon(poEMOTICON.playerID, (EMOTION_TYPE)poEMOTICON.emotionType);
+						}
+
+						break;
+					}
+
+					// GetPlayInfo is dereferenced directly here, so an emoticon from a player
+					// without play info throws.
+					bool isBlockEmoticon = GetPlayInfo(poEMOTICON.playerID).IsBlockEmoticon;
+
+
+					if (!isBlockEmoticon)
+					{
+						StartCoroutine(ShowEmotionBalloon(poEMOTICON.playerID, (EMOTION_TYPE)poEMOTICON.emotionType));
+					}
+
+					break;
+
+				case Packet_GC.PACKET_GC.GC_INGAME_CHAT:
+					// Observers never show in-game chat.
+					if(!GameGlobal.Instance().isObserverMode)
+					{
+
+					P_GC_INGAME_CHAT roomChat = packet as P_GC_INGAME_CHAT;
+					if (null != _ingame_chat)
+					{
+						string chat = Utility.ByteToString(roomChat.chat);
+
+						GamePlayer targetPlayer = GetPlayInfo(roomChat.playerID);
+						GamePlayer myPlayer = GetPlayInfo(GameGlobal.Instance()._account_Seq);
+
+						if (targetPlayer != null)
+						{
+							// myPlayer can be null here; only the sender is checked.
+							_ingame_chat.AddChat(myPlayer, targetPlayer, chat, roomChat);
+						}
+					}
+					}
+					break;
+				case Packet_GC.PACKET_GC.GC_EXIT_PLAY:
+					P_GC_EXIT_PLAY ExitInfo = packet as P_GC_EXIT_PLAY;
+
+					// Only the local player's own exit leaves the scene at once. Other players'
+					// exits, and all exits in observer mode, are queued so the death animation
+					// plays in order.
+					if (GameGlobal.Instance().isObserverMode == false && CurrentMyPlayerID == ExitInfo.userId)
+					{
+						// exp
+						GameGlobal.Instance().OwnerInfo.exp += ExitInfo.playResult._exp;
+
+						// The room is left before the scene change is requested.
+						GameGlobal.Instance().OutMatchRoom();
+
+						if (GameGlobal.Instance()._QuickMatch._Use)
+						{
+							GameGlobal.Instance().ChangeScene(util.GetQuickMatchScene(GameGlobal.Instance()._QuickMatch._PlayType), false, false, false);
+						}
+						else
+						{
+							GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
+						}
+					}
+					else
+					{
+						_packetQueue.Enqueue(packet);
+					}
+
+					break;
+
+				case Packet_GC.PACKET_GC.GC_GIVE_TURN:
+					P_GC_GIVE_TURN givetTurn = packet as P_GC_GIVE_TURN;
+					// The cycle and current player are recorded when the packet arrives, ahead of
+					// queued playback. Turn-end handling compares against _serverCurPlayerID, so
+					// it sees the latest turn owner, not the one being animated.
+					_serverRemainedCycle = givetTurn.remainedCycle;
+					_serverCurPlayerID = givetTurn.toId;
+					_packetQueue.Enqueue(packet);
+
+					break;
+
+				case Packet_GC.PACKET_GC.GC_GAME_END:
+					P_GC_GAME_END GameEnd = packet as P_GC_GAME_END;
+
+					// A room that failed to start leaves at once. Tournament players whose match
+					// this was ask for the group match table instead of going to the lobby.
+					if(!GameEnd.roomInitPlaySuccess)
+					{
+						GameGlobal.Instance().OutMatchRoom();
+						if (GameGlobal.Instance().tournamentInfo.info == null)
+						{
+							GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
+						}
+						else if (GameGlobal.Instance().tournamentInfo.IsTournamentUserMatch(GameEnd))
+						{
+							NetworkProcess.Instance().Send_CG_TOURNAMENT_MATCHTABLE_IN_GROUP_LAST();
+						}
+						else
+						{
+							GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
+						}
+					}
+
+					// This block still runs after a failed init has requested a scene change, and
+					// the packet is still queued below.
+					if (GameGlobal.Instance().isObserverMode == false)
+					{
+						IsGameEnd = true;
+
+						_goBtnExit.SetActive(false);
+
+						// popup
+						InGamePopupManager.CloseCurPopupForBattleResult();
+
+						// 배틀에서 패했을 때 받았던 돈을 메모한다. (자동결제 팝업용)
+						for (int i=0; i < GameEnd.playResultInfoList.Length; ++i)
+                        {
+							// -1 marks an empty result slot. Only a loss by the local player
+							// records lost money, computed as original minus current. For example,
+							// 1000 - 400 = 600.
+							if(GameEnd.playResultInfoList[i]._playerId != -1 && GameEnd.playResultInfoList[i]._playerId == CurrentMyPlayerID &&
+								!GameEnd.playResultInfoList[i]._isWin)
+                            {
+								GameGlobal.Instance().battleLoseMoney = GameEnd.playResultInfoList[i]._originalJoy- GameEnd.playResultInfoList[i]._currentJoy;
+							}
+                        }
+
+						// Play type 28 has its own exit button, which is hidden once the game
+						// ends.
+						if(GameGlobal.Instance().RoomInfo.playType == 28)
+						{
+							util.FindChildRecursive(_uiRoot.transform, "ai_mode_btn_exit", false).gameObject.SetActive(false);
+						}
+					}
+
+					_packetQueue.Enqueue(packet);
+
+					break;
+
+				case Packet_GC.PACKET_GC.GC_STORYMODE_END:
+					// IsGameEnd is set on arrival, before playback, so later matching notices are
+					// ignored.
+					IsGameEnd = true;
+					_packetQueue.Enqueue(packet);
+					break;
+
+				default:
+					_packetQueue.Enqueue(packet);
+					break;
+			}
+		}
+		else if (packetType == (int)PACKET_TYPE.GC_USE_TUTORIAL)
+		{
+			var tutorial = packetObj as P_GC_USE_TUTORIAL;
+			// State 1 advances the tutorial step and state 2 offers a replay. Other states do
+			// nothing.
+			if (tutorial.state == 1)
+			{
+				StorymodeManager.Instance.MoveNext();
+
+			}
+
+			//함정에 걸리면 메시지 보여줌 replay 하시겠습니까
+			else if (tutorial.state == 2)
+			{
+				InGamePopupManager.Show(INGAME_POPUP_TYPE.TUTORIAL_EXIT_REPLAY);
+			}
+
+		}
+		else if(packetType == (int)PACKET_TYPE.GC_MATCHING_NOTICE)
+		{
+			// Notices after game end are ignored, so the scene is not changed twice.
+			if (IsGameEnd)
+				return;
+
+			// Admin kicks are only handled in practice rooms or continued games.
+			if(PlayTypeHelper.Instance().IsPlayTypePractice((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType) ||
+				GameGlobal.Instance().isContinueGame)
+            {
+				P_GC_MATCHING_NOTICE patcket = packetObj as P_GC_MATCHING_NOTICE;
+				// The return scene follows the mode: tournament and league tournament request
+				// match tables, and story mode goes back to its own scene by phase.
+				if (patcket.cause == (int)Define.RESULT_CODE.EC_USER_EXIT_BY_ADMIN)
+				{
+					GameGlobal.Instance().OutMatchRoom();
+					if (PlayTypeHelper.Instance().IsPlayTournamentMode((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
+					{
+						NetworkProcess.Instance().Send_CG_TOURNAMENT_MATCHTABLE_IN_GROUP_LAST();
+					}
+					else if (PlayTypeHelper.Instance().IsPlayLeagueTournamentMode((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
+					{
+						NetworkProcess.Instance().Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP_LAST();
+					}
+					else if (StorymodeManager.Instance._isPlaying)
+					{
+						// 메인 모험모드
+						if (GameGlobal.Instance()._storymodeInfo._selectedMainPhase == 1)
+						{
+							StorymodeManager.Instance.Clear();
+							GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_STORYMODE, false, false, false);
+						}
+						// 변방 모험모드
+						else if (GameGlobal.Instance()._storymodeInfo._selectedMainPhase > 1)
+						{
+							GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_STORYMODE_SUB, false, false, false);
+						}
+						else
+						{
+							GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
+						}
+					}
+					else
+					{
+						GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Called on each turn change. When the turn actually passes to someone else, the previous
+	/// player's buff counts go down by one and each block buff is updated for the new player.
+	/// </summary>
+	public void CalcBuffTurnCount(long prevID, long curID)
+    {
+		// 한바퀴 돌면 버프 카운트 센다
+		if (prevID != curID)
+		{
+			Player prevPlayer = _players[prevID];
+			prevPlayer.DecreaseBuffRemainCount();
+
+			GamePlayer playInfo = GetPlayInfo(prevID);
+			// -1 is passed to the HUD refresh coroutine, which runs in parallel and is not
+			// awaited.
+			StartCoroutine(playInfo.RefreshPlayerBuffUI(-1));
+
+
+			foreach (Block block in GetBlocks().Values)
+			{
+				blockBuff_control buffControl = block.GetBuffControl();
+				// The toll alert is only touched when UpdateBuff reports a change. It is hidden if
+				// no longer active, or its multiplier is refreshed if it is.
+				if (buffControl.UpdateBuff(curID))
+				{
+					var curblockBuffObject = GetBlockMultiplyTollAllert(block.Id());
+					if (curblockBuffObject)
+					{
+						if (!curblockBuffObject.IsEnableActive())
+						{
+							StartCoroutine(curblockBuffObject.Show(false));
+						}
+						else
+						{
+							StartCoroutine(curblockBuffObject.OnChangeMultiplyBlockToll());
+						}
+					}
+				}
+			}
+		}
+	}
+
+	//==================================================
+	// Packet
+	//==================================================
+
+	public IEnumerator DeferredRun(Queue<PACKET_GAME_BASE> queue)
+	{
+		// The loop ends when the queue empties, or early through yield break on a slowed turn.
+		while (0 < queue.Count)
+		{
+			PACKET_GAME_BASE packet = queue.Dequeue();
+
+			switch ((Packet_GC.PACKET_GC)packet.type)
+			{
+				case Packet_GC.PACKET_GC.GC_REQ_THROW_DICE_RESULT: // dice
+					{
+						// throw dice
+						P_GC_REQ_THROW_DICE_RESULT patcket = packet as P_GC_REQ_THROW_DICE_RESULT;
+
+						// The local player's dice use the dice control animation. For other
+						// players, auto skill cards run and a dice balloon is shown and awaited;
+						// observers skip the balloon.
+						if (GameGlobal.Instance().isObserverMode == false && CurrentMyPlayerID == patcket.userId)
+						{
+							_diceControl.Result(patcket.diceValue, patcket.diceIndex);
+						}
+						else
+						{
+							GamePlayer playInfo = GetPlayInfo(patcket.userId);
+							StartCoroutine(playInfo.AutoProcessSkillcard());
+							if (GameGlobal.Instance().isObserverMode == false)
+							{
+								yield return StartCoroutine(ShowEmotionBalloon(patcket.userId, EMOTION_TYPE.EMOTION_DICE, null, patcket.diceIndex));
+							}
+						}
+
+						// 월드 맵 컨트롤
+						CameraMapControl cmc = GameObject.Find("CameraMap").GetComponent<CameraMapControl>();
+						cmc.LockChased(false);
+
+						// The fixed 1.5 s lets the dice animation finish before the same packet is
+						// queued again to drive movement.
+						yield return new WaitForSeconds(1.5f);
+
+						// move
+						_packetQueue.Enqueue(packet);
+
+						break;
+					}
+				case Packet_GC.PACKET_GC.GC_USE_TUTORIAL:
+					{
+						P_GC_USE_TUTORIAL patcket = packet as P_GC_USE_TUTORIAL;
+						IEnumerator coroutine = StorymodeManager.Instance.OnTutorial(patcket);
+						yield return StartCoroutine(coroutine);
+						break;
+
+					}
+				case Packet_GC.PACKET_GC.GC_START_TURN:
+					{
+						// start turn
+						P_GC_START_TURN patcket = packet as P_GC_START_TURN;
+						StorymodeManager.Instance.OnTurnBegin(patcket.toId);
+						SetPhotonShieldCharObject(patcket.toId, patcket.photonShield);
+						// Buff countdown runs before the dice button is enabled, so HUD counts are
+						// current when the player acts.
+						CalcBuffTurnCount(patcket.fromId, patcket.toId);
+
+						if (GameGlobal.Instance().isObserverMode == false && CurrentMyPlayerID == patcket.toId)
+						{
+							// diceButton
+							GamePlayer playInfo = GetPlayInfo(patcket.toId);
+							int bettingPoint = (GetPlayers()[patcket.toId]).BettingPoint();
+							playInfo.SetGuage(bettingPoint);
+							_diceControl.ButtonEnable(true);
+							_goBtnExit.SetActive(true);
+
+							Player myPlayer = null;
+
+							tutorial_step curTest = StorymodeManager.Instance.CurStep();
+							if(curTest != null)
+							{
+								myPlayer = GetPlayers()[CurrentMyPlayerID];
+								int myPosition = myPlayer.CurrentBlock();
+
+								// 500 and 700 are the tutorial's cat-town block IDs for individual
+								// and other arrangements. A cat check passes once the player is
+								// off that block.
+								int catTown = StorymodeManager.Instance.info.ArrangeType == Define.CHARACTER_LOCATION.INDIVIVIDUAL ? 500 : 700;
+
+								if (curTest.IsCheckBlock())
+								{
+
+									// A block-check step passes when the player is already on the
+									// target block param.
+									if (myPosition == curTest.param)
+									{
+										StorymodeManager.Instance.MoveNext();
+									}
+								}
+								else if (curTest.IsCheckCat())
+								{
+									if (myPosition != catTown)
+									{
+										StorymodeManager.Instance.MoveNext();
+									}
+								}
+							}
+
+							if (IsAutoPlay)
+							{
+								// The random delay of 0.25 to 0.5 s spaces out auto throws.
+								yield return new WaitForSeconds(Random.Range(0.25f, 0.5f));
+
+								// 빠른 오토 진행
+								if(ResourceSetting.Instance().IsFinishedLoading)
+								{
+									// A fast auto throw only happens when no auto throws have been
+									// counted yet this turn.
+									if(0 == _diceControl.AutoThrowCount)
+                                    {
+										bool onMove = true;
+										if(myPlayer != null)
+                                        {
+											tutorial_step curStep = StorymodeManager.Instance.CurStep();
+											if (curStep != null && (curStep.IsCheckBlock() || curStep.IsCheckCat()))
+											{
+												// While the tutorial is waiting on a block or cat
+												// check, the throw does not use a random dummy dice
+												// value. It aims for the tutorial position instead,
+												// or uses a fixed 2 when the PACKET ability is set.
+												onMove = false;
+											}
+										}
+										int value;
+										if (onMove)
+										{
+											// The dice value comes from a locally made dummy
+											// packet, and the same value is passed twice to
+											// AutoProcess.
+											value = PacketDummy.MakeMyDicePacket().diceValue;
+										}
+										else
+										{
+											// myPlayer is only null when there is no tutorial
+											// step, and then onMove stays true, so this
+											// dereference is reached only with a step active.
+											value = myPlayer.EquipInfo.abilityValue[(int)Define.ABILITY.PACKET] == 0
+												? StorymodeManager.Instance.SubPosition_during_tutorial(myPlayer.CurrentBlock(), 2)
+												: 2;
+										}
+
+										_diceControl.AutoProcess(value, _diceControl.condition.usingElevator, value);
+									}
+								}
+								else
+								{
+									// Before loading finishes, auto play throws through the normal
+									// button with a random gauge of 750 to 800.
+									OnDiceButton(Random.Range(750.0f, 800.0f), false);
+								}
+							}
+							else if (playInfo.EquipInfo.abilityValue[(int)Define.ABILITY.PACKET] > 0)
+							{
+								// With the PACKET ability, a turn with no betting points throws at
+								// once with a zero gauge.
+								if (bettingPoint <= 0)
+								{
+									OnDiceButton(0.0f, false);
+								}
+							}
+						}
+
+						break;
+					}
+				case Packet_GC.PACKET_GC.GC_END_TURN: // NTURN_END
+					{
+						// The phase is set back to YOUR_TURN before the 1.5 s wait, and the packet
+						// is sent back to _packetQueue afterwards.
+						CurTurnPhase = TURN_PHASE.YOUR_TURN;
+						long accountID = (packet as P_GC_END_TURN).accountID;
+						if ((packet as P_GC_END_TURN).isOk)
+						{
+							GamePlayer playInfo = GetPlayInfo(accountID);
+							StartCoroutine(playInfo.AutoProcessSkillcard());
+						}
+
+						yield return new WaitForSeconds(1.5f);
+
+						_packetQueue.Enqueue(packet);
+						break;
+					}
+				case Packet_GC.PACKET_GC.GC_MOVE:
+					{
+						P_GC_MOVE patcket = packet as P_GC_MOVE;
+
+						// other player: show EMOTION_DICE_GO balloon
+						if (GameGlobal.Instance().isObserverMode == false && CurrentMyPlayerID != patcket.playerID)
+						{
+							StartCoroutine(ShowEmotionBalloon(patcket.playerID, EMOTION_TYPE.EMOTION_DICE_GO));
+						}
+
+						// 빈집털이 용
+						if(patcket.yieldMultiple > 0)
+                        {
+							StartCoroutine(OnEmptyHouseAlert(patcket));
+						}
+
+						// select multiple -1 : cancel , else : playeraccount_id
+						if (patcket.playerID == CurrentMyPlayerID && (Define.SELECT_MINI_GAME)patcket.selectMultiple != Define.SELECT_MINI_GAME.NONE)
+                        {
+							OnMiniBattleSelect(patcket.selectMultiple);
+							break;
+						}
+
+
+						// Only successful moves animate; others are dropped silently.
+						if (PROCESS_STATUS.Ok == patcket.result)
+						{
+							yield return StartCoroutine(OnMove(packet));
+						}
+
+						break;
+					}
+				case Packet_GC.PACKET_GC.GC_START_ARRIVE: // NTURN_ARRIVE
+					{
+						List<P_GC_RESULT_ITEM> listUseItem = new List<P_GC_RESULT_ITEM>();
+
+						// GC_START_ARRIVE, not GC_RESULT_ITEM, selects this case, so this loop
+						// never runs on the first packet. Dequeue would throw if the queue ran
+						// out.
+						while (packet.type == (int)Packet_GC.PACKET_GC.GC_RESULT_ITEM)
+						{
+							listUseItem.Add(packet as P_GC_RESULT_ITEM);
+							packet = queue.Dequeue();
+						}
+
+						CurTurnPhase = TURN_PHASE.ARRIVE_PHASE;
+
+						// The as-cast gives null if the packet is not a P_GC_START_ARRIVE.
+						yield return StartCoroutine(OnStartArrive(packet as P_GC_START_ARRIVE, listUseItem));
+
+						break;
+					}
+
+				case Packet_GC.PACKET_GC.GC_END_ARRIVE: // nettc_arrive_node
+					yield return StartCoroutine(OnEndArrive(packet as P_GC_END_ARRIVE));
+					break;
+
+				case Packet_GC.PACKET_GC.GC_START_TRAVEL: // NTURN_TRAVEL
+					List<P_GC_START_TRAVEL> listTravel = new List<P_GC_START_TRAVEL>();
+					// Consecutive travel packets are batched into one list so all travellers
+					// animate together. The first packet that is not a travel packet is dequeued
+					// and then dropped, and Dequeue throws if travel packets are last in the
+					// queue.
+					while (packet.type == (int)Packet_GC.PACKET_GC.GC_START_TRAVEL)
+					{
+						listTravel.Add(packet as P_GC_START_TRAVEL);
+						packet = queue.Dequeue();
+					}
+
+					yield return StartCoroutine(OnStartTravel(listTravel));
+					break;
+
+				case Packet_GC.PACKET_GC.GC_END_TURN_RESULT: // NTURN_TURN_END
+					P_GC_END_TURN_RESULT turnEndenfo = packet as P_GC_END_TURN_RESULT;
+
+					// 관전모드는 진행하지 않음
+					if (GameGlobal.Instance().isObserverMode == false)
+					{
+						// A jump resets the auto-throw counter, so auto play throws again on the
+						// new turn.
+						if(turnEndenfo.playerId == CurrentMyPlayerID && turnEndenfo.isJump)
+                        {
+							_diceControl.AutoThrowCount = 0;
+						}
+
+						// The dice button comes back when an extra dice can be used or reserved
+						// throws remain. Otherwise a slow count shows the per-turn status alert.
+						if (turnEndenfo.playerId == CurrentMyPlayerID &&
+						    (GetPlayers()[CurrentMyPlayerID].CanUseAddDice() ||
+						     turnEndenfo.reserveSkillThrowDice_RemainChance > 0))
+						{
+							_diceControl.ButtonEnable(true);
+						}
+						else if (turnEndenfo.slowCount)
+						{
+							_gameStatusAlert.Init(ItemCondition.ConsumeType.BY_TURN, false);
+						}
+
+						// When the local player still holds the turn under slow or cycle-reset
+						// dice, playback stops here. Any packets left in the queue wait for the
+						// next run.
+						if((turnEndenfo.slowCount || turnEndenfo.itemType == Define.ITEM_TYPE.IT_DICE_SUPPLY_SKILL_INIT_REMAIN_CYCLE)&&
+							_serverCurPlayerID == CurrentMyPlayerID )
+						{
+							yield break;
+						}
+
+					}
+					break;
+
+				case Packet_GC.PACKET_GC.GC_ITEM_SKILL_USE_SKILLCARD: // nettc_skill_card
+					yield return StartCoroutine(UseSkillCard(packet as P_GC_USE_SKILLCARD));
+					break;
+
+				case Packet_GC.PACKET_GC.GC_REMOVE_SKILL_CARD: // nettc_skill_card
+					{
+						P_GC_REMOVE_SKILL_CARD patcket = packet as P_GC_REMOVE_SKILL_CARD;
+
+						// remove skillcard
+						GetPlayers()[patcket.userId].RemoveSkillCard(patcket.skillIndex);
+
+						if (GameGlobal.Instance().isObserverMode == false && patcket.userId == CurrentMyPlayerID)
+						{
+							// remove status
+							GetPlayInfo(patcket.userId).RemoveStatus(STATUS_TYPE.ST_SKILL);
+							yield return StartCoroutine(_skillCardOwnerHud.ProcessRemainSkillCards(0.25f));
+						}
+					}
+					break;
+
+				case Packet_GC.PACKET_GC.GC_START_TILE: // nettc_tile_action
+					yield return StartCoroutine(OnStartTile(packet as P_GC_START_TILE));
+					break;
+
+				case Packet_GC.PACKET_GC.GC_END_TILE:
+					yield return StartCoroutine(OnEndTile(packet as P_GC_END_TILE));
+					break;
+
+				case Packet_GC.PACKET_GC.GC_TRADE_NODE: // nettc_transt_node
+					yield return StartCoroutine(OnTradeNode(packet as P_GC_TRADE_NODE));
+					break;
+
+				case Packet_GC.PACKET_GC.GC_NODE_ACTION_TIMEOUT_ANSWER:
+					{
+						P_GC_NODE_ACTION_TIMEOUT_ANSWER poTimeout = packet as P_GC_NODE_ACTION_TIMEOUT_ANSWER;
+						// blockId 0 means the timeout was for a skill-card action, not a block. It
+						// is replayed as a TIME_OVER reflect notice on the local player.
+						if (poTimeout.blockId != 0)
+						{
+							switch ((BLOCK_TYPE)GetBlock(poTimeout.blockId).Type)
+							{
+								case BLOCK_TYPE.BT_HOLD_OUT:
+								case BLOCK_TYPE.BT_EVENT: // EVENT_NODE
+									InGamePopupManager.CloseCurPopup();
+									break;
+								case BLOCK_TYPE.BT_PARKING: // Parking NODE
+									{
+										if (CurrentMyPlayerID == poTimeout.playerId)
+										{
+											// This assumes the active popup is an ekisport_popup.
+											// Parking type 1 cancels through the popup; other
+											// types just close it.
+											ekisport_popup popup = (ekisport_popup)InGamePopupManager.ActivePopup;
+											if (popup.parkingType == 1)
+												popup.OnCancelClick();
+											else
+												InGamePopupManager.CloseCurPopup();
+										}
+									}
+									break;
+								// Prison timeouts need no client action; the server moves on to
+								// the next player.
+								case BLOCK_TYPE.BT_PRISON: // Prison Node, timeout -> move next player
+									break;
+							}
+						}
+						else
+						{
+							P_GC_USE_SKILLCARD_NOTIFY poNotify = new P_GC_USE_SKILLCARD_NOTIFY();
+							poNotify.blockID = -1;
+							poNotify.toIndex = -1;
+							poNotify.toMulti = 0;
+							poNotify.result = ITEM_CONDITION.TIME_OVER;
+
+							Player oPlayer = GetPlayers()[CurrentMyPlayerID];
+							oPlayer.InvokeReflectSkill(poNotify);
+						}
+					}
+					break;
+
+				case Packet_GC.PACKET_GC.GC_SELECT_DRAW_CARD:
+					yield return StartCoroutine(OnColorLuckyCard(packet as P_GC_SELECT_DRAW_CARD));
+					break;
+
+				case Packet_GC.PACKET_GC.GC_EXIT_PLAY:
+					{
+						P_GC_EXIT_PLAY ExitInfo = packet as P_GC_EXIT_PLAY;
+
+						// shop, changeScene
+						GamePlayer playInfo = GetPlayInfo(ExitInfo.userId);
+
+						// add bullet
+						if (ExitInfo.userId == 0)
+						{
+							tencoil_bullet bullet = ResourceManager.Create<tencoil_bullet>("Prefab/EFFECT_BULLET_ALERT");
+							bullet.transform.SetParent(_uiRoot.transform);
+							bullet.transform.localPosition = new Vector3(0f, 0.55f, 0f);
+							bullet.transform.localScale = Vector3.one;
+							bullet.Init();
+						}
+
+						// The elevator movement is paused before the death alert so they do not
+						// overlap.
+						if (playInfo.ElevatorState.IsElevator())
+						{
+							yield return StartCoroutine(util.GoblinStopPause());
+						}
+
+						// alert die
+						yield return StartCoroutine(_minimap.OnPlayerDie(ExitInfo.userId));
+
+						// 관전모드인 경우 UI 생성
+						if (GameGlobal.Instance().isObserverMode)
+						{
+
+							AccountEquipInfo equipInfo = GetPlayers()[ExitInfo.userId].EquipInfo;
+
+							// send message
+							ingame_system_chat.instance.AddChat(string.Format("[{0}][{1}] {2} 턴 이동",
+																		StringMgr.Instance.Get(DataManager.instance.mapCharInfo[equipInfo.character.iteminfo_char_ID].nameStringIndex),
+																		equipInfo.nickName,
+																		StringMgr.Instance.Get(util.GetDeadStringID(ExitInfo.status))));
+						}
+						else
+						{
+							if (GetPlayers()[ExitInfo.userId].Bankruptcy == false)
+							{
+								// 나가기는 한 바퀴 당 턴이 준다(한바퀴에 한번만 발생) 죽는 경우는 패킷이 2개이기 때문에 뒤에 패킷이 진행되어야 한다.
+								if (0 < ExitInfo.toId && 0 < ExitInfo.playResult.playInfo[2])
+								{
+									queue.Enqueue(packet);
+									break;
+								}
+							}
+						}
+					}
+					break;
+
+				case Packet_GC.PACKET_GC.GC_MOVE_NEW_LOCATION:
+					{
+						P_GC_MOVE_NEW_LOCATION ML = packet as P_GC_MOVE_NEW_LOCATION;
+
+						Player player = GetPlayers()[ML.playerID];
+						// A backward move is a negative step. For example, block 3 with
+						// remainedStep 5 backwards gives -2.
+						int moveStep = (ML.direction == (int)UNITY_MOVE_DIRECTION.Forward) ? ML.remainedStep : -ML.remainedStep;
+
+						int currentBlock = player.CurrentBlock() + moveStep;
+						// -1 is mapped to the prison block value; other negative or too-large
+						// indexes are not wrapped.
+						if (-1 == currentBlock)
+							currentBlock = (int)Block.Type.BT_PRISON;
+
+						int startBlock = player.CurrentBlock() + moveStep;
+						// A single-step forward P_GC_MOVE is queued at the end of this queue to
+						// animate the relocation. The position is set right away below, before
+						// that animation plays.
+						queue.Enqueue(new P_GC_MOVE(ML.playerID, new int[] { currentBlock }, false, 0, startBlock, 0, PROCESS_STATUS.Ok, (int)Define.UNITY_MOVE_DIRECTION.Forward));
+
+						player.SetPosition(currentBlock);
+						if(player.EquipInfo.abilityValue[(int)Define.ABILITY.MOVE_TELEPORT_PLAYER_LOCATION_CHANGE] != 0)
+                        {
+							// For players with the teleport-location ability, account status is
+							// reset and the skill HUD rebuilt. Observers have no HUD, so only
+							// state is reset.
+							player.InitAccountStatus();
+							// 관전모드가 아닌 경우만 적용 관전모드에서는 UI가 생성되어 있지 않으므로
+							if (GameGlobal.Instance().isObserverMode == false)
+							{
+								GetPlayInfo(player.AccountId()).SetEnableSkill();
+								GetPlayInfo(player.AccountId()).Setting();
+
+								if (CurrentMyPlayerID == player.AccountId())
+								{
+									util.ChangeChildAlpha(util.FindChildRecursive(
+													_uiRoot.transform,
+													"INGAME_ELEVATOR_TOGGLE", false).gameObject, 1f, 1f); // TOGGLE_ELEVATOR
+								}
+							}
+                        }
+
+						break;
+					}
+				case Packet_GC.PACKET_GC.GC_HIDDEN_PRISON_OPEN_RESULT:
+					yield return StartCoroutine(OnPrisonCardOpenResultProc(packet as P_GC_HIDDEN_PRISON_OPEN_RESULT));
+					break;
+
+				case Packet_GC.PACKET_GC.GC_TYRANNOSAURUS_AI_PLAY:
+                    {
+						// apply AI target Player
+						P_GC_TYRANNOSAURUS_AI_PLAY patcket = packet as P_GC_TYRANNOSAURUS_AI_PLAY;
+						Player player = GetPlayers()[CurrentMyPlayerID];
+						player.SetTargetPlayer(patcket.otherBlockID);						
+					}
+					break;
+
+				case Packet_GC.PACKET_GC.GC_UPDATE_SKILLCARD:
+                    {
+						P_GC_UPDATE_SKILLCARD patcket = packet as P_GC_UPDATE_SKILLCARD;
+
+						if (GameGlobal.Instance().isObserverMode == false && patcket.userId == CurrentMyPlayerID)
+						{
+							// The hidden card is replaced so the character skill shown later uses
+							// the new skill ID.
+							GetPlayInfo(CurrentMyPlayerID).EquipInfo.character.hidden_card = patcket.characterSkillId;
+							UIIngameSkillCard characterSkillUIAlert = util.Find(_goCharSkillAlert, "GET_SKILL_CARD/UIIngameSkillCard", true).GetComponent<UIIngameSkillCard>();
+							if (characterSkillUIAlert)
+							{
+								characterSkillUIAlert.SetSkill(patcket.characterSkillId, 0, Define.SKILL_CARD_TYPE.DRAG);
+							}
+						}
+					}
+					break;
+				default:
+					{
+						// Unknown packets re-enable the dice only for the local player's own
+						// packets.
+						if (GameGlobal.Instance().isObserverMode == false && CurrentMyPlayerID == packet.playerID)
+						{
+							_diceControl.ButtonEnable(true);
+						}
+					}
+					break;
+			}
+		}
+
+		yield break;
+	}
+
+	/// <summary>
+	/// Plays a skill-card use. It always records history and updates counts, then shows different
+	/// animations for the local player and for others. Other players' failed uses (result != 0)
+	/// stop after the count update.
+	/// </summary>
+	public IEnumerator UseSkillCard(P_GC_USE_SKILLCARD packet)
+	{
+		long playerID = packet.playerID;
+		int skillId = packet.skillId;
+
+		// 무한 스킬 팝업
+		if (_infinitySkillPopup == null)
+		{
+			_infinitySkillPopup = util.Find(GetUIPopupPanel(), "INGAME_POPUP_SKILLCARD_Infinity", true);
+			if (_infinitySkillPopup == null)
+			{
+				_infinitySkillPopup = util.AddChild(GetUIPopupPanel(), ResourceManager.Load<GameObject>("Prefab/INGAME_POPUP_SKILLCARD_Infinity"));
+				_infinitySkillPopup.name = "INGAME_POPUP_SKILLCARD_Infinity";
+				_infinitySkillPopup.SetActive(false);
+			}
+		}
+
+		if (_infinitySkillPopup != null && packet.isActiveInfinity)
+		{
+			StartCoroutine(util.DelayDeactiveByAnimation(_infinitySkillPopup, "ingame_popup_skillcard_black"));
+		}
+
+		_skillHistory.AddUsedSkillInfo(playerID, skillId, packet.enchantAbilityId, packet.targetPlayerID, packet.targetBlockID, false);
+
+		Player curPlayer = GetPlayers()[playerID];
+		// Character skills set the used flag and do not use up a card. Normal cards lower the
+		// skill count by one.
+		if (packet.isCharSkill)
+		{
+			curPlayer.PlayInfo._usedCharSkill = true;
+
+			CHARACTER_SKILL_INFO skillInfo = null;
+			// A hidden card replaces the grade-based character skill.
+			if (curPlayer.EquipInfo.character.hidden_card > 0)
+			{
+				skillInfo = DataManager.instance.GetCharacterSkillInfoBySkillId(curPlayer.EquipInfo.character.hidden_card);
+			}
+			else
+			{
+				skillInfo = DataManager.instance.GetCharacterSkillInfo(curPlayer.EquipInfo.character.iteminfo_char_ID, curPlayer.EquipInfo.character.grade);
+			}
+
+			if (skillInfo != null)
+			{
+				UIAtlas atlas = ResourceManager.Load(skillInfo.atlasPath, typeof(UIAtlas)) as UIAtlas;
+				string[] spritePaths = new string[]
+				{
+					"ui_main/character_panel/pivot/right/img",
+					"ui_main/character_panel/pivot/right/shadow",
+					"ui_main/character_panel/pivot/left/img",
+					"ui_main/character_panel/pivot/left/shadow",
+				};
+
+				foreach (string path in spritePaths)
+				{
+					UISprite sprite = util.Find(_goCharSkillAlert, path, false).GetComponent<UISprite>();
+					sprite.atlas = atlas;
+					sprite.spriteName = skillInfo.spriteName;
+				}
+			}
+
+			// 팀 컬러
+			int colorIndex = 1;
+			ingame_character character = GetIngameCharacter(playerID);
+			if (character != null)
+			{
+				colorIndex = character.ColorIndex;
+			}
+			ApplyTeamColorForUI(_goCharSkillAlert, colorIndex);
+
+			if (skillInfo != null)
+			{
+				SoundManager.instance.Play(new SoundInfo() { soundName = string.Format("Sound/{0}", skillInfo.soundName), isBGM = false });
+			}
+		}
+		else
+		{
+			curPlayer.SetSkillCount(curPlayer.SkillCount() - 1);
+		}
+
+		if (GameGlobal.Instance().isObserverMode == false && CurrentMyPlayerID == packet.playerID)
+		{
+			if (packet.isCharSkill && _uiMsgCharSkill != null)
+			{
+				_uiMsgCharSkill.RefreshState();
+				if (_skillCardOwnerHud.VisibleSkillCard == _uiMsgCharSkill.SkillCard)
+				{
+					_skillCardOwnerHud.SetVisibleSkillCardObj(null);
+				}
+
+				_goCharSkillAlert.SetActive(true);
+				yield return StartCoroutine(util.WaitAnimation(_goCharSkillAlert.GetComponent<Animation>(), "character_skill_hud_1"));
+				_goCharSkillAlert.SetActive(false);
+			}
+			else
+			{
+				_skillCardOwnerHud.Recv_GC_USE_SKILLCARD(packet.result, packet.skillIndex, skillId, 0.1f);
+			}
+
+			if (IsAutoPlay)
+			{
+				UIMessageSkillCard drawedCard = _drawedSkillCard.GetComponent<UIMessageSkillCard>();
+				drawedCard.SetSkillData(skillId, packet.enchantAbilityId);
+				_drawedSkillCard.SetActive(true);
+				yield return StartCoroutine(drawedCard.HudUseCardAnimation(GetHUDIndex(playerID) + 1, packet.isActiveInfinity));
+			}
+			else if (0 < packet.enchantAbilityId)
+			{
+				SKILL_ENCHANT_ABILITY abilityInfo = DataManager.instance.GetSkillEnchantAbility(packet.enchantAbilityId);
+				if (abilityInfo != null)
+				{
+					int abilityValue = 0;
+					// The first two ability values are added only to decide whether to show the
+					// buff alert. Both are then formatted into the text.
+					for (int i = 0; i < 2; ++i)
+					{
+						abilityValue += abilityInfo.abilityValue[i];
+					}
+
+					if (abilityValue > 0)
+					{
+						GamePlayer gPlayer = GetPlayInfo(playerID);
+						GameObject goAlert = util.FindChildRecursive(gPlayer.HUD.transform, "INGAME_ALERT_ITEM_STATUS_SKILL_ABILITYBUFF_HUD", false).gameObject;
+						goAlert.SetActive(true);
+
+						UILabel uiLabel = util.FindChildRecursive(goAlert.transform, "text_02", false).gameObject.GetComponent<UILabel>();
+						uiLabel.text = string.Format(StringManager.Instance().GetString(abilityInfo.descStringIndex, null), abilityInfo.abilityValue[0], abilityInfo.abilityValue[1]);
+
+						Animation alertAnimation = goAlert.GetComponent<Animation>();
+						yield return StartCoroutine(util.WaitAnimation(alertAnimation, "ingame_alert_item_skill_abilitybuff_hud_in"));
+						yield return StartCoroutine(util.WaitAnimation(alertAnimation, "ingame_alert_item_skill_abilitybuff_hud_out"));
+						goAlert.SetActive(false);
+					}
+				}
+			}
+
+			if (_uiMsgCharm != null && packet.isCharSkill == false)
+			{
+				_uiMsgCharm.ToggleActive(false);
+			}
+		}
+		else
+		{
+			// Failed skill uses by others animate nothing. That return also skips hiding the
+			// drawn-card icon at the end.
+			if (packet.result != 0)
+			{
+				yield break;
+			}
+
+			RefreshSkillHUD(GetPlayers()[playerID].AccountId());
+
+			if (0 < packet.enchantAbilityId)
+			{
+				SKILL_ENCHANT_ABILITY abilityInfo = DataManager.instance.GetSkillEnchantAbility(packet.enchantAbilityId);
+				if (abilityInfo != null)
+				{
+					int abilityValue = 0;
+					for (int i = 0; i < 2; ++i)
+					{
+						abilityValue += abilityInfo.abilityValue[i];
+					}
+
+					if (abilityValue > 0)
+					{
+						_abilityBuffAlert.SetActive(true);
+						UILabel uiLabel = util.FindChildRecursive(_abilityBuffAlert.transform, "text_02", false).gameObject.GetComponent<UILabel>();
+						uiLabel.text = string.Format(StringManager.Instance().GetString(abilityInfo.descStringIndex, null), abilityInfo.abilityValue[0], abilityInfo.abilityValue[1]);
+					}
+				}
+			}
+
+			if (packet.isCharSkill)
+			{
+				util.Find(_goCharSkillAlert, "skillcard_pivot/card/skill_card", false).GetComponent<UIMessageSkillCard>().SetSkillData(skillId, packet.enchantAbilityId);
+				_goCharSkillAlert.SetActive(true);
+				yield return StartCoroutine(util.WaitAnimation(_goCharSkillAlert.GetComponent<Animation>(), string.Format("character_skill_hud_{0}", GetHUDIndex(playerID) + 1)));
+				_goCharSkillAlert.SetActive(false);
+			}
+			else
+			{
+				UIMessageSkillCard drawedCard = _drawedSkillCard.GetComponent<UIMessageSkillCard>();
+				drawedCard.SetSkillData(skillId, packet.enchantAbilityId);
+				_drawedSkillCard.SetActive(true);
+				yield return StartCoroutine(drawedCard.HudUseCardAnimation(GetHUDIndex(playerID) + 1, packet.isActiveInfinity));
+			}
+
+			// The shared ability alert stays up for the whole animation and is hidden only here.
+			_abilityBuffAlert.SetActive(false);
+		}
+
+		// This runs on every path except the early failure return for others.
+		_drawedSkillCard.GetComponent<UIMessageSkillCard>()._icon.gameObject.SetActive(false);
+	}
+
+	//==================================================
+	// Method
+	//==================================================
+	void Close()
+	{
+		_characters.Clear();
+	}
+
+	IEnumerator PlayBlockSelfUpgrade(Animation building, Animation block, Animation ground, string ani1, string ani2, string ani3, string ani4)
+	{
+		yield return StartCoroutine(util.WaitAnimation(building, ani1));
+		yield return StartCoroutine(util.WaitThreeAnimation(building, ani2, block, ani3, ground, ani4));
+	}
+
+	//==================================================
+	// UI
+	//==================================================
+	public void OnDiceButton(float guageValue, bool isForce)
+	{
+		// The phase changes and the dice button is locked straight away, so the player cannot send
+		// a second throw before the server answers.
+		CurTurnPhase = TURN_PHASE.DICE_PHASE;
+		_skillCardOwnerHud.ProcessSkillCardActive();
+
+		// UseDummyServer routes the action to a local test server, and the same pattern is used
+		// below.
+		if (UseDummyServer)
+		{
+			DummyServer.DiceProcess();
+		}
+		else
+		{
+			NetworkProcess.Instance().Send_CG_THROW_DICE(guageValue, isForce);
+		}
+
+		_diceControl.ButtonEnable(false);
+		ShowBlockTollUIByDice(false);
+		if (IsOwnerTurn())
+		{
+			ShowBlockTollUI(false);
+		}
+	}
+
+	/// <summary>
+	/// 스킬 카드를 사용하지 않고 버리는 경우
+	/// </summary>
+	/// <param name="skillIdx"> skill idx</param>
+	public void OnRemoveSkillCard(int skillIdx)
+	{
+		// With the dummy server the card is removed locally straight away. Otherwise removal waits
+		// for the server's GC_REMOVE_SKILL_CARD.
+		if (UseDummyServer)
+		{
+			Player myPlayer = GetPlayer(CurrentMyPlayerID);
+			myPlayer.RemoveSkillCard(skillIdx);
+		}
+		else
+		{
+			NetworkProcess.Instance().Send_CG_REMOVE_SKILLCARD(skillIdx);
+		}
+	}
+
+	public void OnUseSkillCard(int skillIndex, int skillID, int targetBlockID, long targetPlayerID, bool isCharSkill)
+	{
+		if (UseDummyServer)
+		{
+			DummyServer.UseSkillCard(skillID, targetBlockID, targetPlayerID);
+			// Only the dummy path unlocks the roll button here.
+			RollButtonLock(false);
+		}
+		else
+		{
+			NetworkProcess.Instance().Send_CG_USE_SKILLCARD(skillIndex, skillID, targetBlockID, targetPlayerID, isCharSkill);
+		}
+
+		// Character skills keep the current phase and the skill-card HUD.
+		if (isCharSkill == false)
+		{
+			_skillCardOwnerHud.ProcessSkillCardActive();
+			CurTurnPhase = TURN_PHASE.SKILL_PHASE;
+		}
+
+		ShowBlockTollUIByDice(false);
+		ShowBlockTollUI(false);
+
+		// Toll toggling stays off from here; it is not re-enabled in this method.
+		UIBtnToggleTolls.isEnabled = false;
+
+		if (_uiMsgCharm != null && isCharSkill == false)
+		{
+			_uiMsgCharm.ToggleActive(false);
+		}
+	}
+
+	public void OnUseBuyout(bool need, int blockID)
+	{
+		if (UseDummyServer)
+		{
+			DummyServer.BuyoutResultProcess(need, blockID);
+		}
+		else
+		{
+			NetworkProcess.Instance().Send_CG_BUYOUT(need, blockID);
+		}
+	}
+
+	public void OnUseBetting(int bettingType, int blockID)
+	{
+		if (UseDummyServer)
+		{
+			DummyServer.BettingResultProcess(bettingType, blockID);
+		}
+		else
+		{
+			NetworkProcess.Instance().Send_CG_BETTING(bettingType, blockID);
+		}
+	}
+
+	/// <summary>
+	/// true : money, else : Free
+	/// </summary>
+	public void OnPrisonBreak(bool byMoney)
+	{
+		if (UseDummyServer)
+		{
+			DummyServer.PrisonBreakResultProcess(byMoney);
+		}
+		else
+		{
+			NetworkProcess.Instance().Send_CG_SELECT_PRISON_BREAK_WAY(byMoney);
+		}
+	}
+
+	public void OnUseLoan(bool use)
+	{
+		if (UseDummyServer)
+		{
+			DummyServer.LoanResultProcess(use);
+		}
+		else
+		{
+			NetworkProcess.Instance().Send_CG_LOAN(use);
+		}
+	}
+
+	public void OnMiniBattleSelect(int select)
+	{
+		if (UseDummyServer)
+		{
+			P_GC_MINI_BATTLE_RESULT patcket = new P_GC_MINI_BATTLE_RESULT();
+			patcket.type = (int)PACKET_TYPE.GC_MINI_BATTLE_RESULT;
+			// The fake result puts the choice on player 1 and adds player 2 with 100000000. Slots
+			// 2 and 3 are empty (-1). It is fed back through Receiver like a server packet.
+			patcket.playerID = 1;
+			patcket.resultList[0] = new MINI_BATTLE_RESULT_PLAYER_INFO();
+			patcket.resultList[0]._playerId = 1;
+			patcket.resultList[0]._select = select;
+			patcket.resultList[0]._amount = 0;
+
+			for (int i = 1; i < 4; ++i)
+			{
+				patcket.resultList[i] = new MINI_BATTLE_RESULT_PLAYER_INFO();
+
+				if (i == 1)
+					patcket.resultList[i]._playerId = 2;
+				else
+					patcket.resultList[i]._playerId = -1;
+
+				patcket.resultList[i]._select = 0;
+				patcket.resultList[i]._amount = 100000000;
+			}
+
+			// This packet is not a PACKET_GAME_BASE subtype that Receiver dispatches on its own,
+			// so it only goes through the type branches and is otherwise ignored.
+			Receiver((int)PACKET_TYPE.GC_MINI_BATTLE_RESULT, patcket);
+		}
+		else
+		{
+			NetworkProcess.Instance().Send_CG_MINI_BATTLE_SELECT(select);
+		}
+	}
+
+	public void OnSelectDrawCardIdx(int select)
+	{
+		if (UseDummyServer == false)
+		{
+			NetworkProcess.Instance().Send_CG_DRAW_SELECT_CARD(select);
+		}
+	}
+
+	public void OnExit(bool useRankShield = false)
+	{
+		if (UseDummyServer == false)
+		{
+			// Observers leave the room; players send an exit, which may use a rank shield.
+			if (GameGlobal.Instance().isObserverMode)
+			{
+				NetworkProcess.Instance().Send_CO_LEAVE_ROOM();
+			}
+			else
+			{
+				NetworkProcess.Instance().Send_CG_EXIT_PLAY(useRankShield);
+			}
+		}
+		else
+		{
+			// 모험모드 테스트 중일 경우 패킷이 오지 않아도 나가진 경우
+			if (StorymodeManager.Instance._isPlaying)
+			{
+				StorymodeManager.Instance.ForceExitInGame();
+				if (StorymodeManager.Instance._isTutorial)
+				{
+					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
+				}
+				// 메인 모험모드
+				else if (GameGlobal.Instance()._storymodeInfo._selectedMainPhase == 1)
+				{
+					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_STORYMODE, false, false, false);
+				}
+				// 변방 모험모드
+				else if (GameGlobal.Instance()._storymodeInfo._selectedMainPhase > 1)
+				{
+					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_STORYMODE_SUB, false, false, false);
+				}
+				else
+				{
+					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
+				}
+			}
+			else
+			{
+				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
+			}
+		}
+	}
+
+	public void OnEmoticon(int emotionType)
+	{
+		if (UseDummyServer == false)
+		{
+			NetworkProcess.Instance().Send_CG_EMOTICON(emotionType);
+		}
+	}
+
+	// 빠른 진행 버튼
+	public void OnAutoPlay(bool on)
+	{
+		if (on)
+		{
+			IsAutoPlay = true;
+
+			StartCoroutine(ShowStopAutoPlayButton(IsAutoPlay));
+
+			_diceControl.AutoThrowCount = 0;
+		}
+		else
+		{
+			if (IsLoadEnd)
+			{
+				// Only one turning-off request per game is kept; later calls return before
+				// anything is sent.
+				if(_autoPlayOffCalledTurn != -1)
+                {
+					return;
+				}
+
+				util.Find(_uiBtnStopAutoPlay, "main/btn_auto_progress", false).SetActive(false);
+				util.Find(_uiBtnStopAutoPlay, "main/btn_auto_progress_wait", false).SetActive(true);
+
+				// The cycle when turning off was requested is stored; -1 means none is pending.
+				_autoPlayOffCalledTurn = _gameStatusAlert.RemainedCycle;
+			}
+		}
+
+		// On-requests and the first off-request are both sent with the current remaining cycle.
+		if (UseDummyServer == false)
+		{
+			if (_gameStatusAlert != null)
+			{
+				NetworkProcess.Instance().Send_CG_AUTO_PLAY(_gameStatusAlert.RemainedCycle, on);
+			}
+		}
+	}
+	#endregion
+	#region [ 앞으로/뒤로 타겟카운트 리스트 리턴 ]
+	/// <summary>
+	/// Walks step blocks forward or back from the local player's block and adds every player who is
+	/// not bankrupt on each block passed. Returns the list's total count, which includes any
+	/// entries the list already had.
+	/// </summary>
+	public int GetTargetListForwardOrBack(int step, bool isForward, ref List<long> skillTargetCandidateIdList)
+	{
+		ingame_character currentPlayer = GetIngameCharacter(CurrentMyPlayerID);
+		if (currentPlayer == null)
+			return 0;
+
+		Block target = GetBlock(currentPlayer.CurrentBlock);
+
+		if (target == null)
+			return 0;
+
+		for (int i=0; i< step; ++i)
+		{
+			if (isForward)
+			{
+				if (i == 0)
+				{
+					// The first forward step uses NextAtFirst, which may branch differently from
+					// Next when leaving the start block.
+					target = target.NextAtFirst();
+				}
+				else
+				{
+					target = target.Next();
+				}
+
+			}
+			else
+			{
+				target = target.Prev();
+			}
+
+			// The start block itself is never checked; counting begins at the first block moved
+			// to.
+			foreach (Player player in GetPlayers().Values)
+			{
+				if (player.Bankruptcy == false && player.CurrentBlockId() == target.Id())
+				{
+					skillTargetCandidateIdList.Add(player.AccountId());
+				}
+			}
+		}
+
+		return skillTargetCandidateIdList.Count;
+	}
+	#endregion
+}

@@ -1,0 +1,50 @@
+using LitJson;
+using UnityEngine;
+
+/// <summary>
+/// Prompt text is chosen by map ability ID before the base popup is shown.
+/// </summary>
+public class popup_select_region : popup_base
+{
+	public override void Show()
+	{
+		GameObject gameObject = util.Find(base.gameObject, "popup/Label");
+		if (gameObject != null)
+		{
+			UILabel component = gameObject.GetComponent<UILabel>();
+			if (component != null)
+			{
+				// IDs 9 and 10 hide the whole prompt panel. Other IDs keep the label text as
+				// authored.
+				if (_main.MapLogicInfo.mapAbilityID == 5)
+				{
+					component.text = StringManager.Instance().GetString("summer_map_region_select");
+				}
+				else if (_main.MapLogicInfo.mapAbilityID == 6)
+				{
+					component.text = StringManager.Instance().GetString("champion_map_ability_desc_2");
+				}
+				else if (_main.MapLogicInfo.mapAbilityID == 9)
+				{
+					GameObject gameObject2 = util.Find(base.gameObject, "popup");
+					if (gameObject2 != null)
+					{
+						gameObject2.SetActive(false);
+					}
+				}
+				else if (_main.MapLogicInfo.mapAbilityID == 10)
+				{
+					GameObject gameObject3 = util.Find(base.gameObject, "popup");
+					if (gameObject3 != null)
+					{
+						gameObject3.SetActive(false);
+					}
+				}
+			}
+		}
+		// The base Show runs after the text is set, so the popup appears with the right text
+		// already in place.
+		base.Show();
+		_main.ActiveBaseUI(true);
+	}
+}
