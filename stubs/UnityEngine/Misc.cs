@@ -1,0 +1,442 @@
+// Stand-in for the Unity engine (not Unity's code): Debug and logging, Application, PlayerPrefs (kept in a file),
+// Resources (read from Engine.ResourcesPath), JsonUtility, device stand-ins (Screen, Input, SystemInfo, Handheld,
+// Caching, AssetBundle, Android bridges) that keep values and give neutral answers.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
+
+namespace UnityEngine
+{
+	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
+	public static class Debug
+	{
+		static void Write(LogType type, object message, string stack)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			(type == LogType.Log ? Console.Out : Console.Error).WriteLine((type == LogType.Log ? "" : type + ": ") + text);
+			Application.RaiseLog(text, stack, type);
+		}
+		public static void Log(object message) { Write(LogType.Log, message, StackTraceUtility.ExtractStackTrace()); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message, StackTraceUtility.ExtractStackTrace()); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message) { Write(LogType.Error, message, StackTraceUtility.ExtractStackTrace()); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
+		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+		public static void LogException(Exception exception)
+		{
+			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+		}
+		public static void LogException(Exception exception, Object context) { LogException(exception); }
+		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", StackTraceUtility.ExtractStackTrace()); }
+		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, StackTraceUtility.ExtractStackTrace()); }
+		public static void DrawLine(Vector3 start, Vector3 end) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+		public static void Break() { }
+		public static bool isDebugBuild { get { return true; } }
+	}
+
+	public static class StackTraceUtility
+	{
+		public static string ExtractStackTrace()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (StackFrame f in new StackTrace(1, true).GetFrames())
+			{
+				MethodBase m = f.GetMethod();
+				if (m == null || m.DeclaringType == typeof(StackTraceUtility) || m.DeclaringType == typeof(Debug)) continue;
+				sb.Append(m.DeclaringType != null ? m.DeclaringType.FullName + ":" : "").Append(m.Name).Append("()");
+				if (f.GetFileName() != null) sb.Append(" (at ").Append(f.GetFileName()).Append(':').Append(f.GetFileLineNumber()).Append(')');
+				sb.Append('\n');
+			}
+			return sb.ToString();
+		}
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+	}
+
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceived;
+		public static event LogCallback logMessageReceivedThreaded;
+		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		{
+			logMessageReceived?.Invoke(condition, stackTrace, type);
+			logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+		}
+
+		static string s_PersistentDataPath;
+		// The host sets it to a folder; PlayerPrefs are kept there.
+		public static string persistentDataPath
+		{
+			get { return s_PersistentDataPath ?? (s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "UnityStandIn")); }
+			set { s_PersistentDataPath = value; PlayerPrefs.Reload(); }
+		}
+		public static string dataPath { get; set; } = AppContext.BaseDirectory;
+		public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
+		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+		public static string version { get; set; } = "1.0";
+		public static string identifier { get; set; } = "";
+		public static string productName { get; set; } = "";
+		public static string unityVersion { get { return "stand-in"; } }
+		public static string systemLanguage { get { return CultureInfo.CurrentCulture.EnglishName; } }
+		public static int targetFrameRate { get; set; } = -1;
+		public static bool runInBackground { get; set; }
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static readonly List<string> OpenedUrls = new List<string>();
+		public static void OpenURL(string url) { OpenedUrls.Add(url); Console.WriteLine("OpenURL: " + url); }
+		public static bool QuitRequested { get; private set; }
+		public static void Quit() { if (QuitRequested) return; QuitRequested = true; Engine.Quit(); }
+		public static void Quit(int exitCode) { Quit(); }
+	}
+
+	// Kept in a file "PlayerPrefs.json" under Application.persistentDataPath.
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, JsonElement> s_Values;
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+
+		internal static void Reload() { s_Values = null; }
+		static Dictionary<string, JsonElement> Values
+		{
+			get
+			{
+				if (s_Values != null) return s_Values;
+				s_Values = new Dictionary<string, JsonElement>();
+				if (File.Exists(FilePath))
+					s_Values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)) ?? s_Values;
+				return s_Values;
+			}
+		}
+		static void Set(string key, object v)
+		{
+			Values[key] = JsonSerializer.SerializeToElement(v);
+			Save();
+		}
+		public static void Save()
+		{
+			Directory.CreateDirectory(Application.persistentDataPath);
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
+		}
+		public static void SetInt(string key, int value) { Set(key, value); }
+		public static void SetFloat(string key, float value) { Set(key, value); }
+		public static void SetString(string key, string value) { Set(key, value); }
+		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key, int defaultValue)
+		{
+			JsonElement e;
+			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
+		}
+		public static float GetFloat(string key) { return GetFloat(key, 0f); }
+		public static float GetFloat(string key, float defaultValue)
+		{
+			JsonElement e;
+			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
+		}
+		public static string GetString(string key) { return GetString(key, ""); }
+		public static string GetString(string key, string defaultValue)
+		{
+			JsonElement e;
+			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
+		}
+		public static bool HasKey(string key) { return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
+		public static void DeleteAll() { Values.Clear(); Save(); }
+	}
+
+	public class TextAsset : Object
+	{
+		readonly byte[] m_Bytes;
+		public TextAsset() : this("") { }
+		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+		public byte[] bytes { get { return m_Bytes; } }
+		public string text
+		{
+			get
+			{
+				int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+			}
+		}
+		public override string ToString() { return text; }
+	}
+
+	// Reads Engine.ResourcesPath. A TextAsset comes from a file found by the path with any extension;
+	// anything else that is asked for is a blank placeholder named by the path.
+	public static class Resources
+	{
+		static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+
+		static string FindFile(string path)
+		{
+			string full = Path.Combine(Engine.ResourcesPath, path.Replace('\\', '/'));
+			string dir = Path.GetDirectoryName(full), name = Path.GetFileName(full);
+			if (!Directory.Exists(dir)) return null;
+			foreach (string f in Directory.GetFiles(dir, name + ".*"))
+				if (Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta")) return f;
+			return File.Exists(full) ? full : null;
+		}
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string key = systemTypeInstance.FullName + ":" + path;
+			Object o;
+			if (s_Loaded.TryGetValue(key, out o) && Object.Alive(o)) return o;
+			string file = FindFile(path);
+			if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && file != null && systemTypeInstance != typeof(Object))
+				o = new TextAsset(File.ReadAllBytes(file));
+			else if (systemTypeInstance == typeof(Object) && file != null && IsText(file))
+				o = new TextAsset(File.ReadAllBytes(file));
+			else
+				o = Placeholder(systemTypeInstance, path);
+			if (o == null) return null;
+			o.name = Path.GetFileName(path);
+			s_Loaded[key] = o;
+			return o;
+		}
+
+		static bool IsText(string file)
+		{
+			string e = Path.GetExtension(file).ToLowerInvariant();
+			return e == ".txt" || e == ".bytes" || e == ".json" || e == ".xml" || e == ".csv" || e == ".html" || e == ".htm" || e == ".yaml";
+		}
+
+		static Object Placeholder(Type type, string path)
+		{
+			if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(Path.GetFileName(path), true);
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = new GameObject(Path.GetFileName(path), true);
+				return go.AddComponent(type);
+			}
+			if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(2, 2);
+			if (type == typeof(TextAsset)) return null;
+			if (type.IsAbstract) return null;
+			return (Object)Activator.CreateInstance(type, true);
+		}
+
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			List<T> l = new List<T>();
+			foreach (Object o in LoadAll(path, typeof(T))) l.Add((T)o);
+			return l.ToArray();
+		}
+		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			List<Object> l = new List<Object>();
+			string dir = Path.Combine(Engine.ResourcesPath, path);
+			if (Directory.Exists(dir))
+			{
+				foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+				{
+					if (f.EndsWith(".meta")) continue;
+					string rel = Path.GetRelativePath(Engine.ResourcesPath, f);
+					rel = Path.Combine(Path.GetDirectoryName(rel), Path.GetFileNameWithoutExtension(rel)).Replace('\\', '/');
+					Object o = Load(rel, systemTypeInstance);
+					if (o != null) l.Add(o);
+				}
+			}
+			return l.ToArray();
+		}
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+		public static void UnloadAsset(Object assetToUnload) { }
+	}
+
+	// Public fields and [SerializeField] fields, as JSON (properties are not written).
+	public static class JsonUtility
+	{
+		static JsonSerializerOptions Options(bool pretty)
+		{
+			DefaultJsonTypeInfoResolver r = new DefaultJsonTypeInfoResolver();
+			r.Modifiers.Add(ti =>
+			{
+				if (ti.Kind != JsonTypeInfoKind.Object) return;
+				for (int i = ti.Properties.Count - 1; i >= 0; i--)
+					if (!(ti.Properties[i].AttributeProvider is FieldInfo)) ti.Properties.RemoveAt(i);
+				foreach (FieldInfo f in ti.Type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+				{
+					if (f.GetCustomAttribute<SerializeField>() == null) continue;
+					JsonPropertyInfo p = ti.CreateJsonPropertyInfo(f.FieldType, f.Name);
+					FieldInfo fi = f;
+					p.Get = o => fi.GetValue(o);
+					p.Set = (o, v) => fi.SetValue(o, v);
+					ti.Properties.Add(p);
+				}
+			});
+			return new JsonSerializerOptions { IncludeFields = true, WriteIndented = pretty, TypeInfoResolver = r };
+		}
+		static readonly JsonSerializerOptions s_Compact = Options(false), s_Pretty = Options(true);
+
+		public static string ToJson(object obj) { return ToJson(obj, false); }
+		public static string ToJson(object obj, bool prettyPrint)
+		{
+			if (obj == null) return "";
+			return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Compact);
+		}
+		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+		public static object FromJson(string json, Type type)
+		{
+			if (string.IsNullOrEmpty(json)) return null;
+			return JsonSerializer.Deserialize(json, type, s_Compact);
+		}
+		public static void FromJsonOverwrite(string json, object objectToOverwrite)
+		{
+			object v = FromJson(json, objectToOverwrite.GetType());
+			foreach (FieldInfo f in objectToOverwrite.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				f.SetValue(objectToOverwrite, f.GetValue(v));
+		}
+	}
+
+	public static class GUIUtility
+	{
+		public static string systemCopyBuffer { get; set; } = "";
+	}
+
+	public static class SystemInfo
+	{
+		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+		public static string deviceModel { get; set; } = "PC";
+		public static string deviceName { get { return Environment.MachineName; } }
+		public static string deviceUniqueIdentifier { get; set; } = "standin-device";
+		public static int systemMemorySize { get { return 4096; } }
+		public static string graphicsDeviceName { get { return "none"; } }
+	}
+
+	public static class Screen
+	{
+		public static int width { get; set; } = 1280;
+		public static int height { get; set; } = 720;
+		public static float dpi { get; set; } = 96f;
+		public static bool fullScreen { get; set; }
+		public static int sleepTimeout { get; set; }
+		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+	}
+
+	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public TouchPhase phase { get; set; }
+		public int tapCount { get; set; }
+	}
+
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		Mouse0 = 323, Mouse1, Mouse2
+	}
+
+	// No input device: nothing is pressed or touched.
+	public static class Input
+	{
+		public static Vector3 mousePosition { get; set; }
+		public static int touchCount { get { return 0; } }
+		public static Touch[] touches { get { return new Touch[0]; } }
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static bool anyKey { get { return false; } }
+		public static bool anyKeyDown { get { return false; } }
+		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKey(string name) { return false; }
+		public static bool GetKeyDown(string name) { return false; }
+		public static bool GetKeyUp(string name) { return false; }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static float GetAxis(string axisName) { return 0f; }
+	}
+
+	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+	public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
+
+	public static class Handheld
+	{
+		public static void Vibrate() { }
+		public static bool PlayFullScreenMovie(string path) { return true; }
+		public static bool PlayFullScreenMovie(string path, Color bgColor) { return true; }
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return true; }
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return true; }
+	}
+
+	public static class Caching
+	{
+		public static bool ready { get { return true; } }
+		public static bool compressionEnabled { get; set; } = true;
+		public static bool CleanCache() { return true; }
+	}
+
+	// No bundles are built: a loaded bundle holds nothing.
+	public class AssetBundle : Object
+	{
+		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
+		public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle(); }
+		public bool Contains(string name) { return false; }
+		public string[] GetAllAssetNames() { return new string[0]; }
+		public Object LoadAsset(string name) { return null; }
+		public T LoadAsset<T>(string name) where T : Object { return null; }
+		public Object LoadAsset(string name, Type type) { return null; }
+		public Object[] LoadAllAssets() { return new Object[0]; }
+		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
+		public Object[] LoadAllAssets(Type type) { return new Object[0]; }
+		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
+	}
+
+	// No Java VM: calls do nothing and answer default values.
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+		public void Call(string methodName, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public void CallStatic(string methodName, params object[] args) { }
+		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public T Get<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return default(T); }
+		public void Set<T>(string fieldName, T val) { }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	public class AndroidJavaProxy
+	{
+		public readonly string javaInterfaceName;
+		public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
+	}
+}
