@@ -2,12 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ClientDataInfoBeta;
-using Network;
 using GodLib;
-using Text.stringArg;
-using Define.StringResource;
-using MStringExtensions;
 
 public class COMPLETE_complete_item_main_continue : MonoBehaviour {
     UILabel _uiLabelMakeItemName;

@@ -1,9 +1,6 @@
-using Packet_GC;
+using static Packet_GC;
 using System;
-using TMPro;
-using UILib;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class ChannelSceneMessage : SceneMessageEx
 {

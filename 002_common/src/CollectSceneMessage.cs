@@ -1,4 +1,4 @@
-using Packet_GC;
+using static Packet_GC;
 using UnityEngine;
 
 public class CollectSceneMessage : SceneMessageEx

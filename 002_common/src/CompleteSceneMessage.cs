@@ -1,3 +1,4 @@
+using GodLib;
 /** 
  * @brief @~korean 컴플리트 씬에서 발생하는 메시지를 처리하는 클래스 
  * @~english Class that process message received on completed scene

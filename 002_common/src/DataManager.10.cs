@@ -160,7 +160,7 @@ public partial class DataManager : MonoBehaviour
     public bool IsActiveHotTime()
     {
         // A single HT_NONE row marks hot time as off, even if other rows carry active types.
-        if(_hottime_Setting_list.Exists(x => x.type == (int)Define.HOT_TIME_TYPE.HT_NONE))
+        if(_hottime_Setting_list.Exists(x => x.type == (int)Define.HOTTIME_EVENT_TYPE.HT_EVENT_NONE))
         {
             return false;
         }
@@ -478,7 +478,7 @@ public partial class DataManager : MonoBehaviour
             USER_ITEM_OTHER item_other = new USER_ITEM_OTHER();
             // seq -1 marks a book entry that is not an owned item.
             item_other.seq = -1;
-            item_other.itemtype = (int)Define.E_ITEM_TYPE.I_TIME_BOX;
+            item_other.itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_TIMEBOX;
             item_other.iteminfo_ID = it.Current.Value.itemInfoID;
             timeBoxList.Add(TimeBox.Create(item_other));
         }

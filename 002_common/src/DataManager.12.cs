@@ -4,6 +4,7 @@ using System.IO;
 using System;
 
 using common.def;
+using siege = common.def.siege;
 
 public partial class DataManager : MonoBehaviour {
     #region Siege

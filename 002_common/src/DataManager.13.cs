@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GodLib;
 using System.IO;
-using GameMenu;
-using GameOption;
 using System.Linq;
 
 public partial class DataManager : MonoBehaviour {

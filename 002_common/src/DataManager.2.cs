@@ -2,12 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using UILib;
-using Shop;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using Protocol;
 using GodLib;
 using common.def;
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using GodLib;
-using GameStat;
 
 public partial class DataManager : MonoBehaviour {
     public bool isLoad = false;

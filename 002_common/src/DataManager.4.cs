@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.IO;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
-using MiniJSON;
-using GodLesserUI;
 
 public partial class DataManager : MonoBehaviour 
 {

@@ -3,10 +3,8 @@ using System;
 using System.IO;
 using GodLib;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Linq;
 using LitJson;
-using Newtonsoft.Json.Linq;
 
 public partial class DataManager : MonoBehaviour
 {

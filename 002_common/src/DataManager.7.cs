@@ -4,7 +4,6 @@ using System.IO;
 using GodLib;
 using System.Security.Cryptography;
 using System;
-using DebugUtility;
 
 public partial class DataManager : MonoBehaviour
 {

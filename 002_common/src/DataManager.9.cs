@@ -1,6 +1,4 @@
 using UnityEngine;
-using dbg;
-using Mabinogi;
 using GodLib;
 using System;
 using System.Collections.Generic;
@@ -8,7 +6,6 @@ using System.IO;
 using System.Linq;
 
 
-using Network;
 
 public partial class DataManager : MonoBehaviour
 {

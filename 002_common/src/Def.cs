@@ -4,11 +4,9 @@ using System;
 using System.IO;
 using SimpleJSON;
 using Newtonsoft.Json;
-using GodLib.Linq;
 using common;
 using common.def;
 using common.def.siege;
-using com.mansion.randommapmanager;
 
 public class ITEM_SKILL_ENCHANT_TICKET
 {

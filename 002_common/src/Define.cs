@@ -653,6 +653,9 @@ public class Define
     ABILITY_DEFENCE_WINNING = 71,   // 특능71
     ABILITY_DEFENCE_SLOW = 72,   // 특능72
     ABILITY_INC_DICECONTROL_BY_GET_CITY = 73,
+    ABILITY_COIN_GAIN_UP = 74,           // dice ability (POPUP_dice_dust_compose)
+    ABILITY_TYPE_DICE_TIME_EVENT = 75,   // dice ability raised by the dice event buff
+    MOVE_ALPHABET_VALUE = 76,            // character ability (popup_player_info)
 
     // 캐릭터 기본 능력치 상승
     ABILITY_ALL_CHAR_STAT = 9999,
@@ -1566,5 +1569,222 @@ public class Define
 		HT_EVENT_EXP = 4,							// 경험치
 		HT_EVENT_GUILD_POINT = 5,			// 길드포인트
 		HT_EVENT_DROP_SETTING_ID = 6,			// 확률변경표
+	}
+
+	// ---------------------------------------------------------------------------------------------
+	// Nested types the callers name as Define.X. Values come from the code that reads or writes the
+	// same data where it shows them; the others take values that meet no other value of their field.
+	// ---------------------------------------------------------------------------------------------
+
+	public enum VIP_LEVEL
+	{
+		LEVEL_1 = 1,
+		LEVEL_2 = 2,
+		LEVEL_3 = 3,
+		LEVEL_4 = 4,
+		LEVEL_5 = 5,
+		LEVEL_6 = 6,
+		LEVEL_7 = 7,
+		LEVEL_8 = 8,
+		LEVEL_9 = 9,
+	}
+
+	// USER_WINNING_STREAK_INFO.state; any other state is a finished run (GUIwinningStreak).
+	public enum USER_WINNING_STREAK_STATE
+	{
+		USER_WINNING_STREAK_STATE_GOING = 1,
+		USER_WINNING_STREAK_STATE_LOST = 2,
+	}
+
+	// REWARD_ITEM_INFO.reward_ItemType values (ITEM_TYPE) under the joy mall's names: its character
+	// and skill card rewards are the tickets that key the hot-deal tables.
+	public static class REWARD_ITEM_TYPE
+	{
+		public const int CHARACTER = (int)ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET;
+		public const int SKILLCARD = (int)ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET;
+		public const int SKILLCARD_BASIC = (int)ITEM_TYPE.ITEM_TYPE_SKILLCARD;
+		public const int REWARD_INFO_TYPE_ITEM_GOODS = (int)ITEM_TYPE.ITEM_TYPE_GOODS;
+	}
+
+	// Mission rval: 1 once the reward is taken (ITEM_mission sets it).
+	public enum USER_MISSION_STATE
+	{
+		MS_COMPLETE = 1,
+	}
+
+	public enum CHARACTER_ABILITY
+	{
+		QUEST_REWARD_BUFF = 78,
+	}
+
+	// Index into the promotion character's clip list: good, bad, idle_random, build.
+	public enum CHARACTER_ACTION
+	{
+		BUILD = 3,
+	}
+
+	public class Character
+	{
+		// equip_flag of an owned character: 1 is equipped.
+		public enum EQUIP_FLAG
+		{
+			ON = 1,
+		}
+	}
+
+	// Goods grade offset of the event stat buff lookup (StringManager uses grade + 2).
+	public enum DBCOL
+	{
+		GRADE_PASSIVE = 2,
+	}
+
+	public enum DEFINE
+	{
+		REWARDITEM_MAX = 5,		// RANK_REWARD_INFO_LADDER_GROUP.rewardItemInfo length
+	}
+
+	// Effect slot of DICE_EFFECT for the lobby dice display (POPUP_dice_dust_compose uses 5).
+	public enum DICE_ROLL_TYPE
+	{
+		LOBBY_IDLE = 5,
+	}
+
+	public enum GACHA_TYPE
+	{
+		EGG = 100,
+	}
+
+	// USER_GAME_RECORD.lastType: 0 is reset after it is shown, 1 is a disconnect (joy recovery).
+	public enum GAME_END_TYPE
+	{
+		GET_NORMAL = 0,
+		GET_DISCONNECTED = 1,
+		GET_GIVEUP = 2,
+	}
+
+	// Time box effect grade: 3 fantastic, 2 great, others good (ITEM_TimeBoxEquipSlot).
+	public enum GIFTPOINT_TIMEBOX_EFFECT_GRADE
+	{
+		MEDIUM = 2,
+	}
+
+	// Rows of DataManager._globalDataList: 5 is the social point cap, 9 the friend cap (the
+	// community popup); the gift charge time takes row 8, a row no other code reads.
+	public enum GLOBALDATA
+	{
+		SOCIAL_GIFT_CHARGE_MAX_COUNT = 5,
+		SOCIAL_GIFT_CHARGE_TIME = 8,
+		SOCIAL_FIREND_MAX_COUNT = 9,
+	}
+
+	public enum GUILD_EMBLEM_BUFF_CONDITION
+	{
+		BASIC = 0,
+		RANK_MATCH = 1,
+		TEAM_RANK_MATCH = 2,
+	}
+
+	public enum TITLE_ABILITY_CONDITION
+	{
+		TAC_NORMAL = 0,
+		TAC_GUILD = 1,
+		TAC_MULTI_TEAM = 2,
+	}
+
+	// Instance item slot that ignores the free-instance privilege (NetworkProcess.Send_CG_JOIN_HOST).
+	public enum INSTANCE_SLOT_INDEX
+	{
+		IDX_DICE_ITEM = 3,
+	}
+
+	// ItemProbabilityData.infoType: ticket rows are 0, item rows carry the ticket's ITEM_TYPE and
+	// the dice count rows 18 (POPUP_popup_probability).
+	public enum ItemInfoType
+	{
+		RANDOM = 0,
+		PROBABILITY = -2,
+		PERIOD = -4,
+		JUST_INSTANT = -5,
+		ITEM_DICE = (int)ITEM_TYPE.ITEM_TYPE_DICE,
+		CHAR = (int)ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET,
+		SKILL = (int)ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET,
+		DICE_COUNT_REWARD = (int)ITEM_TYPE.ITEM_TYPE_DICE_DUST,
+		ITEM_GOODS = (int)ITEM_TYPE.ITEM_TYPE_GOODS_TICKET,
+	}
+
+	// Title rows are drawn as ItemInfoType.PROBABILITY; -3 is the empty filler after a title.
+	public enum POPUP_PROBABILITY_TYPE
+	{
+		PPT_TITLE_EMPTY = -3,
+		PPT_TITLE_DICE = ItemInfoType.PROBABILITY,
+		PPT_TITLE_COUNT = ItemInfoType.PROBABILITY,
+	}
+
+	public enum NUMBER
+	{
+		ZERO = 0,
+		THREE = 3,
+	}
+
+	// Kind of a guild shop entry for the match: 0 unused, 1 buy (buff id), 2 use owned (seq).
+	public enum PURCHASE_ITEM_TYPE
+	{
+		TYPE_BUY = 1,
+		TYPE_ITEM = 2,
+	}
+
+	public enum PlayerCount
+	{
+		TWO = 2,
+		THREE = 3,
+		FOUR = 4,
+	}
+
+	// Number of equipped skill slots (USER_EQUIP_ITEM_SKILL_LIST.skillList).
+	public enum SKILL_KEYWORD
+	{
+		NONE = 9,
+	}
+
+	public enum SKILL_SEASON
+	{
+		SEASON_2014SUMMER = 2014,
+	}
+
+	// Skill script types named by the skill descriptions (StringManager).
+	public enum SKILL_TYPE
+	{
+		DONATE_MONEY_BY_PERCENT = 1001,
+		DONATE_MONEY_BY_PERCENT_SOME,
+		DONATE_RANK_POINT_BY_PERCENT,
+		DONATE_POST_BY_PERCENT,
+		DONATE_POST_BY_PERCENT_MY_SPACE,
+		DONATE_TAX_MONEY_BY_PERCENT,
+		RECEIVE_MONEY,
+		FREE_SHOPPING_BY_MONEY_AND_BLOCK,
+		FREE_SHOPPING_BY_MONEY,
+		DONATE_MONEY_BY_INCREASE_INVESTMENT,
+		CONSUME_SKILL_POINT_BY_PERCENT,
+		CHANGE_NEXT_TURN_GRADE_FROM_BASE_MONEY,
+		DONATE_TAX_MONEY_BASE_RECENTLY_AMOUNT_OF_LOSSES,
+		DONATE_MONEY_BY_TARGET_TRIP_COST_DISCOUNT,
+		DONATE_MONEY_ONCE_TARGET_TRIP_COST_DISCOUNT,
+		DONATE_CURRUNT_COST_BECAUSE_CURRUNT_POS,
+		CALCULATE_HOOKED_SKILL_USER,
+		DONATE_MONEY_BY_ROLLED_INDEX,
+		DONATE_MONEY_BY_BATTLE_COUNT,
+		DONATE_FROM_TARGET_INFO,
+		DOBLE_ATTACK_RAND_ONE,
+	}
+
+	// VIP grade 1 is the normal user (ITEM_mileage_oldmall shows VIP above 1).
+	public enum VIP_GRADE
+	{
+		NORMAL_USER = 1,
+	}
+
+	// Day of week, only used to compare two casts.
+	public enum Week
+	{
 	}
 }

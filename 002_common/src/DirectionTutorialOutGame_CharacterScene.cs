@@ -238,7 +238,7 @@ public class DirectionTutorialOutGame_CharacterScene : DirectionTutorialOutGame
 
 		GUIcharacter guiCharacter = _scene._CurrentRoot as GUIcharacter;
 
-		if (packet.type == (int)PACKET_ID.GC_USE_TUTORIAL)
+		if (packet.type == (int)Packet_GC.PACKET_GC.GC_USE_TUTORIAL)
 		{
 			P_GC_USE_TUTORIAL	recvP = (P_GC_USE_TUTORIAL)packet;
 			
@@ -290,7 +290,7 @@ public class DirectionTutorialOutGame_CharacterScene : DirectionTutorialOutGame
 			}
 
 		}
-		else if(packet.type == (int)PACKET_ID.GC_CHARACTER_LIST)
+		else if(packet.type == (int)Packet_GC.PACKET_GC.GC_USER_ITEM_CHARACTER_LIST)
 		{
 			return true;
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 using System;
 
 //아웃게임 다이렉션 튜토리얼
@@ -36,7 +35,7 @@ public class DirectionTutorialOutGame_DiceScene : DirectionTutorialOutGame
         if (false == base.OnRecvPacket(packet))
             return false;
 
-        if (packet.type == (int)PACKET_ID.GC_USE_TUTORIAL)
+        if (packet.type == (int)Packet_GC.PACKET_GC.GC_USE_TUTORIAL)
         {
             P_GC_USE_TUTORIAL recvP = (P_GC_USE_TUTORIAL)packet;
 
@@ -71,7 +70,7 @@ public class DirectionTutorialOutGame_DiceScene : DirectionTutorialOutGame
                 return true;
             }
         }
-        else if (packet.type == (int)PACKET_ID.GC_DICE_LIST)
+        else if (packet.type == (int)Packet_GC.PACKET_GC.GC_USER_ITEM_DICE_LIST)
         {
             return true;
         }

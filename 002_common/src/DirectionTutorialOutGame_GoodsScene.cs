@@ -109,7 +109,7 @@ public class DirectionTutorialOutGame_GoodsScene : DirectionTutorialOutGame
         if (false == base.OnRecvPacket(packet))
             return false;
 
-        if (packet.type == (int)PACKET_ID.GC_USE_TUTORIAL)
+        if (packet.type == (int)Packet_GC.PACKET_GC.GC_USE_TUTORIAL)
         {
             P_GC_USE_TUTORIAL recvP = (P_GC_USE_TUTORIAL)packet;
 
@@ -144,7 +144,7 @@ public class DirectionTutorialOutGame_GoodsScene : DirectionTutorialOutGame
 			}
 
 		}
-		else if(packet.type == (int)PACKET_ID.GC_GOODS_LIST)
+		else if(packet.type == (int)Packet_GC.PACKET_GC.GC_USER_ITEM_GOODS_LIST)
 		{		
 		}
 

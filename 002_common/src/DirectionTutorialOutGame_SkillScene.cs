@@ -238,7 +238,7 @@ public class DirectionTutorialOutGame_SkillScene : DirectionTutorialOutGame
 
                 packet.userItemOther.seq = long.MaxValue - 1;
                 packet.userItemOther.iteminfo_ID = 1;
-                packet.userItemOther.itemtype = (int)ITEM_OTHER.TYPE.SKILL_TICKET;
+                packet.userItemOther.itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLENCHANT_TICKET;
                 packet.userItemOther.value = 0;
 
                 guiSkill.OnReceive_GC_ENCHANT_SKILL_ABILITY_CHANGE(packet);
@@ -260,7 +260,7 @@ public class DirectionTutorialOutGame_SkillScene : DirectionTutorialOutGame
 
         GUIskill guiSkill = _scene._CurrentRoot as GUIskill;
 
-        if (packet.type == (int)PACKET_ID.GC_USE_TUTORIAL)
+        if (packet.type == (int)Packet_GC.PACKET_GC.GC_USE_TUTORIAL)
         {
             P_GC_USE_TUTORIAL recvP = (P_GC_USE_TUTORIAL)packet;
 

@@ -45,7 +45,7 @@ public class DirectionTutorialOutGame_TimeboxScene : DirectionTutorialOutGame
 		if(false == base.OnRecvPacket(packet))
 			return false;
 		
-		if (packet.type == (int)PACKET_ID.GC_USE_TUTORIAL)
+		if (packet.type == (int)Packet_GC.PACKET_GC.GC_USE_TUTORIAL)
 		{
 			P_GC_USE_TUTORIAL	recvP = (P_GC_USE_TUTORIAL)packet;
 			TUTORIAL_INFO tut = DataManager.instance.GetTutorial ("tutorial_timebox_equip");

@@ -1,4 +1,3 @@
-using GODGameRule;
 using GodLib;
 using SimpleJSON;
 using System;
@@ -8,7 +7,6 @@ using UnityEngine;
 using ObveVik;
 using Welmeza;
 using Welmeza.Billing;
-using CjLib;
 
 /// <summary>
 /// 조이플 빌링 컨트롤러 - 

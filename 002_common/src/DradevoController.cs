@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using GodLib;
-using ResourceManager;
+using static ResourceManager;
 using Ev;
 using ObveVik;
 

@@ -1,5 +1,4 @@
 using System;
-using ClientCommon;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,4 @@
 using System.Collections;
-using ClientCommon;
-using ClientCommonMod;
 using UnityEngine;
 
 /// <summary>

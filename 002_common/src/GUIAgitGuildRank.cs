@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using common.def.siege;
 using common.dto;
-using common.msg.sg2c;
+using static common.msg.sg2c;
 using UnityEngine;
 
 public class GUIAgitGuildRank : MonoBehaviour

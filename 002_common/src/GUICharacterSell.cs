@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Define;
+using static Define;
 using GodLib;
 using System;
 

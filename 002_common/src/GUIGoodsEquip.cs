@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Packet;
+using static Packet;
 using UnityEngine;
 
 public class GUIGoodsEquip : MonoBehaviour

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Packet;
+using static Packet;
 using UnityEngine;
 
 /// <summary>

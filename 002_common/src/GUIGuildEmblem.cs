@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameDefine;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -384,7 +383,7 @@ public class GUIGuildEmblem :  MonoBehaviour
         }
 
         //joy
-        if ((Define.ITEM_TYPE)_currentInfo.emblemChargeInfo.chargeItemInfo.itemType == Define.ITEM_TYPE.JOY)
+        if ((Define.ITEM_TYPE)_currentInfo.emblemChargeInfo.chargeItemInfo.itemType == Define.ITEM_TYPE.ITEM_TYPE_JOY)
         {
             JOY_MALL_GRADE_INFO joyInfo = null;
             // Entry 1 of the grade list gives the amount of JOY that must stay unspent.

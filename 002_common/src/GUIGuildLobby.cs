@@ -2,10 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Network;
-using Guild;
-using Define;
-using RankDefine;
+using static Define;
 /// <summary>
 /// This is the lobby tab of the guild window. It shows guild details, rank, attendance stamps, coop
 /// steps, the shop and the emblem, and all of it is rebuilt from GuildManager and DataManager state

@@ -2,10 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Define;
-using P = Protocol;
+using static Define;
 using GodLib;
-using UIDefine;
+using static UIDefine;
 
 public class GUIGuildInfo : MonoBehaviour
 {
@@ -145,7 +144,7 @@ public class GUIGuildInfo : MonoBehaviour
 		_guiUserDetailInfo.Show(seq);
 	}
 
-	public void OnFinishGetUserDetailInfo(P.P_GC_USER_DETAIL_INFO p)
+	public void OnFinishGetUserDetailInfo(P_GC_USER_DETAIL_INFO p)
 	{
 		_guiUserDetailInfo.OnFinishGetUserDetailInfo(p);
 	}
@@ -316,7 +315,7 @@ public class GUIGuildInfo : MonoBehaviour
 		if( guildRankName == ownerRewardRankName)	return;
 
 
-		NetworkProcess.Instance().Send_CG_USE_GUILD_RANK_REWARD(guildRankName);
+		NetworkProcess.Instance().Send_CG_USE_RANK_REWARD_GUILD(guildRankName);
 	}
 
 	void OnFinishSendOwnerGuildInfo()

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using GodLib;
-using MiniJSON;
-using NClient;
 
 /// <summary>
 /// Places each attached widget beside its label. It reruns whenever the label refills its geometry

@@ -1,5 +1,3 @@
-using ClientCommon;
-using DataContractsForUnity;
 using UnityEngine;
 
 /// <summary>

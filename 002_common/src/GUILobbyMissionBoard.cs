@@ -1,3 +1,4 @@
+using GodLib;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -210,7 +211,7 @@ public class GUILobbyMissionBoard : MonoBehaviour {
 		yield return null;
 
 		List<MissionInfo> lstMissionBoardData = GameGlobal.Instance()._missionManager.GetMissionBoardData();
-		List<MissionInfo> lstMissionDaily = GameGlobal.Instance()._missionManager.GetMissionList(MissionManager.Type.DAILY);
+		List<MissionInfo> lstMissionDaily = GameGlobal.Instance()._missionManager.GetMissionList(Define.MISSION_CATEGORY.MC_DAILY);
 		foreach (MissionInfo infoBoardData in lstMissionBoardData)
 		{
 			foreach (MissionInfo infoDaily in lstMissionDaily)
@@ -332,7 +333,7 @@ public class GUILobbyMissionBoard : MonoBehaviour {
 		}
 
 		_isClicked = true;
-		PopupManager.PopupInfo info = new PopupManager.PopupInfo();
+		PopupInfo info = new PopupInfo();
 		info.popupType = PopupManager.POPUPTYPE.MISSION;
 		info.isLock = true;
 		info.hasCamera = true;

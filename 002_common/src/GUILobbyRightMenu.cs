@@ -1,5 +1,6 @@
 using common;
 using common.def;
+using siege = common.def.siege;
 using System;
 using System.Collections;
 using System.Collections.Generic;

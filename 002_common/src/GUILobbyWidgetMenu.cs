@@ -1,4 +1,3 @@
-using GAME;
 using System;
 using System.Collections;
 using UnityEngine;

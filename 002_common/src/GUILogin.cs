@@ -1,6 +1,4 @@
 using System.Collections;
-using ClientCommon;
-using DataContractsForUnity;
 using GodLib;
 using System;
 using UnityEngine;

@@ -1,10 +1,9 @@
 using GodLib;
-using Packet_GC;
-using Packet_OC;
+using static Packet_GC;
+using static Packet_OC;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class GUIManager : MonoBehaviour
 {

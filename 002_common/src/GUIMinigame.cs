@@ -4161,6 +4161,13 @@ public class GUIminigame : UIRootEx
 
 		private STATE _state = STATE.NONE;
 
+		// Group indices of the desc_label ComponentGroup.
+		private static class Index
+		{
+			public const int Empty = 0;
+			public const int Close = 1;
+		}
+
 		private GameObject _goPivotBox;
 		private GameObject _goBox;
 		private const string ANI_OPEN = "lobby_minigame_box_open";

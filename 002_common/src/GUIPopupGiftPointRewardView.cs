@@ -1,4 +1,3 @@
-using GAME;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

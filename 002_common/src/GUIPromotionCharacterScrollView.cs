@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Define;
+using static Define;
 
 /// <summary>
 /// Horizontal list of promotion characters. Unit objects are reused and are created only when there

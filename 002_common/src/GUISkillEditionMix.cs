@@ -458,7 +458,7 @@ public class GUISkillEditionMix : MonoBehaviour
                                 _complete_item_info.partsInfo[i].grade == _mix_slot_list[k].card_grade)
                             {
                                 USE_MAKE_ITEM_PARTS parts = new USE_MAKE_ITEM_PARTS();
-                                parts.itemType  = (int)ITEM_TYPE.SKILLCARD;
+                                parts.itemType  = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD;
                                 parts.itemValue = 1;
                                 parts.seq       = _mix_slot_list[k].card_seq;
 
@@ -478,7 +478,7 @@ public class GUISkillEditionMix : MonoBehaviour
                             if (skillcard_info.id == _mix_slot_list[k].card_id)
                             {
                                 USE_MAKE_ITEM_PARTS parts = new USE_MAKE_ITEM_PARTS();
-                                parts.itemType  = (int)ITEM_TYPE.SKILLCARD;
+                                parts.itemType  = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD;
                                 parts.itemValue = 1;
                                 parts.seq       = _mix_slot_list[k].card_seq;
 

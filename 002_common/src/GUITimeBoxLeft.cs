@@ -1,10 +1,7 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Newtonsoft.Json;
 using LitJson;
-using ProtoBuf;
-using Protocol;
-using Define;
+using static Define;
 
 /// <summary>
 /// Left panel of the time box screen: three equipped slots, the point gauge with its remaining

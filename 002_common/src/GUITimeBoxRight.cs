@@ -1,13 +1,10 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using Newtonsoft.Json;
 using LitJson;
 using System.Collections.Generic;
-using ProtoBuf;
 using System.Linq;
-using Protocol;
-using Define;
+using static Define;
 
 /// <summary>
 /// Right panel listing owned time boxes that have not expired. The list can be sorted by sequence

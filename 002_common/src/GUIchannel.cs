@@ -235,7 +235,7 @@ public class GUIchannel : UIRootEx
             else if (tournamentInfo.info.timestampForStageEnd[stageIndex] < current // 차단
                 && tournamentInfo.info.timestampForStageBegin[stageIndex - 1] - 600 < current)     // 이전차단..
             {
-                if (-1 < tournamentInfo._tournamentPlayInfo.tindex && tournamentInfo._tournamentPlayInfo.matchResult == (int)RESULT.WIN)
+                if (-1 < tournamentInfo._tournamentPlayInfo.tindex && tournamentInfo._tournamentPlayInfo.matchResult == (int)Define.TOURNAMENT_MATCH_RESULT.TMR_WIN)
                     return true;
             }
         }

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Define;
-using GameSetting;
+using static Define;
 
 public class GUIchannel_NEW : UIRootEx
 {
@@ -275,7 +274,7 @@ public class GUIchannel_NEW : UIRootEx
             else if (info.info.timestampForStageEnd[currentNormalStageIndex] < nowTime && info.info.timestampForStageBegin[currentNormalStageIndex - 1] - 600 < nowTime)
             {
                 // 참가신청기간에 참여신청했고 90강전(사전편성) 준비시간이 되어서 승급된 경우
-                if (-1 < info._tournamentPlayInfo.tindex && info._tournamentPlayInfo.matchResult == (int)MATCH_RESULT_TYPE.RESULT_WIN)
+                if (-1 < info._tournamentPlayInfo.tindex && info._tournamentPlayInfo.matchResult == (int)Define.TOURNAMENT_MATCH_RESULT.TMR_WIN)
                 {
                     return true;
                 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using GodLib;
-using Define;
+using static Define;
 
 public class GUIcollect : UIRootEx
 {

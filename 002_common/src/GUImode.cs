@@ -1,6 +1,7 @@
+using GodLib;
 using UnityEngine;
 
-using Define;
+using static Define;
 
 public class GUImode : UIRootEx
 {
@@ -12,7 +13,7 @@ public class GUImode : UIRootEx
 	/// </summary>
 	public void OnButton_btn_freeMode(GameObject btnobj)
 	{
-		PopupManager.PopupInfo info = new PopupManager.PopupInfo();
+		PopupInfo info = new PopupInfo();
 		info.popupType = PopupManager.POPUPTYPE.SETTINGS;
 		POPUP_common_popup_setting.ARG arg = new POPUP_common_popup_setting.ARG();
 		arg._IsFree = true;

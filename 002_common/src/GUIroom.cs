@@ -162,7 +162,7 @@ public class GUIroom : UIRootEx
         {
             if( category.isTeam == true )
             {
-				if( category.guildType != Define.GUILD_TYPE.NONE )
+				if( category.guildType != PlayTypeHelper.PlayTypeCategory.GuildType.None )
                 {
                     return RoomType.GUILD_TEAM;
                 }

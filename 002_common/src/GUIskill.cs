@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TorratixMessage;
-using UIDefine;
+using static UIDefine;
 using GodLib;
 using System;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Define;
+using static Define;
 using GodLib;
 
 public class GachaPopupBase : MonoBehaviour

@@ -1,13 +1,10 @@
 using GodLib;
 using Welmeza;
-using Mojito.NetworkContent;
 using System.Collections.Generic;
 using Ev;
-using HutongGames.PlayMaker;
 using ObveVik;
 using SimpleJSON;
 using UnityEngine;
-using util = Mojito.util;
 
 [RequireComponent(typeof(AudioListener))]
 [RequireComponent(typeof(AudioSource))]

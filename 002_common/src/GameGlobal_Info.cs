@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Mojito;
-using Mojito.NetworkContent;
 
 public partial class GameGlobal
 {

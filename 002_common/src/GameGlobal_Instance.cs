@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Mojito;
-using Mojito.NetworkContent;
 using ObveVik;
 using UnityEngine;
 using GodLib;

@@ -1,5 +1,3 @@
-using Mojito;
-using Mojito.NetworkContent;
 using UnityEngine;
 using GodLib;
 

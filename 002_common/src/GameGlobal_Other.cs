@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Mojito;
-using Mojito.NetworkContent;
 using UnityEngine;
 using GodLib;
-using util = Mojito.util;
 using System.Security.Cryptography;
 using SimpleJSON;
 

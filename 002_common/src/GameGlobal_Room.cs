@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Mojito;
-using Mojito.NetworkContent;
 using UnityEngine;
 using GodLib;
 using Welmeza;

@@ -1,8 +1,6 @@
 using Ev;
 using GodLib;
-using Mojito;
 using ObveVik;
-using Mojito.NetworkContent;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -1059,7 +1057,7 @@ public partial class GameGlobal
     //웹 정보에서 온 보상 수령
     public void SendPromoReward()
     {
-        ObveVik.WebNetworkMgr.instance.SendPromoReward(OnReceivePromoReward);
+        WebNetworkMgr.instance.SendPromoReward(OnReceivePromoReward);
     }
 
     void OnReceivePromoReward(ObveVik.PacketWrapper packet)
@@ -1073,7 +1071,7 @@ public partial class GameGlobal
     public void SendPromoUpdate(int type, int value, int value2)
     {
         //프로모션 정보를 갱신한다.
-        ObveVik.WebNetworkMgr.instance.SendPromoUpdate(OnReceivePromoUpdate, type, value, value2);
+        WebNetworkMgr.instance.SendPromoUpdate(OnReceivePromoUpdate, type, value, value2);
     }
 
     void OnReceivePromoUpdate(ObveVik.PacketWrapper packet)

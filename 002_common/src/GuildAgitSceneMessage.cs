@@ -1,4 +1,4 @@
-using Protocol;
+using GodLib;
 using UnityEngine;
 
 public class GuildAgitSceneMessage : SceneMessageEx

@@ -10,7 +10,6 @@ using ObveVik.Packet;
 using ObveVik.Data;
 using LitJson;
 using System.Security.Cryptography;
-using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
 public class GuildManager : MonoBehaviour {
@@ -495,7 +494,7 @@ public class GuildManager : MonoBehaviour {
 	}
 
 	public long GetDonateItemValue() {
-		GUILD_COMMON_REWARD guildCommonReward = DataManager.instance._guildCommonRewardList.Find(x=>x.type == (int)GuildCommonRewardType.DONATE);
+		GUILD_COMMON_REWARD guildCommonReward = DataManager.instance._guildCommonRewardList.Find(x=>x.type == (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_COIN_DONATE);
 		if (guildCommonReward == null)
 			return 0;
 		
@@ -504,7 +503,7 @@ public class GuildManager : MonoBehaviour {
 		// The skin ability is a percentage cut of the base donate price. Example: base 500 with
 		// ability 20 gives 500*20/100 = 100, so the price is 400. Integer division truncates the
 		// discount.
-		long donateItemValue = guildInfo != null ? DataManager.instance.GetGuildSkinAbilityValue(guildInfo.equip_skin_id, (int)GuildSkinAbilityType.DECREASE_DONATION_GP) : 0;
+		long donateItemValue = guildInfo != null ? DataManager.instance.GetGuildSkinAbilityValue(guildInfo.equip_skin_id, (int)Define.ABILITY_TYPE.ABILITY_GUILD_SKIN_DISCOUNT_GUILD_COIN_DONATE) : 0;
 		if (donateItemValue > 0)
 			donateItemValue = guildCommonReward.donate_ItemValue * donateItemValue / (long)100;
 		
@@ -516,7 +515,7 @@ public class GuildManager : MonoBehaviour {
 		if (instance._ownerGuildInfo == null)
 			return guildShopInfoBuff.useItemValue;
 		
-		double discountRate = DataManager.instance.GetGuildSkinAbilityValue(instance._ownerGuildInfo.equip_skin_id, (int)GuildSkinAbilityType.DECREASE_SHOP_GP);
+		double discountRate = DataManager.instance.GetGuildSkinAbilityValue(instance._ownerGuildInfo.equip_skin_id, (int)Define.ABILITY_TYPE.ABILITY_GUILD_SKIN_DISCOUNT_GUILD_SHOP_ITEM);
 		if (discountRate > 0)
 		{
 			// discountRate is a percent. Example: price 1000 and rate 15 give 1000 - 150 = 850,
@@ -572,7 +571,7 @@ public class GuildManager : MonoBehaviour {
 
 	public bool isGuildLevelUp() {
 		// Mercenaries never get the level-up notice, and their level is not written to the prefs.
-		if (GameGlobal.Instance().MercenaryInfo.state == (int)GuildUserState.MERCENARY)
+		if (GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED)
 			return false;
 		
 		var guildLevel = GetGuildLevel();

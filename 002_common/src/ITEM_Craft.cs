@@ -29,7 +29,7 @@ public class ITEM_Craft : MonoBehaviour
 	
 	private void Refresh()
 	{
-		UserInventory inventory = GameGlobal.Instance().Inventory;
+		Inventory inventory = GameGlobal.Instance().Inventory;
 		int itemCount = inventory.GetOtherItemCount(Define.ITEM_TYPE.ITEM_TYPE_CRAFT, _itemCraft.itemInfoID);
 		_c._lblName.text = StringManager.Instance().GetString(_itemCraft.nameIndex);
 		_c._lblCount.text = itemCount.ToString();

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Protocols;
 
 /// <summary>
 /// One equip slot in the hexagonal goods layout; shows a level-locked, empty or filled state, plus

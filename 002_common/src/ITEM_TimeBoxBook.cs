@@ -1,11 +1,8 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using Newtonsoft.Json;
 using LitJson;
-using ProtoBuf;
-using Protocol;
-using Define;
+using static Define;
 
 /// <summary>
 /// Catalog entry showing one time box's icon and name; a tap passes the box to _cbClick.

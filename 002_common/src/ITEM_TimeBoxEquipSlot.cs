@@ -127,7 +127,7 @@ public class ITEM_TimeBoxEquipSlot : MonoBehaviour
 
         if(!isEmpty) {
             USER_ITEM_OTHER uio = new USER_ITEM_OTHER();
-            uio.itemtype = (byte)ITEM.TIMEBOX;
+            uio.itemtype = (byte)Define.ITEM_TYPE.ITEM_TYPE_TIMEBOX;
             uio.iteminfo_ID = _slotInfo.itemInfoID;
             _c._itemIcon.Initialize(TimeBox.Create(uio), false);
             Refresh();

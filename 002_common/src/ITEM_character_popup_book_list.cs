@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Define;
+using static Define;
 using GodLib;
 
 /// <summary>

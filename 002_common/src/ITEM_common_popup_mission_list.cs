@@ -1,3 +1,4 @@
+using GodLib;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -63,7 +63,7 @@ public class ITEM_dice_dust_item : MonoBehaviour
 		}
 		else
 		{
-			if (_itemDiceDust.resell_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE_POWDER)
+			if (_itemDiceDust.resell_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER)
 			{
 				_lblDiceDustName.gameObject.SetActive(false);
 				_lblDiceDustName_powder.gameObject.SetActive(true);

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Protocol;
-using Protocol.ItemInfo;
 
 /// <summary>
 /// One card in the dice screen; it reads the dice definition and the player's copy of it by

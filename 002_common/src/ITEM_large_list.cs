@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol;
 
 /// <summary>
 /// Base for large draggable list entries. Subclasses override the defaults, which mean no blind,

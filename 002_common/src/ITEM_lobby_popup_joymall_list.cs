@@ -334,7 +334,7 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
             return false;
         }
         // A grade of NONE means the mall has no grade restriction.
-        if (this._owner._curGrade != LADDER_GRADE.NONE && GameGlobal.Instance().gameRecordInfo.ladder_grade != (int)this._owner._curGrade)
+        if (this._owner._curGrade != Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_NONE && GameGlobal.Instance().gameRecordInfo.ladder_grade != (int)this._owner._curGrade)
         {
             string ladderGradeString = StringManager.Instance().GetLadderGradeString(this._owner._curGrade);
             PopupManager.ShowToastID("joymall_grade_error_no_sell", new object[]

@@ -109,9 +109,9 @@ public class ITEM_lobby_popup_ranking_reward_ladder_list : MonoBehaviour
         UtilForNGUI.SetTexture2(_texIcoRank, fileName);
 
         // 계급 (higher, normal...)
-        _goRankHigh.SetActive(_rewardLadderInfo.grade == (int)RANK_REWARD_LADDER_GRADE.HIGHER);
-        _goRankNormal.SetActive(_rewardLadderInfo.grade == (int)RANK_REWARD_LADDER_GRADE.NORMAL);
-        _goRankLow.SetActive(_rewardLadderInfo.grade == (int)RANK_REWARD_LADDER_GRADE.LOWER);
+        _goRankHigh.SetActive(_rewardLadderInfo.grade == (int)ObveVik.Packet.LADDER_GRADE.CHAMPION);
+        _goRankNormal.SetActive(_rewardLadderInfo.grade == (int)ObveVik.Packet.LADDER_GRADE.PLATINUM);
+        _goRankLow.SetActive(_rewardLadderInfo.grade == (int)ObveVik.Packet.LADDER_GRADE.GOLD);
 
         // 계급이 어떤 등수에 대한 것인지.
         if( _rewardLadderInfo.rank_min > 0 )
@@ -172,7 +172,7 @@ public class ITEM_lobby_popup_ranking_reward_ladder_list : MonoBehaviour
 
                 // Money is shown as a plain grouped number, for example "1,000". Other items get
                 // an "x" prefix, for example "x3".
-                if( _rewardLadderInfo.rewardItemInfo[i].reward_ItemType == (int)Define.ITEM_TYPE.ITEM_MONEY )
+                if( _rewardLadderInfo.rewardItemInfo[i].reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY )
                 {
                     _rewardItem[i]._LblCount.text = string.Format("{0}", _rewardLadderInfo.rewardItemInfo[i].reward_iteminfo_value.ToString("N0", ResourceManager.GetCultureInfo()));
                 }

@@ -98,7 +98,7 @@ public class ITEM_month_stamp : MonoBehaviour {
 		string rewardValue = string.Empty;
 		// VIP rewards use the money format, currency-like types use thousand separators,
 		// everything else the item count string.
-		if(_monthStampInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_VIP) {
+		if(_monthStampInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY) {
 			rewardValue = StringManager.Instance().GetStringFromMoney(_monthStampInfo.rewardItemInfo.reward_iteminfo_value);
 		} else {
 			switch((Define.ITEM_TYPE)_monthStampInfo.rewardItemInfo.reward_ItemType) {

@@ -97,7 +97,7 @@ public class ITEM_month_stamp_comeback : MonoBehaviour {
 		string rewardValue = string.Empty;
 		// VIP rewards use the money format, currency-like types use thousand separators,
 		// everything else the item count string.
-		if(_comebackStampInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_VIP) {
+		if(_comebackStampInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY) {
 			rewardValue = StringManager.Instance().GetStringFromMoney(_comebackStampInfo.rewardItemInfo.reward_iteminfo_value);
 		} else {
 			switch((Define.ITEM_TYPE)_comebackStampInfo.rewardItemInfo.reward_ItemType) {

@@ -1,3 +1,4 @@
+using GodLib;
 using UnityEngine;
 
 /// <summary>
@@ -97,7 +98,7 @@ public class ITEM_powder_mall_slot_info : MonoBehaviour
             _go_btn_view = util.Find(this.gameObject, "box/character_list/btn_view");
             UIEventListener.Get(_go_btn_view).onClick = OnButton_btn_view_character;
         }
-        else if (reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_TICKET_CHARACTER)
+        else if (reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET)
         {
             // Ticket을 상점에서 보여줄 때 대부분 일러스트를 보여줘야 하지 때문에 일반 TICKeT_CHARACTER의 FULL_TEXTURE 값을 character 값을 우선으로 Get합니다.
             // 다른 곳의 FULL_TEXTURE
@@ -131,12 +132,12 @@ public class ITEM_powder_mall_slot_info : MonoBehaviour
             _go_btn_view = util.Find(this.gameObject, "box/skillcard_list/btn_view");
             UIEventListener.Get(_go_btn_view).onClick = OnButton_btn_view_skillcard;
         }
-        else if (reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICESACK)
+        else if (reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST_TICKET)
         {
             _go_item.SetActive(true);
             _ui_texture_img = util.GetComponent<UITexture>(this.gameObject, "box/item_list");
         }
-        else if (reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GAMEMONEYSACK)
+        else if (reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
         {
             _go_item.SetActive(true);
             _ui_texture_img = util.GetComponent<UITexture>(this.gameObject, "box/item_list");
@@ -157,7 +158,7 @@ public class ITEM_powder_mall_slot_info : MonoBehaviour
         // Default name from the item type; ticket and skill card cases below override it.
         string name = StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)_reward_item_info.reward_ItemType, _reward_item_info.reward_iteminfoID);
         // Ticket은 TicketName이 아닌 캐릭터 아이디를 체크한다.
-        if (_reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_TICKET_CHARACTER)
+        if (_reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET)
         {
             if (DataManager.instance._itemCharacterTicketMap.ContainsKey(_reward_item_info.reward_iteminfoID))
             {
@@ -187,7 +188,7 @@ public class ITEM_powder_mall_slot_info : MonoBehaviour
         string texture_name = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)_reward_item_info.reward_ItemType, _reward_item_info.reward_iteminfoID);
 
         // Ticket은 TicketType이 아닌 캐릭터 ID의 텍스쳐네임을 붙여줍니다. 
-        if (_reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_TICKET_CHARACTER)
+        if (_reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET)
         {
             if (DataManager.instance._itemCharacterTicketMap.ContainsKey(_reward_item_info.reward_iteminfoID) && 0 < DataManager.instance._itemCharacterTicketMap[_reward_item_info.reward_iteminfoID].itemCharacterID)
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GodLib;
-using Boomlagoon.JSON;
 
 /// <summary>
 /// One recommended-shop entry: shows the offer, counts down its end time, and runs the purchase

@@ -436,12 +436,12 @@ public static class IapPopupStoreHelper
 		int enterSceneLogId = MENU_ID_POPUP_STORE_GUIDE;
 		if (isByMailBox == true)
 		{
-			WebNetworkMgr.instance.SendPostDradevoTrackerGameLog((long)LogMsg.MW_GAME_PLAY_PAGE_ENTER, "none", MENU_ID_POPUP_STORE_GUIDE, -1, "none");
+			WebNetworkMgr.instance.SendPostDradevoTrackerGameLog((long)UIDefine.GAME_LOG_CATEGORY_TYPE.SHOW_POPUPSTORE, "none", MENU_ID_POPUP_STORE_GUIDE, -1, "none");
 		}
 		else
 		{
 			enterSceneLogId = 301;
-			WebNetworkMgr.instance.SendPostDradevoTrackerGameLog((long)LogMsg.MW_GAME_PLAY_PAGE_ENTER, "none", 301, -1, "none");
+			WebNetworkMgr.instance.SendPostDradevoTrackerGameLog((long)UIDefine.GAME_LOG_CATEGORY_TYPE.SHOW_POPUPSTORE, "none", 301, -1, "none");
 		}
 
 		PopupInfo popupInfo = new PopupInfo();

@@ -402,7 +402,7 @@ public class IngameLoading : MonoBehaviour
             if( info.type == LOADING_TIP_INFO_TYPE.INTERLEAGUE_NATION )
             {
                 if( InterleagueManager.instance._userData == null ) continue;
-                if( InterleagueManager.instance._info.state != (int)Define.INTERLEAGUE_FLAG.SEASON_RUNNING ) continue;
+                if( InterleagueManager.instance._info.state != (int)InterleagueManager.league_state.in_progress ) continue;
                 if( InterleagueManager.instance._curNationInfo == null ) continue;
                 if( InterleagueManager.instance._curNationInfo.top_rankers_by_nation.Count < LowberLimit ) continue;
                 if( InterleagueManager.instance._interleagueDisplayCount > 0 ) continue;
@@ -415,7 +415,7 @@ public class IngameLoading : MonoBehaviour
             if( info.type == LOADING_TIP_INFO_TYPE.INTERLEAGUE_PLAYER )
             {
                 if( InterleagueManager.instance._userData == null ) continue;
-                if( InterleagueManager.instance._info.state != (int)Define.INTERLEAGUE_FLAG.SEASON_RUNNING ) continue;
+                if( InterleagueManager.instance._info.state != (int)InterleagueManager.league_state.in_progress ) continue;
                 if( InterleagueManager.instance._curNationInfo == null ) continue;
                 if( InterleagueManager.instance._curNationInfo.nations_ranking.Find( x => x.nation == InterleagueManager.instance.GetNation(-1) ) == null ) continue;
                 if( InterleagueManager.instance._curUserInfo == null ) continue;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using System;
-using common.msg.w2c;
+using static common.msg.w2c;
 using common.dto;
 using common;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Xml.Serialization;
-using WeldaTo;
 using SimpleJSON;
 
 public enum MILEAGE_MALL_TYPE

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GodLib;
-using Packet_GC;
+using static Packet_GC;
 using UnityEngine;
 using ObveVik;
 using ObveVik.Packet;
@@ -199,7 +199,7 @@ public class LobbySceneMessage : SceneMessageEx
 			NetworkProcess.Instance().Send_CG_UPDATE_USER_GUILD_INFO();
 
 			// 만료된 용병이면 갱신 요청
-			if( GameGlobal.Instance().MercenaryInfo.state == (int)MercenaryInfo.State.STATE_ON &&
+			if( GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED &&
 				GameGlobal.Instance().MercenaryInfo.expireTime <= TimeManager.GetCurrntUTCTime() )
 			{
 				NetworkProcess.Instance().Send_CG_UPDATE_MERCENARY_USER_INFO( GameGlobal.Instance().OwnerInfo.accountSeq );
@@ -217,7 +217,7 @@ public class LobbySceneMessage : SceneMessageEx
 			}
 		}
 
-		if (GameGlobal.Instance().MercenaryInfo.state == (int)MercenaryInfo.State.STATE_LOBBY)
+		if (GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_APPLY_MARKET)
 		{
 			GuildManager.instance.SendMercenaryRequestList((List<long> requestGuildList) =>
 			{
@@ -735,7 +735,7 @@ public class LobbySceneMessage : SceneMessageEx
 		if (GameGlobal.Instance().GetPrevScene() == GameGlobal.SCENE.SCENE_GAME)
 		{
 			// The indexer throws if the free channel grade is missing from the table.
-			CHANNEL_GRADE_INFO limitInfo = DataManager.instance._channelGradeInfoMap[(int)Define.CHANNEL_GRADE_TYPE.CGT_FREE];
+			CHANNEL_GRADE_INFO limitInfo = DataManager.instance._channelGradeInfoMap[(int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_2];
 
 			if (GameGlobal.Instance().WalletInfo.joy_value < limitInfo.limitJoyMin)
 			{

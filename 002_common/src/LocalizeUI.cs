@@ -29,7 +29,7 @@ public class LocalizeUI : MonoBehaviour
 
             // Korean uses the "_local" folders. Other languages use folders named with the
             // language code, for example Atlas_{nation}/<atlas name>.
-            if (ResourceManager.LangType == CountryType.KOREA)
+            if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)
             {
                 atlasPath = string.Format("Atlas_local/");
             }
@@ -91,7 +91,7 @@ public class LocalizeUI : MonoBehaviour
         {
             string fontLoadPath;
 
-            if (ResourceManager.LangType == CountryType.KOREA)
+            if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)
             {
                 fontLoadPath = string.Format("Font_local/{0}", _uiLabel.bitmapFont.name);
             }

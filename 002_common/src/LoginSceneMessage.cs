@@ -1,3 +1,4 @@
+using GodLib;
 using UnityEngine;
 using System;
 using System.Collections;

@@ -11,6 +11,12 @@ using ObveVik.Packet;
 /// </summary>
 public class MissionManager
 {
+	// Which product table a buy-with-reward mission names (POPUP_character_buy, POPUP_skillcard_buy).
+	public enum eBuyProductWithRewardPrefix
+	{
+		SHOP,
+	}
+
 	public GuildMissionTimeInfo _guildMissionTimeInfo = new GuildMissionTimeInfo();
 	public Dictionary<MissionPrimaryKey, MissionInfo> _dicMissionInfo = new Dictionary<MissionPrimaryKey, MissionInfo>();				// 미션정의정보(모두)
 	public Dictionary<MissionPrimaryKey, USER_MISSION_INFO> _dicUserMissionInfo = new Dictionary<MissionPrimaryKey, USER_MISSION_INFO>();

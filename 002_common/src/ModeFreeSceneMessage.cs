@@ -1,10 +1,11 @@
 using UnityEngine;
-using Boomlagoon.JSON;
-using Define;
+using static Define;
 
 public class ModeFreeSceneMessage : SceneMessageEx
 {
-    public override GameGlobal.SCENE	sceneType {  get { return GameGlobal.SCENE.SCENE_MODE_FREE; } }
+    public override GameGlobal.SCENE	_SceneType {  get { return GameGlobal.SCENE.SCENE_MODE_FREE; } }
+    public override string				_ComponentName		{ get { return typeof(GUImode).Name; } }
+    public override string				_PrefabName			{ get { return "Prefab/MODE_FREE_UI_ROOT"; } }
 
 	Define.PLAY_TYPE	playType;
 	GameObject			_instancePopup;

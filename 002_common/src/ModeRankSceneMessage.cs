@@ -1,10 +1,11 @@
 using UnityEngine;
-using Boomlagoon.JSON;
-using Define;
+using static Define;
 
 public class ModeRankSceneMessage : SceneMessageEx
 {
-    public override GameGlobal.SCENE	sceneType {  get { return GameGlobal.SCENE.SCENE_MODE_RANKING; } }
+    public override GameGlobal.SCENE	_SceneType {  get { return GameGlobal.SCENE.SCENE_MODE_RANKING; } }
+    public override string				_ComponentName		{ get { return typeof(GUImode_ranking).Name; } }
+    public override string				_PrefabName			{ get { return "Prefab/MODE_RANKING_UI_ROOT"; } }
 
     void Awake()
 	{

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-using CallbackDefs;
 using UnityEngine.Networking;
 using ICSharpCode.SharpZipLib.Zip;
 

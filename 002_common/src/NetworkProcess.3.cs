@@ -225,7 +225,7 @@ public partial class NetworkProcess
         for (int i = 0 ; i < 3 ; ++i)
         {
             REWARD_ITEM_INFO rewardItemInfo = productBonusInfo.bonusReward[i];
-            if (rewardItemInfo.reward_ItemType == (int)Reward_ItemType.REWARD_ITEMTYPE_NONE)
+            if (rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_BEGIN)
                 break;
 
             string itemCountString = StringManager.Instance().GetItemCountString(rewardItemInfo, true);

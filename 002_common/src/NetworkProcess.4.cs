@@ -1,16 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Define;
+using static Define;
 using GodLib;
-using Network;
 using UnityEngine;
-using Bralavel;
 
 /// <summary>
 /// Builds and posts one client-to-server request per method. Each method returns true once the
 /// packet is queued, or false when it is rejected locally before sending.
 /// </summary>
-public class NetworkProcess
+public partial class NetworkProcess
 {
 	public bool Send_CG_JOIN_HOST()
 	{
@@ -429,6 +427,21 @@ public class NetworkProcess
 		p_CG_SEMLT_CHARACTER_MATERIAL.userItemSeq = userItemSeq;
 		p_CG_SEMLT_CHARACTER_MATERIAL.materialSeq = materialSeq;
 		NetworkManager.Instance.Post_Send(p_CG_SEMLT_CHARACTER_MATERIAL);
+		return true;
+	}
+
+	public bool Send_CG_MIX_CHARACTER(long[] userItemSeq)
+	{
+		P_CG_MIX_CHARACTER p_CG_MIX_CHARACTER = new P_CG_MIX_CHARACTER();
+		p_CG_MIX_CHARACTER.userItemSeq = userItemSeq;
+		NetworkManager.Instance.Post_Send(p_CG_MIX_CHARACTER);
+		return true;
+	}
+
+	public bool Send_CG_UNNEW_WINNING_STERAK_INFO()
+	{
+		P_CG_UNNEW_WINNING_STERAK_INFO p_CG_UNNEW_WINNING_STERAK_INFO = new P_CG_UNNEW_WINNING_STERAK_INFO();
+		NetworkManager.Instance.Post_Send(p_CG_UNNEW_WINNING_STERAK_INFO);
 		return true;
 	}
 

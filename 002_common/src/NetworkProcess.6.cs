@@ -3,7 +3,6 @@ using System;
 using ICSharpCode.SharpZipLib;
 using Newtonsoft.Json;
 using common;
-using D2;
 using GodLib;
 
 public partial class NetworkProcess
@@ -153,7 +152,7 @@ public partial class NetworkProcess
 	{
 		if( success == true )
 		{
-			GameGlobal.Instance().MercenaryInfo.state = GameGlobal.MercenaryState.NONE;
+			GameGlobal.Instance().MercenaryInfo.state = (int)Define.MERCENARY_STATE.MER_NONE;
 			GameGlobal.Instance().MercenaryInfo.guildSeq = 0;
 			GameGlobal.Instance().MercenaryInfo.expireTime = 0;
 		}

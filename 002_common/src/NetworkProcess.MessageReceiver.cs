@@ -3,10 +3,8 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using LitJson;
-using GodLib.UnityHTTP;
 using ObveVik;
 //Dont Edit This File
-using GodLib.UnityMessage;
 using GodLib;
 
 //Dont Edit This File
@@ -29,9 +27,9 @@ public bool Receiver (int packetType , byte[] packet)
 	ReleaseLockPacket(packetType);
 	Packet_GC.PACKET_GC packet_type = (Packet_GC.PACKET_GC) packetType;
 	
-	// Packet types strictly between GC_GAME_PING and GC_GAME_PING_END are in-game traffic and go
+	// Packet types strictly between GC_GAME_PACKET_TYPE_BEGIN and GC_GAME_PACKET_TYPE_END are in-game traffic and go
 	// to ReciveGamePacket. The two bound values themselves fall through to the switch below.
-	if(  Packet_GC.PACKET_GC.GC_GAME_PING <  packet_type &&  packet_type <  Packet_GC.PACKET_GC.GC_GAME_PING_END  )
+	if(  Packet_GC.PACKET_GC.GC_GAME_PACKET_TYPE_BEGIN <  packet_type &&  packet_type <  Packet_GC.PACKET_GC.GC_GAME_PACKET_TYPE_END  )
 	{
 		ReciveGamePacket(packetType, packet, ref decodingMessage);
 	}
@@ -88,7 +86,7 @@ public bool Receiver (int packetType , byte[] packet)
 				{
 					P_GC_LOGIN recvPacket = Decoding<P_GC_LOGIN>(ref decodingMessage, packet);
 					
-					if(recvPacket.result == (int)P_GC_LOGIN.Result.NEW_USER)
+					if(recvPacket.result == (int)P_GC_LOGIN.Result.RC_CREATE_USER)
 					{
 						if(GameGlobal.Instance()._dbgAutoCreateUser)
 						{
@@ -99,7 +97,7 @@ public bool Receiver (int packetType , byte[] packet)
 							GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_CHARCREATE, false, false, false);
 						}
 					}
-					else if(recvPacket.result == (int)P_GC_LOGIN.Result.SUCCESS)
+					else if(recvPacket.result == (int)P_GC_LOGIN.Result.RC_CONTINUE_INGAME)
 					{
 						GameGlobal.Instance().isContinueGame = true;
 						if(!NetworkManager.Instance.IsChatServerConnected()) {
@@ -309,7 +307,7 @@ public bool Receiver (int packetType , byte[] packet)
 					WebNetworkMgr.instance.SendVerifiedEmail();
 					
 					//계약 종료 확인
-					if(GameGlobal.Instance().MercenaryInfo.state == (int)Define.MercenaryState.CONTRACT_SENT
+					if(GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED
 					   && GameGlobal.Instance().MercenaryInfo.expireTime <= TimeManager.GetCurrntUTCTime())
 					{
 						GuildManager.instance.SendDismissMercenaryContract((isSuccess, result) =>
@@ -621,7 +619,7 @@ public bool Receiver (int packetType , byte[] packet)
 
 					// A contract that moves from CONTRACT_SENT to NOT_HIRE_AVAILABLE marks the
 					// dismiss notice. This must be checked before MercenaryInfo is replaced below.
-					if( GameGlobal.Instance().MercenaryInfo.state == (int)Define.MercenaryState.CONTRACT_SENT && recvPacket.userMecenaryInfo.state == (int)Define.MercenaryState.NOT_HIRE_AVAILABLE )
+					if( GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED && recvPacket.userMecenaryInfo.state == (int)Define.MERCENARY_STATE.MER_NONE )
 					{
 						GameGlobal.Instance()._isShowDismissMercenary = true;
 					}
@@ -2445,7 +2443,7 @@ public bool Receiver (int packetType , byte[] packet)
 					// The current week's start is the next rank time minus one cycle. For example,
 					// with 86,400 seconds in a day and a 7-day cycle, it is nextWeekRankTime minus
 					// 604,800.
-					GameGlobal.Instance().lastSeasonRankRecord.thisWeekRankTime = recvPacket.nextWeekRankTime - (GodLib.TimeManager.DAY_SECONDS * DataManager.instance._rankInfo.weekCycle);
+					GameGlobal.Instance().lastSeasonRankRecord.thisWeekRankTime = recvPacket.nextWeekRankTime - (TimeManager.DAY_SEC * DataManager.instance._rankInfo.weekCycle);
 					
 					GODPluginHelper.SendEvent_TotalPlayCount(ref GameGlobal.Instance().gameRecordInfo);
 					break;
@@ -2613,11 +2611,11 @@ public bool Receiver (int packetType , byte[] packet)
 						{
 							USER_GUILD_EVENT_INFO info = GuildManager.instance._lstGuildEventInfo[i];
 							
-							if( info.type == (int)Define.GUILD_EVENT.NORMAL )
+							if( info.type == (int)Define.GUILD_USER_EVENT.GUILD_USER_INVATE )
 							{
 								continue;
 							}
-							else if(info.type == (int)Define.GUILD_EVENT.BAN)
+							else if(info.type == (int)Define.GUILD_USER_EVENT.GUILD_USER_BANISH)
 							{
 								// A ban shows its notice, clears the owner's guild fields, and
 								// deletes the event on both server and client. Its OK action asks
@@ -3136,7 +3134,7 @@ public bool Receiver (int packetType , byte[] packet)
 						GuildManager.instance._ownerGuildInfo.guild_exp = recvPacket.guildExp;
 					}
 
-					GUILD_COMMON_REWARD rewardInfo = DataManager.instance._guildCommonRewardList.Find( a => a.type == (int)Define.GUILD_COMMON_REWARD_TYPE.GUILD_DONATE_SHOP);
+					GUILD_COMMON_REWARD rewardInfo = DataManager.instance._guildCommonRewardList.Find( a => a.type == (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_COIN_DONATE);
 					PopupManager.ShowToastID(StringManager.Instance().Format("s_guild_donate_toast", rewardInfo.exp));
 					
 					break;
@@ -3240,7 +3238,7 @@ public bool Receiver (int packetType , byte[] packet)
 						GuildManager.instance._guildEmblemInfo.emblemChargePoint = recvPacket.charge_point;
 					}
 
-					GUILD_COMMON_REWARD rewardInfo = DataManager.instance._guildCommonRewardList.Find( a => a.type == (int)Define.GUILD_COMMON_REWARD_TYPE.GUILD_EMBLEM_CHARGE);
+					GUILD_COMMON_REWARD rewardInfo = DataManager.instance._guildCommonRewardList.Find( a => a.type == (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_EMBLEM_CHARGE);
 					PopupManager.ShowToastID("result_emblem_charge", rewardInfo.emblemChargePoint);
 
 					break;
@@ -3410,7 +3408,7 @@ public bool Receiver (int packetType , byte[] packet)
 					P_GC_TOURNAMENT_NOTICE_DEFAULT_WIN recvPacket = Decoding<P_GC_TOURNAMENT_NOTICE_DEFAULT_WIN>(ref decodingMessage, packet);
 					if(GameGlobal.Instance().tournamentInfo.info != null)
 					{
-						GameGlobal.Instance().tournamentInfo._tournamentPlayInfo.matchResult = recvPacket.haveDefaultWin ? (int)Define.TOURNAMENT_GAME_RESULT.TB_WIN : (int)Define.TOURNAMENT_GAME_RESULT.TB_LOSE;
+						GameGlobal.Instance().tournamentInfo._tournamentPlayInfo.matchResult = recvPacket.haveDefaultWin ? (int)Define.TOURNAMENT_MATCH_RESULT.TMR_WIN : (int)Define.TOURNAMENT_MATCH_RESULT.TMR_LOSE;
 					}
 					break;
 				}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using StoreData;
 using ObveVik;
 using GodLib;
 using Newtonsoft.Json;

@@ -267,6 +267,7 @@ public class Packet_CG
         GG_USER_DISCONNECTED = 10224,
         CG_GAME_PACKET_TYPE_END = 10225,            // [패킷 처리] CG GAME 영역의 끝, 여기는 크게 신경을 쓰지 않아도 될 것으로 보입니다.
         CG_LOG_OTHER_LOGIN = 10226,                 // [패킷 처리] 다른 사람이 중복 로그인 했다.
+        CG_MIX_CHARACTER = 10227,                   // character mix (GUICharacterMix); outside the lock range, no GC handler releases it
 
     };
 

@@ -26,6 +26,9 @@ public class POPUP_Base : UIRootEx
     public virtual void OnLayerChanged(GUIManager.PopupInfo popupInfo)
     {}
 
+    public virtual void SetPopupArg(object arg)
+    {}
+
     /// <summary>
     /// Does nothing until a subclass sets the callback.
     /// </summary>

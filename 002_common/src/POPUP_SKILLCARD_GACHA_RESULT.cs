@@ -194,7 +194,7 @@ public class POPUP_skillcard_gacha_result : POPUP_Base
         _lblOneMorePrice = util.GetComponent<UILabel>(gameObject, "art_cam_3/Anchor_Bottom/btn/btn_one_more/upgrade/lblPrice");
         _texOneMoreIco = util.GetComponent<UITexture>(gameObject, "art_cam_3/Anchor_Bottom/btn/btn_one_more/upgrade/ico_flour");
 
-        _goBtnShowEventBallon.SetActive(GachaPopupBase.IsCounting((int)POPUP_GACHA.REWARD_TYPE.SKILLCARD, _arg._productID));
+        _goBtnShowEventBallon.SetActive(GachaPopupBase.IsCounting((int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET, _arg._productID));
         // The draw-again event description is shown only when no gacha info was passed in.
         _goOneMoreDesc.SetActive(_arg._gachaInfo == null);
         // Stopping first keeps a second SetInfo from running two reveals at once.
@@ -592,7 +592,7 @@ public class POPUP_skillcard_gacha_result : POPUP_Base
         if (_arg._gachaInfo == null)
             return;
 
-        if (!GachaPopupBase.IsCounting((int)POPUP_GACHA.REWARD_TYPE.SKILLCARD, _arg._productID))
+        if (!GachaPopupBase.IsCounting((int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET, _arg._productID))
         {
             return;
         }

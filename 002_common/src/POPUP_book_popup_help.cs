@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameStateSystem;
 
 public class POPUP_book_popup_help : POPUP_Base
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GodLib;
-using SBDefine;
 
 //! 캐릭터 군단 획득 팝업 - 클라이언트에서 엑셀 정보를 보고 계산하여 보여주기
 //! 획득시에는 클라 구동체크만 하고 서버에 획득 패킷 요청만 함

@@ -319,7 +319,7 @@ public class POPUP_common_popup_community : POPUP_Base
         // friend load.
         if (this._arg._OpenRewardPopup)
         {
-            PopupManager.PopupInfo info = new PopupManager.PopupInfo();
+            PopupInfo info = new PopupInfo();
             info.popupType = PopupManager.POPUPTYPE.COMMUNITY_GIFTPOINT_REWARD;
             PopupManager.ShowPopupEx(info);
         }
@@ -655,14 +655,14 @@ public class POPUP_common_popup_community : POPUP_Base
         }
         FriendManager.instance.SendGetFriendRequestList(sccb, false);
         FriendManager.instance.LoadFriend(null, true, false);
-        PopupManager.PopupInfo info = new PopupManager.PopupInfo();
+        PopupInfo info = new PopupInfo();
         info.popupType = PopupManager.POPUPTYPE.COMMUNITY;
         PopupManager.ClosePopupEx(info, base.gameObject);
     }
 
     private void OnButton_btn_receive_gp_gift(GameObject go)
     {
-        PopupManager.PopupInfo info = new PopupManager.PopupInfo();
+        PopupInfo info = new PopupInfo();
         info.popupType = PopupManager.POPUPTYPE.COMMUNITY_GIFTPOINT_REWARD;
         PopupManager.ShowPopupEx(info);
     }
@@ -674,7 +674,7 @@ public class POPUP_common_popup_community : POPUP_Base
     private void SearchByUserKey()
     {
         FriendManager.instance._searchResultItemInfo = null;
-        PopupManager.PopupInfo popupInfo = new PopupManager.PopupInfo();
+        PopupInfo popupInfo = new PopupInfo();
         popupInfo.popupType = PopupManager.POPUPTYPE.OK;
         string s = this._lblUserKey.text;
         long num;
@@ -708,7 +708,7 @@ public class POPUP_common_popup_community : POPUP_Base
             return;
         }
         FriendManager.instance._searchResultItemInfo = null;
-        PopupManager.PopupInfo popupInfo = new PopupManager.PopupInfo();
+        PopupInfo popupInfo = new PopupInfo();
         popupInfo.popupType = PopupManager.POPUPTYPE.OK;
         ObveVik.Packet.ReceiveGetUsersInfoPacket receiveGetUsersInfoPacket = packetWrapper._ReceivePacket as ObveVik.Packet.ReceiveGetUsersInfoPacket;
         if (receiveGetUsersInfoPacket.lstUserInfo.Count == 0)
@@ -730,7 +730,7 @@ public class POPUP_common_popup_community : POPUP_Base
     /// </summary>
     private void SearchByNickName()
     {
-        PopupManager.PopupInfo popupInfo = new PopupManager.PopupInfo();
+        PopupInfo popupInfo = new PopupInfo();
         popupInfo.popupType = PopupManager.POPUPTYPE.OK;
         string text = this._lblUserKey.text.Trim().ToLower();
         FriendManager.instance._searchResultItemInfo = null;
@@ -762,7 +762,7 @@ public class POPUP_common_popup_community : POPUP_Base
             return;
         }
         FriendManager.instance._searchResultItemInfo = null;
-        PopupManager.PopupInfo popupInfo = new PopupManager.PopupInfo();
+        PopupInfo popupInfo = new PopupInfo();
         popupInfo.popupType = PopupManager.POPUPTYPE.OK;
         ObveVik.Packet.ReceiveGetUsersInfoByNickNamePacket receivePacket = packetWrapper._ReceivePacket as ObveVik.Packet.ReceiveGetUsersInfoByNickNamePacket;
         if (receivePacket.lstUserInfo.Count == 0)

@@ -129,7 +129,7 @@ public class POPUP_common_popup_invite : POPUP_Base
 
 		Define.CHANNEL_ENTER_TYPE channelEnterType = util.GetChannelEnterType((Define.PLAY_TYPE)_arg._Packet.pt);
 		if (channelEnterType == Define.CHANNEL_ENTER_TYPE.USE_TICKET) {
-			PopupManager.PopupInfo popupInfo = new PopupManager.PopupInfo();
+			PopupInfo popupInfo = new PopupInfo();
 			popupInfo.popupType = PopupManager.POPUPTYPE.GUEST_INVITE_TICKET;
 			PopupManager.ShowPopupEx(popupInfo);
 		}
@@ -147,7 +147,7 @@ public class POPUP_common_popup_invite : POPUP_Base
 	/// </summary>
 	public void BuyInstanceItem(Define.PLAY_TYPE playType)
 	{
-		PopupManager.PopupInfo popupInfo = new PopupManager.PopupInfo();
+		PopupInfo popupInfo = new PopupInfo();
 		popupInfo.popupType = PopupManager.POPUPTYPE.BUY_INSTANCE_ITEM;
 		PopupManager.ShowWaitPopupEx(popupInfo);
 
@@ -162,7 +162,7 @@ public class POPUP_common_popup_invite : POPUP_Base
 	/// </summary>
 	private void Close()
 	{
-		PopupManager.PopupInfo popupInfo = new PopupManager.PopupInfo();
+		PopupInfo popupInfo = new PopupInfo();
 		popupInfo.popupType = PopupManager.POPUPTYPE.GUEST_INVITE;
 		PopupManager.ClosePopupEx(popupInfo, gameObject);
 	}

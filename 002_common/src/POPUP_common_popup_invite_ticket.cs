@@ -71,7 +71,7 @@ public class POPUP_common_popup_invite_ticket : POPUP_Base
 	/// </summary>
 	public void OnButton_btn_ok(GameObject btnobj)
 	{
-		PopupManager.PopupInfo popupInfo = new PopupManager.PopupInfo();
+		PopupInfo popupInfo = new PopupInfo();
 		popupInfo.popupType = PopupManager.POPUPTYPE.BUY_INSTANCE_ITEM;
 		PopupManager.ShowWaitPopupEx(popupInfo);
 

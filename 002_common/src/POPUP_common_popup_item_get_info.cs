@@ -79,7 +79,7 @@ public class POPUP_common_popup_item_get_info : POPUP_Base
 			
 			// The embedded popup is given its own PopupInfo because it reads its arg from there
 			// just as it would when opened on its own.
-			item_character._PopupInfo = new PopupManager.PopupInfo();
+			item_character._PopupInfo = new PopupInfo();
 			item_character._PopupInfo.arg = arg;
 			item_character.InitComponent();
 			item_character.Refresh(false);
@@ -117,7 +117,7 @@ public class POPUP_common_popup_item_get_info : POPUP_Base
 			dice.enchant_value = _arg.grade;
 			arg._userItemDice = dice;
 			
-			item_dice._PopupInfo = new PopupManager.PopupInfo();
+			item_dice._PopupInfo = new PopupInfo();
 			item_dice._PopupInfo.arg = arg;
 			item_dice.InitComponent();
 			item_dice.Refresh();

@@ -385,7 +385,7 @@ public class POPUP_common_popup_mailbox : POPUP_Base
 
 	public void OnMailItemSelectionBoxReceive(P_GC_RECEIVE_MAIL_SELECTBOX packet, USER_MAIL_INFO mailInfo)
 	{
-		if (mailInfo.itemType != (long)Define.ITEM_TYPE.ITEM_TYPE_SELECTION_BOX) // 알 수 없는 item_type
+		if (mailInfo.itemType != (long)Define.ITEM_TYPE.ITEM_TYPE_SELECT_BOX) // 알 수 없는 item_type
 		{
 			GodLib.MLog.LogCritical("Invalid mailInfo.itemtype : " + mailInfo.itemType);
 			Refresh_MailBox();
@@ -451,7 +451,7 @@ public class POPUP_common_popup_mailbox : POPUP_Base
 	{
 		if (mailInfo.itemType == (long)Define.ITEM_TYPE.ITEM_TYPE_RANDOM_BOX)
 			return false;
-		if (mailInfo.itemType == (long)Define.ITEM_TYPE.ITEM_TYPE_SELECTION_BOX)
+		if (mailInfo.itemType == (long)Define.ITEM_TYPE.ITEM_TYPE_SELECT_BOX)
 			return false;
 
 		if (_allReceiveState == ALL_RECEIVE_STATE.WALLET)
@@ -670,7 +670,7 @@ public class POPUP_common_popup_mailbox : POPUP_Base
 		{
 			_ReceiveMsg = string.Empty;
 		}
-		else if (mailInfo.itemType == (long)Define.ITEM_TYPE.ITEM_TYPE_SELECTION_BOX)
+		else if (mailInfo.itemType == (long)Define.ITEM_TYPE.ITEM_TYPE_SELECT_BOX)
 		{
 			_ReceiveMsg = StringManager.Instance().GetString("Selection_Box05");
 		}
@@ -679,7 +679,7 @@ public class POPUP_common_popup_mailbox : POPUP_Base
 			string itemCountStr = GetMailCountStr(mailInfo);
 			string templateMsg = StringManager.Instance().GetString("GET_MAILGIFT");
 			_ReceiveMsg = string.Format(templateMsg, itemCountStr);
-			if (mailInfo.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_ITEM)
+			if (mailInfo.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CRAFT)
 			{
 				// 수령 가능한 제작 아이템
 				ITEM_CRAFT itemCraft = DataManager.instance.GetItemCraftInfo(mailInfo.iteminfo_ID);
@@ -693,7 +693,7 @@ public class POPUP_common_popup_mailbox : POPUP_Base
 			}
 		}
 
-		if (mailInfo.itemType == (long)Define.ITEM_TYPE.ITEM_TYPE_SELECTION_BOX)
+		if (mailInfo.itemType == (long)Define.ITEM_TYPE.ITEM_TYPE_SELECT_BOX)
 			NetworkProcess.Instance().Send_CG_RECIVE_MAIL_SELECTION(mailInfo, selectIndex);
 		else
 			NetworkProcess.Instance().Send_CG_RECIVE_MAIL(mailInfo);

@@ -1,11 +1,6 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections.Generic;
-using weltevelKR.common.message;
-using weltevelKR.common.message.req;
-using weltevelKR.common.message.resp;
 
-using DG.Tweening;
 
 /*
 우편함 > 모두받기 체크박스 팝업

@@ -199,7 +199,7 @@ public class POPUP_common_popup_monthly_package : POPUP_Base
         // not fully drawn.
         _monthlyPackageItem[idx].iapPackageInfo = iapPackageInfo;
 
-        if (iapPackageInfo.rewardItemInfo.reward_ItemType != (int)Define.ITEM_TYPE.PACKAGE || iapPackageInfo.rewardItemInfo.reward_iteminfoID <= 0)
+        if (iapPackageInfo.rewardItemInfo.reward_ItemType != (int)Define.ITEM_TYPE.ITEM_TYPE_PACKAGE || iapPackageInfo.rewardItemInfo.reward_iteminfoID <= 0)
         {
             MLog.LogError("MonthlyInAppPackage - Invalid rewardType:" + iapPackageInfo.rewardItemInfo.reward_ItemType + ", infoID:" + iapPackageInfo.rewardItemInfo.reward_iteminfoID);
             return;

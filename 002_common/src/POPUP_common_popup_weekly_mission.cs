@@ -137,7 +137,7 @@ public class POPUP_common_popup_weekly_mission : POPUP_Base
                     MissionInfo periodMissionInfo = GameGlobal.Instance()._missionManager.GetPeriodMainMission();
 
                     // Only the main period mission's reward plays the final-reward sequence.
-                    if (p.userMissionInfo.mission_type == (int)Define.MISSION_TYPE.MT_PERIOD)
+                    if (p.userMissionInfo.mission_type == (int)Define.USER_MISSION_TYPE.MT_PERIOD_MAIN)
                     {
                         StartCoroutine(Co_DirectionFinalReward());
                     }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using GodLib;
-using Mojito;
 
 public class POPUP_complete_popup_character_alert_info : POPUP_Base
 {

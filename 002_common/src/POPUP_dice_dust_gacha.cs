@@ -446,7 +446,7 @@ public class POPUP_dice_dust_gacha : POPUP_Base {
 			}
 
 			string remain_time_string = StringManager.Instance().TimeToStrHM(remain_time);
-			if(remain_time > CommonTime.ONE_DAY_SEC ) {
+			if(remain_time > TimeManager.DAY_SEC ) {
 				remain_time_string = StringManager.Instance().TimeToStrDay(remain_time, string.Empty);
 			}
 			_ui_vip_event_remain_time.text = string.Format(StringManager.Instance().GetString("Craft_Day_Time"), remain_time_string);

@@ -702,7 +702,7 @@ public class POPUP_goods_gacha_result : POPUP_Base
         {
             // Up to three rewards. The first NONE ends the list.
             REWARD_ITEM_INFO rewardInfo = foundBonus.bonusReward[i];
-            if (rewardInfo.reward_ItemType == (int)Define.ITEM_TYPE.NONE)
+            if (rewardInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_BEGIN)
                 break;
 
             string itemCountStr = StringManager.Instance().GetItemCountString(rewardInfo);

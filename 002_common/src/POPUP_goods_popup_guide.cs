@@ -1,4 +1,3 @@
-using TimeAlter_AOT;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using TimeAlter_AOT;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Packet_Data;
 
 /// <summary>
 /// Lists the goods passed in and switches between a view mode, where a tap opens item info, and a

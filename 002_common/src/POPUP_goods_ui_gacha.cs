@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GodLib;
-using SBDefine;
 
 public class POPUP_goods_ui_gacha : GachaPopupBase
 {

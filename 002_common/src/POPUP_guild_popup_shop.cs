@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MessageQueue;
 
 /// <summary>
 /// Guild shop popup with a buff tab and a time-limited normal tab, each backed by a recycling grid.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameDataEnum;
 
 /// <summary>
 /// Shows the guild stamp count and reward step, the current stamp-level reward and the next

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using Develop.UI;
 
 /// <summary>
 /// Popup listing rank rewards for the country table and the personal table, with the player's own

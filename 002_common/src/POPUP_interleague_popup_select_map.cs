@@ -5,8 +5,6 @@ using System;
 using GodLib;
 using System.Linq;
 using System.Timers;
-using Develop.Timer;
-using Develop.UI;
 
 /// <summary>
 /// Country picker map. The first pick plays intro and outro animations and dialogue. A change opens

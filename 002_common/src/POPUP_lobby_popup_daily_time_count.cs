@@ -136,7 +136,7 @@ public class POPUP_lobby_popup_daily_time_count : POPUP_Base
 		string value = "0";
 
 		// Gold uses the money formatter; any other item type shows the raw number.
-		if (itemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_GOLD)
+		if (itemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD)
 		{
 			value = StringManager.Instance().GetStringFromMoney(itemInfo.reward_iteminfo_value, true);
 		}

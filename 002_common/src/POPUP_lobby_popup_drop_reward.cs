@@ -361,7 +361,7 @@ public class POPUP_lobby_popup_drop_reward : POPUP_Base
         reward_item_info.reward_iteminfo_value = info.reward_iteminfo_value;
         reward_item_info.nameIndex = info.mail_nickname_index;
         reward_item_info.messageIndex = info.mail_message_index;
-        if (util.IsPackage(reward_item_info) != REWARD_ITEM_TYPE.NO_TYPE)
+        if (util.IsPackage(reward_item_info) != util.PACKAGE_TYPE.NONE)
         {
             eff_repeat_progress.SetActive(false);
             eff_repeat_progress_complete.SetActive(false);
@@ -454,7 +454,7 @@ public class POPUP_lobby_popup_drop_reward : POPUP_Base
         accure_reward_value_label.text = dropTable.limit_value.ToString();
         reward_name_label.text = StringManager.Instance().GetItemCountString(reward_item_info, false);
         accure_reward_item.Initialize(reward_item_info);
-        if (util.IsPackage(reward_item_info) == REWARD_ITEM_TYPE.NO_TYPE)
+        if (util.IsPackage(reward_item_info) == util.PACKAGE_TYPE.NONE)
         {
             accure_btn_view.SetActive(false);
         }
@@ -612,7 +612,7 @@ public class POPUP_lobby_popup_drop_reward : POPUP_Base
             reward_item_info.reward_iteminfo_value = rewardInfo.reward_iteminfo_value;
             reward_item_info.nameIndex = rewardInfo.mail_nickname_index;
             reward_item_info.messageIndex = rewardInfo.mail_message_index;
-            if (util.IsPackage(reward_item_info) == REWARD_ITEM_TYPE.NO_TYPE)
+            if (util.IsPackage(reward_item_info) == util.PACKAGE_TYPE.NONE)
             {
                 btnView.SetActive(false);
             }
@@ -644,7 +644,7 @@ public class POPUP_lobby_popup_drop_reward : POPUP_Base
             reward_item_info.reward_iteminfo_value = rewardInfo.reward_iteminfo_value;
             reward_item_info.nameIndex = rewardInfo.mail_nickname_index;
             reward_item_info.messageIndex = rewardInfo.mail_message_index;
-            if (util.IsPackage(reward_item_info) != REWARD_ITEM_TYPE.NO_TYPE)
+            if (util.IsPackage(reward_item_info) != util.PACKAGE_TYPE.NONE)
             {
                 util.OnPackageOrItemGetInfo(reward_item_info);
             }

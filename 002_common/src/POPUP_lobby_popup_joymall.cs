@@ -3,9 +3,8 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
-using Packet_GC;
+using static Packet_GC;
 
 /// <summary>
 /// Points shop popup: lists the mall items for one ranking tier per tab, with the player's usable
@@ -136,7 +135,7 @@ public class POPUP_lobby_popup_joymall : POPUP_Base
         ALL_MALL_INFO allMallInfo = DataManager.instance._joymallMap[(int)_curGrade][packet.productID];
         string strReward = StringManager.GetDisplayString(allMallInfo.nameIndex, allMallInfo.rewardItemInfo);    
         string msg = StringManager.Instance().GetSpecialString("JOYMALL_BUY_SUCCESS", strReward);
-        PopupManager.ShowPopupEx(new PopupManager.PopupInfo { popupType = PopupManager.POPUPTYPE.OK, message = msg });
+        PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.OK, message = msg });
         Refresh();
     }
 
@@ -375,7 +374,7 @@ public class POPUP_lobby_popup_joymall : POPUP_Base
                 // When server mall data changes, every popup is torn down rather than refreshed,
                 // because the cached lists here may no longer match.
                 GUIManager.Instance.DestroyAllPopup();
-                PopupManager.ShowPopupEx(new PopupManager.PopupInfo{popupType = PopupManager.POPUPTYPE.OK, message = StringManager.Instance().GetString("s2839")});
+                PopupManager.ShowPopupEx(new PopupInfo{popupType = PopupManager.POPUPTYPE.OK, message = StringManager.Instance().GetString("s2839")});
             }
             return;
         }
@@ -383,7 +382,7 @@ public class POPUP_lobby_popup_joymall : POPUP_Base
 
     private void OnButton_btn_close(GameObject btnobj)
     {
-        PopupManager.ClosePopupEx(new PopupManager.PopupInfo{ popupType = PopupManager.POPUPTYPE.JOYMALL }, gameObject);
+        PopupManager.ClosePopupEx(new PopupInfo{ popupType = PopupManager.POPUPTYPE.JOYMALL }, gameObject);
         GameGlobal.Instance()._missionManager.Send_CG_NOTICE_USER_MISSION(Define.MISSION_LOG_TYPE.MLT_MOVE_JOYMALL_MENU);
     }
 

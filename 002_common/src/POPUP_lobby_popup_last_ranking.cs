@@ -73,7 +73,7 @@ public class POPUP_lobby_popup_last_ranking : POPUP_Base
         _c._lblLp.text = StringManager.Instance().GetStringThousandMarking(ladderPoint);
 
         // 신규 유저인경우에는 특수한 연산 처리를 이용합니다.(일반적인 짐블은 하단 부분)
-        if (gradeType == (int)Define.GAME_GROUP.NEWB_LADDER)
+        if (gradeType == (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_BATCH)
         {
             rankType = 1;
             foreach (RANK_LADDER_GROUP_NEWBIE_INFO info in DataManager.instance._groupRankNewbieInfoList)

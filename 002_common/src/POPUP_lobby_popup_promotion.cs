@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
 /// <summary>
@@ -150,7 +149,7 @@ public class POPUP_lobby_popup_promotion : POPUP_Base
 
     public void OnClickItem(PromotionCharacterInfo info)
     {
-        GameObject goPopup = PopupManager.ShowPopupEx(new PopupManager.PopupInfo { popupType = PopupManager.POPUPTYPE.PROMOTION_CHARACTER_BUY });
+        GameObject goPopup = PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.PROMOTION_CHARACTER_BUY });
         POPUP_lobby_popup_promotion_character_buy buyPopup = goPopup.GetComponent<POPUP_lobby_popup_promotion_character_buy>();
         if(null != buyPopup)
             buyPopup.Refresh(info);
@@ -175,7 +174,7 @@ public class POPUP_lobby_popup_promotion : POPUP_Base
             yield return null;
         }
 
-        PopupManager.ShowPopupEx(new PopupManager.PopupInfo
+        PopupManager.ShowPopupEx(new PopupInfo
         {
             popupType = PopupManager.POPUPTYPE.OK,
             message = StringManager.Instance().GetString("PROMOTION_REMAIN_TIME"),

@@ -11,7 +11,7 @@ public class POPUP_lobby_popup_ranking_reward_ladder : POPUP_Base
 {
 	private UIGridReuse _gridReuse;
 	private ITEM_lobby_popup_ranking_reward_ladder_list _myInfo;
-	private Define.RANK_LADDER_GRADE _curTabGrade;
+	private ObveVik.Packet.LADDER_GRADE _curTabGrade;
 	private bool _isClosing;
 
 	private List<RANK_REWARD_LADDER_INFO> _rewardLadderList = new List<RANK_REWARD_LADDER_INFO>();
@@ -160,9 +160,9 @@ public class POPUP_lobby_popup_ranking_reward_ladder : POPUP_Base
 
 	private void SelectTab(int num)
 	{
-		if (num == 0) _curTabGrade = Define.RANK_LADDER_GRADE.RANK_LADDER_CHAMPION;
-		else if (num == 1) _curTabGrade = Define.RANK_LADDER_GRADE.RANK_LADDER_PLATINUM;
-		else _curTabGrade = Define.RANK_LADDER_GRADE.RANK_LADDER_GOLD;
+		if (num == 0) _curTabGrade = ObveVik.Packet.LADDER_GRADE.CHAMPION;
+		else if (num == 1) _curTabGrade = ObveVik.Packet.LADDER_GRADE.PLATINUM;
+		else _curTabGrade = ObveVik.Packet.LADDER_GRADE.GOLD;
 
 		for (int i = 0; i < _arrBtnTab.Length; i++)
 		{

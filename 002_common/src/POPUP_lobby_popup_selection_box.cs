@@ -70,7 +70,7 @@ public class POPUP_lobby_popup_selection_box : POPUP_Base
 										(Define.ITEM_TYPE)_probInfo.rewardItemInfo.reward_ItemType, 
 										_probInfo.rewardItemInfo.reward_iteminfoID);
 
-			if (_probInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.MONEY)
+			if (_probInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 				_lblCount.text = StringManager.Instance().GetStringFromMoney(_probInfo.rewardItemInfo.reward_iteminfo_value);
 			else
 				_lblCount.text = _probInfo.rewardItemInfo.reward_iteminfo_value.ToString();

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DownloadDataList;
 using UnityEngine;
 
 public class POPUP_mercenary_popup_market : POPUP_Base

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using GEAR.DataSchema;
 
 /// <summary>
 /// Popup listing the previous mercenary round's ranking, then filling each entry's user details by

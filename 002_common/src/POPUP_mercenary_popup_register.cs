@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GEAR.DataSchema;
 
 /// <summary>
 /// Popup for signing up as a mercenary with a comment and a wanted guild grade.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GEAR.DataSchema;
 
 /// <summary>
 /// Popup that searches mercenaries by nickname or by numeric user key, chosen by the toggle.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Packet_Data;
 
 /// <summary>
 /// Offers two smelts for one goods: a random smelt paid in the smelt currency, and a fixed smelt

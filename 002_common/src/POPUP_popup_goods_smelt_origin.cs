@@ -1,5 +1,4 @@
 using UnityEngine;
-using Packet_Data;
 
 /// <summary>
 /// Popup for a random smelt only. The description shows _goods._star + 1, for example 4 for a

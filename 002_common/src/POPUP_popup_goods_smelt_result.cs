@@ -1,5 +1,4 @@
 using UnityEngine;
-using Packet_Data;
 
 /// <summary>
 /// Shows the goods produced by a smelt; the popup argument is that result Goods.

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using GodLib;
-using SimpleDefine;
 
 public class POPUP_popup_iap_popup_store : POPUP_Base
 {
@@ -166,13 +165,13 @@ public class POPUP_popup_iap_popup_store : POPUP_Base
     {
         // Both kinds of package must carry a REWARD_PACKAGE reward. Otherwise the item list is not
         // built and all layouts keep their prior state.
-        if( (null != _arg._packageInfo) && (Define.ITEM_TYPE.REWARD_PACKAGE != (Define.ITEM_TYPE)_arg._packageInfo.rewardItemInfo.reward_ItemType))
+        if( (null != _arg._packageInfo) && (Define.ITEM_TYPE.ITEM_TYPE_PACKAGE != (Define.ITEM_TYPE)_arg._packageInfo.rewardItemInfo.reward_ItemType))
         {
             MLog.LogWarning(GetInvalidPackageLog());
             return false;
         }
 
-        if ((null != _arg._shopPackageInfo) && (Define.ITEM_TYPE.REWARD_PACKAGE != (Define.ITEM_TYPE)_arg._shopPackageInfo.rewardItemInfo.reward_ItemType))
+        if ((null != _arg._shopPackageInfo) && (Define.ITEM_TYPE.ITEM_TYPE_PACKAGE != (Define.ITEM_TYPE)_arg._shopPackageInfo.rewardItemInfo.reward_ItemType))
         {
             MLog.LogWarning(GetInvalidPackageLog());
             return false;

@@ -107,11 +107,11 @@ public class POPUP_popup_probability : POPUP_Base
             _lstTicket.Clear();
 
             //티켓 목록 파싱
-            if (arg.itemType == (int)Define.ITEM_TYPE.IT_PLAYER_TICKET)
+            if (arg.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET)
             {
                 ParseCharacterTicket(pw._JsonRoot);
             }
-            else if (arg.itemType == (int)Define.ITEM_TYPE.IT_SKILL_TICKET)
+            else if (arg.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET)
             {
                 ParseSkillCardTicket(pw._JsonRoot);
             }
@@ -119,7 +119,7 @@ public class POPUP_popup_probability : POPUP_Base
             {
                 ParseDiceTicket(pw._JsonRoot);
             }
-            else if (arg.itemType == (int)Define.GOODS_TYPE.GT_SHOP)
+            else if (arg.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS_TICKET)
             {
                 ParseGoodsTicket(pw._JsonRoot);
             }
@@ -248,7 +248,7 @@ public class POPUP_popup_probability : POPUP_Base
                 // An empty filler after each header fills the second cell of the title so that
                 // items start on a new row.
                 data.infoType = (int)Define.POPUP_PROBABILITY_TYPE.PPT_TITLE_EMPTY; // 널빈 공간 추가.
-                data.itemID = (int)Define.ITEM_TYPE.IT_PLAYER_TICKET;
+                data.itemID = (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET;
                 _lstItemProbability.Add(data);
             }
 
@@ -285,7 +285,7 @@ public class POPUP_popup_probability : POPUP_Base
                             continue;
 
                         ItemProbabilityData data = new ItemProbabilityData();
-                        data.infoType = (int)Define.ITEM_TYPE.IT_PLAYER_TICKET;
+                        data.infoType = (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET;
                         data.itemProbID = item.itemID;
                         // Grade is the probList index, so the display shows one row per character
                         // and grade.
@@ -403,7 +403,7 @@ public class POPUP_popup_probability : POPUP_Base
                 // -3 : 리스트에서 일정 부분 title로 넣어서 두칸씩 렌더 해야함.
                 ItemProbabilityData data = new ItemProbabilityData();
                 data.infoType = (int)Define.POPUP_PROBABILITY_TYPE.PPT_TITLE_EMPTY; // 널빈 공간 추가.
-                data.itemID = (int)Define.ITEM_TYPE.IT_SKILL_TICKET;
+                data.itemID = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET;
                 _lstItemProbability.Add(data);
             }
 
@@ -432,7 +432,7 @@ public class POPUP_popup_probability : POPUP_Base
                         continue;
 
                     ItemProbabilityData data = new ItemProbabilityData();
-                    data.infoType = (int)Define.ITEM_TYPE.IT_SKILL_TICKET;
+                    data.infoType = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET;
                     data.itemProbID = item.itemID;
                     // Grade -1 marks the grade as ignored for skill cards.
                     data.itemProbGrade = -1;
@@ -502,7 +502,7 @@ public class POPUP_popup_probability : POPUP_Base
             // Each title is followed by an empty filler so the title takes a full row, as in the
             // ticket parsers.
             data.infoType = (int)Define.POPUP_PROBABILITY_TYPE.PPT_TITLE_DICE;
-            data.itemID = (int)Define.ITEM_TYPE.IT_DICE;
+            data.itemID = (int)Define.ITEM_TYPE.ITEM_TYPE_DICE;
             data.minCount = 0;
             data.maxCount = 0;
             _lstItemProbability.Add(data);
@@ -510,7 +510,7 @@ public class POPUP_popup_probability : POPUP_Base
             //주사위 ui 출력을 위해 title의 남은 한칸 마저 채우는 용도
             data = new ItemProbabilityData();
             data.infoType = (int)Define.POPUP_PROBABILITY_TYPE.PPT_TITLE_EMPTY;
-            data.itemID = (int)Define.ITEM_TYPE.IT_DICE;
+            data.itemID = (int)Define.ITEM_TYPE.ITEM_TYPE_DICE;
             _lstItemProbability.Add(data);
         }
 
@@ -530,7 +530,7 @@ public class POPUP_popup_probability : POPUP_Base
                 continue;
 
             ItemProbabilityData data = new ItemProbabilityData();
-            data.infoType = (int)Define.ITEM_TYPE.IT_DICE;
+            data.infoType = (int)Define.ITEM_TYPE.ITEM_TYPE_DICE;
             data.itemProbID = item.itemID;
             data.itemProbGrade = -1;
             data.itemProbValue = ((double)item.probValue / (double)valueSum);
@@ -686,7 +686,7 @@ public class POPUP_popup_probability : POPUP_Base
                 // -3 : 리스트에서 일정 부분 title로 넣어서 두칸씩 렌더 해야함.
                 ItemProbabilityData data = new ItemProbabilityData();
                 data.infoType = (int)Define.POPUP_PROBABILITY_TYPE.PPT_TITLE_EMPTY; // 널빈 공간 추가.
-                data.itemID = (int)Define.GOODS_TYPE.GT_SHOP;
+                data.itemID = (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS_TICKET;
                 _lstItemProbability.Add(data);
             }
 
@@ -713,7 +713,7 @@ public class POPUP_popup_probability : POPUP_Base
                         continue;
 
                     ItemProbabilityData data = new ItemProbabilityData();
-                    data.infoType = (int)Define.GOODS_TYPE.GT_SHOP;
+                    data.infoType = (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS_TICKET;
                     data.itemProbID = item.itemID;
                     data.itemProbGrade = -1;
                     data.itemProbValue = ((double)item.probValue / (double)valueSum);

@@ -79,7 +79,7 @@ public class POPUP_popup_timebox_gp : POPUP_Base
 		// slot's open time so the icon and remaining time reflect that slot.
 		USER_ITEM_OTHER timeBox = new USER_ITEM_OTHER ();
 		timeBox.iteminfo_ID = targetItemId;
-		timeBox.itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_TIME_BOX;
+		timeBox.itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_TIMEBOX;
 		timeBox.limittime = openTime;
 
 		return TimeBox.Create (timeBox);

@@ -4,7 +4,6 @@ using Welmeza;
 using System.Collections.Generic;
 using System.Text;
 using System;
-using BackEnd;
 using UnityEngine;
 using GodLib;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BackEnd;
 
 public class POPUP_popup_weekly_mission_reward_alert : POPUP_Base
 {

@@ -353,7 +353,7 @@ public class POPUP_powder_mall : POPUP_Base
 
             // Character tickets and skill cards take their display name from the linked item's own
             // name string instead of the generic item-type name.
-            if (item_info.rewardItemInfo.reward_ItemType == (int)ProtoGame.Reward_ITEM_TYPE.CHARACTER_TICKET)
+            if (item_info.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET)
             {
                 // Only renamed when the ticket is in the map and points to a character id above
                 // zero; otherwise the generic name is kept.
@@ -368,7 +368,7 @@ public class POPUP_powder_mall : POPUP_Base
                     item_name = StringManager.Instance().GetString(itemCharacter.nameIndex);
                 }
             }
-            else if(item_info.rewardItemInfo.reward_ItemType == (int)ProtoGame.Reward_ITEM_TYPE.SKILL_CARD)
+            else if(item_info.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD)
             {
                 ITEM_SKILLCARD itemSkill;
                 DataManager.instance.GetItemInfo(item_info.rewardItemInfo.reward_iteminfoID, out itemSkill);

@@ -1,3 +1,4 @@
+using GodLib;
 using UnityEngine;
 using System.Collections;
 
@@ -28,7 +29,7 @@ public class POPUP_skill_ui_gacha : GachaPopupBase
 
         StartCoroutine(BindADButton());
         _retryCount = 0;
-        WebNetworkMgr.instance.SendPostDradevoTrackerGameLog(Define.TrackerGameLogType.UI_GACHA_SKILL_IS_SHOWN, "none", -1, -1,"none");
+        WebNetworkMgr.instance.SendPostDradevoTrackerGameLog((long)UIDefine.GAME_LOG_CATEGORY_TYPE.SKILLCARD_GACHA, "none", -1, -1,"none");
     }
 
     IEnumerator BindADButton()
@@ -189,19 +190,19 @@ public class POPUP_skill_ui_gacha : GachaPopupBase
         {
             okAction = delegate()
             {
-                WebNetworkMgr.instance.SendPostDradevoTrackerGameLog(Define.TrackerGameLogType.UI_GACHA_SKILL_IS_BUY_PACKAGE, gachaInfo.purchase_index, -1, -1, "none");
+                WebNetworkMgr.instance.SendPostDradevoTrackerGameLog((long)UIDefine.GAME_LOG_CATEGORY_TYPE.SKILLCARD_GACHA_BUY_ITEM, gachaInfo.purchase_index, -1, -1, "none");
                 CheckMileagePoint(gachaInfo, mallInfo);
             },
             cancelAction = delegate()
             {
-                WebNetworkMgr.instance.SendPostDradevoTrackerGameLog(Define.TrackerGameLogType.UI_GACHA_SKILL_IS_CANCEL_PACKAGE, gachaInfo.purchase_index, -1, -1, "none");
+                WebNetworkMgr.instance.SendPostDradevoTrackerGameLog((long)UIDefine.GAME_LOG_CATEGORY_TYPE.SKILLCARD_GACHA_BUY_CANCEL_ITEM, gachaInfo.purchase_index, -1, -1, "none");
 
             },
             popupType = PopupManager.POPUPTYPE.OKCANCEL,
             arg = new POPUP_common_popup_resize_yes_no.GACHA_INFO()
             {
                 _probOpenID = gachaInfo.probOpenID,
-                _type = Definitions.GachaType.Skill,
+                _type = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET,
                 _id = gachaInfo.rewardItemInfoID[buyCount],
                 _count = gachaInfo.rewardItemValue,
             },
@@ -337,7 +338,7 @@ public class POPUP_skill_ui_gacha : GachaPopupBase
             arg = new POPUP_common_popup_resize_yes_no.GACHA_INFO()
             {
                 _probOpenID = gachaInfo.probOpenID,
-                _type = Definitions.GachaType.Skill,
+                _type = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET,
                 _id = gachaInfo.rewardItemInfoID[buyCount],
                 _count = gachaInfo.rewardItemValue,
             },
@@ -420,7 +421,7 @@ public class POPUP_skill_ui_gacha : GachaPopupBase
 
     protected override void OnButton_btn_back(GameObject go)
     {
-        WebNetworkMgr.instance.SendPostDradevoTrackerGameLog(Define.TrackerGameLogType.UI_GACHA_SKILL_IS_CLOSE, "none", -1, -1, "none");
+        WebNetworkMgr.instance.SendPostDradevoTrackerGameLog((long)UIDefine.GAME_LOG_CATEGORY_TYPE.SKILLCARD_GACHA_CLOSE, "none", -1, -1, "none");
         base.OnButton_btn_back(go);
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Define;
-using Boomlagoon.JSON;
+using static Define;
 
 /// <summary>
 /// Empty subclass of POPUP_Base; all of its behaviour comes from the base class.

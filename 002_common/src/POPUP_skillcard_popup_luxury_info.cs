@@ -102,7 +102,7 @@ public class POPUP_skillcard_popup_luxury_info : POPUP_Base
                     lstSkillCardItem = lstSkillCardItem.OrderByDescending(i => i).ToList();
                 }
             }
-        }, (int)Define.PRODUCT_LIST.SKILLCARD, _ticket_productID, 10, true);
+        }, (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET, _ticket_productID, 10, true);
 
         while (waitData)
             yield return null;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using SimpleJSON;
+using ObveVik;
 
 /// <summary>
 /// Lists mixing-mileage reward slots, one per entry in _skillcardMixMileageList, and lets the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using _JSONClass;
 
 public class P_CG_UNNEW_WINNING_STERAK_INFO : PACKET_BASE
 {

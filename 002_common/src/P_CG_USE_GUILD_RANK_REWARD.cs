@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using WeldaTo;
 
 public class P_CG_USE_GUILD_RANK_REWARD : PACKET_BASE
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WeldaTo;
 
 public class P_GC_BLACK_PEARL_REWARD : PACKET_BASE 
 {

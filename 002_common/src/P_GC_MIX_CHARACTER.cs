@@ -1,5 +1,4 @@
 using UnityEngine;
-using WeldaTo;
 
 public class P_GC_MIX_CHARACTER : PACKET_BASE
 {

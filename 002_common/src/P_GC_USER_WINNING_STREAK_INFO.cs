@@ -1,5 +1,4 @@
 using UnityEngine;
-using _JSONClass;
 
 public class P_GC_USER_WINNING_STREAK_INFO : PACKET_BASE
 {

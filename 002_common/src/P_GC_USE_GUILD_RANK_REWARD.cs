@@ -1,5 +1,4 @@
 using UnityEngine;
-using WeldaTo;
 
 public class P_GC_USE_GUILD_RANK_REWARD : PACKET_BASE
 {

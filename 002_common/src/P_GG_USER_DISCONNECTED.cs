@@ -9,7 +9,7 @@ public class P_GG_USER_DISCONNECTED : PACKET_BASE
 {
     public P_GG_USER_DISCONNECTED()
     {
-        type = (int)Packet_GG.PACKET_GG.GG_USER_DISCONNECTED;
+        type = (int)Packet_CG.PACKET_CG.GG_USER_DISCONNECTED;
     }
 
     /// <summary>

@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
-using DG.Tweening;
 using Newtonsoft.Json;
-using UnityEngine.Playables;
-using Spine.Unity;
 
-using SyteRel.Net;
 
 /// <summary>
 /// Holds the key strings used with PlayerPrefs. Constants are shared by every account on the

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Popup for the five auto-play switches; OK or close writes them to the global options and sends

@@ -830,7 +830,7 @@ public class PopupManager : UnityEngine.MonoBehaviour
                 return null;
             }
 
-            UIPanel newObjPanel = GodLib.util.GetOrAddComponent<UIPanel>(newObj);
+            UIPanel newObjPanel = util.GetOrAddComponent<UIPanel>(newObj);
             // Depth 200 keeps the popup's panel above the regular in-game HUD panels under
             // AlwaysOnTop/Panel.
             newObjPanel.depth = 200;

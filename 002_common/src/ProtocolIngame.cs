@@ -11,7 +11,7 @@ public class P_CG_BUY_GIFT_MALL : PACKET_BASE
     /// </summary>
     public P_CG_BUY_GIFT_MALL()
     {
-        type = (int)PACKET.P_CG_BUY_GIFT_MALL;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_GIFT_MALL;
     }   
 
     /// <summary>
@@ -53,7 +53,7 @@ public class P_CG_BUY_MILEAGE_OLDMALL : PACKET_BASE
     /// </summary>
     public P_CG_BUY_MILEAGE_OLDMALL()
     {
-        type = (int)PACKET.P_CG_BUY_MILEAGE_OLDMALL;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_MILEAGE_OLDMALL;
     }   
 
     /// <summary>
@@ -89,7 +89,7 @@ public class P_CG_BUY_MILEAGE_MALL : PACKET_BASE
 
     public P_CG_BUY_MILEAGE_MALL()
     {
-        type = (int)PACKET.P_CG_BUY_MILEAGE_MALL;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_MILEAGE_MALL;
     }   
 
     public override Byte[] Encoding()
@@ -119,7 +119,7 @@ public class P_CG_BUY_TOPAZ_MALL : PACKET_BASE
 
     public P_CG_BUY_TOPAZ_MALL()
     {
-        type = (int)PACKET.P_CG_BUY_TOPAZ_MALL;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_TOPAZ_MALL;
     }   
 
     public override Byte[] Encoding()
@@ -149,7 +149,7 @@ public class P_CG_BUY_GACHA_MALL : PACKET_BASE
 
     public P_CG_BUY_GACHA_MALL()
     {
-        type = (int)PACKET.P_CG_BUY_GACHA_MALL;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_GACHA_MALL;
     }   
 
     public override Byte[] Encoding()
@@ -179,7 +179,7 @@ public class P_CG_BUY_WALLET_MALL : PACKET_BASE
 
     public P_CG_BUY_WALLET_MALL()
     {
-        type = (int)PACKET.P_CG_BUY_WALLET_MALL;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_WALLET_MALL;
     }   
 
     public override Byte[] Encoding()
@@ -209,7 +209,7 @@ public class P_CG_BUY_BANNER_MALL : PACKET_BASE
 
     public P_CG_BUY_BANNER_MALL()
     {
-        type = (int)PACKET.P_CG_BUY_BANNER_MALL;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_BANNER_MALL;
     }   
 
     public override Byte[] Encoding()
@@ -239,7 +239,7 @@ public class P_CG_BUY_RECOMMEND_MALL : PACKET_BASE
 
     public P_CG_BUY_RECOMMEND_MALL()
     {
-        type = (int)PACKET.P_CG_BUY_RECOMMEND_MALL;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_RECOMMEND_MALL;
     }   
 
     public override Byte[] Encoding()
@@ -271,7 +271,7 @@ public class P_CG_BUY_ITEM_PACKAGE : PACKET_BASE
     /// </summary>
     public P_CG_BUY_ITEM_PACKAGE()
     {
-        type = (int)PACKET.P_CG_BUY_ITEM_PACKAGE;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_ITEM_PACKAGE;
     }   
 
     public override Byte[] Encoding()
@@ -302,7 +302,7 @@ public class P_CG_EQUIP_USER_CHARACTER : PACKET_BASE
     /// </summary>
     public P_CG_EQUIP_USER_CHARACTER()
     {
-        type = (int)PACKET.P_CG_EQUIP_USER_CHARACTER;
+        type = (int)Packet_CG.PACKET_CG.CG_EQUIP_USER_CHARACTER;
     }   
 
     public override Byte[] Encoding()
@@ -349,7 +349,7 @@ public class P_CG_EQUIP_USER_DICE : PACKET_BASE
     /// </summary>
     public P_CG_EQUIP_USER_DICE()
     {
-        type = (int)PACKET.P_CG_EQUIP_USER_DICE;
+        type = (int)Packet_CG.PACKET_CG.CG_EQUIP_USER_DICE;
     }   
 
     public override Byte[] Encoding()
@@ -391,7 +391,7 @@ public class P_CG_EQUIP_USER_SKILLCARD : PACKET_BASE
     /// </summary>
     public P_CG_EQUIP_USER_SKILLCARD()
     {
-        type = (int)PACKET.P_CG_EQUIP_USER_SKILLCARD;
+        type = (int)Packet_CG.PACKET_CG.CG_EQUIP_USER_SKILLCARD;
     }   
 
     public override Byte[] Encoding()
@@ -439,7 +439,7 @@ public class P_CG_EQUIP_USER_SKILLCARD_DECK : PACKET_BASE
 
     public P_CG_EQUIP_USER_SKILLCARD_DECK()
     {
-        type = (int)PACKET.P_CG_EQUIP_USER_SKILLCARD_DECK;
+        type = (int)Packet_CG.PACKET_CG.CG_EQUIP_USER_SKILLCARD_DECK;
     }   
 
     /// <summary>
@@ -497,7 +497,7 @@ public class P_CG_EQUIP_USER_GOODS : PACKET_BASE
     /// </summary>
     public P_CG_EQUIP_USER_GOODS()
     {
-        type = (int)PACKET.P_CG_EQUIP_USER_GOODS;
+        type = (int)Packet_CG.PACKET_CG.CG_EQUIP_USER_GOODS;
     }   
 
     public override Byte[] Encoding()
@@ -528,7 +528,7 @@ public class P_CG_EQUIP_CHARACTER_TITLE : PACKET_BASE
     
     public P_CG_EQUIP_CHARACTER_TITLE()
     {
-        type = (int)PACKET.P_CG_EQUIP_CHARACTER_TITLE;
+        type = (int)Packet_CG.PACKET_CG.CG_EQUIP_CHARACTER_TITLE;
     }   
 
     public override Byte[] Encoding()
@@ -560,7 +560,7 @@ public class P_CG_EQUIP_CHARACTER_HIDDEN_CARD : PACKET_BASE
     /// </summary>
     public P_CG_EQUIP_CHARACTER_HIDDEN_CARD()
     {
-        type = (int)PACKET.P_CG_EQUIP_CHARACTER_HIDDEN_CARD;
+        type = (int)Packet_CG.PACKET_CG.CG_EQUIP_CHARACTER_HIDDEN_CARD;
     }   
 
     public override Byte[] Encoding()
@@ -593,7 +593,7 @@ public class P_CG_UNLOCK_CHARACTER_HIDDEN_CARD : PACKET_BASE
     /// </summary>
     public P_CG_UNLOCK_CHARACTER_HIDDEN_CARD()
     {
-        type = (int)PACKET.P_CG_UNLOCK_CHARACTER_HIDDEN_CARD;
+        type = (int)Packet_CG.PACKET_CG.CG_UNLOCK_CHARACTER_HIDDEN_CARD;
     }   
 
     public override Byte[] Encoding()
@@ -625,7 +625,7 @@ public class P_CG_UNLOCK_CHARACTER_TITLE : PACKET_BASE
     /// </summary>
     public P_CG_UNLOCK_CHARACTER_TITLE()
     {
-        type = (int)PACKET.P_CG_UNLOCK_CHARACTER_TITLE;
+        type = (int)Packet_CG.PACKET_CG.CG_UNLOCK_CHARACTER_TITLE;
     }   
 
     public override Byte[] Encoding()
@@ -660,7 +660,7 @@ public class P_CG_ENCHANT_CHARACTER : PACKET_BASE
 
     public P_CG_ENCHANT_CHARACTER()
     {
-        type = (int)PACKET.P_CG_ENCHANT_CHARACTER;
+        type = (int)Packet_CG.PACKET_CG.CG_ENCHANT_CHARACTER;
     }   
 
     /// <summary>
@@ -704,7 +704,7 @@ public class P_CG_ENCHANT_DICE : PACKET_BASE
     /// </summary>
     public P_CG_ENCHANT_DICE()
     {
-        type = (int)PACKET.P_CG_ENCHANT_DICE;
+        type = (int)Packet_CG.PACKET_CG.CG_ENCHANT_DICE;
     }   
 
     public override Byte[] Encoding()
@@ -738,7 +738,7 @@ public class P_CG_ENCHANT_GOODS : PACKET_BASE
 
     public P_CG_ENCHANT_GOODS()
     {
-        type = (int)PACKET.P_CG_ENCHANT_GOODS;
+        type = (int)Packet_CG.PACKET_CG.CG_ENCHANT_GOODS;
     }   
 
     public override Byte[] Encoding()
@@ -774,7 +774,7 @@ public class P_CG_SMELT_GOODS : PACKET_BASE
     /// </summary>
     public P_CG_SMELT_GOODS()
     {
-        type = (int)PACKET.P_CG_SMELT_GOODS;
+        type = (int)Packet_CG.PACKET_CG.CG_SMELT_GOODS;
     }   
 
     public override Byte[] Encoding()
@@ -807,7 +807,7 @@ public class P_CG_BUY_GOODS_INVENTORY : PACKET_BASE
     /// </summary>
     public P_CG_BUY_GOODS_INVENTORY()
     {
-        type = (int)PACKET.P_CG_BUY_GOODS_INVENTORY;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_GOODS_INVENTORY;
     }   
 
     public override Byte[] Encoding()
@@ -835,7 +835,7 @@ public class P_CG_BUY_CHARACTER_INVENTORY : PACKET_BASE
 
     public P_CG_BUY_CHARACTER_INVENTORY()
     {
-        type = (int)PACKET.P_CG_BUY_CHARACTER_INVENTORY;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_CHARACTER_INVENTORY;
     }   
 
     public override Byte[] Encoding()
@@ -863,7 +863,7 @@ public class P_CG_BUY_SKILLCARD_INVENTORY : PACKET_BASE
 
     public P_CG_BUY_SKILLCARD_INVENTORY()
     {
-        type = (int)PACKET.P_CG_BUY_SKILLCARD_INVENTORY;
+        type = (int)Packet_CG.PACKET_CG.CG_BUY_SKILLCARD_INVENTORY;
     }   
 
     public override Byte[] Encoding()
@@ -894,7 +894,7 @@ public class P_CG_REWARD_DICE : PACKET_BASE
     /// </summary>
     public P_CG_REWARD_DICE()
     {
-        type = (int)PACKET.P_CG_REWARD_DICE;
+        type = (int)Packet_CG.PACKET_CG.CG_REWARD_DICE;
     }   
 
     public override Byte[] Encoding()
@@ -926,7 +926,7 @@ public class P_CG_RESELL_DICE_DUST : PACKET_BASE
     /// </summary>
     public P_CG_RESELL_DICE_DUST()
     {
-        type = (int)PACKET.P_CG_RESELL_DICE_DUST;
+        type = (int)Packet_CG.PACKET_CG.CG_RESELL_DICE_DUST;
     }   
 
     public override Byte[] Encoding()
@@ -959,7 +959,7 @@ public class P_CG_RESELL_CHARACTER : PACKET_BASE
 
     public P_CG_RESELL_CHARACTER()
     {
-        type = (int)PACKET.P_CG_RESELL_CHARACTER;
+        type = (int)Packet_CG.PACKET_CG.CG_RESELL_CHARACTER;
     }   
 
     public override Byte[] Encoding()
@@ -994,7 +994,7 @@ public class P_CG_RESELL_GOODS : PACKET_BASE
 
     public P_CG_RESELL_GOODS()
     {
-        type = (int)PACKET.P_CG_RESELL_GOODS;
+        type = (int)Packet_CG.PACKET_CG.CG_RESELL_GOODS;
     }   
 
     public override Byte[] Encoding()
@@ -1028,7 +1028,7 @@ public class P_CG_SMELT_CHARACTER : PACKET_BASE
     /// </summary>
     public P_CG_SMELT_CHARACTER()
     {
-        type = (int)PACKET.P_CG_SMELT_CHARACTER;
+        type = (int)Packet_CG.PACKET_CG.CG_SMELT_CHARACTER;
     }   
 
     public override Byte[] Encoding()
@@ -1060,7 +1060,7 @@ public class P_CG_SEMLT_CHARACTER_MATERIAL : PACKET_BASE
     /// </summary>
     public P_CG_SEMLT_CHARACTER_MATERIAL()
     {
-        type = (int)PACKET.P_CG_SEMLT_CHARACTER_MATERIAL;
+        type = (int)Packet_CG.PACKET_CG.CG_SEMLT_CHARACTER_MATERIAL;
     }   
 
     public override Byte[] Encoding()
@@ -1094,7 +1094,7 @@ public class P_CG_MIX_SKILLCARD : PACKET_BASE
 
     public P_CG_MIX_SKILLCARD()
     {
-        type = (int)PACKET.P_CG_MIX_SKILLCARD;
+        type = (int)Packet_CG.PACKET_CG.CG_MIX_SKILLCARD;
     }   
 
     /// <summary>
@@ -1131,7 +1131,7 @@ public class P_CG_USE_FREE_CHARGE : PACKET_BASE
     /// </summary>
     public P_CG_USE_FREE_CHARGE()
     {
-        type = (int)PACKET.P_CG_USE_FREE_CHARGE;
+        type = (int)Packet_CG.PACKET_CG.CG_USE_FREE_CHARGE;
     }
 
     public override Byte[] Encoding()
@@ -1169,7 +1169,7 @@ public class P_CG_USE_JOY_SHIELD : PACKET_BASE
     /// </summary>
     public P_CG_USE_JOY_SHIELD()
     {
-        type = (int)PACKET.P_CG_USE_JOY_SHIELD;
+        type = (int)Packet_CG.PACKET_CG.CG_USE_JOY_SHIELD;
     }
 
     public override Byte[] Encoding()
@@ -1203,7 +1203,7 @@ public class P_CG_USE_JOY_RECOVERY : PACKET_BASE
     /// </summary>
     public P_CG_USE_JOY_RECOVERY()
     {
-        type = (int)PACKET.P_CG_USE_JOY_RECOVERY;
+        type = (int)Packet_CG.PACKET_CG.CG_USE_JOY_RECOVERY;
     }
 
     public override Byte[] Encoding()
@@ -1237,7 +1237,7 @@ public class P_CG_USE_DAILY_REWARD : PACKET_BASE
     /// </summary>
     public P_CG_USE_DAILY_REWARD()
     {
-        type = (int)PACKET.P_CG_USE_DAILY_REWARD;
+        type = (int)Packet_CG.PACKET_CG.CG_USE_DAILY_REWARD;
     }
 
     public override Byte[] Encoding()

@@ -1,3 +1,4 @@
+using GodLib;
 using UnityEngine;
 
 public class RoomSceneMessage : SceneMessageEx

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Packet_GC;
+using static Packet_GC;
 using System;
 using GodLib;
 using System.Linq;

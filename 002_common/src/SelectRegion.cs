@@ -1,10 +1,30 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Define;
+using static Define;
 
 public class SelectRegion : MonoBehaviour
 {
+	// P_GC_SELECT_BLOCK._ownerType: 1 picks the player's own blocks (ingame_main.VisibleBlockLineWithEffect).
+	enum OWNER_TYPE
+	{
+		Me = 1,
+	}
+
+	// P_GC_SELECT_BLOCK._selectType; any other value shows BT_NONE.
+	enum SELECT_TYPE
+	{
+		TILE_DEAL = 1,
+		TILE_RESORT = 2,
+		TILE_CERTAIN = 3,
+	}
+
+	// P_GC_SELECT_BLOCK._causeId that shows the color-painting alert.
+	enum CHANGE_TILE_CAUSE_EXTERNAL
+	{
+		CTCE_TELESPECIALMISSION = 1,
+	}
+
 	ingame_main _main;
 	
 	UILabel _ui_time_label;

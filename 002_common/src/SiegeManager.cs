@@ -8,6 +8,7 @@ using common.def.siege;
 using common.dto;
 using common.msg;
 using common.msg.result;
+using result = common.msg.result;
 using GodLib;
 using ObveVik;
 using ObveVik.Packet;

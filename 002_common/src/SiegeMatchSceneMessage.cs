@@ -1,5 +1,5 @@
 using UnityEngine;
-using Packet_GC;
+using static Packet_GC;
 
 /// <summary>
 /// Siege match screen; leaves to the siege screen when the office state is no longer active.
@@ -62,7 +62,7 @@ public class SiegeMatchSceneMessage : SceneMessageEx
                     P_GC_NTF_SIEGE_STATE info = packetObj as P_GC_NTF_SIEGE_STATE;
                     // Any state at or past END, or NONE, counts as finished and returns the player
                     // to the siege screen.
-                    if (info.office_state >= Define.SIEGE_OFFICE_STATE.END || info.office_state == Define.SIEGE_OFFICE_STATE.NONE)
+                    if (info.office_state >= common.def.siege.siege_state.siege_end || info.office_state == common.def.siege.siege_state.na)
                     {
                         GUIManager.Instance.ClearAllPopup();
                         GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_SIEGE, false, true, true);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Packet_GC;
+using static Packet_GC;
 
 /// <summary>
 /// Siege screen; refreshes its view whenever a siege state notification arrives.

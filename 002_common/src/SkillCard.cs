@@ -1,5 +1,4 @@
 using System;
-using Protocols;
 using GodLib;
 
 /// <summary>

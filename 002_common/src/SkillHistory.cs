@@ -4,7 +4,6 @@ using System.Text;
 
 using GodLib;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 using UnityEngine;
 

@@ -1,10 +1,5 @@
-using GameDef;
-using Network.Handler;
 using UnityEngine;
-using GameMessage;
-using Network;
 using System;
-using GameMessage.Private;
 using System.Collections.Generic;
 using GodLib;
 

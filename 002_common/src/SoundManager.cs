@@ -261,7 +261,7 @@ public class SoundManager : MonoBehaviour
                 }
                 else
                 {
-                    if (ResourceManager.LangType == LANGUAGE_ASSETBUNDLE.LANGUAGE_KOREAN)
+                    if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)
                     {
                         soundInfo.soundName = soundInfo.soundName.Replace("Sound/", "Sound_local/");
                     }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Packet_GC;
+using static Packet_GC;
 
 /// <summary>
 /// Main story screen; resets story state and refreshes when a mission reward arrives mid-story.

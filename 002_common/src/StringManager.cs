@@ -1438,7 +1438,7 @@ public class StringManager
 
 	public string GetWalletString(Define.ITEM_TYPE type, long sellValue = 0)
 	{
-		WalletInfo walletInfo = GameGlobal.Instance().WalletInfo;
+		WALLET_INFO walletInfo = GameGlobal.Instance().WalletInfo;
 
 		switch (type)
 		{
@@ -1658,7 +1658,7 @@ public class StringManager
 			SKILL_ENCHANT_ABILITY ability = DataManager.instance.GetSkillEnchantAbility (enchantAblityId);
 			if (ability != null) {
 				for (int loop = 0; loop < 2; loop++) {
-					if (ability.abilityType [loop] == (int)Define.SKILL_ENCHANT_ABILITY_TYPE.PERCENTAGE_INCREASE_SKILL_POINT) {
+					if (ability.abilityType [loop] == (int)Define.ABILITY_TYPE.ABILITY_SKILL_BUFF_INCREASE) {
 						for(int i=0; i<targetSkillScript.Count; i++) {
 							// Which arg holds the amount depends on the script name. buff uses arg
 							// 2 and receive uses its last arg. donate uses arg 2 when it has three

@@ -1,9 +1,4 @@
 using System.Collections.Generic;
-using EventDataList;
-using GameDefine;
-using PacketToClient;
-using UI.Tournament;
-using TournamentModeDefine;
 
 public class TOURNAMENT_INFO
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Packet_GC;
+using static Packet_GC;
 
 /// <summary>
 /// Time-box screen; runs the equip tutorial on first visit and forwards time-box packets to the

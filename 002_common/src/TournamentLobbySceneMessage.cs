@@ -1,5 +1,5 @@
 using UnityEngine;
-using Packet_GC;
+using static Packet_GC;
 
 /// <summary>
 /// Tournament lobby; reports apply results and returns to the lobby on cancel.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Packet_GC;
+using static Packet_GC;
 
 /// <summary>
 /// Tournament reward screen; only cancel is acted on, which returns to the lobby.

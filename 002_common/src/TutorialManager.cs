@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using GodLib;
 using GodSimpleJSON;
+using SimpleJSON;
 
 /// <summary>
 /// One tutorial step as parsed from JSON. index is its position in the file, and it is what

@@ -1,7 +1,6 @@
 using GodLib;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Charm button for the local player: on/off button states, a count label, and a skill card popup
@@ -370,7 +369,7 @@ public class UIMessageCharm : MonoBehaviour
             _main.RollButtonLock(true);
 
         SoundManager.instance.PlayEffect("FX_Ingame_Card");
-        StartCoroutine(GodLib.util.UIMoveTo(_goCharmActivePopup, _largePosition, _largeScale, 0.08f));
+        StartCoroutine(util.UIMoveTo(_goCharmActivePopup, _largePosition, _largeScale, 0.08f));
         _main.IsEnablePopupBlockInfo = false;
         _goCharmActivePopup.SetActive(true);
 
@@ -431,7 +430,7 @@ public class UIMessageCharm : MonoBehaviour
     private IEnumerator coCloseCharmActivePopup()
     {
         SoundManager.instance.PlayEffect("FX_Ingame_Card");
-        yield return StartCoroutine(GodLib.util.UIMoveTo(_goCharmActivePopup, _startPosition, _startScale, 0.08f));
+        yield return StartCoroutine(util.UIMoveTo(_goCharmActivePopup, _startPosition, _startScale, 0.08f));
         _goCharmActivePopup.SetActive(false);
     }
 

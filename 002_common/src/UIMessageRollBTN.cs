@@ -1,6 +1,5 @@
 using UnityEngine;
 using GodLib;
-using ingame;
 
 public class UIMessageRollBTN : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using WeldaTo;
 
 public class USE_MISSION_COMPLETE_ITEM
 {

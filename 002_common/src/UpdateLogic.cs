@@ -8,7 +8,6 @@ using GodLib;
 using Newtonsoft.Json;
 using OBDAVIA;
 using Welmeza;
-using DradevoTracker = Welmeza.DradevoTracker;
 
 public class UpdateLogic : MonoBehaviour
 {

@@ -4368,7 +4368,7 @@ public static class util
 			return false;
 		}
 		
-		if(im._info.state != INTERLEAGUE_STATE.STOP)
+		if(im._info.state != (int)InterleagueManager.league_state.end)
 		{
 			return false;
 		}

@@ -1,16 +1,7 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using GodLib;
-using GodLib.JSon;
-using nw.room;
-using sd.blockpoly;
-using nw.protocols.room;
-using nw.protocols.blockpoly;
-using sd.blockpoly.ingame__;
-using sd.blockpoly.ingame__.data;
-using nw.skill;
 
 /// <summary>
 /// Drives one player's piece across the board; Init must run before any On* handler, because every

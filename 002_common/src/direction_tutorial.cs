@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using GodLib;
-using Newtonsoft.Json.Linq;
 
 public class direction_tutorial : MonoBehaviour
 {

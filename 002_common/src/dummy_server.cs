@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SimpleJSON;
 using GodLib;
-using UnityEngine.UI;
+using GAME_SERVER_PACKET = Packet_GC.PACKET_GC;
 
 public class dummy_server : MonoBehaviour {
 	//--------------------------------------------------------------------------

@@ -112,7 +112,7 @@ public class ingame_chat : MonoBehaviour {
     {
         bool isVeiwer = GameGlobal.Instance().IsOwner(sender.PlayerID);
         // Any sender counts as an enemy when the viewer has no team.
-        bool isEnermy = (owner.TeamType == TeamType.NONE) || (sender.TeamType != owner.TeamType);
+        bool isEnermy = (owner.TeamType == Define.TEAM_TYPE.TEAM_NONE) || (sender.TeamType != owner.TeamType);
         bool isAllyPlayer = (!isVeiwer) && (!isEnermy);
 
         string filteredString = StringManager.Instance().FilterChatting(chatStr);

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Text;
 using System;
 using Newtonsoft.Json;
-using xk_System.IO;
-using xk_System.IO.Ext;
 
-using Define;
+using static Define;
 
 public partial class ingame_main : MonoBehaviour
 {

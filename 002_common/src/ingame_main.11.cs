@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Random = UnityEngine.Random;
-using DarkTonic.MasterAudio;
 
 
 public partial class ingame_main : MonoBehaviour

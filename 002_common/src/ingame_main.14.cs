@@ -3,14 +3,9 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using PD.CommonServicePBSharp;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 using GodLib;
-using Pathfinding;
-using Pathfinding.Util;
-using MicroWeb;
 
 #pragma warning disable 0618
 

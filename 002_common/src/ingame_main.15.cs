@@ -6,7 +6,6 @@ using UnityEngine;
 using System.Linq;
 using KeyValue = System.Collections.Generic.KeyValuePair<string, LitJson.JsonData>;
 using LitJson;
-using UnityEngine.UI;
 using Newtonsoft.Json;
 
 public partial class ingame_main : MonoBehaviour

@@ -18,7 +18,7 @@ public partial class ingame_main : MonoBehaviour
 		{
 			// An empty queue falls through to the 0.1 second poll at the bottom instead of
 			// spinning every frame.
-			if (queue.Count > 0)
+			if (_packetQueue.Count > 0)
 			{
 				// Packets that arrive after leaving the game scene are dropped rather than applied
 				// to objects that may already be torn down.
@@ -26,12 +26,12 @@ public partial class ingame_main : MonoBehaviour
 				{
 					// The queue is cleared before the coroutine exits so a later game does not
 					// replay stale packets.
-					queue.Clear();
+					_packetQueue.Clear();
 					yield break;
 				}
 				else
 				{
-					PACKET_GAME_BASE packet = queue.Dequeue();
+					PACKET_GAME_BASE packet = _packetQueue.Dequeue();
 					// Spectators receive packets ahead of time, so each one is held until local
 					// match time reaches the server timestamp. The packet field is in milliseconds
 					// and the local clock in seconds, hence the factor of 1000: a packet stamped
@@ -3518,7 +3518,7 @@ public partial class ingame_main : MonoBehaviour
 						P_GC_CHARM_ACTIVE_COUNT charmActiveCount = packet as P_GC_CHARM_ACTIVE_COUNT;
 						if (_uiMsgCharm != null)
 						{
-							P_GC_CHARM_ACTIVE_COUNT.CountData countData = charmActiveCount.countDataList.Find(IsMyCharmActiveCount);
+							P_GC_CHARM_ACTIVE_COUNT.CountData countData = charmActiveCount.countDataList.Find(IsNoPlayer);
 							if (countData != null)
 							{
 								// When it is not the local player's turn, the charm UI is shown as
@@ -3730,7 +3730,7 @@ public partial class ingame_main : MonoBehaviour
 						_goBuffSlotObj.SetActive(true);
 						bool isTeam = PlayTypeHelper.Instance().IsPlayTypeTeam((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType);
 						List<long> playerIds = new List<long>(GetPlayers().Keys);
-						playerIds.RemoveAll(IsExcludedFromBuffSlot);
+						playerIds.RemoveAll(IsPlayerNull);
 						int playerCount = playerIds.Count;
 						int playerIndex = 0;
 						// The four portrait slots cycle through the eligible players, so with two

@@ -2,15 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using UnityEngine.UI;
-using Define;
-using Protocol;
-using GODLIB;
-using GODLIB.TASK;
-using GodLib.Effect;
-using ItemInfo;
-using ingameCardDrawInfo;
-using tutorial_script;
+using static Define;
 using LitJson;
 
 /* 인게임 메인 오브젝트 */

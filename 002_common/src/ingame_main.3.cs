@@ -7,9 +7,7 @@ using GodLib;
 using ObveVik;
 using ObveVik.Packet;
 using LitJson;
-using ItemInfo;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 
 
 public partial class ingame_main : MonoBehaviour
@@ -59,7 +57,7 @@ public partial class ingame_main : MonoBehaviour
 		LoadMap();
 		_cameraControl.SetCameraSize();
 
-		StartCoroutine(DeferredRun(_packetQueue));
+		StartCoroutine(NetworkLoop());
 
 		_gameStatusAlert = util.FindChildRecursive( _uiRoot.transform, "bg_turn_new", false ).gameObject.GetComponent<GameStatusAlert>();
 		_gameStatusAlert.Init(this);

@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 
 using GodLib;
-using BATTLE_EVENT;
 
 public partial class ingame_main : MonoBehaviour
 {
@@ -188,7 +186,7 @@ public partial class ingame_main : MonoBehaviour
 			// back to its block's "char_mount" child. This assumes every player's current block
 			// has an entry in _regionMap and a matching in-game character.
 			Transform trMount = util.FindChildRecursive(_regionMap[blockId].transform, "char_mount");
-			Character chProv = GetIngameCharacter(p.AccountId());
+			ingame_character chProv = GetIngameCharacter(p.AccountId());
 			chProv.gameObject.transform.position = trMount.position;
 		}
 	}
@@ -250,7 +248,7 @@ public partial class ingame_main : MonoBehaviour
 		{
 			int blockId = p.CurrentBlockId();
 			Transform trMount = util.FindChildRecursive(_regionMap[blockId].transform, "char_mount");
-			Character chProv = GetIngameCharacter(p.AccountId());
+			ingame_character chProv = GetIngameCharacter(p.AccountId());
 			chProv.gameObject.transform.position = trMount.position;
 		}
 	}
@@ -373,7 +371,7 @@ public partial class ingame_main : MonoBehaviour
 		{
 			int blockId = p.CurrentBlockId();
 			Transform trMount = util.FindChildRecursive(_regionMap[blockId].transform, "char_mount");
-			Character chProv = GetIngameCharacter(p.AccountId());
+			ingame_character chProv = GetIngameCharacter(p.AccountId());
 			chProv.gameObject.transform.position = trMount.position;
 		}
 	}
@@ -507,7 +505,7 @@ public partial class ingame_main : MonoBehaviour
 		{
 			int blockId = p.CurrentBlockId();
 			Transform trMount = util.FindChildRecursive(_regionMap[blockId].transform, "char_mount");
-			Character chProv = GetIngameCharacter(p.AccountId());
+			ingame_character chProv = GetIngameCharacter(p.AccountId());
 			chProv.gameObject.transform.position = trMount.position;
 		}
 
@@ -566,7 +564,7 @@ public partial class ingame_main : MonoBehaviour
 		{
 			int blockId = p.CurrentBlockId();
 			Transform trMount = util.FindChildRecursive(_regionMap[blockId].transform, "char_mount");
-			Character chProv = GetIngameCharacter(p.AccountId());
+			ingame_character chProv = GetIngameCharacter(p.AccountId());
 			chProv.gameObject.transform.position = trMount.position;
 		}
 	}
@@ -694,7 +692,7 @@ public partial class ingame_main : MonoBehaviour
 		{
 			int blockId = p.CurrentBlockId();
 			Transform trMount = util.FindChildRecursive(_regionMap[blockId].transform, "char_mount");
-			Character chProv = GetIngameCharacter(p.AccountId());
+			ingame_character chProv = GetIngameCharacter(p.AccountId());
 			chProv.gameObject.transform.position = trMount.position;
 		}
 	}

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ObveVik;
 using ObveVik.Packet;
 using UnityEngine;
-using Spine.Unity;
 
 public partial class ingame_main : MonoBehaviour
 {
@@ -61,7 +60,7 @@ public partial class ingame_main : MonoBehaviour
 		_isIgnoreCameraZoom	=	false;
 
 		// Pending packets belong to the lost session; clearing them before the yield keeps
-		// DeferredRun from replaying stale state.
+		// NetworkLoop from replaying stale state.
 		_packetQueue.Clear();
 
 		// Waits one frame so objects destroyed above are really gone before the board is rebuilt.
@@ -337,7 +336,7 @@ public partial class ingame_main : MonoBehaviour
 		// One more frame lets the new blocks finish setup before queued packets are processed and
 		// the server connection starts.
 		yield return null;
-		StartCoroutine(DeferredRun(_packetQueue));
+		StartCoroutine(NetworkLoop());
 		NetworkManager.Instance.ConnectGameServer();
 		
 		// Unloads unused assets and collects garbage after the old board is dropped.

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Define;
-using Global;
+using static Define;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -591,10 +590,10 @@ public partial class ingame_main : MonoBehaviour
                                                                     player.EquipInfo.guildEmblemID[j]);                    
                     //타입이 보정하는 타입이고 조건이 맞을 경우
                     if ((emblemBuffInfo.abilityType == (int)aType || emblemBuffInfo.abilityType == 9999) &&
-                        (emblemBuffInfo.abilityCondition == (int)GUILD_EMBLEM_ABILITY_CONDITION.GEAC_NORMAL
-                         || (emblemBuffInfo.abilityCondition == (int)GUILD_EMBLEM_ABILITY_CONDITION.GEAC_GUILD_MATCH &&
+                        (emblemBuffInfo.abilityCondition == (int)GUILD_EMBLEM_BUFF_CONDITION.BASIC
+                         || (emblemBuffInfo.abilityCondition == (int)GUILD_EMBLEM_BUFF_CONDITION.RANK_MATCH &&
                              PlayTypeHelper.Instance().IsGuildMatch((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
-                         || (emblemBuffInfo.abilityCondition == (int)GUILD_EMBLEM_ABILITY_CONDITION.GEAC_MULTI_TEAM &&
+                         || (emblemBuffInfo.abilityCondition == (int)GUILD_EMBLEM_BUFF_CONDITION.TEAM_RANK_MATCH &&
                              PlayTypeHelper.Instance().IsPlayTypeTeam((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
                         ))
                     {
@@ -610,9 +609,9 @@ public partial class ingame_main : MonoBehaviour
             PlayTypeHelper.PlayTypeCategory tg = PlayTypeHelper.Instance().GetPlayTypeCategory((PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType, false);
             // The guild skin bonus applies only in a guild match category and only when a skin is
             // equipped. It always reads the AT_LEGEND value, whatever aType was asked for.
-            if(tg != null && tg.guildType != GUILD_MATCH_TYPE.GMT_NONE && 0 < player.GuildInfo.guildSkinID)
+            if(tg != null && tg.guildType != PlayTypeHelper.PlayTypeCategory.GuildType.None && 0 < player.GuildInfo.guildSkinID)
             {
-                int iBankerBonus = DataManager.instance.GetGuildSkinAbilityValue(player.GuildInfo.guildSkinID, (int)ABILITY_TYPE.AT_LEGEND);
+                int iBankerBonus = DataManager.instance.GetGuildSkinAbilityValue(player.GuildInfo.guildSkinID, (int)ABILITY_TYPE.ABILITY_GUILD_SKIN_INCREASE_ALL_CHAR_STAT);
 
                 value += iBankerBonus;
             }

@@ -35,11 +35,11 @@ using UnityEngine;
 			{
 				buffEffectControl.ClearBuffEffect(1);
 			}
-			// At move end, any real cause below 1000 only plays the toll-up effect, and only for
+			// In the before-skill phase, any real cause below 1000 only plays the toll-up effect, and only for
 			// BFT_INCREASE_BLOCK_TOLL. Because this test comes first, it hides every
 			// cause-specific effect below 1000 during that phase. A causeType of -1 skips both
 			// this test and every branch below it.
-			if (this.CurTurnPhase == ingame_main.TURN_PHASE.INGAME_TP_MOVE_END && causeType != -1 && causeType < 1000)
+			if (this.CurTurnPhase == ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE && causeType != -1 && causeType < 1000)
 			{
 				if (info.buffType == BUFF_TYPE.BFT_INCREASE_BLOCK_TOLL)
 				{

@@ -2,12 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Script.Define;
-using Assets.Script.StoryMode;
-using GodLib.Download;
-using GodLib.Async;
-using Completed;
-using fCombat= FierceCombatLibrary;
+using static Define;
 
 public partial class ingame_main : MonoBehaviour
 {
@@ -87,7 +82,7 @@ public partial class ingame_main : MonoBehaviour
         // On the current turn, any cause in the range 0 to 999 plays the auto-get effect. This
         // check runs before the buff-specific branches, so those branches never see such a cause
         // during this phase.
-        if (CurTurnPhase == TURN_PHASE.TP_MY_TURN && p.causeType != -1 && p.causeType < 1000)
+        if (CurTurnPhase == TURN_PHASE.BEFORE_SKILL_PHASE && p.causeType != -1 && p.causeType < 1000)
         {
             yield return StartCoroutine(PlayAutoGetEffect(blockId, playerID));
         }

@@ -237,18 +237,18 @@ public class ingame_popup_manager
 			case INGAME_POPUP_TYPE.MINI_BATTLE: 
 			{
 				// 미니게임 종류별 팝업 분류.
-				if( _main.MiniBattleSettingInfo.miniBattleType == Define.MINI_BATTLE_TYPE.DEFAULT)  // 머리에서 돌아가는 숫자 포커.
+				if( _main.MiniBattleSettingInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_GUESS_COIN)  // 머리에서 돌아가는 숫자 포커.
 				{
 					// Mini-battle popups are new instances every time and are not stored in
 					// _popupObjMap, so GetActivePopup cannot find them.
 					_curPopupObject = NGUITools.AddChild(_main.GetUIPopupPanel(), ResourceManager.Load<GameObject>("Prefab/INGAME_POPUP_MINIBATTLE"));
 				}
-				else if (_main.MiniBattleSettingInfo.miniBattleType == Define.MINI_BATTLE_TYPE.GOLDCOW)  // 골드카우 게임.
+				else if (_main.MiniBattleSettingInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_TRICKERY)  // 골드카우 게임.
 				{
 					_curPopupObject = NGUITools.AddChild(_main.GetUIPopupPanel(), ResourceManager.Load<GameObject>("Prefab/INGAME_POPUP_MINIBATTLE_GOLDCOW"));
 				}
 			
-				else if (_main.MiniBattleSettingInfo.miniBattleType == Define.MINI_BATTLE_TYPE.PENALTY)  // 승부차기 게임.
+				else if (_main.MiniBattleSettingInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_PENALTY)  // 승부차기 게임.
 				{
 					_curPopupObject = NGUITools.AddChild(_main.GetUIPopupPanel(), ResourceManager.Load<GameObject>("Prefab/INGAME_POPUP_MINIBATTLE_PENALTY"));
 				}

@@ -22,8 +22,7 @@ public class Packet_CH
 	public enum PACKET_CH : int
 	{
 		/// <summary>
-		/// Type codes share the 30000 block. 30010 and 30011 are skipped, so the numbering is not
-		/// contiguous and values must not be derived from position.
+		/// Type codes share the 30000 block; values must not be derived from position.
 		/// </summary>
 		CH_PONG						= 30000,
 		CH_LOGIN					= 30001,
@@ -37,6 +36,8 @@ public class Packet_CH
 		CH_GUILD_JOIN_ROOM			= 30007,
 		CH_GUILD_LEAVE_ROOM			= 30008,
 		CH_GUILD_CHAT				= 30009,
+		CH_GUILD_CHAT_AUG			= 30010,
+		CH_CHAT_AUG					= 30011,
 		
 		CH_USER_INFO_CHANGED		= 30012,
 	};

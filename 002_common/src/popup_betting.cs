@@ -181,7 +181,7 @@ public class popup_betting : popup_base
         // Before any choice the new toll equals the current toll.
         _applyTollLabel.text = StringManager.Instance().GetStringFromMoney(_main.GetBlockCurrentToll(_block), true);
 
-        UserContentLevelInfo obj = DataManager.instance.GetContentLevelLimitInfo(Define.CONTENT_LEVEL_LIMIT.LL_INGAME_TOOL_TIP);
+        ContentLevelLimitInfo obj = DataManager.instance.GetContentLevelLimitInfo(Define.CONTENT_LEVEL_LIMIT.LL_INGAME_TOOL_TIP);
         // The tooltip shows only for players below the content level limit, and only when the
         // tutorial flag is set.
         if (userLevel < obj.limitLevel && obj.tutorial)

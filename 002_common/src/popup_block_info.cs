@@ -2,11 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Block = ingame_main.Block;
+using IngameBlock = ingame_main.Block;
 
 public class popup_block_info : popup_base
 {
-    private Block _block;
+    private IngameBlock _block;
     private GameObject _normalBackBoard;
     private GameObject _cityBlockBoard;
     private GameObject _resortBlockBoard;
@@ -118,7 +118,7 @@ public class popup_block_info : popup_base
 
     }
 
-    public void Show(bool bShow, Block block = null)
+    public void Show(bool bShow, IngameBlock block = null)
     {
         // This registers the back-button handler on every call, including calls that hide the
         // popup.
@@ -140,7 +140,7 @@ public class popup_block_info : popup_base
             // On this map the shared back panel is hidden for resort tiles, because the
             // treasure-island board is used for them. This rule is applied only on this map.
             if(_main.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_SPECIAL)
-                _normalBackBoard.SetActive(_block.BlockType() != Block.Type.BT_RESORT);
+                _normalBackBoard.SetActive(_block.BlockType() != IngameBlock.Type.BT_RESORT);
 
             // These three must run before the board fill. FillBlockTollInfo reads whether the
             // charm and concert panels are active and reads _isColorfulInfo and _isDefaultActive,
@@ -151,22 +151,22 @@ public class popup_block_info : popup_base
 
             // The original type is checked before the current type. A tile that started as random
             // always gets the random description, whatever it has turned into.
-            if (_block.BlockOriginType() == Block.Type.BT_RANDOM)
+            if (_block.BlockOriginType() == IngameBlock.Type.BT_RANDOM)
                 FillRandomBlockInfo();
             else
             {
                 switch (_block.BlockType())
                 {
-                    case Block.Type.BT_DEAL:
+                    case IngameBlock.Type.BT_DEAL:
                         FillCityBlockInfo();
                         break;
-                    case Block.Type.BT_RESORT:
+                    case IngameBlock.Type.BT_RESORT:
                         FillResortBlockInfo();
                         break;
-                    case Block.Type.BT_GOLD_COW:
+                    case IngameBlock.Type.BT_GOLD_COW:
                         FillGoldCowBlockInfo();
                         break;
-                    case Block.Type.BT_MINI_BATTLE:
+                    case IngameBlock.Type.BT_MINI_BATTLE:
                         FillMiniBattleBlockInfo();
                         break;
                     default:
@@ -331,7 +331,7 @@ public class popup_block_info : popup_base
 
             // On maps that keep resort grades, resort tiles get a different explanation text.
             // tollAddInfo is dereferenced here without a null check.
-            if(_main.MapLogicInfo.useKeepGradeResort >= 1 && _block.BlockType() == Block.Type.BT_RESORT)
+            if(_main.MapLogicInfo.useKeepGradeResort >= 1 && _block.BlockType() == IngameBlock.Type.BT_RESORT)
             {
                 var label = tollAddInfo.GetComponent<UILabel>();
                 if(label != null)
@@ -536,7 +536,7 @@ public class popup_block_info : popup_base
         // Types not listed here leave the description label holding whatever text it already had.
         switch (_block.BlockType())
         {
-            case Block.Type.BT_START:
+            case IngameBlock.Type.BT_START:
                 // The start tile's description depends on the map. Maps not listed get the default
                 // text.
                 if(_main.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_VACATION) // 휴양지
@@ -556,7 +556,7 @@ public class popup_block_info : popup_base
                     labelText.text = StringManager.Instance().GetString("s1486");
                 }
                 break;
-            case Block.Type.BT_PRISON:
+            case IngameBlock.Type.BT_PRISON:
                 if(_main.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_MYSTERY)
                 {
                     labelText.text = StringManager.Instance().GetString("Mystery_special2_popup");
@@ -564,7 +564,7 @@ public class popup_block_info : popup_base
                 else
                     labelText.text = StringManager.Instance().GetString("s1488");                
                 break;
-            case Block.Type.BT_GOOD_CROSS:
+            case IngameBlock.Type.BT_GOOD_CROSS:
                 if(_main.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_PIRATE)
                 {
                     labelText.text = StringManager.Instance().GetString("pirate_luckyroad0_popup");
@@ -572,7 +572,7 @@ public class popup_block_info : popup_base
                 else
                     labelText.text = StringManager.Instance().GetString("s1491");
                 break;
-            case Block.Type.BT_BAD_CROSS:
+            case IngameBlock.Type.BT_BAD_CROSS:
                 if(_main.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_PIRATE)
                 {
                     labelText.text = StringManager.Instance().GetString("pirate_curseroad0_popup");
@@ -580,91 +580,91 @@ public class popup_block_info : popup_base
                 else
                     labelText.text = StringManager.Instance().GetString("s1492");
                 break;
-            case Block.Type.BT_TAX:
+            case IngameBlock.Type.BT_TAX:
                 labelText.text = StringManager.Instance().GetString("s1489");
                 break;
-            case Block.Type.BT_REWARD:
+            case IngameBlock.Type.BT_REWARD:
                 labelText.text = StringManager.Instance().GetString("s1490");
                 break;
-            case Block.Type.BT_GET_ACQUIRING:
+            case IngameBlock.Type.BT_GET_ACQUIRING:
                 labelText.text = StringManager.Instance().GetString("s1493");
                 break;
-            case Block.Type.BT_GET_BLOCK:
+            case IngameBlock.Type.BT_GET_BLOCK:
                 labelText.text = StringManager.Instance().GetString("s1494");
                 break;
-            case Block.Type.BT_LOTTO:                   
+            case IngameBlock.Type.BT_LOTTO:                   
                 // The lotto prize is a percentage of the room's starting money. For example, a
                 // start of 1,000,000 with lottoReward 30 gives 1,000,000 × 30 × 0.01 = 300,000.
                 string lottoWinText = StringManager.Instance().GetStringFromMoney(util.GetMoneyFromDoubleType(startMoney * _main.MapLogicInfo.lottoReward * 0.01), false);
                 labelText.text = string.Format(StringManager.Instance().GetString("s_lucky3"), lottoWinText);
                 break;
-            case Block.Type.BT_GO_TAX:
+            case IngameBlock.Type.BT_GO_TAX:
                 labelText.text = StringManager.Instance().GetString("s1495");
                 break;
-            case Block.Type.BT_DONATE_BLOCK:
+            case IngameBlock.Type.BT_DONATE_BLOCK:
                 labelText.text = StringManager.Instance().GetString("s1496");
                 break;
-            case Block.Type.BT_TORNADO:
+            case IngameBlock.Type.BT_TORNADO:
                 labelText.text = StringManager.Instance().GetString("s1497");
                 break;
-            case Block.Type.BT_GO_START:
+            case IngameBlock.Type.BT_GO_START:
                 labelText.text = StringManager.Instance().GetString("pirate_luckyroad1_popup");
                 break;
-            case Block.Type.BT_GUN_SALUTE:
+            case IngameBlock.Type.BT_GUN_SALUTE:
                 labelText.text = StringManager.Instance().GetString("mystery_LuckyRoad2_popup");
                 break;
-            case Block.Type.BT_PANDORA_BOX:
+            case IngameBlock.Type.BT_PANDORA_BOX:
                 labelText.text = StringManager.Instance().GetString("mystery_CurseRoad2_popup");
                 break;
-            case Block.Type.BT_LEVEL_UP:
+            case IngameBlock.Type.BT_LEVEL_UP:
                 labelText.text = StringManager.Instance().GetString("Mystery_special1_popup");
                 break;
-            case Block.Type.BT_ROULETTE:
+            case IngameBlock.Type.BT_ROULETTE:
                 labelText.text = StringManager.Instance().GetString("kitty_wheel_popup");
                 break;
-            case Block.Type.BT_REGION_BUFF:
+            case IngameBlock.Type.BT_REGION_BUFF:
                 labelText.text = StringManager.Instance().GetString("summer_map_ability_1_popup");
                 break;
-            case Block.Type.BT_ROBBERY:
+            case IngameBlock.Type.BT_ROBBERY:
                 labelText.text = StringManager.Instance().GetString("summer_map_ability_2_popup");
                 break;
-            case Block.Type.BT_SELECT_TELEPORT:
+            case IngameBlock.Type.BT_SELECT_TELEPORT:
                 labelText.text = StringManager.Instance().GetString("champion_map_ability_1_popup");
                 break;
-            case Block.Type.BT_BLIZZARD:
+            case IngameBlock.Type.BT_BLIZZARD:
                 labelText.text = StringManager.Instance().GetString("icecity_map_name_2_popup");
                 break;
-            case Block.Type.BT_BUFF_BLOCK:
+            case IngameBlock.Type.BT_BUFF_BLOCK:
                 labelText.text = StringManager.Instance().GetString("BT_LOSTCITY_TOLL");
                 break;
-            case Block.Type.BT_CHARM:
+            case IngameBlock.Type.BT_CHARM:
                 labelText.text = StringManager.Instance().GetString("blockinfo_charm_setup");
                 break;
-            case Block.Type.BT_TAROT:
+            case IngameBlock.Type.BT_TAROT:
                 labelText.text = StringManager.Instance().GetString("blockinfo_Tarot");
                 break;
-            case Block.Type.BT_GO_TAROT:
+            case IngameBlock.Type.BT_GO_TAROT:
                 labelText.text = StringManager.Instance().GetString("go_tarot");
                 break;
-            case Block.Type.BT_RESERVE_MOVE_BLOCK:
+            case IngameBlock.Type.BT_RESERVE_MOVE_BLOCK:
                 labelText.text = StringManager.Instance().GetString("blockinfo_Next_Turn_Move");
                 break;
-            case Block.Type.BT_BLACK_HOLE:
+            case IngameBlock.Type.BT_BLACK_HOLE:
                 labelText.text = StringManager.Instance().GetString("blockinfo_moveBoom");
                 break;
-            case Block.Type.BT_BUFF_SLOT:
+            case IngameBlock.Type.BT_BUFF_SLOT:
                 labelText.text = StringManager.Instance().GetString("blockinfo_hologram");
                 break;
-            case Block.Type.BT_GO_SPECIAL_BLOCK:
+            case IngameBlock.Type.BT_GO_SPECIAL_BLOCK:
                 labelText.text = StringManager.Instance().GetString("blockinfo_go_hologram");
                 break;
-            case Block.Type.BT_CONCERT:
+            case IngameBlock.Type.BT_CONCERT:
                 labelText.text = StringManager.Instance().GetString("blockinfo_concert");
                 break;
-            case Block.Type.BT_SPA:
+            case IngameBlock.Type.BT_SPA:
                 labelText.text = StringManager.Instance().GetString("blockinfo_spa");
                 break;
-            case Block.Type.BT_COLORFUL:
+            case IngameBlock.Type.BT_COLORFUL:
                 labelText.text = StringManager.Instance().GetString("blockinfo_colorful");
                 break;
         }

@@ -1,4 +1,3 @@
-using _ClientCommon;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Define;
+using static Define;
 using System;
-using Quest;
 
 public class popup_mini_battle_rsp : popup_mini_battle
 {

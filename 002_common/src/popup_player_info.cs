@@ -862,7 +862,7 @@ public class popup_player_info : popup_base
                 {
                     element.SetActive(true);
 
-                    if (abilityValue > 0 && abilityType == (int)Define.ABILITY_TYPE.BUFF_CONTROL_VALUE)
+                    if (abilityValue > 0 && abilityType == (int)Define.ABILITY_TYPE.ABILITY_DICE_CONTROL)
                     {
                         // 주사위 능력 확률
                         if (isSecondDice)   //두번째 주사위, 확률은 무조건 100% 
@@ -909,7 +909,7 @@ public class popup_player_info : popup_base
                                 // Title abilities are read from three fixed slots, zero to two.
                                 for (int j = (int)Define.NUMBER.ZERO; j < (int)Define.NUMBER.THREE; ++j)
                                 {
-                                    if (titleInfo.titleAbilityInfo[j].abilityType == (int)Define.ABILITY_TYPE.BUFF_CONTROL_VALUE)
+                                    if (titleInfo.titleAbilityInfo[j].abilityType == (int)Define.ABILITY_TYPE.ABILITY_DICE_CONTROL)
                                     {
                                         // A title ability with mapID -1 applies on every map.
                                         // Otherwise it only counts on the room's own map.
@@ -928,7 +928,7 @@ public class popup_player_info : popup_base
                                 if (0 < _curGamePlayer.EquipInfo.guildEmblemID[idx])
                                 {
                                     GUILD_EMBLEM_BUFF_INFO emblemBuffInfo = DataManager.instance.GetGuildEmblemBuffInfo(_curGamePlayer.EquipInfo.guildEmblemLevel, _curGamePlayer.EquipInfo.guildEmblemID[idx]);
-                                    if (emblemBuffInfo.abilityType == (int)Define.ABILITY_TYPE.BUFF_CONTROL_VALUE)
+                                    if (emblemBuffInfo.abilityType == (int)Define.ABILITY_TYPE.ABILITY_DICE_CONTROL)
                                     {
                                         if (emblemBuffInfo.abilityCondition == (int)Define.GUILD_EMBLEM_BUFF_CONDITION.BASIC ||
                                             (emblemBuffInfo.abilityCondition == (int)Define.GUILD_EMBLEM_BUFF_CONDITION.RANK_MATCH && PlayTypeHelper.Instance().IsGuildMatch((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType)) ||

@@ -88,7 +88,7 @@ public class UIProgressBar : MonoBehaviour
 	public UIWidget foregroundWidget;
 	public UIWidget backgroundWidget;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	float mValue = 1f;
+	[SerializeField] float mValue = 1f;
 
 	public float value
 	{
@@ -139,8 +139,8 @@ public class UIInput : MonoBehaviour
 	public int characterLimit;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	string mValue = "";
-	string mDefaultText = "";
+	[SerializeField] string mValue = "";
+	[SerializeField] string mDefaultText = "";
 	static UIInput mSelection;
 
 	public string value

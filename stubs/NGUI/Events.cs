@@ -38,8 +38,6 @@ public class EventDelegate
 	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
 	public Parameter[] parameters { get { return mParameters ?? (mParameters = new Parameter[0]); } }
 
 	public void Set(Callback call)
@@ -60,7 +58,8 @@ public class EventDelegate
 		mMethod = null;
 		mParameters = null;
 		for (System.Type t = target != null ? target.GetType() : null; t != null && mMethod == null; t = t.BaseType)
-			mMethod = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (m.Name == methodName) { mMethod = m; break; }
 		if (mMethod == null) return;
 		ParameterInfo[] info = mMethod.GetParameters();
 		mParameters = new Parameter[info.Length];
@@ -158,11 +157,12 @@ public class UIEventListener : MonoBehaviour
 	public delegate void BoolDelegate(GameObject go, bool state);
 	public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
-	public object parameter;
-	public VoidDelegate onClick;
-	public BoolDelegate onPress;
-	public VoidDelegate onDragStart;
-	public VectorDelegate onDrag;
+	// Delegates are not serialized, so an instantiated copy starts without them.
+	[System.NonSerialized] public object parameter;
+	[System.NonSerialized] public VoidDelegate onClick;
+	[System.NonSerialized] public BoolDelegate onPress;
+	[System.NonSerialized] public VoidDelegate onDragStart;
+	[System.NonSerialized] public VectorDelegate onDrag;
 
 	void OnClick() { if (onClick != null) onClick(gameObject); }
 	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
@@ -244,7 +244,7 @@ public class UICamera : MonoBehaviour
 	static void Touch(GameObject go)
 	{
 		currentCamera = mainCamera;
-		lastHit = new RaycastHit();
+		lastHit = new RaycastHit { collider = go != null ? go.GetComponent<Collider>() : null, point = go != null ? go.transform.position : Vector3.zero };
 		hoveredObject = go;
 	}
 
@@ -264,10 +264,12 @@ public class UICamera : MonoBehaviour
 		MouseOrTouch touch = currentTouch;
 		mPressedCount = Mathf.Max(0, mPressedCount - 1);
 		Notify(touch.pressed, "OnPress", false);
+		// BasedOnDelta: a drag shorter than the click threshold still clicks.
 		bool click = touch.clickNotification == ClickNotification.Always
 			|| (touch.clickNotification == ClickNotification.BasedOnDelta && touch.totalDelta.magnitude < 10f);
 		if (click && touch.pressed == go) Notify(go, "OnClick", null);
 		currentTouch = null;
+		hoveredObject = null;
 	}
 
 	/// <summary>A press and release on go.</summary>
@@ -297,9 +299,9 @@ public class UICamera : MonoBehaviour
 	{
 		if (currentTouch == null) return;
 		GameObject dragged = currentTouch.pressed;
+		hoveredObject = go;
 		Notify(dragged, "OnDragEnd", null);
 		if (go != null && go != dragged) Notify(go, "OnDrop", dragged);
-		Touch(go);
 		Press(dragged, false);
 	}
 }
@@ -317,7 +319,6 @@ public class UIButtonColor : MonoBehaviour
 	public enum State { Normal, Hover, Pressed, Disabled }
 
 	protected State mState = State.Normal;
-	public State state { get { return mState; } set { SetState(value, false); } }
 
 	public virtual void SetState(State state, bool instant) { mState = state; }
 }
@@ -327,7 +328,7 @@ public class UIButton : UIButtonColor
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	bool mIsEnabled = true;
-	string mNormalSprite;
+	[SerializeField] string mNormalSprite;
 
 	public bool isEnabled
 	{

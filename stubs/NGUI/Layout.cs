@@ -17,8 +17,7 @@ public class UIGrid : MonoBehaviour
 	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool hideInactive = true;
-	public System.Comparison<Transform> onCustomSort;
+	[System.NonSerialized] public System.Comparison<Transform> onCustomSort;
 	// Set to have the grid repositioned in the next Update.
 	public bool repositionNow;
 
@@ -31,7 +30,7 @@ public class UIGrid : MonoBehaviour
 		Reposition();
 	}
 
-	/// <summary>The children that are placed (the active ones when hideInactive), sorted as sorting says.</summary>
+	/// <summary>The active children, sorted as sorting says.</summary>
 	public List<Transform> GetChildList()
 	{
 		Transform t = transform;
@@ -39,13 +38,29 @@ public class UIGrid : MonoBehaviour
 		for (int i = 0; i < t.childCount; ++i)
 		{
 			Transform c = t.GetChild(i);
-			if (!hideInactive || c.gameObject.activeSelf) list.Add(c);
+			if (c.gameObject.activeSelf) list.Add(c);
 		}
 		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
 		else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
 		else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
 		else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
 		return list;
+	}
+
+	/// <summary>The index-th placed child.</summary>
+	public Transform GetChild(int index)
+	{
+		List<Transform> list = GetChildList();
+		return index >= 0 && index < list.Count ? list[index] : null;
+	}
+
+	/// <summary>Takes a child out of the grid (out of its parent) and places the others again.</summary>
+	public bool RemoveChild(Transform t)
+	{
+		if (t == null || t.parent != transform) return false;
+		t.parent = null;
+		Reposition();
+		return true;
 	}
 
 	public void Reposition()
@@ -79,7 +94,6 @@ public class UITable : MonoBehaviour
 {
 	public int columns;
 	public Vector2 padding = Vector2.zero;
-	public bool hideInactive = true;
 	// Set to have the table repositioned in the next Update.
 	public bool repositionNow;
 
@@ -99,7 +113,7 @@ public class UITable : MonoBehaviour
 		for (int i = 0; i < trans.childCount; ++i)
 		{
 			Transform c = trans.GetChild(i);
-			if (!hideInactive || c.gameObject.activeSelf) list.Add(c);
+			if (c.gameObject.activeSelf) list.Add(c);
 		}
 		int cols = columns > 0 ? columns : Mathf.Max(1, list.Count);
 		Bounds[] bounds = new Bounds[list.Count];
@@ -199,7 +213,31 @@ public class UIScrollView : MonoBehaviour
 
 	public void Scroll(float delta) { }
 
-	public void UpdateScrollbars(bool recalculateBounds) { }
+	/// <summary>Sets the scroll bars (without their onChange) to where the content is: 0 at its top/left end, 1 at the other.</summary>
+	public void UpdateScrollbars(bool recalculateBounds = true)
+	{
+		if (panel == null) return;
+		Bounds b = NGUIMath.CalculateRelativeWidgetBounds(transform);
+		Vector4 cr = panel.finalClipRegion;
+		float range = b.size.x - cr.z;
+		if (horizontalScrollBar != null) horizontalScrollBar.Set(range > 0f ? (cr.x - cr.z * 0.5f - b.min.x) / range : 0f, false);
+		range = b.size.y - cr.w;
+		if (verticalScrollBar != null) verticalScrollBar.Set(range > 0f ? (b.max.y - (cr.y + cr.w * 0.5f)) / range : 0f, false);
+	}
+
+	/// <summary>Moves the content to where the scroll bars' values say.</summary>
+	public void OnScrollBar()
+	{
+		if (panel == null) return;
+		Bounds b = NGUIMath.CalculateRelativeWidgetBounds(transform);
+		Vector4 cr = panel.finalClipRegion;
+		Vector3 offset = Vector3.zero;
+		if (horizontalScrollBar != null)
+			offset.x = cr.x - cr.z * 0.5f - Mathf.Lerp(b.min.x, Mathf.Max(b.min.x, b.max.x - cr.z), horizontalScrollBar.value);
+		if (verticalScrollBar != null)
+			offset.y = cr.y + cr.w * 0.5f - Mathf.Lerp(b.max.y, Mathf.Min(b.max.y, b.min.y + cr.w), verticalScrollBar.value);
+		MoveRelative(Restrict(offset));
+	}
 }
 
 /// <summary>Passes presses and drags on its object to the scroll view.</summary>
@@ -226,7 +264,7 @@ public class SpringPanel : MonoBehaviour
 	{
 		UIScrollView sv = GetComponent<UIScrollView>();
 		Vector3 before = transform.localPosition;
-		Vector3 after = NGUIMath.SpringLerp(before, target, strength, Time.deltaTime);
+		Vector3 after = NGUIMath.SpringLerp(before, target, strength, Time.unscaledDeltaTime);
 		if ((after - target).sqrMagnitude < 0.01f)
 		{
 			after = target;
@@ -257,7 +295,7 @@ public class SpringPosition : MonoBehaviour
 	void Update()
 	{
 		Vector3 pos = worldSpace ? transform.position : transform.localPosition;
-		pos = NGUIMath.SpringLerp(pos, target, strength, Time.deltaTime);
+		pos = NGUIMath.SpringLerp(pos, target, strength, Time.unscaledDeltaTime);
 		if ((pos - target).sqrMagnitude < 0.000001f)
 		{
 			pos = target;
@@ -273,9 +311,8 @@ public class UICenterOnChild : MonoBehaviour
 {
 	public delegate void OnCenterCallback(GameObject centeredObject);
 
-	public OnCenterCallback onCenter;
+	[System.NonSerialized] public OnCenterCallback onCenter;
 	public float springStrength = 8f;
-	public GameObject centeredObject;
 
 	/// <summary>Centers on the active child nearest to the middle of the clip region.</summary>
 	public void Recenter()
@@ -310,8 +347,7 @@ public class UICenterOnChild : MonoBehaviour
 		else if (sv.movement == UIScrollView.Movement.Vertical) offset.x = 0f;
 		offset.z = 0f;
 		SpringPanel.Begin(sv.gameObject, sv.transform.localPosition - offset, springStrength);
-		centeredObject = target.gameObject;
-		if (onCenter != null) onCenter(centeredObject);
+		if (onCenter != null) onCenter(target.gameObject);
 	}
 }
 
@@ -382,6 +418,8 @@ public class UIDragDropItem : MonoBehaviour
 	protected UIDragScrollView mDragScrollView;
 	protected float mPressTime;
 	protected bool mDragging;
+
+	protected virtual void OnEnable() { }
 
 	protected virtual void Start()
 	{

@@ -190,7 +190,6 @@ public static class NGUIText
 {
 	// Font settings of the label last loaded by UILabel.UpdateNGUIText.
 	public static int fontSize = 16;
-	public static int spacingY;
 
 	/// <summary>Printed size of the text: wide (CJK) characters take the font size, others half of it.</summary>
 	public static Vector2 CalculatePrintedSize(string text)
@@ -204,7 +203,7 @@ public static class NGUIText
 			foreach (char c in line) x += c >= 0x1100 ? fontSize : fontSize * 0.5f;
 			maxX = Mathf.Max(maxX, x);
 		}
-		return new Vector2(maxX, lines.Length * (fontSize + spacingY));
+		return new Vector2(maxX, lines.Length * fontSize);
 	}
 
 	/// <summary>Removes the [..] markup (colors, [-], [b], [url=..] and the like) from the text.</summary>

@@ -12,14 +12,11 @@ public abstract class UITweener : MonoBehaviour
 	public enum Style { Once, Loop, PingPong }
 
 	public Style style = Style.Once;
-	public float delay;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	float mAmountPerDelta = 1000f;
+	[SerializeField] float mAmountPerDelta = 1000f;
 	float mFactor;
-	float mStartTime = -1f;
 	Transform mTrans;
 
 	public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
@@ -40,15 +37,11 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
-		if (mStartTime < 0f) mStartTime = time + delay;
-		if (time < mStartTime) return;
-
-		mFactor += amountPerDelta * delta;
+		// Tweens run on real time, so they go on while the game's time scale is 0.
+		mFactor += amountPerDelta * Time.unscaledDeltaTime;
 		if (style == Style.Loop)
 		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
+			if (mFactor > 1f || mFactor < 0f) mFactor -= Mathf.Floor(mFactor);
 		}
 		else if (style == Style.PingPong)
 		{
@@ -93,10 +86,9 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 
-	/// <summary>Goes back to the start of the current direction (and waits the delay again).</summary>
+	/// <summary>Goes back to the start of the current direction.</summary>
 	public void ResetToBeginning()
 	{
-		mStartTime = -1f;
 		mFactor = amountPerDelta < 0f ? 1f : 0f;
 		Sample(mFactor, false);
 	}
@@ -108,7 +100,6 @@ public abstract class UITweener : MonoBehaviour
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp.mStartTime = -1f;
 		comp.duration = duration;
 		comp.mFactor = 0f;
 		comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
@@ -233,7 +224,7 @@ public class TypewriterEffect : MonoBehaviour
 			Write("");
 		}
 		if (!mActive) return;
-		mShown += Mathf.Max(1, charsPerSecond) * Time.deltaTime;
+		mShown += Mathf.Max(1, charsPerSecond) * Time.unscaledDeltaTime;
 		if (mShown >= mFullText.Length) Finish();
 		else Write(mFullText.Substring(0, (int)mShown));
 	}

@@ -9,7 +9,6 @@ public abstract class UIRect : MonoBehaviour
 {
 	Transform mTrans;
 	public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
-	public GameObject cachedGameObject { get { return gameObject; } }
 	public abstract float alpha { get; set; }
 }
 
@@ -21,22 +20,35 @@ public class UIWidget : UIRect
 	public delegate void OnDimensionsChanged();
 	public delegate void OnPostFillCallback(UIWidget widget, int bufferOffset, BetterList<Vector3> verts, BetterList<Vector2> uvs, BetterList<Color> cols);
 
-	public OnDimensionsChanged onChange;
-	public OnPostFillCallback onPostFill;
-	public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
-	public float aspectRatio = 1f;
+	[System.NonSerialized] public OnDimensionsChanged onChange;
+	[System.NonSerialized] public OnPostFillCallback onPostFill;
 	public bool autoResizeBoxCollider;
 
-	protected Color mColor = Color.white;
-	protected Pivot mPivot = Pivot.Center;
-	protected int mWidth = 100;
-	protected int mHeight = 100;
-	protected int mDepth;
-	protected Material mMat;
+	// The state is serialized, as an instantiated copy keeps it.
+	[SerializeField] float mAspectRatio = 1f;
+	[SerializeField] AspectRatioSource mKeep = AspectRatioSource.Free;
+	[SerializeField] protected Color mColor = Color.white;
+	[SerializeField] protected Pivot mPivot = Pivot.Center;
+	[SerializeField] protected int mWidth = 100;
+	[SerializeField] protected int mHeight = 100;
+	[SerializeField] protected int mDepth;
+	[SerializeField] protected Material mMat;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
+
+	/// <summary>Which side follows the other; turning it on keeps the present width to height ratio.</summary>
+	public AspectRatioSource keepAspectRatio
+	{
+		get { return mKeep; }
+		set
+		{
+			if (mKeep == value) return;
+			mKeep = value;
+			if (value != AspectRatioSource.Free) mAspectRatio = (float)mWidth / mHeight;
+		}
+	}
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 
 	public int width
@@ -44,7 +56,7 @@ public class UIWidget : UIRect
 		get { return mWidth; }
 		set
 		{
-			if (keepAspectRatio == AspectRatioSource.BasedOnWidth) SetSize(value, Mathf.RoundToInt(value / aspectRatio));
+			if (keepAspectRatio == AspectRatioSource.BasedOnWidth) SetSize(value, Mathf.RoundToInt(value / mAspectRatio));
 			else SetSize(value, mHeight);
 		}
 	}
@@ -54,7 +66,7 @@ public class UIWidget : UIRect
 		get { return mHeight; }
 		set
 		{
-			if (keepAspectRatio == AspectRatioSource.BasedOnHeight) SetSize(Mathf.RoundToInt(value * aspectRatio), value);
+			if (keepAspectRatio == AspectRatioSource.BasedOnHeight) SetSize(Mathf.RoundToInt(value * mAspectRatio), value);
 			else SetSize(mWidth, value);
 		}
 	}
@@ -95,12 +107,9 @@ public class UIWidget : UIRect
 public class UIBasicSprite : UIWidget
 {
 	public enum Type { Simple, Sliced, Tiled, Filled, Advanced, InnerSliced_Mojito }
-	public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
-	protected Type mType = Type.Simple;
-	protected float mFillAmount = 1f;
-	public FillDirection fillDirection = FillDirection.Radial360;
-	public bool invert;
+	[SerializeField] protected Type mType = Type.Simple;
+	[SerializeField] protected float mFillAmount = 1f;
 
 	public Type type { get { return mType; } set { mType = value; } }
 	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
@@ -109,7 +118,7 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
-	string mSpriteName;
+	[SerializeField] string mSpriteName;
 	public UIAtlas atlas;
 
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
@@ -117,10 +126,9 @@ public class UISprite : UIBasicSprite
 
 public class UITexture : UIBasicSprite
 {
-	Texture mTexture;
-	Shader mShader;
-	Vector4 mBorder = Vector4.zero;
-	public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
+	[SerializeField] Texture mTexture;
+	[SerializeField] Shader mShader;
+	[SerializeField] Vector4 mBorder = Vector4.zero;
 	// Inner rectangle that the InnerSliced_Mojito type leaves uncovered.
 	public Rect _InnerRect = new Rect(0f, 0f, 100f, 100f);
 
@@ -143,22 +151,19 @@ public class UI2DSprite : UIBasicSprite
 public class UILabel : UIWidget
 {
 	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-	public enum Effect { None, Shadow, Outline, Outline8 }
 
-	string mText = "";
+	[SerializeField] string mText = "";
 	public Font trueTypeFont;
 	public UIFont bitmapFont;
 	public int fontSize = 16;
 	public Overflow overflowMethod = Overflow.ShrinkContent;
-	public Effect effectStyle = Effect.None;
 	public Color effectColor = Color.black;
 	public bool supportEncoding = true;
 	public bool multiLine = true;
-	public int spacingY;
-	// Draws the label with the Arial font (the game turns it on for text its own font lacks).
+	// The label wants the Arial font (the game's MojitoLocalize picks the font by it); only kept here.
 	public bool UseArial;
 	// Called with the new text whenever text is set (not by SetText).
-	public System.Action<string> _cbTextChange;
+	[System.NonSerialized] public System.Action<string> _cbTextChange;
 
 	public string text
 	{
@@ -182,7 +187,6 @@ public class UILabel : UIWidget
 	public void UpdateNGUIText()
 	{
 		NGUIText.fontSize = fontSize;
-		NGUIText.spacingY = spacingY;
 	}
 
 	/// <summary>Resizes the label to its printed text as its overflow method asks.</summary>
@@ -200,7 +204,7 @@ public class UILabel : UIWidget
 		{
 			string wrapped;
 			Wrap(s, out wrapped, int.MaxValue);
-			SetSize(mWidth, wrapped.Split('\n').Length * (fontSize + spacingY));
+			SetSize(mWidth, wrapped.Split('\n').Length * fontSize);
 		}
 	}
 
@@ -208,7 +212,7 @@ public class UILabel : UIWidget
 	public bool Wrap(string text, out string final, int height)
 	{
 		UpdateNGUIText();
-		int maxLines = Mathf.Max(1, height / Mathf.Max(1, fontSize + spacingY));
+		int maxLines = Mathf.Max(1, height / Mathf.Max(1, fontSize));
 		StringBuilder sb = new StringBuilder();
 		int lines = 1;
 		float x = 0f;
@@ -237,10 +241,8 @@ public class UILabel : UIWidget
 
 public class UIPanel : UIRect
 {
-	float mAlpha = 1f;
+	[SerializeField] float mAlpha = 1f;
 	public int depth;
-	public int sortingOrder;
-	public int startingRenderQueue = 3000;
 	public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
 	public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
 	public Vector2 clipOffset = Vector2.zero;
@@ -258,6 +260,7 @@ public class UIPanel : UIRect
 		}
 	}
 
+	// Redraws the panel; nothing is drawn here.
 	public void Refresh() { }
 }
 

@@ -112,6 +112,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
@@ -147,6 +148,9 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			if (componentType == typeof(Transform)) return m_Transform;
+			// What the component requires comes first.
+			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+				if (!r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
@@ -224,6 +228,7 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
+			if (!activeInHierarchy) return;
 			bool found = false;
 			foreach (Component c in m_Components.ToArray())
 				if (c is MonoBehaviour mb && Alive(mb) && Engine.CallMessage(mb, methodName, value)) found = true;
@@ -256,8 +261,8 @@ namespace UnityEngine
 				{
 					string p = name.TrimStart('/');
 					int i = p.IndexOf('/');
-					if (p.Substring(0, i) != go.name) continue;
-					Transform t = go.transform.Find(p.Substring(i + 1));
+					if ((i < 0 ? p : p.Substring(0, i)) != go.name) continue;
+					Transform t = i < 0 ? go.transform : go.transform.Find(p.Substring(i + 1));
 					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 				}
 			}
@@ -537,10 +542,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		internal readonly Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute

@@ -17,28 +17,30 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		static void Write(LogType type, object message, string stack)
+		// The stack is taken only when someone listens to Application.logMessageReceived.
+		static void Write(LogType type, object message, Func<string> stack)
 		{
 			string text = message == null ? "Null" : message.ToString();
 			(type == LogType.Log ? Console.Out : Console.Error).WriteLine((type == LogType.Log ? "" : type + ": ") + text);
 			Application.RaiseLog(text, stack, type);
 		}
-		public static void Log(object message) { Write(LogType.Log, message, StackTraceUtility.ExtractStackTrace()); }
+		static readonly Func<string> s_Stack = StackTraceUtility.ExtractStackTrace;
+		public static void Log(object message) { Write(LogType.Log, message, s_Stack); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Write(LogType.Warning, message, StackTraceUtility.ExtractStackTrace()); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message, s_Stack); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { Write(LogType.Error, message, StackTraceUtility.ExtractStackTrace()); }
+		public static void LogError(object message) { Write(LogType.Error, message, s_Stack); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception)
 		{
-			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
+			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, () => exception.StackTrace ?? "");
 		}
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", StackTraceUtility.ExtractStackTrace()); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, StackTraceUtility.ExtractStackTrace()); }
+		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", s_Stack); }
+		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, s_Stack); }
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
@@ -54,7 +56,7 @@ namespace UnityEngine
 			foreach (StackFrame f in new StackTrace(1, true).GetFrames())
 			{
 				MethodBase m = f.GetMethod();
-				if (m == null || m.DeclaringType == typeof(StackTraceUtility) || m.DeclaringType == typeof(Debug)) continue;
+				if (m == null || m.DeclaringType == typeof(StackTraceUtility) || m.DeclaringType == typeof(Debug) || m.DeclaringType == typeof(Application)) continue;
 				sb.Append(m.DeclaringType != null ? m.DeclaringType.FullName + ":" : "").Append(m.Name).Append("()");
 				if (f.GetFileName() != null) sb.Append(" (at ").Append(f.GetFileName()).Append(':').Append(f.GetFileLineNumber()).Append(')');
 				sb.Append('\n');
@@ -76,10 +78,12 @@ namespace UnityEngine
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
 		public static event LogCallback logMessageReceivedThreaded;
-		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		internal static void RaiseLog(string condition, Func<string> stackTrace, LogType type)
 		{
-			logMessageReceived?.Invoke(condition, stackTrace, type);
-			logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
+			if (logMessageReceived == null && logMessageReceivedThreaded == null) return;
+			string stack = stackTrace();
+			logMessageReceived?.Invoke(condition, stack, type);
+			logMessageReceivedThreaded?.Invoke(condition, stack, type);
 		}
 
 		static string s_PersistentDataPath;
@@ -89,9 +93,10 @@ namespace UnityEngine
 			get { return s_PersistentDataPath ?? (s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "UnityStandIn")); }
 			set { s_PersistentDataPath = value; PlayerPrefs.Reload(); }
 		}
-		public static string dataPath { get; set; } = AppContext.BaseDirectory;
-		public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
+		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+		// The host may set the platform and version the game sees.
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
@@ -103,12 +108,11 @@ namespace UnityEngine
 		public static string systemLanguage { get { return CultureInfo.CurrentCulture.EnglishName; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static readonly List<string> OpenedUrls = new List<string>();
-		public static void OpenURL(string url) { OpenedUrls.Add(url); Console.WriteLine("OpenURL: " + url); }
-		public static bool QuitRequested { get; private set; }
-		public static void Quit() { if (QuitRequested) return; QuitRequested = true; Engine.Quit(); }
-		public static void Quit(int exitCode) { Quit(); }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+		// Set once the game or the host quits; the host stops running frames then.
+		public static bool QuitRequested { get; internal set; }
+		public static void Quit() { Engine.Quit(); }
 	}
 
 	// Kept in a file "PlayerPrefs.json" under Application.persistentDataPath.
@@ -207,10 +211,16 @@ namespace UnityEngine
 			Object o;
 			if (s_Loaded.TryGetValue(key, out o) && Object.Alive(o)) return o;
 			string file = FindFile(path);
-			if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && file != null && systemTypeInstance != typeof(Object))
+			string ext = file != null ? Path.GetExtension(file).ToLowerInvariant() : "";
+			bool image = ext == ".png" || ext == ".jpg" || ext == ".jpeg";
+			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) && (systemTypeInstance == typeof(TextAsset) || IsText(ext)))
 				o = new TextAsset(File.ReadAllBytes(file));
-			else if (systemTypeInstance == typeof(Object) && file != null && IsText(file))
-				o = new TextAsset(File.ReadAllBytes(file));
+			else if (file != null && image && systemTypeInstance.IsAssignableFrom(typeof(Texture2D)))
+			{
+				Texture2D t = new Texture2D(2, 2);
+				t.LoadImage(File.ReadAllBytes(file));
+				o = t;
+			}
 			else
 				o = Placeholder(systemTypeInstance, path);
 			if (o == null) return null;
@@ -219,23 +229,21 @@ namespace UnityEngine
 			return o;
 		}
 
-		static bool IsText(string file)
+		static bool IsText(string ext)
 		{
-			string e = Path.GetExtension(file).ToLowerInvariant();
-			return e == ".txt" || e == ".bytes" || e == ".json" || e == ".xml" || e == ".csv" || e == ".html" || e == ".htm" || e == ".yaml";
+			return ext == ".txt" || ext == ".bytes" || ext == ".json" || ext == ".xml" || ext == ".csv" || ext == ".html" || ext == ".htm" || ext == ".yaml";
 		}
 
+		// A TextAsset that is not there is null; any other asset is a blank one named by the path.
 		static Object Placeholder(Type type, string path)
 		{
-			if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(Path.GetFileName(path), true);
-			if (typeof(Component).IsAssignableFrom(type))
-			{
-				GameObject go = new GameObject(Path.GetFileName(path), true);
-				return go.AddComponent(type);
-			}
+			string name = Path.GetFileName(path);
+			if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, true);
+			if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true).AddComponent(type);
 			if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(2, 2);
-			if (type == typeof(TextAsset)) return null;
-			if (type.IsAbstract) return null;
+			if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2) { name = name }, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+			if (type == typeof(Material)) return new Material(Shader.Find("Standard"));
+			if (type == typeof(TextAsset) || type.IsAbstract) return null;
 			return (Object)Activator.CreateInstance(type, true);
 		}
 
@@ -260,6 +268,11 @@ namespace UnityEngine
 					Object o = Load(rel, systemTypeInstance);
 					if (o != null) l.Add(o);
 				}
+			}
+			else if (FindFile(path) != null)
+			{
+				Object o = Load(path, systemTypeInstance);
+				if (o != null) l.Add(o);
 			}
 			return l.ToArray();
 		}
@@ -320,17 +333,17 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static string deviceModel { get; set; } = "PC";
+		public static string deviceModel { get { return "PC"; } }
 		public static string deviceName { get { return Environment.MachineName; } }
-		public static string deviceUniqueIdentifier { get; set; } = "standin-device";
+		public static string deviceUniqueIdentifier { get { return "standin-device"; } }
 		public static int systemMemorySize { get { return 4096; } }
 		public static string graphicsDeviceName { get { return "none"; } }
 	}
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1280;
-		public static int height { get; set; } = 720;
+		public static int width { get; private set; } = 1280;
+		public static int height { get; private set; } = 720;
 		public static float dpi { get; set; } = 96f;
 		public static bool fullScreen { get; set; }
 		public static int sleepTimeout { get; set; }
@@ -361,7 +374,7 @@ namespace UnityEngine
 	// No input device: nothing is pressed or touched.
 	public static class Input
 	{
-		public static Vector3 mousePosition { get; set; }
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static bool multiTouchEnabled { get; set; } = true;

@@ -149,6 +149,7 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
+		public static string EscapeURL(string s, Encoding e) { return Uri.EscapeDataString(s); }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 
 		public override bool keepWaiting { get { return !m_Job.Done; } }
@@ -158,6 +159,7 @@ namespace UnityEngine
 		public string error { get { return m_Job.Done ? m_Job.Error : null; } }
 		public byte[] bytes { get { return m_Job.Done ? m_Job.Bytes : new byte[0]; } }
 		public int bytesDownloaded { get { return bytes.Length; } }
+		public int size { get { return bytes.Length; } }
 		public string text
 		{
 			get

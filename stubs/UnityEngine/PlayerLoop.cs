@@ -15,7 +15,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
 		static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
-		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 		internal static string s_PendingScene;
 
 		// Folder that Resources.Load/LoadAll read.
@@ -48,9 +48,11 @@ namespace UnityEngine
 			RunDestroys();
 		}
 
-		// OnApplicationQuit on every behaviour; the host calls it when it stops.
+		// OnApplicationQuit on every behaviour (once); the host calls it when it stops, as does Application.Quit.
 		public static void Quit()
 		{
+			if (Application.QuitRequested) return;
+			Application.QuitRequested = true;
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray()) if (Object.Alive(mb)) Call(mb, "OnApplicationQuit");
 		}
 
@@ -64,7 +66,7 @@ namespace UnityEngine
 				object r = m.Invoke(mb, null);
 				if (r is IEnumerator e) StartCoroutine(mb, e, null);
 			}
-			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+			catch (Exception ex) { Debug.LogException(ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex); }
 		}
 
 		static void Each(string message)
@@ -76,7 +78,7 @@ namespace UnityEngine
 		// --- messages ---
 		internal static MethodInfo FindMethod(Type t, string name)
 		{
-			string key = t.FullName + ":" + name;
+			(Type, string) key = (t, name);
 			MethodInfo m;
 			if (s_Methods.TryGetValue(key, out m)) return m;
 			for (Type b = t; b != null && b != typeof(MonoBehaviour); b = b.BaseType)
@@ -101,7 +103,7 @@ namespace UnityEngine
 				object r = m.Invoke(mb, ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) });
 				if (r is IEnumerator e && name != "Start") StartCoroutine(mb, e, null);
 			}
-			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+			catch (Exception ex) { Debug.LogException(ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex); }
 			return true;
 		}
 
@@ -221,7 +223,7 @@ namespace UnityEngine
 				if (!Object.Alive(go) || !go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) yield return go;
 				foreach (Component c in go.m_Components.ToArray())
-					if (Object.Alive(c) && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.m_Enabled)) yield return c;
+					if (Object.Alive(c) && type.IsInstanceOfType(c)) yield return c;
 			}
 		}
 
@@ -315,31 +317,36 @@ namespace UnityEngine
 			return dst;
 		}
 
+		// A game component gets its public and [SerializeField] fields, an engine component all its state.
+		// Values are copied shallow; arrays and lists are new ones, and references into the copied tree
+		// point to the copies.
 		static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
 		{
 			for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			{
+				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
-					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!engine && (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null)) continue;
+					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					f.SetValue(dst, Remap(f.GetValue(src), map));
 				}
+			}
 		}
 
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
 			if (v is Object o) { Object m; return o != null && map.TryGetValue(o, out m) ? m : v; }
-			if (v is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
+			if (v is Array a && a.Rank == 1)
 			{
 				Array n = (Array)a.Clone();
 				for (int i = 0; i < n.Length; i++) n.SetValue(Remap(n.GetValue(i), map), i);
 				return n;
 			}
-			if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>)
-				&& typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
+			if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList n = (IList)Activator.CreateInstance(v.GetType());
-				foreach (object e in l) n.Add(Remap(e, map));
+				foreach (object e in l) n.Add(e is Object ? Remap(e, map) : e);
 				return n;
 			}
 			return v;
@@ -361,6 +368,8 @@ namespace UnityEngine
 			return c;
 		}
 
+		internal static List<Coroutine> WaitingOn(Coroutine c) { return s_Coroutines.FindAll(w => w.m_Wait == c); }
+
 		internal static void Unregister(Coroutine c)
 		{
 			s_Coroutines.Remove(c);
@@ -374,7 +383,7 @@ namespace UnityEngine
 		}
 
 		// --- invoke ---
-		public sealed class InvokeEntry
+		internal sealed class InvokeEntry
 		{
 			public string Method;
 			public float Time, Repeat;
@@ -432,10 +441,9 @@ namespace UnityEngine
 			object w = m_Wait;
 			if (w == null) return false;
 			if (w is WaitForEndOfFrame) return !endOfFrame;
+			if (w is Coroutine c) return !c.m_Done;
 			if (endOfFrame) return true;
 			if (w is WaitForSeconds) return Time.time < m_WaitUntil;
-			if (w is WaitForSecondsRealtime) return Time.realtimeSinceStartup < m_WaitUntil;
-			if (w is Coroutine c) return !c.m_Done;
 			if (w is AsyncOperation op) return !op.isDone;
 			return false;
 		}
@@ -462,13 +470,15 @@ namespace UnityEngine
 				if (y is IEnumerator nested && !(y is Coroutine)) { m_Stack.Push(nested); continue; }
 				m_Wait = y;
 				if (y is WaitForSeconds ws) m_WaitUntil = Time.time + ws.m_Seconds;
-				else if (y is WaitForSecondsRealtime wr) m_WaitUntil = Time.realtimeSinceStartup + wr.waitTime;
 				if (y is Coroutine c && c.m_Done) continue;
 				if (y is AsyncOperation op && op.isDone) { m_Wait = null; }
 				m_StartFrame = Time.frameCount;
 				return;
 			}
-			if (!m_Done) Stop();
+			if (m_Done) return;
+			Stop();
+			// Whoever waits on this coroutine goes on in the same frame.
+			foreach (Coroutine w in Engine.WaitingOn(this)) w.Step(endOfFrame);
 		}
 	}
 

@@ -112,6 +112,7 @@ namespace UnityEngine
 		public static RenderTexture active { get; set; }
 		public int depth { get; set; }
 		public RenderTextureFormat format { get; set; }
+		internal RenderTexture() { }
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
 		public bool Create() { return true; }
@@ -132,6 +133,7 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
 		int m_RenderQueue = -1;
+		internal Material() { }
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source)
 		{
@@ -222,16 +224,18 @@ namespace UnityEngine
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingLayerID { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = value != null ? new[] { value } : new Material[0]; } }
-		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; } }
-		// Like Unity's, reading material gives this renderer its own copy of the shared one.
-		public Material material
-		{
-			get { if (m_Materials.Length > 0 && m_Materials[0] != null && !m_Owned) { m_Materials[0] = new Material(m_Materials[0]); m_Owned = true; } return sharedMaterial; }
-			set { sharedMaterial = value; m_Owned = true; }
-		}
+		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = value != null ? new[] { value } : new Material[0]; m_Owned = false; } }
+		public Material[] sharedMaterials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_Owned = false; } }
+		// Reading material/materials gives this renderer its own copies of the shared materials (once).
 		bool m_Owned;
-		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
+		void Own()
+		{
+			if (m_Owned) return;
+			m_Owned = true;
+			for (int i = 0; i < m_Materials.Length; i++) if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
+		}
+		public Material material { get { Own(); return sharedMaterial; } set { sharedMaterial = value; m_Owned = true; } }
+		public Material[] materials { get { Own(); return sharedMaterials; } set { sharedMaterials = value; m_Owned = true; } }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -496,6 +500,7 @@ namespace UnityEngine
 		public float time { get; set; }
 		public int particleCount { get { return 0; } }
 		public bool enableEmission { get; set; } = true;
+		public float emissionRate { get; set; } = 10f;
 		public ParticleSystemScalingMode scalingMode { get; set; }
 		public MainModule main { get { return new MainModule(this); } }
 		public EmissionModule emission { get { return new EmissionModule(this); } }
@@ -524,6 +529,7 @@ namespace UnityEngine
 			public MinMaxCurve startLifetime { get { return m_Ps.startLifetime; } set { m_Ps.startLifetime = value.constant; } }
 			public MinMaxCurve startSpeed { get { return m_Ps.startSpeed; } set { m_Ps.startSpeed = value.constant; } }
 			public MinMaxCurve startSize { get { return m_Ps.startSize; } set { m_Ps.startSize = value.constant; } }
+			public float startSizeMultiplier { get { return m_Ps.startSize; } set { m_Ps.startSize = value; } }
 			public MinMaxGradient startColor { get { return m_Ps.startColor; } set { m_Ps.startColor = value.color; } }
 			public float simulationSpeed { get { return m_Ps.playbackSpeed; } set { m_Ps.playbackSpeed = value; } }
 			public bool playOnAwake { get { return m_Ps.playOnAwake; } set { m_Ps.playOnAwake = value; } }

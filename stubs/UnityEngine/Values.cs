@@ -466,16 +466,24 @@ namespace UnityEngine
 		}
 	}
 
+	// Unity's built-in layers, then the project's layers, each given the next free number when first named.
 	[Serializable]
 	public struct LayerMask
 	{
-		static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+		static readonly List<string> s_Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
 		int m_Mask;
 		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Length ? s_Names[layer] ?? "" : ""; }
-		public static int NameToLayer(string layerName) { return Array.IndexOf(s_Names, layerName); }
+		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] : ""; }
+		public static int NameToLayer(string layerName)
+		{
+			if (string.IsNullOrEmpty(layerName)) return -1;
+			int i = s_Names.IndexOf(layerName);
+			if (i >= 0 || s_Names.Count >= 32) return i;
+			s_Names.Add(layerName);
+			return s_Names.Count - 1;
+		}
 		public static int GetMask(params string[] layerNames)
 		{
 			int m = 0;

@@ -15,15 +15,7 @@ using GodLib;
 
 
 using common;
-using common.msg.sg2c;
-using common.msg.sg2c_login;
-using common.msg.sg2c_friend;
-using common.msg.sg2c_guild;
-using common.msg.sg2c_misc;
-using common.msg.sg2c_billing;
-using common.msg.sg2c_promotion;
-using common.msg.sg2c_atom;
-using common.msg.sg2c_siege;
+using static common.msg.sg2c;
 
 //단말 -----(http get,plain)-----> 게이트웨이 -----(plain_newtonsoft)-----> 서비스서버
 namespace ObveVik

@@ -1,7 +1,6 @@
 using common.def;
 using common.def.siege;
 using common.dto;
-using common.stat;
 
 namespace common.msg
 {

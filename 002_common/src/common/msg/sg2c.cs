@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using common.msg.result;
 using common.dto;
-using common.stat;
 using common.def.siege;
 using common.def;
 

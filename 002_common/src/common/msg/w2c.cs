@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using common.msg.result;
 using common.dto;
-using common.stat;
 using common.def.siege;
 using common.def;
 

@@ -1,0 +1,10 @@
+/// <summary>
+/// Web (guild) result codes that the mercenary contract screens test by name. The first two are
+/// ObveVik.Packet.ResultType codes; GUIAgitGuildDonate tests the same three as -2150, -2152, -2158.
+/// </summary>
+public enum JsonErrorCode
+{
+	NO_AUTHORITY			= (int)ObveVik.Packet.ResultType.ERROR_INVALID_GUILD_GRADE,
+	GUILD_USER_NOT_EXIST	= (int)ObveVik.Packet.ResultType.ERROR_NOT_GUILD_MEMBER,
+	NOT_MERCENARY			= -2158,
+}

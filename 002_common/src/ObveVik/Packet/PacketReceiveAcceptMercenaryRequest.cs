@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveAcceptMercenaryRequest : BaseGuildReceivePacket
+	{
+		public PacketReceiveAcceptMercenaryRequest() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveAddToMercenaryMarket : BaseGuildReceivePacket
+	{
+		public PacketReceiveAddToMercenaryMarket() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveBanner : BaseAtomReceivePacket
+	{
+		public PacketReceiveBanner() : base()
+		{
+		}
+	}
+}

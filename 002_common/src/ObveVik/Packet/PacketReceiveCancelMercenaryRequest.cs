@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveCancelMercenaryRequest : BaseGuildReceivePacket
+	{
+		public PacketReceiveCancelMercenaryRequest() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveChangeToParticipateGuildGame : BaseGuildReceivePacket
+	{
+		public PacketReceiveChangeToParticipateGuildGame() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveCheckAvailableInAppItem : BaseBillingReceivePacket
+	{
+		public PacketReceiveCheckAvailableInAppItem() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveDismissMercenaryContract : BaseGuildReceivePacket
+	{
+		public PacketReceiveDismissMercenaryContract() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildAboutWrite : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildAboutWrite() : base()
+		{
+		}
+	}
+}

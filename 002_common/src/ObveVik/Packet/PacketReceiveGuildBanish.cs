@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildBanish : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildBanish() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildBoardWrite : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildBoardWrite() : base()
+		{
+		}
+	}
+}

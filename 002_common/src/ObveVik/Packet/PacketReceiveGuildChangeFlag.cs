@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildChangeFlag : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildChangeFlag() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildChangeMaster : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildChangeMaster() : base()
+		{
+		}
+	}
+}

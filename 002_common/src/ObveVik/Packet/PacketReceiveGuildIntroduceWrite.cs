@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildIntroduceWrite : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildIntroduceWrite() : base()
+		{
+		}
+	}
+}

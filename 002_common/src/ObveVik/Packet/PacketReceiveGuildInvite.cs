@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildInvite : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildInvite() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildMasterDelegation : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildMasterDelegation() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildMercenaryInfo : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildMercenaryInfo() : base()
+		{
+		}
+	}
+}

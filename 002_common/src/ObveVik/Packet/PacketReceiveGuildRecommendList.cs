@@ -1,0 +1,20 @@
+using SimpleJSON;
+using System.Collections.Generic;
+
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildRecommendList : BaseGuildReceivePacket
+	{
+		public List<GuildInfo> lstItem = new List<GuildInfo>();
+
+		public PacketReceiveGuildRecommendList() : base()
+		{
+		}
+
+		public override void JsonToPacket(JSONNode root)
+		{
+			base.JsonToPacket(root);
+			ParseGuildInfoList(lstItem, root, "lstItem");
+		}
+	}
+}

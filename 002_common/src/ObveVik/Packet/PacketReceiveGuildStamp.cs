@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildStamp : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildStamp() : base()
+		{
+		}
+	}
+}

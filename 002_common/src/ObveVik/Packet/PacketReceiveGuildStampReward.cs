@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildStampReward : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildStampReward() : base()
+		{
+		}
+	}
+}

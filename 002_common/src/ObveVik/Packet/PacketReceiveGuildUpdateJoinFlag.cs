@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveGuildUpdateJoinFlag : BaseGuildReceivePacket
+	{
+		public PacketReceiveGuildUpdateJoinFlag() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveImageNotice : BaseAtomReceivePacket
+	{
+		public PacketReceiveImageNotice() : base()
+		{
+		}
+	}
+}

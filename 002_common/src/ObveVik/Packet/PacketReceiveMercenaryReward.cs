@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveMercenaryReward : BaseGuildReceivePacket
+	{
+		public PacketReceiveMercenaryReward() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveMiscCheckTargetAdvertising : BaseMiscReceivePacket
+	{
+		public PacketReceiveMiscCheckTargetAdvertising() : base()
+		{
+		}
+	}
+}

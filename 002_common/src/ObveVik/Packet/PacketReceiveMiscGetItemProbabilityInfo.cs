@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveMiscGetItemProbabilityInfo : BaseMiscReceivePacket
+	{
+		public PacketReceiveMiscGetItemProbabilityInfo() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using SimpleJSON;
+
+namespace ObveVik.Packet
+{
+	public class PacketReceiveMiscGoodsRatingAveragePoint : BaseMiscReceivePacket
+	{
+		public GoodsRatingItem item = new GoodsRatingItem();
+
+		public PacketReceiveMiscGoodsRatingAveragePoint() : base()
+		{
+		}
+
+		public override void JsonToPacket(JSONNode root)
+		{
+			base.JsonToPacket(root);
+			JSONNode node = root["item"];
+			item.goodsType = node["goodsType"].AsInt;
+			item.rating = node["rating"].AsFloat;
+		}
+	}
+}

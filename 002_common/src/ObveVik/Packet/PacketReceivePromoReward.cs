@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceivePromoReward : BasePromotionReceivePacket
+	{
+		public PacketReceivePromoReward() : base()
+		{
+		}
+	}
+}

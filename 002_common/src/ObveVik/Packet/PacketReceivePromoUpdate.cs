@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceivePromoUpdate : BasePromotionReceivePacket
+	{
+		public PacketReceivePromoUpdate() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using SimpleJSON;
+using System.Collections.Generic;
+
+namespace ObveVik.Packet
+{
+	public class PacketReceivePurchaseMissions : BaseMissionReceivePacket
+	{
+		public List<MissionInfo> lstItem = new List<MissionInfo>();
+
+		public PacketReceivePurchaseMissions() : base()
+		{
+		}
+
+		public override void JsonToPacket(JSONNode root)
+		{
+			base.JsonToPacket(root);
+			JSONArray array = root["lstItem"].AsArray;
+			foreach (JSONNode node in array)
+			{
+				MissionInfo info = new MissionInfo();
+				info.ParseJson(node);
+				lstItem.Add(info);
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveRemoveFromMercenaryMarket : BaseGuildReceivePacket
+	{
+		public PacketReceiveRemoveFromMercenaryMarket() : base()
+		{
+		}
+	}
+}

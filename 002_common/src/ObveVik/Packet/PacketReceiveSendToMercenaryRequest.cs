@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class PacketReceiveSendToMercenaryRequest : BaseGuildReceivePacket
+	{
+		public PacketReceiveSendToMercenaryRequest() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace ObveVik.Packet
+{
+	public class PacketSendCheckAvailableInAppItem : BaseBillingSendPacket
+	{
+		public long userKey;
+		public long mallSeq;
+
+		public PacketSendCheckAvailableInAppItem() : base()
+		{
+			_SendType = SendType.CheckAvailableInAppItem;
+		}
+	}
+}

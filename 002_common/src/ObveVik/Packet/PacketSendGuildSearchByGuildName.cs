@@ -1,0 +1,13 @@
+namespace ObveVik.Packet
+{
+	public class PacketSendGuildSearchByGuildName : BaseGuildSendPacket
+	{
+		public long userKey;
+		public string guildName;
+
+		public PacketSendGuildSearchByGuildName() : base()
+		{
+			_SendType = SendType.GuildSearchByGuildName;
+		}
+	}
+}

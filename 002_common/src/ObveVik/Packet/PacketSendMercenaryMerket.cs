@@ -1,0 +1,12 @@
+namespace ObveVik.Packet
+{
+	public class PacketSendMercenaryMerket : BaseGuildSendPacket
+	{
+		public int page;
+
+		public PacketSendMercenaryMerket() : base()
+		{
+			_SendType = SendType.MercenaryMarket;
+		}
+	}
+}

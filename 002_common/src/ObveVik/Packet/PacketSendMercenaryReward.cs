@@ -1,0 +1,12 @@
+namespace ObveVik.Packet
+{
+	public class PacketSendMercenaryReward : BaseGuildSendPacket
+	{
+		public long userKey;
+
+		public PacketSendMercenaryReward() : base()
+		{
+			_SendType = SendType.MercenaryReward;
+		}
+	}
+}

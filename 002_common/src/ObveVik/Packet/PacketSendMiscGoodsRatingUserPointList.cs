@@ -1,0 +1,12 @@
+namespace ObveVik.Packet
+{
+	public class PacketSendMiscGoodsRatingUserPointList : BaseMiscSendPacket
+	{
+		public long userKey;
+
+		public PacketSendMiscGoodsRatingUserPointList() : base()
+		{
+			_SendType = SendType.MiscGoodsRatingUserPointList;
+		}
+	}
+}

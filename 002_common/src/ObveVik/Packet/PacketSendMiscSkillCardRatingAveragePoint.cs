@@ -1,0 +1,12 @@
+namespace ObveVik.Packet
+{
+	public class PacketSendMiscSkillCardRatingAveragePoint : BaseMiscSendPacket
+	{
+		public string typeSeason;
+
+		public PacketSendMiscSkillCardRatingAveragePoint() : base()
+		{
+			_SendType = SendType.MiscSkillCardRatingAveragePoint;
+		}
+	}
+}

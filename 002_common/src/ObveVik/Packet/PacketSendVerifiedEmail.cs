@@ -1,0 +1,12 @@
+namespace ObveVik.Packet
+{
+	public class PacketSendVerifiedEmail : BaseMiscSendPacket
+	{
+		public long userKey;
+
+		public PacketSendVerifiedEmail() : base()
+		{
+			_SendType = SendType.VerifiedEmail;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using SimpleJSON;
+using System.Collections.Generic;
+
+namespace ObveVik.Packet
+{
+	public class ReceiveGetAssetRankListPacket : BaseFriendReceivePacket
+	{
+		public List<UserInfo> lstUserInfo = new List<UserInfo>();
+
+		public ReceiveGetAssetRankListPacket() : base()
+		{
+		}
+
+		public override void JsonToPacket(JSONNode root)
+		{
+			base.JsonToPacket(root);
+			ParseUserInfoList(lstUserInfo, root);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class ReceiveRequestFriendPacket : BaseFriendReceivePacket
+	{
+		public ReceiveRequestFriendPacket() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class ReceiveRollbackWithdraw : BaseLoginReceivePacket
+	{
+		public ReceiveRollbackWithdraw() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace ObveVik.Packet
+{
+	public class ReceiveSendGuildUpdateUserGrade : BaseGuildReceivePacket
+	{
+		public ReceiveSendGuildUpdateUserGrade() : base()
+		{
+		}
+	}
+}

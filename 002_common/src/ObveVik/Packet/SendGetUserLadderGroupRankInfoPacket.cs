@@ -1,0 +1,12 @@
+namespace ObveVik.Packet
+{
+	public class SendGetUserLadderGroupRankInfoPacket : BaseFriendSendPacket
+	{
+		public long userKey;
+
+		public SendGetUserLadderGroupRankInfoPacket() : base()
+		{
+			_SendType = SendType.GetUserLadderGroupRankInfo;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace ObveVik.Packet
+{
+	public class SendGetUserLeagueTournamentInfo : BaseLoginSendPacket
+	{
+		public long userKey;
+
+		public SendGetUserLeagueTournamentInfo() : base()
+		{
+			_SendType = SendType.GetUserLeagueTournamentInfo;
+		}
+	}
+}
