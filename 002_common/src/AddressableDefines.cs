@@ -381,6 +381,13 @@ public class SkillResourceInfo
 
 public class LoadingTipInfo
 {
+    // targetUser: tips for even or odd account numbers only; other values show to everyone.
+    public enum TARGET_USER
+    {
+        EVEN = 1,
+        ODD = 2,
+    }
+
     public int randomRatio;
     public LOADING_TIP_INFO_TYPE type;
     public int targetUser;

@@ -105,7 +105,7 @@ public class AllMall {
 		return false;
 	}
 
-	public List<MALL_INFO> GetMallInfoList(Define.MALL_TYPE type, int mallIndex)
+	public List<MALL_INFO> GetMallInfoList(Define.MALL_TYPE type, int mallIndex = 0)
 	{
 		List<MALL_INFO> list = new List<MALL_INFO> ();
 

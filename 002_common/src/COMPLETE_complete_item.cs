@@ -69,7 +69,7 @@ public class COMPLETE_complete_item : MonoBehaviour
         _icon.Initialize(part_info.itemType, part_info.itemInfoID, part_info.grade);
 
         // Only skill cards can show a watermark; other types keep the one InitComponent just hid.
-        if (_part_info.itemType == (int)Define.ITEM_TYPE.SKILLCARD)
+        if (_part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD)
         {
             ITEM_SKILLCARD si;
             if (DataManager.instance.GetItemInfo(_part_info.itemInfoID, out si))
@@ -127,13 +127,13 @@ public class COMPLETE_complete_item : MonoBehaviour
         string temp = string.Format(StringManager.Instance().GetString("Craft_MinMax_Count"), current_count, max_count);
         // These currency-like types format the collected amount through the item-type count
         // formatter, while the required amount stays a raw number.
-        if (_part_info.itemType == (int)Define.ITEM_TYPE.GEM ||
-            _part_info.itemType == (int)Define.ITEM_TYPE.RUNE ||
-            _part_info.itemType == (int)Define.ITEM_TYPE.COLA ||
-            _part_info.itemType == (int)Define.ITEM_TYPE.LUCKY_BOX ||
-            _part_info.itemType == (int)Define.ITEM_TYPE.STAMINA ||
-            _part_info.itemType == (int)Define.ITEM_TYPE.RUBY ||
-            _part_info.itemType == (int)Define.ITEM_TYPE.GOLD)
+        if (_part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH ||
+            _part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH_P ||
+            _part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY ||
+            _part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT ||
+            _part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER ||
+            _part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_TOPAZ ||
+            _part_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD)
         {
             temp = string.Format(StringManager.Instance().GetString("Craft_MinMax_Count"), StringManager.Instance().GetCountStringFromItemType((Define.ITEM_TYPE)_part_info.itemType, current_count), max_count);
         }

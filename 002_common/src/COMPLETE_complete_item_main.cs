@@ -244,7 +244,7 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 				}
 
 				// skill..
-				if ((int)Define.ITEM_TYPE.SKILL_CARD == item_type)
+				if ((int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD == item_type)
 				{
 					// 스킬은 유저가 갖고 있는 개수가 정해진 개수보다 작다면 에러
 					int not_skill_card_in_deck_count = 0;
@@ -315,7 +315,7 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 					continue;
 				}
 				// unit card
-				if(Define.ITEM_TYPE.UNITCARD == (Define.ITEM_TYPE)itemType)
+				if(Define.ITEM_TYPE.ITEM_TYPE_CHARACTER == (Define.ITEM_TYPE)itemType)
 				{
 					for (int j = 0; j < _complete_info._complete_item_info.partsInfo[i].itemValue; j++)
 					{
@@ -330,7 +330,7 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 				}
 				// bug fix - dice need card more than itemValue. 20150911
 				// skill card
-				else if(Define.ITEM_TYPE.SKILL_CARD == (Define.ITEM_TYPE)itemType)
+				else if(Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD == (Define.ITEM_TYPE)itemType)
 				{
 					int count = 0; // + index
 					// Skill cards walk every owned copy rather than stopping at itemValue, because
@@ -358,7 +358,7 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 					}
 				}
 				// dice dust
-				else if((Define.ITEM_TYPE.DICE_DUST == (Define.ITEM_TYPE)itemType))
+				else if((Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST == (Define.ITEM_TYPE)itemType))
 				{
 					// Dice dust and the other stackable types send a single entry in column 0,
 					// with itemValue overwritten to the amount the recipe requires.
@@ -367,7 +367,7 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 					requirement[i, 0].itemValue = _complete_info._complete_item_info.partsInfo[i].itemValue;
 				}
 				// goods
-				else if((Define.ITEM_TYPE.GOODS == (Define.ITEM_TYPE)itemType))
+				else if((Define.ITEM_TYPE.ITEM_TYPE_GOODS == (Define.ITEM_TYPE)itemType))
 				{
 					for (int j = 0; j < _complete_info._complete_item_info.partsInfo[i].itemValue; j++)
 					{
@@ -700,7 +700,7 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 					}
 				}
 
-				if((int)(Define.ITEM_TYPE.UNITCARD) == type)
+				if((int)(Define.ITEM_TYPE.ITEM_TYPE_CHARACTER) == type)
 				{
 					ITEM_CHARACTER info		= null;
 					DataManager.instance.GetItemInfo(parts.itemInfoID, out info);
@@ -714,7 +714,7 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 						item.SetCount(_complete_info.GetPartsCount(i), parts.itemValue);
 					}
 				}
-				else if((int)(Define.ITEM_TYPE.SKILL_CARD) == type)
+				else if((int)(Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD) == type)
 				{
 					ITEM_SKILLCARD info		= null;
 					DataManager.instance.GetItemInfo(parts.itemInfoID, out info);
@@ -725,7 +725,7 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 						item.SetCount(_complete_info.GetPartsCount(i), parts.itemValue);
 					}
 				}
-				else if((int)(Define.ITEM_TYPE.GOODS) == type)
+				else if((int)(Define.ITEM_TYPE.ITEM_TYPE_GOODS) == type)
 				{
 					ITEM_GOODS info			= null;
 					DataManager.instance.GetItemInfo(parts.itemInfoID, out info);
@@ -737,14 +737,14 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 						item.SetCount(_complete_info.GetPartsCount(i), parts.itemValue);
 					}
 				}
-				else if((int)(Define.ITEM_TYPE.POTION) == type)
+				else if((int)(Define.ITEM_TYPE.ITEM_TYPE_DICE) == type)
 				{
-					// Potion parts are skipped after an entry has already been taken or created.
+					// Dice parts are skipped after an entry has already been taken or created.
 					// Because continue bypasses the setup, that entry stays active but is never
 					// filled in.
 					continue;
 				}
-				else if((int)(Define.ITEM_TYPE.DICE_DUST) == type)
+				else if((int)(Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST) == type)
 				{
 					ITEM_DICE_DUST info			= null;
 					DataManager.instance.GetItemInfo(parts.itemInfoID, out info);
@@ -755,7 +755,7 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 						item.SetCount(_complete_info.GetPartsCount(i), parts.itemValue);
 					}
 				}
-				else if((int)(Define.ITEM_TYPE.ITEM_CRAFT) == type)
+				else if((int)(Define.ITEM_TYPE.ITEM_TYPE_CRAFT) == type)
 				{
 					ITEM_CRAFT info				= DataManager.instance.GetItemCraftInfo(parts.itemInfoID);
 					if(null != info)
@@ -765,32 +765,32 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 						item.SetCount(_complete_info.GetPartsCount(i), parts.itemValue);
 					}
 				}
-				else if((int)(Define.ITEM_TYPE.FAVORITEPOINT) == type || 
-						(int)(Define.ITEM_TYPE.QUOTICA) == type ||
-						(int)(Define.ITEM_TYPE.MOONLIGHT) == type ||
-						(int)(Define.ITEM_TYPE.POINT) == type ||
-						(int)(Define.ITEM_TYPE.LIVE_WORLD_CUP_FREE_POINT) == type ||
-						(int)(Define.ITEM_TYPE.LICENSE_EXP) == type ||
-						(int)(Define.ITEM_TYPE.EVOLVE_POINT) == type)
+				else if((int)(Define.ITEM_TYPE.ITEM_TYPE_CASH) == type || 
+						(int)(Define.ITEM_TYPE.ITEM_TYPE_CASH_P) == type ||
+						(int)(Define.ITEM_TYPE.ITEM_TYPE_GOLD) == type ||
+						(int)(Define.ITEM_TYPE.ITEM_TYPE_JOY) == type ||
+						(int)(Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT) == type ||
+						(int)(Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER) == type ||
+						(int)(Define.ITEM_TYPE.ITEM_TYPE_TOPAZ) == type)
 				{
 					item.SetInfo(parts);
 					item.SetName(StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)type));
 					item.SetCount(_complete_info.GetPartsCount(i), parts.itemValue);
 				}
-				else if( (int)Define.ITEM_TYPE.SCRATCH == type )
+				else if( (int)Define.ITEM_TYPE.ITEM_TYPE_INSTANCE == type )
 				{
 					item.SetInfo( parts );
 					item.SetName( StringManager.Instance().GetString( "s1988" ) ); // work around for new scratch item which don't have idx
 					item.SetCount( _complete_info.GetPartsCount(i), parts.itemValue );
 				}
-				else if( (int)Define.ITEM_TYPE.CHANNEL_TICKET == type )
+				else if( (int)Define.ITEM_TYPE.ITEM_TYPE_CHANNEL_TICKET == type )
 				{
 					item.SetInfo( parts );
 					string nameidx			= DataManager.instance.GetChannelTicketItemNameIndex( parts.itemInfoID );
 					item.SetName( StringManager.Instance().GetString( nameidx ) );
 					item.SetCount( _complete_info.GetPartsCount( i ), parts.itemValue );
 				}
-				else if((int)Define.ITEM_TYPE.NEW_EQUIP_SKIN == type)
+				else if((int)Define.ITEM_TYPE.ITEM_TYPE_GOODS_TICKET == type)
 				{
 					item.SetInfo(parts);
 					item.SetName(StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)parts.itemType));

@@ -172,7 +172,7 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
             _goRemainTime.SetActive(true);
             string strRemainTime = StringManager.Instance().TimeToStrHM(remain_time);
             // Times longer than one day switch from hours and minutes to a day format.
-            if (remain_time > TimeManager.DAY_SECOND) {
+            if (remain_time > TimeManager.DAY_SEC) {
                 strRemainTime = StringManager.Instance().TimeToStrDay(remain_time, string.Empty);
             }
             _uiLabelRemainTime.text = string.Format(StringManager.Instance().GetString("Craft_Day_Time"), strRemainTime);
@@ -227,7 +227,7 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                 // A skill card that is placed in a deck cannot be used as material. If the owned
                 // cards outside decks are fewer than the required itemValue, the request stops
                 // here with a toast and the confirm popup never opens.
-                if (itemType == (int)Define.ITEM_TYPE.SKILLCARD) {
+                if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD) {
                     int useableItemCount = 0;
                     for (int j = 0; j < currentMakeItemData._currentMakeItemList[i].Length; j++) {
                         if (!GameGlobal.Instance().Inventory.GetSkillSeqInDeck(currentMakeItemData._currentMakeItemList[i][j].seq)) {
@@ -280,7 +280,7 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                 // Characters and gacha goods are sent one entry per unit, at the same column j as
                 // the source list. A locked unit leaves a null hole in that column instead of
                 // being replaced by another unit.
-                if (itemType == (int)Define.ITEM_TYPE.CHARACTER) {
+                if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER) {
                     for (int j = 0; j < currentMakeItemData._makeItemDetailInfo.partsInfo[i].itemValue; j++) {
                         if (GameGlobal.Instance().Inventory.IsLockItem((Define.ITEM_TYPE)itemType, currentMakeItemData._currentMakeItemList[i][j].seq)) {
                             continue;
@@ -290,7 +290,7 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                         arrParts[i,j].Clone(currentMakeItemData._currentMakeItemList[i][j]);
                     }
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.SKILLCARD) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD) {
                     // Skill cards are packed from column 0. Locked cards and cards in a deck are
                     // skipped, and packing stops once itemValue cards are collected. Example:
                     // itemValue 2 with list [deck, free, locked, free] fills columns 0 and 1.
@@ -309,14 +309,14 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                         }
                     }
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.ITEM_DICE_DUST) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST) {
                     // Stackable materials are sent as one entry carrying the required amount in
                     // itemValue rather than the owned amount.
                     arrParts[i, 0] = new USE_MAKE_ITEM_PARTS();
                     arrParts[i, 0].Clone(currentMakeItemData._currentMakeItemList[i][0]);
                     arrParts[i, 0].itemValue = currentMakeItemData._makeItemDetailInfo.partsInfo[i].itemValue;
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.GACHA_GOODS) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS) {
                     for (int j = 0; j < currentMakeItemData._makeItemDetailInfo.partsInfo[i].itemValue; j++) {
                         if (GameGlobal.Instance().Inventory.IsLockItem((Define.ITEM_TYPE)itemType, currentMakeItemData._currentMakeItemList[i][j].seq)) {
                             continue;
@@ -696,7 +696,7 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
 
 
                 //item으로 성질 따른 완성품 정보 출력
-                if (itemType == (int)Define.ITEM_TYPE.CHARACTER) {
+                if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER) {
                     ITEM_CHARACTER itemCharacter = null;
                     DataManager.instance.GetItemInfo(makeItemPartsInfo.itemInfoID, out itemCharacter);
                     if (itemCharacter != null) {
@@ -706,7 +706,7 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                         completeCompleteItem.SetCount(currentMakeItemData.GetPartsCount(i), makeItemPartsInfo.itemValue);
                     }
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.SKILLCARD) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD) {
                     ITEM_SKILLCARD itemCharacter = null;
                     DataManager.instance.GetItemInfo(makeItemPartsInfo.itemInfoID, out itemCharacter);
                     if (itemCharacter != null) {
@@ -715,7 +715,7 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                         completeCompleteItem.SetCount(currentMakeItemData.GetPartsCount(i), makeItemPartsInfo.itemValue);
                     }
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.GACHA_GOODS) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS) {
                     ITEM_GOODS item_goods = null;
                     DataManager.instance.GetItemInfo(makeItemPartsInfo.itemInfoID, out item_goods);
                     if (item_goods != null) {
@@ -725,11 +725,11 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                         completeCompleteItem.SetCount(currentMakeItemData.GetPartsCount(i), makeItemPartsInfo.itemValue);
                     }
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.EQUIPITEM) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE) {
                     //아이템 분류 소스는 가진게 아닌 제조 조건에 쓰이는 개체라 별도로 그리지 않음.
                     continue;
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.ITEM_DICE_DUST) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST) {
                     ITEM_DICE_DUST item_dice_dust = null;
                     DataManager.instance.GetItemInfo(makeItemPartsInfo.itemInfoID , out item_dice_dust);
                     if (item_dice_dust != null) {
@@ -738,7 +738,7 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                         completeCompleteItem.SetCount(currentMakeItemData.GetPartsCount(i), makeItemPartsInfo.itemValue);
                     }
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.ITEM_CRAFT) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CRAFT) {
                     //완성품과 완성품이 재료 간주. craft 명칭
                     ITEM_CRAFT itemCraft = DataManager.instance.GetItemCraftInfo(makeItemPartsInfo.itemInfoID);
                     if (itemCraft != null) {
@@ -747,30 +747,30 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                         completeCompleteItem.SetCount(currentMakeItemData.GetPartsCount(i), makeItemPartsInfo.itemValue);
                     }
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.GOLD
-                    || itemType == (int)Define.ITEM_TYPE.CASH
-                    || itemType == (int)Define.ITEM_TYPE.FP
-                    || itemType == (int)Define.ITEM_TYPE.MAX_FP
-                    || itemType == (int)Define.ITEM_TYPE.TAP_POINT
-                    || itemType == (int)Define.ITEM_TYPE.PLAY_POINT
-                    || itemType == (int)Define.ITEM_TYPE.ALTER_COIN
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD
+                    || itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH
+                    || itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH_P
+                    || itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY
+                    || itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT
+                    || itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER
+                    || itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_TOPAZ
                     ) {
                     completeCompleteItem.SetInfo(makeItemPartsInfo);
                     completeCompleteItem.SetName(StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)itemType));
                     completeCompleteItem.SetCount(currentMakeItemData.GetPartsCount(i), makeItemPartsInfo.itemValue);
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.LIMITBREAK_VALUE) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_INSTANCE) {
                     completeCompleteItem.SetInfo(makeItemPartsInfo);
                     completeCompleteItem.SetName(StringManager.Instance().GetString("s1988"));
                     completeCompleteItem.SetCount(currentMakeItemData.GetPartsCount(i), makeItemPartsInfo.itemValue);
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.CHANNEL_TICKET) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHANNEL_TICKET) {
                     completeCompleteItem.SetInfo(makeItemPartsInfo);
                     string nameIndex = DataManager.instance.GetChannelTicketItemNameIndex(makeItemPartsInfo.itemInfoID);
                     completeCompleteItem.SetName(StringManager.Instance().GetString(nameIndex));
                     completeCompleteItem.SetCount(currentMakeItemData.GetPartsCount(i), makeItemPartsInfo.itemValue);
                 }
-                else if (itemType == (int)Define.ITEM_TYPE.GENERAL_ITEM) {
+                else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS_TICKET) {
                     completeCompleteItem.SetInfo(makeItemPartsInfo);
                     completeCompleteItem.SetName(StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)makeItemPartsInfo.itemType));
                     completeCompleteItem.SetCount(currentMakeItemData.GetPartsCount(i), makeItemPartsInfo.itemValue);

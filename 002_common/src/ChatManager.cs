@@ -542,42 +542,36 @@ public class ChatManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Builds the megaphone text for type from args and sends it to everyone on the chat server.
-	/// MISSION_EVENT: the text. MISSION_CALENDAR_EVENT: the MissionInfo. LOTTERY: item type, item
-	/// id, count, title and content string keys. TENTEN_EVENT: the winner's nickname.
+	/// Sends a megaphone to everyone on the chat server, as "type^^^payload". MISSION_EVENT: the
+	/// text. MISSION_CALENDAR_EVENT: the MissionInfo. LOTTERY: item type, item id, count, title and
+	/// content string keys; the payload is the lottery toast's "type^^^id^^^count^^^title^^^content
+	/// ^^^nickname". TENTEN_EVENT: the winner's nickname.
 	/// </summary>
 	public void SendMegaPhone(MEGAPHONE_TYPE type, params object[] args)
 	{
 		string nickName = Utility.ByteToString(GameGlobal.Instance().OwnerInfo.nickName, -1);
-		string text = null;
+		string payload = null;
 
 		switch (type)
 		{
 		case MEGAPHONE_TYPE.MISSION_EVENT:
-			text = args[0] as string;
+			payload = args[0] as string;
 			break;
 
 		case MEGAPHONE_TYPE.MISSION_CALENDAR_EVENT:
-			text = StringManager.Instance().GetMissionMegaphoneStr(nickName, args[0] as MissionInfo);
+			payload = StringManager.Instance().GetMissionMegaphoneStr(nickName, args[0] as MissionInfo);
 			break;
 
 		case MEGAPHONE_TYPE.LOTTERY:
-			{
-				int itemType = Convert.ToInt32(args[0]);
-				int itemInfoID = Convert.ToInt32(args[1]);
-				long itemValue = Convert.ToInt64(args[2]);
-				string contentString = args[4] as string;
-				string itemString = StringManager.Instance().GetItemCountString((Define.ITEM_TYPE)itemType, itemValue, itemInfoID);
-				text = StringManager.Instance().GetSpecialString(contentString, nickName, itemString);
-			}
+			payload = string.Join(MEGAPHONE_SEPARATOR, new string[] { args[0].ToString(), args[1].ToString(), args[2].ToString(), args[3] as string, args[4] as string, nickName });
 			break;
 
 		case MEGAPHONE_TYPE.TENTEN_EVENT:
-			text = StringManager.Instance().GetSpecialString("MEGAPHONE_TENTEN_EVENT", args[0]);
+			payload = args[0] as string;
 			break;
 		}
 
-		if (string.IsNullOrEmpty(text))
+		if (string.IsNullOrEmpty(payload))
 			return;
 
 		if (NetworkManager.Instance.IsChatServerConnected() == false)
@@ -586,7 +580,53 @@ public class ChatManager : MonoBehaviour
 			return;
 		}
 
-		NetworkProcess.Instance().Send_CH_USER_MEGAPHONE(text);
+		NetworkProcess.Instance().Send_CH_USER_MEGAPHONE(((int)type).ToString() + MEGAPHONE_SEPARATOR + payload);
+	}
+
+	private const string MEGAPHONE_SEPARATOR = "^^^";
+
+	/// <summary>
+	/// The toast of this type already on screen (it queues the message), or a new one.
+	/// </summary>
+	private T GetToastPopup<T>(PopupManager.POPUPTYPE popupType) where T : POPUP_Base
+	{
+		T popup = null;
+
+		if (GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME)
+		{
+			ingame_main main = GetIngameMain();
+			if (main == null || main.GetUIRoot() == null)
+				return null;
+
+			Transform tr = main.GetUIRoot().transform.Find("AlwaysOnTop/Panel");
+			if (tr == null)
+				return null;
+
+			popup = tr.GetComponentInChildren<T>(true);
+		}
+		else
+		{
+			popup = GUIManager.Instance._PivotAlwaysOnTop.GetComponentInChildren<T>(true);
+		}
+
+		if (popup == null)
+		{
+			PopupInfo info = new PopupInfo();
+			info.popupType = popupType;
+			info.isLock = false;
+			info.alwaysOnTop = true;
+
+			GameObject go = PopupManager.ShowPopupEx(info);
+			if (go == null)
+				return null;
+
+			popup = go.GetComponent<T>();
+		}
+
+		if (popup != null)
+			popup.gameObject.SetActive(true);
+
+		return popup;
 	}
 
 	/// <summary>
@@ -775,6 +815,10 @@ public class ChatManager : MonoBehaviour
 			GetChatUI().AddChat(chatString);
 	}
 
+	/// <summary>
+	/// A "type^^^payload" megaphone from a player goes to its toast (lottery, ten wins) or to the
+	/// notice line; any other text is a notice from the server.
+	/// </summary>
 	private void On_HC_USER_MEGAPHONE(byte[] packet)
 	{
 		if (GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_LOGIN)
@@ -785,6 +829,36 @@ public class ChatManager : MonoBehaviour
 			return;
 
 		string text = Utility.ByteToString(p.chatData, -1);
+
+		int typeValue;
+		int sepIndex = text.IndexOf(MEGAPHONE_SEPARATOR);
+		if (sepIndex > 0 && int.TryParse(text.Substring(0, sepIndex), out typeValue) && Enum.IsDefined(typeof(MEGAPHONE_TYPE), typeValue))
+		{
+			string payload = text.Substring(sepIndex + MEGAPHONE_SEPARATOR.Length);
+
+			switch ((MEGAPHONE_TYPE)typeValue)
+			{
+			case MEGAPHONE_TYPE.LOTTERY:
+				{
+					POPUP_common_popup_toast_lottery toast = GetToastPopup<POPUP_common_popup_toast_lottery>(PopupManager.POPUPTYPE.TOAST_LOTTERY);
+					if (toast != null)
+						toast.QueueMsg(payload);
+				}
+				return;
+
+			case MEGAPHONE_TYPE.TENTEN_EVENT:
+				{
+					POPUP_common_popup_toast_tenten toast = GetToastPopup<POPUP_common_popup_toast_tenten>(PopupManager.POPUPTYPE.TOAST_TENTEN);
+					if (toast != null)
+						toast.QueueMsg(payload);
+				}
+				return;
+
+			default:
+				text = payload;
+				break;
+			}
+		}
 
 		if (GetChatUI() != null)
 			GetChatUI().AddMegaPhone(text);

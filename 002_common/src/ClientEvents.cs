@@ -296,6 +296,9 @@ public class GUILD_EMBLEM_LEVEL_INFO
     public int level;
     public long limitCharge;
     public int activeTime;
+    public long limitExp;
+    public int limitChargeCount;
+    public int limitDonateCount;
 }
 #endregion
 

@@ -15,7 +15,7 @@ public class CompleteInfo
 	/// </summary>
 	public USE_MAKE_ITEM_PARTS[][] _current_complete_item_info = new USE_MAKE_ITEM_PARTS[10][];
 
-	public void UpdatePartsData(bool isCollect)
+	public void UpdatePartsData(bool isCollect = true)
 	{
 		for (int i = 0; i < _complete_item_info.partsInfo.Length; i++ )
 		{
@@ -23,7 +23,7 @@ public class CompleteInfo
 
 			List<USE_MAKE_ITEM_PARTS> temp_list = new List<USE_MAKE_ITEM_PARTS>();
 
-			if (info.itemType == (int)Define.ITEM_TYPE.IT_HP)
+			if (info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 			{
 				USE_MAKE_ITEM_PARTS use_make_item = new USE_MAKE_ITEM_PARTS();
 				use_make_item.itemType = info.itemType;
@@ -43,12 +43,12 @@ public class CompleteInfo
                 
 				temp_list.Add(use_make_item);
 			}
-			else if(info.itemType == (int)Define.ITEM_TYPE.IT_AP ||
-					info.itemType == (int)Define.ITEM_TYPE.IT_GOLD ||
-					info.itemType == (int)Define.ITEM_TYPE.IT_CASH ||
-                    info.itemType == (int)Define.ITEM_TYPE.IT_GOLD_ONEYEAR ||
-                    info.itemType == (int)Define.ITEM_TYPE.IT_CASH_ONEYEAR ||
-                    info.itemType == (int)Define.ITEM_TYPE.IT_CASHGOLD)
+			else if(info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH ||
+					info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD ||
+					info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH_P ||
+                    info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT ||
+                    info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER ||
+                    info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_TOPAZ)
 			{
 				USE_MAKE_ITEM_PARTS use_make_item = new USE_MAKE_ITEM_PARTS();
 				use_make_item.itemType = info.itemType;

@@ -812,7 +812,7 @@ public class CompleteItemManager
 	}
 
 	//指定したUIDefine.CompleteTabに含まれるアイテムの数を足していく
-	public int GetCompleteCount( UIDefine.CompleteTab[] completeTabList )
+	public int GetCompleteCount( params UIDefine.CompleteTab[] completeTabList )
 	{
 		int allCount = 0;
 		for(int i = 0; i < completeTabList.Length; i++)

@@ -28,6 +28,9 @@ public class CreateSceneMessage : SceneMessageEx
     ///해당 UI Root 프리팹 정보 
     public override string _PrefabName			{ get {return "Prefab/CHARCREATE_UI_ROOT";} }
 
+    // Set by the beginner nickname popup once the create-user reply has brought the login info.
+    public bool _Received_GC_LOGIN_USER_INFO = false;
+
 
     /// <summary>
     /// Initialize runs before the packet handler is registered in this scene, unlike the OnEnable

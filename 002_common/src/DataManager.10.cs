@@ -233,8 +233,8 @@ public partial class DataManager : MonoBehaviour
 
             
             // The key in the file must equal an enum member's name exactly. The search covers
-            // LL_CRAFT up to, but not including, MAX.
-            for (int i = (int)Define.CONTENT_LEVEL_LIMIT.LL_CRAFT; i < (int)Define.CONTENT_LEVEL_LIMIT.MAX; i++)
+            // LL_CRAFT up to, but not including, CONVENT_LEVEL_LIMIT_END.
+            for (int i = (int)Define.CONTENT_LEVEL_LIMIT.LL_CRAFT; i < (int)Define.CONTENT_LEVEL_LIMIT.CONVENT_LEVEL_LIMIT_END; i++)
             {
                 cpType = (Define.CONTENT_LEVEL_LIMIT)i;
                 if (cpType.ToString().Equals(key))

@@ -253,6 +253,20 @@ public partial class DataManager : MonoBehaviour {
 			}
 			_characterGachaSoundSecond.Add(info);
 		}
+
+		_characterGachaDisplayInfoList.Clear();
+		bytes = ResourceManager.Load<TextAsset>(_dir + "Client/C_Gacha_Display");
+		ms = new MemoryStream(bytes.bytes);
+		br = new BinaryReader(ms);
+		while(br.PeekChar() != -1) {
+			CharacterGachaDisplayInfo info = new CharacterGachaDisplayInfo();
+			info.product_id = br.ReadInt32();
+			info.is_continuing = br.ReadInt32();
+			info.desc_index1 = Utility.ByteToString(br.ReadBytes(32), -1);
+			info.desc_index2 = Utility.ByteToString(br.ReadBytes(32), -1);
+			info.bonus_index = Utility.ByteToString(br.ReadBytes(32), -1);
+			_characterGachaDisplayInfoList.Add(info);
+		}
 		br = null;
 	}
 
@@ -289,6 +303,20 @@ public partial class DataManager : MonoBehaviour {
 				info.toneSoundName[i]  = Utility.ByteToString(br.ReadBytes(64), -1);
 			}
 			_skillGachaSoundSecond.Add(info);
+		}
+
+		_skillcardGachaDisplayInfoList.Clear();
+		bytes = ResourceManager.Load<TextAsset>(_dir + "Client/S_Gacha_Display");
+		ms = new MemoryStream(bytes.bytes);
+		br = new BinaryReader(ms);
+		while(br.PeekChar() != -1) {
+			SkillCardGachaDisplayInfo info = new SkillCardGachaDisplayInfo();
+			info.product_id = br.ReadInt32();
+			info.is_continuing = br.ReadInt32();
+			info.desc_index1 = Utility.ByteToString(br.ReadBytes(32), -1);
+			info.desc_index2 = Utility.ByteToString(br.ReadBytes(32), -1);
+			info.bonus_index = Utility.ByteToString(br.ReadBytes(32), -1);
+			_skillcardGachaDisplayInfoList.Add(info);
 		}
 		br = null;
 	}

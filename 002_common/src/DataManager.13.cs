@@ -100,6 +100,24 @@ public partial class DataManager : MonoBehaviour {
 		reader = null;
 	}
 
+	/// <summary>
+	/// The position in _joyGradeDisplayInfoList of the first range holding joy (both ends
+	/// inclusive, as StringManager.GetJoyGrade), which is the grade (GUIchannel_NEW.GRADE); 0 when
+	/// none holds it.
+	/// </summary>
+	public int GetJoyGrade(long joy)
+	{
+		for (int i = 0; i < _joyGradeDisplayInfoList.Count; ++i)
+		{
+			if (_joyGradeDisplayInfoList[i].min <= joy && joy <= _joyGradeDisplayInfoList[i].max)
+			{
+				return i;
+			}
+		}
+
+		return 0;
+	}
+
 	public int GetUiDefineValue( UIDefine.TYPE type )
 	{
 		int iIndex = (int)type;

@@ -232,6 +232,9 @@ public partial class DataManager : MonoBehaviour
 	// 	캐릭터 강화 확률
 	public List<CHARACTER_ENCHANT_INFO> _charEnchantInfoList = new List<CHARACTER_ENCHANT_INFO>();
 
+	// Character mix price per grade, in file order (row n is grade n)
+	public List<CHARACTER_MIX_INFO> _charMixInfo = new List<CHARACTER_MIX_INFO>();
+
 
 	//		캐릭터 관련 자료구조
   	// 캐릭터 인벤 정보
@@ -254,6 +257,16 @@ public partial class DataManager : MonoBehaviour
 	
 	// 컨티이뉴 패배 보상
 	public CONTINUOUS_LOSE_REWARD	_continuousLoseReward	= new CONTINUOUS_LOSE_REWARD();
+
+	// Black pearl gauge and its rewards, in file order
+	public BLACK_PEARL_INFO					_blackPearlInfo				= new BLACK_PEARL_INFO();
+	public List<BLACK_PEARL_REWARD_INFO>	_blackPearlRewardInfoList	= new List<BLACK_PEARL_REWARD_INFO>();
+
+	// Winning-streak channel: <day of week> <map, buffs>, <retry count> <cost>, <winning count> <reward>, <winning count> <reward list>
+	public Dictionary<int, WINNING_STREAK_DAY_INFO>				_winningStreakDayInfoMap			= new Dictionary<int, WINNING_STREAK_DAY_INFO>();
+	public Dictionary<int, WINNING_STREAK_DAY_TRY_COST_INFO>	_winningStreakTryCostMap			= new Dictionary<int, WINNING_STREAK_DAY_TRY_COST_INFO>();
+	public Dictionary<int, WINNING_STREAK_DAY_REWARD_INFO>		_winningStreakRewardMap				= new Dictionary<int, WINNING_STREAK_DAY_REWARD_INFO>();
+	public Dictionary<int, WINNING_STREAK_REWARD_DISPLAY_INFO>	_winningStreakRewardDisplayInfoMap	= new Dictionary<int, WINNING_STREAK_REWARD_DISPLAY_INFO>();
 	
 	// 무료 충전 주기
 	public FREE_CHARGE_INFO			_freeChargeInfo	= new FREE_CHARGE_INFO();
@@ -338,6 +351,9 @@ public partial class DataManager : MonoBehaviour
 	
 	// 순위별 보상 정보
 	public Dictionary<int, RANK_REWARD_ASSET_INFO> _rankRewardAssetInfoMap = new Dictionary<int, RANK_REWARD_ASSET_INFO>();
+
+	// Ladder rank rewards: <ladder grade> <rank_id, reward>
+	public Dictionary<int, Dictionary<int, RANK_REWARD_LADDER_INFO>> _rankRewardLadderInfoMap = new Dictionary<int, Dictionary<int, RANK_REWARD_LADDER_INFO>>();
 	
 	// 단결 순위 정보
 	public Dictionary<int, RANK_LADDER_GROUP_INFO> _groupRankInfoMap = new Dictionary<int, RANK_LADDER_GROUP_INFO>();
@@ -361,6 +377,10 @@ public partial class DataManager : MonoBehaviour
 	// XP상점 정보 Map
 	// <매장 인덱스, <n번째 리프레시,n번째 리프레시 전체 아이템 정보>> 
 	public Dictionary<int,Dictionary<int, ALL_MALL_INFO>> 	_joymallMap 				= new Dictionary<int, Dictionary<int, ALL_MALL_INFO>>();
+
+	// Joy mall hot deals: <ticket item id> <what the ticket gives>
+	public Dictionary<int, HotDealCharacterInfo>	_hotDealCharacterInfoMap	= new Dictionary<int, HotDealCharacterInfo>();
+	public Dictionary<int, HotDealSkillCardInfo>	_hotDealSkillCardInfoMap	= new Dictionary<int, HotDealSkillCardInfo>();
 	
 	
 	//		마일리지 상점 관련 Map
@@ -456,6 +476,11 @@ public partial class DataManager : MonoBehaviour
 	
   	// 길드 버프 정보
 	public Dictionary<int, List<GUILD_EMBLEM_BUFF_INFO>> _guildEmblemBuffMap	= new Dictionary<int, List<GUILD_EMBLEM_BUFF_INFO>>();
+
+	// Guild emblem levels, charge presets and donation, by emblemID (levels and presets in file order)
+	public Dictionary<int, List<GUILD_EMBLEM_LEVEL_INFO>>	_guildEmblemLevelMap	= new Dictionary<int, List<GUILD_EMBLEM_LEVEL_INFO>>();
+	public Dictionary<int, List<GUILD_EMBLEM_CHARGE_INFO>>	_guildEmblemChargeMap	= new Dictionary<int, List<GUILD_EMBLEM_CHARGE_INFO>>();
+	public Dictionary<int, GUILD_EMBLEM_DONATE_INFO>		_guildEmblemDonateMap	= new Dictionary<int, GUILD_EMBLEM_DONATE_INFO>();
 	
   	// 길드 레벨업 아이템 보상 정보
 	public List<GUILD_COMMON_REWARD> 				_guildCommonRewardList	= new List<GUILD_COMMON_REWARD>();
@@ -465,6 +490,11 @@ public partial class DataManager : MonoBehaviour
 	
   	// 길드 상점 - 잡화
 	public List<GUILD_SHOP_INFO_NORMAL> _guildShopInfoNormalList = new List<GUILD_SHOP_INFO_NORMAL>();
+
+	// Guild shop levels (level 1 at index 0), the shop donation, and the products by shop level
+	public List<GUILD_SHOP_LEVEL_INFO>					_guildShopLevel		= new List<GUILD_SHOP_LEVEL_INFO>();
+	public GUILD_SHOP_DONATE_INFO						_guildShopDonate	= new GUILD_SHOP_DONATE_INFO();
+	public Dictionary<int, List<GUILD_SHOP_INFO>>		_guildShopInfoMap	= new Dictionary<int, List<GUILD_SHOP_INFO>>();
 	
 	// <그룹 인덱스, <[min], [max]>
 	public Dictionary<int,List<GUILD_SHOP_BUFF_INDEX>>	_guildShopBuffIndexMap	= new Dictionary<int, List<GUILD_SHOP_BUFF_INDEX>>();
@@ -856,6 +886,12 @@ public partial class DataManager : MonoBehaviour
     /// Second half of the skill gacha sound pair above.
     /// </summary>
     public List<SkillGachaSoundSecond> _skillGachaSoundSecond = new List<SkillGachaSoundSecond>();
+    /// <summary>
+    /// Rows of the draw popups, in file order; POPUP_character_buy and POPUP_skillcard_buy index them
+    /// by their display enums.
+    /// </summary>
+    public List<CharacterGachaDisplayInfo> _characterGachaDisplayInfoList = new List<CharacterGachaDisplayInfo>();
+    public List<SkillCardGachaDisplayInfo> _skillcardGachaDisplayInfoList = new List<SkillCardGachaDisplayInfo>();
     /// <summary>
     /// List; empty means no VIP reward entries.
     /// </summary>

@@ -89,6 +89,8 @@ public partial class DataManager : MonoBehaviour {
         LoadGuildShopInfoNormal();
         LoadGuildLevelSetting();
         LoadGuildEmblem();
+        LoadGuildEmblemLevelInfo();
+        LoadGuildShopLevel();
         LoadShopCategoryList();
         LoadPriceTier();
         LoadShopinfo();
@@ -130,6 +132,7 @@ public partial class DataManager : MonoBehaviour {
         LoadSKillMixProb();
         LoadCharacterData();
         LoadCharacterEnchantInfo();
+        LoadCharacterMixInfo();
         LoadCharacterInventoryInfo();
         LoadChannelGradeInfo();
         LoadChannelOpenInfo();
@@ -138,6 +141,8 @@ public partial class DataManager : MonoBehaviour {
         LoadBuyTicketInfo();
 
         LoadContinuousLoseReward();
+        LoadBlackPearlInfo();
+        LoadWinningStreakInfo();
         LoadFreeChargeInfo();
         LoadDailyRewardInfo();
 
@@ -161,6 +166,7 @@ public partial class DataManager : MonoBehaviour {
         LoadRankInfo();
         LoadRankInfoLadder();
         LoadRankRewardAssetInfo();
+        LoadRankRewardLadderInfo();
         LoadGroupRankInfo();
         LoadGroupRankNewbieInfo();
         LoadGroupRankRewardInfo();
@@ -606,6 +612,151 @@ public partial class DataManager : MonoBehaviour {
 
         // The indexer overwrites, so a repeated emblem id keeps the buff list loaded last.
         _guildEmblemBuffMap[emblemID] = infoList;
+    }
+
+    /// <summary>
+    /// Per emblem of _guildEmblemList (so after LoadGuildEmblem): its level and charge-preset files
+    /// guild_emblem_{id}_level and guild_emblem_{id}_charge, rows in order, and its row of
+    /// guild_emblem_donate.
+    /// </summary>
+    void LoadGuildEmblemLevelInfo()
+    {
+        _guildEmblemLevelMap.Clear();
+        _guildEmblemChargeMap.Clear();
+        _guildEmblemDonateMap.Clear();
+
+        for (int i = 0; i < _guildEmblemList.Count; ++i)
+        {
+            int emblemID = _guildEmblemList[i].emblemID;
+
+            TextAsset binFile = ResourceManager.Load<TextAsset>(_dir + string.Format("guild_emblem_{0}_level", emblemID));
+            BinaryReader br = new BinaryReader(new MemoryStream(binFile.bytes));
+            List<GUILD_EMBLEM_LEVEL_INFO> levelList = new List<GUILD_EMBLEM_LEVEL_INFO>();
+            while (br.PeekChar() != -1)
+            {
+                GUILD_EMBLEM_LEVEL_INFO info = new GUILD_EMBLEM_LEVEL_INFO();
+                info.level = br.ReadInt32();
+                info.limitExp = br.ReadInt64();
+                info.limitCharge = br.ReadInt64();
+                info.activeTime = br.ReadInt32();
+                info.limitChargeCount = br.ReadInt32();
+                info.limitDonateCount = br.ReadInt32();
+                levelList.Add(info);
+            }
+            _guildEmblemLevelMap[emblemID] = levelList;
+
+            binFile = ResourceManager.Load<TextAsset>(_dir + string.Format("guild_emblem_{0}_charge", emblemID));
+            br = new BinaryReader(new MemoryStream(binFile.bytes));
+            List<GUILD_EMBLEM_CHARGE_INFO> chargeList = new List<GUILD_EMBLEM_CHARGE_INFO>();
+            while (br.PeekChar() != -1)
+            {
+                GUILD_EMBLEM_CHARGE_INFO info = new GUILD_EMBLEM_CHARGE_INFO();
+                info.addCharge = br.ReadInt64();
+                info.chargeItemInfo.itemType = (Define.ITEM_TYPE)br.ReadInt32();
+                info.chargeItemInfo.itemInfoID = br.ReadInt32();
+                info.chargeItemInfo.itemValue = br.ReadInt64();
+                info.rewardInfo.Decoding(br);
+                info.addDonatePoint = br.ReadInt64();
+                chargeList.Add(info);
+            }
+            _guildEmblemChargeMap[emblemID] = chargeList;
+            br = null;
+        }
+
+        TextAsset donateFile = ResourceManager.Load<TextAsset>(_dir + "guild_emblem_donate");
+        BinaryReader donateReader = new BinaryReader(new MemoryStream(donateFile.bytes));
+        while (donateReader.PeekChar() != -1)
+        {
+            int emblemID = donateReader.ReadInt32();
+            GUILD_EMBLEM_DONATE_INFO info = new GUILD_EMBLEM_DONATE_INFO();
+            info.donate_itemType = (Define.ITEM_TYPE)donateReader.ReadInt32();
+            info.donate_itemInfoID = donateReader.ReadInt32();
+            info.donate_ItemValue = donateReader.ReadInt64();
+            info.rewardInfo.Decoding(donateReader);
+            info.addDonatePoint = donateReader.ReadInt64();
+            _guildEmblemDonateMap[emblemID] = info;
+        }
+        donateReader = null;
+    }
+
+    /// <summary>
+    /// The level reached with this exp: the number of level rows whose limitExp it has reached
+    /// (rows rise from level 1). For example, limits 0, 100 and 300 with exp 150 give level 2.
+    /// </summary>
+    public int GetGuildEmblemLevel(int emblemID, long exp)
+    {
+        if (!_guildEmblemLevelMap.ContainsKey(emblemID))
+            return 0;
+
+        return _guildEmblemLevelMap[emblemID].FindAll(x => x.limitExp <= exp).Count;
+    }
+
+    /// <summary>
+    /// level is 1-based and read by position, as in GetGuildEmblemBuffInfo; 0 and levels past the
+    /// list return null.
+    /// </summary>
+    public GUILD_EMBLEM_LEVEL_INFO GetGuildEmblemLevelInfo(int emblemID, int level = 1)
+    {
+        if (level <= 0)
+            return null;
+
+        if (!_guildEmblemLevelMap.ContainsKey(emblemID))
+            return null;
+
+        if (_guildEmblemLevelMap[emblemID].Count < level)
+            return null;
+
+        return _guildEmblemLevelMap[emblemID][level - 1];
+    }
+
+    /// <summary>
+    /// guild_shop_level (rows in level order), the single-record guild_shop_donate (the last
+    /// record wins) and guild_shop_info (each row names its shop level).
+    /// </summary>
+    void LoadGuildShopLevel()
+    {
+        _guildShopLevel = new List<GUILD_SHOP_LEVEL_INFO>();
+        _guildShopDonate = new GUILD_SHOP_DONATE_INFO();
+        _guildShopInfoMap = new Dictionary<int, List<GUILD_SHOP_INFO>>();
+
+        TextAsset binFile = ResourceManager.Load<TextAsset>(_dir + "guild_shop_level");
+        BinaryReader br = new BinaryReader(new MemoryStream(binFile.bytes));
+        while (br.PeekChar() != -1)
+        {
+            GUILD_SHOP_LEVEL_INFO info = new GUILD_SHOP_LEVEL_INFO();
+            info.level = br.ReadInt32();
+            info.limitExp = br.ReadInt64();
+            info.limitDonateCount = br.ReadInt32();
+            _guildShopLevel.Add(info);
+        }
+
+        binFile = ResourceManager.Load<TextAsset>(_dir + "guild_shop_donate");
+        br = new BinaryReader(new MemoryStream(binFile.bytes));
+        while (br.PeekChar() != -1)
+        {
+            _guildShopDonate.donate_itemType = (Define.ITEM_TYPE)br.ReadInt32();
+            _guildShopDonate.donate_itemInfoID = br.ReadInt32();
+            _guildShopDonate.donate_value = br.ReadInt64();
+            _guildShopDonate.rewardInfo.Decoding(br);
+            _guildShopDonate.addDonatePoint = br.ReadInt64();
+        }
+
+        binFile = ResourceManager.Load<TextAsset>(_dir + "guild_shop_info");
+        br = new BinaryReader(new MemoryStream(binFile.bytes));
+        while (br.PeekChar() != -1)
+        {
+            int shopLevel = br.ReadInt32();
+            GUILD_SHOP_INFO info = new GUILD_SHOP_INFO();
+            info.productID = br.ReadInt32();
+            info.displayOrder = br.ReadInt32();
+            if (!_guildShopInfoMap.ContainsKey(shopLevel))
+            {
+                _guildShopInfoMap.Add(shopLevel, new List<GUILD_SHOP_INFO>());
+            }
+            _guildShopInfoMap[shopLevel].Add(info);
+        }
+
+        br = null;
     }
 
     /// <summary>

@@ -579,6 +579,27 @@ public partial class DataManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Records are kept in file order; the position is the grade (GUICharacterMix).
+    /// </summary>
+    void LoadCharacterMixInfo()
+    {
+        _charMixInfo.Clear();
+        TextAsset bytes = ResourceManager.Load<TextAsset>(_dir + "Character_MixInfo");
+        Stream stream = new MemoryStream(bytes.bytes);
+        BinaryReader br = new BinaryReader(stream);
+        while (br.PeekChar() != -1)
+        {
+            CHARACTER_MIX_INFO charMixInfo = new CHARACTER_MIX_INFO();
+            charMixInfo.active = br.ReadInt32();
+            charMixInfo.char_probID = br.ReadInt32();
+            charMixInfo.price_itemType = br.ReadInt32();
+            charMixInfo.price_itemValue = br.ReadInt64();
+            _charMixInfo.Add(charMixInfo);
+        }
+        br = null;
+    }
+
+    /// <summary>
     /// Records are kept in file order; each is 20 bytes.
     /// </summary>
     void LoadCharacterInventoryInfo()
@@ -756,6 +777,154 @@ public partial class DataManager : MonoBehaviour
         }
 
         br = null;
+    }
+
+    /// <summary>
+    /// blackpearl is a single-record table (the last record wins); blackpearl_reward rows are kept
+    /// in file order, rising by limitBlackPearlValue (POPUP_lobby_popup_black_market compares each
+    /// row with the one before).
+    /// </summary>
+    void LoadBlackPearlInfo()
+    {
+        TextAsset bytes = ResourceManager.Load<TextAsset>(_dir + "blackpearl");
+        Stream stream = new MemoryStream(bytes.bytes);
+        BinaryReader br = new BinaryReader(stream);
+        while (br.PeekChar() != -1)
+        {
+            _blackPearlInfo.maxBlackPearlValue = br.ReadInt64();
+            _blackPearlInfo.joyToPearlRateValue = br.ReadDouble();
+        }
+
+        _blackPearlRewardInfoList.Clear();
+        bytes = ResourceManager.Load<TextAsset>(_dir + "blackpearl_reward");
+        stream = new MemoryStream(bytes.bytes);
+        br = new BinaryReader(stream);
+        while (br.PeekChar() != -1)
+        {
+            BLACK_PEARL_REWARD_INFO info = new BLACK_PEARL_REWARD_INFO();
+            info.index = br.ReadInt32();
+            info.limitBlackPearlValue = br.ReadInt64();
+            info.rewardItemInfo.Decoding(br);
+            _blackPearlRewardInfoList.Add(info);
+        }
+
+        br = null;
+    }
+
+    /// <summary>
+    /// The four winning-streak channel tables. Each row starts with its key: the day of week
+    /// (System.DayOfWeek, 0 is Sunday), the retry count or the winning count.
+    /// </summary>
+    void LoadWinningStreakInfo()
+    {
+        _winningStreakDayInfoMap.Clear();
+        TextAsset bytes = ResourceManager.Load<TextAsset>(_dir + "winning_streak_day");
+        Stream stream = new MemoryStream(bytes.bytes);
+        BinaryReader br = new BinaryReader(stream);
+        while (br.PeekChar() != -1)
+        {
+            int dayOfWeek = br.ReadInt32();
+            WINNING_STREAK_DAY_INFO dayInfo = new WINNING_STREAK_DAY_INFO();
+            dayInfo.mapID = br.ReadInt32();
+            // Three bonus abilities and three recommended characters (GUIwinningStreak shows three).
+            dayInfo.buffAbilityList = new WINNING_STREAK_BUFF_ABILITY_INFO[3];
+            for (int i = 0; i < 3; ++i)
+            {
+                dayInfo.buffAbilityList[i] = new WINNING_STREAK_BUFF_ABILITY_INFO();
+                dayInfo.buffAbilityList[i].abilityType = br.ReadInt32();
+                dayInfo.buffAbilityList[i].abilityValue = br.ReadInt32();
+            }
+            dayInfo.buffCharacterList = new int[3];
+            for (int i = 0; i < 3; ++i)
+            {
+                dayInfo.buffCharacterList[i] = br.ReadInt32();
+            }
+            dayInfo.closeHourOffset = br.ReadInt32();
+            _winningStreakDayInfoMap[dayOfWeek] = dayInfo;
+        }
+
+        _winningStreakTryCostMap.Clear();
+        bytes = ResourceManager.Load<TextAsset>(_dir + "winning_streak_try_cost");
+        stream = new MemoryStream(bytes.bytes);
+        br = new BinaryReader(stream);
+        while (br.PeekChar() != -1)
+        {
+            int retryCount = br.ReadInt32();
+            WINNING_STREAK_DAY_TRY_COST_INFO costInfo = new WINNING_STREAK_DAY_TRY_COST_INFO();
+            costInfo.costItemType1 = br.ReadInt32();
+            costInfo.costItemValue1 = br.ReadInt64();
+            costInfo.costItemType2 = br.ReadInt32();
+            costInfo.costItemValue2 = br.ReadInt64();
+            _winningStreakTryCostMap[retryCount] = costInfo;
+        }
+
+        _winningStreakRewardMap.Clear();
+        bytes = ResourceManager.Load<TextAsset>(_dir + "winning_streak_reward");
+        stream = new MemoryStream(bytes.bytes);
+        br = new BinaryReader(stream);
+        while (br.PeekChar() != -1)
+        {
+            int winningCount = br.ReadInt32();
+            WINNING_STREAK_DAY_REWARD_INFO rewardInfo = new WINNING_STREAK_DAY_REWARD_INFO();
+            rewardInfo.titleStringIndex = Utility.ByteToString(br.ReadBytes(32));
+            rewardInfo.displayResource = Utility.ByteToString(br.ReadBytes(128));
+            rewardInfo.uiBonusType = br.ReadInt32();
+            _winningStreakRewardMap[winningCount] = rewardInfo;
+        }
+
+        // Rows stay in file order, which is the order POPUP_winning_popup_reward_info lists them.
+        _winningStreakRewardDisplayInfoMap.Clear();
+        bytes = ResourceManager.Load<TextAsset>(_dir + "winning_streak_reward_display");
+        stream = new MemoryStream(bytes.bytes);
+        br = new BinaryReader(stream);
+        while (br.PeekChar() != -1)
+        {
+            WINNING_STREAK_REWARD_DISPLAY_INFO displayInfo = new WINNING_STREAK_REWARD_DISPLAY_INFO();
+            displayInfo.winning_count = br.ReadInt32();
+            displayInfo.reward_count = br.ReadInt32();
+            // Five display slots per row (ITEM_winning_popup_reward_info has five).
+            for (int i = 0; i < 5; ++i)
+            {
+                WINNING_STREAK_REWARD_DISPLAY_DATA displayData = new WINNING_STREAK_REWARD_DISPLAY_DATA();
+                displayData.item_type_res_path = Utility.ByteToString(br.ReadBytes(128));
+                displayData.item_desc_key = Utility.ByteToString(br.ReadBytes(32));
+                displayInfo.display_data_list.Add(displayData);
+            }
+            _winningStreakRewardDisplayInfoMap[displayInfo.winning_count] = displayInfo;
+        }
+
+        br = null;
+    }
+
+    /// <summary>
+    /// Today's row (server time), null when the table has none for this day.
+    /// </summary>
+    public WINNING_STREAK_DAY_INFO GetWinningStreakDayInfo()
+    {
+        WINNING_STREAK_DAY_INFO dayInfo;
+        _winningStreakDayInfoMap.TryGetValue((int)TimeManager.NowDayOfWeek(), out dayInfo);
+        return dayInfo;
+    }
+
+    public WINNING_STREAK_DAY_TRY_COST_INFO GetWinningStreakTryCost(int retryCount)
+    {
+        WINNING_STREAK_DAY_TRY_COST_INFO costInfo;
+        _winningStreakTryCostMap.TryGetValue(retryCount, out costInfo);
+        return costInfo;
+    }
+
+    public WINNING_STREAK_DAY_REWARD_INFO GetWinningStreakReward(int winningCount)
+    {
+        WINNING_STREAK_DAY_REWARD_INFO rewardInfo;
+        _winningStreakRewardMap.TryGetValue(winningCount, out rewardInfo);
+        return rewardInfo;
+    }
+
+    public WINNING_STREAK_REWARD_DISPLAY_INFO GetWinningStreakRewardDisplayInfo(int winningCount)
+    {
+        WINNING_STREAK_REWARD_DISPLAY_INFO displayInfo;
+        _winningStreakRewardDisplayInfoMap.TryGetValue(winningCount, out displayInfo);
+        return displayInfo;
     }
 
     #endregion

@@ -156,7 +156,7 @@ public partial class DataManager : MonoBehaviour
 	}
 
 	// イベントアイテムドロップ設定ロード
-	void LoadEventDropItemSettingInfo( int settingID )
+	void LoadEventDropItemSettingInfo( int settingID = 0 )
 	{
 		if(_loadedEventDropSettingInfoID.Contains(settingID))
 			return;
@@ -344,6 +344,69 @@ public partial class DataManager : MonoBehaviour
 			_rankRewardAssetInfoMap.Add(info.rank_id, info);
 		}
 		reader = null;
+	}
+
+	/// <summary>
+	/// Ladder rank rewards, grouped by ladder grade; the week table is chosen as in
+	/// LoadRankRewardAssetInfo (rankreward_ladder_yyyyMMdd before rankreward_ladder).
+	/// </summary>
+	public void LoadRankRewardLadderInfo( long thisWeekTime = 0 )
+	{
+		_rankRewardLadderInfoMap.Clear();
+
+		TextAsset ta = null;
+		if( thisWeekTime != 0 ) {
+			var cstime = TimeManager.ToCSharpTime( thisWeekTime );
+			string chText = string.Format( _dir + "rankreward_ladder_{0}", cstime.ToString( "yyyyMMdd" ) );
+			if( ResourceManager.Has( chText ) ) {
+				ta = ResourceManager.Load<TextAsset>( chText );
+			}
+		}
+		if( ta == null ) {
+			ta = ResourceManager.Load<TextAsset>( _dir + "rankreward_ladder" );
+		}
+
+		Stream stream = new MemoryStream(ta.bytes);
+		BinaryReader reader = new BinaryReader(stream);
+
+		while(reader.PeekChar() != -1){
+			RANK_REWARD_LADDER_INFO info = new RANK_REWARD_LADDER_INFO();
+
+			info.rank_id	= reader.ReadInt32();
+			info.rank_min	= reader.ReadInt32();
+			info.rank_max	= reader.ReadInt32();
+			info.view_effect = reader.ReadInt32();
+			for( int i = 0; i < 3; i++ ) {
+				info.rewardItemInfo[i].Decoding(reader);
+			}
+			info.rankStringIndex = Utility.ByteToString(reader.ReadBytes(32));
+			info.displayResource = Utility.ByteToString(reader.ReadBytes(128));
+			info.grade = reader.ReadInt32();
+
+			if( !_rankRewardLadderInfoMap.ContainsKey(info.grade) ) {
+				_rankRewardLadderInfoMap.Add(info.grade, new Dictionary<int, RANK_REWARD_LADDER_INFO>());
+			}
+			_rankRewardLadderInfoMap[info.grade].Add(info.rank_id, info);
+		}
+		reader = null;
+	}
+
+	/// <summary>
+	/// The reward row of this ladder grade whose rank range holds rank (both ends inclusive),
+	/// null when none does.
+	/// </summary>
+	public RANK_REWARD_LADDER_INFO GetContainsRankRewardLadderInfo( int grade, int rank )
+	{
+		if( !_rankRewardLadderInfoMap.ContainsKey(grade) ) {
+			return null;
+		}
+
+		foreach( RANK_REWARD_LADDER_INFO info in _rankRewardLadderInfoMap[grade].Values ) {
+			if( info.rank_min <= rank && rank <= info.rank_max ) {
+				return info;
+			}
+		}
+		return null;
 	}
 	
 	/// <summary>

@@ -394,6 +394,41 @@ public partial class DataManager : MonoBehaviour
 		// The grade list is loaded as part of the Joy mall load, so GetLimitUseJoy needs
 		// LoadJoymall to have run first.
 		LoadJoymallGradeList();
+		LoadHotDealInfo();
+	}
+
+	/// <summary>
+	/// The hot-deal tickets of the joy mall, each keyed by its ticket item id (GUIJoyMallHotDeal
+	/// looks them up by the mall reward's item id).
+	/// </summary>
+	private void LoadHotDealInfo()
+	{
+		_hotDealCharacterInfoMap.Clear();
+		_hotDealSkillCardInfoMap.Clear();
+
+		var tempFile = ResourceManager.Load<TextAsset>( _dir+"HotDeal_Character" );
+		var stream = new MemoryStream( tempFile.bytes );
+		var reader = new BinaryReader( stream );
+		while( reader.PeekChar() != -1 )
+		{
+			var info = new HotDealCharacterInfo();
+			info.item_character_ticket_id	= reader.ReadInt32();
+			info.item_character_id			= reader.ReadInt32();
+			info.grade						= reader.ReadInt32();
+			_hotDealCharacterInfoMap[info.item_character_ticket_id] = info;
+		}
+
+		tempFile = ResourceManager.Load<TextAsset>( _dir+"HotDeal_SkillCard" );
+		stream = new MemoryStream( tempFile.bytes );
+		reader = new BinaryReader( stream );
+		while( reader.PeekChar() != -1 )
+		{
+			var info = new HotDealSkillCardInfo();
+			info.item_skillcard_ticket_id	= reader.ReadInt32();
+			info.item_skillcard_id			= reader.ReadInt32();
+			_hotDealSkillCardInfoMap[info.item_skillcard_ticket_id] = info;
+		}
+		reader = null;
 	}
 
 	/// <summary>
@@ -789,7 +824,7 @@ public partial class DataManager : MonoBehaviour
 		// The array is indexed by language: America uses 0, Japanese 2, Chinese 3, Taiwan 4, and
 		// every other language falls to 1. The array must hold at least five entries, matching the
 		// five probOpenID values read per record.
-		if( ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_AMERICA )
+		if( ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_ENGLISH )
 			return arrProbID[0];
 		else if( ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_JAPANESE )
 			return arrProbID[2];

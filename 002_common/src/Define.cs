@@ -12,6 +12,14 @@ public class Define
 	/// Starting at -10 leaves -2 to -9 unused between NULL_VALUE and the first AI id.
 	/// </summary>
 	public const int AI_USER_START_ID = -10;
+	// Player counts of a room (GUIPopupSettingStep3 buttons; 5 there is the random marker).
+	public const int GAME_USER_2 = 2;
+	public const int GAME_USER_3 = 3;
+	public const int GAME_USER_4 = 4;
+	// Guild names: the shortest name the message names, and the characters a name may not hold
+	// (the same set the nickname input refuses).
+	public const int GUILD_CREATE_NAMELENGTH_MIN = 2;
+	public const string GUILD_NAME_UNPERMITTED_CHARACTERS = "[]\u001f/`~|()#@+-^_\"'\\\n%!*@&= \u3000:<>\t";
 	public const int MAX_SNS_UID_LEN = 40;
 	public const int MAX_SNS_PICURL_LEN = 512;
 	public const int MAX_MCC_LEN = 4;
@@ -387,6 +395,7 @@ public class Define
     PLAY_TYPE_GRADE_INDIVIDUAL_3_UNIVERSE = 202,            // 유니버스 입회
     PLAY_TYPE_GRADE_INDIVIDUAL_3_GUILD_MINOR = 203,         // 길드 입회
     PLAY_TYPE_GRADE_INDIVIDUAL_3_GUILD_MAJOR = 204,         // 길드 결성
+    PLAY_TYPE_WINNING_STREAK_INDIVIDUAL_3 = 205,   // winning streak mode (GUIwinningStreak, POPUP_winning_popup_start)
     PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_AI = 250,
     PLAY_TYPE_GRADE_INDIVIDUAL_3_PRO_AI = 251,
     PLAY_TYPE_GRADE_INDIVIDUAL_3_MASTER_AI = 252,
@@ -436,6 +445,10 @@ public class Define
 	/// 501 lies above every group.
 	/// </summary>
 	PLAY_TYPE_TERMINATE = 501,
+
+	PT_DEATH_NOTE = 901,	// modes the ingame quick-start button is hidden for (ingame_main.3.cs); above every group
+	PT_RESTRICTION = 902,
+	PT_ONLY_ONE = 903,
   };
 
   public enum TEAM_TYPE
@@ -897,6 +910,7 @@ public class Define
     /// The values are not contiguous (3, 4, 6–9, 11 and 13 are unused), so this enum can't be used
     /// as an array index.
     /// </summary>
+    MC_NONE = -1,	// no category (MissionManager.AddOrUpdateMissionInfo skips such missions)
     MC_HIDDEN = 0,
     MC_DAILY = 1,   // 일일
     MC_ACHIEVE = 2,   // 업적
@@ -1308,6 +1322,7 @@ public class Define
     TOURNAMENT_MATCH_MAP = 5,	//	5 : 경기시작 대기중
     TOURNAMENT_REWARD = 6,	//	6 : 경기결과 대기중
     TOURNAMENT_CLOSE = 7,	//	7 : 대회마감(시상)
+    TOURNAMENT_MAX = 8,		// count of the states above (GUITournamentLobbyButton's button list)
   }
 
   public enum TOURNAMENT_STATE
@@ -1431,6 +1446,29 @@ public class Define
 	MNC_GUILD_SHOP_UNSUITABLE = 17,   // 실시간 길드 상정 정보의 문제로(예-길드탈퇴, 보유코인) 매치씬에서 나갔을 때
 	MNC_GUILD_JOY_MIN = 18,   // 조이머니 최소금액 조건으로 인해 매치씬에서 나갔을 때
     MNC_GUEST_IS_LEAGUE_TOURNAMENT_PLAYER = 19,   // 천재소년 토너먼트 플레이어로 인하 멈춤
+    // Causes that the GC_MATCHING_NOTICE handler (NetworkProcess.MessageReceiver) tests.
+    CAUSE_APPLY_AI = 20,
+    CAUSE_NEW_DETECT = 21,
+    CAUSE_GUEST_INVITE_CANCLE = 22,
+    CAUSE_GUEST_INVITE_FAIL_NO_MONEY = 23,
+    CAUSE_WRONG_NICK = 24,
+    CAUSE_USER_BAN_TIMEOUT = 25,
+    CAUSE_NOSKILL_VALID = 26,
+    CAUSE_OMMIT_CHARACTER_NUM = 27,
+    CAUSE_INGAME_PAUSE = 28,
+    CAUSE_INGAME_RESTART = 29,
+    CAUSE_LEAVE_USER = 30,
+    CAUSE_CANCEL_WAIT = 31,
+    CAUSE_CANCEL_GUESR_INVITE = 32,
+    CAUSE_GUEST_START = 33,
+    CAUSE_GUEST_INVITE = 34,
+    CAUSE_NEXT_START = 35,
+  }
+
+  // The GC_MATCHING_NOTICE cause for a player an operator removed (ingame_main.4.cs); a value no other cause uses.
+  public enum RESULT_CODE
+  {
+    EC_USER_EXIT_BY_ADMIN = 36,
   }
 
   public enum WEB_REFRESH_TYPE
@@ -1442,6 +1480,9 @@ public class Define
     SKILLMIX_HOTTIME = 4,         // 스킬합성 핫타임
     ITEM_GET_INFO = 5,        // 아이템 획득 비율 정보
     USER_GUIDE_POPUP = 6,     // 게임 가이드 팝업 정보
+    JOY_MALL = 7,             // joy mall (POPUP_lobby_popup_joymall)
+    WRT_SKILLCARD_POINT = 8,  // luxury shop skill card points (LobbySceneMessage)
+    WRT_GOODS_POINT = 9,      // luxury shop goods points
   }
 
   public enum eURL_TYPE
@@ -1716,8 +1757,8 @@ public class Define
 	public enum POPUP_PROBABILITY_TYPE
 	{
 		PPT_TITLE_EMPTY = -3,
-		PPT_TITLE_DICE = ItemInfoType.PROBABILITY,
-		PPT_TITLE_COUNT = ItemInfoType.PROBABILITY,
+		PPT_TITLE_DICE = (int)ItemInfoType.PROBABILITY,
+		PPT_TITLE_COUNT = (int)ItemInfoType.PROBABILITY,
 	}
 
 	public enum NUMBER

@@ -259,7 +259,7 @@ public class DirectMoveManager : MonoBehaviour
   /// availability check. With showErrorLog false no popup or toast is shown, so it can be used to
   /// decide whether to display a shortcut button.
   /// </summary>
-  public bool CanMove(UIDefine.DIRECT_MOVE_TYPE type, bool showErrorLog)
+  public bool CanMove(UIDefine.DIRECT_MOVE_TYPE type, bool showErrorLog = true)
   {
     GameGlobal.SCENE targetScene = GetTargetScene(type);
 

@@ -480,7 +480,7 @@ public class DirectionTutorialOutGame : MonoBehaviour
             for (int i = 0; i < phase._endTriggerList.Count; ++i)
             {
                 // 시간 경과: delay
-                if (phase._endTriggerList[i].type == TUTORIAL_PHASE_END_TRIGGER_TYPE.DELAY)
+                if (phase._endTriggerList[i].type == TUTORIAL_PHASE_END_TRIGGER_TYPE.TIME_END)
                 {
                     // Convert throws on a non-numeric argument.
                     float fArg = System.Convert.ToSingle(phase._endTriggerList[i]._argList[0]);

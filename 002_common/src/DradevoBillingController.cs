@@ -813,7 +813,7 @@ public class DradevoBillingController : MonoBehaviour
 					seq = packet.promoCharData.createdSeq,
 					iteminfo_char_ID = packet.promoCharData.charItemInfoID,
 					grade = packet.promoCharData.charGrade
-				}, isIgnoreMessage : true);
+				}, true);
 				characterList.Add(character);
 
 				POPUP_common_gacha_result.ARG arg = new POPUP_common_gacha_result.ARG();
@@ -955,7 +955,7 @@ public class DradevoBillingController : MonoBehaviour
 		MLog.Log( "GetPromoCode");
 		string url = string.Format(DradevoInfoSettings.Instance.Server.bill + "/pay/promo/products?client_secret={0}", DradevoInfoSettings.ClientSecretKey);
 
-		WebNetworkMgr.instance.SendGetDradevo(new REQUEST_DESC(REQUEST_DESC.TYPE.GET_PROMO_CODE, 0, callback), url);
+		WebNetworkMgr.instance.SendGetDradevo(new REQUEST_DESC(DRADEVO_CATEGORY.PROMOCODE, 0, callback), url);
 	}
 
 	public void ResponsePromoCode(REQUEST_DESC requestDesc, JSONNode root)

@@ -79,7 +79,7 @@ public class DradevoController : MonoBehaviour
     /// SDK needs both before a push token can be registered. If the GCM token arrives before login,
     /// the coroutine waits for it.
     /// </summary>
-    IEnumerator SetDradevoPushToken()
+    public IEnumerator SetDradevoPushToken()
     {
         // These conditions have no timeout. If login never finishes, the coroutine keeps polling.
         yield return new WaitForCondition(() =>

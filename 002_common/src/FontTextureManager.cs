@@ -66,7 +66,7 @@ public class FontTextureManager : MonoBehaviour
             return;
 
         // Requests the "|" glyph at a size chosen by language: 900 for Chinese, 1124 otherwise.
-        if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREA)
+        if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)
             label.trueTypeFont.RequestCharactersInTexture("|", 1124);
         else if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_CHINESE)
             label.trueTypeFont.RequestCharactersInTexture("|", 900);

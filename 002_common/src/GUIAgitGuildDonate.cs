@@ -129,7 +129,7 @@ public class GUIAgitGuildDonate : MonoBehaviour
 		this._c._proGuildExp.value = (float)currentExp / (float)requiredExp;
 		Define.GUILD_USER_GRADE ownerGrade = GuildManager.instance.GetOwnerGrade();
 		// Only admins and the owner see the management button; every other grade has it hidden.
-		if (ownerGrade == Define.GUILD_USER_GRADE.GUILD_USER_ADMIN || ownerGrade == Define.GUILD_USER_GRADE.GUILD_USER_OWNER)
+		if (ownerGrade == Define.GUILD_USER_GRADE.GUILD_USER_ADMIN || ownerGrade == Define.GUILD_USER_GRADE.GUILD_USER_MASTER)
 		{
 			this._c._goBtnSetting.SetActive(true);
 		}
@@ -234,7 +234,7 @@ public class GUIAgitGuildDonate : MonoBehaviour
 		{
 			return;
 		}
-		if (GuildManager.instance.GetOwnerGrade() == Define.GUILD_USER_GRADE.GUILD_USER_OWNER)
+		if (GuildManager.instance.GetOwnerGrade() == Define.GUILD_USER_GRADE.GUILD_USER_MASTER)
 		{
 			// The owner may disband only as the last member; with others still present only a
 			// notice is shown.

@@ -339,7 +339,7 @@ public class GUIAgitGuildMenu : MonoBehaviour
 					long tomorrowTime = TimeManager.NowDayTime() + 86400L;
 					long time = tomorrowTime - TimeManager.GetCurrntUTCTime();
 					string remainTimeText = StringManager.Instance().TimeToStrHM(time);
-					int stampExp = DataManager.instance._guildCommonRewardList.Find((GUILD_COMMON_REWARD x) => x.type == 3).exp;
+					long stampExp = DataManager.instance._guildCommonRewardList.Find((GUILD_COMMON_REWARD x) => x.type == 3).exp;
 					string message = StringManager.Instance().GetSpecialString("GUILD_STAMP_COMPLETE_RENEWAL", remainTimeText, stampExp, null, null);
 					PopupManager.ShowToast(message, POPUP_common_popup_resize_toast.TYPE.COMMON);
 					this.RefreshStampBtn();

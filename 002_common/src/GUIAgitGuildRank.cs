@@ -146,7 +146,7 @@ public class GUIAgitGuildRank : MonoBehaviour
                 ObveVik.Packet.PacketReceiveSiegeGetGuildHistory packet =
                     pw._ReceivePacket as ObveVik.Packet.PacketReceiveSiegeGetGuildHistory;
 
-                if (packet.rep.result != common.msg.Result.SUCCESS) return;
+                if (packet.rep.result != common.msg.result.code.ok) return;
                 if (packet.rep.guild_history == null || packet.rep.guild_history.Count == 0) return;
 
                 guildHistory = packet.rep.guild_history.Get(0);
@@ -165,7 +165,7 @@ public class GUIAgitGuildRank : MonoBehaviour
             if (pw._Success == false) return;
 
             ObveVik.Packet.PacketReceiveSiegeMatchEntry packet = pw._ReceivePacket as ObveVik.Packet.PacketReceiveSiegeMatchEntry;
-            if (packet.rep.result != common.msg.Result.SUCCESS) return;
+            if (packet.rep.result != common.msg.result.code.ok) return;
 
             rep = packet.rep;
         }, _officeID, guildHistory.season_id);

@@ -336,7 +336,7 @@ public class GUICharacterEquip : MonoBehaviour
 		RefreshEnchantPrice();
 	}
 
-	public void SetCharacter(Character character, bool isEnchantResult)
+	public void SetCharacter(Character character, bool isEnchantResult = false)
 	{
 		_Character = character;
 		_goStarInfo.SetActive(_Character != null);
@@ -878,7 +878,7 @@ public class GUICharacterEquip : MonoBehaviour
 		}
 		else
 		{
-			_guiCharacter._GuiCharacterList.Sort(delayed: false);
+			_guiCharacter._GuiCharacterList.Sort(false);
 		}
 		RefreshBtns();
 		RefreshEnchantPrice();
@@ -1060,7 +1060,7 @@ public class GUICharacterEquip : MonoBehaviour
 	/// </summary>
 	private IEnumerator CoSmeltDirection(P_GC_SMELT_CHARACTER packet)
 	{
-		GameGlobal.Instance().SetActiveUICameraInput(active: false);
+		GameGlobal.Instance().SetActiveUICameraInput(false);
 
 		POPUP_character_evolve_confirm popupEvolveConfirm = GUIManager.Instance.GetPopupRoot<POPUP_character_evolve_confirm>() as POPUP_character_evolve_confirm;
 		if(popupEvolveConfirm != null)
@@ -1070,7 +1070,7 @@ public class GUICharacterEquip : MonoBehaviour
 			popupEvolveConfirm.Close();
 		}
 
-		GameGlobal.Instance().SetActiveUICameraInput(active: true);
+		GameGlobal.Instance().SetActiveUICameraInput(true);
 		POPUP_common_gacha_result.ARG arg = default(POPUP_common_gacha_result.ARG);
 		Character character = GameGlobal.Instance().Inventory.GetCharacter(packet.userItemInfo.seq);
 		if (character == null)
@@ -1088,7 +1088,7 @@ public class GUICharacterEquip : MonoBehaviour
 			PopupInfo popupInfo = new PopupInfo();
 			popupInfo.popupType = PopupManager.POPUPTYPE.COMMON_GACHA_RESULT;
 			popupInfo.arg = arg;
-			GameGlobal.Instance().SetActiveUICameraInput(active: true);
+			GameGlobal.Instance().SetActiveUICameraInput(true);
 			PopupManager.ShowPopupEx(popupInfo);
 			ClearEnchantFeed();
 			_guiCharacter._GuiCharacterList.OnButton_btn_enchat_feed_select(null);
@@ -1115,7 +1115,7 @@ public class GUICharacterEquip : MonoBehaviour
 
 	private IEnumerator CoSmeltDirection(P_GC_SMELT_CHARACTER_MATERIAL packet)
 	{
-		GameGlobal.Instance().SetActiveUICameraInput(active: false);
+		GameGlobal.Instance().SetActiveUICameraInput(false);
 
 		POPUP_character_evolve_confirm popupEvolveConfirm = GUIManager.Instance.GetPopupRoot<POPUP_character_evolve_confirm>() as POPUP_character_evolve_confirm;
 		if(popupEvolveConfirm != null)
@@ -1125,7 +1125,7 @@ public class GUICharacterEquip : MonoBehaviour
 			popupEvolveConfirm.Close();
 		}
 
-		GameGlobal.Instance().SetActiveUICameraInput(active: true);
+		GameGlobal.Instance().SetActiveUICameraInput(true);
 		POPUP_common_gacha_result.ARG arg = default(POPUP_common_gacha_result.ARG);
 		Character character = GameGlobal.Instance().Inventory.GetCharacter(packet.userItemInfo.seq);
 		if (character == null)
@@ -1142,7 +1142,7 @@ public class GUICharacterEquip : MonoBehaviour
 			PopupInfo popupInfo = new PopupInfo();
 			popupInfo.popupType = PopupManager.POPUPTYPE.COMMON_GACHA_RESULT;
 			popupInfo.arg = arg;
-			GameGlobal.Instance().SetActiveUICameraInput(active: true);
+			GameGlobal.Instance().SetActiveUICameraInput(true);
 			PopupManager.ShowPopupEx(popupInfo);
 			ClearEnchantFeed();
 			_guiCharacter._GuiCharacterList.OnButton_btn_enchat_feed_select(null);
@@ -1187,7 +1187,7 @@ public class GUICharacterEquip : MonoBehaviour
 		yield return StartCoroutine(_guiCharacter._GuiCharacterList.CoShowEnchantEffect());
 		_canSkipEnchanDirection = true;
 		_enchantDirectionStartTime = Time.realtimeSinceStartup;
-		_guiCharacter.SetActiveEnchantEffect((Define.CHARACTER_ENCHANT_TYPE)packet.enchantType, active: true);
+		_guiCharacter.SetActiveEnchantEffect((Define.CHARACTER_ENCHANT_TYPE)packet.enchantType, true);
 		((Component)_prgEnchantCur).gameObject.SetActive(value: true);
 		GameObject goPrgEnchantCurForeground = util.Find(((Component)_prgEnchantCur).gameObject, "Foreground");
 		GameObject goPrgEnchantNextForeground = util.Find(((Component)_prgEnchantNext).gameObject, "Foreground");
@@ -1232,7 +1232,7 @@ public class GUICharacterEquip : MonoBehaviour
     private IEnumerator CoEnchantDirectionFinal(bool bySkip)
     {
         BackButtonController.instance.Wait = true;
-        GameGlobal.Instance().SetActiveUICameraInput(active: false);
+        GameGlobal.Instance().SetActiveUICameraInput(false);
         _isEnchantDirectionProgressState = false;
         _canSkipEnchanDirection = false;
         _goSkipEnchantDirection.SetActive(value: false);
@@ -1278,8 +1278,8 @@ public class GUICharacterEquip : MonoBehaviour
         {
             yield return new WaitForSeconds(1.5f - num2);
         }
-        GameGlobal.Instance().SetActiveUICameraInput(active: true);
-        _guiCharacter.SetActiveEnchantEffect((Define.CHARACTER_ENCHANT_TYPE)packet.enchantType, active: false);
+        GameGlobal.Instance().SetActiveUICameraInput(true);
+        _guiCharacter.SetActiveEnchantEffect((Define.CHARACTER_ENCHANT_TYPE)packet.enchantType, false);
         _goEffectLevelUp.SetActive(value: false);
         // When the character is at max grade and level, it either stops with a toast and returns
         // to target selection, or sends a request to unlock the hidden card if its skill card is
@@ -1313,11 +1313,11 @@ public class GUICharacterEquip : MonoBehaviour
 		SetStar(_Character.grade);
 		_guiCharacter._GuiCharacterList.RefreshCharacterList();
 		GameObject goEffHiddenCard = util.Find(_goBtnSkill, "hidden_card/eff_hiddencard");
-		GameGlobal.Instance().SetActiveUICameraInput(active: false);
+		GameGlobal.Instance().SetActiveUICameraInput(false);
 		goEffHiddenCard.SetActive(value: true);
 		yield return new WaitForSeconds(2f);
 		goEffHiddenCard.SetActive(value: false);
-		string starStr = StringManager.Instance().GetStarString(Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, (int)_Character.grade, toText16: false);
+		string starStr = StringManager.Instance().GetStarString(Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, (int)_Character.grade, false);
 		string skillCardName = string.Empty;
 		if (_Character.userItemCharacter.hidden_card > 0)
 		{
@@ -1333,7 +1333,7 @@ public class GUICharacterEquip : MonoBehaviour
 			popupType = PopupManager.POPUPTYPE.OK,
 			message = string.Format(StringManager.Instance().GetString("_s_hidden_card_change2"), starStr, characterName, skillCardName)
 		});
-		GameGlobal.Instance().SetActiveUICameraInput(active: true);
+		GameGlobal.Instance().SetActiveUICameraInput(true);
 	}
 
 	public void ShowStat()

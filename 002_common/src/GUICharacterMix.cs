@@ -86,7 +86,7 @@ public class GUICharacterMix : MonoBehaviour
 				_goLeftEmpty.SetActive(false);
 
 				_leftItem.SetActive(true);
-				_leftItem.Initialize(GUIGodDragDropItem.Type.CHARACTER_SMALL_MIX, charcter, slotNum: 0);
+				_leftItem.Initialize(GUIGodDragDropItem.Type.CHARACTER_SMALL_MIX, charcter, 0);
 				_leftItem.SetState(ITEM_character_small_list.State.MIX);
 			}
 		}
@@ -103,7 +103,7 @@ public class GUICharacterMix : MonoBehaviour
 				_goRightEmpty.SetActive(false);
 
 				_rightItem.SetActive(true);
-				_rightItem.Initialize(GUIGodDragDropItem.Type.CHARACTER_SMALL_MIX, charcter, slotNum: 1);
+				_rightItem.Initialize(GUIGodDragDropItem.Type.CHARACTER_SMALL_MIX, charcter, 1);
 				_rightItem.SetState(ITEM_character_small_list.State.MIX);
 			}
 		}

@@ -44,6 +44,7 @@ public class GUIGodDragDropItem : UIDragDropItem
         GOOD_LARGE,
         SKILL_ENCHANT,
         SKILL_SIMPLE,
+        SKILL_SMALL_INVEN,
     }
 
     /// <summary>
@@ -58,7 +59,7 @@ public class GUIGodDragDropItem : UIDragDropItem
 
     }
 
-    public virtual void Initialize(Type type, int slotIndex)
+    public virtual void Initialize(Type type, int slotIndex = -1)
     {
         type_ = type;
         slot_index_ = slotIndex;

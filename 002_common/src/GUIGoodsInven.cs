@@ -156,7 +156,7 @@ public class GUIGoodsInven : UIRootEx
 		Goods goods = GameGlobal.Instance().Inventory._lstGoods[index];
 		ITEM_GoodsLarge item = util.GetOrAddComponent<ITEM_GoodsLarge>(go);
 
-		ITEM_GoodsLarge.TYPE type = _state == STATE.LOCK ? ITEM_GoodsLarge.TYPE.CLICK_TOAST : ITEM_GoodsLarge.TYPE.NORMAL;
+		ITEM_GoodsLarge.TYPE type = _state == STATE.LOCK ? ITEM_GoodsLarge.TYPE.INVENTORY_LOCK : ITEM_GoodsLarge.TYPE.INVENTORY;
 		item.Initialize(type, _cbItemClickInfo, goods);
 
 		// In RIGHT_CLICK state _rightClickGoods is set by OnClickEquip, so every other cell is
@@ -235,17 +235,17 @@ public class GUIGoodsInven : UIRootEx
 	/// </summary>
 	public void  Sort()
 	{
-		if(_owner._sortState == GUIgoods.SORT_STATE.NEW_INC || _owner._sortState == GUIgoods.SORT_STATE.NEW_DEC)
+		if(_owner._sortState == UIDefine.SORT_STATE.NEW_ASCENDING || _owner._sortState == UIDefine.SORT_STATE.NEW_DESCENDING)
 		{
 			SortByNew(_owner._sortState);
 		}
-		else if(_owner._sortState == GUIgoods.SORT_STATE.GRADE_INC || _owner._sortState == GUIgoods.SORT_STATE.GRADE_DEC)
+		else if(_owner._sortState == UIDefine.SORT_STATE.GRADE_ASCENDING || _owner._sortState == UIDefine.SORT_STATE.GRADE_DESCENDING)
 		{
 			SortByGrade(_owner._sortState);
 		}
 		else //default
 		{
-			SortByGrade(GUIgoods.SORT_STATE.GRADE_DEC);
+			SortByGrade(UIDefine.SORT_STATE.GRADE_DESCENDING);
 		}
 	}
 
@@ -284,12 +284,12 @@ public class GUIGoodsInven : UIRootEx
 		return 0;
 	}
 
-	void SortByNew(GUIgoods.SORT_STATE sortState)
+	void SortByNew(UIDefine.SORT_STATE sortState)
 	{
 		_owner._sortState = sortState;
 		_sortBtnGrade.SetEnable(false);
 		_sortBtnNew.SetEnable(true);
-		_sortBtnNew.SetArrowUp(_owner._sortState == GUIgoods.SORT_STATE.NEW_INC);
+		_sortBtnNew.SetArrowUp(_owner._sortState == UIDefine.SORT_STATE.NEW_ASCENDING);
 
 		// Order of keys: tutorial reward, _tutorialOrder (higher first), equipped before
 		// unequipped, equipped by slot index, then seq by the chosen direction.
@@ -320,7 +320,7 @@ public class GUIGoodsInven : UIRootEx
 			int result = lhs._seq.CompareTo(rhs._seq);
 			if(result != 0)
 			{
-				if(_owner._sortState == GUIgoods.SORT_STATE.NEW_INC)
+				if(_owner._sortState == UIDefine.SORT_STATE.NEW_ASCENDING)
 					return result;
 				else
 					return -result;
@@ -333,12 +333,12 @@ public class GUIGoodsInven : UIRootEx
 		Refresh();
 	}
 
-	void SortByGrade(GUIgoods.SORT_STATE sortState)
+	void SortByGrade(UIDefine.SORT_STATE sortState)
 	{
 		_owner._sortState = sortState;
 		_sortBtnGrade.SetEnable(true);
 		_sortBtnNew.SetEnable(false);
-		_sortBtnGrade.SetArrowUp(_owner._sortState == GUIgoods.SORT_STATE.GRADE_INC);
+		_sortBtnGrade.SetArrowUp(_owner._sortState == UIDefine.SORT_STATE.GRADE_ASCENDING);
 
 		_inventory._lstGoods.Sort(delegate(Goods lhs, Goods rhs) {
 
@@ -366,7 +366,7 @@ public class GUIGoodsInven : UIRootEx
 			int result = lhs._grade.CompareTo(rhs._grade);
 			if(result != 0)
 			{
-				if(_owner._sortState == GUIgoods.SORT_STATE.GRADE_INC)
+				if(_owner._sortState == UIDefine.SORT_STATE.GRADE_ASCENDING)
 					return result;
 				else
 					return -result;
@@ -605,15 +605,15 @@ public class GUIGoodsInven : UIRootEx
 	{
 		// The sub-scene is switched first so the sell screen is active before the goods are added
 		// to it.
-		_owner.ChangeSubScene(GUIgoods.SUB_SCENE.SELL, right._sellPriceType);
-		_owner._guiSell.AddSell(right);
-		_owner._guiSell.Sort();
+		_owner.SetState(GUIgoods.GOODS_STATE.SELL);
+		_owner._guiGoodsSell.AddList(right);
+		_owner.RefreshSellItemType(right._sellPriceType);
 	}
 
 	void OnClickEnchant(Goods right)
 	{
-		_owner.ChangeSubScene(GUIgoods.SUB_SCENE.ENCHANT, null);
-		_owner._guiEnchant.SetEnchantTarget(right);
+		_owner.SetState(GUIgoods.GOODS_STATE.ENCHANT_SELECT);
+		_owner._guiGoodsEnchant.SetState(GUIGoodsEnchant.ENCHANT_STATE.ENCHANT, right);
 	}
 
 	void OnClickSmelt(Goods right)
@@ -626,13 +626,13 @@ public class GUIGoodsInven : UIRootEx
 	void OnButton_btn_recent(UnityEngine.GameObject goBtn)
 	{
 		// Pressing again flips the direction; coming from any other state starts at NEW_DEC.
-		GUIgoods.SORT_STATE newState = (_owner._sortState == GUIgoods.SORT_STATE.NEW_DEC ? GUIgoods.SORT_STATE.NEW_INC : GUIgoods.SORT_STATE.NEW_DEC);
+		UIDefine.SORT_STATE newState = (_owner._sortState == UIDefine.SORT_STATE.NEW_DESCENDING ? UIDefine.SORT_STATE.NEW_ASCENDING : UIDefine.SORT_STATE.NEW_DESCENDING);
 		SortByNew(newState);
 	}
 
 	void OnButton_btn_level(UnityEngine.GameObject goBtn)
 	{
-		GUIgoods.SORT_STATE newState = (_owner._sortState == GUIgoods.SORT_STATE.GRADE_DEC ? GUIgoods.SORT_STATE.GRADE_INC : GUIgoods.SORT_STATE.GRADE_DEC);
+		UIDefine.SORT_STATE newState = (_owner._sortState == UIDefine.SORT_STATE.GRADE_DESCENDING ? UIDefine.SORT_STATE.GRADE_ASCENDING : UIDefine.SORT_STATE.GRADE_DESCENDING);
 		SortByGrade(newState);
 	}
 
@@ -660,7 +660,7 @@ public class GUIGoodsInven : UIRootEx
 
 	void OnButton_Btn_gacha(UnityEngine.GameObject go)
 	{
-		_owner.ChangeSubScene(GUIgoods.SUB_SCENE.GACHA, null);
+		_owner.ActiveGachaPopup(true);
 	}	
 
 	public void RefreshFreeGoodsGacha()

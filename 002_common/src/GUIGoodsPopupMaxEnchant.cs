@@ -97,7 +97,7 @@ public class GUIGoodsPopupMaxEnchant : MonoBehaviour
 	
 		// Smelting opens only after the close animation and the return to the inventory screen, so
 		// the two popups never overlap.
-		_owner.ChangeSubScene(GUIgoods.SUB_SCENE.INVEN, null);
+		_owner.SetState(GUIgoods.GOODS_STATE.EQUIP);
 		if(_smeltFlag)
 		{
 			_owner.ShowPopupSmelt(_goods);

@@ -60,11 +60,10 @@ public class GUIGuildEmblem :  MonoBehaviour
         SetEmblemUi(DataManager.instance._guildEmblemList[0].emblemID, false, true);
 
         GuildManager.instance.SendGuildUserDonate();
-        // The server reply picks which emblem to show and passes the charge and first-show flags
-        // on.
-        GuildManager.instance.SendGuildEmblem((emblemID, bCharge, bFirst) =>
+        // Once the server's emblem info has arrived, the shown emblem is drawn again from it.
+        GuildManager.instance.SendGuildEmblem((bSuccess) =>
         {
-            SetEmblemUi(emblemID, bCharge, bFirst);
+            SetEmblemUi(_currentInfo.emblemID, false, true);
         });
     }
 
@@ -165,6 +164,7 @@ public class GUIGuildEmblem :  MonoBehaviour
         if (emblemInfo == null)
             return;
 
+        _currentInfo.owner = this;
         _currentInfo.emblemInfo = emblemInfo;
         _currentInfo.emblemID = emblemInfo.emblemID;
         _lblTitle.text = StringManager.Instance().GetString(emblemInfo.nameStringIndex)

@@ -14,6 +14,26 @@ public class GUIGuildEmblemInfo : MonoBehaviour
 
     public int _index;
 
+    // The emblem tab (GUIGuildEmblem) keeps one of these as its current emblem and passes it to
+    // the charge popups: the emblem, the chosen charge preset (1-based) and its data.
+    public GUIGuildEmblem owner;
+    public int emblemID;
+    public int chargePreset;
+    public GUILD_EMBLEM_CHARGE_INFO emblemChargeInfo = null;
+
+    /// <summary>
+    /// The emblem's level, from the exp the guild has given it.
+    /// </summary>
+    public int level
+    {
+        get { return DataManager.instance.GetGuildEmblemLevel(emblemID, GuildManager.instance._guildEmblemInfo.DicEmblemInfo[emblemID].exp); }
+    }
+
+    public GUILD_EMBLEM_LEVEL_INFO emblemLevelInfo
+    {
+        get { return DataManager.instance.GetGuildEmblemLevelInfo(emblemID, level); }
+    }
+
     private bool isInitialize = false;
 
     GameObject _goBtnOn;
@@ -110,7 +130,7 @@ public class GUIGuildEmblemInfo : MonoBehaviour
         StopCoroutine("CoGuildEmblemActive");
         // The value stored per emblem is the end time in UTC, and the emblem counts as active
         // while that time is still ahead.
-        long limitTime = GuildManager.instance._guildEmblemInfo.DicEmblemInfo[emblemInfo.emblemID];
+        long limitTime = GuildManager.instance._guildEmblemInfo.DicEmblemInfo[emblemInfo.emblemID].limitTime;
         if (limitTime > TimeManager.GetCurrntUTCTime())
         {
             StartCoroutine("CoGuildEmblemActive", limitTime);

@@ -304,7 +304,7 @@ public class GUIGuildLobby : MonoBehaviour
             StartCoroutine("CoRemainTime");
         }
 
-        int lobby_stamp_level = GuildManager.instance.GetGuildStampLevel();
+        int lobby_stamp_level = GuildManager.instance.GetGuildLevel();
         long lobby_exp_current = GuildManager.instance.GetGuildStampDisplayExp(lobby_stamp_level);
         long lobby_exp_diff = GuildManager.instance.GetGuildStampDiffExp(lobby_stamp_level);
 

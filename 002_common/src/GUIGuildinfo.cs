@@ -351,8 +351,8 @@ public class GUIGuildInfo : MonoBehaviour
 		GUILD_RANK_GRADE rankGrade = info.GetRankGrade();
 		string rankStr = StringManager.GetOrdinalNumber(info.rank);
 		// A normal rank grade shows "-" in place of the rank and points.
-		_lblGuildRank.text = (rankGrade == GUILD_RANK_GRADE.GUILD_RANK_NORMAL ? "-" : StringManager.Instance().GetSpecialString("r_RankStringIndex2", rankStr));
-		_lblGuildRankPoint.text = (rankGrade == GUILD_RANK_GRADE.GUILD_RANK_NORMAL ? "-" : StringManager.Instance().GetStringFromMoney(info.week_rankpoint));
+		_lblGuildRank.text = (rankGrade == GUILD_RANK_GRADE.NONE ? "-" : StringManager.Instance().GetSpecialString("r_RankStringIndex2", rankStr));
+		_lblGuildRankPoint.text = (rankGrade == GUILD_RANK_GRADE.NONE ? "-" : StringManager.Instance().GetStringFromMoney(info.week_rankpoint));
 		util.SetGuildRankIco(_texGuildRankGradeIco, rankGrade);
 
 

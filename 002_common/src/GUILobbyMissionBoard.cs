@@ -153,17 +153,17 @@ public class GUILobbyMissionBoard : MonoBehaviour {
 
 	private void SetBaseUI_Name(int idx, MissionInfo info)
 	{
-		_lblName[idx].text = MissionInfoHelper.Description(info.require, info.complete, info.desc);
+		_lblName[idx].text = MissionInfoHelper.Description(info);
 	}
 
 	/// <summary>
-	/// General missions show "current / target". Every other type shows binary progress: any cval
+	/// Ordinary missions (SPECIAL_TYPE.None) show "current / target". Every other type shows binary progress: any cval
 	/// above 0 reads "1 / 1", and 0 reads "0 / 1". The invalid type is logged and drawn in red.
 	/// </summary>
 	private void SetBaseUI_Count(int idx, MissionInfo info)
 	{
-		MissionInfoHelper.SPECIAL_TYPE e = MissionInfoHelper.SpecialType(info.require, info.complete);
-		if (MissionInfoHelper.SPECIAL_TYPE.General == e)
+		MissionInfoHelper.SPECIAL_TYPE e = MissionInfoHelper.SpecialType(info.complete);
+		if (MissionInfoHelper.SPECIAL_TYPE.None == e)
 		{
 			// These are NGUI colour tags: [rrggbb] starts a colour and [-] ends it.
 			_lblCount[idx].text = string.Format("[86ec4a]{0}[-] [bbae8d]/ {1}[-]", info.cval, info.complete.value);
@@ -238,13 +238,13 @@ public class GUILobbyMissionBoard : MonoBehaviour {
 				else if (infoBoardData.cval < infoDaily.cval)
 				{
 					// When the count has risen, the completion effect plays only if the target is
-					// now reached and rval is 0; otherwise only the count effect plays.
+					// now reached and rval is false; otherwise only the count effect plays.
 					int idx = GetIdx(infoDaily.iid);
 
 					if (-1 != idx)
 					{
 						if (infoDaily.cval >= infoDaily.complete.value &&
-								0 == infoDaily.rval)
+								false == infoDaily.rval)
 						{
 							StartCoroutine(CoPlayItemCountAndComplete(idx));
 						}

@@ -14,6 +14,7 @@ public class GUIPopupSettingStep0 : MonoBehaviour
     {
         MAP,
         GUILD,
+        INITIALIZE,
     };
 
 	public enum SELECT_TYPE
@@ -22,6 +23,7 @@ public class GUIPopupSettingStep0 : MonoBehaviour
 		GUILD_INDIVISUAL,
 		GUILD_TEAM,
 		TEST,
+		INITIALIZE,
 	}
 
 	public TYPE						_Type;

@@ -13,6 +13,8 @@ public class GUIPopupSettingStep1 : MonoBehaviour
 	{
 		FREE,
 		RANKING,
+		INSTANCE,
+		INITIALIZE,
 	}
 	public enum SELECT_TYPE
 	{
@@ -20,6 +22,7 @@ public class GUIPopupSettingStep1 : MonoBehaviour
 		TEST,
 		INDIVISUAL,
 		TEAM,
+		INITIALIZE,
 	}
 	
 	public TYPE						_Type;

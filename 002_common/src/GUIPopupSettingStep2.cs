@@ -20,6 +20,7 @@ public class GUIPopupSettingStep2 : MonoBehaviour
 	{
 		VS_USER, 
 		VS_AI, 
+		INITIALIZE,
 	}
 
 	public GUIPopupSettingStep2.TYPE _Type;
@@ -291,7 +292,7 @@ public class GUIPopupSettingStep2 : MonoBehaviour
 		if (_owner._Step1._Type == GUIPopupSettingStep1.TYPE.RANKING)
 		{
 			ChangeToTeamGradeType();
-			GameGlobal.Instance().RoomSetting((int)GameGlobal.Instance().currentGradeType,
+			GameGlobal.Instance().RoomSetting(GameGlobal.Instance().currentGradeType,
 			                                  GameGlobal.Instance().curMapID, /*팀전*/1, Define.ROOM_STATE.ROOM_STATE_WAIT);
 			
 			GameGlobal.Instance().UserAccountSetting(0, //0 - 블루, 1 - 레드
@@ -351,7 +352,7 @@ public class GUIPopupSettingStep2 : MonoBehaviour
 			if (_owner._Step1._SelectType == GUIPopupSettingStep1.SELECT_TYPE.TEAM)
 			{
 				_owner.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_FREE_TEAM_4);
-				GameGlobal.Instance().RoomSetting((int)GameGlobal.Instance().currentGradeType,
+				GameGlobal.Instance().RoomSetting(GameGlobal.Instance().currentGradeType,
 				                                  GameGlobal.Instance().curMapID, /*팀전*/1, Define.ROOM_STATE.ROOM_STATE_WAIT);
 				
 				GameGlobal.Instance().UserAccountSetting(0, //0 - 블루, 1 - 레드
@@ -410,7 +411,7 @@ public class GUIPopupSettingStep2 : MonoBehaviour
 
 		_owner.SetCurGradeType(Define.PLAY_TYPE.PLAY_TYPE_AI_2);
 		
-		GameGlobal.Instance().RoomSetting((int)GameGlobal.Instance().currentGradeType,
+		GameGlobal.Instance().RoomSetting(GameGlobal.Instance().currentGradeType,
 		                                  GameGlobal.Instance().curMapID, /*팀전*/1, Define.ROOM_STATE.ROOM_STATE_WAIT);
 		
 		GameGlobal.Instance().UserAccountSetting(0, //0 - 블루, 1 - 레드

@@ -17,6 +17,7 @@ public class GUIPopupSettingStep3 : MonoBehaviour
 		INDIVISUAL_INVITE,
 		INDIVISUAL_RANDOM,
 		TEAM_INVITE,
+		INITIALIZE,
 	}
 
 	public GUIPopupSettingStep3.TYPE _Type;
@@ -192,7 +193,7 @@ public class GUIPopupSettingStep3 : MonoBehaviour
 			
 			// RoomSetting reads currentGradeType, so the ChangeGradeType call just above must run
 			// before it.
-			GameGlobal.Instance().RoomSetting((int)GameGlobal.Instance().currentGradeType,
+			GameGlobal.Instance().RoomSetting(GameGlobal.Instance().currentGradeType,
 				                               GameGlobal.Instance().curMapID, 1, Define.ROOM_STATE.ROOM_STATE_WAIT);
 
 			GameGlobal.Instance().UserAccountSetting(0, //0 - 블루, 1 - 레드
@@ -221,7 +222,7 @@ public class GUIPopupSettingStep3 : MonoBehaviour
 		{
 			ChangeGradeTypeByTeamInvite(buttonNum);
 
-			GameGlobal.Instance().RoomSetting((int)GameGlobal.Instance().currentGradeType,
+			GameGlobal.Instance().RoomSetting(GameGlobal.Instance().currentGradeType,
 			                                  GameGlobal.Instance().curMapID, /*팀전*/1, Define.ROOM_STATE.ROOM_STATE_WAIT);
 			
 			GameGlobal.Instance().UserAccountSetting(0, //0 - 블루, 1 - 레드

@@ -23,6 +23,7 @@ public class GUIcharacter : UIRootEx
 		ENCHANT_SELECT_FEED_CONFIRM,
 		TITLE,
 		SELL,
+		MIX,	// GUICharacterMix takes list clicks only in this state
 	}
 	/// <summary>
 	/// Starts as NONE so the first SetState(EQUIP) is not skipped by the equal-state early return.

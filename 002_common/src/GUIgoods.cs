@@ -45,7 +45,7 @@ public class GUIgoods : UIRootEx
 		}		
 	}
 
-	UIDefine.SORT_STATE _sortState = UIDefine.SORT_STATE.NONE;
+	public UIDefine.SORT_STATE _sortState = UIDefine.SORT_STATE.NONE;
 
 	private class TabButton
 	{
@@ -828,6 +828,13 @@ public class GUIgoods : UIRootEx
 	{
 		_lstGoods.Add(goods);
 		_guiGoodsRight._c._gridReuse.ResetPosition(_lstGoods.Count);
+	}
+
+	// Smelting is a panel of the enchant tab, so the tab is opened before the goods is set.
+	public void ShowPopupSmelt(Goods goods)
+	{
+		SetState(GOODS_STATE.ENCHANT_SELECT);
+		_guiGoodsEnchant.SetState(GUIGoodsEnchant.ENCHANT_STATE.SMELT, goods);
 	}
 
 	public void RefreshSellItemType(Define.ITEM_TYPE itemType)

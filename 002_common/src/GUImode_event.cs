@@ -36,6 +36,17 @@ public class GUImode_event : UIRootEx
 		_rightGridClipping.Initialize(SetRightGridItem, "Prefab/MODE_EVENT_RIGHT_LIST", false);
 	}
 
+	// The paths start at the scene root object, so they are looked up from the scene.
+	UIGrid GetGrid(string path)
+	{
+		return GameObject.Find(path).GetComponent<UIGrid>();
+	}
+
+	void ResetScroll(string path)
+	{
+		GameObject.Find(path).GetComponent<UIScrollView>().ResetPosition();
+	}
+
 	void SetLeftGridItem(GameObject itm_object, int index, bool isOut = false)
 	{
 	}

@@ -432,7 +432,7 @@ public class GUIpromotion_character_shop : UIRootEx {
             _goBtnReBuy.SetActive(_selected_item.State == ITEM_promotion_character_unit.STATE.REBUY);
             _inputBlockState = false;
         }
-        else if (state == DradevoBillingController.STATE.FAIL_ERROR_GOOGLE)
+        else if (state == DradevoBillingController.STATE.FAIL_ERROR_DRADEVO)
         {
             _inputBlockState = true;
         }

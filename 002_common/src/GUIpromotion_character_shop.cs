@@ -359,7 +359,7 @@ public class POPUP_character_title_gain : POPUP_Base
             return;
         }
 
-        _c._itemCharacterTitle.Initialize(titleInfo, isShowNewIcon: false, isShowEquipIcon: false);
+        _c._itemCharacterTitle.Initialize(titleInfo, false, false);
         _c._lblActivity.text = StringManager.Instance().GetCharacterTitleDesc(titleInfo.index);
     }
 

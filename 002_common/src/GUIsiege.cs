@@ -203,7 +203,7 @@ public class GUIsiege : UIRootEx
 			}
 
 			// 입찰 종료 여부 체크 후 정보 조회
-			if (_sm._curOfficeData != null && _sm._curState >= siege_state.match_entry)
+			if (_sm._curOfficeData != null && _sm._curState >= siege_state.auction_result_open)
 			{
 				_sm.SendAuctionResult(
 					(bool success) =>
@@ -213,7 +213,7 @@ public class GUIsiege : UIRootEx
 			}
 
 			// 입찰 결과 확인 여부 체크 후 정보 조회
-			if (_sm._curOfficeData != null && _sm._curState >= siege_state.match_search)
+			if (_sm._curOfficeData != null && _sm._curState >= siege_state.siege_ready)
 			{
 				_sm.SendMatchEntry(
 					(bool success) =>
@@ -358,8 +358,8 @@ public class GUIsiege : UIRootEx
 	private void ShowAuctionResult()
 	{
 		// This relies on the siege_state enum values being ordered by phase, so the check covers
-		// every state from match_entry through match_search_end.
-		bool isValidSiegeState = siege_state.match_entry <= _sm._curState && _sm._curState <= siege_state.match_search_end;
+		// every state from auction_result_open through siege_ready.
+		bool isValidSiegeState = siege_state.auction_result_open <= _sm._curState && _sm._curState <= siege_state.siege_ready;
 		if (!isValidSiegeState)
 			return;
 
@@ -521,7 +521,7 @@ public class GUIsiege : UIRootEx
 			return;
 		}
 
-		if (_sm._curState < siege_state.match_entry)
+		if (_sm._curState < siege_state.auction_result_open)
 		{
 			PopupManager.ShowToastID("siege_error_invalid_auction_time");
 			return;
@@ -570,9 +570,9 @@ public class GUIsiege : UIRootEx
 			return;
 		}
 
-		// The bracket opens only before match_wait, so from that state on the toast is shown
+		// The bracket opens only before siege_ingress, so from that state on the toast is shown
 		// instead.
-		if (_sm._curState >= siege_state.match_wait)
+		if (_sm._curState >= siege_state.siege_ingress)
 		{
 			PopupManager.ShowToastID("siege_error_invalid_match_time");
 			return;

@@ -25,6 +25,7 @@ public class GUIskill : UIRootEx
 		EDITION_MIX = 12,
 		PACKET_WAIT_FOR_ENCHANT = 13,
 		PACKET_WAIT_FOR_EDTION_MIX = 14,
+		GOTO_SKILLGOODS = 15,	// tested by GachaPopupBase on return from the skill card shop
 	};
 	
 	private SKILL_STATE State_;
@@ -224,6 +225,32 @@ public class GUIskill : UIRootEx
 	private bool _firstLoad = true;
 
 	public SHOP_INFO _requestShopInfo;
+
+	// The draw popup (POPUP_skillcard_buy) keeps its state here: the draw chosen and the redraws made.
+	public POPUP_skillcard_buy.SkillShopDisplay _CurShopDisplay { get; set; }
+	public int _RedrawCount;
+
+	/// <summary>
+	/// The premium 5-draw on sale now, as POPUP_character_buy does for characters: the first stage
+	/// once the continue time is over, else the stage after the draws already made.
+	/// </summary>
+	public POPUP_skillcard_buy.SkillShopDisplay GetContinuingShopDisplay()
+	{
+		if (GameGlobal.Instance().userBuyTicketInfo.buylimittime_skill < TimeManager.GetCurrntUTCTime())
+		{
+			return POPUP_skillcard_buy.SkillShopDisplay.PREMIUM_5_CONTINUE_1;
+		}
+
+		int nIndex = GameGlobal.Instance().GetLastBuyTicketSkillCardIndex();
+
+		return (POPUP_skillcard_buy.SkillShopDisplay)(3 + nIndex);
+	}
+
+	public SHOP_INFO GetShopInfo(POPUP_skillcard_buy.SkillShopDisplay order)
+	{
+		SkillCardGachaDisplayInfo gachaInfo = DataManager.instance._skillcardGachaDisplayInfoList[(int)order];
+		return DataManager.instance.GetShopInfo(gachaInfo.product_id);
+	}
 
 	private GameObject _goAnchor;
 	private GameObject _goAnchorTopLeft;
@@ -742,7 +769,7 @@ public class GUIskill : UIRootEx
 		SetNormal();
 	}
 	
-	public void SetHighlightOrBlind(ITEM_skillcard_large_list selectedItem)
+	public void SetHighlightOrBlind(ITEM_skillcard_large_list selectedItem = null)
 	{
 		if ( _State == SKILL_STATE.INVEN ||
 		     _State == SKILL_STATE.INVEN_PRESET ||

@@ -394,7 +394,7 @@ public class GUIstorymode : UIRootEx
 		_selectedIndex = GetListIndexBySubPhase(GameGlobal.Instance()._storymodeInfo._unlockDirectionStorymodeKey.subPhase);
 		Refresh();
 		_c._gridReuse.MoveToLineImmediately(_selectedIndex, UIGridReuse.LINE_PIVOT.CENTER);
-		GameGlobal.Instance().SetActiveUICameraInput(isActive: false);
+		GameGlobal.Instance().SetActiveUICameraInput(false);
 		yield return new WaitForSeconds(1f);
 		_selectedIndex++;
 		// Setting sub-phase 0 turns off the forced locking in OnGridItemActive_Main, so the
@@ -410,7 +410,7 @@ public class GUIstorymode : UIRootEx
 		Animation ani = util.GetComponent<Animation>(_c._storySetCur._pi.Instance);
 		yield return StartCoroutine(util.WaitAnimation(ani, "story_set_unlock"));
 		Refresh();
-		GameGlobal.Instance().SetActiveUICameraInput(isActive: true);
+		GameGlobal.Instance().SetActiveUICameraInput(true);
 	}
 
 	private IEnumerator Co_DirectionSelect_Main(int from, int to)
@@ -429,7 +429,7 @@ public class GUIstorymode : UIRootEx
 		_c._storySetCur._go.SetActive(value: false);
 		_c._storySetUp._go.SetActive(value: true);
 		_c._storySetDown._go.SetActive(value: true);
-		GameGlobal.Instance().SetActiveUICameraInput(isActive: false);
+		GameGlobal.Instance().SetActiveUICameraInput(false);
 		StorySet fromStorySet = ((!isDown) ? _c._storySetUp : _c._storySetDown);
 		StorySet toStorySet = (isDown ? _c._storySetUp : _c._storySetDown);
 		fromStorySet._go.GetComponent<UIPanel>().Refresh();
@@ -467,7 +467,7 @@ public class GUIstorymode : UIRootEx
 			step++;
 		}
 		yield return StartCoroutine(util.WaitAnimation(ani, aniOut));
-		GameGlobal.Instance().SetActiveUICameraInput(isActive: true);
+		GameGlobal.Instance().SetActiveUICameraInput(true);
 		_c._storySetCur._go.SetActive(value: true);
 		_c._storySetUp._go.SetActive(value: false);
 		_c._storySetDown._go.SetActive(value: false);
@@ -628,7 +628,7 @@ public class GUIstorymode : UIRootEx
 		_c._storySetCur._go.SetActive(value: false);
 		_c._storySetUp._go.SetActive(value: true);
 		_c._storySetDown._go.SetActive(value: true);
-		GameGlobal.Instance().SetActiveUICameraInput(isActive: false);
+		GameGlobal.Instance().SetActiveUICameraInput(false);
 		StorySet fromStorySet = ((!isDown) ? _c._storySetUp : _c._storySetDown);
 		StorySet toStorySet = (isDown ? _c._storySetUp : _c._storySetDown);
 		fromStorySet._go.GetComponent<UIPanel>().Refresh();
@@ -662,7 +662,7 @@ public class GUIstorymode : UIRootEx
 			step++;
 		}
 		yield return StartCoroutine(util.WaitAnimation(ani, aniOut));
-		GameGlobal.Instance().SetActiveUICameraInput(isActive: true);
+		GameGlobal.Instance().SetActiveUICameraInput(true);
 		_c._storySetCur._go.SetActive(value: true);
 		_c._storySetUp._go.SetActive(value: false);
 		_c._storySetDown._go.SetActive(value: false);

@@ -628,7 +628,7 @@ public class GUIwinningStreak : UIRootEx
 		
 		if( popup_buy_iteminstance != null )
 		{
-			popup_buy_iteminstance.Initialize( Define.PLAY_TYPE.PLAY_TYPE_WINNING_STREAK_INDIVIDUAL_3, false, true, false );
+			popup_buy_iteminstance.Initialize( Define.PLAY_TYPE.PLAY_TYPE_WINNING_STREAK_INDIVIDUAL_3, false, true );
 		}
 	}
 	
@@ -646,7 +646,7 @@ public class GUIwinningStreak : UIRootEx
 		
 		if( winning_streak_day_info != null )
 		{
-			long	next_time	= util.GetWinningStreakTime( winning_streak_day_info.closeHourOffset );
+			long	next_time	= TimeManager.ClosestHourTime( TimeManager.GetCurrntUTCTime(), winning_streak_day_info.closeHourOffset );
 			// Seconds left until close; once past it this is negative.
 			long	check_time	= next_time - TimeManager.GetCurrntUTCTime();
 			

@@ -50,6 +50,7 @@ public partial class GameGlobal
     public USER_GAME_RECORD     gameRecordInfo  = new USER_GAME_RECORD();
     public USER_GUILD_INFO      userGuildInfo   = new USER_GUILD_INFO();
     public USER_ADVERTISING_INFO userAdvertisingInfo = new USER_ADVERTISING_INFO();
+    public USER_WINNING_STREAK_INFO userWinningStreakInfo = new USER_WINNING_STREAK_INFO();
 
 	public TOURNAMENT_INFO                  tournamentInfo          = new TOURNAMENT_INFO();
     public LEAGUE_TOURNAMENT_INFO           _leagueTournamentInfo   = new LEAGUE_TOURNAMENT_INFO();

@@ -96,6 +96,8 @@ public partial class GameGlobal
         SCENE_SIEGE,
         SCENE_SIEGE_MATCH,
         SCENE_NUM,
+        SEMD_HASE_1ST,	// no scene loads it (SceneMessageEx only tests it); kept past SCENE_NUM
+        SCENE_MODE, SCENE_MODE_FREE, SCENE_MODE_RANKING, SCENE_MODE_EVENT, SCENE_MODE_ADVENTURE,	// the Mode*SceneMessage screens; no scene change names them
     }
 
     public enum SHOP_SLOT_TYPES

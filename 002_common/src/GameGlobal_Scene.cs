@@ -25,6 +25,7 @@ public partial class GameGlobal
     public int      continuosLoseCountForReward;
     public long     battleLoseMoney;
     public bool     needDropRewardPopup;
+    public bool     needBlackPearlPopup;
     public int      gainDropRewardCount;
 
     public JOIN_ROOM    joinRoomInfo;
@@ -329,6 +330,15 @@ public partial class GameGlobal
 
         ingame_main ingameMain = goMainMessage.GetComponent<ingame_main>();
         ingameMain.LoadGamePlayData();
+    }
+
+    /// <summary>
+    /// The GridClipping of a list's grid, added when the grid has none; the list then sets it up
+    /// with Initialize (GUImode_event).
+    /// </summary>
+    public GridClipping AddClippingScript(GameObject goGrid)
+    {
+        return util.GetOrAddComponent<GridClipping>(goGrid);
     }
 
     /// <summary>
@@ -1068,7 +1078,7 @@ public partial class GameGlobal
     }
 
     //웹 정보 수신 시작.
-    public void SendPromoUpdate(int type, int value, int value2)
+    public void SendPromoUpdate(int type, int value, int value2 = 0)
     {
         //프로모션 정보를 갱신한다.
         WebNetworkMgr.instance.SendPromoUpdate(OnReceivePromoUpdate, type, value, value2);
@@ -1518,13 +1528,13 @@ public partial class GameGlobal
 
     public bool _beginnerReward = false; // 후보 - 신규 유저 한정 보상 PlayerPrefs로 저장할 수도 있음.
 
-    public Define.TOURNAMENT_LOBBY_STATE _tournamentLobbyState   = Define.TOURNAMENT_LOBBY_STATE.STATE_NONE;
+    public Define.TOURNAMENT_LOBBY_STATE _tournamentLobbyState   = Define.TOURNAMENT_LOBBY_STATE.TOURNAMENT_NONE;
 
     public bool _isTournamentMatching       = false;
     public bool _isTournamentAnimation      = false;
     public bool _isCheckTournamentJoin      = false;
 
-    public Define.TOURNAMENT_LOBBY_STATE _leagueTournamentLobbyState = Define.TOURNAMENT_LOBBY_STATE.STATE_NONE;
+    public Define.TOURNAMENT_LOBBY_STATE _leagueTournamentLobbyState = Define.TOURNAMENT_LOBBY_STATE.TOURNAMENT_NONE;
 
     public bool _isLeagueTournamentMatching = false;
     public bool _isLeagueTournamentAnimation = false;

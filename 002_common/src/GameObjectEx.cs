@@ -3,7 +3,8 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Adds a component given by its class name, and removes a component given by its type.
+/// Adds a component given by its class name, removes a component given by its type, finds the
+/// components that implement an interface, and instantiates a prefab under a parent.
 /// </summary>
 public static class GameObjectEx
 {
@@ -30,6 +31,30 @@ public static class GameObjectEx
 		}
 
 		return go.AddComponent(type);
+	}
+
+	/// <summary>
+	/// Instantiates this prefab under parent; applySrcScale keeps the prefab's own scale.
+	/// </summary>
+	public static GameObject AddChild(this GameObject prefab, GameObject parent, bool applySrcScale)
+	{
+		return ResourceManager.Instantiate(prefab, parent.transform, -1, applySrcScale);
+	}
+
+	/// <summary>
+	/// The first component on the object that implements T, or null.
+	/// </summary>
+	public static T GetInterface<T>(this GameObject go) where T : class
+	{
+		return go.GetComponent(typeof(T)) as T;
+	}
+
+	/// <summary>
+	/// Every component on the object that implements T.
+	/// </summary>
+	public static System.Collections.Generic.IList<T> GetInterfaces<T>(this GameObject go) where T : class
+	{
+		return go.transform.GetComponents<T>();
 	}
 
 	public static void RemoveComponent(this GameObject go, Type type)

@@ -159,7 +159,7 @@ public class GamePlayer : MonoBehaviour
 	}
 
 	#region Buff
-	BUFF_TYPE _curCharBuffType = BUFF_TYPE.BFT_UNKNOWN;
+	BUFF_TYPE _curCharBuffType = BUFF_TYPE.BFT_NONE;
 
 	GameObject _buffInfo;
 	GameObject _buffIcon;
@@ -1053,8 +1053,8 @@ public class GamePlayer : MonoBehaviour
         BUFF_INFO plBuffInfo = pl.GetBuffInfo();
         
 		// No destroy alert plays when a buff is first applied, when the same type is refreshed, or
-		// when the buff is cleared to BFT_UNKNOWN.
-		if (_curCharBuffType != BUFF_TYPE.BFT_UNKNOWN && plBuffInfo.buffType != BUFF_TYPE.BFT_UNKNOWN && _curCharBuffType != plBuffInfo.buffType)
+		// when the buff is cleared to BFT_NONE.
+		if (_curCharBuffType != BUFF_TYPE.BFT_NONE && plBuffInfo.buffType != BUFF_TYPE.BFT_NONE && _curCharBuffType != plBuffInfo.buffType)
 		{
             BUFF_INFO prevBuffInfo = DataManager.instance.GetBuffInfo(_curCharBuffType);
 
@@ -1088,7 +1088,7 @@ public class GamePlayer : MonoBehaviour
         // compares against the new type.
         _curCharBuffType = plBuffInfo.buffType;
 
-		if (plBuffInfo.buffType != BUFF_TYPE.BFT_UNKNOWN)
+		if (plBuffInfo.buffType != BUFF_TYPE.BFT_NONE)
 		{
 			// 캐릭 스킬발생시 주문타겟 필터
 			if (causeType == 4001)
@@ -1238,10 +1238,10 @@ public class GamePlayer : MonoBehaviour
                 case BUFF_TYPE.BFT_CURSE_REAPERCY_PLUS:
                 case BUFF_TYPE.BFT_APPLY_TOLL_INCREASE_N_SUMMON_ENEMY:
 					{
-                        // During the idle phase, a cause below 1000 plays the draw curse. The
+                        // During the before-skill phase, a cause below 1000 plays the draw curse. The
                         // other causes choose their own effect. The 1101 path waits the full
                         // three-second target marker before cursing.
-                        if (_main.CurTurnPhase == TurnPhase.IDLE && causeType < 1000)
+                        if (_main.CurTurnPhase == ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE && causeType < 1000)
                         {
                             StartCoroutine(_buffEffectControl.StartBuffEffect("eff_skill_Draw_Curse"));
                         }

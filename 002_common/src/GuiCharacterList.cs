@@ -478,7 +478,7 @@ public class GUICharacterList : MonoBehaviour
     }
 
 
-    public void Sort(bool move)
+    public void Sort(bool move = true)
     {
         if (_sortState == SORT_STATE.GRADE_DEC || _sortState == SORT_STATE.GRADE_INC)
         {

@@ -1,7 +1,4 @@
 using UnityEngine;
-#if UNITY_EDITOR
-using UnityEditor;
-#endif
 
 public class GuideTutorial : MonoBehaviour
 {
@@ -25,7 +22,7 @@ public class GuideTutorial : MonoBehaviour
     }
     #endregion
 
-    public void SetActive(bool val, bool isShowHideEffect)
+    public void SetActive(bool val, bool isShowHideEffect = false)
     {
         if (val)
         {

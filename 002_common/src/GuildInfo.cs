@@ -252,8 +252,53 @@ public class GuildRankInfo
 
 public class GuildEmblemInfo
 {
-    public Dictionary<int, long> DicEmblemInfo = new Dictionary<int, long>();
+    /// <summary>
+    /// One emblem of the guild: the UTC time its activation ends, its exp (which gives its level)
+    /// and its charge.
+    /// </summary>
+    public class EmblemInfo
+    {
+        public long limitTime;
+        public long exp;
+        public long charge;
+    }
+
+    public Dictionary<int, EmblemInfo> DicEmblemInfo = new Dictionary<int, EmblemInfo>();
     public long emblemChargePoint;
+
+    /// <summary>
+    /// The emblem whose activation ends last, 0 when no emblem was ever activated. Emblem ids
+    /// start at 1.
+    /// </summary>
+    public int emblem_activeIndex
+    {
+        get
+        {
+            int activeIndex = 0;
+            long activeLimitTime = 0;
+            foreach (KeyValuePair<int, EmblemInfo> pair in DicEmblemInfo)
+            {
+                if (pair.Value.limitTime > activeLimitTime)
+                {
+                    activeIndex = pair.Key;
+                    activeLimitTime = pair.Value.limitTime;
+                }
+            }
+            return activeIndex;
+        }
+    }
+
+    /// <summary>
+    /// The end time of emblem_activeIndex's activation, 0 when there is none.
+    /// </summary>
+    public long emblem_activeLimitTime
+    {
+        get
+        {
+            int activeIndex = emblem_activeIndex;
+            return activeIndex == 0 ? 0 : DicEmblemInfo[activeIndex].limitTime;
+        }
+    }
 
     public void ParseJson(JSONNode node)
     {
@@ -264,8 +309,12 @@ public class GuildEmblemInfo
             // The key suffix is the emblem's 1-based position in _guildEmblemList, not its
             // emblemID. For example, the third emblem in the list reads emblem_activelimittime_3,
             // whatever its ID is. Reordering that list changes which timer each emblem gets.
-            long emblemTime = node[string.Format("emblem_activelimittime_{0}", i + 1)].AsLong;
-            DicEmblemInfo.Add(DataManager.instance._guildEmblemList[i].emblemID, emblemTime);
+            EmblemInfo emblemInfo = new EmblemInfo();
+            emblemInfo.limitTime = node[string.Format("emblem_activelimittime_{0}", i + 1)].AsLong;
+            // exp and charge are keyed by the emblemID, as in GuildUserDonateInfo.
+            emblemInfo.exp = node[string.Format("emblem_exp_{0}", DataManager.instance._guildEmblemList[i].emblemID)].AsLong;
+            emblemInfo.charge = node[string.Format("emblem_charge_{0}", DataManager.instance._guildEmblemList[i].emblemID)].AsLong;
+            DicEmblemInfo.Add(DataManager.instance._guildEmblemList[i].emblemID, emblemInfo);
         }
 
         emblemChargePoint = node["emblem_charge"].AsLong;
@@ -315,6 +364,7 @@ public class GuildMercenaryUserInfo
 	public long 	prevweek_guildgame_point;
 	public int		desiredGuildRank;
 	public bool		isRequestUser;
+	public int		diceID;
 
     public void ParseJson(JSONNode node)
 	{

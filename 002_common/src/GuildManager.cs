@@ -7,7 +7,6 @@ using GodLib;
 using UnityEngine.SceneManagement;
 using ObveVik;
 using ObveVik.Packet;
-using ObveVik.Data;
 using LitJson;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
@@ -537,6 +536,16 @@ public class GuildManager : MonoBehaviour {
 		return DataManager.instance._guildStampLevelInfoList[index];
 	}
 
+	/// <summary>
+	/// The guild shop level reached with the guild's shop_exp (0 without a guild): the number of
+	/// DataManager._guildShopLevel rows whose limitExp it has reached.
+	/// </summary>
+	public int GetGuildShopLevel()
+	{
+		long shopExp = (instance._ownerGuildInfo != null) ? instance._ownerGuildInfo.shop_exp : 0;
+		return DataManager.instance._guildShopLevel.FindAll(x => x.limitExp <= shopExp).Count;
+	}
+
 	public bool ProcessIsGuildActivityPossible(bool isToast = true)
 	{
 		if (instance._ownerInfo == null)
@@ -567,6 +576,32 @@ public class GuildManager : MonoBehaviour {
 		
 		int level = DataManager.instance.GetGuildLevel(_ownerGuildInfo.guild_exp);
 		return level;
+	}
+
+	/// <summary>
+	/// Guild exp gained inside the given level: guild_exp less that level's threshold (0 without a
+	/// guild).
+	/// </summary>
+	public long GetGuildStampDisplayExp(int level)
+	{
+		if (_ownerGuildInfo == null)
+			return 0;
+
+		GUILD_LEVEL_SETTING_INFO curLevelSetting = DataManager.instance._guildLevelSettingList.Find(x => x.level == level);
+		return _ownerGuildInfo.guild_exp - (curLevelSetting != null ? curLevelSetting.exp : 0);
+	}
+
+	/// <summary>
+	/// Exp the given level spans up to the next level; 0 at the top level.
+	/// </summary>
+	public long GetGuildStampDiffExp(int level)
+	{
+		GUILD_LEVEL_SETTING_INFO curLevelSetting = DataManager.instance._guildLevelSettingList.Find(x => x.level == level);
+		GUILD_LEVEL_SETTING_INFO nextLevelSetting = DataManager.instance._guildLevelSettingList.Find(x => x.level == level + 1);
+		if (curLevelSetting == null || nextLevelSetting == null)
+			return 0;
+
+		return nextLevelSetting.exp - curLevelSetting.exp;
 	}
 
 	public bool isGuildLevelUp() {
@@ -1177,7 +1212,7 @@ public class GuildManager : MonoBehaviour {
 				long curTime = TimeManager.NowDayTime();
 				// Only the entry whose standard_stamp_time equals the start of yesterday is kept.
 				// If several match, the last one wins. If none match, _guildStampInfo stays null.
-				long standardStampTime = curTime - DataManager.DAY_TIME_SEC;		// 출석 체크는 전날 출석만 할수 있다.
+				long standardStampTime = curTime - TimeManager.DAY_SEC;		// 출석 체크는 전날 출석만 할수 있다.
 
 				for(int i = 0; i < receivePacket.lstItem.Count; i++) {
 					if(receivePacket.lstItem[i].standard_stamp_time == standardStampTime) {
@@ -1313,7 +1348,7 @@ public class GuildManager : MonoBehaviour {
 		);
 	}
 
-	public void SendGuildSchedule(Action<bool> finishCb, bool isLock = true) {		// GuildWeekRankInfo에 대함.
+	public void SendGuildSchedule(Action<bool> finishCb = null, bool isLock = true) {		// GuildWeekRankInfo에 대함.
 		WebNetworkMgr.instance.SendGuildSchedule(
 			delegate(PacketWrapper pw) {
 
@@ -1369,7 +1404,7 @@ public class GuildManager : MonoBehaviour {
 
 
 	//길드 코인 기부. coop 기부 
-	public void SendGuildUserDonate(Action finishCb, bool isLock = true) {
+	public void SendGuildUserDonate(Action finishCb = null, bool isLock = true) {
 		WebNetworkMgr.instance.SendGuildUserDonate(
 			delegate(PacketWrapper pw) {
 

@@ -196,7 +196,7 @@ public class ITEM_Star : MonoBehaviour
 				{
 					_c._lstTexSmallStar[i].gameObject.SetActive(true);
 
-					if (character_grade_type == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_0)
+					if (character_grade_type == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_BEGIN)
 					{
 						UtilForNGUI.SetTexture2(_c._lstTexSmallStar[i], "Sprite/icon_group/icon_star/common_icon_star_bronze");
 					}

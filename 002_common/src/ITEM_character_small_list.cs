@@ -19,6 +19,7 @@ public class ITEM_character_small_list : GUIGodDragDropItem
         NORMAL,
         EQUIP,
         SELECT,
+        MIX,    // in a GUICharacterMix slot
     };
     public State _State { get; private set; }
 
@@ -104,7 +105,7 @@ public class ITEM_character_small_list : GUIGodDragDropItem
     /// The character may be null. The card then shows empty name, level and texture, default stars
     /// and the plain box, and no lock or hidden-card icon.
     /// </summary>
-    public void Initialize(Type type, Character character, int slotIndex)
+    public void Initialize(Type type, Character character, int slotIndex = -1)
     {
         base.Initialize(type, slotIndex);
 
@@ -392,7 +393,7 @@ public class ITEM_character_small_list : GUIGodDragDropItem
     protected override void OnClone(GameObject goOrigin)
     {
         base.OnClone(goOrigin);
-        _uiWidget.alpha = 0.5f;
+        ui_widget_.alpha = 0.5f;
 
         ITEM_character_small_list originItem = goOrigin.GetComponent<ITEM_character_small_list>();
         _character = originItem._character;
@@ -413,7 +414,7 @@ public class ITEM_character_small_list : GUIGodDragDropItem
         {
             base.ProcessOnDragDropRelease(targetItem);
 
-            _uiWidget.alpha = 1f;
+            ui_widget_.alpha = 1f;
 
             if (targetItem == null)
             {

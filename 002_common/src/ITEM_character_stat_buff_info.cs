@@ -102,7 +102,7 @@ public class ITEM_character_stat_buff_info : MonoBehaviour
         {
 	        // Remaining time over one day shows as days; otherwise it shows as hours, minutes and
 	        // seconds inside the "SKILL_EVENT_TIME_HOUR" pattern.
-	        if (disappear_time > Define.SEC_FOR_ONE_DAY)
+	        if (disappear_time > TimeManager.DAY_SEC)
 	        {
 	            // time_str_key sits inside NGUI's [..][-] markup, so it is used as a color code.
 	            end_date_text = string.Format("[{0}]{1}[-]", time_str_key, StringManager.Instance().TimeToStrDay(disappear_time));

@@ -37,7 +37,7 @@ public class ITEM_character_title : MonoBehaviour
         UIEventListener.Get(_c._collider.gameObject).onClick = OnButton_btn_click;
     }
 
-    public void Initialize(CHARACTER_TITLE_DETAIL_INFO info, bool disable, bool isNew = false)
+    public void Initialize(CHARACTER_TITLE_DETAIL_INFO info, bool disable = false, bool isNew = false)
     {
         if (!_initialized)
         {

@@ -13,6 +13,11 @@ public class ITEM_guild_popup_emblem_charge : MonoBehaviour
 
 	private GameObject _objSelect = null;
 
+	// The charge preset of this row and the popup's handler for a click on it
+	// (POPUP_guild_popup_emblem_charge.SetEmblemChargeInfo).
+	public GUILD_EMBLEM_CHARGE_INFO _guildChargeInfo = null;
+	private System.Action<GUILD_EMBLEM_CHARGE_INFO, int> _cbClick = null;
+
 	private bool _initialized = false; // 초기화 성공 여부
 
 	/// <summary>
@@ -33,6 +38,18 @@ public class ITEM_guild_popup_emblem_charge : MonoBehaviour
 	private void InitComponent()
 	{
 		_objSelect = util.Find(gameObject, "select");
+		UIEventListener.Get(gameObject).onClick = OnClick;
+	}
+
+	public void SetClickCb(System.Action<GUILD_EMBLEM_CHARGE_INFO, int> cb)
+	{
+		_cbClick = cb;
+	}
+
+	private void OnClick(GameObject go)
+	{
+		if (_cbClick != null)
+			_cbClick(_guildChargeInfo, _presetIndex);
 	}
 
 	public void SetSelect(int index)

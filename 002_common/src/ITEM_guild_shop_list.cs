@@ -109,6 +109,21 @@ public class ITEM_guild_shop_list : MonoBehaviour
 		Refresh_Normal();
 	}
 
+	/// <summary>
+	/// A row of the guild tab's shop (GUIGuildShop): its productID is the id of a buff product,
+	/// the id USER_GUILD_SHOP.productID holds once bought. An unknown id hides the row.
+	/// </summary>
+	public void Initialize(GUILD_SHOP_INFO info)
+	{
+		Initialize(DataManager.instance._guildShopInfoBuffList.Find(x => x.id == info.productID), null);
+	}
+
+	public void Refresh()
+	{
+		if (_guildShopInfoBuff != null)
+			Refresh_Buff();
+	}
+
 	public void Refresh_Buff() { SetUI_Buff(); SetApplyItem(); }
 	public void Refresh_Normal() { SetUI_Normal(); }
 

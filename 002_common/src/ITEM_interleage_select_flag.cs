@@ -43,7 +43,7 @@ public class ITEM_interleage_select_flag : MonoBehaviour
 		UIEventListener.Get(util.Find(gameObject, "Container")).onClick = OnButton_btn_click;
 	}
 
-	public void Initialize(NationalFlagInfo info, System.Action<NationalFlagInfo> cb, bool isSelected, bool isRecommended)
+	public void Initialize(NationalFlagInfo info, System.Action<NationalFlagInfo> cb, bool isSelected = false, bool isRecommended = false)
 	{
 		if (!_initComponent)
 		{

@@ -69,11 +69,11 @@ public class ITEM_lobby_continuos_win_mission : MonoBehaviour
 			_lblRewardItemValue.text	= _missionInfo.reward.reward_iteminfo_value.ToString();
 		}
 		
-		// Progress at or past the target with rval above zero means already claimed; rval zero
+		// Progress at or past the target with rval set means already claimed; rval unset
 		// means claimable.
 		if(_missionInfo.cval >= _missionInfo.complete.value)
 		{
-			if(_missionInfo.rval > 0)
+			if(_missionInfo.rval)
 			{
 				_goBtnComplete.SetActive(true);
 			}
@@ -97,7 +97,7 @@ public class ITEM_lobby_continuos_win_mission : MonoBehaviour
 	/// </summary>
 	void			OnRewarded()
 	{
-		_missionInfo.rval = 1;
+		_missionInfo.rval = true;
 
 		Refresh();
 		
@@ -107,7 +107,7 @@ public class ITEM_lobby_continuos_win_mission : MonoBehaviour
 		arg.spriteName		= "mission_title_mission";
 		arg.desc			= StringManager.Instance().GetSpecialString(_missionInfo.desc, _missionInfo.complete.value, null, null, null);
 		
-		PopupManager.ShowPopupEx( new PopupInfo() { popupType = PopupManager.POPUPTYPE.MISSION_REWARDED, isLock = true, arg = arg });
+		PopupManager.ShowPopupEx( new PopupInfo() { popupType = PopupManager.POPUPTYPE.MISSION_REWARD, isLock = true, arg = arg });
 	}
 
 }

@@ -321,7 +321,7 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
     /// Shows a toast for the first failed check. It is called again before sending, because state
     /// can change while the confirm popup is open.
     /// </summary>
-    private bool ProcessCanBuy()
+    public bool ProcessCanBuy()
     {
         if (!util.ProcessCanBuyAllMall(this._mallInfo, this._joymallInfo))
         {
@@ -457,7 +457,7 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
         });
     }
 
-    private void RequestBuyJoymallItem()
+    public void RequestBuyJoymallItem()
     {
         if (this._joymallInfo == null)
         {

@@ -13,14 +13,14 @@ public class ITEM_mercenary_popup_market_mercenary_list : MonoBehaviour
 	{
 		PrefabInstance _prefabinstance = util.GetComponent<PrefabInstance>( gameObject, "PI_IMG" );
 		_itemUserPic = util.GetOrAddComponent<ITEM_UserPic>( _prefabinstance.Instance );
-		_itemUserPic.Initialize( ITEM_UserPic.TYPE.MERCENARY );
-		_itemUserPic.Refresh( mercenaryInfo.account_seq, mercenaryInfo.mcc );
+		_itemUserPic.Initialize();
+		_itemUserPic.Refresh( mercenaryInfo.userInfo.userkey, mercenaryInfo.userInfo.mcc );
 
 		UILabel _lblLevel = util.GetComponent<UILabel>( gameObject, "lv_name/lv/num" );
-		_lblLevel.text = DataManager.instance.ExpToUserLevel( mercenaryInfo.exp ).ToString();
+		_lblLevel.text = DataManager.instance.ExpToUserLevel( mercenaryInfo.userInfo.exp ).ToString();
 
 		UILabel _lblUserName = util.GetComponent<UILabel>( gameObject, "lv_name/name" );
-		_lblUserName.text = mercenaryInfo.nickname;
+		_lblUserName.text = mercenaryInfo.userInfo.nickname;
 
 		UITexture _dice = util.GetComponent<UITexture>( gameObject, "txt_dice" );
 		ITEM_DICE _itemDice = null;
@@ -42,7 +42,7 @@ public class ITEM_mercenary_popup_market_mercenary_list : MonoBehaviour
 		}
 
 		UILabel _lblPoint = util.GetComponent<UILabel>( gameObject, "point/label" );
-		_lblPoint.text = mercenaryInfo.op_point.ToString();
+		_lblPoint.text = mercenaryInfo.prevweek_guildgame_point.ToString();
 
 		UILabel _lblComment = util.GetComponent<UILabel>( gameObject, "lbl_comment" );
 		_lblComment.text = mercenaryInfo.comment;

@@ -56,7 +56,7 @@ public class ITEM_mission : MonoBehaviour
 	public void		Initialize(MissionInfo missionInfo)
 	{
 		_missionInfo					= missionInfo;
-		_expiredMission					= _missionInfo.expired;
+		_expiredMission					= _missionInfo.end_time;
 		// Reset on every Initialize so a reused row can be claimed again.
 		_isClaimRewarded				= false;
 
@@ -101,7 +101,7 @@ public class ITEM_mission : MonoBehaviour
 		_goRewardAbleEffect.SetActive(false);
 		
 		// Claimable only when progress reaches the target and the reward is not yet taken.
-		if(_missionInfo.cval >= _missionInfo.complete.value && _missionInfo.rval == 0)
+		if(_missionInfo.cval >= _missionInfo.complete.value && _missionInfo.rval == false)
 		{
 			_goRewardAble.SetActive(true);
 			_goRewardAbleEffect.SetActive(true);
@@ -110,7 +110,7 @@ public class ITEM_mission : MonoBehaviour
 
 	void			SetUI_TimeCount()
 	{
-		Define.MISSION_CATEGORY category	= MissionManager.GetMissionCategory(_missionInfo);
+		Define.MISSION_CATEGORY category	= _missionInfo.missionCategory;
 		if(category == Define.MISSION_CATEGORY.MC_DAILY)
 		{
 			_goTimer.SetActive(false);
@@ -260,7 +260,7 @@ public class ITEM_mission : MonoBehaviour
 			return;
 		}
 		
-		_missionInfo.rval	= 1;
+		_missionInfo.rval	= true;
 		StartCoroutine(CoRewardReceviedEffect());
 	}
 

@@ -86,7 +86,7 @@ public class ITEM_popup_guide_mission : MonoBehaviour
         // On, unachieved and current shows Go, unachieved and not current shows Off. An achieved
         // but unclaimed mission that is not the current one shows none of the four buttons.
         var isCurrentGuideMission = _curInfo.mission_groupseq == _info.mission_groupseq;     // 가이드의 진행 중인 미션인가?
-        var isCompleteGuideMission = _info.rval == (int)Define.USER_MISSION_STATE.MS_COMPLETE;     // 보상 받았는가?
+        var isCompleteGuideMission = _info.rval == true;     // 보상 받았는가?
         var isCompleteGuideAcheive = _info.cval >= _info.complete.value;    // 달성 했는가?
 
         _c._goMission.SetActive(true);

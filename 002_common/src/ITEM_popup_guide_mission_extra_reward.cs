@@ -72,7 +72,7 @@ public class ITEM_popup_guide_mission_extra_reward : MonoBehaviour
                 // progress is at or after this mission, and this mission is marked complete.
                 if ((progressingMission == null) || (progressingMission.mission_seq >= mi.mission_seq))
                 {
-                    isSatisfact = (mi.rval == (int)Define.USER_MISSION_STATE.MS_COMPLETE);
+                    isSatisfact = (mi.rval == true);
                 }
             }
         }

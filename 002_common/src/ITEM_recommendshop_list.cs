@@ -69,7 +69,7 @@ public class ITEM_recommendshop_list : MonoBehaviour
     /// </summary>
     public void Initialize(MALL_INFO mall_info)
     {
-        if (mall_info.mallType == (int)Define.MALL_TYPE.ALLTYPE)
+        if (mall_info.mallType == (int)Define.MALL_TYPE.MALL_TYPE_RECOMMEND)
         {
             if(DataManager.instance._recommendMallMap[mall_info.mallIndex].ContainsKey(mall_info.productID) == false)
             {

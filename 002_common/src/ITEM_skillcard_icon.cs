@@ -35,10 +35,10 @@ public class ITEM_skillcard_icon : MonoBehaviour
         _c._goIcons = new GameObject[util.GetEnumCount<UIDefine.SKILL_TOOLTIP_TYPE>()];
         _c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.TURN] = util.Find(gameObject, "Table/ico_turn");
         _c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.HOLOGRAM] = util.Find(gameObject, "Table/ico_hologram");
-        _c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.MIRAGE] = util.Find(gameObject, "Table/ico_illusion");
+        _c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.ILLUSION] = util.Find(gameObject, "Table/ico_illusion");
         _c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.OPTION] = util.Find(gameObject, "Table/ico_option");
-        _c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.TELL] = util.Find(gameObject, "Table/ico_black");
-        _c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.INFINITY_SKILL] = util.Find(gameObject, "Table/ico_infinity");
+        _c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.BLACK] = util.Find(gameObject, "Table/ico_black");
+        _c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.INFINITY] = util.Find(gameObject, "Table/ico_infinity");
         
         _c._spIconOption = util.GetComponent<UISprite>(gameObject, "Table/ico_option/ico");
         _c._lblIconTurn = util.GetComponent<UILabel>(gameObject, "Table/ico_turn/lb_turn");
@@ -87,7 +87,7 @@ public class ITEM_skillcard_icon : MonoBehaviour
 		if (_itemSkillCard.scriptListWhenDrawSkill.Count > 0)       //스킬카드에 스크립트가 있다면
 		{
 			iconCount ++;
-			_c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.TELL].SetActive(true);  //스크립트 아이콘을 출력
+			_c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.BLACK].SetActive(true);  //스크립트 아이콘을 출력
 		}
 		
 		long hologramLimitTime = util.GetHologramLimitTime();                                           //홀로그램 제한시간을 가져온다.
@@ -105,7 +105,7 @@ public class ITEM_skillcard_icon : MonoBehaviour
 		//스크립트
 		if (_itemSkillCard.scriptListWhenDrawSkill.Count > 0) {
 			iconCount++;
-			_c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.TELL].SetActive(true);											//스크립트아이콘 출력
+			_c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.BLACK].SetActive(true);											//스크립트아이콘 출력
 		}
 		//홀로그램
 		if (_itemSkillCard.hologramTime > hologramLimitTime)                                //홀로그램 타임이 홀로그램 제한시간보다 크다면
@@ -116,13 +116,13 @@ public class ITEM_skillcard_icon : MonoBehaviour
 		//미라지
 		if (_itemSkillCard.illusionTime > 0) {
 			iconCount ++;
-			_c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.MIRAGE].SetActive(true);             //미라지 아이콘을 출력
+			_c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.ILLUSION].SetActive(true);             //미라지 아이콘을 출력
 		}
 
 		//무한타나오는
 		if (_itemSkillCard.infinityProb > 0) {
 			iconCount++;
-			_c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.INFINITY_SKILL].SetActive(true);
+			_c._goIcons[(int)UIDefine.SKILL_TOOLTIP_TYPE.INFINITY].SetActive(true);
 		}
 		
 		// With no icons the whole row is hidden, so HasIcon and the tooltip never show empty.

@@ -633,7 +633,7 @@ public class ITEM_skillcard_large_list : ITEM_large_list
         base.OnClone(goOrigin);
         // The drag clone is half transparent and hides its icon; the scene is told the original is
         // being dragged.
-        this._uiWidget.alpha = 0.5f;
+        this.ui_widget_.alpha = 0.5f;
 
         GameObject skillicon = util.Find(gameObject, "skill_icon");
         skillicon.SetActive(false);
@@ -649,7 +649,7 @@ public class ITEM_skillcard_large_list : ITEM_large_list
     protected override void ProcessOnDragDropRelease(GUIGodDragDropItem targetItem)
     {
         base.ProcessOnDragDropRelease(targetItem);
-        this._uiWidget.alpha = 1f;
+        this.ui_widget_.alpha = 1f;
 
         ITEM_skillcard_large_list originItem = this._OriginItem as ITEM_skillcard_large_list;
         // Redraws the original's info after the drop, since the drag may have changed it.

@@ -235,7 +235,7 @@ public class ITEM_skillcard_simple_list : GUIGodDragDropItem
     {
         base.OnClone(goOrigin);
 
-        this._uiWidget.alpha = 0.5f;
+        this.ui_widget_.alpha = 0.5f;
 
         ITEM_skillcard_simple_list originItem = this._OriginItem as ITEM_skillcard_simple_list;
         // The clone rebuilds its icon from the stored _skillCardID, which SetInfo set on the
@@ -252,7 +252,7 @@ public class ITEM_skillcard_simple_list : GUIGodDragDropItem
     protected override void ProcessOnDragDropRelease(GUIGodDragDropItem targetItem)
     {
         base.ProcessOnDragDropRelease(targetItem);
-        this._uiWidget.alpha = 1f;
+        this.ui_widget_.alpha = 1f;
 
         ITEM_skillcard_simple_list originItem = this._OriginItem as ITEM_skillcard_simple_list;
         // Runs full SetInfo again on the original, which re-initializes drag state and components

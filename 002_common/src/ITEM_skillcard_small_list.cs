@@ -107,7 +107,7 @@ public class ITEM_skillcard_small_list : GUIGodDragDropItem
     }
 
     //리스트로 뿌릴때
-    public void Initialize(SkillCard skillCard, int slotIndex, List<ITEM_SKILLCARD> lstItemSkillCard, string spriteName = "")
+    public void Initialize(SkillCard skillCard, int slotIndex, List<ITEM_SKILLCARD> lstItemSkillCard = null, string spriteName = "")
     {
         InitComponent();
 
@@ -395,7 +395,7 @@ public class ITEM_skillcard_small_list : GUIGodDragDropItem
     protected override void OnClone(GameObject goOrigin)
     {
         base.OnClone(goOrigin);
-        _uiWidget.alpha = 0.5f;
+        ui_widget_.alpha = 0.5f;
         Vector3 vec3 = transform.localPosition;
         vec3.y += 30f;
         transform.localPosition = vec3;
@@ -414,7 +414,7 @@ public class ITEM_skillcard_small_list : GUIGodDragDropItem
     protected override void ProcessOnDragDropRelease(GUIGodDragDropItem targetItem)
     {
         base.ProcessOnDragDropRelease(targetItem);
-        _uiWidget.alpha = 1f;
+        ui_widget_.alpha = 1f;
         ITEM_skillcard_small_list origin = _OriginItem as ITEM_skillcard_small_list;
         var skillRoot = GUIManager.Instance.GetSceneRoot(GameGlobal.SCENE.SCENE_SKILL) as GUIskill;
         if (skillRoot != null)

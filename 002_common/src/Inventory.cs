@@ -666,7 +666,7 @@ public class Inventory
     /// <param name="userItemGoods"></param>
     /// <param name="isNew"></param>
     /// <param name="tutorialOrder"></param>
-    public void AddOrUpdateGoods(USER_ITEM_GOODS userItemGoods, bool isNew, int tutorialOrder = 0)
+    public void AddOrUpdateGoods(USER_ITEM_GOODS userItemGoods, bool isNew = true, int tutorialOrder = 0)
     {
         // Non-positive seqs are ignored.
         if (userItemGoods.seq <= 0)

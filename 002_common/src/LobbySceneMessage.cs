@@ -862,7 +862,7 @@ public class LobbySceneMessage : SceneMessageEx
 					mallInfo.productID) == null)
 				continue;
 
-			if (mallInfo.mallType != (int) Define.MALL_TYPE.MALL_TYPE_IAP)
+			if (mallInfo.mallType != (int) Define.MALL_TYPE.MALL_TYPE_BANNER)
 				continue;
 
 			// A product id above -1 is kept only for mall index 0 or 1, with a package that passes
@@ -1010,7 +1010,7 @@ public class LobbySceneMessage : SceneMessageEx
 		}
 
 		// The icon animation plays once per session, guarded by the global flag.
-		if (_guiLobby._tournamentButton._tournamentState != Define.TOURNAMENT_STATE.TST_NONE)
+		if (_guiLobby._tournamentButton._tournamentState != Define.TOURNAMENT_LOBBY_STATE.TOURNAMENT_NONE)
 		{
 			while (GameGlobal.Instance()._PopupCnt != 0)
 			{
@@ -1069,7 +1069,7 @@ public class LobbySceneMessage : SceneMessageEx
 	public void LeagueTournamentRefresh()
 	{
 		_guiLobby.Refresh();
-		if (_guiLobby._leagueTournamentButton._tournamentState != Define.TOURNAMENT_STATE.TST_NONE)
+		if (_guiLobby._leagueTournamentButton._tournamentState != Define.TOURNAMENT_LOBBY_STATE.TOURNAMENT_NONE)
 		{
 			if (GameGlobal.Instance()._isLeagueTournamentAnimation == false)
 			{
@@ -1157,7 +1157,7 @@ public class LobbySceneMessage : SceneMessageEx
 			// The per-item gacha result popup plays only when no mailbox is open or the mailbox is
 			// not running an all-receive; during a bulk receive the popups are skipped and only
 			// the mail list is updated.
-			if (mailbox == null || mailbox._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NO)
+			if (mailbox == null || mailbox._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NONE)
 			{
 				List<Character> lstCharacter = new List<Character>();
 				for (int i = 0; i < packet_GC_RECEIVE_MAIL_CHARACTER.userItemInfo.Length; ++i)
@@ -1228,7 +1228,7 @@ public class LobbySceneMessage : SceneMessageEx
 			POPUP_common_popup_mailbox mailbox =
 					 PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.MAIL) as POPUP_common_popup_mailbox;
 
-			if (mailbox == null || mailbox._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NO)
+			if (mailbox == null || mailbox._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NONE)
 			{
 				List<SkillCard> lstSkillCard = new List<SkillCard>();
 				for (int i = 0; i < packet_GC_RECEIVE_MAIL_SKILLCARD.userItemInfo.Length; ++i)
@@ -1563,7 +1563,7 @@ public class LobbySceneMessage : SceneMessageEx
 			P_GC_RECEIVE_MAIL_GOODS packet_GC_RECEIVE_MAIL_GOODS = packetObj as P_GC_RECEIVE_MAIL_GOODS;
 
 			POPUP_common_popup_mailbox mailbox = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.MAIL) as POPUP_common_popup_mailbox;
-			if (mailbox == null || mailbox._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NO)
+			if (mailbox == null || mailbox._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NONE)
 			{
 				List<Goods> lstGoods = new List<Goods>();
 				for (int i = 0; i < packet_GC_RECEIVE_MAIL_GOODS.userItemInfo.Length; ++i)

@@ -35,7 +35,7 @@ public class MakeItemData
 		{
 			MAKE_ITEM_PARTS_INFO parts_info = info.partsInfo[i];
 
-			if (parts_info.itemType == (int)Define.ITEM_TYPE.IT_HP)
+			if (parts_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 			{
 				USE_MAKE_ITEM_PARTS use_make_item = new USE_MAKE_ITEM_PARTS();
 				use_make_item.itemType = parts_info.itemType;
@@ -55,12 +55,12 @@ public class MakeItemData
 
 				temp_list.Add(use_make_item);
 			}
-			else if(parts_info.itemType == (int)Define.ITEM_TYPE.IT_AP ||
-					parts_info.itemType == (int)Define.ITEM_TYPE.IT_GOLD ||
-					parts_info.itemType == (int)Define.ITEM_TYPE.IT_CASH ||
-                    parts_info.itemType == (int)Define.ITEM_TYPE.IT_GOLD_ONEYEAR||
-                    parts_info.itemType == (int)Define.ITEM_TYPE.IT_CASH_ONEYEAR ||
-                    parts_info.itemType == (int)Define.ITEM_TYPE.IT_CASHGOLD)
+			else if(parts_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH ||
+					parts_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD ||
+					parts_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH_P ||
+                    parts_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT||
+                    parts_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER ||
+                    parts_info.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_TOPAZ)
 			{
 				USE_MAKE_ITEM_PARTS use_make_item = new USE_MAKE_ITEM_PARTS();
 				use_make_item.itemType = parts_info.itemType;

@@ -348,7 +348,7 @@ public class MallImageManager : MonoBehaviour
         int keepingDay = DataManager.instance.GetUiDefineValue(UIDefine.TYPE.DOWNLOAD_TEXTURE_KEEPING_DAY);
         // Cutoff is now minus keepingDay days in seconds; e.g. 7 days gives now - 7 * DAY_SEC.
         long pastTime = TimeManager.GetCurrntUTCTime() - (TimeManager.DAY_SEC * keepingDay);
-        FileUtilEx.DeleteAllByDateLimit(MallImageManager._dir, pastTime, recersive: true);
+        FileUtilEx.DeleteAllByDateLimit(MallImageManager._dir, pastTime);
     }
 
     #endregion

@@ -18,7 +18,16 @@ public enum MAP_ABILITY_TYPE
     MAT_IDOL,
     MAT_SPA,
 	MAT_COLORFUL,
-	MAT_MAX
+	MAT_MAX,
+
+	// maps that the block info popup and the map info test by id (popup_block_info.cs, ingame_main.10.cs); ids apart from the others
+	MAT_SPECIAL = 101,
+	MAT_VACATION,
+	MAT_CHAMPIONSHIP,
+	MAT_AQUARIUM,
+	MAT_MYSTERY,
+	MAT_MONSTERKITTY,
+	TOLL_BONUS,
 }
 
 public enum MAP_ABILTIY_BUFF_TYPE

@@ -28,7 +28,7 @@ public class MaterialInfo {
         get { return _user_item; }
     }
 
-    public void Init(USER_ITEM_OTHER item_info, GUISkillEnchant skillEnchant, onRefresh callback) {
+    public void Init(USER_ITEM_OTHER item_info, GUISkillEnchant skillEnchant, onRefresh callback = null) {
         _guiSkillEnchant = skillEnchant;
         _user_item = item_info;
         OnRefresh = callback;

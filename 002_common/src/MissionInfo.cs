@@ -52,6 +52,41 @@ public class MissionInfo
 		get { return new MissionPrimaryKey(mission_type, mission_seq); }
 	}
 
+	// The names the mission board, the achievements popup and their items use for the fields above.
+
+	/// <summary>
+	/// The mission's id as text, "type_seq", unique over all missions (e.g. "2_15").
+	/// </summary>
+	public string iid
+	{
+		get { return string.Format("{0}_{1}", (int)mission_type, mission_seq); }
+	}
+
+	public Define.USER_MISSION_TYPE missionType
+	{
+		get { return mission_type; }
+	}
+
+	public Define.MISSION_CATEGORY missionCategory
+	{
+		get { return mission_category; }
+	}
+
+	public int missionGroup
+	{
+		get { return mission_group; }
+	}
+
+	public string desc
+	{
+		get { return mission_desc; }
+	}
+
+	public long start
+	{
+		get { return start_time; }
+	}
+
 	/// <summary>
 	/// The player's record for this mission, or null before the server has sent one.
 	/// </summary>

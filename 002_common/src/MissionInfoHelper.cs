@@ -8,6 +8,26 @@ using GodLib;
 public class MissionInfoHelper
 {
     /// <summary>
+    /// How a mission's progress is shown: None as "current / target"; TakeJoyWin (an amount of joy
+    /// won in one game) as "1 / 1" once reached; Invalid_GoogleCalendarOnlyMegaphone marks a
+    /// mission that only the calendar megaphone may use.
+    /// </summary>
+    public enum SPECIAL_TYPE
+    {
+        None,
+        TakeJoyWin,
+        Invalid_GoogleCalendarOnlyMegaphone,
+    }
+
+    public static SPECIAL_TYPE SpecialType(MissionKeyValue complete)
+    {
+        if (null != complete && complete.key == Define.MISSION_LOG_TYPE.MLT_INGAME_TAKE_JOY_WIN)
+            return SPECIAL_TYPE.TakeJoyWin;
+
+        return SPECIAL_TYPE.None;
+    }
+
+    /// <summary>
     /// Returns false, with both outputs set to 0, when the mission or its completion data is null.
     /// Otherwise it returns true, and the outputs hold progress and target after any per-kind
     /// override.

@@ -17,6 +17,12 @@ public class MissionManager
 		SHOP,
 	}
 
+	// Mission lists that a popup asks for by kind; the value is the server's mission category (POPUP_lobby_popup_continuos_win_mission).
+	public enum Type
+	{
+		CONTINUOS_WIN_MISSION = 17,
+	}
+
 	public GuildMissionTimeInfo _guildMissionTimeInfo = new GuildMissionTimeInfo();
 	public Dictionary<MissionPrimaryKey, MissionInfo> _dicMissionInfo = new Dictionary<MissionPrimaryKey, MissionInfo>();				// 미션정의정보(모두)
 	public Dictionary<MissionPrimaryKey, USER_MISSION_INFO> _dicUserMissionInfo = new Dictionary<MissionPrimaryKey, USER_MISSION_INFO>();
@@ -151,6 +157,48 @@ public class MissionManager
 		return _dicMissionInfo.Get(key);
 	}
 
+	/// <summary>
+	/// The top-level mission with this MissionInfo.iid, or null.
+	/// </summary>
+	public MissionInfo GetMissionInfo(string iid)
+	{
+		foreach (var item in _dicMissionInfo)
+		{
+			if (item.Value.iid == iid)
+			{
+				return item.Value;
+			}
+		}
+
+		return null;
+	}
+
+	/// <summary>
+	/// The missions the lobby mission board shows: the daily missions.
+	/// </summary>
+	public List<MissionInfo> GetMissionBoardData()
+	{
+		return GetMissionList(Define.MISSION_CATEGORY.MC_DAILY);
+	}
+
+	/// <summary>
+	/// Redraws the lobby menu, whose mission button shows how many rewards can be taken.
+	/// </summary>
+	public void RefreshLobbyMissionRewardAbleIcon()
+	{
+		GUIlobby lobby = GUIManager.Instance._goCurrentRootUI.GetComponent<GUIlobby>();
+		if (lobby != null)
+		{
+			lobby._c._guiSideMenu.Refresh();
+		}
+	}
+
+	// The purchase missions that buying this shop product completes (their completion names the product id).
+	public List<MissionInfo> GetBuyProductWithReward(eBuyProductWithRewardPrefix eType, int productID)
+	{
+		return GetMissionList(Define.USER_MISSION_TYPE.MT_PURCHASE_SUB).FindAll(x => x.complete != null && x.complete.value == productID);
+	}
+
 	public List<MissionInfo> GetMissionList(Define.USER_MISSION_TYPE missionType)
 	{
 		List<MissionInfo> output = new List<MissionInfo>();
@@ -172,6 +220,11 @@ public class MissionManager
 	/// Returns missions matching any of the given categories, each at most once, because of the
 	/// break after the first match. Main and guild daily or weekly entries are skipped.
 	/// </summary>
+	public List<MissionInfo> GetMissionList(Type type)
+	{
+		return GetMissionList((Define.MISSION_CATEGORY)type);
+	}
+
 	public List<MissionInfo> GetMissionList(params Define.MISSION_CATEGORY[] missionCategory)
 	{
 		List<MissionInfo> output = new List<MissionInfo>();
@@ -303,7 +356,7 @@ public class MissionManager
 	/// Counts claimable period missions for dayNum, excluding any whose week_day lies past today's
 	/// day number.
 	/// </summary>
-	public int GetRewardPossiblePeriodMissionCount(int dayNum)
+	public int GetRewardPossiblePeriodMissionCount(int dayNum = -1)
 	{
 		int nowDayNum = this.GetTodaysDayNumOfPeriod();
 
@@ -953,7 +1006,7 @@ public class MissionManager
 	/// An existing entry keeps its object and only has cval and rval updated. An optionValue of -1
 	/// leaves option_value unchanged.
 	/// </summary>
-	public void AddOrUpdateUserMissionInfo(USER_MISSION_INFO info, int optionValue)
+	public void AddOrUpdateUserMissionInfo(USER_MISSION_INFO info, int optionValue = -1)
 	{
 		MissionPrimaryKey key = new MissionPrimaryKey((Define.USER_MISSION_TYPE)info.mission_type, info.mission_seq);
 		if (!_dicUserMissionInfo.ContainsKey(key))

@@ -175,12 +175,12 @@ public class MovieTextureEx : MonoBehaviour {
 			if(file_name.Contains("intro."))
 			{
 				//スキップ時に動画と同時に鳴っている音声が止まらなかったので動画のpause処理にあわせて一緒に止まるように改善
-				SoundManager.instance.Play(new SoundInfo(string.Format("{0}/{1}_{2}", StringManager.Instance().ExcludeAssetBundlePath,file_name.Remove(file_name.FindIndex((x) => x == '.'), file_name.Length - file_name.FindIndex((x) => x == '.')),
-				                                                       (ResourceManager.LangType == 0)? "kr": "jp")) { isBGM = true });
+				SoundManager.instance.Play(new SoundInfo { soundName = string.Format("{0}/{1}_{2}", StringManager.Instance().ExcludeAssetBundlePath,file_name.Remove(file_name.FindIndex((x) => x == '.'), file_name.Length - file_name.FindIndex((x) => x == '.')),
+				                                                       (ResourceManager.LangType == 0)? "kr": "jp"), isBGM = true });
 				StartCoroutine ("PlayMovieAndSound");
 			} else if(file_name.Contains("google_splash")){
 			} else {
-				SoundManager.instance.Play (new SoundInfo (string.Format ("Sound/{0}", file_name.Remove (file_name.FindIndex ((x) => x == '.'), file_name.Length - file_name.FindIndex ((x) => x == '.')))) { isBGM = false });
+				SoundManager.instance.Play (new SoundInfo { soundName = string.Format ("Sound/{0}", file_name.Remove (file_name.FindIndex ((x) => x == '.'), file_name.Length - file_name.FindIndex ((x) => x == '.'))), isBGM = false });
 			}
 
 			m_movieTexture.OnReady = null;

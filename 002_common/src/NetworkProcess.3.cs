@@ -577,7 +577,7 @@ public partial class NetworkProcess
         if (GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_LOBBY)
         {
             var mailPopup = GUIManager.Instance.GetPopupRoot<POPUP_common_popup_mailbox>();
-            if (mailPopup != null && mailPopup._allReceiveState != POPUP_common_popup_mailbox.AllMailState.NONE)
+            if (mailPopup != null && mailPopup._allReceiveState != POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NONE)
                 return false;
         }
 

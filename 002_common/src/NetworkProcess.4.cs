@@ -879,7 +879,7 @@ public partial class NetworkProcess
 		// always sent.
 		switch (type)
 		{
-		case SNS_REWARD_TYPE.SNS_REWARD_USESKILL:
+		case SNS_REWARD_TYPE.SNS_REWARD_SKILL:
 			num = GameGlobal.Instance().userChargeInfo.limitchargetime_sns_skill;
 			break;
 		case SNS_REWARD_TYPE.SNS_REWARD_BATTLE_RESULT:

@@ -45,7 +45,7 @@ public bool Receiver (int packetType , byte[] packet)
 					P_CG_PONG sendPacket = new P_CG_PONG();
 					sendPacket.time = recvPacket.time;
 					NetworkManager.Instance.Post_Send (sendPacket);
-					GameGlobal.Instance().WaitNextPing(recvPacket.accumLatency);
+					GameGlobal.Instance().WaitNextPing((long)recvPacket.accumLatency);
 					
 					if(GameGlobal.Instance().GetCurrentScene() != GameGlobal.SCENE.SCENE_GAME)
 					{
@@ -189,9 +189,9 @@ public bool Receiver (int packetType , byte[] packet)
 					GameGlobal.Instance().userGuildInfo = recvPacket.userGuildInfo;
 					GameGlobal.Instance().customEventInfo = recvPacket.customeventInfo;
 					GameGlobal.Instance().userAdvertisingInfo = recvPacket.userAdvertisingInfo;
-					// Entries with season 0 or less are dropped, so only seasons that exist reach
+					// Entries with league_id 0 or less are dropped, so only leagues that exist reach
 					// InterleagueManager.
-					GameGlobal.Instance().UserInterleagueDatas = recvPacket.userInterleagueDatas.Where((d) => d.season > 0).ToList();
+					GameGlobal.Instance().UserInterleagueDatas = recvPacket.userInterleagueDatas.Where((d) => d.league_id > 0).ToList();
 					InterleagueManager.instance.UpdateUserData();
 					
 					ReceiveUserChargeInfo(recvPacket.userChargeInfo);
@@ -814,7 +814,7 @@ public bool Receiver (int packetType , byte[] packet)
 						var hasSkill = DataManager.instance.GetCharacterSkillInfo(recvPacket.userItemInfo[i].iteminfo_char_ID, recvPacket.userItemInfo[i].grade);
 						// A newly received character whose grade allows its skill gets its hidden
 						// card unlocked, unless a card with that skill is already owned.
-						if(Character.CanUseSkill(recvPacket.userItemInfo[i].iteminfo_char_ID, recvPacket.userItemInfo[i].grade) && GameGlobal.Instance().Inventory._hiddenCardList.Find( a => a.skillID == hasSkill.skillID) == null)
+						if(Character.CanUseSkill(recvPacket.userItemInfo[i].iteminfo_char_ID, recvPacket.userItemInfo[i].grade) && GameGlobal.Instance().Inventory._hiddenCardList.Find( a => a.hiddenCardID == hasSkill.skillID) == null)
 						{
 							Send_CG_UNLOCK_CHARACTER_HIDDEN_CARD(recvPacket.userItemInfo[i].seq, hasSkill.skillID);
 						}
@@ -1134,7 +1134,7 @@ public bool Receiver (int packetType , byte[] packet)
 				{
 					P_GC_USER_MALL_INFO_LIST recvPacket = Decoding<P_GC_USER_MALL_INFO_LIST>(ref decodingMessage, packet);
 					
-					recvPacket.mallInfoList.Each(itemInfo => GameGlobal.Instance().AllMall.AddUserMallInfo(itemInfo));
+					recvPacket.mallInfoList.Each(itemInfo => GameGlobal.Instance().AllMall.UpdateUserMallInfo(itemInfo));
 					
 					if(GameGlobal.Instance().AllMall._lstUserMallInfo.Count < recvPacket.maxCount)
 					{
@@ -1227,7 +1227,7 @@ public bool Receiver (int packetType , byte[] packet)
 						var missionInfo = GameGlobal.Instance()._missionManager.GetMission(pk);
 						if (missionInfo != null) {
 							//업적도전과제 획득 팝업
-							if (arg.mission_type == (int)Define.USER_MISSION_TYPE.USER_MISSION_TYPE_ACHIEVE) {
+							if (arg.mission_type == (int)Define.USER_MISSION_TYPE.MT_ACHIEVE) {
 								GameGlobal.Instance()._missionManager.ShowRewardConfirmPopup (missionInfo.reward);
 							}
 							else
@@ -1338,7 +1338,7 @@ public bool Receiver (int packetType , byte[] packet)
 					GameGlobal.Instance().Inventory.popupStoreMaxCount = recvPacket.count;
 					
 					recvPacket.popupstoreInfos.Each(popup_store_info 
-					                                => GameGlobal.Instance().Inventory.AddUserPopupStoreInfo(popup_store_info));
+					                                => GameGlobal.Instance().Inventory.AddPopupStoreInfo(popup_store_info));
 					
 					if(GameGlobal.Instance().Inventory.GetPopupStoreCount() < recvPacket.count)
 					{
@@ -1399,7 +1399,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					POPUP_common_popup_mailbox popup = PopupManager.GetPopupRoot (PopupManager.POPUPTYPE.MAIL) as POPUP_common_popup_mailbox;
 					//모두받기 시 0 (처리완료)
-					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.RECEIVEING) {
+					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.ALL) {
 						GameGlobal.Instance().Inventory.AddOrUpdateOtherItem(recvPacket.userItemInfo);
 					}
 					//팝업결과 띄움
@@ -1455,7 +1455,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					POPUP_common_popup_mailbox popup = PopupManager.GetPopupRoot (PopupManager.POPUPTYPE.MAIL) as POPUP_common_popup_mailbox;
 					//모두받기 시 0 (처리완료)
-					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.RECEIVEING) {
+					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.ALL) {
 						for(int i = 0; i < recvPacket.userItemInfo.Length; i++)
 						{
 							if(recvPacket.userItemInfo[i].seq <= 0)
@@ -1484,7 +1484,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					POPUP_common_popup_mailbox popup = PopupManager.GetPopupRoot (PopupManager.POPUPTYPE.MAIL) as POPUP_common_popup_mailbox;
 					//모두받기 시 0 (처리완료)
-					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.RECEIVEING) 
+					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.ALL) 
 					{
 						for(int i = 0; i < recvPacket.userItemInfo.Length; i++)
 						{
@@ -1855,7 +1855,7 @@ public bool Receiver (int packetType , byte[] packet)
 						GameGlobal.Instance().Inventory.AddCharacter(userItemInfo, true);
 						
 						var hasSkill = DataManager.instance.GetCharacterSkillInfo(recvPacket.userItemInfo[i].iteminfo_char_ID, recvPacket.userItemInfo[i].grade);
-						if(Character.CanUseSkill(recvPacket.userItemInfo[i].iteminfo_char_ID, recvPacket.userItemInfo[i].grade) && GameGlobal.Instance().Inventory._hiddenCardList.Find( a => a.skillID == hasSkill.skillID) == null)
+						if(Character.CanUseSkill(recvPacket.userItemInfo[i].iteminfo_char_ID, recvPacket.userItemInfo[i].grade) && GameGlobal.Instance().Inventory._hiddenCardList.Find( a => a.hiddenCardID == hasSkill.skillID) == null)
 						{
 							Instance().Send_CG_UNLOCK_CHARACTER_HIDDEN_CARD(recvPacket.userItemInfo[i].seq, hasSkill.skillID);
 						}
@@ -2160,7 +2160,7 @@ public bool Receiver (int packetType , byte[] packet)
 						GameGlobal.Instance().Inventory._characterList[recvPacket.userItemInfo.seq] = Character.Create(recvPacket.userItemInfo, false);
 					}
 					var hasSkill = DataManager.instance.GetCharacterSkillInfo(recvPacket.userItemInfo.iteminfo_char_ID, recvPacket.userItemInfo.grade);
-					if(Character.CanUseSkill(recvPacket.userItemInfo.iteminfo_char_ID, recvPacket.userItemInfo.grade) && GameGlobal.Instance().Inventory._hiddenCardList.Find( a => a.skillID == hasSkill.skillID) == null)
+					if(Character.CanUseSkill(recvPacket.userItemInfo.iteminfo_char_ID, recvPacket.userItemInfo.grade) && GameGlobal.Instance().Inventory._hiddenCardList.Find( a => a.hiddenCardID == hasSkill.skillID) == null)
 					{
 						Instance().Send_CG_UNLOCK_CHARACTER_HIDDEN_CARD(recvPacket.userItemInfo.seq, hasSkill.skillID);
 					}
@@ -2188,7 +2188,7 @@ public bool Receiver (int packetType , byte[] packet)
 					}
 					
 					var hasSkillCLM = DataManager.instance.GetCharacterSkillInfo(recvPacket.userItemInfo.iteminfo_char_ID, recvPacket.userItemInfo.grade);
-					if(Character.CanUseSkill(recvPacket.userItemInfo.iteminfo_char_ID, recvPacket.userItemInfo.grade) && GameGlobal.Instance().Inventory._hiddenCardList.Find( a => a.skillID == hasSkillCLM.skillID) == null)
+					if(Character.CanUseSkill(recvPacket.userItemInfo.iteminfo_char_ID, recvPacket.userItemInfo.grade) && GameGlobal.Instance().Inventory._hiddenCardList.Find( a => a.hiddenCardID == hasSkillCLM.skillID) == null)
 					{
 						Instance().Send_CG_UNLOCK_CHARACTER_HIDDEN_CARD(recvPacket.userItemInfo.seq, hasSkillCLM.skillID);
 					}
@@ -2399,7 +2399,7 @@ public bool Receiver (int packetType , byte[] packet)
 						message = StringManager.Instance().GetString("s1976"),
 						okAction = () => 
 						{
-							CheckPausingPvp();
+							DoOrderAccountLogin();
 						}
 					});
 					
@@ -3190,7 +3190,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					if(recvPacket.guildShopType == (int)Define.GUILD_SHOP_TYPE.GUILD_SHOP_BUFF)
 					{
-						var guildShopInfoBuff = DataManager.instance._guildShopInfoBuffList.Find(guildShop => guildShop.index == recvPacket.userGuildShop.shopIndex);
+						var guildShopInfoBuff = DataManager.instance._guildShopInfoBuffList.Find(guildShop => guildShop.id == recvPacket.userGuildShop.productID);
 								
 						// The buff goes into the slot with the same seq, or otherwise into the
 						// first empty slot whose seq is 0.
@@ -3212,11 +3212,11 @@ public bool Receiver (int packetType , byte[] packet)
 							message = StringManager.Instance().Format("guildshop_buy_success", 
 							                                          StringManager.GetDisplayString(guildShopInfoBuff.nameStringIndex)) });
 					}
-					else if(recvPacket.guildShopType == (int)Define.GUILD_SHOP_TYPE.GUILD_SHOP_ITEM)
+					else if(recvPacket.guildShopType == (int)Define.GUILD_SHOP_TYPE.GUILD_SHOP_NORMAL)
 					{
 						GameGlobal.Instance().Inventory.AddMail(recvPacket.userMailInfo);
 						
-						var guildShopInfoNormal = DataManager.instance._guildShopInfoNormalList.Find(a => a.index == recvPacket.userGuildShop.shopIndex);
+						var guildShopInfoNormal = DataManager.instance._guildShopInfoNormalList.Find(a => a.id == recvPacket.userGuildShop.productID);
 						
 						PopupManager.ShowPopupEx(new PopupInfo{ popupType = PopupManager.POPUPTYPE.OK, 
 							message = StringManager.Instance().Format("guildshop_buy_success", 
@@ -3257,7 +3257,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					if(GuildManager.instance._guildEmblemInfo != null)
 					{
-						GuildManager.instance._guildEmblemInfo.DicEmblemInfo[recvPacket.emblemID] = recvPacket.limitTime;
+						GuildManager.instance._guildEmblemInfo.DicEmblemInfo[recvPacket.emblemID].limitTime = recvPacket.limitTime;
 						GuildManager.instance._guildEmblemInfo.emblemChargePoint= recvPacket.charge_point;
 					}
 
@@ -3320,7 +3320,7 @@ public bool Receiver (int packetType , byte[] packet)
 				
 						var scene = GameGlobal.Instance().GetCurrentScene();
 						// In tournament lobby, room or reward scenes, a locked popup sends the
-						// player back to tournament selection.
+						// player back to the lobby.
 						if(scene == GameGlobal.SCENE.SCENE_TOURNAMENT_LOBBY || scene == GameGlobal.SCENE.SCENE_TOURNAMENT_ROOM 
 							|| scene == GameGlobal.SCENE.SCENE_TOURNAMENT_REWARD) 
 						{
@@ -3328,7 +3328,7 @@ public bool Receiver (int packetType , byte[] packet)
 							popup.popupType = PopupManager.POPUPTYPE.OK;
 							popup.message = StringManager.Instance().GetString("Tournament_42");
 							popup.isLock = true;
-							popup.okAction = () => { ChangeScene(GameGlobal.SCENE.SCENE_TOURNAMENT_SELECT, false); };
+							popup.okAction = () => { GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false); };
 							PopupManager.ShowPopupEx(popup);
 						}
 
@@ -3522,23 +3522,10 @@ public bool Receiver (int packetType , byte[] packet)
 					var recvPacket = Decoding<P_GC_TOURNAMENT_TOP_RECORD>(ref decodingMessage, packet);
 					
 					ObserverHelper._playFromBegnning = true;
-					// The winner's account is chosen inside the callback. The observer room code
-					// comes from the web response's tourApplyUserNo field.
+					// The replay room comes from the record and the chat server from the web reply.
 					WebNetworkMgr.instance.SendGetObserverServerInfo((PacketWrapper webPacket) => 
 						{
-							int winnerAccountSeq = 0;
-							
-							if(recvPacket.winner)
-							{
-								winnerAccountSeq = (int)recvPacket.accountSeq;
-							}
-							else 
-							{
-								winnerAccountSeq = (int)recvPacket.opponentAccountSeq;
-							}
-							
-							ObserverHelper.joinRoomYourOwnCode = (string)webPacket.response["tourApplyUserNo"];
-							ObserverHelper.OnObserveMode(winnerAccountSeq);
+							ReceiveGetObserverServerInfo(webPacket, recvPacket);
 						}, GameGlobal.Instance().OwnerInfo.accountSeq);
 					
 					break;
@@ -3621,7 +3608,7 @@ public bool Receiver (int packetType , byte[] packet)
 						popup.popupType = PopupManager.POPUPTYPE.OK;
 						popup.message = StringManager.Instance().GetString("Tournament_42");
 						popup.isLock = true;
-						popup.okAction = () => { ChangeScene(GameGlobal.SCENE.SCENE_TOURNAMENT_SELECT, false); };
+						popup.okAction = () => { GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false); };
 						PopupManager.ShowPopupEx(popup);
 					}
 					
@@ -3775,7 +3762,7 @@ public bool Receiver (int packetType , byte[] packet)
 					var recvPacket = Decoding<P_GC_INTERLEAGUE_NATION_SELECT>(ref decodingMessage, packet);
 					// A nation selection is added only when no entry exists for that interleague
 					// index.
-					var internationalLeague = GameGlobal.Instance().UserInterleagueDatas.Find(a => a.interleague_Index == recvPacket._interleague_data.interleague_Index);
+					var internationalLeague = GameGlobal.Instance().UserInterleagueDatas.Find(a => a.league_id == recvPacket._interleague_data.league_id);
 					
 					if(internationalLeague == null)
 					{
@@ -3790,7 +3777,7 @@ public bool Receiver (int packetType , byte[] packet)
 				{
 					var recvPacket = Decoding<P_GC_INTERLEAGUE_RECORD_UPDATED>(ref decodingMessage, packet);
 					
-					var index = GameGlobal.Instance().UserInterleagueDatas.FindIndex(a => a.interleague_Index == recvPacket._interleague_data.interleague_Index);
+					var index = GameGlobal.Instance().UserInterleagueDatas.FindIndex(a => a.league_id == recvPacket._interleague_data.league_id);
 					
 					if(index != -1)
 					{
@@ -3813,7 +3800,7 @@ public bool Receiver (int packetType , byte[] packet)
 				{
 					var recvPacket = Decoding<P_GC_INTERLEAGUE_INFO>(ref decodingMessage, packet);
 					
-					var index = InterleagueManager.instance._lstInfo.FindIndex(a => a.seq == recvPacket.data.seq);
+					var index = InterleagueManager.instance._lstInfo.FindIndex(a => a.id == recvPacket.data.id);
 					
 					if(index != -1)
 					{
@@ -3843,7 +3830,7 @@ public bool Receiver (int packetType , byte[] packet)
 				{
 					var recvPacket = Decoding<P_GC_INTERLEAGUE_NATION_CHANGE>(ref decodingMessage, packet);
 					
-					var index = GameGlobal.Instance().UserInterleagueDatas.FindIndex(a => a.interleague_Index == recvPacket._interleague_data.interleague_Index);
+					var index = GameGlobal.Instance().UserInterleagueDatas.FindIndex(a => a.league_id == recvPacket._interleague_data.league_id);
 					
 					if(index != -1)
 					{

@@ -254,7 +254,7 @@ public partial class NetworkProcess
         return true;
     }
     // 미션 완료 보상 아이템 사용 - UserMissionCompleteItemListPacket
-	public bool Send_CG_USER_MISSION_COMPLETE_ITEM_LIST(long lastSeq) {
+	public bool Send_CG_USER_MISSION_COMPLETE_ITEM_LIST(long lastSeq = -1) {
 	    P_CG_USER_MISSION_COMPLETE_ITEM_LIST packet = new P_CG_USER_MISSION_COMPLETE_ITEM_LIST();
 
 			packet.lastSeq  = lastSeq;
@@ -512,7 +512,7 @@ public partial class NetworkProcess
         return true;
     }
     // USER_MAKE_ITEM_LIST
-    public bool Send_CG_USER_MAKE_ITEM_LIST(long lastSeq) {
+    public bool Send_CG_USER_MAKE_ITEM_LIST(long lastSeq = -1) {
 	    P_CG_USER_MAKE_ITEM_LIST packet = new P_CG_USER_MAKE_ITEM_LIST();
 
 		packet.lastSeq  = lastSeq ;

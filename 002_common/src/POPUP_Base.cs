@@ -10,6 +10,10 @@ public class POPUP_Base : UIRootEx
 
     protected UIEventListener.VoidDelegate _cbClickBackBoard = null;
 
+    // Set false by popups that bind their components by hand in InitComponent. This base binds
+    // no components itself, so nothing reads it.
+    protected bool _BindComponent = true;
+
     /// <summary>
     /// Subclasses must call this base first so the back board click is hooked before they set the
     /// callback.

@@ -45,7 +45,7 @@ public class POPUP_character_evolve_confirm : POPUP_Base
 		USER_ITEM_CHARACTER userCharacter = new USER_ITEM_CHARACTER()
 		{
 			iteminfo_char_ID = _character.iteminfo_char_ID,
-			grade = _character.grade + 1,
+			grade = (int)_character.grade + 1,
 			exp = 0,
 		};
 		Character nextGradeCharacter = Character.Create(userCharacter, false);
@@ -56,13 +56,13 @@ public class POPUP_character_evolve_confirm : POPUP_Base
 		bool bEvolvable = false;
 		bool bEvolvableWallet = false;
 		// A nonzero evolve item id means a material character exists for this character and grade.
-		if (DataManager.instance.GetCharacterEvolveItem(_character.iteminfo_char_ID, _character.grade) > 0)
+		if (DataManager.instance.GetCharacterEvolveItem(_character.iteminfo_char_ID, (int)_character.grade) > 0)
 		{
 			bEvolvable = true;
 		}
 		// The currency path needs both a price item type above zero and the row marked active (1),
 		// looked up by the current grade.
-		if (DataManager.instance._charEnchantInfoList[_character.grade].smelt_ItemType > 0 && DataManager.instance._charEnchantInfoList[_character.grade].active == 1)
+		if (DataManager.instance._charEnchantInfoList[(int)_character.grade].smelt_ItemType > 0 && DataManager.instance._charEnchantInfoList[(int)_character.grade].active == 1)
 		{
 			bEvolvableWallet = true;
 		}
@@ -77,7 +77,7 @@ public class POPUP_character_evolve_confirm : POPUP_Base
 
 			// feed material
 			USER_ITEM_CHARACTER feedItem = new USER_ITEM_CHARACTER();
-			feedItem.iteminfo_char_ID = DataManager.instance.GetCharacterEvolveItem(_character.iteminfo_char_ID, _character.grade);
+			feedItem.iteminfo_char_ID = DataManager.instance.GetCharacterEvolveItem(_character.iteminfo_char_ID, (int)_character.grade);
 			// The material preview is always built at grade 3, whatever grade is being evolved.
 			feedItem.grade = 3;
 			feedItem.exp = 0;
@@ -134,7 +134,7 @@ public class POPUP_character_evolve_confirm : POPUP_Base
 
 			// feed material
 			USER_ITEM_CHARACTER feedItem = new USER_ITEM_CHARACTER();
-			feedItem.iteminfo_char_ID = DataManager.instance.GetCharacterEvolveItem(_character.iteminfo_char_ID, _character.grade);
+			feedItem.iteminfo_char_ID = DataManager.instance.GetCharacterEvolveItem(_character.iteminfo_char_ID, (int)_character.grade);
 			feedItem.grade = 3;
 			feedItem.exp = 0;
 			_evolveMaterial_view = Character.Create(feedItem, false);
@@ -213,7 +213,7 @@ public class POPUP_character_evolve_confirm : POPUP_Base
 			util.ShowPopupItemGetInfo(
 				(int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER,
 				_evolveMaterial_view.iteminfo_char_ID,
-				_evolveMaterial_view.grade,
+				(int)_evolveMaterial_view.grade,
 				1);
 		}
 	}
@@ -342,7 +342,7 @@ public class POPUP_character_evolve_confirm : POPUP_Base
 				InitComponent();
 			}
 
-			_starInfo.Initialize(Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, character.grade, character._hasSkill, character._isPlus);
+			_starInfo.Initialize(Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, (int)character.grade, character._hasSkill, character._isPlus);
 			_smallList.Initialize(GUIGodDragDropItem.Type.CHARACTER_SMALL_ALL, character, -1);
 		}
 	}

@@ -49,7 +49,7 @@ public class POPUP_character_skill_info : POPUP_Base
 			Destroy(gameObject);
 	}
 
-	public void OnButton_btn_close(GameObject btnobj)
+	public void OnButton_btn_close(GameObject btnobj = null)
 	{
 		// In-game cards animate out and destroy themselves. Otherwise PopupManager closes them.
 		if(_isInGame == true)

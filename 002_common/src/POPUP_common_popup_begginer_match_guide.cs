@@ -59,7 +59,7 @@ public class POPUP_common_popup_begginer_match_guide : POPUP_Base
 		{
 			// Newbies without pro access are sent to the 1-on-1 individual type instead of
 			// 3-player rookie.
-			playType = ((!util.IsNewbie()) ? Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE : Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_1_1);
+			playType = ((!util.IsNewbie()) ? Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE : Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE_NEWBE);
 			mapId = util.GetRecommendMatchingGuideMapID(arg, Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE);
 		}
 		// These are set as soon as the popup opens, before the player answers, so the choice stays

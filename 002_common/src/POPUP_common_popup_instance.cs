@@ -953,7 +953,7 @@ public class POPUP_common_popup_instance : POPUP_Base
 		_pi_Title.Initialize();
 	}
 
-	public void Initialize(Define.PLAY_TYPE playType, bool isGuest, bool isHost)
+	public void Initialize(Define.PLAY_TYPE playType, bool isGuest = false, bool isHost = false)
 	{
 		InitComponent();
 		_playType = playType;

@@ -232,19 +232,19 @@ public class POPUP_common_popup_mission : POPUP_Base
 			// by one: grid index 3 reads _lstCommonInfo[2].
 			int index2 = ((!flag) ? (index - 1) : index);
 			MissionInfo mi = _lstCommonInfo[index2];
-			itemRoot.Initialize(mi, isSub: false);
+			itemRoot.Initialize(mi, false);
 			break;
 		}
 		case TAB_TYPE.PERIOD:
 		{
 			MissionInfo mi = _lstSelectedPeriodSubInfo[index];
-			itemRoot.Initialize(mi, isSub: true);
+			itemRoot.Initialize(mi, true);
 			break;
 		}
 		case TAB_TYPE.PURCHASE:
 		{
 			MissionInfo mi = _lstPurchaseSubInfo[index];
-			itemRoot.Initialize(mi, isSub: true);
+			itemRoot.Initialize(mi, true);
 			break;
 		}
 		}
@@ -336,7 +336,7 @@ public class POPUP_common_popup_mission : POPUP_Base
 		}
 		foreach (KeyValuePair<TAB_TYPE, UIDefine.BtnTab> item2 in _c._dicTab)
 		{
-			item2.Value.SetOn(on: false);
+			item2.Value.SetOn(false);
 			util.Find(item2.Value._Go, "new").gameObject.SetActive(value: false);
 		}
 	}
@@ -521,7 +521,7 @@ public class POPUP_common_popup_mission : POPUP_Base
 		{
 			// Goes negative once end_time has passed; the loop keeps running until stopped.
 			long remainTime = info.end_time - TimeManager.GetCurrntUTCTime();
-			string strRemainTime = StringManager.Instance().TimeToStr(remainTime, checkDay: true);
+			string strRemainTime = StringManager.Instance().TimeToStr(remainTime, true);
 			_item._mllRewardDate.Set(strStartTime, strEndTime, strRemainTime);
 			yield return new WaitForSeconds(1f);
 		}
@@ -558,11 +558,11 @@ public class POPUP_common_popup_mission : POPUP_Base
 	{
 		// UI input is blocked while the claim effect plays, so the window can't be changed
 		// mid-sequence; it is turned back on once the effect ends.
-		GameGlobal.Instance().SetActiveUICameraInput(isActive: false);
+		GameGlobal.Instance().SetActiveUICameraInput(false);
 		_item._goRewardComplete.SetActive(value: false);
-		yield return StartCoroutine(util.DelayDeactiveByEffectAlive(_item._goEffectAllReceive, isDisable: false));
+		yield return StartCoroutine(util.DelayDeactiveByEffectAlive(_item._goEffectAllReceive, false));
 		_item._goRewardComplete.SetActive(value: true);
-		GameGlobal.Instance().SetActiveUICameraInput(isActive: true);
+		GameGlobal.Instance().SetActiveUICameraInput(true);
 		if (isPurchase)
 		{
 			util.Find(base.gameObject, "eff_congratulation_mission").SetActive(value: false);
@@ -584,7 +584,7 @@ public class POPUP_common_popup_mission : POPUP_Base
 		{
 			yield return null;
 		}
-		StartCoroutine(util.DelayDeactiveByEffectAlive(_item._goEffectAllReceive, isDisable: false));
+		StartCoroutine(util.DelayDeactiveByEffectAlive(_item._goEffectAllReceive, false));
 	}
 
 	private int GetCompletedSubMissionCount()
@@ -794,7 +794,7 @@ public class POPUP_common_popup_mission : POPUP_Base
 		PopupManager.ClosePopupEx(_PopupInfo, base.gameObject);
 		// Reports purchase missions as seen if the purchase tab was shown at any point while the
 		// popup was open.
-		Define.MISSION_LOG_TYPE missionLogType = ((!_purchaseMissionShown) ? Define.MISSION_LOG_TYPE.SEEN_PERIODIC_MISSION : Define.MISSION_LOG_TYPE.SEEN_PURCHASE_MISSION);
+		Define.MISSION_LOG_TYPE missionLogType = ((!_purchaseMissionShown) ? Define.MISSION_LOG_TYPE.MLT_SHOW_MT_MISSION_LIST : Define.MISSION_LOG_TYPE.MLT_SHOW_MT_PURCHASE_LIST);
 		GameGlobal.Instance()._missionManager.Send_CG_NOTICE_USER_MISSION(missionLogType);
 	}
 

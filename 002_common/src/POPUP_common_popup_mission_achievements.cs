@@ -45,7 +45,7 @@ public class POPUP_common_popup_mission_achievements : POPUP_Base
             {
                 return 0L;
             }
-            return _listMisionInfo[(int)TAB_INDEX.IDX_DAILY][0].expired;
+            return _listMisionInfo[(int)TAB_INDEX.IDX_DAILY][0].end_time;
         }
     }
 
@@ -126,11 +126,11 @@ public class POPUP_common_popup_mission_achievements : POPUP_Base
         for (int i = 0; i < lst.Count; ++i)
         {
             var info = lst[i];
-            if (info.rval != 0)
+            if (info.rval != false)
             {
                 continue;
             }
-            bool bPeriod = (info.start <= curUTCTime) && (curUTCTime < info.expired);
+            bool bPeriod = (info.start <= curUTCTime) && (curUTCTime < info.end_time);
             if (bPeriod == false)
             {
                 continue;
@@ -196,7 +196,7 @@ public class POPUP_common_popup_mission_achievements : POPUP_Base
         for (int i = 0; i < listMission.Count; ++i)
         {
             MissionInfo info = listMission[i];
-            if (info.rval != 0)
+            if (info.rval != false)
             {
                 continue;
             }
@@ -271,8 +271,8 @@ public class POPUP_common_popup_mission_achievements : POPUP_Base
         {
             return 0;
         }
-        long leftExpired = lhs.expired;
-        long rightExpired = rhs.expired;
+        long leftExpired = lhs.end_time;
+        long rightExpired = rhs.end_time;
         bool bLeftComplete = false;
         if (lhs.complete != null && lhs.cval == lhs.complete.value)
         {
@@ -321,7 +321,7 @@ public class POPUP_common_popup_mission_achievements : POPUP_Base
             _lblTimeCount.text = StringManager.Instance().TimeToStr(remainTime);
             if (remainTime <= 0L)
             {
-                GameGlobal.Instance()._missionManager.RefreshUserMissionList();
+                GameGlobal.Instance()._missionManager.RefreshUserMission();
                 yield break;
             }
 
@@ -333,7 +333,7 @@ public class POPUP_common_popup_mission_achievements : POPUP_Base
     {
         for (int i = 0; i < MAX_TAB_COUNT; ++i)
         {
-            var foundIndex = _listMisionInfo[i].FindIndex(x => x.rval == 0);
+            var foundIndex = _listMisionInfo[i].FindIndex(x => x.rval == false);
             bool existMission = foundIndex != -1;
             _goNoneMission[i].SetActive(existMission == false);
         }
@@ -346,7 +346,7 @@ public class POPUP_common_popup_mission_achievements : POPUP_Base
         {
             return;
         }
-        GameGlobal.Instance()._missionManager.RefreshUserMissionList();
+        GameGlobal.Instance()._missionManager.RefreshUserMission();
         PopupManager.ClosePopupEx(_PopupInfo, gameObject);
     }
 

@@ -207,7 +207,7 @@ public class POPUP_common_popup_setting : POPUP_Base
 	/// </summary>
 	/// <param name="isHost"></param>
 	/// <param name="isTest"></param>
-	public void ShowInstancePopup(bool isHost, bool isTest = false)
+	public void ShowInstancePopup(bool isHost = false, bool isTest = false)
 	{
 		if (isTest) //파쿠르 레이스일 경우
 		{

@@ -3,10 +3,10 @@ using GodLib;
 using System.Text;
 using System;
 using System.Collections.Generic;
-using STORY_PHASE_INFO = StoryMode_Phase_Info;
-using STORY_INFO = StoryMode_Info;
-using STORY_DATA_INFO = StoryModeData_Info;
-using STORY_STAGE_INFO = StoryMode_Stage_Info;
+using STORY_PHASE_INFO = STORYMODE_PHASE_INFO;
+using STORY_INFO = STORYMODE_INFO;
+using STORY_DATA_INFO = USER_STORYMODE_INFO;
+using STORY_STAGE_INFO = STORYMODE_EQUIP_INFO;
 
 
 /// <summary>

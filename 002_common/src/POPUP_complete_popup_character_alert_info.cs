@@ -369,7 +369,7 @@ public class POPUP_complete_popup_character_alert_info : POPUP_Base
             {
                 // Over one day the remaining time is shown in days, otherwise as hours, minutes
                 // and seconds.
-                if (remainTime > Define.TIME_SECOND_OF_A_DAY)
+                if (remainTime > TimeManager.DAY_SEC)
                 {
                     uiLabelRemainTime.text = StringManager.Instance().TimeToStrDay(remainTime, "SKILL_EVENT_TIME");
                 }

@@ -570,9 +570,9 @@ public class POPUP_goods_gacha_result : POPUP_Base
     {
         // Re-sorts the inventory behind the popup so the new goods appear in order.
         GUIgoods guiGoods = GUIManager.Instance._goCurrentRootUI.GetComponent<GUIgoods>();
-        if (guiGoods != null && guiGoods._guiInven != null)
+        if (guiGoods != null)
         {
-            guiGoods._guiInven.Sort();
+            guiGoods.Sort();
         }
         Close();
     }
@@ -635,7 +635,7 @@ public class POPUP_goods_gacha_result : POPUP_Base
         GUIgoods guiGoods = GUIManager.Instance._goCurrentRootUI.GetComponent<GUIgoods>();
         if (guiGoods != null)
         {
-            guiGoods._guiInven.Sort();
+            guiGoods.Sort();
             if (guiGoods.IsEnableGachaPopup() == true)
             {
                 // The retry reuses this gacha info with the same count, so a 5-pull retries as 5.

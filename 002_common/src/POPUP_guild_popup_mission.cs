@@ -96,8 +96,8 @@ public class POPUP_guild_popup_mission : POPUP_Base
 		_c._gridReuse.Refresh(_lstInfo.Count);
 		_c._goEmpty.SetActive(_lstInfo.Count == 0);
 
-		int cntDaily  = GameGlobal.Instance()._missionManager.GetRewardPossibleGuildMissionCount(daily:true, weekly:false);
-		int cntWeekly = GameGlobal.Instance()._missionManager.GetRewardPossibleGuildMissionCount(daily:false, weekly:true);
+		int cntDaily  = GameGlobal.Instance()._missionManager.GetRewardPossibleGuildMissionCount(true, false);
+		int cntWeekly = GameGlobal.Instance()._missionManager.GetRewardPossibleGuildMissionCount(false, true);
 
 		util.SetActiveNew(_tabDaily. gameObject, cntDaily  > 0);
 		util.SetActiveNew(_tabWeekly.gameObject, cntWeekly > 0);

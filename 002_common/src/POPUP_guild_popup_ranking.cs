@@ -195,7 +195,7 @@ public class POPUP_guild_popup_ranking : POPUP_Base
 	void SetOwnerGuildInfo(bool nearOwnerGuild)
 	{
 		GuildInfo info = GuildManager.instance._ownerGuildInfo;
-		ITEM_guild_popup_ranking_list.TYPE type = nearOwnerGuild == true ? ITEM_guild_popup_ranking_list.TYPE.MY_GUILD_NEAR : ITEM_guild_popup_ranking_list.TYPE.MY_GUILD_TOP;
+		ITEM_guild_popup_ranking_list.TYPE type = nearOwnerGuild == true ? ITEM_guild_popup_ranking_list.TYPE.MYINFO_MY_AROUND : ITEM_guild_popup_ranking_list.TYPE.MYINFO_TOP;
 		_itemOwnerGuildRank.Refresh(info, type);
 	}
 	

@@ -97,7 +97,7 @@ public class POPUP_guild_popup_widget : POPUP_Base
         }
 
 		// 길드 마스터 및 매니저 확인
-		if(GuildManager.instance._ownerInfo.grade == Define.GUILD_USER_GRADE.GUILD_USER_OWNER || GuildManager.instance._ownerInfo.grade == Define.GUILD_USER_GRADE.GUILD_USER_ADMIN)
+		if(GuildManager.instance._ownerInfo.grade == Define.GUILD_USER_GRADE.GUILD_USER_MASTER || GuildManager.instance._ownerInfo.grade == Define.GUILD_USER_GRADE.GUILD_USER_ADMIN)
 		{
 			PopupInfo newPopupInfo = new PopupInfo();
 			newPopupInfo.popupType = PopupManager.POPUPTYPE.GUILD_MERCENARY_MASTER;

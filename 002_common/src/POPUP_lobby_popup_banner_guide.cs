@@ -506,7 +506,7 @@ public class POPUP_lobby_popup_banner_guide : POPUP_Base
 		public void OnInitialized()
 		{
 			InitComponent();
-			bool isFinalReward = GameGlobal.Instance().customEventInfo.success == (long)CustomEventInfo.SUCCESS.TRUE;
+			bool isFinalReward = GameGlobal.Instance().customEventInfo.success == true;
 
 			bool finalRewardEffect = false;
 			if (isFinalReward) {
@@ -545,8 +545,8 @@ public class POPUP_lobby_popup_banner_guide : POPUP_Base
 			// The title uses the last entry of the event reward list.
 			_c._mlTitle.Set (new object[]{StringManager.Instance().GetString(DataManager.instance._lstCustomEventReward[DataManager.instance._lstCustomEventReward.Count - 1].nameStr)});
 
-			_c._goWinEffect.SetActive (GameGlobal.Instance().gameRecordInfo.lastWin == (long)GameRecordInfo.lastGameResult.WIN);
-			_c._goLoseEffect.SetActive (GameGlobal.Instance().gameRecordInfo.lastWin != (long)GameRecordInfo.lastGameResult.WIN);
+			_c._goWinEffect.SetActive (GameGlobal.Instance().gameRecordInfo.lastWin == 1);
+			_c._goLoseEffect.SetActive (GameGlobal.Instance().gameRecordInfo.lastWin != 1);
 
 			for (int i = 0; i < _c._rewardBtn.Length; i++) {
 				// Reward buttons map to event reward entries 1, 3, 5, 7 and 9, that is, the even

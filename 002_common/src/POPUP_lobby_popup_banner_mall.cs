@@ -8,7 +8,8 @@ public class POPUP_lobby_popup_banner_mall : POPUP_Base
 	{
 		BANNER_MALL,
 		FIRST_LIMIT,
-		MONTH_LIMIT
+		MONTH_LIMIT,
+		MYSTERY
 	}
 
 	private enum TAB_TYPE
@@ -492,9 +493,9 @@ public class POPUP_lobby_popup_banner_mall : POPUP_Base
 		// through _selectedIndex.
 		if (_selectedItem != null)
 		{
-			_selectedItem.SetSelect(isOn: false);
+			_selectedItem.SetSelect(false);
 		}
-		listItem.SetSelect(isOn: true);
+		listItem.SetSelect(true);
 		_selectedIndex = index;
 	}
 
@@ -564,13 +565,13 @@ public class POPUP_lobby_popup_banner_mall : POPUP_Base
 			popupInfo.okAction = delegate
 			{
 				GUIManager.Instance.ClearAllPopup();
-				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_SHOP, isOpenTutorial: false, isKingdom: false, hidePopup: true);
+				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_SHOP);
 			};
 			PopupManager.ShowPopupEx(popupInfo);
 			return false;
 		}
 		// The last gate is the wallet check for the sell currency and amount.
-		return util.CheckWallet((Define.ITEM_TYPE)shopPackageInfo.sell_ItemType, shopPackageInfo.sell_value, this, isOpenShop: false);
+		return util.CheckWallet((Define.ITEM_TYPE)shopPackageInfo.sell_ItemType, shopPackageInfo.sell_value, this);
 	}
 
 	private bool ProcessCanBuyIap()
@@ -618,7 +619,7 @@ public class POPUP_lobby_popup_banner_mall : POPUP_Base
 				popupInfo.okAction = delegate
 				{
 					GUIManager.Instance.ClearAllPopup();
-					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_SHOP, isOpenTutorial: false, isKingdom: false, hidePopup: true);
+					GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_SHOP);
 				};
 				PopupManager.ShowPopupEx(popupInfo);
 				return false;

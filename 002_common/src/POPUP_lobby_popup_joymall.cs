@@ -365,8 +365,8 @@ public class POPUP_lobby_popup_joymall : POPUP_Base
             case PACKET_GC.GC_REFRESH_WEB_DATA:
             {
                 P_GC_REFRESH_WEB_DATA packet = packetObj as P_GC_REFRESH_WEB_DATA;
-                if (packet.webRefreshType != Define.WEB_REFRESH_TYPE.ALLMALL &&
-                    packet.webRefreshType != Define.WEB_REFRESH_TYPE.JOY_MALL)
+                if (packet.webRefreshType != (int)Define.WEB_REFRESH_TYPE.ALL_MALL_INFO &&
+                    packet.webRefreshType != (int)Define.WEB_REFRESH_TYPE.JOY_MALL)
                 {
                         return;
                 }

@@ -13,6 +13,7 @@ public class POPUP_lobby_popup_joymall_package : POPUP_Base
 
     private Item[]							_items = new Item[3];
     private ITEM_lobby_popup_joymall_list	_owner;
+    private JOY_MALL_INFO					_joymallInfo;
 
     protected override void Awake()
     {
@@ -55,6 +56,7 @@ public class POPUP_lobby_popup_joymall_package : POPUP_Base
     public void SetInfo( ITEM_lobby_popup_joymall_list owner, JOY_MALL_INFO joymallInfo )
     {
         _owner = owner;
+        _joymallInfo = joymallInfo;
         // Only three slots exist, so a reward array longer than three would index past _items.
         for ( int i = 0; i < joymallInfo.rewardItemInfo.Length; ++i )
         {
@@ -109,7 +111,7 @@ public class POPUP_lobby_popup_joymall_package : POPUP_Base
 
         // If paying this price would lower the channel grade, a warning comes first and its OK
         // leads on to the normal purchase confirmation.
-        if ( popup.IsGradeDownIfBuyProduct( _owner._joymallInfo.sell_value ))
+        if ( popup.IsGradeDownIfBuyProduct( _joymallInfo.sell_value ))
         {
             PopupManager.ShowPopupEx( new PopupInfo
                                     {

@@ -47,20 +47,20 @@ public class POPUP_lobby_popup_ranking_reward_asset : POPUP_Base
     private void MyInfoSetting()
     {
         _lblGrandPlayCount.gameObject.SetActive(true);
-        _lblGrandPlayCount.text = StringManager.Instance().GetSpecialString("RANKING_CAPITAL_GRANDSLAM_PLAY_COUNT2", GameGlobal.Instance().gameRecordInfo.grand_count);
+        _lblGrandPlayCount.text = StringManager.Instance().GetSpecialString("RANKING_CAPITAL_GRANDSLAM_PLAY_COUNT2", GameGlobal.Instance().gameRecordInfo.playCount);
 
         RANK_REWARD_ASSET_INFO info = null;
-        // Without loaded rank info, the tier for point 0 and rank 0 is shown.
+        // Without loaded rank info, the tier for rank 0 is shown.
         if (FriendManager.instance._RankInfoAsset == null)
         {
-            info = DataManager.instance.GetContainsRankRewardAssetInfo(0, 0);
+            info = DataManager.instance.GetRankRewardAssetInfo(0);
         }
         else
         {
             long rankPoint = FriendManager.instance._RankInfoAsset.curWeekMyInfo.rankpoint;
             int rank = FriendManager.instance._RankInfoAsset.curWeekMyInfo.rank;
 
-            info = DataManager.instance.GetContainsRankRewardAssetInfo(rankPoint, rank);
+            info = DataManager.instance.GetRankRewardAssetInfo(rank);
         }
 
         _myInfo.Initialize(info, true);
@@ -126,7 +126,7 @@ public class POPUP_lobby_popup_ranking_reward_asset : POPUP_Base
         long rankPoint = rankInfo.curWeekMyInfo.rankpoint;
         int rank = rankInfo.curWeekMyInfo.rank;
 
-        RANK_REWARD_ASSET_INFO foundInfo = DataManager.instance.GetContainsRankRewardAssetInfo(rankPoint, rank);
+        RANK_REWARD_ASSET_INFO foundInfo = DataManager.instance.GetRankRewardAssetInfo(rank);
 
         if (foundInfo == null)
             return false;

@@ -48,7 +48,7 @@ public class POPUP_lobby_popup_ranking_reward_ladder : POPUP_Base
 
 		// Opens on the tab for the player's record grade: 2 selects tab 0, 1 selects tab 1, any
 		// other value selects tab 2.
-		int curGrade = GameGlobal.Instance().gameRecordInfo.rankgrade_ladder;
+		int curGrade = GameGlobal.Instance().gameRecordInfo.ladder_grade;
 		if( curGrade == 2 )
 			SelectTab(0);
 		else if( curGrade == 1 )
@@ -63,12 +63,12 @@ public class POPUP_lobby_popup_ranking_reward_ladder : POPUP_Base
 
 	private void MyInfoSetting()
 	{
-		// Stays null when ladder rank data is absent or its rank was not parsed, and the
+		// Stays null when ladder rank data is absent or has no placement (IsValid), and the
 		// own-reward row is then initialized with null.
 		RANK_REWARD_LADDER_INFO info = null;
-		if (FriendManager.instance._RankInfoLadder != null && FriendManager.instance._RankInfoLadder.curWeekLadderInfo.rankParsed)
+		if (FriendManager.instance._RankInfoLadder != null && FriendManager.instance._RankInfoLadder.IsValid())
 		{
-			int rank = FriendManager.instance._RankInfoLadder.curWeekLadderInfo.rank;
+			int rank = FriendManager.instance._RankInfoLadder.curWeekLadderRank;
 			int grade = FriendManager.instance._RankInfoLadder.curWeekLadderGrade;
 			info = DataManager.instance.GetContainsRankRewardLadderInfo(grade, rank);
 		}
@@ -106,7 +106,7 @@ public class POPUP_lobby_popup_ranking_reward_ladder : POPUP_Base
 		{
 			// Recomputed each tick from the current UTC time, so a late or skipped frame never
 			// makes the countdown drift.
-			long remainTime = FriendManager.instance._RankInfoLadder.nextWeekTime - TimeManager.GetCurrntUTCTime();
+			long remainTime = GameGlobal.Instance().lastSeasonRankRecord.nextWeekRankTime - TimeManager.GetCurrntUTCTime();
 			// Clamped so a week end already past shows the zero-time string rather than a negative
 			// time.
 			remainTime = System.Math.Max(0, remainTime);
@@ -133,10 +133,10 @@ public class POPUP_lobby_popup_ranking_reward_ladder : POPUP_Base
 	private bool IsMyInfo(RANK_REWARD_LADDER_INFO info)
 	{
 		LadderRankInfo rankInfo = FriendManager.instance._RankInfoLadder;
-		if (rankInfo == null || !rankInfo.curWeekLadderInfo.rankParsed)
+		if (rankInfo == null || !rankInfo.IsValid())
 			return false;
 
-		int rank = rankInfo.curWeekLadderInfo.rank;
+		int rank = rankInfo.curWeekLadderRank;
 		int grade = rankInfo.curWeekLadderGrade;
 		if (grade != (int)_curTabGrade)
 			return false;

@@ -52,7 +52,7 @@ public class POPUP_lobby_popup_stamp_comeback : POPUP_Base
 	{
 		// The cell count comes from the table, and Check closes the popup once the stamp count
 		// reaches it.
-		_maxStampCount = DataManager.instance.GetComebackMonthStampListCount();
+		_maxStampCount = DataManager.instance._comebackStampList.Count;
 		for(int i = 0; i < _maxStampCount; i++)
 		{
 			MakeItemStampDay(i);
@@ -67,14 +67,16 @@ public class POPUP_lobby_popup_stamp_comeback : POPUP_Base
 		if (stampUserInfo.comebackStampIndex <= 0)
 			return;
 
+		// The final reward is the last cell of the sheet, reached at that cell's stamp count.
+		COMEBACK_STAMP_INFO finalStampInfo = DataManager.instance.GetComebackStampInfo(_maxStampCount - 1);
 		// Days left until the final reward, e.g. a reward count of 7 with 3 stamps taken shows 4.
-		int remainDay = stampUserInfo.comebackRewardCount - GameGlobal.Instance().monthStampInfo.comebackuserStampCount;
+		int remainDay = finalStampInfo.count - GameGlobal.Instance().monthStampInfo.comebackuserStampCount;
 		_lblFinalRewardRemainDay.text = StringManager.Instance().GetSpecialString("COMEBACK_REMAIN_DAY", remainDay);
 
-		_lblFinalRewardName.text = StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)stampUserInfo.rewardItemInfo.reward_ItemType, stampUserInfo.rewardItemInfo.reward_iteminfoID);
-		_lblFinalRewardCount.text = StringManager.Instance().GetCountStringFromItemType((Define.ITEM_TYPE)stampUserInfo.rewardItemInfo.reward_ItemType, stampUserInfo.rewardItemInfo.reward_iteminfo_value);
+		_lblFinalRewardName.text = StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)finalStampInfo.rewardItemInfo.reward_ItemType, finalStampInfo.rewardItemInfo.reward_iteminfoID);
+		_lblFinalRewardCount.text = StringManager.Instance().GetCountStringFromItemType((Define.ITEM_TYPE)finalStampInfo.rewardItemInfo.reward_ItemType, finalStampInfo.rewardItemInfo.reward_iteminfo_value);
 
-		string texturename = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)stampUserInfo.rewardItemInfo.reward_ItemType, stampUserInfo.rewardItemInfo.reward_iteminfoID);
+		string texturename = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)finalStampInfo.rewardItemInfo.reward_ItemType, finalStampInfo.rewardItemInfo.reward_iteminfoID);
 		UtilForNGUI.SetTexture2(_texFinalReward, texturename);
 	}
 

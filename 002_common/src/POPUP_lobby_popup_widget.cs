@@ -78,7 +78,7 @@ public class POPUP_lobby_popup_widget : POPUP_Base
         // 조이 몰 이벤트
         util.SetActiveNew(_c._goJoyMall, false, -1);
 
-		util.StartCoroutine(this, "Co_RewardTime", null);
+		CoroutineEx.StartCoroutineEx(this, "Co_RewardTime", null);
 	}
 
 	private IEnumerator Co_RewardTime()

@@ -229,7 +229,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
     private int _registAscendDescend = 1;
     private int _levelRankAscendDescend = 0;
     /// <summary>
-    /// Upper bound, exclusive, on op_point for the mercenary filters. long.MaxValue effectively
+    /// Upper bound, exclusive, on prevweek_guildgame_point for the mercenary filters. long.MaxValue effectively
     /// disables the filter.
     /// </summary>
     private long _contributePivotValue = long.MaxValue;
@@ -299,12 +299,12 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         for (int i = 0; i < _nationalFlagInfoList.Count; i++)
         {
             GuildMercenaryUserInfo mercenaryUserInfo = new GuildMercenaryUserInfo();
-            mercenaryUserInfo.account_seq = i;
-            mercenaryUserInfo.mcc = _nationalFlagInfoList[i].mcc;
-            mercenaryUserInfo.exp = i * 1000;
-            mercenaryUserInfo.nickname = string.Empty + i;
+            mercenaryUserInfo.userInfo.userkey = i;
+            mercenaryUserInfo.userInfo.mcc = _nationalFlagInfoList[i].mcc;
+            mercenaryUserInfo.userInfo.exp = i * 1000;
+            mercenaryUserInfo.userInfo.nickname = string.Empty + i;
             mercenaryUserInfo.diceID = i + 1;
-            mercenaryUserInfo.op_point = i * 10000000;
+            mercenaryUserInfo.prevweek_guildgame_point = i * 10000000;
             mercenaryUserInfo.comment = string.Empty + i;
             _testMercenaryList.Add(mercenaryUserInfo);
         }
@@ -362,9 +362,9 @@ public class POPUP_mercenary_popup_market : POPUP_Base
 
     private IEnumerator SetTab(TabType tabType)
     {
-        // The guild tab is refused while mercenaryState is 0 (idle, not registered). The toast
+        // The guild tab is refused while MercenaryInfo.state is 0 (idle, not registered). The toast
         // tells the player to register first.
-        if (tabType == TabType.GUILD && GameGlobal.Instance().OwnerInfo.mercenaryState == 0)
+        if (tabType == TabType.GUILD && GameGlobal.Instance().MercenaryInfo.state == 0)
         {
             PopupManager.ShowToastID("REGISTER_MERCENARY");
             yield break;
@@ -410,7 +410,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         _reqMercenaryListPageIndex = 0;
 
         _waitMercenaryList = true;
-        GuildManager.instance.SendGetMercenaryUserList((mercenaryUserList) =>
+        GuildManager.instance.SendMercenaryMerket((mercenaryUserList) =>
         {
             if (util.Disconnected(this))
             {
@@ -422,7 +422,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
             {
                 for (int i = 0; i < _testMercenaryList.Count; i++)
                 {
-                    if (_mercenaryList.Exists(x => x.account_seq == _testMercenaryList[i].account_seq) == false)
+                    if (_mercenaryList.Exists(x => x.userInfo.userkey == _testMercenaryList[i].userInfo.userkey) == false)
                     {
                         _mercenaryList.Add(_testMercenaryList[i]);
                     }
@@ -459,7 +459,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
     {
         // A hired player sees only the empty state on the guild tab, and no request list is
         // loaded.
-        if (GameGlobal.Instance().OwnerInfo.mercenaryState == MERCENARY_STATE_HIRE)
+        if (GameGlobal.Instance().MercenaryInfo.state == MERCENARY_STATE_HIRE)
         {
             _btnTabMercenary.SetOn(false);
             _marketUIDataMercenary.SetOn(false);
@@ -473,7 +473,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         _reqRequestedGuildSeqListIndex = 0;
 
         _waitRequestGuildList = true;
-        GuildManager.instance.SendRequestGuildList((requestGuildList) =>
+        GuildManager.instance.SendMercenaryRequestList((requestGuildList) =>
         {
             if (util.Disconnected(this))
             {
@@ -501,7 +501,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
                     }
                 }
             }
-        }, true);
+        }, GameGlobal.Instance().OwnerInfo.accountSeq, true);
 
         while (_waitRequestGuildList == true)
         {
@@ -573,11 +573,11 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         _goRegister.SetActive(false);
         _goWithDraw.SetActive(false);
 
-        if (GameGlobal.Instance().OwnerInfo.mercenaryState == MERCENARY_STATE_IDLE)
+        if (GameGlobal.Instance().MercenaryInfo.state == MERCENARY_STATE_IDLE)
         {
             _goRegister.SetActive(true);
         }
-        else if (GameGlobal.Instance().OwnerInfo.mercenaryState == MERCENARY_STATE_CANCEL)
+        else if (GameGlobal.Instance().MercenaryInfo.state == MERCENARY_STATE_CANCEL)
         {
             _goWithDraw.SetActive(true);
         }
@@ -598,14 +598,14 @@ public class POPUP_mercenary_popup_market : POPUP_Base
             GuildMercenaryUserInfo mercenaryUserInfo = _mercenaryList[i];
             // An mcc of 0 means no nation filter; any other value keeps only entries from that
             // nation.
-            if(_nationalFlagSortMcc != 0 && mercenaryUserInfo.mcc != _nationalFlagSortMcc)
+            if(_nationalFlagSortMcc != 0 && mercenaryUserInfo.userInfo.mcc != _nationalFlagSortMcc)
             {
                 continue;
             }
 
-            // Only entries with op_point strictly below _contributePivotValue pass. The default
+            // Only entries with prevweek_guildgame_point strictly below _contributePivotValue pass. The default
             // long.MaxValue lets every value except long.MaxValue itself through.
-            if (mercenaryUserInfo.op_point >= _contributePivotValue)
+            if (mercenaryUserInfo.prevweek_guildgame_point >= _contributePivotValue)
             {
                 continue;
             }
@@ -629,12 +629,12 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         for (int i = 0; i < count; i++)
         {
             GuildMercenaryUserInfo mercenaryUserInfo = _mercenaryList[i];
-            if(_nationalFlagSortMcc != 0 && mercenaryUserInfo.mcc != _nationalFlagSortMcc)
+            if(_nationalFlagSortMcc != 0 && mercenaryUserInfo.userInfo.mcc != _nationalFlagSortMcc)
             {
                 continue;
             }
 
-            if (mercenaryUserInfo.op_point >= _contributePivotValue)
+            if (mercenaryUserInfo.prevweek_guildgame_point >= _contributePivotValue)
             {
                 continue;
             }
@@ -652,12 +652,12 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         for (int i = 0; i < count; i++)
         {
             GuildMercenaryUserInfo mercenaryUserInfo = _mercenaryList[i];
-            if(_nationalFlagSortMcc != 0 && mercenaryUserInfo.mcc != _nationalFlagSortMcc)
+            if(_nationalFlagSortMcc != 0 && mercenaryUserInfo.userInfo.mcc != _nationalFlagSortMcc)
             {
                 continue;
             }
 
-            if (mercenaryUserInfo.op_point >= _contributePivotValue)
+            if (mercenaryUserInfo.prevweek_guildgame_point >= _contributePivotValue)
             {
                 continue;
             }
@@ -669,8 +669,8 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         // between sorts.
         _sortMercenaryList.Sort((lhs, rhs) =>
         {
-            int lhslevel = DataManager.instance.ExpToUserLevel(lhs.exp);
-            int rhslevel = DataManager.instance.ExpToUserLevel(rhs.exp);
+            int lhslevel = DataManager.instance.ExpToUserLevel(lhs.userInfo.exp);
+            int rhslevel = DataManager.instance.ExpToUserLevel(rhs.userInfo.exp);
             int result = lhslevel.CompareTo(rhslevel);
             // A value of 0 sorts by level ascending and 1 sorts descending. The level is derived
             // from exp for every comparison.
@@ -886,8 +886,8 @@ public class POPUP_mercenary_popup_market : POPUP_Base
     /// </summary>
     private void OnRequestHire(GuildInfo requestGuildInfo)
     {
-        GameGlobal.Instance().OwnerInfo.mercenaryState = MERCENARY_STATE_HIRE;
-        if (GameGlobal.Instance().OwnerInfo.mercenaryState == MERCENARY_STATE_HIRE)
+        GameGlobal.Instance().MercenaryInfo.state = MERCENARY_STATE_HIRE;
+        if (GameGlobal.Instance().MercenaryInfo.state == MERCENARY_STATE_HIRE)
         {
             _btnTabMercenary.SetOn(false);
             _marketUIDataMercenary.SetOn(false);
@@ -1036,7 +1036,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
 
         if (_currentTabType == TabType.MERCENARY)
         {
-            int index = _sortMercenaryList.FindIndex((x) => { return x.nickname == searchResult; });
+            int index = _sortMercenaryList.FindIndex((x) => { return x.userInfo.nickname == searchResult; });
             if (index == -1)
             {
                 PopupManager.ShowToastID("FAIL_SEARCH_MERCENARY");
@@ -1073,7 +1073,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         ClearSortOption();
         Sort();
 
-        int index = _sortMercenaryList.FindIndex((x) => { return x.account_seq == searchResult; });
+        int index = _sortMercenaryList.FindIndex((x) => { return x.userInfo.userkey == searchResult; });
         if (index == -1)
         {
             PopupManager.ShowToastID("FAIL_SEARCH_MERCENARY");
@@ -1090,9 +1090,9 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         POPUP_mercenary_popup_register.RegistArg arg = new POPUP_mercenary_popup_register.RegistArg();
         // The register popup calls this after registering. The state moves to CANCEL, which is the
         // state that shows the withdraw button.
-        arg.registAction = (comment) =>
+        arg.registAction = (success, comment) =>
         {
-            GameGlobal.Instance().OwnerInfo.mercenaryState = MERCENARY_STATE_CANCEL;
+            GameGlobal.Instance().MercenaryInfo.state = MERCENARY_STATE_CANCEL;
             _goRegister.SetActive(false);
             _goWithDraw.SetActive(true);
             
@@ -1114,20 +1114,20 @@ public class POPUP_mercenary_popup_market : POPUP_Base
     {
         GuildMercenaryUserInfo registMercenaryUserInfo = new GuildMercenaryUserInfo();
         registMercenaryUserInfo.comment = comment;
-        registMercenaryUserInfo.account_seq = GameGlobal.Instance().OwnerInfo.accountSeq;
+        registMercenaryUserInfo.userInfo.userkey = GameGlobal.Instance().OwnerInfo.accountSeq;
         registMercenaryUserInfo.diceID = GameGlobal.Instance().EquipInfo.dice.iteminfo_dice_ID;
-        registMercenaryUserInfo.exp = GameGlobal.Instance().OwnerInfo.exp;
-        registMercenaryUserInfo.mcc = GameGlobal.Instance().OwnerInfo.mcc;
-        registMercenaryUserInfo.nickname = Utility.ByteToString(GameGlobal.Instance().OwnerInfo.nickName);
+        registMercenaryUserInfo.userInfo.exp = GameGlobal.Instance().OwnerInfo.exp;
+        registMercenaryUserInfo.userInfo.mcc = GameGlobal.Instance().OwnerInfo.mcc;
+        registMercenaryUserInfo.userInfo.nickname = Utility.ByteToString(GameGlobal.Instance().OwnerInfo.nickName);
         // A freshly registered entry starts with zero contribution points, so it passes the
         // default pivot filter.
-        registMercenaryUserInfo.op_point = 0;
-        registMercenaryUserInfo.picture_reject_flag = GameGlobal.Instance().OwnerInfo.picture_reject_flag;
-        registMercenaryUserInfo.picture_url = Utility.ByteToString(GameGlobal.Instance().OwnerInfo.snsPicURL);
-        registMercenaryUserInfo.sex = GameGlobal.Instance().OwnerInfo.sex;
+        registMercenaryUserInfo.prevweek_guildgame_point = 0;
+        registMercenaryUserInfo.userInfo.picture_reject_flag = GameGlobal.Instance().OwnerInfo.picture_reject_flag;
+        registMercenaryUserInfo.userInfo.picture_url = Utility.ByteToString(GameGlobal.Instance().OwnerInfo.snsPicURL);
+        registMercenaryUserInfo.userInfo.sex = GameGlobal.Instance().OwnerInfo.sex;
 
         // If the account is already listed, nothing is added and the list is not re-sorted.
-        if (_mercenaryList.Exists(x => x.account_seq == registMercenaryUserInfo.account_seq) == false)
+        if (_mercenaryList.Exists(x => x.userInfo.userkey == registMercenaryUserInfo.userInfo.userkey) == false)
         {
             _mercenaryList.Add(registMercenaryUserInfo);
 
@@ -1140,7 +1140,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
     {
         // Find returns null when the player is not listed. Remove(null) then returns false, so
         // nothing is refreshed.
-        if (_mercenaryList.Remove(_mercenaryList.Find((x) => { return x.account_seq == GameGlobal.Instance().OwnerInfo.accountSeq; })))
+        if (_mercenaryList.Remove(_mercenaryList.Find((x) => { return x.userInfo.userkey == GameGlobal.Instance().OwnerInfo.accountSeq; })))
         {
             // When the last entry is removed, the mercenary tab shows its empty state instead of
             // sorting an empty list.
@@ -1251,7 +1251,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
     private void RequestMercenaryList(int pageIndex)
     {
         _waitMercenaryList = true;
-        GuildManager.instance.SendGetMercenaryUserList((mercenaryUserList) =>
+        GuildManager.instance.SendMercenaryMerket((mercenaryUserList) =>
         {
             // The wait flag is cleared before the disconnect check, so the paging loop is released
             // even when the popup is gone.
@@ -1265,9 +1265,9 @@ public class POPUP_mercenary_popup_market : POPUP_Base
             {
                 for (int i = 0; i < mercenaryUserList.Count; i++)
                 {
-                    // Deduplicates by account_seq because pages can overlap with entries already
+                    // Deduplicates by userkey because pages can overlap with entries already
                     // held, such as the player's own entry added locally by AddOwnMercenaryList.
-                    if (_mercenaryList.Exists(x => x.account_seq == mercenaryUserList[i].account_seq) == false)
+                    if (_mercenaryList.Exists(x => x.userInfo.userkey == mercenaryUserList[i].userInfo.userkey) == false)
                     {
                         _mercenaryList.Add(mercenaryUserList[i]);
                     }
@@ -1297,11 +1297,11 @@ public class POPUP_mercenary_popup_market : POPUP_Base
             {
                 // The local state and buttons change only after the server confirms the removal.
                 // On failure only a toast is shown.
-                GuildManager.instance.SendRemoveToMercenaryMarket((success) =>
+                GuildManager.instance.SendRemoveFromMercenaryMarket((success) =>
                 {
                     if (success)
                     {
-                        GameGlobal.Instance().OwnerInfo.mercenaryState = MERCENARY_STATE_IDLE;
+                        GameGlobal.Instance().MercenaryInfo.state = MERCENARY_STATE_IDLE;
                         _goRegister.SetActive(true);
                         _goWithDraw.SetActive(false);
 

@@ -79,7 +79,7 @@ public class POPUP_other_account : MonoBehaviour
 		// is pressed during logout.
 		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
 		NetworkProcess.Instance().Send_CG_LOG_OTHER_LOGIN();
-		GameGlobal.Instance().SetActiveUICameraInput(isActive: false);
+		GameGlobal.Instance().SetActiveUICameraInput(false);
 		DradevoController.instance.Logout();
 		OnButton_btn_close(null);
 	}

@@ -298,7 +298,7 @@ public class POPUP_popup_iap_popup_store : POPUP_Base
             okAction = () => RequestPackageBuy(),
             arg = new POPUP_common_popup_resize_yes_no.GACHA_INFO()
             {
-                _probOpenID = (int)itemPackage.probOpenID,
+                _probOpenID = itemPackage.probOpenID,
                 _type = 0,
             },
             message = StringManager.Instance().GetPopupMessage("IAP_POPUP_STORE_BUY", strDisplayNameIndex),

@@ -1,9 +1,6 @@
 using UnityEngine;
 using GodLib;
 
-#if UNITY_EDITOR
-using UnityEditor;
-#endif
 
 public class POPUP_popup_iap_popup_store_guide : POPUP_Base
 {
@@ -174,7 +171,7 @@ public class POPUP_popup_iap_popup_store_guide : POPUP_Base
             popupType = PopupManager.POPUPTYPE.OKCANCEL,
             arg = new POPUP_common_popup_resize_yes_no.GACHA_INFO()
             {
-                _probOpenID = (int)itemPackage.probOpenID,
+                _probOpenID = itemPackage.probOpenID,
                 _type = 0,
             },
             message = StringManager.Instance().GetPopupMessage("p_popup3", StringManager.GetDisplayString(shopPackageInfo.nameIndex, shopPackageInfo.rewardItemInfo)),
@@ -212,7 +209,7 @@ public class POPUP_popup_iap_popup_store_guide : POPUP_Base
             popupType = PopupManager.POPUPTYPE.OKCANCEL,
             arg = new POPUP_common_popup_resize_yes_no.GACHA_INFO()
             {
-                _probOpenID = (int)itemPackage.probOpenID,
+                _probOpenID = itemPackage.probOpenID,
                 _type = 0,
             },
             message = StringManager.Instance().GetPopupMessage("p_popup3", StringManager.GetDisplayString(iapPackageInfo.nameIndex, iapPackageInfo.rewardItemInfo)),

@@ -333,15 +333,15 @@ public class POPUP_powder_mall : POPUP_Base
             // to close this popup and open the powder gacha.
             if (GameGlobal.Instance().WalletInfo.mystic_powder_value <= 0 || GameGlobal.Instance().WalletInfo.mystic_powder_value < item_info.sellItemValue)
             {
-                PopupInfo popup_info = new PopupInfo();
-                popup_info.popupType = PopupManager.POPUPTYPE.OKCANCEL;
-                popup_info.message = StringManager.Instance().GetString("s2586");
-                popup_info.okAction = () =>
+                PopupInfo lack_popup_info = new PopupInfo();
+                lack_popup_info.popupType = PopupManager.POPUPTYPE.OKCANCEL;
+                lack_popup_info.message = StringManager.Instance().GetString("s2586");
+                lack_popup_info.okAction = () =>
                 {
                     PopupManager.ClosePopupEx(_PopupInfo, gameObject);
                     PopupManager.ShowWaitPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.DICE_DUST_GACHA, isLock = true });
                 };
-                PopupManager.ShowPopupEx(popup_info);
+                PopupManager.ShowPopupEx(lack_popup_info);
                 return;
             }
 

@@ -52,7 +52,7 @@ public class POPUP_shop_buy_fool_popup : POPUP_Base
     /// </summary>
     public void SetType(GameGlobal.SHOP_SLOT_TYPES type)
     {
-        if (type == GameGlobal.SHOP_SLOT_TYPES.CASH)
+        if (type == GameGlobal.SHOP_SLOT_TYPES.INAP)
         {
             _lblDesc.text = StringManager.Instance().GetString("s2329");
         }

@@ -92,7 +92,7 @@ public class POPUP_siege_popup_office_info : POPUP_Base
     {
         // This value is rejected as an office selection, and the player gets an error toast
         // instead.
-        if (_curOfficeID == common.def.siege.branch_office_name.todo_instance_field)
+        if (_curOfficeID == common.def.siege.branch_office_name.na)
         {
             PopupManager.ShowToastID("siege_error_select_office");
             return;

@@ -230,7 +230,7 @@ public static class PlayerPrefsKey
     /// Reads a list stored by SetListInt under the same key and delimiter. A missing key or an
     /// empty string gives an empty list. Empty pieces are dropped, so "1,,2" reads back as [1, 2].
     /// </summary>
-    public static List<int> GetListInt(string key,string delim)
+    public static List<int> GetListInt(string key,string delim = ",")
     {
         string arrVal = PlayerPrefs.GetString(key, string.Empty);
         List<int> lst = new List<int>();

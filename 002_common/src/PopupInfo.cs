@@ -38,5 +38,7 @@ public class PopupInfo
     /// A value of -1 is the default when no value is given.
     /// </summary>
     public int gameLogEnter = -1;
+    // Set by GUICharacterMix for the gacha result popup; PopupManager does not read it.
+    public bool hasCamera = false;
     public bool _isClosing = false;
 }

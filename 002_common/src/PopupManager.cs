@@ -1647,6 +1647,13 @@ public class PopupManager : UnityEngine.MonoBehaviour
         SIEGE_MATCH_HISTORY,
         SIEGE_RESULT,
         SIEGE_GUIDE,
+        // Named by their callers (GUIwinningStreak, GUIGuildLobby/ITEM_guild_emblem_list, GUIGuildEmblem,
+        // POPUP_skillcard_buy); GetCreateInfo has no prefab for them, so they fall to its default.
+        WINNING_STREAK_START,
+        WINNING_STREAK_REWARD_INFO,
+        GUILD_POPUP_DONATE,
+        GUILD_EMBLEM_CHARGE,
+        LUXURY_TOAST_ON_SCENE,
         MAX,
     }
 

@@ -13,3 +13,9 @@ public class Quest
 		READY	= 1,
 	}
 }
+
+// Story mode quest limits: a stage has 3 quest items (STORYMODE_INFO.questItemInfo, DataManagerTocol reads 3).
+public enum QUEST
+{
+	MAX_QUEST_ITEM_COUNT = 3,
+}

@@ -27,6 +27,14 @@ public static class ResourceManager
         LT_INVALID,
     }
 
+    // Voice language choice saved as SELECT_VOICE_TYPE (default 0); also the index of its toggle in
+    // the option popup.
+    public enum VOICE_TYPE
+    {
+        KOR = 0,
+        JAPAN = 1,
+    }
+
     public const int MAX_DOWNLOAD_CORUTINE_COUNT = 5;
     static CultureInfo _culture_info = CultureInfo.InvariantCulture;
     static LANGUAGE_TYPE _langType = LANGUAGE_TYPE.LT_KOREAN;

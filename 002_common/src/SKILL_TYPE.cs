@@ -207,6 +207,11 @@ public enum SKILL_TYPE
 	ST_HEAVENS_DEFENCE = 206,	// 하늘의가호
 	ST_REMOTE_SUPPORT = 207,	// 원격지원
 	ST_TIME_REVERSE = 208, //타임리버스
+
+	// direction skills that move another player's piece (direction_player.cs); values apart from every other skill
+	SKT_DIRECTION_6 = 9001,
+	SKT_DIRECTION_NARGJANG,
+	SKT_DIRECTION_SWAN,
 	
 	
 }

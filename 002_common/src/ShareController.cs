@@ -86,7 +86,7 @@ public class ShareController : MonoBehaviour
             StartCoroutine("ShareScreenshot", null);
     }
 
-    public void Share(Transform tf, ShareType srType, GameObject go)
+    public void Share(Transform tf, ShareType srType, GameObject go = null)
     {
         share_type = srType;
         // Non-reward shares clear the reward type, so the title and reward request fall back to

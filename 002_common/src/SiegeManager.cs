@@ -334,7 +334,7 @@ public class SiegeManager : MonoBehaviour {
 		return isBeforeBattle && record.win == -1;
 	}
 
-	public static string GetOfficeIconPath(branch_office_name officeID, bool isLarge)
+	public static string GetOfficeIconPath(branch_office_name officeID, bool isLarge = false)
 	{
 		var officeInfo = DataManager.instance._dicSiegeOfficeInfo.Get(officeID);
 		if (officeInfo == null) return string.Empty;

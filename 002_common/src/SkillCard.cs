@@ -7,6 +7,14 @@ using GodLib;
 /// </summary>
 public class SkillCard
 {
+    // Star levels of a card; the star objects are named by GetStarString (2star .. 6star).
+    public enum eStar
+    {
+        star02 = 2,
+        star06 = 6,
+        End = 7,
+    }
+
     ITEM_SKILLCARD _skillCardInfo;
     USER_ITEM_SKILL _userItemSkill;
 

@@ -302,7 +302,7 @@ public class SkillCardHud : MonoBehaviour
     /// <summary>
     /// 스킬 카드 슬롯에 카드 추가.
     /// </summary>
-    public void CreateMySkillCard(int skillId, int enchantAbilityId, Transform transform)
+    public void CreateMySkillCard(int skillId, int enchantAbilityId, Transform transform = null)
     {
         // _newCard holds the most recent card for ProcessNewSkillCard, which shows it or hides it.
         _newCard = NGUITools.AddChild(_uiRoot, ResourceManager.Load<GameObject>("Prefab/COMMON_SKILLCARD"));

@@ -15,7 +15,7 @@ public class SmoothVal : MonoBehaviour
 	float	_endVal;
 	float	_accel;
 
-	public void Play(Action<float> cb, float addVal, float startVal, float endVal, float accel)
+	public void Play(Action<float> cb, float addVal, float startVal, float endVal, float accel = 0f)
 	{
 		_cb = cb;
 		_addVal = addVal;

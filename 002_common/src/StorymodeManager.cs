@@ -108,7 +108,7 @@ public class StorymodeManager : MonoBehaviour
         DontDestroyOnLoad(this);
     }
 
-    public void Start(int mainPhase, int subPhase, bool isReplay)
+    public void Start(int mainPhase, int subPhase, bool isReplay = false)
     {
         Clear();
         _isReplay = isReplay;
@@ -335,7 +335,7 @@ public class StorymodeManager : MonoBehaviour
         Clear();
     }
 
-    public void MoveNext(bool success)
+    public void MoveNext(bool success = true)
     {
 		if (false == _isPlaying) 
 		{

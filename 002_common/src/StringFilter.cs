@@ -26,7 +26,7 @@ public class StringFilter
     /// <summary>
     /// 필터 리스트 Load.
     /// </summary>
-    public void LoadBanList(string filterPath, bool isChat)
+    public void LoadBanList(string filterPath, bool isChat = true)
     {
         _maxWord = 0;
 

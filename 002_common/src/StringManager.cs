@@ -1436,6 +1436,12 @@ public class StringManager
 		return string.Format(GetString(popupStr), GetString(arg1));
 	}
 
+	// The args are already display text and go into the template as they are.
+	public string GetPopupMessage(string popupStr, params object[] args)
+	{
+		return string.Format(GetString(popupStr), args);
+	}
+
 	public string GetWalletString(Define.ITEM_TYPE type, long sellValue = 0)
 	{
 		WALLET_INFO walletInfo = GameGlobal.Instance().WalletInfo;
@@ -1623,7 +1629,7 @@ public class StringManager
 		}
 	}
 
-	public string GetSkillCardDesc(ITEM_SKILLCARD skillInfo, int enchantAblityId, bool isInGame = false, bool useWhenDraw = false, long timeLimit = 0)
+	public string GetSkillCardDesc(ITEM_SKILLCARD skillInfo, int enchantAblityId = 0, bool isInGame = false, bool useWhenDraw = false, long timeLimit = 0)
 	{
 		string desc = useWhenDraw ? skillInfo.descStrID2 : skillInfo.descStrID;
 		List<SKILL_SCRIPT> targetSkillScript = null;
@@ -2375,7 +2381,7 @@ public class StringManager
         /// The name key gets "##COUNT" appended unless it already has it, so GetDisplayString
         /// always places the count after the name.
         /// </summary>
-        public string GetItemCountString(Define.ITEM_TYPE type, long value, int itemInfoID, bool isMailType = false)
+        public string GetItemCountString(Define.ITEM_TYPE type, long value, int itemInfoID = -1, bool isMailType = false)
 	{
 		string nameIndex = GetItemTypeNameIndex(type, isMailType, itemInfoID);
 		
@@ -3345,8 +3351,8 @@ public class StringManager
 
 		// Each later check overrides the key and time set by an earlier one. States not listed
 		// give an empty string.
-		if( common.def.siege.siege_state.siege_1hour <= curState &&
-			curState <= common.def.siege.siege_state.siege_10minit ) {
+		if( common.def.siege.siege_state.siege_make_match_table <= curState &&
+			curState <= common.def.siege.siege_state.siege_ready ) {
 			stringKey = "siege_002";
 			time =  curData.GetTime(common.def.siege.siege_state.siege_ingress);
 		}

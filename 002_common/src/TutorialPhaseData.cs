@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
-#if UNITY_EDITOR
-using UnityEditor;
-#endif
 
 
 public enum TUTORIAL_PHASE_TYPE
 {
+	NONE = -1,	// not set yet (TutorialManager's phase default)
 	SLEEP = 0,
 	SEND_PACKET = 1,  // 로그인후 클라이언트에서 서버로 자동으로 메시지 보내주기
 

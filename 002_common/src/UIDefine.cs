@@ -11,6 +11,8 @@ public static class UIDefine {
 	public const float CharacterProgressAccelVal = 180f;
 	public const float CharacterUpgradeProgressAddVal = 4f;
 	public const int CharacterStatMax = 200;
+	// On value of the push settings (PlayerPrefs PushSet/PushSetTimeBox default to it).
+	public const int VALUE_ON = 1;
 	public const int CharacterStatMax_Ingame = 200;
 	/// <summary>
 	/// Stat values above this threshold and up to CharacterStatMax are meant to use the "Over"
@@ -589,6 +591,7 @@ public static class UIDefine {
 		LIMIT,
 		LIMIT_VIP,
 		CONTINUE,
+		ALL,	// every tab (CompleteItemManager.UpdateConfirm)
 	}
 
 	/// <summary>

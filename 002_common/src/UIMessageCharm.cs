@@ -188,7 +188,7 @@ public class UIMessageCharm : MonoBehaviour
         {
             isActive = _myPlayer.ActiveCharmCount > 0 ? true : false;
 
-            if (_myPlayer.Bankruptcy || UseCharm || !IsAttachedCharm() || _main.CurTurnPhase != INGAME_TURN_STATE.MYTURN || _myPlayer.AccountId() != _main._turnControl.CurrentTurnUserId())
+            if (_myPlayer.Bankruptcy || UseCharm || !IsAttachedCharm() || _main.CurTurnPhase != ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE || _myPlayer.AccountId() != _main._turnControl.CurrentTurnUserId())
             {
                 isActive = false;
             }
@@ -207,7 +207,7 @@ public class UIMessageCharm : MonoBehaviour
         if (_main.InGamePopupManager.CurPopupType == INGAME_POPUP_TYPE.SELECT_CHARM)
             return;
 
-        if (_main.CurTurnPhase != INGAME_TURN_STATE.MYTURN)
+        if (_main.CurTurnPhase != ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE)
         {
             return;
         }
@@ -401,7 +401,7 @@ public class UIMessageCharm : MonoBehaviour
             return;
         }
 
-        if (_main.CurTurnPhase != INGAME_TURN_STATE.MYTURN || _myPlayer.Bankruptcy)
+        if (_main.CurTurnPhase != ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE || _myPlayer.Bankruptcy)
         {
             _uiLableCharmActivePopupUseDisable.text = StringManager.Instance().GetString("Skill_1");
 

@@ -81,6 +81,14 @@ public class UIRootEx : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Called when a pooled list item is put back (GridClipping.DeletePoolMemory). The base holds no
+	/// textures of its own, so it frees nothing.
+	/// </summary>
+	public virtual void ReleaseTexture()
+	{
+	}
+
+	/// <summary>
 	/// Clears the flag so that a later Initialize call runs again.
 	/// </summary>
 	public virtual void Release()

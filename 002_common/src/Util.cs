@@ -11,7 +11,6 @@ using ObveVik;
 using ObveVik.Packet;
 using common.dto;
 using common.def;
-using common.protocol;
 using Welmeza;
 using Newtonsoft.Json;
 
@@ -220,7 +219,7 @@ public static class util
 		go.transform.localScale = dstScale;
 	}
 
-	public static IEnumerator ChangeNumberLabel(UILabel uiLabel, long before, long after, double time, bool forMoney = true, bool forBMFont = true)
+	public static IEnumerator ChangeNumberLabel(UILabel uiLabel, long before, long after, double time = 1, bool forMoney = true, bool forBMFont = true)
 	{
 		if (forMoney)
 		{
@@ -315,7 +314,7 @@ public static class util
 		go.SetActive(false);
 	}
 
-	public static IEnumerator WaitAnimation(Animation ani, string name, Action cbFinish = null)
+	public static IEnumerator WaitAnimation(this Animation ani, string name, Action cbFinish = null)
 	{
 		if (ani == null ||
 			ani.GetClip(name) == null)
@@ -393,7 +392,7 @@ public static class util
 		}
 	}
 
-	public static IEnumerator WaitTwoAnimation(Animation ani, string name, Animation ani2, string name2)
+	public static IEnumerator WaitTwoAnimation(this Animation ani, string name, Animation ani2, string name2)
 	{
 		if (ani == null ||
 			ani.GetClip(name) == null)
@@ -431,7 +430,7 @@ public static class util
 		while(state.normalizedTime < 1 && state.enabled && state2.normalizedTime < 1 && state2.enabled);
 	}
 
-	public static IEnumerator WaitThreeAnimation(Animation ani, string name, Animation ani2, string name2, Animation ani3, string name3
+	public static IEnumerator WaitThreeAnimation(this Animation ani, string name, Animation ani2, string name2, Animation ani3, string name3
 		, bool waitAll = false)
 	{
 		if (ani == null ||
@@ -683,7 +682,7 @@ public static class util
 		}
 	}
 
-	public static EventDelegate.Parameter MakeParameter(UnityEngine.Object _value, Type _type)
+	public static EventDelegate.Parameter MakeParameter(UnityEngine.Object _value, Type _type = null)
 	{
 		EventDelegate.Parameter param = new EventDelegate.Parameter();
 		param.obj = _value;
@@ -728,7 +727,7 @@ public static class util
 		return t;
 	}
 
-	public static T GetComponent<T>(GameObject val, string path, bool isIgnoreLog = false) where T : Component
+	public static T GetComponent<T>(this GameObject val, string path, bool isIgnoreLog = false) where T : Component
 	{
 		if (null == val)
 		{
@@ -787,7 +786,7 @@ public static class util
 		return t;
 	}
 
-	public static GameObject Find(GameObject target, string path, bool isIgnoreNullLog = false)
+	public static GameObject Find(this GameObject target, string path, bool isIgnoreNullLog = false)
 	{
 		Transform tr = target.transform.Find(path);
 		if (tr == null)
@@ -1786,7 +1785,7 @@ public static class util
 		SoundManager.instance.PlayEffect("FX_Popup_Out");
 	}
 
-	public static T GetOrAddComponent<T>(GameObject go) where T : Component
+	public static T GetOrAddComponent<T>(this GameObject go) where T : Component
 	{
 		T comp = go.GetComponent<T>();
 		if(comp == null)
@@ -1812,7 +1811,7 @@ public static class util
 		return GetOrAddComponent<T>(trTarget.gameObject);
 	}
 
-	public static bool Disconnected(Component c)
+	public static bool Disconnected(this Component c)
 	{
 		if (c == null ||
 		    c.gameObject == null ||
@@ -2130,7 +2129,7 @@ public static class util
 			return Define.PLAY_TYPE_GRADE.NONE;
 		}
 		
-		if(PlayTypeHelper.PlayTypeCategory.GuildType.NONE < category.guildType)
+		if(PlayTypeHelper.PlayTypeCategory.GuildType.None < category.guildType)
 		{
 			if(category.guildType == PlayTypeHelper.PlayTypeCategory.GuildType.Minor)
 			{
@@ -2167,7 +2166,7 @@ public static class util
 		target.depth = parentPanel.depth + plusDepth;
 	}
 
-	public static bool CanQuickMatch(Define.PLAY_TYPE playType, long curJoy, bool win)
+	public static bool CanQuickMatch(Define.PLAY_TYPE playType, long curJoy, bool win = false)
 	{
 		PlayTypeHelper.PlayTypeCategory category = PlayTypeHelper.Instance().GetPlayTypeCategory(playType);
 		if(category == null)
@@ -2818,6 +2817,13 @@ public static class util
 		{
 			renders[i].material.SetFloat("_PivotFactor", flip_scale);
 		}
+	}
+
+	// Move cause of a skill card that sets the destination; the first step then takes Next(), as
+	// direction_player does for cause 2013.
+	public enum DIRECTION_TYPE
+	{
+		DIRECTION_USING_SKILLCARD_DEST = 2013,
 	}
 
 	public enum PACKAGE_TYPE
@@ -4135,7 +4141,7 @@ public static class util
 		return true;
 	}
 
-	public static void SortAllMall(ref List<MALL_INFO> lst, Define.MALL_TYPE mallType, int mallIndex)
+	public static void SortAllMall(ref List<MALL_INFO> lst, Define.MALL_TYPE mallType, int mallIndex = 0)
 	{
 		lst.Sort(delegate(MALL_INFO lhs, MALL_INFO rhs)
 		{
@@ -4502,7 +4508,7 @@ public static class util
 
 		if (PlayerPrefs.GetInt(PlayerPrefsKey.GUILD_SKIN_ALERT_SHOWN, 0) == 0)
 		{
-			arg._type = GameGlobal.Instance().GetCurrentScene() != GameGlobal.SCENE.SCENE_GUILD_CREATE ? POPUP_guild_toast_skin_alert.TYPE.GUILD_SKIN_CREATE_ATLBA : POPUP_guild_toast_skin_alert.TYPE.GUILD_SKIN_CREATE_GUILD;
+			arg._type = GameGlobal.Instance().GetCurrentScene() != GameGlobal.SCENE.SCENE_GUILD_CREATE ? POPUP_guild_toast_skin_alert.TYPE.GUILD_OPEN : POPUP_guild_toast_skin_alert.TYPE.GUILD_CREATE;
 			PlayerPrefs.SetInt(PlayerPrefsKey.GUILD_SKIN_ALERT_SHOWN, 1);
 		}
 

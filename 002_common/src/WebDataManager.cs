@@ -254,7 +254,7 @@ public class WebDataManager : MonoBehaviour
     /// <summary>
     /// Returns null when no entry matches both the image type and the product id.
     /// </summary>
-    public MISC_DISPLAY_IMAGE_INFO GetDisplayImageInfo(WebDataManager.ImageType imageType, int productId)
+    public MISC_DISPLAY_IMAGE_INFO GetDisplayImageInfo(WebDataManager.ImageType imageType, int productId = 1)
     {
         return _lstMiscDisplayImageInfo.Find(x => x.infoType == (int)imageType && x.productId == productId);
     }

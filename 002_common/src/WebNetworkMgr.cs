@@ -49,7 +49,7 @@ public class WebNetworkMgr : MonoBehaviour
 		}
 	}
 
-	public void SendGetUserLadderGroupRankInfo(Action<PacketWrapper> finishCb, long accountSeq, bool isLock)
+	public void SendGetUserLadderGroupRankInfo(Action<PacketWrapper> finishCb, long accountSeq, bool isLock = true)
 	{
 		SendGetUserLadderGroupRankInfoPacket sendPacket = new SendGetUserLadderGroupRankInfoPacket();
 		sendPacket.userKey = accountSeq;
@@ -85,7 +85,7 @@ public class WebNetworkMgr : MonoBehaviour
 		instance.SendPostWeb(packetWrapper, isLock);
 	}
 
-	public void SendGetLadderGroupRankList(Action<PacketWrapper> finishCb, int grade, int group, bool isLock)
+	public void SendGetLadderGroupRankList(Action<PacketWrapper> finishCb, int grade, int group, bool isLock = true)
 	{
 		SendGetLadderGroupRankListPacket sendPacket = new SendGetLadderGroupRankListPacket();
 		sendPacket.ladderGrade = grade;
@@ -106,7 +106,7 @@ public class WebNetworkMgr : MonoBehaviour
 		instance.SendPostWeb(packetWrapper, isLock);
 	}
 
-	public void SendGetMyAssetRankInfo(Action<PacketWrapper> finishCb, long seq, bool isLock)
+	public void SendGetMyAssetRankInfo(Action<PacketWrapper> finishCb, long seq, bool isLock = true)
 	{
 		SendGetMyAssetRankInfoPacket sendPacket = new SendGetMyAssetRankInfoPacket();
 		sendPacket.userKey = seq;
@@ -126,7 +126,7 @@ public class WebNetworkMgr : MonoBehaviour
 		instance.SendPostWeb(packetWrapper, isLock);
 	}
 
-	public void GetAssetRankList(Action<PacketWrapper> finishCb, bool isLock)
+	public void GetAssetRankList(Action<PacketWrapper> finishCb, bool isLock = true)
 	{
 		SendGetAssetRankListPacket sendPacket = new SendGetAssetRankListPacket();
 		sendPacket.minRank = 1;
@@ -2000,7 +2000,7 @@ public class WebNetworkMgr : MonoBehaviour
 		instance.SendPostWeb(packetWrapper, isLock);
 	}
 
-	public void SendMiscGoodsRatingUserPointList(Action<PacketWrapper> finishCb, bool isLock)
+	public void SendMiscGoodsRatingUserPointList(Action<PacketWrapper> finishCb, bool isLock = true)
 	{
 		PacketSendMiscGoodsRatingUserPointList sendPacket = new PacketSendMiscGoodsRatingUserPointList();
 		sendPacket.userKey = GameGlobal.Instance()._account_Seq;
@@ -2144,7 +2144,7 @@ public class WebNetworkMgr : MonoBehaviour
 		instance.SendPostWeb(packetWrapper, isLock);
 	}
 
-	public void SendVerifiedEmail(Action<PacketWrapper> finishCb, bool isLock)
+	public void SendVerifiedEmail(Action<PacketWrapper> finishCb = null, bool isLock = false)
 	{
 		PacketSendVerifiedEmail sendPacket = new PacketSendVerifiedEmail();
 		sendPacket.userKey = GameGlobal.Instance()._account_Seq;
@@ -2190,7 +2190,7 @@ public class WebNetworkMgr : MonoBehaviour
 		instance.SendPostWeb(packetWrapper, true);
 	}
 
-	public void SendMiscGetItemProbabilityInfo(Action<PacketWrapper> finishCb, int itemType, int itemTypeID, long itemCount, bool isLock)
+	public void SendMiscGetItemProbabilityInfo(Action<PacketWrapper> finishCb, int itemType, int itemTypeID, long itemCount = 10, bool isLock = true)
 	{
 		PacketSendMiscGetItemProbabilityInfo sendPacket = new PacketSendMiscGetItemProbabilityInfo();
 		sendPacket.itemType = itemType;

@@ -26,6 +26,12 @@ public class alert_control : MonoBehaviour
 	private string			_prevSharedStatus	= string.Empty;
 
 	public GameObject[] CurAlerts { get { return _curAlerts; } }
+
+	// Slots of _curAlerts: the movable toll alerts of a block use the second slot.
+	public enum AlertType
+	{
+		AT_MOVABLE_TOLLS = 1,
+	}
 	
 	public void Init(ingame_main main, string mountName)
 	{

@@ -1145,8 +1145,8 @@ public class block_control : MonoBehaviour
 
 			pl.PrisonCheckCount = 0;
 
-			// The dice toll UI is shown again only during the ready phase.
-			if (_control.CurTurnPhase == ingame_main.TurnPhase.ETP_READY)
+			// The dice toll UI is shown again only during the before-skill phase, before the roll.
+			if (_control.CurTurnPhase == ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE)
 			{
 				_control.ShowBlockTollUIByDice(true);
 			}

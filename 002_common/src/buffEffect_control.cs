@@ -17,6 +17,12 @@ public class buffEffect_control : MonoBehaviour
     GameObject[] _curBuffEffect = new GameObject[4];
     public GameObject[] CurBuffEffect { get { return _curBuffEffect; } }
 
+    // Slots of _curBuffEffect: the charm and grave special effects run in slot 2 (ingame_main.16.cs).
+    public enum EFFECT_TYPE
+    {
+        ACTIVE_ANIMATION = 2,
+    }
+
     /// <summary>
     /// Sub-effects per slot index; they are hidden, never destroyed, so they can be found by name
     /// and reused.

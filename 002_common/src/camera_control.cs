@@ -164,7 +164,7 @@ public class camera_control : MonoBehaviour
 	}
 	
 	// 줌아웃
-	public IEnumerator ZommOut(float time)
+	public IEnumerator ZommOut(float time = 0.0f)
 	{
 		yield return StartCoroutine(ProcessZoom(_camOriginPos, _camOriginSize, time));
 	}

@@ -170,7 +170,7 @@ public class dice_control : MonoBehaviour {
 		if (bIs == false) {
 			bool activeButton = true;
 
-			if (_main.CurTurnPhase == ingame_main.TURN_PHASE.NONE) {
+			if (_main.CurTurnPhase == ingame_main.TURN_PHASE.BEFORE_SKILL_PHASE) {
 
 				if (_main.IsAutoPlay == false && _main.IsOwnerTurn ()) {
 

@@ -254,7 +254,7 @@ public class direction_player : MonoBehaviour {
 			}
 			else
 			{
-				if (causeType == (int)SKILL_TYPE.SKT_WIND_RUN)
+				if (causeType == (int)SKILL_TYPE.ST_WIND_RUN)
 				{
 					// Wind run takes the By() branch only when the current block and the start
 					// block are both good or both bad.

@@ -1041,7 +1041,7 @@ public class direction_tutorial : MonoBehaviour
 			{
 				for (int i = 0; i < phase._endTriggerList.Count; ++i)
 				{
-					if (phase._endTriggerList[i].type == TUTORIAL_PHASE_END_TRIGGER_TYPE.TIME)
+					if (phase._endTriggerList[i].type == TUTORIAL_PHASE_END_TRIGGER_TYPE.TIME_END)
 					{
 						float endTime = Convert.ToSingle(phase._endTriggerList[i]._argList[0]);
 						StartCoroutine(CheckTimeEndTrigger(endTime));

@@ -30,7 +30,7 @@ public class ingame_chat : MonoBehaviour {
         if (_guiChat == null)
         {
             GameObject playerChatPrefab = ResourceManager.Load("Prefab/COMMON_CHAT") as GameObject;
-            GameObject playerChatObj = ResourceManager.Instantiate<GameObject>(playerChatPrefab, transform);
+            GameObject playerChatObj = ResourceManager.Instantiate(playerChatPrefab, transform);
             _guiChat = playerChatObj.AddComponent<GUIChat>();
         }
 

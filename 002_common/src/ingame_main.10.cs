@@ -23,7 +23,7 @@ public partial class ingame_main : MonoBehaviour
         {
             // On colour chain maps the alert's toll text shows the colour chain bonus value from
             // the map colour table.
-            if (MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.COLOR_CHAIN)
+            if (MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_COLORFUL)
             {
                 GameObject goRoot = GetBlockAlert(blockID).OnShowAlert("INGAME_ALERT_COLOR_MONOPOLY");
                 MojitoLocalize tollLocalize = util.GetComponent<MojitoLocalize>(goRoot, "text_toll");
@@ -552,7 +552,7 @@ public partial class ingame_main : MonoBehaviour
             GameObject go = null;
             // The toll bonus map shows its grade in "TollBonusInfo", and every other map ability
             // uses "mystery_info".
-            if (MapLogicInfo.mapAbilityID == (int)Define.MAP_ABILITY_TYPE.TOLL_BONUS)
+            if (MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.TOLL_BONUS)
             {
                 go = util.FindChildRecursive(_hudMainUI[idx].transform, "TollBonusInfo", true).gameObject;
             }
@@ -615,7 +615,7 @@ public partial class ingame_main : MonoBehaviour
             if (goEmoticonBalloon.activeSelf == true)
                 yield break;
         }
-        else if (eType < EMOTION_TYPE.ET_EMOJI_EMOTICON_CLAP || EMOTION_TYPE.ET_EMOJI_THREEHUNDRED < eType)
+        else if (eType < EMOTION_TYPE.ET_IMOTICON_START || EMOTION_TYPE.ET_IMOTICON_END < eType)
         {
             EMOTION_INFO info = DataManager.instance.GetCharacterEmotionInfo(gp.EquipInfo.character.iteminfo_char_ID, eType);
             if (info == null)
@@ -640,7 +640,7 @@ public partial class ingame_main : MonoBehaviour
 
         goEmoticonBalloon.SetActive(true);
 
-        if (EMOTION_TYPE.ET_EMOJI_EMOTICON_CLAP <= eType && eType <= EMOTION_TYPE.ET_EMOJI_THREEHUNDRED)
+        if (EMOTION_TYPE.ET_IMOTICON_START <= eType && eType <= EMOTION_TYPE.ET_IMOTICON_END)
         {
             // Emoji types pick their own clip, with the type number padded to two digits. Type 5
             // plays "ingame_hud_emoticon_balloon_05".

@@ -196,7 +196,7 @@ public partial class ingame_main : MonoBehaviour
   }
 
   // 게임 시작시 아이템 적용.
-  public IEnumerator ShowStartItemAlert(GamePlayer gp, int itemIdx, int value)
+  public IEnumerator ShowStartItemAlert(GamePlayer gp, int itemIdx, int value = 0)
   {
     // Item 0 and any index without a case fall back to the start-money alert and the item_alert002
     // text.

@@ -352,6 +352,15 @@ public partial class ingame_main : MonoBehaviour
             return _next;
         }
 
+        /// <summary>
+        /// The next block inside the same area: the branch link, as direction_player takes By() for
+        /// a wind run. Null where the block has no branch, and callers then take Next().
+        /// </summary>
+        public Block NextByArea()
+        {
+            return _by;
+        }
+
         public Block Prev()
         {
             return _prev;

@@ -123,4 +123,117 @@ public partial class ingame_main : MonoBehaviour
 		// The bank, an unknown id and a bankrupt player all count as no player here.
 		return x == -1L || GetPlayer(x) == null || (GetPlayer(x) != null && GetPlayer(x).Bankruptcy == To_Continue);
 	}
+
+	// 실제 돈을 이전한다. NetworkLoop runs it for GC_MOVE_MONEY at once or as a block action.
+	// 은행 -> 플레이어, 플레이어 -> 은행, 플레이어 간에 돈이 이전 된다.
+	private void ProcessMoveMoney(PACKET_GAME_BASE packet) {
+		var p = packet as P_GC_MOVE_MONEY;
+
+		// 무적이 발동했을때..
+		// Ids of zero or more, or of -10 or less, are players; -1 is the bank and -2 the money box.
+		if( (0 <= p.fromId) || (p.fromId <= -10) ) {
+			Player fromPlayer = GetPlayers()[ p.fromId ];
+			if (fromPlayer.GetBuffInfo().buffType == BUFF_TYPE.BFT_UNBEATABLE) {
+				StartCoroutine( GetPlayInfo(p.fromId).BuffEffectControl.StartBuffEffect("eff_goods_JOYDefence") );
+			}
+		}
+
+		if( ((0 <= p.fromId) || (p.fromId <= -10)) && ((0 <= p.toId) || (p.toId <= -10)) ) {
+			Player toPlayer = GetPlayers()[ p.toId ];
+
+			if (p.fromId == p.toId) {
+				// Equal from and to ids mean the money comes from the player's own joy.
+				toPlayer.GetMoneyFromJoy(p.toBeforeMoney, p.amount);
+			} else {
+				Player fromPlayer = GetPlayers()[ p.fromId ];
+				if ( p.fromJoy ) {
+					fromPlayer.UpdateJoyMoveMoney(toPlayer, p.fromBeforeMoney, p.toBeforeMoney, p.amount);
+				} else {
+					fromPlayer.MoveMoney(toPlayer, p.fromBeforeMoney, p.toBeforeMoney, p.amount);
+				}
+			}
+		} else if (p.fromId == -1) {
+			Player toPlayer = GetPlayers()[ p.toId ];
+			toPlayer.GetMoneyFromBank(p.toBeforeMoney, p.amount);
+		} else if (p.toId == -2) {
+			Player fromPlayer = GetPlayers()[ p.fromId ];
+			fromPlayer.SendMoneyToMoneyBox(p.fromBeforeMoney, -p.amount);
+		}
+	}
+
+	// 게임내 시작 지점 효과 (MABT_STACK_BUFF of GC_SHOW_POPUP, run as a block action on the start block)
+	private void OnStackBuffBlockAction(PACKET_GAME_BASE packet, MAP_ABILITY_INFO abilityInfo) {
+		P_GC_SHOW_POPUP p = packet as P_GC_SHOW_POPUP;
+
+		int current = p.arg2;
+
+		// Solo play reads conditionValue1 and team play reads conditionValue2 as the number of
+		// crystal tiers.
+		int count = abilityInfo.conditionValue1;
+
+		if (PlayTypeHelper.Instance().IsPlayTypeTeam((Define.PLAY_TYPE)(GameGlobal.Instance().RoomInfo.playType))) {
+			count = abilityInfo.conditionValue2;
+		}
+
+		GameObject startObj = GetRegion(Block.Type.BT_START);
+		if (null != startObj) {
+			GameObject effectObj = util.Find(startObj, "block_ani/eff_icecity_start");
+			if (null != effectObj) {
+				StartCoroutine(util.DelayDeactiveByEffectAlive(effectObj, false));
+			}
+
+			// The climax effect shows only on the last tier.
+			GameObject climaxObj = util.Find(startObj, "block_ani/eff_icecrystal_climax");
+			if (null != climaxObj) {
+				if( current == count - 1 ) {
+					climaxObj.SetActive(true);
+				}else{
+					climaxObj.SetActive(false);
+				}
+			}
+		}
+
+		// 남극의 얼음 수정구
+		Animation crystalAni = util.GetComponent<Animation>(_goBuffCrystal, "ani");
+		if( p.arg3 > 0 ) {
+			// arg3 holds milliseconds.
+			double remainTime = p.arg3 / 1000d;
+
+			Dictionary<string, string> toast_param = new Dictionary<string, string>();
+			toast_param.Add("title", StringManager.Instance().GetString("icecity_map_name_1"));
+			toast_param.Add("desc", string.Format(StringManager.Instance().GetString("icecity_map_ability_1"), remainTime));
+			StartCoroutine( coShowCommonToast(toast_param, 2.0f) );
+
+			System.Action<Animation> func2 = f => {
+				_isFinishCrystalAnimation = true;
+				StartCoroutine( ResetCrystal() );
+			};
+
+			_isFinishCrystalAnimation = false;
+
+			StartCoroutine( util.ProgressivePlayAnimation(crystalAni, new string[] { string.Format("anim_icecity_crystal_tier{0}", (current)) } , func2) );
+		} else {
+			crystalAni.Play( string.Format("anim_icecity_crystal_tier{0}", (current) ) );
+
+			crystalAni.PlayQueued( string.Format("anim_icecity_crystal_idle_tier{0}", (current) ), QueueMode.CompleteOthers);
+		}
+	}
+
+	// 능력 획득 연출: ability 28 (ABILITY_TAKE_DROP_ITEM) takes the drop item of block arg when the block action fires.
+	private void OnInvokeAbilityBlockAction(PACKET_GAME_BASE packet, P_GC_INVOKE_ABILITY invokeAbility) {
+		StartCoroutine( CheckDropItemAtArriveBlock(invokeAbility.targetPlayerID, invokeAbility.arg) );
+
+		GetCharAlert(invokeAbility.playerID).OnShowItemAlert ("INGAME_ALERT_ITEM_STATUS_Ability_" + invokeAbility.abilityType.ToString());
+	}
+
+	/// <summary>
+	/// Picks the map ability that runs on the first skill card draw.
+	/// </summary>
+	private static bool IsSkillDrawMapAbility(MAP_ABILITY_INFO x) {
+		return x.conditionType == (int)MAP_ABILTIY_CONDITION_TYPE.MACT_FIRST_SKILL_DRAW;
+	}
+
+	private static bool IsTakeSkillCardArg(string arg, P_GC_TAKE_SKILLCARD p) {
+		return arg == p.skillID.ToString();
+	}
 }

@@ -12,7 +12,7 @@ using UnityEngine;
 		/// betting fees, colour monopoly and guides, and finally the story-mode script. The caller
 		/// must run it with StartCoroutine, because some branches wait several frames.
 		/// </summary>
-		public IEnumerator AddBuffToBlock(int blockID, BUFF_INFO info, int causeType, bool isModify = false, double additionalData = 0.0)
+		public IEnumerator AddBuffToBlock(int blockID, BUFF_INFO info, int causeType = -1, bool isModify = false, double additionalData = 0.0)
 		{
 			ingame_main.Block block = this.GetBlock(blockID);
 			GameObject regionGO = this.GetRegion(blockID);

@@ -91,7 +91,7 @@ public partial class ingame_main : MonoBehaviour
             toGP.EnlargeBuffUI();
             StartCoroutine(buffEff.StartBuffEffect("eff_skill_Robbery_3", 0, true));
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_SET_NEW_STRONGPOINT)
+        else if (p.causeType == (int)SKILL_TYPE.ST_SET_NEW_STRONG_POINT)
         {
             // 임시 건물 설치 완료
             StartCoroutine(buffEff.StartBuffEffect("eff_skill_SetNewStrongPoint_2", 1, true));
@@ -104,40 +104,40 @@ public partial class ingame_main : MonoBehaviour
             // applied to that instance.
             ApplyTeamColor(buffEff.CurBuffEffect[1], colorIndex);
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_REMOTELY_CONQUEST)
+        else if (p.causeType == (int)SKILL_TYPE.ST_REMOTELY_CONQUEST)
         {
             // 원격 지배
             StartCoroutine(buffEff.StartBuffEffect("eff_skill_RemotelyConquest_3", 1, true));
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_EMERGENCE_PIRATE_KING)
+        else if (p.causeType == (int)SKILL_TYPE.ST_EMERGENCE_PIRATE_KING)
         {
             yield return StartCoroutine(buffEff.StartBuffEffect("eff_skill_EmergencePirateKing_2", 0, true));
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_LETS_TRAVEL)
+        else if (p.causeType == (int)SKILL_TYPE.ST_LETS_TRAVEL)
         {
             StartCoroutine(toGP.BuffEffectControl.StartBuffEffect("eff_skill_LetsTravel", 0, true));
             yield return StartCoroutine(buffEff.StartBuffEffect("eff_skill_target_block", 0, true));
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_LUCK_FOR_ALL)
+        else if (p.causeType == (int)SKILL_TYPE.ST_LUCK_OF_ALL)
         {
             StartCoroutine(buffEff.StartBuffEffect("eff_skill_LuckforAll", 0, true));
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_CITY_CONQUEST)
+        else if (p.causeType == (int)SKILL_TYPE.ST_CITY_CONQUEST)
         {
             StartCoroutine(buffEff.StartBuffEffect("eff_skill_City_Conquest", 0, true));
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_ALL_KILL)
+        else if (p.causeType == (int)SKILL_TYPE.ST_ALL_KILL)
         {
             StartCoroutine(buffEff.StartBuffEffect("eff_skill_AllKill", 0, true));
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_INTERCEPT)      
+        else if (p.causeType == (int)SKILL_TYPE.ST_INTERCEPT)      
         {
             StartCoroutine(buffEff.StartBuffEffect("eff_skill_Intercept_1", 0, false));
             // The intercept effect is not awaited, so a fixed half-second pause gives it time to
             // show before the ownership animation.
             yield return new WaitForSeconds(0.5f);
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_REVENGE)
+        else if (p.causeType == (int)SKILL_TYPE.ST_REVENGE)
         {
             yield return StartCoroutine(buffEff.StartBuffEffect("eff_skill_Revenge", 0, true));
         }
@@ -145,14 +145,14 @@ public partial class ingame_main : MonoBehaviour
         {
             yield return StartCoroutine(buffEff.StartBuffEffect("eff_skill_target_block", 0, true));
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_BLOOD_SUCKING)
+        else if (p.causeType == (int)SKILL_TYPE.ST_BLOOD_SUCKING)
         {
             // Stores the target tile so later blood-sucking steps can find it. The second
             // blood-sucking effect plays after the grade handling below.
             _bloodSuckingSkillTargetID = p.blockID;
             yield return StartCoroutine(buffEff.StartBuffEffect("eff_skill_BloodSucking_1", 0, true));
         }
-        else if (p.causeType == (int)BUFF_TYPE.BFT_PUBLIC_EXECUTION)
+        else if (p.causeType == (int)SKILL_TYPE.ST_PUBLIC_EXECUTION)
         {
             StartCoroutine(buffEff.StartBuffEffect("eff_skill_PublicExecution", 0, true));
         }
@@ -208,7 +208,7 @@ public partial class ingame_main : MonoBehaviour
             ShowCharmActiveToast((int)CHARM_BUFF_REASON.AUTO_BUILDING_UPGRADE);
             yield return StartCoroutine(buffEff.StartBuffEffect("eff_skill_target_block", 0, true));
         }
-        else if (p.causeType == (int)DICE_CONTROL_BUFF_TIMING.CRITICAL_HIT)
+        else if (p.causeType == (int)SKILL_TYPE.ST_CRITICAL_HIT)
         {
             StartCoroutine(buffEff.StartBuffEffect("eff_skill_critical_hit_1", 0, true));
         }
@@ -311,7 +311,7 @@ public partial class ingame_main : MonoBehaviour
             // 타인의 땅..(인수)
             else if (fromOwner != playerID) 
             {
-                if (p.causeType == (int)BUFF_TYPE.BFT_INTERCEPT)  // 가로채우
+                if (p.causeType == (int)SKILL_TYPE.ST_INTERCEPT)  // 가로채우
                 {
                     StartCoroutine(buffEff.StartBuffEffect("eff_skill_Intercept_1", 0, false));
                     var ps = buffEff.CurBuffEffect[0].transform.Find("smoke").gameObject.GetComponent<ParticleSystem>();
@@ -374,18 +374,18 @@ public partial class ingame_main : MonoBehaviour
                 );
 
 
-                if (p.causeType == (int)BUFF_TYPE.BFT_INTERCEPT)    // 가로채우
+                if (p.causeType == (int)SKILL_TYPE.ST_INTERCEPT)    // 가로채우
                 {
                     // Clears the intercept effect started for this takeover once the transfer
                     // animation ends.
                     buffEff.ClearBuffEffect(0);
                 }
             }
-            else if(p.causeType == (int)BUFF_TYPE.BFT_INTERCEPT)    // 가로채우
+            else if(p.causeType == (int)SKILL_TYPE.ST_INTERCEPT)    // 가로채우
             {
                 StartCoroutine(buffEff.StartBuffEffect("eff_skill_Intercept_2", 0, true));
             }
-            else if (p.causeType == (int)BUFF_TYPE.BFT_LUCK_FOR_ALL)
+            else if (p.causeType == (int)SKILL_TYPE.ST_LUCK_OF_ALL)
             {
                 // Luck for all keeps the grade that was there before the owner is cleared, since
                 // clearing may reset it.
@@ -431,7 +431,7 @@ public partial class ingame_main : MonoBehaviour
             }
         }
 
-        if(p.causeType == (int)BUFF_TYPE.BFT_BLOOD_SUCKING)
+        if(p.causeType == (int)SKILL_TYPE.ST_BLOOD_SUCKING)
             yield return StartCoroutine(buffEff.StartBuffEffect("eff_skill_BloodSucking_2", 0, true));
 
         // Redraws the dice toll preview by hiding and showing it, so the tolls reflect the new

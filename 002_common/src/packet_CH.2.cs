@@ -5,43 +5,6 @@ using System.IO;
 //------------------------------------------------------------------------------------------------
 // CHAT SERVER <=> HALL SERVER
 //------------------------------------------------------------------------------------------------
-/// <summary>CHAT SERVER <=> HALL SERVER 패킷버전</summary>
-public class Packet_CH
-{
-	/// <summary>
-	/// Wire protocol version for the chat link, sent in every chat and guild login. The receiving
-	/// side has to expect the same value, so a layout change in any CH packet goes with a bump
-	/// here.
-	/// </summary>
-	public const int PACKET_VERSION_CH = 11;
-
-	//### CONSTRUCTOR
-	public Packet_CH() {}
-
-	//### PACKET_CH_TYPE
-	public enum PACKET_CH : int
-	{
-		/// <summary>
-		/// Type codes share the 30000 block; values must not be derived from position.
-		/// </summary>
-		CH_PONG						= 30000,
-		CH_LOGIN					= 30001,
-		CH_JOIN_ROOM				= 30002,
-		CH_LEAVE_ROOM				= 30003,
-
-		CH_CHAT						= 30004,
-		CH_USER_MEGAPHONE			= 30005,
-
-		CH_GUILD_LOGIN				= 30006,
-		CH_GUILD_JOIN_ROOM			= 30007,
-		CH_GUILD_LEAVE_ROOM			= 30008,
-		CH_GUILD_CHAT				= 30009,
-		CH_GUILD_CHAT_AUG			= 30010,
-		CH_CHAT_AUG					= 30011,
-		
-		CH_USER_INFO_CHANGED		= 30012,
-	};
-}
 
 
 // CH_LOGIN

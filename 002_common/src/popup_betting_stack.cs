@@ -185,7 +185,7 @@ public class popup_betting_stack : popup_base
 
                     Transform targetTrans = util.FindChildRecursive(this.gameObject.transform, "HUD_01_position");
 
-                    yield return StartCoroutine(gPlayer.MovePlayerHUD(targetTrans.position, targetTrans.localScale));
+                    yield return StartCoroutine(gPlayer.MovePlayerHUD(targetTrans.position, targetTrans.localScale, 0.1f));
                     StartCoroutine(util.WaitAnimation(gPlayer.HUD.GetComponent<Animation>(), "ingame_hud_bottom_move_joy_in"));
                 }
                 else
@@ -194,7 +194,7 @@ public class popup_betting_stack : popup_base
 
                     yield return StartCoroutine(util.WaitAnimation(gPlayer.HUD.GetComponent<Animation>(), "ingame_hud_bottom_move_joy_out"));
 
-                    StartCoroutine(gPlayer.MovePlayerHUD(gPlayer.HUDOriginPos, new Vector3(1, 1, 1)));
+                    StartCoroutine(gPlayer.MovePlayerHUD(gPlayer.HUDOriginPos, new Vector3(1, 1, 1), 0.1f));
                 }
             }
         }

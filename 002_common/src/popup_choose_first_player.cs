@@ -16,7 +16,7 @@ public class popup_choose_first_player : MonoBehaviour {
 	{
 		// In team guild matches the slots are fixed by team: red puts the local player in 1 and
 		// the partner in 4, blue uses 2 and 3. The remaining slots go to enemies.
-		if( PlayTypeHelper.Instance().IsGuildMatch(GameGlobal.Instance().RoomInfo.playType) && PlayTypeHelper.Instance().IsPlayTypeTeam(GameGlobal.Instance().RoomInfo.playType) )
+		if( PlayTypeHelper.Instance().IsGuildMatch((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType) && PlayTypeHelper.Instance().IsPlayTypeTeam((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType) )
 		{
 			GamePlayer currentPlayer =_main.GetPlayInfo(_main.CurrentMyPlayerID);
 
@@ -94,8 +94,8 @@ public class popup_choose_first_player : MonoBehaviour {
 
 		bool isHotTimeOpen = DataManager.instance.IsActiveHotTime();
 		if( goHotTimeAlert != null && isHotTimeOpen && !GameGlobal.Instance().isObserverMode &&
-		   !PlayTypeHelper.Instance().IsPlayTournamentMode( GameGlobal.Instance().RoomInfo.playType) &&
-		   !PlayTypeHelper.Instance().IsPlayLeagueTournamentMode( GameGlobal.Instance().RoomInfo.playType) )
+		   !PlayTypeHelper.Instance().IsPlayTournamentMode((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType) &&
+		   !PlayTypeHelper.Instance().IsPlayLeagueTournamentMode((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType) )
 		{
 			List<HOTTIME_SETTING> settingList = DataManager.instance._hottime_Setting_list;
 			foreach( HOTTIME_SETTING setting  in settingList )
@@ -168,7 +168,7 @@ public class popup_choose_first_player : MonoBehaviour {
 						userPicTargetScript.SetArrow(true,reverseUserImage,p.UserInfo.sex);
 					}
 					
-					if(PlayTypeHelper.Instance().IsGuildMatch( GameGlobal.Instance().RoomInfo.playType))
+					if(PlayTypeHelper.Instance().IsGuildMatch((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
 					{
 						Transform trBalloonMe = util.FindChildRecursive(goHUD.transform, "balloon_me", true);
 						if(trBalloonMe != null) { trBalloonMe.gameObject.SetActive(true); }
@@ -185,8 +185,8 @@ public class popup_choose_first_player : MonoBehaviour {
 						SHOP_INFO info = DataManager.instance.GetChannelTicketShopInfo( GameGlobal.Instance().currentGradeType );
 						if(info != null)
 						{
-							string texturePath = String.Format("Sprite{0}", info.displayResource );
-							UtilForNGUI.SetTexture2( util.GetComponent<UITexture>(ticketHUD, "box/ticket", false), texturePath);
+							string ticketTexturePath = String.Format("Sprite{0}", info.displayResource );
+							UtilForNGUI.SetTexture2( util.GetComponent<UITexture>(ticketHUD, "box/ticket", false), ticketTexturePath);
 						}
 					}
 				}
@@ -242,10 +242,10 @@ public class popup_choose_first_player : MonoBehaviour {
 					nickNameLabel.text = p.NickName();
 				}
 
-				if(PlayTypeHelper.Instance().IsGuildMatch( GameGlobal.Instance().RoomInfo.playType))
+				if(PlayTypeHelper.Instance().IsGuildMatch((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
 				{
 					UILabel teamLabel = null;
-					if(PlayTypeHelper.Instance().IsPlayTypeTeam( GameGlobal.Instance().RoomInfo.playType ))
+					if(PlayTypeHelper.Instance().IsPlayTypeTeam((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
 					{
 						if(p.TeamType == Define.TEAM_TYPE.TEAM_RED)
 							teamLabel = util.Find(gameObject, "red/red_back/red_team_text", false).GetComponent<UILabel>();
@@ -311,7 +311,7 @@ public class popup_choose_first_player : MonoBehaviour {
 
 				// Name bar and frame colours are chosen by SlotIndex, from the normal or team
 				// palette depending on play type.
-				if(!PlayTypeHelper.Instance().IsPlayTypeTeam( GameGlobal.Instance().RoomInfo.playType ))
+				if(!PlayTypeHelper.Instance().IsPlayTypeTeam((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
 				{
 					//player name color change
 					util.FindChildRecursive(goHUD.transform, "img_name_bar", false).gameObject.GetComponent<UISprite>().spriteName = string.Format("ingame_img_player_name_{0}" , util.NormalColorName[p.SlotIndex]);
@@ -352,7 +352,7 @@ public class popup_choose_first_player : MonoBehaviour {
 					util.FindChildRecursive(goCardNum.transform, "text_num", false).gameObject.GetComponent<UILabel>().text = p.OrderNum.ToString();
 
 					bool isShowBalloonItem = false;
-					if(PlayTypeHelper.Instance().IsPlayType1vs1( GameGlobal.Instance().RoomInfo.playType ))
+					if(PlayTypeHelper.Instance().IsPlayType1vs1((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
 					{
 						isShowBalloonItem = (1 < p.OrderNum);
 					}
@@ -408,9 +408,9 @@ public class popup_choose_first_player : MonoBehaviour {
 		SoundManager.instance.Play(new SoundInfo( ){ isBGM = false, soundName = "Sound/FX_READY" });
 
 
-		if(PlayTypeHelper.Instance().IsGuildMatch( GameGlobal.Instance().RoomInfo.playType))
+		if(PlayTypeHelper.Instance().IsGuildMatch((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
 		{
-			if(PlayTypeHelper.Instance().IsPlayTypeTeam( GameGlobal.Instance().RoomInfo.playType))
+			if(PlayTypeHelper.Instance().IsPlayTypeTeam((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
 			{
 				yield return StartCoroutine( util.WaitAnimation(this.gameObject.GetComponent<Animation>(), "ingame_popup_choose_first_player_guild") );
 			}

@@ -50,7 +50,7 @@ public class popup_guide_color : popup_base
         Close(null);
     }
 
-    public void Close(GameObject go)
+    public void Close(GameObject go = null)
     {
         StartCoroutine("Co_Close");
     }

@@ -104,7 +104,7 @@ public class popup_player_info : popup_base
             trigger = _goGoodsSlot[i].AddComponent<UIEventTrigger>();
             EventDelegate ed = new EventDelegate();
             ed.Set(this, "ToggleGoodsSlot");
-            ed.parameters[0] = util.MakeParameter((System.Object)_goGoodsSlot[i], typeof(GameObject));
+            ed.parameters[0] = util.MakeParameter((UnityEngine.Object)_goGoodsSlot[i], typeof(GameObject));
             trigger.onClick.Add(ed);
 
             _goGoodsInfo[i] = util.Find(this.gameObject, string.Format("goods_slot/goods_slot/slot_0{0}_info", i + 1), false);
@@ -870,7 +870,7 @@ public class popup_player_info : popup_base
                         else
                         {
                             // 이벤트 확률 획득
-                            int iEventProb = DataManager.instance.GetDiceEventStatBuff(userItemDice.iteminfo_dice_ID, userItemDice.enchant_value + 1, GameGlobal.Instance().RoomInfo.roomStartTime);
+                            int iEventProb = DataManager.instance.GetDiceEventStatBuff(userItemDice.iteminfo_dice_ID, (int)userItemDice.enchant_value + 1, GameGlobal.Instance().RoomInfo.roomStartTime);
 
                             // 쿱 길드버프 (길드버프는 같은 길드원이 있어야함)
                             if (_curGamePlayer.UserInfo.accountSeq > -1 && _curGamePlayer.GuildSeq > 0)

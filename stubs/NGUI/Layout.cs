@@ -407,6 +407,12 @@ public class UIDragDropItem : MonoBehaviour
 	public Restriction restriction = Restriction.None;
 	public bool cloneOnDrag;
 	public float pressAndHoldDelay = 1f;
+	/// <summary>Off, the item starts no drag at all.</summary>
+	public bool interactable = true;
+	/// <summary>Off, a press-and-hold item starts no drag; a press only clicks it.</summary>
+	public bool _UsePressToDrag = true;
+	/// <summary>Weight on the sideways part of each drag move of the dragged item.</summary>
+	public float _DeltaWeightX = 1f;
 
 	protected Transform mTrans;
 	protected Transform mParent;
@@ -436,8 +442,8 @@ public class UIDragDropItem : MonoBehaviour
 
 	void OnDragStart()
 	{
-		if (!enabled || mDragging) return;
-		if (restriction == Restriction.PressAndHold && Time.realtimeSinceStartup - mPressTime < pressAndHoldDelay) return;
+		if (!enabled || !interactable || mDragging) return;
+		if (restriction == Restriction.PressAndHold && (!_UsePressToDrag || Time.realtimeSinceStartup - mPressTime < pressAndHoldDelay)) return;
 		if (cloneOnDrag)
 		{
 			GameObject clone = NGUITools.AddChild(transform.parent.gameObject, gameObject);
@@ -463,7 +469,7 @@ public class UIDragDropItem : MonoBehaviour
 		if (!mDragging) return;
 		if (restriction == Restriction.Horizontal) delta.y = 0f;
 		else if (restriction == Restriction.Vertical) delta.x = 0f;
-		mTrans.localPosition += new Vector3(delta.x, delta.y, 0f);
+		mTrans.localPosition += new Vector3(delta.x * _DeltaWeightX, delta.y, 0f);
 	}
 
 	void OnDragEnd()

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -28,24 +27,13 @@ namespace UnityEngine
 		public static void Log(object message) { Write(LogType.Log, message, s_Stack); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message, s_Stack); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Write(LogType.Error, message, s_Stack); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-		public static void LogException(Exception exception)
+		// The engine logs what its calls into the game throw.
+		internal static void LogException(Exception exception)
 		{
 			Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, () => exception.StackTrace ?? "");
 		}
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", s_Stack); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, s_Stack); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void Break() { }
-		public static bool isDebugBuild { get { return true; } }
 	}
 
 	public static class StackTraceUtility
@@ -65,25 +53,17 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
-	}
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
 
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
-		public static event LogCallback logMessageReceivedThreaded;
 		internal static void RaiseLog(string condition, Func<string> stackTrace, LogType type)
 		{
-			if (logMessageReceived == null && logMessageReceivedThreaded == null) return;
-			string stack = stackTrace();
-			logMessageReceived?.Invoke(condition, stack, type);
-			logMessageReceivedThreaded?.Invoke(condition, stack, type);
+			if (logMessageReceived != null) logMessageReceived(condition, stackTrace(), type);
 		}
 
 		static string s_PersistentDataPath;
@@ -95,19 +75,12 @@ namespace UnityEngine
 		}
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		// The host may set the platform and version the game sees.
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static string version { get; set; } = "1.0";
-		public static string identifier { get; set; } = "";
-		public static string productName { get; set; } = "";
-		public static string unityVersion { get { return "stand-in"; } }
-		public static string systemLanguage { get { return CultureInfo.CurrentCulture.EnglishName; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 		// Set once the game or the host quits; the host stops running frames then.
@@ -138,25 +111,18 @@ namespace UnityEngine
 			Values[key] = JsonSerializer.SerializeToElement(v);
 			Save();
 		}
-		public static void Save()
+		static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
 		}
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			JsonElement e;
 			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number && e.TryGetInt32(out int v) ? v : defaultValue;
-		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			JsonElement e;
-			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
 		}
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue)
@@ -172,8 +138,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] m_Bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public byte[] bytes { get { return m_Bytes; } }
 		public string text
@@ -184,7 +148,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
 			}
 		}
-		public override string ToString() { return text; }
 	}
 
 	// Reads Engine.ResourcesPath. A TextAsset comes from a file found by the path with any extension;
@@ -253,8 +216,7 @@ namespace UnityEngine
 			foreach (Object o in LoadAll(path, typeof(T))) l.Add((T)o);
 			return l.ToArray();
 		}
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			List<Object> l = new List<Object>();
 			string dir = Path.Combine(Engine.ResourcesPath, path);
@@ -277,7 +239,6 @@ namespace UnityEngine
 			return l.ToArray();
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	// Public fields and [SerializeField] fields, as JSON (properties are not written).
@@ -311,97 +272,63 @@ namespace UnityEngine
 			if (obj == null) return "";
 			return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Compact);
 		}
-		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-		public static object FromJson(string json, Type type)
+		public static T FromJson<T>(string json)
 		{
-			if (string.IsNullOrEmpty(json)) return null;
-			return JsonSerializer.Deserialize(json, type, s_Compact);
-		}
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			object v = FromJson(json, objectToOverwrite.GetType());
-			foreach (FieldInfo f in objectToOverwrite.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-				f.SetValue(objectToOverwrite, f.GetValue(v));
+			if (string.IsNullOrEmpty(json)) return default(T);
+			return JsonSerializer.Deserialize<T>(json, s_Compact);
 		}
 	}
 
 	public static class GUIUtility
 	{
-		public static string systemCopyBuffer { get; set; } = "";
+		// Internal, as the code reaches it by reflection.
+		internal static string systemCopyBuffer { get; set; } = "";
 	}
 
 	public static class SystemInfo
 	{
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		public static string deviceModel { get { return "PC"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
 		public static string deviceUniqueIdentifier { get { return "standin-device"; } }
-		public static int systemMemorySize { get { return 4096; } }
-		public static string graphicsDeviceName { get { return "none"; } }
 	}
 
 	public static class Screen
 	{
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
-		public static float dpi { get; set; } = 96f;
-		public static bool fullScreen { get; set; }
-		public static int sleepTimeout { get; set; }
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
+		public Vector2 position { get; internal set; }
+		public Vector2 deltaPosition { get; internal set; }
+		public TouchPhase phase { get; internal set; }
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		Mouse0 = 323, Mouse1, Mouse2
-	}
+	public enum KeyCode { None = 0, Escape = 27, Space = 32, M = 109, T = 116, F12 = 293 }
 
 	// No input device: nothing is pressed or touched.
 	public static class Input
 	{
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return new Touch[0]; } }
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool anyKey { get { return false; } }
-		public static bool anyKeyDown { get { return false; } }
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
-		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
 		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKey(string name) { return false; }
-		public static bool GetKeyDown(string name) { return false; }
-		public static bool GetKeyUp(string name) { return false; }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static float GetAxis(string axisName) { return 0f; }
 	}
 
-	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
-	public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
+	public enum FullScreenMovieControlMode { CancelOnInput = 2 }
+	public enum FullScreenMovieScalingMode { AspectFill = 2 }
 
 	public static class Handheld
 	{
 		public static void Vibrate() { }
-		public static bool PlayFullScreenMovie(string path) { return true; }
-		public static bool PlayFullScreenMovie(string path, Color bgColor) { return true; }
-		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return true; }
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return true; }
 	}
 
@@ -416,15 +343,10 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle(); }
 		public bool Contains(string name) { return false; }
 		public string[] GetAllAssetNames() { return new string[0]; }
 		public Object LoadAsset(string name) { return null; }
-		public T LoadAsset<T>(string name) where T : Object { return null; }
-		public Object LoadAsset(string name, Type type) { return null; }
 		public Object[] LoadAllAssets() { return new Object[0]; }
-		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
-		public Object[] LoadAllAssets(Type type) { return new Object[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
 	}
 
@@ -436,20 +358,12 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T Get<T>(string fieldName) { return default(T); }
 		public T GetStatic<T>(string fieldName) { return default(T); }
-		public void Set<T>(string fieldName, T val) { }
 		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		public AndroidJavaClass(string className) : base(className) { }
-	}
-
-	public class AndroidJavaProxy
-	{
-		public readonly string javaInterfaceName;
-		public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
 	}
 }

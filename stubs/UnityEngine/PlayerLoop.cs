@@ -31,7 +31,6 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = seconds;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.smoothDeltaTime = Time.deltaTime;
-			Time.unscaledTime += seconds;
 			Time.realtimeSinceStartup += seconds;
 			Time.time += Time.deltaTime;
 			Time.fixedTime = Time.time;
@@ -248,10 +247,8 @@ namespace UnityEngine
 			else Debug.LogError("Scene '" + name + "' couldn't be loaded: not registered with Engine.RegisterScene");
 		}
 
-		internal static bool HasScene(string name) { return s_Scenes.ContainsKey(name); }
-
 		// --- instantiate ---
-		internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Tuple<Vector3, Quaternion> place)
+		internal static Object Clone(Object original, Tuple<Vector3, Quaternion> place)
 		{
 			if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original as Component)?.m_GameObject;
@@ -266,14 +263,7 @@ namespace UnityEngine
 			root.name = srcGo.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> kv in map)
 				if (kv.Key is Component src && !(src is Transform)) CopyFields(src, (Component)kv.Value, map);
-			Transform rt = root.transform;
-			if (parent != null)
-			{
-				rt.m_Parent = parent;
-				parent.m_Children.Add(rt);
-				if (worldPositionStays) { rt.position = srcGo.transform.position; rt.rotation = srcGo.transform.rotation; }
-			}
-			if (place != null) { rt.position = place.Item1; rt.rotation = place.Item2; }
+			if (place != null) { root.transform.position = place.Item1; root.transform.rotation = place.Item2; }
 			foreach (GameObject go in Flatten(root)) { go.m_IsAsset = false; s_Objects.Add(go); }
 			foreach (GameObject go in Flatten(root))
 				foreach (Component c in go.m_Components.ToArray())
@@ -295,7 +285,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{
 			GameObject dst = new GameObject(src.name, true);
-			dst.tag = src.tag; dst.layer = src.layer; dst.m_ActiveSelf = src.m_ActiveSelf; dst.isStatic = src.isStatic;
+			dst.tag = src.tag; dst.layer = src.layer; dst.m_ActiveSelf = src.m_ActiveSelf;
 			map[src] = dst;
 			dst.transform.CopyLocal(src.transform);
 			map[src.transform] = dst.transform;
@@ -327,11 +317,21 @@ namespace UnityEngine
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!engine && (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null)) continue;
+					if (!engine && (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null || !Serialized(f.FieldType))) continue;
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					f.SetValue(dst, Remap(f.GetValue(src), map));
 				}
 			}
+		}
+
+		// The field types Unity saves with a component: values, strings, engine objects, [Serializable] types,
+		// and arrays and lists of them (not delegates, dictionaries or other classes).
+		static bool Serialized(Type t)
+		{
+			if (t.IsArray) return Serialized(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialized(t.GetGenericArguments()[0]);
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+			return t.GetCustomAttribute<SerializableAttribute>(false) != null && !typeof(Delegate).IsAssignableFrom(t) && !t.IsGenericType;
 		}
 
 		static object Remap(object v, Dictionary<Object, Object> map)
@@ -346,7 +346,7 @@ namespace UnityEngine
 			if (v is IList l && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
 			{
 				IList n = (IList)Activator.CreateInstance(v.GetType());
-				foreach (object e in l) n.Add(e is Object ? Remap(e, map) : e);
+				foreach (object e in l) n.Add(e is Object ? Remap(e, map) : e is AnimationState st ? st.Copy() : e);
 				return n;
 			}
 			return v;
@@ -412,6 +412,9 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 
+	// What a routine yields: null (or any other value) resumes it in the next frame after Update;
+	// WaitForSeconds after that much scaled time; WaitForEndOfFrame after LateUpdate; a Coroutine when that
+	// one ends; an IEnumerator (CustomYieldInstruction and WWW too) runs nested until it ends.
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour m_Owner;
@@ -489,55 +492,20 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
+	// Runs as a nested routine: the coroutine goes on once keepWaiting is false.
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
 		public object Current { get { return null; } }
 		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		public float waitTime { get; set; }
-		float m_Until = -1;
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (m_Until < 0) m_Until = Time.realtimeSinceStartup + waitTime;
-				if (Time.realtimeSinceStartup < m_Until) return true;
-				m_Until = -1;
-				return false;
-			}
-		}
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
+		public void Reset() { }
 	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		internal Func<bool> m_IsDone = () => true;
-		internal Func<float> m_Progress;
-		public bool isDone { get { return m_IsDone(); } }
-		public float progress { get { return m_Progress != null ? m_Progress() : (isDone ? 1f : 0f); } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
+		internal bool isDone { get { return m_IsDone(); } }
 	}
 
 	// Frame time. The host's Tick advances it; realtimeSinceStartup follows the host's (unscaled) seconds.
@@ -545,14 +513,11 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float smoothDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static float fixedTime { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 	}

@@ -9,6 +9,7 @@ namespace Ev
 	public class WaitForSeccond : IEnumerator
 	{
 		private float _seconds;
+		private object _current = null;
 		private bool _started = false;
 
 		public WaitForSeccond(float seconds)
@@ -16,7 +17,7 @@ namespace Ev
 			_seconds = seconds;
 		}
 
-		public object Current { get { return new WaitForSeconds(_seconds); } }
+		public object Current { get { return _current; } }
 
 		public bool MoveNext()
 		{
@@ -24,12 +25,14 @@ namespace Ev
 				return false;
 
 			_started = true;
+			_current = new WaitForSeconds(_seconds);
 			return true;
 		}
 
 		public void Reset()
 		{
 			_started = false;
+			_current = null;
 		}
 	}
 }

@@ -1,0 +1,41 @@
+using UnityEngine;
+using Xunit;
+
+// The game's own components on the engine stand-in's player loop.
+public class PlayerLoopTests
+{
+	[Fact]
+	public void FinallyActiveSwitchesItsObjectOffAfterTheDelay()
+	{
+		var go = new GameObject("toast");
+		var component = go.AddComponent<FinallyActive>();
+		component.type = FinallyActive.TYPE.Off;
+		component.seconds = 1.0f;
+
+		Engine.Tick(0.5f);
+		Assert.True(go.activeSelf);
+		Engine.Tick(0.6f);
+		Engine.Tick(0.1f);
+		Assert.False(go.activeSelf);
+		Object.Destroy(go);
+		Engine.Tick(0.1f);
+	}
+
+	[Fact]
+	public void FixObjectPostionPutsTheObjectBackWhereItStarted()
+	{
+		var go = new GameObject("collider");
+		go.transform.position = new Vector3(1, 2, 3);
+		go.AddComponent<FixObjectPostion>();
+		Engine.Tick(0.1f);
+
+		go.transform.position = new Vector3(5, 5, 5);
+		Engine.Tick(0.1f);
+		Assert.Equal(new Vector3(1, 2, 3), go.transform.position);
+
+		Object.Destroy(go);
+		Assert.False(go == null);
+		Engine.Tick(0.1f);
+		Assert.True(go == null);
+	}
+}
