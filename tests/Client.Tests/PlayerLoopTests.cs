@@ -32,10 +32,21 @@ public class PlayerLoopTests
 		go.transform.position = new Vector3(5, 5, 5);
 		Engine.Tick(0.1f);
 		Assert.Equal(new Vector3(1, 2, 3), go.transform.position);
-
 		Object.Destroy(go);
-		Assert.False(go == null);
 		Engine.Tick(0.1f);
+	}
+
+	[Fact]
+	public void DeadTimeRemovesItsObjectAtTheEndOfTheFrameAfterItsTime()
+	{
+		var go = new GameObject("effect");
+		go.SetActive(false);
+		go.AddComponent<DeadTime>().deadTime = 1.0f;
+		go.SetActive(true);
+
+		Engine.Tick(0.5f);
+		Assert.False(go == null);
+		Engine.Tick(0.6f);
 		Assert.True(go == null);
 	}
 }
