@@ -20,14 +20,15 @@ public enum MAP_ABILITY_TYPE
 	MAT_COLORFUL,
 	MAT_MAX,
 
-	// maps that the block info popup and the map info test by id (popup_block_info.cs, ingame_main.10.cs); ids apart from the others
+	// maps that the block info popup and the map info test by id (popup_block_info.cs, ingame_main.10.cs). The HUD shows
+	// TollBonusInfo for 2, mystery_info for 3 and the charm tolls for 10 (GamePlayer.cs); the others are ids apart from the rest.
+	TOLL_BONUS = 2,
+	MAT_MYSTERY = 3,
+	MAT_MONSTERKITTY = 10,
 	MAT_SPECIAL = 101,
 	MAT_VACATION,
 	MAT_CHAMPIONSHIP,
 	MAT_AQUARIUM,
-	MAT_MYSTERY,
-	MAT_MONSTERKITTY,
-	TOLL_BONUS,
 }
 
 public enum MAP_ABILTIY_BUFF_TYPE

@@ -208,10 +208,10 @@ public enum SKILL_TYPE
 	ST_REMOTE_SUPPORT = 207,	// 원격지원
 	ST_TIME_REVERSE = 208, //타임리버스
 
-	// direction skills that move another player's piece (direction_player.cs); values apart from every other skill
-	SKT_DIRECTION_6 = 9001,
-	SKT_DIRECTION_NARGJANG,
-	SKT_DIRECTION_SWAN,
+	// direction skills that push another player's piece: the causes NetworkLoop plays the push for (ingame_main.16.cs)
+	SKT_DIRECTION_6 = 1054,
+	SKT_DIRECTION_NARGJANG = 1071,
+	SKT_DIRECTION_SWAN = 1117,
 	
 	
 }
