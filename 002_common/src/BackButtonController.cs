@@ -160,7 +160,7 @@ public class BackButtonController : MonoBehaviour
 		if (evt.component == null)
 			return;
 
-		MethodInfo method = FindMethod(evt.component.GetType(), evt.methodName);
+		MethodInfo method = CoroutineEx.FindMethod(evt.component.GetType(), evt.methodName);
 		if (method == null)
 		{
 			MLog.LogError(string.Format("BackButtonController: {0} has no method {1}", evt.component.GetType().Name, evt.methodName));
@@ -179,17 +179,5 @@ public class BackButtonController : MonoBehaviour
 		}
 
 		method.Invoke(evt.component, args);
-	}
-
-	private static MethodInfo FindMethod(Type type, string methodName)
-	{
-		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		for (Type t = type; t != null; t = t.BaseType)
-		{
-			MethodInfo method = t.GetMethod(methodName, flags);
-			if (method != null)
-				return method;
-		}
-		return null;
 	}
 }

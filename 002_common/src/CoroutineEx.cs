@@ -131,7 +131,8 @@ public static class CoroutineEx
 			onFinished();
 	}
 
-	private static MethodInfo FindMethod(Type type, string methodName)
+	// The method of that name on the type or a base type, public or not (also BackButtonController's handlers).
+	internal static MethodInfo FindMethod(Type type, string methodName)
 	{
 		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		for (Type t = type; t != null; t = t.BaseType)

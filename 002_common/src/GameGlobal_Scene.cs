@@ -3,6 +3,7 @@ using GodLib;
 using ObveVik;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;

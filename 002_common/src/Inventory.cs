@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ObveVik.Packet;
 using UnityEngine;
 using Debug = GodLib.MLog;

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// LINQ-like lookups, called as LinqEx.X(source, ...) or as extension methods. A null source
+/// LINQ-like lookups, called as LinqEx.X(source, ...). A null source
 /// counts as empty.
 /// </summary>
 public static class LinqEx
 {
-	public static T FirstOrDefault<T>(this IEnumerable<T> source)
+	public static T FirstOrDefault<T>(IEnumerable<T> source)
 	{
 		if (source == null)
 			return default(T);
@@ -18,7 +18,7 @@ public static class LinqEx
 		return default(T);
 	}
 
-	public static T FirstOrDefault<T>(this IEnumerable<T> source, Func<T, bool> predicate)
+	public static T FirstOrDefault<T>(IEnumerable<T> source, Func<T, bool> predicate)
 	{
 		if (source == null)
 			return default(T);
@@ -32,7 +32,7 @@ public static class LinqEx
 		return default(T);
 	}
 
-	public static T LastOrDefault<T>(this IEnumerable<T> source)
+	public static T LastOrDefault<T>(IEnumerable<T> source)
 	{
 		T last = default(T);
 		if (source == null)
@@ -44,7 +44,7 @@ public static class LinqEx
 		return last;
 	}
 
-	public static bool Any<T>(this IEnumerable<T> source, Func<T, bool> predicate)
+	public static bool Any<T>(IEnumerable<T> source, Func<T, bool> predicate)
 	{
 		if (source == null)
 			return false;
