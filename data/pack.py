@@ -41,7 +41,12 @@ def pack_table(path):
         where = "%s:%d" % (os.path.relpath(path, ROOT), number)
         if len(values) != len(kinds):
             sys.exit("%s: %d values for %d fields" % (where, len(values), len(kinds)))
-        out += b"".join(pack_value(kind, value, where) for kind, value in zip(kinds, values))
+        row = b"".join(pack_value(kind, value, where) for kind, value in zip(kinds, values))
+        if row[0] >= 0x80:
+            # The loaders loop on BinaryReader.PeekChar, which decodes UTF-8 and throws on a lone
+            # byte of 0x80 or more followed by another character.
+            sys.exit("%s: a row must start with a byte below 0x80" % where)
+        out += row
     return bytes(out)
 
 
