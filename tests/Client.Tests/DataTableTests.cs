@@ -19,6 +19,7 @@ public class DataTableTests
 	public void EveryTableLoadsAndTheUserLevelTableGivesTheLobbyItsLevels()
 	{
 		bool useResources = BuildSetting._useResources;
+		string resourcesPath = Engine.ResourcesPath;
 		Engine.ResourcesPath = Path.Combine(RepoRoot(), "Resources");
 		BuildSetting._useResources = true;
 		try
@@ -34,6 +35,7 @@ public class DataTableTests
 		finally
 		{
 			BuildSetting._useResources = useResources;
+			Engine.ResourcesPath = resourcesPath;
 		}
 	}
 }
