@@ -1,0 +1,64 @@
+// Plain stand-in for the game's servers: what the client asks for on its way to the lobby. The paged
+// inventory lists answer what the account owns, 20 to a page after the last seq the client holds, with
+// maxCount the whole count; skill-mix fever closes the chain.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public static class Lobby
+{
+	const int PageSize = 20;
+
+	internal static void Register()
+	{
+		Game.On<P_CG_USER_ITEM_CHARACTER_LIST>((s, p) => Page(s, a => a.Characters, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_ITEM_CHARACTER_LIST { maxCount = n, itemlList = l }));
+		Game.On<P_CG_USER_ITEM_HIDDEN_CARD_LIST>((s, p) => Page(s, a => a.HiddenCards, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_ITEM_HIDDEN_CARD_LIST { maxCount = n, itemlList = l }));
+		Game.On<P_CG_USER_TITLE_LIST>((s, p) => Page(s, a => a.Titles, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_TITLE_LIST { maxCount = n, itemList = l }));
+		Game.On<P_CG_USER_ITEM_DICE_LIST>((s, p) => Page(s, a => a.Dice, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_ITEM_DICE_LIST { maxCount = n, itemlList = l }));
+		Game.On<P_CG_USER_ITEM_GOODS_LIST>((s, p) => Page(s, a => a.Goods, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_ITEM_GOODS_LIST { maxCount = n, itemlList = l }));
+		Game.On<P_CG_USER_ITEM_OTHER_LIST>((s, p) => Page(s, a => a.Others, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_ITEM_OTHER_LIST { maxCount = n, itemlList = l }));
+		Game.On<P_CG_USER_ITEM_SKILLCARD_LIST>((s, p) => Page(s, a => a.SkillCards, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_ITEM_SKILLCARD_LIST { maxCount = n, itemlList = l }));
+		Game.On<P_CG_STORYMODE_LIST>((s, p) => Page(s, a => a.Stories, i => i.seq, p.lastSeq, (n, l) => new P_GC_STORYMODE_LIST { maxCount = n, substoryList = l }));
+		Game.On<P_CG_USER_MALL_INFO_LIST>((s, p) => Page(s, a => a.Malls, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_MALL_INFO_LIST { maxCount = n, mallInfoList = l }));
+		Game.On<P_CG_USER_MISSION_LIST>(OnMissionList);
+		Game.On<P_CG_USER_MISSION_GUIDE_EXTRA_REWARD>((s, p) => s.Send(new P_GC_USER_MISSION_GUIDE_EXTRA_REWARD()));
+		Game.On<P_CG_UPDATE_GAME_RECORD_INFO>(OnGameRecord);
+		Game.On<P_CG_SKILLMIX_FEVER_INFO>((s, p) => s.Send(new P_GC_SKILLMIX_FEVER_INFO()));
+	}
+
+	/// <summary>
+	/// Sends the page of the account's list that follows lastSeq (all of it from the start when lastSeq
+	/// is not in the list), with the list's whole count.
+	/// </summary>
+	static void Page<T>(GameSession session, Func<Account, List<T>> list, Func<T, long> seq, long lastSeq, Func<int, T[], PACKET_BASE> packet)
+	{
+		if (session.Account == null)
+			return;
+		List<T> items = list(session.Account);
+		int start = items.FindIndex(i => seq(i) == lastSeq) + 1;
+		session.Send(packet(items.Count, items.Skip(start).Take(PageSize).ToArray()));
+	}
+
+	static void OnMissionList(GameSession session, P_CG_USER_MISSION_LIST packet)
+	{
+		if (session.Account == null)
+			return;
+		List<USER_MISSION_INFO> missions = session.Account.Missions;
+		int start = missions.FindIndex(m => m.mission_seq == packet.lastMissionSeq) + 1;
+		USER_MISSION_INFO[] page = missions.Skip(start).Take(PageSize).ToArray();
+		bool last = start + page.Length >= missions.Count;
+		session.Send(new P_GC_USER_MISSION_LIST
+		{
+			missionInfo = page,
+			nextMissionType = last ? -1 : page[page.Length - 1].mission_type,
+			nextMissionSeq = last ? 0 : page[page.Length - 1].mission_seq,
+		});
+	}
+
+	static void OnGameRecord(GameSession session, P_CG_UPDATE_GAME_RECORD_INFO packet)
+	{
+		long now = Server.Now();
+		long week = 7 * 86400;
+		session.Send(new P_GC_UPDATE_GAME_RECORD_INFO { nextWeekRankTime = now - now % week + week });
+	}
+}

@@ -1,0 +1,148 @@
+// Plain stand-in for the game's servers: sign-in. The web LoginProcess takes the platform's guest user
+// key (dummyTestUserKey) as the account seq and hands out this machine's game server and a checksum;
+// the game server then logs the account in, or asks the client to create it, and keeps its snapshot.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public static class Login
+{
+	/// <summary>
+	/// The modest wallet a new account starts with, and the dice it gets beside its chosen character.
+	/// </summary>
+	const long StartGold = 10000, StartJoy = 1000000, StartCash = 100;
+	const int StartDiceId = 1;
+	const int InventorySize = 100;
+
+	static readonly Dictionary<long, int> Checksums = new Dictionary<long, int>();
+	static readonly Random Random = new Random();
+
+	internal static void Register()
+	{
+		Web.On("LoginProcess", LoginProcess);
+		Game.On<P_CG_LOGIN>(OnLogin);
+		Game.On<P_CG_CREATE_USER>(OnCreateUser);
+		Game.On<P_CG_UPDATE_USER_MCC>(OnUpdateMcc);
+		Game.On<P_CG_SERVER_TIME>((session, packet) => session.Send(ServerTime()));
+		Game.On<P_CG_PONG>((session, packet) => { });
+	}
+
+	static string LoginProcess(WebRequest request)
+	{
+		string key = new string((request.Form.GetValueOrDefault("dummyTestUserKey") ?? "").TakeWhile(char.IsDigit).ToArray());
+		if (!long.TryParse(key, out long seq) || seq <= 0)
+			return "{\"result\":-1}";
+		int checksum = Random.Next(1, int.MaxValue);
+		Checksums[seq] = checksum;
+		return "{\"result\":0,\"account_seq\":\"" + seq + "\",\"ip\":\"127.0.0.1\",\"port\":" + Game.Port + ",\"checksum\":" + checksum + "}";
+	}
+
+	static void OnLogin(GameSession session, P_CG_LOGIN packet)
+	{
+		if (!Checksums.TryGetValue(packet.accountSeq, out int checksum) || checksum != packet.checkSum)
+		{
+			Server.Log("game: login of " + packet.accountSeq + " with a checksum that LoginProcess did not give");
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_SERVER_DISCONNECT });
+			return;
+		}
+		session.AccountSeq = packet.accountSeq;
+		session.Account = Server.State.Find(packet.accountSeq);
+		if (session.Account == null)
+			session.Send(new P_GC_LOGIN { result = (int)P_GC_LOGIN.Result.RC_CREATE_USER });
+		else
+			session.Send(UserInfo(session.Account, false));
+	}
+
+	static void OnCreateUser(GameSession session, P_CG_CREATE_USER packet)
+	{
+		if (session.AccountSeq == 0)
+			return;
+		string nickname = Wire.Text(packet.nickName);
+		Account owner = nickname.Length > 0 ? Server.State.FindByNickname(nickname) : null;
+		if (owner != null && owner.Seq != session.AccountSeq)
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_CHECK_NICKNAME_FILTER });
+			return;
+		}
+		bool created = session.Account == null;
+		if (created)
+			session.Account = NewAccount(session.AccountSeq, packet.itemInfoID_Char);
+		if (nickname.Length > 0)
+			session.Account.Nickname = nickname;
+		session.Account.Sex = packet.sex;
+		Server.State.Save();
+		session.Send(UserInfo(session.Account, created));
+	}
+
+	static void OnUpdateMcc(GameSession session, P_CG_UPDATE_USER_MCC packet)
+	{
+		if (session.Account == null)
+			return;
+		session.Account.Mcc = packet.mcc;
+		Server.State.Save();
+		session.Send(new P_GC_UPDATE_USER_MCC { mcc = packet.mcc });
+	}
+
+	static Account NewAccount(long seq, int characterId)
+	{
+		ServerState state = Server.State;
+		var account = new Account { Seq = seq, CreateTime = Server.Now() };
+		account.Wallet.gold_value = StartGold;
+		account.Wallet.joy_value = StartJoy;
+		account.Wallet.cash_value = StartCash;
+		var character = new USER_ITEM_CHARACTER { seq = state.NewSeq(), iteminfo_char_ID = characterId, grade = 1 };
+		var dice = new USER_ITEM_DICE { seq = state.NewSeq(), iteminfo_dice_ID = StartDiceId, grade = 1 };
+		account.Characters.Add(character);
+		account.Dice.Add(dice);
+		account.EquippedCharacter = character.seq;
+		account.EquippedDice = dice.seq;
+		state.Accounts[seq] = account;
+		return account;
+	}
+
+	public static USER_INFO Info(Account account)
+	{
+		return new USER_INFO
+		{
+			gameDBNo = 1,
+			accountSeq = account.Seq,
+			nickName = Wire.Text(account.Nickname, 61),
+			serverID = 1,
+			logintime = Server.Now(),
+			sex = account.Sex,
+			exp = account.Exp,
+			mcc = account.Mcc,
+		};
+	}
+
+	public static USER_EQUIP_INFO Equip(Account account)
+	{
+		var equip = new USER_EQUIP_INFO();
+		equip.character = account.Characters.FirstOrDefault(c => c.seq == account.EquippedCharacter) ?? equip.character;
+		equip.dice = account.Dice.FirstOrDefault(d => d.seq == account.EquippedDice) ?? equip.dice;
+		return equip;
+	}
+
+	static P_GC_LOGIN_USER_INFO UserInfo(Account account, bool created)
+	{
+		var packet = new P_GC_LOGIN_USER_INFO
+		{
+			createChar = created,
+			serverTime = Server.Now(),
+			userInfo = Info(account),
+			walletInfo = account.Wallet,
+			equipInfo = Equip(account),
+		};
+		packet.inventoryCount.max_character = InventorySize;
+		packet.inventoryCount.max_skillcard = InventorySize;
+		packet.inventoryCount.max_goods = InventorySize;
+		return packet;
+	}
+
+	static P_GC_SERVER_TIME ServerTime()
+	{
+		long now = Server.Now();
+		long nextDay = now - now % 86400 + 86400;
+		return new P_GC_SERVER_TIME { serverTime = now, resetTime_Gift = nextDay, resetTime_JoyShield = nextDay };
+	}
+}

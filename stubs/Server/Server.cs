@@ -1,0 +1,54 @@
+// Plain stand-in for the game's servers: the program. It loads the state file, opens the web ports and
+// the game server on 127.0.0.1, and lets each area register what it answers.
+//   dotnet run --project stubs/Server/Server.csproj [-- --state FILE]
+using System;
+using System.Threading;
+
+public class Server : IDisposable
+{
+	public static ServerState State { get; private set; }
+	static Server running;
+
+	public static long Now() => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+	public static void Log(string text) => Console.WriteLine(DateTime.Now.ToString("HH:mm:ss ") + text);
+
+	/// <summary>
+	/// Starts the stand-in in this process with the state kept in stateFile; dispose to stop it.
+	/// </summary>
+	public static Server Start(string stateFile)
+	{
+		Stop();
+		State = ServerState.Load(stateFile);
+		Platform.Register();
+		Login.Register();
+		Lobby.Register();
+		Web.Start();
+		Game.Start();
+		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", state " + stateFile);
+		return running = new Server();
+	}
+
+	public static void Stop()
+	{
+		if (running == null)
+			return;
+		running = null;
+		Web.Stop();
+		Game.Stop();
+	}
+
+	public void Dispose() => Stop();
+
+	public static void Main(string[] args)
+	{
+		int option = Array.IndexOf(args, "--state");
+		string stateFile = option >= 0 && option + 1 < args.Length ? args[option + 1] : "server-state.json";
+		using (Start(stateFile))
+		{
+			var quit = new ManualResetEvent(false);
+			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; quit.Set(); };
+			quit.WaitOne();
+		}
+	}
+}

@@ -1,0 +1,223 @@
+// Plain stand-in for the game's servers: the binary packet layout. A CG packet is read as its Encoding
+// writes it and a GC packet written as the client's Decoding reads it: fields in declaration order
+// (base class first), fixed-size arrays as long as a new instance makes them, lists element by element.
+// A type that the client reads in another order is named in Orders.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+public static class Wire
+{
+	/// <summary>
+	/// Field order of the types whose Decoding/Encoding does not follow declaration order; a field
+	/// left out is not on the wire. A name "x:4" writes only the first 4 bytes of a wider number.
+	/// </summary>
+	static readonly Dictionary<Type, string[]> Orders = new Dictionary<Type, string[]>
+	{
+		[typeof(USER_INFO)] = new[] { "gameDBNo", "accountSeq", "nickName", "snsPicURL", "serverID", "IAPType", "logintime", "logouttime",
+			"boast_reject_flag", "spoint_reject_flag", "picture_reject_flag", "sex", "exp", "mcc", "rankhonorIndex", "guildSeq", "guildName",
+			"guildCoopGrade", "detail_info_type", "friend_search_flag", "tournament1stCount", "tournament2ndCount", "tournament4thCount",
+			"tournament8thCount", "guildJoinTime" },
+		[typeof(P_GC_USER_MISSION_LIST)] = new[] { "missionInfo", "nextMissionType", "nextMissionSeq:4", "" },
+		[typeof(P_GC_UPDATE_GAME_RECORD_INFO)] = new[] { "thisWeekKeyName", "lastWeekKeyName", "thisWeekKeyName_asset", "lastWeekKeyName_asset",
+			"thisWeekKeyName_ladder", "lastWeekKeyName_ladder", "nextWeekRankTime", "gameRecord" },
+		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
+		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+	};
+
+	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
+
+	public static int TypeId(Type packetType)
+	{
+		string name = packetType.Name.Substring(2);
+		if (Enum.TryParse(name, out Packet_GC.PACKET_GC gc))
+			return (int)gc;
+		return (int)Enum.Parse<Packet_CG.PACKET_CG>(name);
+	}
+
+	public static byte[] Write(object packet)
+	{
+		var stream = new MemoryStream();
+		var writer = new BinaryWriter(stream);
+		packet.GetType().GetField("type").SetValue(packet, TypeId(packet.GetType()));
+		WriteObject(writer, packet);
+		packet.GetType().GetField("size").SetValue(packet, (int)stream.Length);
+		stream.Position = 0;
+		writer.Write((int)stream.Length);
+		return stream.ToArray();
+	}
+
+	public static T Read<T>(byte[] frame) where T : new()
+	{
+		var reader = new BinaryReader(new MemoryStream(frame));
+		return (T)ReadObject(reader, typeof(T), new T());
+	}
+
+	static IEnumerable<(FieldInfo field, string name, int width)> Layout(Type type)
+	{
+		var chain = new List<Type>();
+		for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+			chain.Insert(0, t);
+		foreach (Type t in chain)
+		{
+			var fields = t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Where(f => !f.IsInitOnly && !f.IsLiteral);
+			if (!Orders.TryGetValue(t, out string[] order))
+			{
+				foreach (FieldInfo f in fields)
+					yield return (f, f.Name, 0);
+				continue;
+			}
+			foreach (string entry in order)
+			{
+				string[] parts = entry.Split(':');
+				int width = parts.Length > 1 ? int.Parse(parts[1]) : 0;
+				// An empty entry stands for padding bytes of the width of the number before it.
+				yield return (parts[0] == "" ? null : t.GetField(parts[0]), parts[0], width);
+			}
+		}
+	}
+
+	static object FreshOf(Type type)
+	{
+		if (!Fresh.TryGetValue(type, out object fresh))
+			Fresh[type] = fresh = Activator.CreateInstance(type);
+		return fresh;
+	}
+
+	static void WriteObject(BinaryWriter writer, object value)
+	{
+		object fresh = FreshOf(value.GetType());
+		int lastPad = 0;
+		foreach (var (field, name, width) in Layout(value.GetType()))
+		{
+			if (field == null)
+			{
+				writer.Write(new byte[lastPad]);
+				continue;
+			}
+			lastPad = width > 0 ? Width(field.FieldType) - width : 0;
+			WriteValue(writer, field.FieldType, field.GetValue(value), field.GetValue(fresh), width);
+		}
+	}
+
+	static int Width(Type type) => type == typeof(bool) ? 1 : System.Runtime.InteropServices.Marshal.SizeOf(type.IsEnum ? Enum.GetUnderlyingType(type) : type);
+
+	static void WriteValue(BinaryWriter writer, Type type, object value, object fresh, int width)
+	{
+		if (type.IsEnum)
+			type = Enum.GetUnderlyingType(type);
+		if (type.IsPrimitive)
+		{
+			byte[] bytes = Bytes(type, value ?? Activator.CreateInstance(type));
+			writer.Write(bytes, 0, width > 0 ? width : bytes.Length);
+		}
+		else if (type.IsArray)
+		{
+			var array = (Array)value;
+			int length = fresh is Array f ? f.Length : array?.Length ?? 0;
+			Type element = type.GetElementType();
+			for (int i = 0; i < length; i++)
+			{
+				object item = array != null && i < array.Length ? array.GetValue(i) : null;
+				WriteValue(writer, element, item ?? Activator.CreateInstance(element), null, 0);
+			}
+		}
+		else if (typeof(IList).IsAssignableFrom(type))
+		{
+			Type element = type.GetGenericArguments()[0];
+			foreach (object item in (IList)value ?? new object[0])
+				WriteValue(writer, element, item, null, 0);
+		}
+		else if (type.IsClass && !typeof(IDictionary).IsAssignableFrom(type) && type != typeof(string))
+			WriteObject(writer, value ?? Activator.CreateInstance(type));
+		else
+			throw new NotSupportedException("no wire layout for " + type);
+	}
+
+	static byte[] Bytes(Type type, object value)
+	{
+		switch (Type.GetTypeCode(type))
+		{
+			case TypeCode.Boolean: return new[] { (byte)((bool)value ? 1 : 0) };
+			case TypeCode.Byte: return new[] { Convert.ToByte(value) };
+			case TypeCode.SByte: return new[] { unchecked((byte)Convert.ToSByte(value)) };
+			case TypeCode.Int16: return BitConverter.GetBytes(Convert.ToInt16(value));
+			case TypeCode.UInt16: return BitConverter.GetBytes(Convert.ToUInt16(value));
+			case TypeCode.Int32: return BitConverter.GetBytes(Convert.ToInt32(value));
+			case TypeCode.UInt32: return BitConverter.GetBytes(Convert.ToUInt32(value));
+			case TypeCode.Int64: return BitConverter.GetBytes(Convert.ToInt64(value));
+			case TypeCode.UInt64: return BitConverter.GetBytes(Convert.ToUInt64(value));
+			case TypeCode.Single: return BitConverter.GetBytes(Convert.ToSingle(value));
+			case TypeCode.Double: return BitConverter.GetBytes(Convert.ToDouble(value));
+			case TypeCode.Char: return BitConverter.GetBytes((char)value);
+		}
+		throw new NotSupportedException("no wire layout for " + type);
+	}
+
+	static object ReadObject(BinaryReader reader, Type type, object target)
+	{
+		object fresh = FreshOf(type);
+		int lastPad = 0;
+		foreach (var (field, name, width) in Layout(type))
+		{
+			if (field == null)
+			{
+				reader.ReadBytes(lastPad);
+				continue;
+			}
+			lastPad = width > 0 ? Width(field.FieldType) - width : 0;
+			field.SetValue(target, ReadValue(reader, field.FieldType, field.GetValue(fresh), width));
+		}
+		return target;
+	}
+
+	static object ReadValue(BinaryReader reader, Type type, object fresh, int width)
+	{
+		Type plain = type.IsEnum ? Enum.GetUnderlyingType(type) : type;
+		if (plain.IsPrimitive)
+		{
+			byte[] bytes = new byte[Width(plain)];
+			reader.Read(bytes, 0, width > 0 ? width : bytes.Length);
+			object number = FromBytes(plain, bytes);
+			return type.IsEnum ? Enum.ToObject(type, number) : number;
+		}
+		if (type.IsArray)
+		{
+			Type element = type.GetElementType();
+			var array = Array.CreateInstance(element, ((Array)fresh)?.Length ?? 0);
+			for (int i = 0; i < array.Length; i++)
+				array.SetValue(ReadValue(reader, element, null, 0), i);
+			return array;
+		}
+		if (type.IsClass && !typeof(IEnumerable).IsAssignableFrom(type))
+			return ReadObject(reader, type, Activator.CreateInstance(type));
+		throw new NotSupportedException("no wire layout for " + type);
+	}
+
+	static object FromBytes(Type type, byte[] b)
+	{
+		switch (Type.GetTypeCode(type))
+		{
+			case TypeCode.Boolean: return b[0] != 0;
+			case TypeCode.Byte: return b[0];
+			case TypeCode.SByte: return unchecked((sbyte)b[0]);
+			case TypeCode.Int16: return BitConverter.ToInt16(b, 0);
+			case TypeCode.UInt16: return BitConverter.ToUInt16(b, 0);
+			case TypeCode.Int32: return BitConverter.ToInt32(b, 0);
+			case TypeCode.UInt32: return BitConverter.ToUInt32(b, 0);
+			case TypeCode.Int64: return BitConverter.ToInt64(b, 0);
+			case TypeCode.UInt64: return BitConverter.ToUInt64(b, 0);
+			case TypeCode.Single: return BitConverter.ToSingle(b, 0);
+			case TypeCode.Double: return BitConverter.ToDouble(b, 0);
+			case TypeCode.Char: return BitConverter.ToChar(b, 0);
+		}
+		throw new NotSupportedException("no wire layout for " + type);
+	}
+
+	public static string Text(byte[] bytes) => Utility.ByteToString(bytes);
+
+	public static byte[] Text(string text, int length) => Utility.StringToByte(text ?? "", -1, length);
+}
