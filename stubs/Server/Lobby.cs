@@ -1,9 +1,11 @@
 // Plain stand-in for the game's servers: what the client asks for on its way to the lobby. The paged
 // inventory lists answer what the account owns, 20 to a page after the last seq the client holds, with
-// maxCount the whole count; skill-mix fever closes the chain.
+// maxCount the whole count; skill-mix fever closes the chain. The web requests that login fires answer
+// result 0 with nothing held: the account keeps no missions, images, hot times, packages or bonuses.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ObveVik.Packet;
 
 public static class Lobby
 {
@@ -24,6 +26,19 @@ public static class Lobby
 		Game.On<P_CG_USER_MISSION_GUIDE_EXTRA_REWARD>((s, p) => s.Send(new P_GC_USER_MISSION_GUIDE_EXTRA_REWARD()));
 		Game.On<P_CG_UPDATE_GAME_RECORD_INFO>(OnGameRecord);
 		Game.On<P_CG_SKILLMIX_FEVER_INFO>((s, p) => s.Send(new P_GC_SKILLMIX_FEVER_INFO()));
+		Web.OnEmpty("missions", typeof(PacketReceiveMissions));
+		Web.OnEmpty("purchase_missions2", typeof(PacketReceivePurchaseMissions));
+		Web.OnEmpty("guild_skin_missions2", typeof(PacketReceiveGuildSkinMissions));
+		Web.OnEmpty("MiscDisplayImageInfo", typeof(PacketReceiveMiscDisplayImageList));
+		Web.OnEmpty("MiscSkillMixHottime", typeof(PacketReceiveSkillMixHottime));
+		Web.OnEmpty("MiscItemGetInfo", typeof(PacketReceiveMiscItemGetInfo));
+		Web.OnEmpty("MiscUserGuidePopup", typeof(PacketReceiveMiscUserGuidePopup));
+		Web.OnEmpty("GetWebDataMonthlyLimitedPackage", typeof(PacketReceiveGetWebDataMonthlyLimitedPackage));
+		Web.OnEmpty("GetUserBillingInfo", typeof(PacketReceiveGetUserBillingInfo));
+		Web.OnEmpty("VerifiedEmail", typeof(PacketReceiveVerifiedEmail));
+		Web.OnEmpty("MiscMallInfoAll", typeof(PacketReceiveMiscAllMallList));
+		Web.OnEmpty("MiscProductBonus", typeof(PacketReceiveGetWebDataProductBonus));
+		Web.OnEmpty("MiscGetUserProductBonusList", typeof(PacketReceiveGetUserProductBonusList));
 	}
 
 	/// <summary>

@@ -83,6 +83,10 @@ public static class Login
 		session.Send(new P_GC_UPDATE_USER_MCC { mcc = packet.mcc });
 	}
 
+	/// <summary>
+	/// A new account: the chosen character with the dice and skill cards of its create-scene row
+	/// (a plain dice when the table has no row for it), all equipped, and the starting wallet.
+	/// </summary>
 	static Account NewAccount(long seq, int characterId)
 	{
 		ServerState state = Server.State;
@@ -90,12 +94,21 @@ public static class Login
 		account.Wallet.gold_value = StartGold;
 		account.Wallet.joy_value = StartJoy;
 		account.Wallet.cash_value = StartCash;
+		CREATE_SCENE_CHRACTER_INFO row = Tables.StartCharacters().FirstOrDefault(r => r.itemInfoID_Char == characterId);
 		var character = new USER_ITEM_CHARACTER { seq = state.NewSeq(), iteminfo_char_ID = characterId, grade = 1 };
-		var dice = new USER_ITEM_DICE { seq = state.NewSeq(), iteminfo_dice_ID = StartDiceId, grade = 1 };
+		var dice = new USER_ITEM_DICE { seq = state.NewSeq(), iteminfo_dice_ID = row?.itemInfoID_Dice ?? StartDiceId, grade = 1 };
 		account.Characters.Add(character);
 		account.Dice.Add(dice);
 		account.EquippedCharacter = character.seq;
 		account.EquippedDice = dice.seq;
+		for (int slot = 0; row != null && slot < row.itemInfoID_skill.Length; slot++)
+		{
+			if (row.itemInfoID_skill[slot] <= 0)
+				continue;
+			var card = new USER_ITEM_SKILL { seq = state.NewSeq(), iteminfo_skill_ID = row.itemInfoID_skill[slot], grade = 1 };
+			account.SkillCards.Add(card);
+			account.EquippedSkills[slot] = card.seq;
+		}
 		state.Accounts[seq] = account;
 		return account;
 	}
@@ -120,6 +133,8 @@ public static class Login
 		var equip = new USER_EQUIP_INFO();
 		equip.character = account.Characters.FirstOrDefault(c => c.seq == account.EquippedCharacter) ?? equip.character;
 		equip.dice = account.Dice.FirstOrDefault(d => d.seq == account.EquippedDice) ?? equip.dice;
+		for (int slot = 0; slot < equip.skillList.skillList.Length; slot++)
+			equip.skillList.skillList[slot] = account.SkillCards.FirstOrDefault(c => c.seq == account.EquippedSkills[slot]) ?? new USER_ITEM_SKILL();
 		return equip;
 	}
 
@@ -133,6 +148,7 @@ public static class Login
 			walletInfo = account.Wallet,
 			equipInfo = Equip(account),
 		};
+		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
 		packet.inventoryCount.max_character = InventorySize;
 		packet.inventoryCount.max_skillcard = InventorySize;
 		packet.inventoryCount.max_goods = InventorySize;

@@ -1,6 +1,6 @@
 // Plain stand-in for the game's servers: the program. It loads the state file, opens the web ports and
 // the game server on 127.0.0.1, and lets each area register what it answers.
-//   dotnet run --project stubs/Server/Server.csproj [-- --state FILE]
+//   dotnet run --project stubs/Server/Server.csproj [-- --state FILE] [--data DIR]
 using System;
 using System.Threading;
 
@@ -44,6 +44,9 @@ public class Server : IDisposable
 	{
 		int option = Array.IndexOf(args, "--state");
 		string stateFile = option >= 0 && option + 1 < args.Length ? args[option + 1] : "server-state.json";
+		option = Array.IndexOf(args, "--data");
+		if (option >= 0 && option + 1 < args.Length)
+			Tables.DataDir = args[option + 1];
 		using (Start(stateFile))
 		{
 			var quit = new ManualResetEvent(false);

@@ -18,6 +18,7 @@ public class Account
 	public WALLET_INFO Wallet = new WALLET_INFO();
 	public long EquippedCharacter;
 	public long EquippedDice;
+	public long[] EquippedSkills = new long[9];
 	public List<USER_ITEM_CHARACTER> Characters = new List<USER_ITEM_CHARACTER>();
 	public List<USER_HIDDEN_CARD> HiddenCards = new List<USER_HIDDEN_CARD>();
 	public List<USER_TITLE> Titles = new List<USER_TITLE>();

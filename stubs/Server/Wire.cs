@@ -24,6 +24,14 @@ public static class Wire
 		[typeof(P_GC_USER_MISSION_LIST)] = new[] { "missionInfo", "nextMissionType", "nextMissionSeq:4", "" },
 		[typeof(P_GC_UPDATE_GAME_RECORD_INFO)] = new[] { "thisWeekKeyName", "lastWeekKeyName", "thisWeekKeyName_asset", "lastWeekKeyName_asset",
 			"thisWeekKeyName_ladder", "lastWeekKeyName_ladder", "nextWeekRankTime", "gameRecord" },
+		[typeof(USER_ITEM_GOODS)] = new[] { "seq", "iteminfo_ID", "grade", "exp", "limittime", "trialtime", "trial_IteminfoID:4", "locked",
+			"transcend_grade", "transcend_ability" },
+		[typeof(USER_EQUIP_ITEM_SKILL_LIST_DECK)] = new[] { "index", "seq_list" },
+		[typeof(USER_GUILD_INFO)] = new[] { "op_rankname", "guild_point", "op_reward", "guildPlayCount", "chargePlayTime", "guildgameAbsenceTime", "guildSkinID" },
+		[typeof(USER_MALL_INFO)] = new[] { "seq", "mallSeq", "buyCount", "rewardedIDs", "limitTime" },
+		[typeof(USER_MISSION_INFO)] = new[] { "mission_type", "mission_seq", "cval", "rval", "begin_time" },
+		[typeof(DEVICE_ENVIRONMENT)] = new[] { "mcc", "platform", "build_version", "marketID", "dradevoTrackerID", "dradevoTrackerADID", "deviceModel",
+			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
 	};
@@ -82,8 +90,18 @@ public static class Wire
 
 	static object FreshOf(Type type)
 	{
-		if (!Fresh.TryGetValue(type, out object fresh))
-			Fresh[type] = fresh = Activator.CreateInstance(type);
+		if (Fresh.TryGetValue(type, out object fresh))
+			return fresh;
+		Fresh[type] = fresh = Activator.CreateInstance(type);
+		// Some records make their arrays only in Decoding: reading zeros gives them their lengths.
+		MethodInfo decoding = type.GetMethod("Decoding", new[] { typeof(byte[]), typeof(int) });
+		try
+		{
+			decoding?.Invoke(fresh, new object[] { new byte[1 << 16], 0 });
+		}
+		catch (TargetInvocationException)
+		{
+		}
 		return fresh;
 	}
 
@@ -122,7 +140,7 @@ public static class Wire
 			for (int i = 0; i < length; i++)
 			{
 				object item = array != null && i < array.Length ? array.GetValue(i) : null;
-				WriteValue(writer, element, item ?? Activator.CreateInstance(element), null, 0);
+				WriteValue(writer, element, item, fresh is Array e && i < e.Length ? e.GetValue(i) : null, 0);
 			}
 		}
 		else if (typeof(IList).IsAssignableFrom(type))
@@ -189,7 +207,7 @@ public static class Wire
 			Type element = type.GetElementType();
 			var array = Array.CreateInstance(element, ((Array)fresh)?.Length ?? 0);
 			for (int i = 0; i < array.Length; i++)
-				array.SetValue(ReadValue(reader, element, null, 0), i);
+				array.SetValue(ReadValue(reader, element, ((Array)fresh).GetValue(i), 0), i);
 			return array;
 		}
 		if (type.IsClass && !typeof(IEnumerable).IsAssignableFrom(type))
