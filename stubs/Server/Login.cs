@@ -23,8 +23,9 @@ public static class Login
 		Game.On<P_CG_LOGIN>(OnLogin);
 		Game.On<P_CG_CREATE_USER>(OnCreateUser);
 		Game.On<P_CG_UPDATE_USER_MCC>(OnUpdateMcc);
+		Game.On<P_CG_UPDATE_USER_INFO>(OnUpdateUserInfo);
 		Game.On<P_CG_SERVER_TIME>((session, packet) => session.Send(ServerTime()));
-		Game.On<P_CG_PONG>((session, packet) => { });
+		Game.On<P_CG_PONG>((session, packet) => session.Latency = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - packet.time);
 	}
 
 	static string LoginProcess(WebRequest request)
@@ -83,6 +84,20 @@ public static class Login
 		session.Send(new P_GC_UPDATE_USER_MCC { mcc = packet.mcc });
 	}
 
+	static void OnUpdateUserInfo(GameSession session, P_CG_UPDATE_USER_INFO packet)
+	{
+		Account account = session.Account;
+		if (account == null)
+			return;
+		account.Sex = packet.sex;
+		account.BoastReject = packet.boast_reject_flag;
+		account.SpointReject = packet.spoint_reject_flag;
+		account.PictureReject = packet.picture_reject_flag;
+		account.DetailInfoType = packet.detail_info_type;
+		account.FriendSearch = packet.friend_search_flag;
+		Server.State.Save();
+	}
+
 	/// <summary>
 	/// A new account: the chosen character with the dice and skill cards of its create-scene row
 	/// (a plain dice when the table has no row for it), all equipped, and the starting wallet.
@@ -123,6 +138,11 @@ public static class Login
 			serverID = 1,
 			logintime = Server.Now(),
 			sex = account.Sex,
+			boast_reject_flag = account.BoastReject,
+			spoint_reject_flag = account.SpointReject,
+			picture_reject_flag = account.PictureReject,
+			detail_info_type = account.DetailInfoType,
+			friend_search_flag = account.FriendSearch,
 			exp = account.Exp,
 			mcc = account.Mcc,
 		};

@@ -14,6 +14,8 @@ public class Account
 	public int Sex;
 	public int Mcc;
 	public long Exp;
+	public bool BoastReject, SpointReject, PictureReject, FriendSearch = true;
+	public int DetailInfoType = 1;
 	public long CreateTime;
 	public WALLET_INFO Wallet = new WALLET_INFO();
 	public long EquippedCharacter;

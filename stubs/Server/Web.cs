@@ -1,6 +1,7 @@
 // Plain stand-in for the game's servers: the HTTP side, on the ports of the client's LOCAL settings
 // (login 8000, friend 8001, guild 7000, report 9000, mission 3000, billing 8500, promotion 5500,
-// misc 8800, middleware and siege 9300). A request is a form POST, a query or a JSON body; the
+// misc 8800, middleware and siege 9300). A request is a form POST, a query or a JSON body (the
+// middleware's, read by the client's RawTextToPacket from the JSON answered); the
 // handler an area registered for the path's last segment answers JSON. An unknown path is logged
 // and answered 404.
 using System;
@@ -19,8 +20,10 @@ public class WebRequest
 	public string Path;
 	public string Body;
 	public Dictionary<string, string> Form = new Dictionary<string, string>();
-
-	public long Long(string name) => long.TryParse(Form.GetValueOrDefault(name), out long value) ? value : 0;
+	/// <summary>
+	/// The JSON body of a middleware request (SendPostMiddleWare), null for a form.
+	/// </summary>
+	public JObject Json;
 }
 
 public static class Web
@@ -97,7 +100,9 @@ public static class Web
 		using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
 			request.Body = reader.ReadToEnd();
 		Parse(context.Request.Url.Query.TrimStart('?'), request.Form);
-		if (!request.Body.TrimStart().StartsWith("{"))
+		if (request.Body.TrimStart().StartsWith("{"))
+			request.Json = JObject.Parse(request.Body);
+		else
 			Parse(request.Body, request.Form);
 		string name = request.Path.TrimEnd('/').Split('/').Last();
 		string reply = null;
