@@ -170,10 +170,10 @@ public class ClientScoket
 			this._socket = new Socket(addressFamily, SocketType.Stream, ProtocolType.Tcp);
 			IPEndPoint remoteEP = new IPEndPoint(iPAddress, port);
 			MLog.Log("connIpAddress:" + iPAddress.ToString() + ", addressFamily:" + addressFamily.ToString());
-			this._socket.BeginConnect(remoteEP, callback, this._socket);
 			// A handler is added on every successful Connect call.
 			this._connectTimeout.Elapsed += new ElapsedEventHandler(this.CallBack_ConnectTimeout);
 			this._connectTimeout.Start();
+			this._socket.BeginConnect(remoteEP, callback, this._socket);
 			this._disconnectPacket = disconnectPacket;
 			return true;
 		}
@@ -190,7 +190,7 @@ public class ClientScoket
 	/// </summary>
 	private void CallBack_ConnectTimeout(object sender, ElapsedEventArgs e)
 	{
-		this._connectTimeout.Dispose();
+		this._connectTimeout.Stop();
 		this._socket.Close();
 		lock (this._thisLock)
 		{
@@ -208,7 +208,7 @@ public class ClientScoket
 	/// </summary>
 	private void Callback_Connected(IAsyncResult ar)
 	{
-		this._connectTimeout.Dispose();
+		this._connectTimeout.Stop();
 		lock (this._thisLock)
 		{
 			this._callBackConnect = true;
