@@ -23,6 +23,11 @@ public static class Lobby
 		Game.On<P_CG_STORYMODE_LIST>((s, p) => Page(s, a => a.Stories, i => i.seq, p.lastSeq, (n, l) => new P_GC_STORYMODE_LIST { maxCount = n, substoryList = l }));
 		Game.On<P_CG_USER_MALL_INFO_LIST>((s, p) => Page(s, a => a.Malls, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_MALL_INFO_LIST { maxCount = n, mallInfoList = l }));
 		Game.On<P_CG_USER_MISSION_LIST>(OnMissionList);
+		// Asked for on entering the lobby.
+		Game.On<P_CG_USER_MAIL_LIST>((s, p) => Page(s, a => a.Mails, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_MAIL_LIST { maxCount = n, mailList = l }));
+		Game.On<P_CG_USER_POPUPSTORE_LIST>((s, p) => Page(s, a => a.PopupStores, i => i.popupstoreID, p.lastID, (n, l) => new P_GC_USER_POPUPSTORE_LIST { count = n, popupstoreInfos = l }));
+		Game.On<P_CG_USER_MAKE_ITEM_LIST>((s, p) => Page(s, a => a.MakeItems, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_MAKE_ITEM_LIST { maxCount = n, itemlList = l }));
+		Game.On<P_CG_USER_MISSION_COMPLETE_ITEM_LIST>((s, p) => Page(s, a => a.CompleteItems, i => i.seq, p.lastSeq, (n, l) => new P_GC_USER_MISSION_COMPLETE_ITEM_LIST { maxCount = n, itemlList = l }));
 		Game.On<P_CG_USER_MISSION_GUIDE_EXTRA_REWARD>((s, p) => s.Send(new P_GC_USER_MISSION_GUIDE_EXTRA_REWARD()));
 		Game.On<P_CG_UPDATE_GAME_RECORD_INFO>(OnGameRecord);
 		Game.On<P_CG_SKILLMIX_FEVER_INFO>((s, p) => s.Send(new P_GC_SKILLMIX_FEVER_INFO()));

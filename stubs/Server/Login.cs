@@ -48,7 +48,8 @@ public static class Login
 		}
 		session.AccountSeq = packet.accountSeq;
 		session.Account = Server.State.Find(packet.accountSeq);
-		if (session.Account == null)
+		// An account that has no nickname yet goes back to creation, where the client names it.
+		if (session.Account == null || session.Account.Nickname.Length == 0)
 			session.Send(new P_GC_LOGIN { result = (int)P_GC_LOGIN.Result.RC_CREATE_USER });
 		else
 			session.Send(UserInfo(session.Account, false));

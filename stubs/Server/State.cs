@@ -31,6 +31,10 @@ public class Account
 	public List<USER_STORYMODE_INFO> Stories = new List<USER_STORYMODE_INFO>();
 	public List<USER_MALL_INFO> Malls = new List<USER_MALL_INFO>();
 	public List<USER_MISSION_INFO> Missions = new List<USER_MISSION_INFO>();
+	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
+	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
+	public List<USER_MAKE_ITEM_INFO> MakeItems = new List<USER_MAKE_ITEM_INFO>();
+	public List<USER_MISSION_COMPLETE_ITEM_INFO> CompleteItems = new List<USER_MISSION_COMPLETE_ITEM_INFO>();
 }
 
 public class ServerState

@@ -30,6 +30,7 @@ public static class Wire
 		[typeof(USER_GUILD_INFO)] = new[] { "op_rankname", "guild_point", "op_reward", "guildPlayCount", "chargePlayTime", "guildgameAbsenceTime", "guildSkinID" },
 		[typeof(USER_MALL_INFO)] = new[] { "seq", "mallSeq", "buyCount", "rewardedIDs", "limitTime" },
 		[typeof(USER_MISSION_INFO)] = new[] { "mission_type", "mission_seq", "cval", "rval", "begin_time" },
+		[typeof(P_GC_USER_POPUPSTORE_LIST)] = new[] { "popupstoreInfos", "count" },
 		[typeof(USER_MAKE_ITEM_INFO)] = new[] { "seq", "mission_index", "endtime", "success_value", "order_index" },
 		[typeof(USER_MISSION_COMPLETE_ITEM_INFO)] = new[] { "seq", "mission_index", "endtime", "success_value" },
 		[typeof(USER_BUFF_INFO)] = new[] { "_buffType", "_buffValue", "_buffTriggerPlayerId", "_remainTurnCount", "_causeType", "_causeID", "_additionalData" },
