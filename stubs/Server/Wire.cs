@@ -13,7 +13,8 @@ public static class Wire
 {
 	/// <summary>
 	/// Field order of the types whose Decoding/Encoding does not follow declaration order; a field
-	/// left out is not on the wire. A name "x:4" writes only the first 4 bytes of a wider number.
+	/// left out is not on the wire. A name "x:4" writes only the first 4 bytes of a wider number; an
+	/// empty name after it fills the rest of that number's width with zeros.
 	/// </summary>
 	static readonly Dictionary<Type, string[]> Orders = new Dictionary<Type, string[]>
 	{
@@ -94,9 +95,13 @@ public static class Wire
 
 	static object FreshOf(Type type)
 	{
-		if (Fresh.TryGetValue(type, out object fresh))
-			return fresh;
-		Fresh[type] = fresh = Activator.CreateInstance(type);
+		lock (Fresh)
+			return Fresh.TryGetValue(type, out object fresh) ? fresh : Fresh[type] = NewFresh(type);
+	}
+
+	static object NewFresh(Type type)
+	{
+		object fresh = Activator.CreateInstance(type);
 		// Some records make their arrays only in Decoding: reading zeros gives them their lengths.
 		MethodInfo decoding = type.GetMethod("Decoding", new[] { typeof(byte[]), typeof(int) });
 		try
