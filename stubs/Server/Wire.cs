@@ -66,7 +66,11 @@ public static class Wire
 	public static T Read<T>(byte[] frame) where T : new()
 	{
 		var reader = new BinaryReader(new MemoryStream(frame));
-		return (T)ReadObject(reader, typeof(T), new T());
+		var packet = (T)ReadObject(reader, typeof(T), new T());
+		// A frame longer or shorter than the fields read is a layout fault.
+		if (reader.BaseStream.Position != frame.Length)
+			Server.Log("layout: " + typeof(T).Name + " reads " + reader.BaseStream.Position + " of " + frame.Length + " bytes");
+		return packet;
 	}
 
 	static IEnumerable<(FieldInfo field, string name, int width)> Layout(Type type)
