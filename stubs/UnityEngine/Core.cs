@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (not Unity's code): Object, GameObject, Component, Behaviour, MonoBehaviour,
 // Transform, with the object tree, activation, component messages (Awake/OnEnable/OnDisable/OnDestroy),
 // Unity's == null on destroyed objects, Destroy at the end of the frame and Instantiate copying the tree.
+// A blank placeholder object (a prefab that is not there) grows the child a path names and the concrete
+// component that GetComponent asks for; see Engine.MakePlaceholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,6 +83,7 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_DontDestroyOnLoad;
 		internal bool m_IsAsset;
+		internal bool m_Placeholder;
 		readonly Transform m_Transform;
 
 		public GameObject() : this("New Game Object") { }
@@ -126,16 +129,23 @@ namespace UnityEngine
 			if (componentType == typeof(Transform)) return m_Transform;
 			// What the component requires comes first.
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				if (!r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+				if (!r.m_Type0.IsAbstract && FindComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
+			if (m_Placeholder) Engine.FillFields(c);
 			Engine.Added(c);
 			return c;
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		// A placeholder grows the component when it has none and the type is a concrete Component.
 		public Component GetComponent(Type type)
+		{
+			Component c = FindComponent(type);
+			return c == null && m_Placeholder && !m_Destroyed && Engine.Growable(type) ? AddComponent(type) : c;
+		}
+		internal Component FindComponent(Type type)
 		{
 			foreach (Component c in m_Components) if (Alive(c) && type.IsInstanceOfType(c)) return c;
 			return null;
@@ -155,7 +165,8 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
 			Component[] all = GetComponentsInChildren(typeof(T), includeInactive);
-			return all.Length > 0 ? (T)(object)all[0] : default(T);
+			if (all.Length > 0) return (T)(object)all[0];
+			return m_Placeholder ? (T)(object)GetComponent(typeof(T)) : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Engine.Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
@@ -177,7 +188,7 @@ namespace UnityEngine
 			for (Transform t = m_Transform; t != null; t = t.m_Parent)
 			{
 				if (!t.m_GameObject.activeInHierarchy) continue;
-				Component c = t.m_GameObject.GetComponent(type);
+				Component c = t.m_GameObject.FindComponent(type);
 				if (c != null) return c;
 			}
 			return null;
@@ -194,21 +205,17 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		// Active objects only; "a/b" is a path from a root object.
+		// Active objects only; "a/b" is a path that starts at any object named a, "/a/b" at a root object.
 		public static GameObject Find(string name)
 		{
+			string p = name.TrimStart('/');
+			int i = p.IndexOf('/');
+			string first = i < 0 ? p : p.Substring(0, i);
 			foreach (GameObject go in Engine.s_Objects.ToArray())
 			{
-				if (!Alive(go) || !go.activeInHierarchy) continue;
-				if (name.IndexOf('/') < 0) { if (go.name == name) return go; }
-				else if (go.transform.parent == null)
-				{
-					string p = name.TrimStart('/');
-					int i = p.IndexOf('/');
-					if ((i < 0 ? p : p.Substring(0, i)) != go.name) continue;
-					Transform t = i < 0 ? go.transform : go.transform.Find(p.Substring(i + 1));
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
+				if (!Alive(go) || !go.activeInHierarchy || go.name != first || (name.StartsWith("/") && go.transform.parent != null)) continue;
+				Transform t = i < 0 ? go.transform : go.transform.Find(p.Substring(i + 1));
+				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
 			return null;
 		}
@@ -326,7 +333,8 @@ namespace UnityEngine
 			Engine.ActivationChanged(m_GameObject, was);
 		}
 
-		// By name or by "a/b" path below this transform, inactive children included.
+		// By name or by "a/b" path below this transform, inactive children included. A placeholder grows
+		// each child that is not there as a placeholder.
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -335,8 +343,8 @@ namespace UnityEngine
 				if (part.Length == 0) continue;
 				Transform found = null;
 				foreach (Transform c in t.m_Children) if (c.m_GameObject.name == part) { found = c; break; }
-				if (found == null) return null;
-				t = found;
+				if (found == null && (!t.m_GameObject.m_Placeholder || t.m_GameObject.m_Destroyed)) return null;
+				t = found ?? Engine.GrowChild(t, part);
 			}
 			return t;
 		}

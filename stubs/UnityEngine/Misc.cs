@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not Unity's code): Debug and logging, Application, PlayerPrefs (kept in a file),
-// Resources (read from Engine.ResourcesPath), JsonUtility, device stand-ins (Screen, Input, SystemInfo, Handheld,
+// Resources (read from Engine.ResourcesPath; a missing prefab is a blank placeholder), JsonUtility, device stand-ins (Screen, Input, SystemInfo, Handheld,
 // Caching, AssetBundle, Android bridges) that keep values and give neutral answers.
 using System;
 using System.Collections.Generic;
@@ -151,7 +151,8 @@ namespace UnityEngine
 	}
 
 	// Reads Engine.ResourcesPath. A TextAsset comes from a file found by the path with any extension;
-	// anything else that is asked for is a blank placeholder named by the path.
+	// anything else that is asked for is a blank placeholder named by the path (a prefab: a placeholder
+	// GameObject that Engine.RegisterPrefab's builder for the path fills).
 	public static class Resources
 	{
 		static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
@@ -185,7 +186,7 @@ namespace UnityEngine
 				o = t;
 			}
 			else
-				o = Placeholder(systemTypeInstance, path);
+				o = Blank(systemTypeInstance, path);
 			if (o == null) return null;
 			o.name = Path.GetFileName(path);
 			s_Loaded[key] = o;
@@ -198,11 +199,11 @@ namespace UnityEngine
 		}
 
 		// A TextAsset that is not there is null; any other asset is a blank one named by the path.
-		static Object Placeholder(Type type, string path)
+		internal static Object Blank(Type type, string path)
 		{
 			string name = Path.GetFileName(path);
-			if (type == typeof(Object) || type == typeof(GameObject)) return new GameObject(name, true);
-			if (typeof(Component).IsAssignableFrom(type)) return new GameObject(name, true).AddComponent(type);
+			if (type == typeof(Object) || type == typeof(GameObject)) return Engine.PlaceholderPrefab(path, name);
+			if (typeof(Component).IsAssignableFrom(type)) return Engine.PlaceholderPrefab(path, name).GetComponent(type);
 			if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(2, 2);
 			if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(2, 2) { name = name }, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
 			if (type == typeof(Material)) return new Material(Shader.Find("Standard"));

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): the player loop the host drives (Engine.Tick), component
-// messages, coroutines and their yield instructions, Invoke, Destroy at the end of the frame, Instantiate, Time.
+// messages, coroutines and their yield instructions, Invoke, Destroy at the end of the frame, Instantiate, Time,
+// and blank placeholders for the prefabs and scene objects that are not there (MakePlaceholder, RegisterPrefab).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +23,75 @@ namespace UnityEngine
 		public static string ResourcesPath { get; set; } = "Resources";
 
 		public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
+
+		// --- placeholders ---
+		static readonly Dictionary<string, Action<GameObject>> s_Prefabs = new Dictionary<string, Action<GameObject>>();
+		const int MaxFillDepth = 3;
+		static int s_FillDepth;
+
+		// What the prefab at a Resources path holds: the builder runs on the placeholder Resources.Load makes.
+		public static void RegisterPrefab(string path, Action<GameObject> build) { s_Prefabs[path] = build; }
+
+		internal static GameObject PlaceholderPrefab(string path, string name)
+		{
+			GameObject go = new GameObject(name, true) { m_Placeholder = true };
+			Action<GameObject> build;
+			if (s_Prefabs.TryGetValue(path, out build)) build(go);
+			return go;
+		}
+
+		// Makes a scene object a blank placeholder: it and the children grown on it grow what is looked up,
+		// and its components get their missing serialized references.
+		public static void MakePlaceholder(GameObject go)
+		{
+			go.m_Placeholder = true;
+			foreach (Component c in go.m_Components.ToArray()) FillFields(c);
+		}
+
+		internal static bool Growable(Type type)
+		{
+			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters;
+		}
+
+		internal static Transform GrowChild(Transform parent, string name)
+		{
+			GameObject go = new GameObject(name, parent.m_GameObject.m_IsAsset) { m_Placeholder = true };
+			go.transform.SetParent(parent, false);
+			return go.transform;
+		}
+
+		// As a prefab's data would, gives a game component's null saved fields blank values: an engine object a
+		// placeholder child named after the field (with the component the field asks for) or a blank asset, an
+		// array or list an empty one, a string "". Placeholder components fill theirs MaxFillDepth deep.
+		internal static void FillFields(Component c)
+		{
+			if (s_FillDepth >= MaxFillDepth) return;
+			s_FillDepth++;
+			try
+			{
+				for (Type t = c.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (Saved(f) && f.GetValue(c) == null)
+						{
+							object v = Blank(c.transform, f.FieldType, f.Name);
+							if (v != null) f.SetValue(c, v);
+						}
+			}
+			finally { s_FillDepth--; }
+		}
+
+		static object Blank(Transform parent, Type type, string name)
+		{
+			if (type == typeof(string)) return "";
+			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+			if (type.IsGenericType) return Activator.CreateInstance(type);
+			if (type == typeof(GameObject)) return parent.Find(name).gameObject;
+			if (type == typeof(Transform)) return parent.Find(name);
+			if (typeof(Component).IsAssignableFrom(type)) return Growable(type) ? parent.Find(name).gameObject.GetComponent(type) : null;
+			Object asset = typeof(Object).IsAssignableFrom(type) && type != typeof(Object) ? Resources.Blank(type, name) : null;
+			if (asset != null) asset.name = name;
+			return asset;
+		}
 
 		// Runs one frame of `seconds` (real time; scaled by Time.timeScale for Time.deltaTime/time).
 		public static void Tick(float seconds)
@@ -109,7 +179,8 @@ namespace UnityEngine
 		// --- activation ---
 		internal static void Added(Component c)
 		{
-			if (!(c is MonoBehaviour mb)) return;
+			// An asset's behaviours wake in its instantiated copies.
+			if (!(c is MonoBehaviour mb) || mb.m_GameObject.m_IsAsset) return;
 			s_Behaviours.Add(mb);
 			if (mb.m_GameObject.activeInHierarchy) Awake(mb);
 		}
@@ -263,6 +334,8 @@ namespace UnityEngine
 			root.name = srcGo.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> kv in map)
 				if (kv.Key is Component src && !(src is Transform)) CopyFields(src, (Component)kv.Value, map);
+			foreach (Object o in map.Values)
+				if (o is Component c && c.m_GameObject.m_Placeholder) FillFields(c);
 			if (place != null) { root.transform.position = place.Item1; root.transform.rotation = place.Item2; }
 			foreach (GameObject go in Flatten(root)) { go.m_IsAsset = false; s_Objects.Add(go); }
 			foreach (GameObject go in Flatten(root))
@@ -285,7 +358,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{
 			GameObject dst = new GameObject(src.name, true);
-			dst.tag = src.tag; dst.layer = src.layer; dst.m_ActiveSelf = src.m_ActiveSelf;
+			dst.tag = src.tag; dst.layer = src.layer; dst.m_ActiveSelf = src.m_ActiveSelf; dst.m_Placeholder = src.m_Placeholder;
 			map[src] = dst;
 			dst.transform.CopyLocal(src.transform);
 			map[src.transform] = dst.transform;
@@ -316,12 +389,14 @@ namespace UnityEngine
 			{
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (!engine && (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null || !Serialized(f.FieldType))) continue;
-					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					f.SetValue(dst, Remap(f.GetValue(src), map));
-				}
+					if (engine || Saved(f)) f.SetValue(dst, Remap(f.GetValue(src), map));
 			}
+		}
+
+		static bool Saved(FieldInfo f)
+		{
+			if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null || !Serialized(f.FieldType)) return false;
+			return f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
 		}
 
 		// The field types Unity saves with a component: values, strings, engine objects, [Serializable] types,

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): rendering, audio, animation, particles and physics.
 // Nothing is drawn, heard or simulated: these keep the values set on them and give neutral answers
-// (nothing playing, nothing hit, clips named as asked for).
+// (nothing hit, clips named as asked for and played until the next frame; a placeholder's Animation has any
+// clip that is asked for).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -287,7 +288,9 @@ namespace UnityEngine
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool isPlaying { get { return false; } }
+		// Clips have no length: one that is played plays until the next frame.
+		int m_PlayedFrame = -1;
+		public bool isPlaying { get { return m_PlayedFrame == Time.frameCount; } }
 		public int GetClipCount() { return m_States.Count; }
 		public AnimationState this[string name] { get { return State(name, true); } }
 		AnimationState State(string name, bool create)
@@ -298,14 +301,15 @@ namespace UnityEngine
 			m_States.Add(n);
 			return n;
 		}
-		public AnimationClip GetClip(string name) { AnimationState s = State(name, false); return s != null ? s.clip : null; }
+		// A placeholder's animation has a blank clip of any name that is asked for.
+		public AnimationClip GetClip(string name) { AnimationState s = State(name, m_GameObject != null && m_GameObject.m_Placeholder); return s != null ? s.clip : null; }
 		public void AddClip(AnimationClip clip, string newName) { State(newName, true).clip = clip; }
 		public bool IsPlaying(string name) { return false; }
-		public bool Play() { return clip != null || m_States.Count > 0; }
-		public bool Play(string animation) { State(animation, true); return true; }
-		public AnimationState PlayQueued(string animation) { return State(animation, true); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return State(animation, true); }
-		public void Stop() { foreach (AnimationState s in m_States) { s.time = 0; s.enabled = false; } }
+		public bool Play() { if (clip == null && m_States.Count == 0) return false; m_PlayedFrame = Time.frameCount; return true; }
+		public bool Play(string animation) { State(animation, true); m_PlayedFrame = Time.frameCount; return true; }
+		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
+		public AnimationState PlayQueued(string animation, QueueMode queue) { m_PlayedFrame = Time.frameCount; return State(animation, true); }
+		public void Stop() { m_PlayedFrame = -1; foreach (AnimationState s in m_States) { s.time = 0; s.enabled = false; } }
 		public void Stop(string name) { AnimationState s = State(name, false); if (s != null) { s.time = 0; s.enabled = false; } }
 		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0; }
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
