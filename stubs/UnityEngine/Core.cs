@@ -2,7 +2,7 @@
 // Transform, with the object tree, activation, component messages (Awake/OnEnable/OnDisable/OnDestroy),
 // Unity's == null on destroyed objects, Destroy at the end of the frame and Instantiate copying the tree.
 // A blank placeholder object (a prefab that is not there) grows the child a path names and the concrete
-// component that GetComponent asks for; see Engine.MakePlaceholder.
+// component that GetComponent, GetComponentInChildren or GetComponentInParent asks for; see Engine.MakePlaceholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -124,16 +124,18 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type componentType)
+		public Component AddComponent(Type componentType) { return AddComponent(componentType, false); }
+		// One that a placeholder grows, as a prefab carries it, has its saved references filled before Awake.
+		internal Component AddComponent(Type componentType, bool fill)
 		{
 			if (componentType == typeof(Transform)) return m_Transform;
 			// What the component requires comes first.
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				if (!r.m_Type0.IsAbstract && FindComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
+				if (!r.m_Type0.IsAbstract && FindComponent(r.m_Type0) == null) AddComponent(r.m_Type0, fill);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
 			m_Components.Add(c);
-			if (m_Placeholder) Engine.FillFields(c);
+			if (fill) Engine.FillFields(c);
 			Engine.Added(c);
 			return c;
 		}
@@ -143,7 +145,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			return c == null && m_Placeholder && !m_Destroyed && Engine.Growable(type) ? AddComponent(type) : c;
+			return c == null && m_Placeholder && !m_Destroyed && Engine.Growable(type) ? AddComponent(type, true) : c;
 		}
 		internal Component FindComponent(Type type)
 		{
@@ -191,7 +193,7 @@ namespace UnityEngine
 				Component c = t.m_GameObject.FindComponent(type);
 				if (c != null) return c;
 			}
-			return null;
+			return m_Placeholder ? GetComponent(type) : null;
 		}
 
 		// Sent to every component of an active object, disabled ones too.

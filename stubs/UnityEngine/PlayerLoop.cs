@@ -29,19 +29,23 @@ namespace UnityEngine
 		const int MaxFillDepth = 3;
 		static int s_FillDepth;
 
-		// What the prefab at a Resources path holds: the builder runs on the placeholder Resources.Load makes.
+		// What the prefab at a Resources path holds: the builder runs on the placeholder Resources.Load makes,
+		// and what it adds is a placeholder too.
 		public static void RegisterPrefab(string path, Action<GameObject> build) { s_Prefabs[path] = build; }
 
 		internal static GameObject PlaceholderPrefab(string path, string name)
 		{
 			GameObject go = new GameObject(name, true) { m_Placeholder = true };
 			Action<GameObject> build;
-			if (s_Prefabs.TryGetValue(path, out build)) build(go);
+			if (!s_Prefabs.TryGetValue(path, out build)) return go;
+			build(go);
+			foreach (GameObject o in Flatten(go)) MakePlaceholder(o);
 			return go;
 		}
 
 		// Makes a scene object a blank placeholder: it and the children grown on it grow what is looked up,
-		// and its components get their missing serialized references.
+		// and the components it has get their missing serialized references. (Components that the code adds
+		// itself keep theirs null, as in the engine.)
 		public static void MakePlaceholder(GameObject go)
 		{
 			go.m_Placeholder = true;
@@ -62,7 +66,7 @@ namespace UnityEngine
 
 		// As a prefab's data would, gives a game component's null saved fields blank values: an engine object a
 		// placeholder child named after the field (with the component the field asks for) or a blank asset, an
-		// array or list an empty one, a string "". Placeholder components fill theirs MaxFillDepth deep.
+		// array or list an empty one, a string "". Components grown for fields fill theirs MaxFillDepth deep.
 		internal static void FillFields(Component c)
 		{
 			if (s_FillDepth >= MaxFillDepth) return;
@@ -334,8 +338,6 @@ namespace UnityEngine
 			root.name = srcGo.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> kv in map)
 				if (kv.Key is Component src && !(src is Transform)) CopyFields(src, (Component)kv.Value, map);
-			foreach (Object o in map.Values)
-				if (o is Component c && c.m_GameObject.m_Placeholder) FillFields(c);
 			if (place != null) { root.transform.position = place.Item1; root.transform.rotation = place.Item2; }
 			foreach (GameObject go in Flatten(root)) { go.m_IsAsset = false; s_Objects.Add(go); }
 			foreach (GameObject go in Flatten(root))

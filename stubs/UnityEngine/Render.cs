@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): rendering, audio, animation, particles and physics.
 // Nothing is drawn, heard or simulated: these keep the values set on them and give neutral answers
 // (nothing hit, clips named as asked for and played until the next frame; a placeholder's Animation has any
-// clip that is asked for).
+// clip that is asked for, a placeholder's Renderer a blank material).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -165,13 +165,22 @@ namespace UnityEngine
 		Material[] m_Materials = new Material[0];
 		bool m_Owned;
 		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = value != null ? new[] { value } : new Material[0]; m_Owned = false; } }
+		// A placeholder's renderer has a blank material.
+		Material[] Materials
+		{
+			get
+			{
+				if (m_Materials.Length == 0 && m_GameObject != null && m_GameObject.m_Placeholder) m_Materials = new[] { new Material(Shader.Find("Standard")) };
+				return m_Materials;
+			}
+		}
+		public Material sharedMaterial { get { return Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = value != null ? new[] { value } : new Material[0]; m_Owned = false; } }
 		// Reading material/materials gives this renderer its own copies of the shared materials (once).
 		void Own()
 		{
 			if (m_Owned) return;
 			m_Owned = true;
-			for (int i = 0; i < m_Materials.Length; i++) if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
+			for (int i = 0; i < Materials.Length; i++) if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
 		}
 		public Material material { get { Own(); return sharedMaterial; } set { sharedMaterial = value; m_Owned = true; } }
 		public Material[] materials { get { Own(); return (Material[])m_Materials.Clone(); } set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_Owned = true; } }
