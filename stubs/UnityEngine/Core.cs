@@ -2,7 +2,7 @@
 // Transform, with the object tree, activation, component messages (Awake/OnEnable/OnDisable/OnDestroy),
 // Unity's == null on destroyed objects, Destroy at the end of the frame and Instantiate copying the tree.
 // A blank placeholder object (a prefab that is not there) grows the child a path names and the concrete
-// component that GetComponent, GetComponentInChildren or GetComponentInParent asks for; see Engine.MakePlaceholder.
+// component that GetComponent, GetComponentInChildren or GetComponentInParent asks for (Engine.MakePlaceholder).
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): Debug and logging, Application, PlayerPrefs (kept in a file),
-// Resources (read from Engine.ResourcesPath; a missing prefab is a blank placeholder), JsonUtility, device stand-ins (Screen, Input, SystemInfo, Handheld,
-// Caching, AssetBundle, Android bridges) that keep values and give neutral answers.
+// Resources (read from Engine.ResourcesPath; a missing prefab is a blank placeholder), JsonUtility, device
+// stand-ins (Screen, Input, SystemInfo, Handheld, Caching, AssetBundle, Android bridges) that keep values and
+// give neutral answers.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
