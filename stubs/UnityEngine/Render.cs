@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): rendering, audio, animation, particles and physics.
 // Nothing is drawn, heard or simulated: these keep the values set on them and give neutral answers
-// (nothing playing, nothing hit, clips named as asked for).
+// (nothing hit, clips named as asked for and played until the next frame; a placeholder's Animation has any
+// clip that is asked for, a placeholder's Renderer a blank material).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -164,13 +165,22 @@ namespace UnityEngine
 		Material[] m_Materials = new Material[0];
 		bool m_Owned;
 		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get { return m_Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = value != null ? new[] { value } : new Material[0]; m_Owned = false; } }
+		// A placeholder's renderer has a blank material.
+		Material[] Materials
+		{
+			get
+			{
+				if (m_Materials.Length == 0 && m_GameObject != null && m_GameObject.m_Placeholder) m_Materials = new[] { new Material(Shader.Find("Standard")) };
+				return m_Materials;
+			}
+		}
+		public Material sharedMaterial { get { return Materials.Length > 0 ? m_Materials[0] : null; } set { m_Materials = value != null ? new[] { value } : new Material[0]; m_Owned = false; } }
 		// Reading material/materials gives this renderer its own copies of the shared materials (once).
 		void Own()
 		{
 			if (m_Owned) return;
 			m_Owned = true;
-			for (int i = 0; i < m_Materials.Length; i++) if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
+			for (int i = 0; i < Materials.Length; i++) if (m_Materials[i] != null) m_Materials[i] = new Material(m_Materials[i]);
 		}
 		public Material material { get { Own(); return sharedMaterial; } set { sharedMaterial = value; m_Owned = true; } }
 		public Material[] materials { get { Own(); return (Material[])m_Materials.Clone(); } set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; m_Owned = true; } }
@@ -287,7 +297,9 @@ namespace UnityEngine
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool isPlaying { get { return false; } }
+		// Clips have no length: one that is played plays until the next frame.
+		int m_PlayedFrame = -1;
+		public bool isPlaying { get { return m_PlayedFrame == Time.frameCount; } }
 		public int GetClipCount() { return m_States.Count; }
 		public AnimationState this[string name] { get { return State(name, true); } }
 		AnimationState State(string name, bool create)
@@ -298,14 +310,15 @@ namespace UnityEngine
 			m_States.Add(n);
 			return n;
 		}
-		public AnimationClip GetClip(string name) { AnimationState s = State(name, false); return s != null ? s.clip : null; }
+		// A placeholder's animation has a blank clip of any name that is asked for.
+		public AnimationClip GetClip(string name) { AnimationState s = State(name, m_GameObject != null && m_GameObject.m_Placeholder); return s != null ? s.clip : null; }
 		public void AddClip(AnimationClip clip, string newName) { State(newName, true).clip = clip; }
 		public bool IsPlaying(string name) { return false; }
-		public bool Play() { return clip != null || m_States.Count > 0; }
-		public bool Play(string animation) { State(animation, true); return true; }
-		public AnimationState PlayQueued(string animation) { return State(animation, true); }
-		public AnimationState PlayQueued(string animation, QueueMode queue) { return State(animation, true); }
-		public void Stop() { foreach (AnimationState s in m_States) { s.time = 0; s.enabled = false; } }
+		public bool Play() { if (clip == null && m_States.Count == 0) return false; m_PlayedFrame = Time.frameCount; return true; }
+		public bool Play(string animation) { State(animation, true); m_PlayedFrame = Time.frameCount; return true; }
+		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers); }
+		public AnimationState PlayQueued(string animation, QueueMode queue) { m_PlayedFrame = Time.frameCount; return State(animation, true); }
+		public void Stop() { m_PlayedFrame = -1; foreach (AnimationState s in m_States) { s.time = 0; s.enabled = false; } }
 		public void Stop(string name) { AnimationState s = State(name, false); if (s != null) { s.time = 0; s.enabled = false; } }
 		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0; }
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
