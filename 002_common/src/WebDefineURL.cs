@@ -273,6 +273,7 @@ public static class WebDefineURL {
             string readAddress = GetURLAddress(ConnectPort.Report);
             switch (BuildSetting.WebConnectType)
             {
+            case ConnectType.LOCAL:
             case ConnectType.TEST_61:
                 return readAddress + "/ExceptionReport";
 
@@ -300,7 +301,7 @@ public static class WebDefineURL {
 
 
 
-            // LOCAL and AI reach this default and report to the fixed TEST_61 address.
+            // AI reaches this default and reports to the fixed TEST_61 address.
             default:
                 return URL_ReportServer_TEST_61 + "/ExceptionReport";
             }
