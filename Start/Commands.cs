@@ -1,0 +1,120 @@
+// The typed commands, run on the loop thread between frames: the touch screen and the display of the host.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+public class Commands
+{
+	readonly TextWriter m_Output;
+
+	public Commands(TextWriter output) { m_Output = output; }
+
+	// Runs one line; returns the seconds to let the player loop run before the next one.
+	public float Run(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0) return 0;
+		m_Output.WriteLine("> " + line);
+		int space = line.IndexOf(' ');
+		string name = space < 0 ? line : line.Substring(0, space), rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+		switch (name)
+		{
+			case "click":
+				{
+					GameObject go = Find(rest);
+					if (go == null) m_Output.WriteLine("  no active object at " + rest);
+					else UICamera.Click(go);
+					return 0;
+				}
+			case "type":
+				{
+					UIInput input = null;
+					string text = null;
+					// The path may hold spaces: the shortest prefix that names an input is the path.
+					for (int i = rest.IndexOf(' '); i > 0 && input == null; i = rest.IndexOf(' ', i + 1))
+					{
+						GameObject go = Find(rest.Substring(0, i));
+						input = go != null ? go.GetComponent<UIInput>() : null;
+						text = rest.Substring(i + 1);
+					}
+					if (input == null) { m_Output.WriteLine("  no active input at the start of " + rest); return 0; }
+					input.value = text;
+					input.Submit();
+					return 0;
+				}
+			case "wait":
+				{
+					float seconds;
+					if (float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return seconds;
+					m_Output.WriteLine("  wait SECONDS");
+					return 0;
+				}
+			case "show":
+				foreach (GameObject root in Roots()) Show(root, root.name);
+				return 0;
+			case "quit":
+				Engine.Quit();
+				return 0;
+		}
+		m_Output.WriteLine("  commands: click PATH, type PATH TEXT, wait SECONDS, show, quit");
+		return 0;
+	}
+
+	void Show(GameObject go, string path)
+	{
+		if (!go.activeInHierarchy) return;
+		UILabel label = go.GetComponent<UILabel>();
+		if (label != null && label.enabled) m_Output.WriteLine("  label " + path + " = " + label.text);
+		if (Clickable(go)) m_Output.WriteLine("  click " + path);
+		for (int i = 0; i < go.transform.childCount; i++)
+		{
+			GameObject child = go.transform.GetChild(i).gameObject;
+			Show(child, path + "/" + child.name);
+		}
+	}
+
+	// An object that takes a click: a listener with a click delegate, or a behaviour with an OnClick message.
+	static bool Clickable(GameObject go)
+	{
+		foreach (MonoBehaviour mb in go.transform.GetComponents<MonoBehaviour>())
+		{
+			if (mb is UIEventListener listener) { if (listener.onClick != null) return true; }
+			else if (mb.enabled && mb.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) return true;
+		}
+		return false;
+	}
+
+	static List<GameObject> Roots()
+	{
+		List<GameObject> roots = new List<GameObject>();
+		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+			if (go.transform.parent == null) roots.Add(go);
+		return roots;
+	}
+
+	// The active object at a path of names from a root, without growing a placeholder's children.
+	static GameObject Find(string path)
+	{
+		string[] names = path.Trim('/').Split('/');
+		foreach (GameObject root in Roots())
+		{
+			if (root.name != names[0]) continue;
+			GameObject go = root;
+			for (int n = 1; n < names.Length && go != null; n++)
+			{
+				GameObject next = null;
+				for (int i = 0; i < go.transform.childCount && next == null; i++)
+				{
+					GameObject child = go.transform.GetChild(i).gameObject;
+					if (child.name == names[n] && child.activeInHierarchy) next = child;
+				}
+				go = next;
+			}
+			if (go != null) return go;
+		}
+		return null;
+	}
+}

@@ -1,0 +1,79 @@
+// The host's part that Unity plays for the client: the settings a LOCAL build carries and the scenes the
+// code loads by name, each built with the few root objects the code finds in it.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Host
+{
+	public const string FirstScene = "scene_splash";
+
+	// resources: the folder Resources.Load reads; persistent: Application.persistentDataPath; key: the guest user key.
+	public static void Configure(string resources, string persistent, int key)
+	{
+		BuildSetting.WebConnectType = WebDefineURL.ConnectType.LOCAL;
+		BuildSetting._useResources = true;
+		// The version server is a RELEASE one only (WebDefineURL.VersionServerURL): without _isVersion
+		// UpdateLogic skips it and the LOCAL addresses are used.
+		BuildSetting._isVersion = false;
+		Engine.ResourcesPath = resources;
+		Application.persistentDataPath = persistent;
+		Welmeza.DradevoSessionManager.GuestUserKey = key;
+		Welmeza.DradevoManager.GlobalServerURL = "http://127.0.0.1:8000";
+	}
+
+	public static void RegisterScenes()
+	{
+		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash").AddComponent<Splash>(); });
+		Engine.RegisterScene("scene_update", () => { UiRoot(); Main().AddComponent<UpdateSceneMessage>(); });
+		Engine.RegisterScene("scene_login", () => { UiRoot(); Main().AddComponent<LoginSceneMessage>(); });
+		Engine.RegisterScene("scene_create", () => { UiRoot(); Main().AddComponent<CreateSceneMessage>(); });
+		Engine.RegisterScene("scene_lobby", () => { UiRoot(); Main().AddComponent<LobbySceneMessageAttachHelper>(); });
+		Engine.RegisterScene("scene_bridge", () => Main().AddComponent<BridgeSceneMessage>());
+		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
+		Engine.RegisterScene("scene_ingame", () =>
+		{
+			new GameObject("Main Camera").AddComponent<Camera>();
+			new GameObject("DiceRoot");
+			new GameObject("dummy_server").AddComponent<dummy_server>();
+			Art("MainMessage").AddComponent<ingame_main>();
+		});
+	}
+
+	// Loads the first scene; Engine.Tick then runs it.
+	public static void Boot()
+	{
+		SceneManager.LoadScene(FirstScene);
+	}
+
+	static GameObject Main()
+	{
+		return Art("MainMessage");
+	}
+
+	// A scene object whose art is not in the tree.
+	static GameObject Art(string name)
+	{
+		return new GameObject(name);
+	}
+
+	// The NGUI root with its UI camera, as each 2D scene holds one.
+	static void UiRoot()
+	{
+		GameObject root = new GameObject("UI Root");
+		root.AddComponent<UIRoot>();
+		GameObject camera = new GameObject("Camera");
+		camera.transform.parent = root.transform;
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+	}
+
+	// The repository's root: the folder above this program that holds Client.csproj.
+	public static string RepositoryRoot()
+	{
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			if (File.Exists(Path.Combine(d.FullName, "Client.csproj"))) return d.FullName;
+		return Directory.GetCurrentDirectory();
+	}
+}
