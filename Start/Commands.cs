@@ -37,7 +37,7 @@ public class Commands
 					for (int i = rest.IndexOf(' '); i > 0 && input == null; i = rest.IndexOf(' ', i + 1))
 					{
 						GameObject go = Find(rest.Substring(0, i));
-						input = go != null ? go.GetComponent<UIInput>() : null;
+						input = go != null ? Get<UIInput>(go) : null;
 						text = rest.Substring(i + 1);
 					}
 					if (input == null) { m_Output.WriteLine("  no active input at the start of " + rest); return 0; }
@@ -66,7 +66,7 @@ public class Commands
 	void Show(GameObject go, string path)
 	{
 		if (!go.activeInHierarchy) return;
-		UILabel label = go.GetComponent<UILabel>();
+		UILabel label = Get<UILabel>(go);
 		if (label != null && label.enabled) m_Output.WriteLine("  label " + path + " = " + label.text);
 		if (Clickable(go)) m_Output.WriteLine("  click " + path);
 		for (int i = 0; i < go.transform.childCount; i++)
@@ -85,6 +85,13 @@ public class Commands
 			else if (mb.enabled && mb.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) return true;
 		}
 		return false;
+	}
+
+	// The component the object has, without growing one on a placeholder.
+	static T Get<T>(GameObject go) where T : Component
+	{
+		T[] all = go.transform.GetComponents<T>();
+		return all.Length > 0 ? all[0] : null;
 	}
 
 	static List<GameObject> Roots()

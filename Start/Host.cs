@@ -25,12 +25,25 @@ public static class Host
 
 	public static void RegisterScenes()
 	{
+		// The patch screen: UpdateLogic, and the tips page that only shows while bundles download.
+		Engine.RegisterPrefab("ExcludeAssetBundle/Update_Patch/Prefab/COMMON_UPDATE", go =>
+		{
+			go.AddComponent<UpdateLogic>();
+			go.transform.Find("Camera/Panel/Anchor/Update/img_panel").gameObject.SetActive(false);
+		});
+		// The movie player: its plane (child 0) and its modal cover (child 1).
+		Engine.RegisterPrefab("ExcludeAssetBundle/MovieManager", go =>
+		{
+			go.AddComponent<MovieTextureEx>();
+			go.transform.Find("Plane");
+			go.transform.Find("Modal");
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash").AddComponent<Splash>(); });
-		Engine.RegisterScene("scene_update", () => { UiRoot(); Main().AddComponent<UpdateSceneMessage>(); });
-		Engine.RegisterScene("scene_login", () => { UiRoot(); Main().AddComponent<LoginSceneMessage>(); });
-		Engine.RegisterScene("scene_create", () => { UiRoot(); Main().AddComponent<CreateSceneMessage>(); });
-		Engine.RegisterScene("scene_lobby", () => { UiRoot(); Main().AddComponent<LobbySceneMessageAttachHelper>(); });
-		Engine.RegisterScene("scene_bridge", () => Main().AddComponent<BridgeSceneMessage>());
+		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage().AddComponent<UpdateSceneMessage>(); });
+		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage().AddComponent<LoginSceneMessage>(); });
+		Engine.RegisterScene("scene_create", () => { UiRoot(); MainMessage().AddComponent<CreateSceneMessage>(); });
+		Engine.RegisterScene("scene_lobby", () => { UiRoot(); MainMessage().AddComponent<LobbySceneMessageAttachHelper>(); });
+		Engine.RegisterScene("scene_bridge", () => MainMessage().AddComponent<BridgeSceneMessage>());
 		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
 		Engine.RegisterScene("scene_ingame", () =>
 		{
@@ -47,15 +60,17 @@ public static class Host
 		SceneManager.LoadScene(FirstScene);
 	}
 
-	static GameObject Main()
+	static GameObject MainMessage()
 	{
 		return Art("MainMessage");
 	}
 
-	// A scene object whose art is not in the tree.
+	// A scene object whose art is not in the tree: a blank placeholder.
 	static GameObject Art(string name)
 	{
-		return new GameObject(name);
+		GameObject go = new GameObject(name);
+		Engine.MakePlaceholder(go);
+		return go;
 	}
 
 	// The NGUI root with its UI camera, as each 2D scene holds one.
