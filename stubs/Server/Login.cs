@@ -23,8 +23,9 @@ public static class Login
 		Game.On<P_CG_LOGIN>(OnLogin);
 		Game.On<P_CG_CREATE_USER>(OnCreateUser);
 		Game.On<P_CG_UPDATE_USER_MCC>(OnUpdateMcc);
+		Game.On<P_CG_UPDATE_USER_INFO>(OnUpdateUserInfo);
 		Game.On<P_CG_SERVER_TIME>((session, packet) => session.Send(ServerTime()));
-		Game.On<P_CG_PONG>((session, packet) => { });
+		Game.On<P_CG_PONG>((session, packet) => session.Latency = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - packet.time);
 	}
 
 	static string LoginProcess(WebRequest request)
@@ -83,6 +84,24 @@ public static class Login
 		session.Send(new P_GC_UPDATE_USER_MCC { mcc = packet.mcc });
 	}
 
+	static void OnUpdateUserInfo(GameSession session, P_CG_UPDATE_USER_INFO packet)
+	{
+		Account account = session.Account;
+		if (account == null)
+			return;
+		account.Sex = packet.sex;
+		account.BoastReject = packet.boast_reject_flag;
+		account.SpointReject = packet.spoint_reject_flag;
+		account.PictureReject = packet.picture_reject_flag;
+		account.DetailInfoType = packet.detail_info_type;
+		account.FriendSearch = packet.friend_search_flag;
+		Server.State.Save();
+	}
+
+	/// <summary>
+	/// A new account: the chosen character with the dice and skill cards of its create-scene row
+	/// (a plain dice when the table has no row for it), all equipped, and the starting wallet.
+	/// </summary>
 	static Account NewAccount(long seq, int characterId)
 	{
 		ServerState state = Server.State;
@@ -90,12 +109,21 @@ public static class Login
 		account.Wallet.gold_value = StartGold;
 		account.Wallet.joy_value = StartJoy;
 		account.Wallet.cash_value = StartCash;
+		CREATE_SCENE_CHRACTER_INFO row = Tables.StartCharacters().FirstOrDefault(r => r.itemInfoID_Char == characterId);
 		var character = new USER_ITEM_CHARACTER { seq = state.NewSeq(), iteminfo_char_ID = characterId, grade = 1 };
-		var dice = new USER_ITEM_DICE { seq = state.NewSeq(), iteminfo_dice_ID = StartDiceId, grade = 1 };
+		var dice = new USER_ITEM_DICE { seq = state.NewSeq(), iteminfo_dice_ID = row?.itemInfoID_Dice ?? StartDiceId, grade = 1 };
 		account.Characters.Add(character);
 		account.Dice.Add(dice);
 		account.EquippedCharacter = character.seq;
 		account.EquippedDice = dice.seq;
+		for (int slot = 0; row != null && slot < row.itemInfoID_skill.Length; slot++)
+		{
+			if (row.itemInfoID_skill[slot] <= 0)
+				continue;
+			var card = new USER_ITEM_SKILL { seq = state.NewSeq(), iteminfo_skill_ID = row.itemInfoID_skill[slot], grade = 1 };
+			account.SkillCards.Add(card);
+			account.EquippedSkills[slot] = card.seq;
+		}
 		state.Accounts[seq] = account;
 		return account;
 	}
@@ -110,6 +138,11 @@ public static class Login
 			serverID = 1,
 			logintime = Server.Now(),
 			sex = account.Sex,
+			boast_reject_flag = account.BoastReject,
+			spoint_reject_flag = account.SpointReject,
+			picture_reject_flag = account.PictureReject,
+			detail_info_type = account.DetailInfoType,
+			friend_search_flag = account.FriendSearch,
 			exp = account.Exp,
 			mcc = account.Mcc,
 		};
@@ -120,6 +153,8 @@ public static class Login
 		var equip = new USER_EQUIP_INFO();
 		equip.character = account.Characters.FirstOrDefault(c => c.seq == account.EquippedCharacter) ?? equip.character;
 		equip.dice = account.Dice.FirstOrDefault(d => d.seq == account.EquippedDice) ?? equip.dice;
+		for (int slot = 0; slot < equip.skillList.skillList.Length; slot++)
+			equip.skillList.skillList[slot] = account.SkillCards.FirstOrDefault(c => c.seq == account.EquippedSkills[slot]) ?? new USER_ITEM_SKILL();
 		return equip;
 	}
 
@@ -133,6 +168,7 @@ public static class Login
 			walletInfo = account.Wallet,
 			equipInfo = Equip(account),
 		};
+		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
 		packet.inventoryCount.max_character = InventorySize;
 		packet.inventoryCount.max_skillcard = InventorySize;
 		packet.inventoryCount.max_goods = InventorySize;

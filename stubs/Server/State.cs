@@ -14,10 +14,13 @@ public class Account
 	public int Sex;
 	public int Mcc;
 	public long Exp;
+	public bool BoastReject, SpointReject, PictureReject, FriendSearch = true;
+	public int DetailInfoType = 1;
 	public long CreateTime;
 	public WALLET_INFO Wallet = new WALLET_INFO();
 	public long EquippedCharacter;
 	public long EquippedDice;
+	public long[] EquippedSkills = new long[9];
 	public List<USER_ITEM_CHARACTER> Characters = new List<USER_ITEM_CHARACTER>();
 	public List<USER_HIDDEN_CARD> HiddenCards = new List<USER_HIDDEN_CARD>();
 	public List<USER_TITLE> Titles = new List<USER_TITLE>();
