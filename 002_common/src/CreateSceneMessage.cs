@@ -69,11 +69,11 @@ public class CreateSceneMessage : SceneMessageEx
                     StorymodeManager.Instance.Start(0, 1, false);
                 }
                 break;
-            // After login info arrives the owner's mcc is sent back, whose reply is handled by
-            // GC_UPDATE_USER_MCC above.
+            // After login info arrives the nickname popup finishes and sends the owner's mcc back,
+            // whose reply is handled by GC_UPDATE_USER_MCC above.
             case Packet_GC.PACKET_GC.GC_LOGIN_USER_INFO:
                 MLog.Log("----------------------------------------------mcc:" + GameGlobal.Instance().OwnerInfo.mcc);
-                NetworkProcess.Instance().Send_CG_UPDATE_USER_MCC(GameGlobal.Instance().OwnerInfo.mcc);
+                (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NICKNAME_INPUT_WITH_SEX) as POPUP_common_beginner_nicknameinputpopup).OnFinishNickNameInput(true);
                 break;
         }
     }

@@ -14,15 +14,14 @@ public class GUIcharcreate : UIRootEx
 	}
 
 	/// <summary>
-	/// Sends the create-user request with the configured start character each time this screen is
-	/// enabled.
+	/// Opens the nickname popup each time this screen is enabled; it sends the create-user request
+	/// with the configured start character.
 	/// </summary>
 	protected override void OnEnable()
 	{
 		base.OnEnable();
 
-		int defaultCharID = DataManager.instance.GetUiDefineValue(UIDefine.TYPE.START_CHARACTER_ID);
-		NetworkProcess.Instance().Send_CG_CREATE_USER(string.Empty, defaultCharID, GameGlobal.Instance().OwnerInfo.sex);
+		PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.NICKNAME_INPUT_WITH_SEX, arg = new POPUP_common_beginner_nicknameinputpopup.ARG { _SceneType = GameGlobal.SCENE.SCENE_CHARCREATE } });
 	}
 	
 }
