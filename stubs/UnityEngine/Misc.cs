@@ -350,15 +350,16 @@ namespace UnityEngine
 		public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
 	}
 
-	// No Java VM: calls do nothing and answer default values.
+	// No Java VM: calls do nothing and answer default values (a Java string an empty one).
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
+		static T Answer<T>() { return typeof(T) == typeof(string) ? (T)(object)"" : default(T); }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
+		public T GetStatic<T>(string fieldName) { return Answer<T>(); }
 		public void Dispose() { }
 	}
 
