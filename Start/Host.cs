@@ -25,12 +25,7 @@ public static class Host
 
 	public static void RegisterScenes()
 	{
-		// The patch screen: UpdateLogic, and the tips page that only shows while bundles download.
-		Engine.RegisterPrefab("ExcludeAssetBundle/Update_Patch/Prefab/COMMON_UPDATE", go =>
-		{
-			go.AddComponent<UpdateLogic>();
-			go.transform.Find("Camera/Panel/Anchor/Update/img_panel").gameObject.SetActive(false);
-		});
+		Engine.RegisterPrefab("ExcludeAssetBundle/Update_Patch/Prefab/COMMON_UPDATE", go => go.AddComponent<UpdateLogic>());
 		// The movie player: its plane (child 0) and its modal cover (child 1).
 		Engine.RegisterPrefab("ExcludeAssetBundle/MovieManager", go =>
 		{
