@@ -1,0 +1,50 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The start's own settings and scene builders boot the game on the server stand-in: a guest who signed
+// in before goes from the splash through the update and login scenes into the lobby.
+[Collection("Engine")]
+public class StartTests
+{
+	const string Hud = "GUIManagerContainer/UIRoot/PivotUIRoot/";
+
+	[Fact]
+	public void AReturningGuestBootsIntoTheLobbyWithHisNicknameAndWallet()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		using (Server.Start(Path.Combine(dir, "state.json")))
+		{
+			var account = new Account { Seq = 7001, Nickname = "Tester" };
+			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
+			account.EquippedCharacter = 1;
+			account.Wallet.gold_value = 2500;
+			Server.State.Accounts[account.Seq] = account;
+
+			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7001);
+			Host.RegisterScenes();
+			// What the first start left: the language picked and the guest sign-in chosen.
+			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
+			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+			Host.Boot();
+
+			var clock = Stopwatch.StartNew();
+			while (!(GameGlobal.Instance().currentSceneMsg is LobbySceneMessage) && clock.Elapsed.TotalSeconds < 30)
+			{
+				Engine.Tick(1f / 30f);
+				Thread.Sleep(5);
+			}
+			for (int i = 0; i < 10; i++) Engine.Tick(1f / 30f);
+			NetworkManager.Instance.Disconnect_All();
+
+			Assert.Equal(GameGlobal.SCENE.SCENE_LOBBY, GameGlobal.Instance().GetCurrentScene());
+			Assert.Equal("scene_lobby", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Equal("Tester", GameObject.Find(Hud + "LOBBY_UI_ROOT/AnchorTopLeft/user_info/user_info/user_name/label").GetComponent<UILabel>().text);
+			Assert.Equal("2,500", GameObject.Find(Hud + "COMMON_HUD/AnchorTopRight/Panel/gold/cell/label").GetComponent<UILabel>().text);
+		}
+	}
+}
