@@ -33,19 +33,19 @@ public static class Host
 			go.transform.Find("Plane");
 			go.transform.Find("Modal");
 		});
-		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash").AddComponent<Splash>(); });
-		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage().AddComponent<UpdateSceneMessage>(); });
-		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage().AddComponent<LoginSceneMessage>(); });
-		Engine.RegisterScene("scene_create", () => { UiRoot(); MainMessage().AddComponent<CreateSceneMessage>(); });
-		Engine.RegisterScene("scene_lobby", () => { UiRoot(); MainMessage().AddComponent<LobbySceneMessageAttachHelper>(); });
-		Engine.RegisterScene("scene_bridge", () => MainMessage().AddComponent<BridgeSceneMessage>());
+		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
+		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
+		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });
+		Engine.RegisterScene("scene_create", () => { UiRoot(); MainMessage(typeof(CreateSceneMessage)); });
+		Engine.RegisterScene("scene_lobby", () => { UiRoot(); MainMessage(typeof(LobbySceneMessageAttachHelper)); });
+		Engine.RegisterScene("scene_bridge", () => MainMessage(typeof(BridgeSceneMessage)));
 		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
 		Engine.RegisterScene("scene_ingame", () =>
 		{
 			new GameObject("Main Camera").AddComponent<Camera>();
 			new GameObject("DiceRoot");
 			new GameObject("dummy_server").AddComponent<dummy_server>();
-			Art("MainMessage").AddComponent<ingame_main>();
+			Art("MainMessage", typeof(ingame_main));
 		});
 	}
 
@@ -55,17 +55,21 @@ public static class Host
 		SceneManager.LoadScene(FirstScene);
 	}
 
-	static GameObject MainMessage()
+	// The object the code finds by this name, with the scene's message component.
+	static void MainMessage(Type component)
 	{
-		return Art("MainMessage");
+		new GameObject("MainMessage").AddComponent(component);
 	}
 
-	// A scene object whose art is not in the tree: a blank placeholder.
-	static GameObject Art(string name)
+	// A scene object whose art is not in the tree: a blank placeholder with its component, whose saved
+	// references are filled before it wakes.
+	static void Art(string name, Type component)
 	{
 		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.AddComponent(component);
 		Engine.MakePlaceholder(go);
-		return go;
+		go.SetActive(true);
 	}
 
 	// The NGUI root with its UI camera, as each 2D scene holds one.
