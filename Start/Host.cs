@@ -1,0 +1,93 @@
+// The host's part that Unity plays for the client: the settings a LOCAL build carries and the scenes the
+// code loads by name, each built with the few root objects the code finds in it.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Host
+{
+	public const string FirstScene = "scene_splash";
+
+	// resources: the folder Resources.Load reads; persistent: Application.persistentDataPath; key: the guest user key.
+	public static void Configure(string resources, string persistent, int key)
+	{
+		BuildSetting.WebConnectType = WebDefineURL.ConnectType.LOCAL;
+		BuildSetting._useResources = true;
+		// The version server is a RELEASE one only (WebDefineURL.VersionServerURL): without _isVersion
+		// UpdateLogic skips it and the LOCAL addresses are used.
+		BuildSetting._isVersion = false;
+		Engine.ResourcesPath = resources;
+		Application.persistentDataPath = persistent;
+		Welmeza.DradevoSessionManager.GuestUserKey = key;
+		Welmeza.DradevoManager.GlobalServerURL = "http://127.0.0.1:8000";
+	}
+
+	public static void RegisterScenes()
+	{
+		Engine.RegisterPrefab("ExcludeAssetBundle/Update_Patch/Prefab/COMMON_UPDATE", go => go.AddComponent<UpdateLogic>());
+		// The movie player: its plane (child 0) and its modal cover (child 1).
+		Engine.RegisterPrefab("ExcludeAssetBundle/MovieManager", go =>
+		{
+			go.AddComponent<MovieTextureEx>();
+			go.transform.Find("Plane");
+			go.transform.Find("Modal");
+		});
+		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
+		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
+		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });
+		Engine.RegisterScene("scene_create", () => { UiRoot(); MainMessage(typeof(CreateSceneMessage)); });
+		Engine.RegisterScene("scene_lobby", () => { UiRoot(); MainMessage(typeof(LobbySceneMessageAttachHelper)); });
+		Engine.RegisterScene("scene_bridge", () => MainMessage(typeof(BridgeSceneMessage)));
+		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
+		Engine.RegisterScene("scene_ingame", () =>
+		{
+			new GameObject("Main Camera").AddComponent<Camera>();
+			new GameObject("DiceRoot");
+			new GameObject("dummy_server").AddComponent<dummy_server>();
+			Art("MainMessage", typeof(ingame_main));
+		});
+	}
+
+	// Loads the first scene; Engine.Tick then runs it.
+	public static void Boot()
+	{
+		SceneManager.LoadScene(FirstScene);
+	}
+
+	// The object the code finds by this name, with the scene's message component.
+	static void MainMessage(Type component)
+	{
+		new GameObject("MainMessage").AddComponent(component);
+	}
+
+	// A scene object whose art is not in the tree: a blank placeholder with its component, whose saved
+	// references are filled before it wakes.
+	static void Art(string name, Type component)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.AddComponent(component);
+		Engine.MakePlaceholder(go);
+		go.SetActive(true);
+	}
+
+	// The NGUI root with its UI camera, as each 2D scene holds one.
+	static void UiRoot()
+	{
+		GameObject root = new GameObject("UI Root");
+		root.AddComponent<UIRoot>();
+		GameObject camera = new GameObject("Camera");
+		camera.transform.parent = root.transform;
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+	}
+
+	// The repository's root: the folder above this program that holds Client.csproj.
+	public static string RepositoryRoot()
+	{
+		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+			if (File.Exists(Path.Combine(d.FullName, "Client.csproj"))) return d.FullName;
+		return Directory.GetCurrentDirectory();
+	}
+}
