@@ -146,6 +146,8 @@ public static class Login
 			friend_search_flag = account.FriendSearch,
 			exp = account.Exp,
 			mcc = account.Mcc,
+			guildSeq = Guild.Of(account.Seq)?.Seq ?? 0,
+			guildName = Wire.Text(Guild.Of(account.Seq)?.Name, 61),
 		};
 	}
 

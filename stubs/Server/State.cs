@@ -41,6 +41,7 @@ public class ServerState
 {
 	public long NextSeq = 1;
 	public Dictionary<long, Account> Accounts = new Dictionary<long, Account>();
+	public Dictionary<long, GuildRecord> Guilds = new Dictionary<long, GuildRecord>();
 
 	[JsonIgnore]
 	public string Path;

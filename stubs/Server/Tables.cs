@@ -2,6 +2,7 @@
 // headerless fixed-width, as the client's DataManager reads them) that the servers' answers take.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 public static class Tables
 {
@@ -31,4 +32,47 @@ public static class Tables
 		}
 		return rows;
 	}
+
+	/// <summary>
+	/// The rows of a packed table, each read by a reader over its fixed-size bytes.
+	/// </summary>
+	static IEnumerable<BinaryReader> Rows(string table, int size)
+	{
+		string path = Path.Combine(DataDir, table + ".bytes");
+		byte[] bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+		for (int offset = 0; offset + size <= bytes.Length; offset += size)
+			yield return new BinaryReader(new MemoryStream(bytes, offset, size));
+	}
+
+	/// <summary>
+	/// The user level of an amount of exp: the UserLevel rows whose limit it has reached.
+	/// </summary>
+	public static int UserLevel(long exp) => Rows("UserLevel", 248).Count(r => r.ReadInt64() <= exp);
+
+	/// <summary>
+	/// The guildinfo row (the last, as the client keeps it): level, members, price.
+	/// </summary>
+	public static GUILD_CREATE_INFO GuildCreate() => Rows("guildinfo", 100).Select(r => new GUILD_CREATE_INFO
+	{
+		limituserlevel = r.ReadInt32(), usercountMax = r.ReadInt32(), itemType = r.ReadInt32(), iteminfo_value = r.ReadInt64(),
+	}).LastOrDefault();
+
+	/// <summary>
+	/// The rankinfo_guild row: the guild week's cycle, start, play and reward hours, match rounds.
+	/// </summary>
+	public static RANK_INFO_GUILD GuildRankInfo() => Rows("rankinfo_guild", 96).Select(r =>
+	{
+		var row = new RANK_INFO_GUILD { weekCycle = r.ReadInt32(), startWeeak = r.ReadInt32(), startHour = r.ReadInt32(), playHour = r.ReadInt32(), rewardHour = r.ReadInt32() };
+		for (int i = 0; i < 4; i++)
+		{
+			row.matchableSeconds[i, 0] = r.ReadInt32();
+			row.matchableSeconds[i, 1] = r.ReadInt32();
+		}
+		return row;
+	}).LastOrDefault();
+
+	/// <summary>
+	/// The guild_level_setting rows as (level, exp).
+	/// </summary>
+	public static IEnumerable<(int level, long exp)> GuildLevels() => Rows("guild_level_setting", 12 + 10 * 160).Select(r => (r.ReadInt32(), r.ReadInt64()));
 }

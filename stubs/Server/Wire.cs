@@ -39,6 +39,8 @@ public static class Wire
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+		// The create-guild request writes its name before its country.
+		[typeof(P_CG_CREATE_GUILD)] = new[] { "guildName", "mcc" },
 	};
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();

@@ -1,0 +1,294 @@
+// Plain stand-in for the game's servers: guilds. The game server creates, joins and leaves a guild
+// (the price from the guildinfo table, the wallet charged); the guild web API (port 7000) answers the
+// guild, its members, history and schedule from the guilds kept in the state, so every client sees
+// the same guilds. The week's schedule comes from the rankinfo_guild table.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+public class GuildMember
+{
+	public long Seq;
+	public int Grade = (int)Define.GUILD_USER_GRADE.GUILD_USER_USER;
+	public long JoinTime;
+	public long StampTime;
+	public long DonatePoint;
+}
+
+public class GuildHistory
+{
+	public int Type;
+	public long Time;
+	public long UserKey;
+	public string Nickname = "";
+	public string Kicker = "";
+}
+
+public class GuildRecord
+{
+	public long Seq;
+	public string Name = "";
+	public int Mcc;
+	public int MaxMembers;
+	public long Exp;
+	public string Notice = "", About = "";
+	public bool JoinFlag = true;
+	public List<GuildMember> Members = new List<GuildMember>();
+	public List<GuildHistory> History = new List<GuildHistory>();
+
+	public GuildMember Master => Members.FirstOrDefault(m => m.Grade == (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER);
+	public GuildMember Member(long seq) => Members.FirstOrDefault(m => m.Seq == seq);
+}
+
+public static class Guild
+{
+	const int GuildNameBytes = 60;
+
+	internal static void Register()
+	{
+		Game.On<P_CG_CREATE_GUILD>(OnCreate);
+		Game.On<P_CG_JOIN_GUILD>(OnJoin);
+		Game.On<P_CG_LEAVE_GUILD>(OnLeave);
+		Game.On<P_CG_UPDATE_USER_GUILD_INFO>((s, p) => s.Send(new P_GC_UPDATE_USER_GUILD_INFO()));
+		Game.On<P_CG_USER_GUILD_EVENT_LIST>((s, p) => s.Send(new P_GC_USER_GUILD_EVENT_LIST()));
+		Web.On("GuildSchedule", r => Reply(new JObject { ["info"] = Schedule() }));
+		Web.On("GuildInfo", r => List(Find(r, "guildSeq")));
+		Web.On("GuildRecommendList", r => List(Server.State.Guilds.Values.Where(g => g.JoinFlag && g.Members.Count < g.MaxMembers).ToArray()));
+		Web.On("GuildSearchByGuildName", r => List(Server.State.Guilds.Values.FirstOrDefault(g => g.Name == r.Form.GetValueOrDefault("guildName"))));
+		Web.On("GuildSearchByMasterName", r => List(Server.State.Guilds.Values.FirstOrDefault(g => Nickname(g.Master?.Seq ?? 0) == r.Form.GetValueOrDefault("masterName"))));
+		Web.On("GuildUserInfo", OwnerInfo);
+		Web.On("GuildUserInfoList", r => Members(Find(r, "guildSeq")));
+		Web.On("GuildUserRankList", r => Members(Find(r, "guildSeq")));
+		Web.On("GuildMasterDelegation", r => Reply(new JObject()));
+		Web.On("GuildHistory", History);
+		Web.On("GuildNoticeWrite", r => Write(r, (g, text) => g.Notice = text, "notice", Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_CHANGE_NOTICE));
+		Web.On("GuildAboutWrite", r => Write(r, (g, text) => g.About = text, "about", Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_CHANGE_ABOUT));
+	}
+
+	public static GuildRecord Of(long accountSeq) => Server.State.Guilds.Values.FirstOrDefault(g => g.Member(accountSeq) != null);
+
+	static long Number(WebRequest request, string name) => long.TryParse(request.Form.GetValueOrDefault(name), out long value) ? value : 0;
+
+	static GuildRecord Find(WebRequest request, string name) => Server.State.Guilds.GetValueOrDefault(Number(request, name));
+
+	static string Nickname(long seq) => Server.State.Find(seq)?.Nickname ?? "";
+
+	static string Reply(JObject json)
+	{
+		json["result"] = 0;
+		return json.ToString();
+	}
+
+	static string Fail() => "{\"result\":-1}";
+
+	static string List(params GuildRecord[] guilds) => Reply(new JObject { ["lstItem"] = new JArray(guilds.Where(g => g != null).Select(Json)) });
+
+	/// <summary>
+	/// A guild as the client's GuildInfo.ParseJson reads it.
+	/// </summary>
+	static JObject Json(GuildRecord guild)
+	{
+		long master = guild.Master?.Seq ?? 0;
+		return new JObject
+		{
+			["guild_seq"] = guild.Seq, ["guildname"] = guild.Name, ["account_seq"] = master, ["nickname"] = Nickname(master),
+			["mcc"] = guild.Mcc, ["level"] = Level(guild), ["guild_exp"] = guild.Exp, ["user_count_cur"] = guild.Members.Count,
+			["user_count_max"] = guild.MaxMembers, ["notice"] = guild.Notice, ["about"] = guild.About, ["join_flag"] = guild.JoinFlag,
+			["skin_id_list"] = new JArray(),
+		};
+	}
+
+	/// <summary>
+	/// The guild's level: the last guild_level_setting row whose exp it has reached (1 without rows).
+	/// </summary>
+	static int Level(GuildRecord guild)
+	{
+		int level = 1;
+		foreach (var (rowLevel, exp) in Tables.GuildLevels())
+			if (guild.Exp >= exp)
+				level = Math.Max(level, rowLevel);
+		return level;
+	}
+
+	/// <summary>
+	/// A member as the client's GuildUserInfo.ParseJson reads it.
+	/// </summary>
+	static JObject Json(GuildRecord guild, GuildMember member)
+	{
+		Account account = Server.State.Find(member.Seq) ?? new Account();
+		int character = account.Characters.FirstOrDefault(c => c.seq == account.EquippedCharacter)?.iteminfo_char_ID ?? 0;
+		return new JObject
+		{
+			["seq"] = member.Seq, ["guild_seq"] = guild.Seq, ["account_seq"] = member.Seq, ["nickname"] = account.Nickname,
+			["grade"] = member.Grade, ["exp"] = account.Exp, ["mcc"] = account.Mcc, ["sex"] = account.Sex, ["iteminfo_char_ID"] = character,
+			["login_time"] = Server.Now(), ["join_time"] = member.JoinTime, ["stamp_time"] = member.StampTime,
+			["donate_point"] = member.DonatePoint, ["participate_guild_game"] = true,
+		};
+	}
+
+	static string Members(GuildRecord guild) => guild == null ? Fail() : Reply(new JObject { ["lstItem"] = new JArray(guild.Members.Select(m => Json(guild, m))) });
+
+	static string OwnerInfo(WebRequest request)
+	{
+		long user = Number(request, "userKey");
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember member = guild?.Member(user);
+		return member == null ? Fail() : Reply(new JObject { ["item"] = Json(guild, member) });
+	}
+
+	static string History(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		if (guild == null)
+			return Fail();
+		return Reply(new JObject
+		{
+			["lstItem"] = new JArray(guild.History.AsEnumerable().Reverse().Select(h => new JObject
+			{
+				["type"] = h.Type, ["dateTime"] = h.Time, ["userKey"] = h.UserKey, ["nickname"] = h.Nickname,
+				["kickerNickName"] = h.Kicker, ["guildname"] = guild.Name,
+			})),
+		});
+	}
+
+	/// <summary>
+	/// A master or admin writes the guild's notice or introduction.
+	/// </summary>
+	static string Write(WebRequest request, Action<GuildRecord, string> set, string field, Define.GUILD_HISTORY_TYPE type)
+	{
+		long user = Number(request, "userKey");
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember member = guild?.Member(user);
+		if (member == null || member.Grade > (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN)
+			return Fail();
+		set(guild, request.Form.GetValueOrDefault(field) ?? "");
+		AddHistory(guild, type, user);
+		return Reply(new JObject());
+	}
+
+	static void AddHistory(GuildRecord guild, Define.GUILD_HISTORY_TYPE type, long user, string kicker = "")
+	{
+		guild.History.Add(new GuildHistory { Type = (int)type, Time = Server.Now(), UserKey = user, Nickname = Nickname(user), Kicker = kicker });
+		Server.State.Save();
+	}
+
+	/// <summary>
+	/// This week's guild schedule from the rankinfo_guild row: the week starts on its day and hour,
+	/// matches run for its play hours, the reward follows, the next week starts a cycle later.
+	/// </summary>
+	static JObject Schedule()
+	{
+		RANK_INFO_GUILD row = Tables.GuildRankInfo() ?? new RANK_INFO_GUILD { weekCycle = 1, startWeeak = 1, playHour = 160 };
+		DateTime now = DateTime.UtcNow;
+		DateTime start = now.Date.AddDays(-(((int)now.DayOfWeek - row.startWeeak + 7) % 7)).AddHours(row.startHour);
+		if (start > now)
+			start = start.AddDays(-7);
+		long begin = new DateTimeOffset(start).ToUnixTimeSeconds();
+		var rounds = new JArray();
+		for (int i = 0; i < row.matchableSeconds.GetLength(0) && row.matchableSeconds[i, 0] >= 0 && row.matchableSeconds[i, 1] > 0; i++)
+			rounds.Add(new JArray(row.matchableSeconds[i, 0], row.matchableSeconds[i, 1]));
+		return new JObject
+		{
+			["thisWeekStartTime"] = begin, ["thisWeekEndTime"] = begin + row.playHour * 3600L,
+			["nextWeekStartTime"] = begin + Math.Max(1, row.weekCycle) * 7 * 86400L, ["rewardHour"] = row.rewardHour,
+			["curRankName"] = start.ToString("yyyyMMdd"), ["curOpRankName"] = begin, ["nextOpRankName"] = begin + 7 * 86400L,
+			["matchableSeconds"] = rounds,
+		};
+	}
+
+	/// <summary>
+	/// Takes a price from the wallet field of its item type; false when the wallet holds too little.
+	/// </summary>
+	public static bool Pay(WALLET_INFO wallet, Define.ITEM_TYPE type, long price)
+	{
+		var field = typeof(WALLET_INFO).GetField(type switch
+		{
+			Define.ITEM_TYPE.ITEM_TYPE_CASH => "cash_value",
+			Define.ITEM_TYPE.ITEM_TYPE_GOLD => "gold_value",
+			Define.ITEM_TYPE.ITEM_TYPE_JOY => "joy_value",
+			_ => "",
+		});
+		if (field == null || (long)field.GetValue(wallet) < price)
+			return false;
+		field.SetValue(wallet, (long)field.GetValue(wallet) - price);
+		return true;
+	}
+
+	static void Error(GameSession session, PACKET_ERROR_CODE code) => session.Send(new P_GC_ERROR { errorCode = (int)code });
+
+	/// <summary>
+	/// A guild of a name nobody holds, by a member of no guild at the guildinfo row's level, paid
+	/// with the row's price from the wallet; the founder is its master.
+	/// </summary>
+	static void OnCreate(GameSession session, P_CG_CREATE_GUILD packet)
+	{
+		Account account = session.Account;
+		if (account == null)
+			return;
+		string name = Wire.Text(packet.guildName).Trim();
+		GUILD_CREATE_INFO row = Tables.GuildCreate();
+		if (row == null || Of(account.Seq) != null || Tables.UserLevel(account.Exp) < row.limituserlevel)
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_CREATE_GUILD);
+			return;
+		}
+		if (name.Length < 2 || System.Text.Encoding.UTF8.GetByteCount(name) > GuildNameBytes || Server.State.Guilds.Values.Any(g => g.Name == name))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_CREATE_GUILD_NAME);
+			return;
+		}
+		if (!Pay(account.Wallet, (Define.ITEM_TYPE)row.itemType, row.iteminfo_value))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_CREATE_GUILD);
+			return;
+		}
+		var guild = new GuildRecord { Seq = Server.State.NewSeq(), Name = name, Mcc = packet.mcc, MaxMembers = row.usercountMax };
+		guild.Members.Add(new GuildMember { Seq = account.Seq, Grade = (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER, JoinTime = Server.Now() });
+		Server.State.Guilds[guild.Seq] = guild;
+		AddHistory(guild, Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_CREATE, account.Seq);
+		session.Send(new P_GC_CREATE_GUILD { guildSeq = guild.Seq, guildName = Wire.Text(name, 61), walletInfo = account.Wallet });
+	}
+
+	/// <summary>
+	/// Joins an open guild that has room (an invitation passes a closed one).
+	/// </summary>
+	static void OnJoin(GameSession session, P_CG_JOIN_GUILD packet)
+	{
+		Account account = session.Account;
+		GuildRecord guild = Server.State.Guilds.GetValueOrDefault(packet.guildSeq);
+		if (account == null || guild == null || Of(account.Seq) != null || !(guild.JoinFlag || packet.bypass))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_JOIN_GUILD);
+			return;
+		}
+		if (guild.Members.Count >= guild.MaxMembers)
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_JOIN_GUILD_MAXUSER);
+			return;
+		}
+		guild.Members.Add(new GuildMember { Seq = account.Seq, JoinTime = Server.Now() });
+		AddHistory(guild, Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_JOIN, account.Seq);
+		session.Send(new P_GC_JOIN_GUILD { guildSeq = guild.Seq, guildName = Wire.Text(guild.Name, 61) });
+	}
+
+	/// <summary>
+	/// A member leaves; the master may leave only as the last member, which closes the guild.
+	/// </summary>
+	static void OnLeave(GameSession session, P_CG_LEAVE_GUILD packet)
+	{
+		Account account = session.Account;
+		GuildRecord guild = Server.State.Guilds.GetValueOrDefault(packet.guildSeq);
+		GuildMember member = account == null ? null : guild?.Member(account.Seq);
+		if (member == null || (member == guild.Master && guild.Members.Count > 1))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_LEAVE_GUILD);
+			return;
+		}
+		guild.Members.Remove(member);
+		if (guild.Members.Count == 0)
+			Server.State.Guilds.Remove(guild.Seq);
+		AddHistory(guild, Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_LEAVE, account.Seq);
+		session.Send(new P_GC_LEAVE_GUILD { guildSeq = guild.Seq });
+	}
+}
