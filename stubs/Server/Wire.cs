@@ -34,6 +34,11 @@ public static class Wire
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+		[typeof(ROOM_INFO)] = new[] { "mapID", "nowUserCount", "maxUserCount", "state", "playType", "dayBuffIndex", "daySkillSettingIndex",
+			"htGleaningBonus", "htGoldBonus", "htLPBonus", "htEXPBonus", "htGuildPointBonus", "htDropSettingID", "gameServerID", "roomID",
+			"roomStartTime", "roomGameStart", "roomGameMoney" },
+		[typeof(P_GC_USE_TUTORIAL)] = new[] { "tutorialIndex", "state", "userItemInfo_character", "userItemInfo_dice", "userItemInfo_skill",
+			"userItemInfo_goods", "createResult", "userItemInfo_other" },
 	};
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
@@ -135,6 +140,13 @@ public static class Wire
 		else if (type.IsArray)
 		{
 			var array = (Array)value;
+			// A grid goes row by row, the last index fastest.
+			if (type.GetArrayRank() > 1)
+			{
+				foreach (object item in array)
+					WriteValue(writer, type.GetElementType(), item, null, 0);
+				return;
+			}
 			int length = fresh is Array f ? f.Length : array?.Length ?? 0;
 			Type element = type.GetElementType();
 			for (int i = 0; i < length; i++)
