@@ -74,6 +74,6 @@ public static class Lobby
 	{
 		long now = Server.Now();
 		long week = 7 * 86400;
-		session.Send(new P_GC_UPDATE_GAME_RECORD_INFO { nextWeekRankTime = now - now % week + week });
+		session.Send(new P_GC_UPDATE_GAME_RECORD_INFO { nextWeekRankTime = now - now % week + week, gameRecord = session.Account?.Record ?? new USER_GAME_RECORD() });
 	}
 }

@@ -147,7 +147,9 @@ public static class Login
 			userInfo = Info(account),
 			walletInfo = account.Wallet,
 			equipInfo = Equip(account),
+			gameRecordInfo = account.Record,
 		};
+		packet.privilegeInfo.tutorial = account.Tutorials;
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
 		packet.inventoryCount.max_character = InventorySize;
 		packet.inventoryCount.max_skillcard = InventorySize;

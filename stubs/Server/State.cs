@@ -29,6 +29,8 @@ public class Account
 	public List<USER_STORYMODE_INFO> Stories = new List<USER_STORYMODE_INFO>();
 	public List<USER_MALL_INFO> Malls = new List<USER_MALL_INFO>();
 	public List<USER_MISSION_INFO> Missions = new List<USER_MISSION_INFO>();
+	public int[] Tutorials = new int[31];
+	public USER_GAME_RECORD Record = new USER_GAME_RECORD();
 }
 
 public class ServerState

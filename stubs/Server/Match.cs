@@ -1,0 +1,573 @@
+// Plain stand-in for the game's servers: matches. A match request seats the player with one opponent
+// that the server plays, on the board of the map's data file (read into the client's own Block class,
+// as the client's dummy_server reads it), with the map's rules from map_logic_info and the money of the
+// play type's channel grade. It follows the rules the client's dummy_server plays offline: two dice of
+// 1 to 5, a double gives another roll and the limit of doubles sends to prison, passing start raises
+// the owner's deal blocks, an empty block is taken, an owned one is offered for betting, another's
+// costs its toll (doubled on a group monopoly) with a buyout offered after it, tax and its payout,
+// prison stays, loans and bankruptcy, two monopolies or one player left with money or the last cycle
+// end the match. The opponent takes the plainest choice: it declines a buyout and bets nothing. The
+// end records the game, exp and joy (from the channel grade) on the account. The tutorial's end is
+// recorded too.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SimpleJSON;
+
+public static class Match
+{
+	class Seat
+	{
+		public long Id;
+		public GameSession Session;
+		public USER_INFO Info;
+		public USER_EQUIP_INFO Equip;
+		public USER_PLAY_INFO Play = new USER_PLAY_INFO();
+		public bool Loaded, Ready, Finished;
+		public long StartMoney;
+		public bool Ai => Session == null;
+	}
+
+	class Room
+	{
+		public long Id;
+		public ROOM_INFO Info;
+		public MAP_LOGIC_INFO Logic;
+		public CHANNEL_GRADE_INFO Grade;
+		public List<Seat> Seats = new List<Seat>();
+		public Dictionary<int, Block> Board = new Dictionary<int, Block>();
+		public Dictionary<int, long> Monopolies = new Dictionary<int, long>();
+		public int Cycle, Turn, Pending;
+		public long Tax;
+		public bool OneMore, Ended;
+		public Seat Current => Seats[Turn];
+	}
+
+	static readonly Dictionary<GameSession, Room> Rooms = new Dictionary<GameSession, Room>();
+	static readonly Random Random = new Random();
+	static long nextRoomId = 1;
+
+	internal static void Register()
+	{
+		UnityEngine.Engine.ResourcesPath = Path.GetDirectoryName(Path.GetFullPath(Tables.DataDir));
+		BuildSetting._useResources = true;
+		DataManager.instance.LoadData();
+		Game.On<P_CG_USE_TUTORIAL>(OnUseTutorial);
+		Game.On<P_CG_SKIP_TUTORIAL>((s, p) => RecordTutorial(s, p.tutorialIndex, 1));
+		Game.On<P_CG_SINGLE_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), p.npcIdx[0]));
+		Game.On<P_CG_AUTO_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1));
+		Game.On<P_CG_TESTMODE_MATCH>((s, p) => Start(s, (int)Define.PLAY_TYPE.PLAY_TYPE_SINGLE_TEST, p.mapID, TestEquip(p.testEquipInfo), 1));
+		Game.On<P_CG_LOADING_SUCCESS>((s, p) => InRoom(s, OnLoaded));
+		Game.On<P_CG_READY_OK>((s, p) => InRoom(s, OnReady));
+		Game.On<P_CG_THROW_DICE>((s, p) => InRoom(s, (room, seat) => { if (room.Current == seat && room.Pending == 0) Roll(room); }));
+		Game.On<P_CG_FINISH_TURN>((s, p) => InRoom(s, OnFinishTurn));
+		Game.On<P_CG_BUYOUT>((s, p) => InRoom(s, (room, seat) => Buyout(room, seat, p._needBuyout, p._blockID)));
+		Game.On<P_CG_BETTING>((s, p) => InRoom(s, (room, seat) => Betting(room, seat, p._bettingType, p._blockID)));
+		Game.On<P_CG_LOAN>((s, p) => InRoom(s, (room, seat) => Loan(room, seat, p._useLoan)));
+		Game.On<P_CG_SELECT_PRISON_BREAK_WAY>((s, p) => InRoom(s, (room, seat) => PrisonBreak(room, seat, p._byMoney)));
+		Game.On<P_CG_EXIT_PLAY>((s, p) => InRoom(s, Exit));
+	}
+
+	// --- the tutorial ---
+
+	static void OnUseTutorial(GameSession session, P_CG_USE_TUTORIAL packet)
+	{
+		if (RecordTutorial(session, packet.tutorialIndex, packet.state))
+			session.Send(new P_GC_USE_TUTORIAL { tutorialIndex = packet.tutorialIndex, state = packet.state });
+	}
+
+	static bool RecordTutorial(GameSession session, int index, int state)
+	{
+		if (session.Account == null || index < 0 || index >= session.Account.Tutorials.Length)
+			return false;
+		session.Account.Tutorials[index] = state;
+		Server.State.Save();
+		Server.Log("tutorial " + index + " of " + session.Account.Seq + ": state " + state);
+		return true;
+	}
+
+	// --- seating and start ---
+
+	static USER_EQUIP_INFO TestEquip(USER_TEST_EQUIP_INFO test)
+	{
+		var equip = new USER_EQUIP_INFO();
+		equip.character.iteminfo_char_ID = test.characterID;
+		equip.character.grade = test.characterGrade;
+		equip.dice.iteminfo_dice_ID = test.diceID;
+		for (int i = 0; i < equip.skillList.skillList.Length && i < test.skillList.Length; i++)
+			equip.skillList.skillList[i] = new USER_ITEM_SKILL { iteminfo_skill_ID = test.skillList[i] };
+		return equip;
+	}
+
+	static void Start(GameSession session, int playType, int mapId, USER_EQUIP_INFO equip, int npcIndex)
+	{
+		CHANNEL_GRADE_INFO grade = DataManager.instance.GetChannelGradeInfo(playType);
+		MAP_LOGIC_INFO logic = DataManager.instance.GetMapLogicInfo(mapId);
+		MAP_BASE_INFO map = DataManager.instance.GetMapBaseInfo(mapId);
+		if (session.Account == null || grade == null || logic == null || map == null || equip == null)
+		{
+			Server.Log("match: no play type " + playType + " or map " + mapId + " in the tables");
+			session.Send(new P_GC_GAME_START { result = (int)P_GC_GAME_START.Result.RC_ERROR });
+			return;
+		}
+		var room = new Room { Id = nextRoomId++, Logic = logic, Grade = grade, Cycle = logic.battleTotalCycle };
+		room.Info = new ROOM_INFO { mapID = mapId, playType = playType, nowUserCount = 2, maxUserCount = 2, state = (int)Define.ROOM_STATE.ROOM_STATE_PLAY, roomStartTime = Server.Now() };
+		room.Info.roomID = room.Id;
+		LoadBoard(room, map.dataPath);
+		Account account = session.Account;
+		room.Seats.Add(NewSeat(room, account.Seq, session, Login.Info(account), equip, account.Wallet.joy_value));
+		room.Seats.Add(Opponent(room, account, npcIndex));
+		lock (Rooms)
+			Rooms[session] = room;
+		room.Info.roomGameStart = grade.startJoy;
+		room.Info.roomGameMoney = grade.startJoy;
+		session.Send(new P_GC_AUTO_MATCH { userId = account.Seq, roomInfo = room.Info });
+		var start = new P_GC_GAME_START { startMoney = grade.startJoy, gameMoney = grade.startJoy, multiplyValue = grade.multipleValue * 100 };
+		for (int i = 0; i < 4; i++)
+		{
+			Seat seat = i < room.Seats.Count ? room.Seats[i] : null;
+			start.userInfo[i] = seat?.Info ?? new USER_INFO();
+			start.equipInfo[i] = seat?.Equip ?? new USER_EQUIP_INFO();
+			start.playInfo[i] = seat?.Play ?? new USER_PLAY_INFO();
+			start.gameRecordInfo[i] = seat == null || seat.Ai ? new USER_GAME_RECORD() : account.Record;
+			start.guildInfo[i] = new USER_GUILD_INFO();
+		}
+		session.Send(start);
+		Server.Log("match " + room.Id + ": " + account.Seq + " against " + room.Seats[1].Id + ", play type " + playType + ", map " + mapId);
+	}
+
+	static Seat NewSeat(Room room, long id, GameSession session, USER_INFO info, USER_EQUIP_INFO equip, long joy)
+	{
+		var seat = new Seat { Id = id, Session = session, Info = info, Equip = equip, StartMoney = room.Grade.startJoy };
+		seat.Play._slotIndex = room.Seats.Count;
+		seat.Play._orderNum = room.Seats.Count;
+		seat.Play._playMoney = room.Grade.startJoy;
+		seat.Play._joyMoney = joy;
+		seat.Play._walletJoy = joy;
+		seat.Play._buyoutCount = room.Logic.baseBuyoutCount;
+		return seat;
+	}
+
+	// The opponent: the single-match NPC row asked for (the first when none is), with its character,
+	// dice and skill cards; its account id is negative, as no account holds it.
+	static Seat Opponent(Room room, Account account, int npcIndex)
+	{
+		SINGLE_NPC npc = DataManager.instance._singleNpcMap.TryGetValue(npcIndex, out SINGLE_NPC row) ? row : DataManager.instance._singleNpcMap.Values.FirstOrDefault() ?? new SINGLE_NPC();
+		var equip = new USER_EQUIP_INFO();
+		equip.character.iteminfo_char_ID = npc.character_index;
+		equip.character.grade = npc.character_grade;
+		equip.dice.iteminfo_dice_ID = npc.dice_index;
+		equip.dice.grade = npc.dice_grade;
+		for (int i = 0; i < equip.skillList.skillList.Length; i++)
+			equip.skillList.skillList[i] = new USER_ITEM_SKILL { iteminfo_skill_ID = npc.skill_index[i] };
+		ITEM_CHARACTER character = DataManager.instance._itemCharacterMap.TryGetValue(npc.character_index, out ITEM_CHARACTER c) ? c : null;
+		var info = new USER_INFO { accountSeq = -npc.index - 1, nickName = Wire.Text(character?.nameIndex ?? "npc", 61), exp = account.Exp };
+		return NewSeat(room, info.accountSeq, null, info, equip, room.Grade.startJoy);
+	}
+
+	// The board as the client's dummy_server reads it: blocks with type, next, prev, by, tolls and group.
+	static void LoadBoard(Room room, string dataPath)
+	{
+		JSONNode blocks = JSONNode.Parse(File.ReadAllText(Path.Combine(UnityEngine.Engine.ResourcesPath, dataPath + ".json")))["BLOCKS"];
+		for (int n = 0; n < blocks.Count; n++)
+		{
+			JSONNode node = blocks[n];
+			var block = new Block { _id = node["id"].AsInt, _type = (Block.Type)node["type"].AsInt, _nextId = node["next"].AsInt, _prevId = node["prev"].AsInt, _byId = node["by"].AsInt, _group = node["group"].AsInt };
+			var tolls = new long[node["tolls"].Count];
+			for (int i = 0; i < tolls.Length; i++)
+				tolls[i] = node["tolls"][i].AsLong;
+			block.SetPrices(tolls, 0);
+			block._bettingFee = room.Grade.bettingPrice[0];
+			room.Board[block._id] = block;
+			if (block._type == Block.Type.BT_DEAL)
+				room.Monopolies[block._group] = -1;
+		}
+		foreach (Block block in room.Board.Values)
+		{
+			block._next = room.Board[block._nextId];
+			block._prev = room.Board[block._prevId];
+			block._by = block._byId >= 0 ? room.Board[block._byId] : null;
+		}
+	}
+
+	static void InRoom(GameSession session, Action<Room, Seat> action)
+	{
+		Room room;
+		lock (Rooms)
+			if (!Rooms.TryGetValue(session, out room))
+				return;
+		if (!room.Ended)
+			action(room, room.Seats.First(s => s.Session == session));
+	}
+
+	static void Broadcast(Room room, PACKET_GAME_BASE packet)
+	{
+		foreach (Seat seat in room.Seats)
+			seat.Session?.Send(packet);
+	}
+
+	static Seat SeatOf(Room room, long id) => room.Seats.First(s => s.Id == id);
+
+	static void OnLoaded(Room room, Seat seat)
+	{
+		seat.Loaded = true;
+		if (room.Seats.All(s => s.Ai || s.Loaded))
+			Broadcast(room, new P_GC_APPLY_START_ITEM());
+	}
+
+	static void OnReady(Room room, Seat seat)
+	{
+		seat.Ready = true;
+		if (room.Seats.All(s => s.Ai || s.Ready))
+			GiveTurn(room, room.Current.Id);
+	}
+
+	// --- turns ---
+
+	static void GiveTurn(Room room, long from)
+	{
+		Seat seat = room.Current;
+		Broadcast(room, new P_GC_GIVE_TURN { playerID = from, toId = seat.Id, remainedCycle = room.Cycle, diceNum = 2, diceId = seat.Equip.dice.iteminfo_dice_ID });
+		if (seat.Play._prisonRemainedCount > 0 && seat.Play._playMoney > 0 && !seat.Ai)
+		{
+			seat.Session.Send(new P_GC_SELECT_PRISON_BREAK_WAY { playerID = seat.Id, breakCharge = room.Logic.prisonBreakCharge });
+			Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = true });
+		}
+		Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
+		foreach (Seat s in room.Seats)
+			s.Finished = false;
+		if (seat.Ai)
+			Roll(room);
+	}
+
+	static void Roll(Room room)
+	{
+		Seat seat = room.Current;
+		USER_PLAY_INFO play = seat.Play;
+		var dice = new P_GC_THROW_DICE { playerID = seat.Id, dice1 = Random.Next(1, 6), throwDiceId = seat.Equip.dice.iteminfo_dice_ID };
+		if (room.Board[play._currentBlockId]._by == null)
+			dice.dice2 = Random.Next(1, 6);
+		Broadcast(room, dice);
+		bool isDouble = dice.dice1 == dice.dice2;
+		if (isDouble)
+			play._doubleDiceCount++;
+		if (play._doubleDiceCount == room.Logic.doubleDiceLimitCount)
+			MoveTo(room, seat, room.Board.Values.First(b => b._type == Block.Type.BT_PRISON));
+		else
+		{
+			if (play._prisonRemainedCount > 0)
+			{
+				play._prisonRemainedCount = isDouble ? 0 : play._prisonRemainedCount - 1;
+				Broadcast(room, new P_GC_ON_PRISON { playerID = seat.Id, blockId = play._currentBlockId, remainedCount = play._prisonRemainedCount });
+				if (isDouble)
+					MoveForward(room, seat, dice.dice1 + dice.dice2);
+			}
+			else
+				MoveForward(room, seat, dice.dice1 + dice.dice2);
+			if (isDouble && play._prisonRemainedCount == 0)
+				room.OneMore = true;
+		}
+		EndTurnIfSettled(room);
+	}
+
+	static void EndTurnIfSettled(Room room)
+	{
+		if (room.Pending == 0 && !room.Ended)
+			Broadcast(room, new P_GC_TURN_END { playerID = room.Current.Id });
+	}
+
+	// Every player's client has played the turn out; the next turn follows.
+	static void OnFinishTurn(Room room, Seat seat)
+	{
+		seat.Finished = true;
+		if (room.Pending == 0 && room.Seats.All(s => s.Ai || s.Finished))
+			NextTurn(room);
+	}
+
+	static void NextTurn(Room room)
+	{
+		long before = room.Current.Id;
+		do
+		{
+			if (!CalcTurn(room))
+			{
+				Finish(room, null);
+				return;
+			}
+		} while (room.Current.Play._playMoney <= 0);
+		if (room.Seats.Count(s => s.Play._playMoney > 0) <= 1)
+		{
+			Finish(room, null);
+			return;
+		}
+		GiveTurn(room, before);
+	}
+
+	static bool CalcTurn(Room room)
+	{
+		int before = room.Turn;
+		if (!room.OneMore)
+			room.Turn = (room.Turn + 1) % room.Seats.Count;
+		if (before != room.Turn)
+			room.Seats[before].Play._doubleDiceCount = 0;
+		if (room.Turn == 0 && !room.OneMore)
+			room.Cycle--;
+		room.OneMore = false;
+		return room.Cycle > 0;
+	}
+
+	// --- moves and blocks ---
+
+	static void MoveForward(Room room, Seat seat, int steps)
+	{
+		Block block = room.Board[seat.Play._currentBlockId];
+		for (int n = 0; n < steps; n++)
+		{
+			block = n == 0 ? block.NextAtFirst() : block.Next();
+			if (block._type != Block.Type.BT_START)
+				continue;
+			Broadcast(room, new P_GC_PASS_START { playerID = seat.Id, blockId = block._id, increaseGrade = 1 });
+			foreach (Block owned in room.Board.Values.Where(b => b._type == Block.Type.BT_DEAL && b._owner == seat.Id))
+				owned.Upgrade();
+		}
+		Broadcast(room, new P_GC_MOVE_FORWARD { playerID = seat.Id, step = steps });
+		seat.Play._currentBlockId = block._id;
+		Arrive(room, seat, block);
+	}
+
+	static void MoveTo(Room room, Seat seat, Block block)
+	{
+		seat.Play._currentBlockId = block._id;
+		Broadcast(room, new P_GC_MOVE_TO_BLOCK { playerID = seat.Id, blockID = block._id });
+		Arrive(room, seat, block);
+	}
+
+	static void Arrive(Room room, Seat seat, Block block)
+	{
+		switch (block._type)
+		{
+			case Block.Type.BT_DEAL:
+			case Block.Type.BT_RESORT:
+				if (block._owner == -1)
+				{
+					block.SetOwner(seat.Id);
+					block.SetGrade(1);
+					Broadcast(room, new P_GC_GET_BLOCK { playerID = seat.Id, blockID = block._id, grade = block._grade });
+					Monopoly(room, seat.Id, block);
+				}
+				else if (block._owner == seat.Id)
+				{
+					if (block._type == Block.Type.BT_DEAL && block._bettingFee <= seat.Play._joyMoney && !seat.Ai)
+					{
+						room.Pending++;
+						seat.Session.Send(new P_GC_BETTING { playerID = seat.Id, blockId = block._id, enable = true });
+					}
+				}
+				else
+					PayToll(room, seat, block);
+				break;
+			case Block.Type.BT_PRISON:
+				seat.Play._prisonRemainedCount = room.Logic.maxPrisonStay;
+				Broadcast(room, new P_GC_ON_PRISON { playerID = seat.Id, blockId = block._id, remainedCount = seat.Play._prisonRemainedCount });
+				break;
+			case Block.Type.BT_TAX:
+			{
+				int owned = room.Board.Values.Count(b => (b._type == Block.Type.BT_DEAL || b._type == Block.Type.BT_RESORT) && b._owner == seat.Id);
+				// The dummy server's rate: 100000 a block, times a third of the cycles played, rounded up.
+				long tax = owned * (long)(Math.Ceiling((room.Logic.battleTotalCycle - room.Cycle + 1) / 3.0) * 100000);
+				Broadcast(room, new P_GC_PAY_TAX { playerID = seat.Id, fromBeforeMoney = seat.Play._playMoney, baseTax = tax, buildingCount = owned, originalAmount = tax, curAmount = tax });
+				room.Tax += tax;
+				AddMoney(room, seat, -tax);
+				break;
+			}
+			case Block.Type.BT_REWARD:
+				if (room.Tax > 0)
+				{
+					Broadcast(room, new P_GC_GET_REWARD { playerID = seat.Id, toBeforeMoney = seat.Play._playMoney, amount = room.Tax });
+					AddMoney(room, seat, room.Tax);
+					room.Tax = 0;
+				}
+				break;
+		}
+	}
+
+	static void PayToll(Room room, Seat seat, Block block)
+	{
+		Seat owner = SeatOf(room, block._owner);
+		long toll = block.CurrentToll();
+		if (block._type == Block.Type.BT_DEAL && room.Monopolies[block._group] != -1)
+			toll *= 2;
+		Broadcast(room, new P_GC_PAY_TOLL { playerID = seat.Id, toId = owner.Id, fromBeforeMoney = seat.Play._playMoney, toBeforeMoney = owner.Play._playMoney, amount = toll });
+		AddMoney(room, seat, -toll);
+		AddMoney(room, owner, toll);
+		if (seat.Play._playMoney >= 0 && seat.Play._buyoutCount > 0 && !seat.Ai && !room.Ended)
+		{
+			room.Pending++;
+			seat.Session.Send(new P_GC_BUYOUT { playerID = seat.Id, blockId = block._id });
+		}
+	}
+
+	static void Monopoly(Room room, long playerId, Block block)
+	{
+		if (block._type != Block.Type.BT_DEAL || room.Board.Values.Any(b => b._type == Block.Type.BT_DEAL && b._group == block._group && b._owner != playerId))
+			return;
+		room.Monopolies[block._group] = playerId;
+		if (room.Monopolies.Values.Count(owner => owner == playerId) >= 2)
+			Finish(room, SeatOf(room, playerId));
+	}
+
+	// A negative balance is taken from joy; a loan is offered while the map allows one and the joy
+	// covers it, else the player is bankrupt.
+	static void AddMoney(Room room, Seat seat, long amount)
+	{
+		USER_PLAY_INFO play = seat.Play;
+		play._playMoney += amount;
+		if (play._playMoney >= 0)
+			return;
+		play._joyMoney += play._playMoney;
+		if (play._loanCount < room.Logic.maxLoanCount && room.Logic.loanAmount < play._joyMoney)
+		{
+			if (seat.Ai)
+				TakeLoan(room, seat);
+			else
+			{
+				room.Pending++;
+				seat.Session.Send(new P_GC_LOAN { playerID = seat.Id, amount = room.Logic.loanAmount });
+			}
+		}
+		else
+			Bankrupt(room, seat);
+	}
+
+	static void TakeLoan(Room room, Seat seat)
+	{
+		seat.Play._loanCount++;
+		seat.Play._playMoney += room.Logic.loanAmount;
+		seat.Play._joyMoney -= room.Logic.loanAmount;
+		Broadcast(room, new P_GC_LOAN_RESULT { playerID = seat.Id, amount = room.Logic.loanAmount });
+	}
+
+	static void Bankrupt(Room room, Seat seat)
+	{
+		seat.Play._isBankrup = true;
+		Broadcast(room, new P_GC_BANKRUPT { playerID = seat.Id });
+		foreach (Block block in room.Board.Values.Where(b => b._owner == seat.Id))
+		{
+			block.Clear();
+			foreach (int group in room.Monopolies.Keys.Where(g => room.Monopolies[g] == seat.Id).ToList())
+				room.Monopolies[group] = -1;
+		}
+	}
+
+	// --- answers to the popups ---
+
+	static void Settle(Room room)
+	{
+		room.Pending--;
+		EndTurnIfSettled(room);
+	}
+
+	static void Buyout(Room room, Seat seat, bool need, int blockId)
+	{
+		if (room.Current != seat || room.Pending == 0)
+			return;
+		Block block = room.Board[blockId];
+		if (need && seat.Play._buyoutCount > 0 && block._owner != seat.Id)
+		{
+			seat.Play._buyoutCount--;
+			block.SetOwner(seat.Id);
+			Broadcast(room, new P_GC_CHANGE_BLOCK_OWNER { playerID = seat.Id, newOwnerID = seat.Id, blockID = blockId, grade = block._grade, causeType = -1 });
+			Monopoly(room, seat.Id, block);
+		}
+		Settle(room);
+	}
+
+	static void Betting(Room room, Seat seat, int bettingType, int blockId)
+	{
+		if (room.Current != seat || room.Pending == 0)
+			return;
+		BUFF_INFO buff = bettingType == 0 ? null : DataManager.instance.GetBuffInfo(bettingType == 2 ? BUFF_TYPE.BFT_BETTING_TYPE_2 : BUFF_TYPE.BFT_BETTING_TYPE_1);
+		Block block = room.Board[blockId];
+		if (buff != null)
+		{
+			seat.Play._joyMoney -= block.GetBuff(BUFF_TYPE.BFT_BETTING_TYPE_1) != null || bettingType == 1 ? block._bettingFee : block._bettingFee * 2;
+			block.AddBuff(buff);
+			Broadcast(room, new P_GC_ADD_BUFF_TO_BLOCK { playerID = seat.Id, blockID = blockId, buffType = (int)buff.buffType, buffValue = buff.value, triggerPlayerID = seat.Id, turnCount = -1, isImmortal = true });
+		}
+		Settle(room);
+	}
+
+	static void Loan(Room room, Seat seat, bool use)
+	{
+		if (room.Current != seat && seat.Play._playMoney >= 0 || room.Pending == 0)
+			return;
+		if (use)
+			TakeLoan(room, seat);
+		else
+			Bankrupt(room, seat);
+		Settle(room);
+	}
+
+	static void PrisonBreak(Room room, Seat seat, bool byMoney)
+	{
+		if (room.Current != seat || !byMoney || seat.Play._prisonRemainedCount == 0)
+			return;
+		Broadcast(room, new P_GC_PAY_PRISON_BREAK_CHARGE { playerID = seat.Id, fromBeforeMoney = seat.Play._playMoney, charge = room.Logic.prisonBreakCharge });
+		AddMoney(room, seat, -room.Logic.prisonBreakCharge);
+		seat.Play._prisonRemainedCount = 0;
+		Broadcast(room, new P_GC_ON_PRISON { playerID = seat.Id, blockId = seat.Play._currentBlockId, remainedCount = 0 });
+	}
+
+	// Leaving loses the match.
+	static void Exit(Room room, Seat seat)
+	{
+		Seat winner = room.Seats.First(s => s != seat);
+		seat.Play._isExit = true;
+		Finish(room, winner, seat);
+	}
+
+	// --- the end ---
+
+	// The winner: the one given, else the one with the most money. Each player's joy moves by the
+	// money won or lost, within the channel grade's limits; exp is the grade's win or lose exp.
+	static void Finish(Room room, Seat winner, Seat leaver = null)
+	{
+		if (room.Ended)
+			return;
+		room.Ended = true;
+		winner = winner ?? room.Seats.OrderByDescending(s => s.Play._playMoney).First();
+		var end = new P_GC_GAME_END { roomInitPlaySuccess = true };
+		for (int i = 0; i < end.playResultInfoList.Length; i++)
+			end.playResultInfoList[i] = new BATTLE_RESULT_PLAYER_INFO { _playerId = -1 };
+		foreach (Seat seat in room.Seats)
+		{
+			bool win = seat == winner;
+			long change = Math.Max(-room.Grade.lossJoyMax, Math.Min(room.Grade.gainJoyMax, seat.Play._playMoney - seat.StartMoney));
+			var result = new BATTLE_RESULT_PLAYER_INFO { _playerId = seat.Id, _isWin = win, _originalJoy = seat.Play._walletJoy, _currentJoy = Math.Max(0, seat.Play._walletJoy + change), _exp = win ? room.Grade.win_exp : room.Grade.lose_exp };
+			end.playResultInfoList[seat.Play._slotIndex] = result;
+			if (seat.Ai)
+				continue;
+			Account account = seat.Session.Account;
+			account.Exp += result._exp;
+			account.Wallet.joy_value = result._currentJoy;
+			USER_GAME_RECORD record = account.Record;
+			record.playCount++;
+			if (win) { record.totalWin++; record.weekWin++; } else { record.totalLose++; record.weekLose++; }
+			record.lastWin = win ? 1 : 0;
+			record.lastGameType = room.Info.playType;
+			record.lastJoyValue = change;
+			record.lastGainEXP = result._exp;
+			record.lastRoomStartTime = room.Info.roomStartTime;
+			Server.Log("match " + room.Id + ": " + account.Seq + (win ? " wins" : " loses") + ", joy " + change + ", exp " + result._exp);
+			if (seat == leaver)
+				seat.Session.Send(new P_GC_EXIT_PLAY { playerID = seat.Id, userId = seat.Id, playResult = result });
+		}
+		Server.State.Save();
+		if (leaver == null)
+			Broadcast(room, end);
+		lock (Rooms)
+			foreach (Seat seat in room.Seats.Where(s => !s.Ai))
+				Rooms.Remove(seat.Session);
+	}
+}
