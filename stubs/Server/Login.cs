@@ -149,6 +149,8 @@ public static class Login
 			equipInfo = Equip(account),
 		};
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
+		packet.privilegeInfo.tutorial = account.Tutorial;
+		packet.userMiniGameInfo.chargePlayTime = account.MinigameChargeTime;
 		packet.inventoryCount.max_character = InventorySize;
 		packet.inventoryCount.max_skillcard = InventorySize;
 		packet.inventoryCount.max_goods = InventorySize;

@@ -29,6 +29,18 @@ public class Account
 	public List<USER_STORYMODE_INFO> Stories = new List<USER_STORYMODE_INFO>();
 	public List<USER_MALL_INFO> Malls = new List<USER_MALL_INFO>();
 	public List<USER_MISSION_INFO> Missions = new List<USER_MISSION_INFO>();
+	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
+	/// <summary>
+	/// Each tutorial's state by its index (1 done or skipped), as USER_PRIVILEGE_INFO carries it.
+	/// </summary>
+	public int[] Tutorial = new int[31];
+	public int MinigameBest;
+	public long MinigameChargeTime;
+	/// <summary>
+	/// -1 when no minigame is being played; the steps whose item reward was given in the current one.
+	/// </summary>
+	public int MinigameStep = -1;
+	public List<int> MinigameRewardSteps = new List<int>();
 }
 
 public class ServerState

@@ -34,7 +34,14 @@ public static class Wire
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+		[typeof(P_GC_STORYMODE_GAME_START)] = new[] { "result", "userInfo", "equipInfo", "playInfo", "gameRecordInfo", "startMoney", "gameMoney", "multiplyValue" },
+		[typeof(P_GC_USE_TUTORIAL)] = new[] { "tutorialIndex", "state", "userItemInfo_character", "userItemInfo_dice", "userItemInfo_skill", "userItemInfo_goods", "createResult", "userItemInfo_other" },
 	};
+
+	/// <summary>
+	/// Bytes that the client reads after a packet's fields, made from the packet (a map it cannot lay out).
+	/// </summary>
+	public static readonly Dictionary<Type, Func<object, byte[]>> Tails = new Dictionary<Type, Func<object, byte[]>>();
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
 
@@ -52,6 +59,8 @@ public static class Wire
 		var writer = new BinaryWriter(stream);
 		packet.GetType().GetField("type").SetValue(packet, TypeId(packet.GetType()));
 		WriteObject(writer, packet);
+		if (Tails.TryGetValue(packet.GetType(), out var tail))
+			writer.Write(tail(packet));
 		packet.GetType().GetField("size").SetValue(packet, (int)stream.Length);
 		stream.Position = 0;
 		writer.Write((int)stream.Length);
