@@ -11,6 +11,10 @@ using System.Linq;
 public static class Story
 {
 	const int StoryPlayers = 4;
+	/// <summary>
+	/// The Storymode row of the story match each session started.
+	/// </summary>
+	static readonly Dictionary<GameSession, int> StoryMatches = new Dictionary<GameSession, int>();
 
 	internal static void Register()
 	{
@@ -89,7 +93,7 @@ public static class Story
 			start.equipInfo[slot].dice.grade = ai.diceGrade;
 			start.mapStoryModeAiUserSeq[-ai.id] = ai.id;
 		}
-		session.StoryId = row.id;
+		StoryMatches[session] = row.id;
 		session.Send(start);
 	}
 
@@ -112,10 +116,10 @@ public static class Story
 	public static P_GC_STORYMODE_END EndMatch(GameSession session, bool won)
 	{
 		Account account = session.Account;
-		STORYMODE_INFO row = Stories().FirstOrDefault(r => r.id == session.StoryId);
+		STORYMODE_INFO row = StoryMatches.TryGetValue(session, out int id) ? Stories().FirstOrDefault(r => r.id == id) : null;
 		if (account == null || row == null)
 			return null;
-		session.StoryId = -1;
+		StoryMatches.Remove(session);
 		if (won && Cleared(account, row.mainPhase) < row.subPhase)
 		{
 			account.Stories.Add(new USER_STORYMODE_INFO { seq = Server.State.NewSeq(), mainPhase = row.mainPhase, subPhase = row.subPhase });
