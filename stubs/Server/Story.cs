@@ -110,15 +110,15 @@ public static class Story
 
 	/// <summary>
 	/// The end of the story match the session started: a win marks its phase clear and mails the phase's
-	/// reward the first time. Returns the GC_STORYMODE_END for the match to send (in-match framing),
-	/// null when the session plays no story match.
+	/// reward the first time; the client hears GC_STORYMODE_END either way. The match calls it when a
+	/// story match ends.
 	/// </summary>
-	public static P_GC_STORYMODE_END EndMatch(GameSession session, bool won)
+	public static void EndMatch(GameSession session, bool won)
 	{
 		Account account = session.Account;
 		STORYMODE_INFO row = StoryMatches.TryGetValue(session, out int id) ? Stories().FirstOrDefault(r => r.id == id) : null;
 		if (account == null || row == null)
-			return null;
+			return;
 		StoryMatches.Remove(session);
 		if (won && Cleared(account, row.mainPhase) < row.subPhase)
 		{
@@ -129,7 +129,7 @@ public static class Story
 		var end = new P_GC_STORYMODE_END { success = won ? 1 : 0 };
 		for (int i = 0; i < end.storyModeQuestInfo.Length; i++)
 			end.storyModeQuestInfo[i] = new STORYMODE_QUEST_ITEM_INFO { id = row.questItemInfo[i].id };
-		return end;
+		session.Send(end);
 	}
 
 	static void OnMinigameStart(GameSession session, P_CG_MINIGAME_START packet)
