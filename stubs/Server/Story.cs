@@ -76,13 +76,15 @@ public static class Story
 		start.equipInfo[0] = Login.Equip(account);
 		for (int slot = 0; slot < StoryPlayers; slot++)
 		{
-			start.playInfo[slot] = new USER_PLAY_INFO { _slotIndex = slot, _orderNum = slot, _joyMoney = row.startJoy, _playMoney = row.startJoy };
 			start.gameRecordInfo[slot] = new USER_GAME_RECORD();
+			// A slot past the row's player count stays empty (slot index -1).
+			bool seated = slot < row.playerCount;
+			start.playInfo[slot] = seated ? new USER_PLAY_INFO { _slotIndex = slot, _orderNum = slot, _joyMoney = row.startJoy, _playMoney = row.startJoy } : new USER_PLAY_INFO();
 			if (slot == 0)
 				continue;
 			start.userInfo[slot] = new USER_INFO();
 			start.equipInfo[slot] = new USER_EQUIP_INFO();
-			if (slot >= row.playerCount || !equips.TryGetValue(row.equipID[slot], out STORYMODE_EQUIP_INFO ai))
+			if (!seated || !equips.TryGetValue(row.equipID[slot], out STORYMODE_EQUIP_INFO ai))
 				continue;
 			// An AI player's seq is its equip row, as the client maps it back through mapStoryModeAiUserSeq.
 			start.userInfo[slot].accountSeq = -ai.id;
