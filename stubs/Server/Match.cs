@@ -7,8 +7,7 @@
 // costs its toll (doubled on a group monopoly) with a buyout offered after it, tax and its payout,
 // prison stays, loans and bankruptcy, two monopolies or one player left with money or the last cycle
 // end the match. The opponent takes the plainest choice: it declines a buyout and bets nothing. The
-// end records the game, exp and joy (from the channel grade) on the account. The tutorial's end is
-// recorded too.
+// end records the game, exp and joy (from the channel grade) on the account.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,8 +52,6 @@ public static class Match
 		UnityEngine.Engine.ResourcesPath = Path.GetDirectoryName(Path.GetFullPath(Tables.DataDir));
 		BuildSetting._useResources = true;
 		DataManager.instance.LoadData();
-		Game.On<P_CG_USE_TUTORIAL>(OnUseTutorial);
-		Game.On<P_CG_SKIP_TUTORIAL>((s, p) => RecordTutorial(s, p.tutorialIndex, 1));
 		Game.On<P_CG_SINGLE_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), p.npcIdx[0]));
 		Game.On<P_CG_AUTO_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1));
 		Game.On<P_CG_TESTMODE_MATCH>((s, p) => Start(s, (int)Define.PLAY_TYPE.PLAY_TYPE_SINGLE_TEST, p.mapID, TestEquip(p.testEquipInfo), 1));
@@ -67,24 +64,6 @@ public static class Match
 		Game.On<P_CG_LOAN>((s, p) => InRoom(s, (room, seat) => Loan(room, seat, p._useLoan)));
 		Game.On<P_CG_SELECT_PRISON_BREAK_WAY>((s, p) => InRoom(s, (room, seat) => PrisonBreak(room, seat, p._byMoney)));
 		Game.On<P_CG_EXIT_PLAY>((s, p) => InRoom(s, Exit));
-	}
-
-	// --- the tutorial ---
-
-	static void OnUseTutorial(GameSession session, P_CG_USE_TUTORIAL packet)
-	{
-		if (RecordTutorial(session, packet.tutorialIndex, packet.state))
-			session.Send(new P_GC_USE_TUTORIAL { tutorialIndex = packet.tutorialIndex, state = packet.state });
-	}
-
-	static bool RecordTutorial(GameSession session, int index, int state)
-	{
-		if (session.Account == null || index < 0 || index >= session.Account.Tutorials.Length)
-			return false;
-		session.Account.Tutorials[index] = state;
-		Server.State.Save();
-		Server.Log("tutorial " + index + " of " + session.Account.Seq + ": state " + state);
-		return true;
 	}
 
 	// --- seating and start ---
