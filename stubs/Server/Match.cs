@@ -43,7 +43,19 @@ public static class Match
 		public Seat Current => Seats[Turn];
 	}
 
+	// A waiting room: the host's account in slot 0 and the guests that joined it, by slot; the
+	// accounts invited and not yet in.
+	class Party
+	{
+		public GameSession Host;
+		public int PlayType, MapId;
+		public long[] Slots = new long[4];
+		public Dictionary<long, GameSession> Guests = new Dictionary<long, GameSession>();
+		public HashSet<long> Invited = new HashSet<long>();
+	}
+
 	static readonly Dictionary<GameSession, Room> Rooms = new Dictionary<GameSession, Room>();
+	static readonly Dictionary<long, Party> Parties = new Dictionary<long, Party>();
 	static readonly Random Random = new Random();
 	static long nextRoomId = 1;
 
@@ -64,6 +76,72 @@ public static class Match
 		Game.On<P_CG_LOAN>((s, p) => InRoom(s, (room, seat) => Loan(room, seat, p._useLoan)));
 		Game.On<P_CG_SELECT_PRISON_BREAK_WAY>((s, p) => InRoom(s, (room, seat) => PrisonBreak(room, seat, p._byMoney)));
 		Game.On<P_CG_EXIT_PLAY>((s, p) => InRoom(s, Exit));
+		Game.On<P_CG_INVITE_GUEST>(OnInvite);
+		Game.On<P_CG_JOIN_HOST>(OnJoin);
+		Game.On<P_CG_USER_INFO>(OnUserInfo);
+		Game.On<P_CG_LEAVE_MATCH>(OnLeave);
+	}
+
+	// --- waiting rooms and invites ---
+
+	// The host's room (made at its first invite) keeps the invite; an invited account that is online
+	// is asked to join.
+	static void OnInvite(GameSession session, P_CG_INVITE_GUEST packet)
+	{
+		Account guest = Server.State.Find(packet.accountSeq);
+		if (session.Account == null || guest == null || packet.slot < 1 || packet.slot > 3)
+		{
+			session.Send(new P_GC_MATCHING_NOTICE { cause = (int)Define.MatchingNoticeCause.CAUSE_GUEST_INVITE_CANCLE });
+			return;
+		}
+		if (!Parties.TryGetValue(session.Account.Seq, out Party party) || party.Host != session)
+			Parties[session.Account.Seq] = party = new Party { Host = session };
+		party.Slots[0] = session.Account.Seq;
+		party.PlayType = packet.pt;
+		party.MapId = packet.mapID;
+		party.Invited.Add(guest.Seq);
+		GameSession online = Game.SessionOf(guest.Seq);
+		online?.Send(new P_GC_SUGGEST_GUEST { pt = packet.pt, mapID = packet.mapID, hostServerID = 1, hostID = session.Account.Seq, slot = packet.slot });
+		Server.Log("room of " + session.Account.Seq + ": invite to " + guest.Seq + " (" + guest.Nickname + ") for slot " + packet.slot + (online == null ? ", not online" : ", sent"));
+	}
+
+	static void OnJoin(GameSession session, P_CG_JOIN_HOST packet)
+	{
+		if (session.Account == null || !Parties.TryGetValue(packet.hostID, out Party party) || !party.Invited.Contains(session.Account.Seq) || party.Slots[packet.slot] != 0)
+		{
+			session.Send(new P_GC_MATCHING_NOTICE { cause = (int)Define.MatchingNoticeCause.MNC_JOIN_FAILED });
+			return;
+		}
+		party.Invited.Remove(session.Account.Seq);
+		party.Slots[packet.slot] = session.Account.Seq;
+		party.Guests[session.Account.Seq] = session;
+		var friends = new P_GC_FRIENDS_INFO { friends = (long[])party.Slots.Clone() };
+		party.Host.Send(friends);
+		foreach (GameSession guest in party.Guests.Values)
+			guest.Send(friends);
+	}
+
+	static void OnUserInfo(GameSession session, P_CG_USER_INFO packet)
+	{
+		Account account = Server.State.Find(packet.guestAccID);
+		if (account != null)
+			session.Send(new P_GC_USER_INFO { userInfo = Login.Info(account), equipInfo = Login.Equip(account), gameRecordInfo = account.Record });
+	}
+
+	// Leaving a waiting room: a host closes it, a guest gives up its slot.
+	static void OnLeave(GameSession session, P_CG_LEAVE_MATCH packet)
+	{
+		if (session.Account != null)
+		{
+			Parties.Remove(session.Account.Seq);
+			foreach (Party party in Parties.Values.Where(p => p.Guests.ContainsKey(session.Account.Seq)))
+			{
+				party.Guests.Remove(session.Account.Seq);
+				party.Slots[Array.IndexOf(party.Slots, session.Account.Seq)] = 0;
+				party.Host.Send(new P_GC_FRIENDS_INFO { friends = (long[])party.Slots.Clone() });
+			}
+		}
+		session.Send(new P_GC_MATCHING_NOTICE { cause = (int)Define.MatchingNoticeCause.CAUSE_CANCEL_WAIT });
 	}
 
 	// --- seating and start ---
@@ -91,17 +169,20 @@ public static class Match
 			return;
 		}
 		var room = new Room { Id = nextRoomId++, Logic = logic, Grade = grade, Cycle = logic.battleTotalCycle };
-		room.Info = new ROOM_INFO { mapID = mapId, playType = playType, nowUserCount = 2, maxUserCount = 2, state = (int)Define.ROOM_STATE.ROOM_STATE_PLAY, roomStartTime = Server.Now() };
+		room.Info = new ROOM_INFO { mapID = mapId, playType = playType, state = (int)Define.ROOM_STATE.ROOM_STATE_PLAY, roomStartTime = Server.Now() };
 		room.Info.roomID = room.Id;
 		LoadBoard(room, map.dataPath);
 		Account account = session.Account;
 		room.Seats.Add(NewSeat(room, account.Seq, session, Login.Info(account), equip, account.Wallet.joy_value));
-		room.Seats.Add(Opponent(room, account, npcIndex));
-		lock (Rooms)
-			Rooms[session] = room;
+		// The guests of the player's waiting room play too; alone, the player meets the opponent.
+		if (Parties.Remove(account.Seq, out Party party))
+			foreach (GameSession guest in party.Guests.Values)
+				room.Seats.Add(NewSeat(room, guest.Account.Seq, guest, Login.Info(guest.Account), Login.Equip(guest.Account), guest.Account.Wallet.joy_value));
+		if (room.Seats.Count == 1)
+			room.Seats.Add(Opponent(room, account, npcIndex));
+		room.Info.nowUserCount = room.Info.maxUserCount = room.Seats.Count;
 		room.Info.roomGameStart = grade.startJoy;
 		room.Info.roomGameMoney = grade.startJoy;
-		session.Send(new P_GC_AUTO_MATCH { userId = account.Seq, roomInfo = room.Info });
 		var start = new P_GC_GAME_START { startMoney = grade.startJoy, gameMoney = grade.startJoy, multiplyValue = grade.multipleValue * 100 };
 		for (int i = 0; i < 4; i++)
 		{
@@ -109,10 +190,16 @@ public static class Match
 			start.userInfo[i] = seat?.Info ?? new USER_INFO();
 			start.equipInfo[i] = seat?.Equip ?? new USER_EQUIP_INFO();
 			start.playInfo[i] = seat?.Play ?? new USER_PLAY_INFO();
-			start.gameRecordInfo[i] = seat == null || seat.Ai ? new USER_GAME_RECORD() : account.Record;
+			start.gameRecordInfo[i] = seat == null || seat.Ai ? new USER_GAME_RECORD() : seat.Session.Account.Record;
 			start.guildInfo[i] = new USER_GUILD_INFO();
 		}
-		session.Send(start);
+		foreach (Seat seat in room.Seats.Where(s => !s.Ai))
+		{
+			lock (Rooms)
+				Rooms[seat.Session] = room;
+			seat.Session.Send(new P_GC_AUTO_MATCH { userId = seat.Id, roomInfo = room.Info });
+			seat.Session.Send(start);
+		}
 		Server.Log("match " + room.Id + ": " + account.Seq + " against " + room.Seats[1].Id + ", play type " + playType + ", map " + mapId);
 	}
 
