@@ -170,8 +170,11 @@ public static class Login
 			userInfo = Info(account),
 			walletInfo = account.Wallet,
 			equipInfo = Equip(account),
+			gameRecordInfo = account.Record,
 		};
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
+		packet.privilegeInfo.tutorial = account.Tutorial;
+		packet.userMiniGameInfo.chargePlayTime = account.MinigameChargeTime;
 		packet.inventoryCount.max_character = InventorySize;
 		packet.inventoryCount.max_skillcard = InventorySize;
 		packet.inventoryCount.max_goods = InventorySize;

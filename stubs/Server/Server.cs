@@ -24,6 +24,8 @@ public class Server : IDisposable
 		Login.Register();
 		Lobby.Register();
 		Guild.Register();
+		Match.Register();
+		Story.Register();
 		Web.Start();
 		Game.Start();
 		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", state " + stateFile);

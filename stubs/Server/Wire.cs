@@ -41,7 +41,18 @@ public static class Wire
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
 		// The create-guild request writes its name before its country.
 		[typeof(P_CG_CREATE_GUILD)] = new[] { "guildName", "mcc" },
+		[typeof(P_GC_STORYMODE_GAME_START)] = new[] { "result", "userInfo", "equipInfo", "playInfo", "gameRecordInfo", "startMoney", "gameMoney", "multiplyValue" },
+		[typeof(ROOM_INFO)] = new[] { "mapID", "nowUserCount", "maxUserCount", "state", "playType", "dayBuffIndex", "daySkillSettingIndex",
+			"htGleaningBonus", "htGoldBonus", "htLPBonus", "htEXPBonus", "htGuildPointBonus", "htDropSettingID", "gameServerID", "roomID",
+			"roomStartTime", "roomGameStart", "roomGameMoney" },
+		[typeof(P_GC_USE_TUTORIAL)] = new[] { "tutorialIndex", "state", "userItemInfo_character", "userItemInfo_dice", "userItemInfo_skill",
+			"userItemInfo_goods", "createResult", "userItemInfo_other" },
 	};
+
+	/// <summary>
+	/// Bytes that the client reads after a packet's fields, made from the packet (a map it cannot lay out).
+	/// </summary>
+	public static readonly Dictionary<Type, Func<object, byte[]>> Tails = new Dictionary<Type, Func<object, byte[]>>();
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
 
@@ -59,6 +70,8 @@ public static class Wire
 		var writer = new BinaryWriter(stream);
 		packet.GetType().GetField("type").SetValue(packet, TypeId(packet.GetType()));
 		WriteObject(writer, packet);
+		if (Tails.TryGetValue(packet.GetType(), out var tail))
+			writer.Write(tail(packet));
 		packet.GetType().GetField("size").SetValue(packet, (int)stream.Length);
 		stream.Position = 0;
 		writer.Write((int)stream.Length);
@@ -68,7 +81,11 @@ public static class Wire
 	public static T Read<T>(byte[] frame) where T : new()
 	{
 		var reader = new BinaryReader(new MemoryStream(frame));
-		return (T)ReadObject(reader, typeof(T), new T());
+		var packet = (T)ReadObject(reader, typeof(T), new T());
+		// A frame longer or shorter than the fields read is a layout fault.
+		if (reader.BaseStream.Position != frame.Length)
+			Server.Log("layout: " + typeof(T).Name + " reads " + reader.BaseStream.Position + " of " + frame.Length + " bytes");
+		return packet;
 	}
 
 	static IEnumerable<(FieldInfo field, string name, int width)> Layout(Type type)
@@ -146,6 +163,13 @@ public static class Wire
 		else if (type.IsArray)
 		{
 			var array = (Array)value;
+			// A grid goes row by row, the last index fastest.
+			if (type.GetArrayRank() > 1)
+			{
+				foreach (object item in array)
+					WriteValue(writer, type.GetElementType(), item, null, 0);
+				return;
+			}
 			int length = fresh is Array f ? f.Length : array?.Length ?? 0;
 			Type element = type.GetElementType();
 			for (int i = 0; i < length; i++)
