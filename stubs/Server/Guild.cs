@@ -50,6 +50,7 @@ public static class Guild
 		Game.On<P_CG_CREATE_GUILD>(OnCreate);
 		Game.On<P_CG_JOIN_GUILD>(OnJoin);
 		Game.On<P_CG_LEAVE_GUILD>(OnLeave);
+		Game.On<P_CG_DELETE_GUILD>(OnDelete);
 		Game.On<P_CG_UPDATE_USER_GUILD_INFO>((s, p) => s.Send(new P_GC_UPDATE_USER_GUILD_INFO()));
 		Game.On<P_CG_USER_GUILD_EVENT_LIST>((s, p) => s.Send(new P_GC_USER_GUILD_EVENT_LIST()));
 		Web.On("GuildSchedule", r => Reply(new JObject { ["info"] = Schedule() }));
@@ -273,22 +274,36 @@ public static class Guild
 	}
 
 	/// <summary>
-	/// A member leaves; the master may leave only as the last member, which closes the guild.
+	/// A member other than the master leaves.
 	/// </summary>
 	static void OnLeave(GameSession session, P_CG_LEAVE_GUILD packet)
 	{
 		Account account = session.Account;
 		GuildRecord guild = Server.State.Guilds.GetValueOrDefault(packet.guildSeq);
 		GuildMember member = account == null ? null : guild?.Member(account.Seq);
-		if (member == null || (member == guild.Master && guild.Members.Count > 1))
+		if (member == null || member == guild.Master)
 		{
 			Error(session, PACKET_ERROR_CODE.ERROR_LEAVE_GUILD);
 			return;
 		}
 		guild.Members.Remove(member);
-		if (guild.Members.Count == 0)
-			Server.State.Guilds.Remove(guild.Seq);
 		AddHistory(guild, Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_LEAVE, account.Seq);
 		session.Send(new P_GC_LEAVE_GUILD { guildSeq = guild.Seq });
+	}
+
+	/// <summary>
+	/// The master closes the guild when no other member is left.
+	/// </summary>
+	static void OnDelete(GameSession session, P_CG_DELETE_GUILD packet)
+	{
+		GuildRecord guild = Server.State.Guilds.GetValueOrDefault(packet.guildSeq);
+		if (session.Account == null || guild == null || guild.Master?.Seq != session.Account.Seq || guild.Members.Count > 1)
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_DELETE_GUILD);
+			return;
+		}
+		Server.State.Guilds.Remove(guild.Seq);
+		Server.State.Save();
+		session.Send(new P_GC_DELETE_GUILD { guildSeq = guild.Seq });
 	}
 }
