@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 public class GuildMember
@@ -14,6 +15,7 @@ public class GuildMember
 	public long JoinTime;
 	public long StampTime;
 	public long DonatePoint;
+	public List<int> ShownSkins = new List<int>();
 }
 
 public class GuildHistory
@@ -34,9 +36,11 @@ public class GuildRecord
 	public long Exp;
 	public string Notice = "", About = "";
 	public bool JoinFlag = true;
+	public int Skin;
 	public List<GuildMember> Members = new List<GuildMember>();
 	public List<GuildHistory> History = new List<GuildHistory>();
 
+	[JsonIgnore]
 	public GuildMember Master => Members.FirstOrDefault(m => m.Grade == (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER);
 	public GuildMember Member(long seq) => Members.FirstOrDefault(m => m.Seq == seq);
 }
@@ -63,6 +67,13 @@ public static class Guild
 		Web.On("GuildUserRankList", r => Members(Find(r, "guildSeq")));
 		Web.On("GuildMasterDelegation", r => Reply(new JObject()));
 		Web.On("GuildHistory", History);
+		Web.On("GetSkinDirectList", r => Reply(new JObject { ["lstSkinID"] = new JArray(Find(r, "guildSeq")?.Member(Number(r, "userKey"))?.ShownSkins ?? new List<int>()) }));
+		Web.On("InsertSkinDirect", ShowSkin);
+		Web.On("GetGuildSkinMissionReward", r => Reply(new JObject { ["lstMissionSeq"] = new JArray() }));
+		Game.On<P_CG_USER_GUILD_MISSION_LIST>((s, p) => s.Send(new P_GC_USER_GUILD_MISSION_LIST()));
+		Web.On("GuildEmblem", r => Reply(new JObject { ["info"] = new JObject { ["emblem_charge"] = 0 } }));
+		Web.On("GuildUserDonate", r => Reply(new JObject { ["info"] = new JObject { ["donate_time"] = 0, ["shop"] = 0 } }));
+		Web.On("GuildMercenaryInfoList", r => Reply(new JObject { ["info"] = new JArray() }));
 		Web.On("GuildNoticeWrite", r => Write(r, (g, text) => g.Notice = text, "notice", Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_CHANGE_NOTICE));
 		Web.On("GuildAboutWrite", r => Write(r, (g, text) => g.About = text, "about", Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_CHANGE_ABOUT));
 	}
@@ -96,7 +107,7 @@ public static class Guild
 			["guild_seq"] = guild.Seq, ["guildname"] = guild.Name, ["account_seq"] = master, ["nickname"] = Nickname(master),
 			["mcc"] = guild.Mcc, ["level"] = Level(guild), ["guild_exp"] = guild.Exp, ["user_count_cur"] = guild.Members.Count,
 			["user_count_max"] = guild.MaxMembers, ["notice"] = guild.Notice, ["about"] = guild.About, ["join_flag"] = guild.JoinFlag,
-			["skin_id_list"] = new JArray(),
+			["equip_skin_id"] = guild.Skin, ["skin_id_list"] = new JArray(guild.Skin),
 		};
 	}
 
@@ -136,6 +147,22 @@ public static class Guild
 		GuildRecord guild = Find(request, "guildSeq");
 		GuildMember member = guild?.Member(user);
 		return member == null ? Fail() : Reply(new JObject { ["item"] = Json(guild, member) });
+	}
+
+	/// <summary>
+	/// A member has seen the opening of one of the guild's skins.
+	/// </summary>
+	static string ShowSkin(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember member = guild?.Member(Number(request, "userKey"));
+		int skin = (int)Number(request, "skinID");
+		if (member == null || skin != guild.Skin)
+			return Fail();
+		if (!member.ShownSkins.Contains(skin))
+			member.ShownSkins.Add(skin);
+		Server.State.Save();
+		return Reply(new JObject { ["skinID"] = skin });
 	}
 
 	static string History(WebRequest request)
@@ -244,7 +271,7 @@ public static class Guild
 			Error(session, PACKET_ERROR_CODE.ERROR_CREATE_GUILD);
 			return;
 		}
-		var guild = new GuildRecord { Seq = Server.State.NewSeq(), Name = name, Mcc = packet.mcc, MaxMembers = row.usercountMax };
+		var guild = new GuildRecord { Seq = Server.State.NewSeq(), Name = name, Mcc = packet.mcc, MaxMembers = row.usercountMax, Skin = Tables.GuildSkins().FirstOrDefault() };
 		guild.Members.Add(new GuildMember { Seq = account.Seq, Grade = (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER, JoinTime = Server.Now() });
 		Server.State.Guilds[guild.Seq] = guild;
 		AddHistory(guild, Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_CREATE, account.Seq);

@@ -75,4 +75,9 @@ public static class Tables
 	/// The guild_level_setting rows as (level, exp).
 	/// </summary>
 	public static IEnumerable<(int level, long exp)> GuildLevels() => Rows("guild_level_setting", 12 + 10 * 160).Select(r => (r.ReadInt32(), r.ReadInt64()));
+
+	/// <summary>
+	/// The guild_skin ids, the first being a new guild's agit.
+	/// </summary>
+	public static IEnumerable<int> GuildSkins() => Rows("guild_skin", 12 + 64 + 256).Select(r => r.ReadInt32());
 }
