@@ -26,8 +26,6 @@ public static class Lobby
 		Game.On<P_CG_USER_MISSION_GUIDE_EXTRA_REWARD>((s, p) => s.Send(new P_GC_USER_MISSION_GUIDE_EXTRA_REWARD()));
 		Game.On<P_CG_UPDATE_GAME_RECORD_INFO>(OnGameRecord);
 		Game.On<P_CG_SKILLMIX_FEVER_INFO>((s, p) => s.Send(new P_GC_SKILLMIX_FEVER_INFO()));
-		Web.OnEmpty("missions", typeof(PacketReceiveMissions));
-		Web.OnEmpty("purchase_missions2", typeof(PacketReceivePurchaseMissions));
 		Web.OnEmpty("guild_skin_missions2", typeof(PacketReceiveGuildSkinMissions));
 		Web.OnEmpty("MiscDisplayImageInfo", typeof(PacketReceiveMiscDisplayImageList));
 		Web.OnEmpty("MiscSkillMixHottime", typeof(PacketReceiveSkillMixHottime));

@@ -23,9 +23,12 @@ public class Server : IDisposable
 		Platform.Register();
 		Login.Register();
 		Lobby.Register();
+		Social.Register();
+		Chat.Register();
 		Web.Start();
 		Game.Start();
-		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", state " + stateFile);
+		Chat.Start();
+		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", chat " + Chat.WorldPort + "," + Chat.GuildPort + ", state " + stateFile);
 		return running = new Server();
 	}
 
@@ -36,6 +39,7 @@ public class Server : IDisposable
 		running = null;
 		Web.Stop();
 		Game.Stop();
+		Chat.Stop();
 	}
 
 	public void Dispose() => Stop();

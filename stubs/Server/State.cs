@@ -29,6 +29,9 @@ public class Account
 	public List<USER_STORYMODE_INFO> Stories = new List<USER_STORYMODE_INFO>();
 	public List<USER_MALL_INFO> Malls = new List<USER_MALL_INFO>();
 	public List<USER_MISSION_INFO> Missions = new List<USER_MISSION_INFO>();
+	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
+	public List<long> Friends = new List<long>();
+	public List<long> FriendRequests = new List<long>();
 }
 
 public class ServerState

@@ -29,6 +29,8 @@ public static class Wire
 		[typeof(USER_EQUIP_ITEM_SKILL_LIST_DECK)] = new[] { "index", "seq_list" },
 		[typeof(USER_GUILD_INFO)] = new[] { "op_rankname", "guild_point", "op_reward", "guildPlayCount", "chargePlayTime", "guildgameAbsenceTime", "guildSkinID" },
 		[typeof(USER_MALL_INFO)] = new[] { "seq", "mallSeq", "buyCount", "rewardedIDs", "limitTime" },
+		[typeof(P_GC_UPDATE_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
+		[typeof(P_GC_INSERT_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
 		[typeof(USER_MISSION_INFO)] = new[] { "mission_type", "mission_seq", "cval", "rval", "begin_time" },
 		[typeof(DEVICE_ENVIRONMENT)] = new[] { "mcc", "platform", "build_version", "marketID", "dradevoTrackerID", "dradevoTrackerADID", "deviceModel",
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
@@ -38,13 +40,20 @@ public static class Wire
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
 
+	/// <summary>
+	/// The packet type enums of each socket: game (CG/GC), chat (CH/HC) and observer (CO/OC).
+	/// </summary>
+	static readonly Type[] Kinds = { typeof(Packet_GC.PACKET_GC), typeof(Packet_CG.PACKET_CG), typeof(Packet_HC.PACKET_HC),
+		typeof(Packet_CH.PACKET_CH), typeof(Packet_OC.PACKET_OC), typeof(Packet_CO.PACKET_CO) };
+
 	public static int TypeId(Type packetType)
 	{
 		string name = packetType.Name.Substring(2);
-		if (Enum.TryParse(name, out Packet_GC.PACKET_GC gc))
-			return (int)gc;
-		return (int)Enum.Parse<Packet_CG.PACKET_CG>(name);
+		Type kind = Kinds.First(k => k.Name.EndsWith(name.Substring(0, 2)));
+		return Convert.ToInt32(Enum.Parse(kind, name));
 	}
+
+	public static string TypeName(int type) => Kinds.Select(k => Enum.IsDefined(k, type) ? Enum.GetName(k, type) : null).FirstOrDefault(n => n != null) ?? type.ToString();
 
 	public static byte[] Write(object packet)
 	{
@@ -135,7 +144,8 @@ public static class Wire
 		else if (type.IsArray)
 		{
 			var array = (Array)value;
-			int length = fresh is Array f ? f.Length : array?.Length ?? 0;
+			// An array that a fresh instance holds empty (or not at all) is as long as it is.
+			int length = fresh is Array f && f.Length > 0 ? f.Length : array?.Length ?? 0;
 			Type element = type.GetElementType();
 			for (int i = 0; i < length; i++)
 			{
@@ -205,9 +215,11 @@ public static class Wire
 		if (type.IsArray)
 		{
 			Type element = type.GetElementType();
-			var array = Array.CreateInstance(element, ((Array)fresh)?.Length ?? 0);
+			// An array that a fresh instance holds empty is the variable tail of the frame (chat text).
+			int length = fresh is Array f && f.Length > 0 ? f.Length : (int)(reader.BaseStream.Length - reader.BaseStream.Position) / Width(element);
+			var array = Array.CreateInstance(element, length);
 			for (int i = 0; i < array.Length; i++)
-				array.SetValue(ReadValue(reader, element, ((Array)fresh).GetValue(i), 0), i);
+				array.SetValue(ReadValue(reader, element, fresh is Array e && i < e.Length ? e.GetValue(i) : null, 0), i);
 			return array;
 		}
 		if (type.IsClass && !typeof(IEnumerable).IsAssignableFrom(type))

@@ -1,0 +1,120 @@
+// Plain stand-in for the game's servers: the chat servers. The web login server hands out each one's
+// address with a token per account (GetChatServerInfo, GetGuildChatServerInfo); on the chat socket
+// (the game socket's framing, CH packets in, HC out) a client logs in with that token, joins a numbered
+// room and its lines go to everyone in the room, itself included; a megaphone goes to everyone. The
+// guild chat socket does the same for the members of one guild.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+public static class Chat
+{
+	public const int WorldPort = 2600, GuildPort = 2601;
+	const int Rooms = 10;
+
+	static readonly Dictionary<long, string> Tokens = new Dictionary<long, string>();
+	static readonly Dictionary<GameSession, long> RoomOf = new Dictionary<GameSession, long>(), GuildOf = new Dictionary<GameSession, long>();
+	static readonly PacketServer World = new PacketServer(WorldPort, () => new P_HC_CONNECT_OK { connectedChatServerID = 1 }, () => new P_HC_PING());
+	static readonly PacketServer Guild = new PacketServer(GuildPort, () => new P_HC_CONNECT_OK { connectedChatServerID = 2 }, () => new P_HC_PING());
+
+	internal static void Register()
+	{
+		Web.On("GetChatServerInfo", request => ServerInfo(request, 1, WorldPort));
+		Web.On("GetGuildChatServerInfo", request => ServerInfo(request, 2, GuildPort));
+		World.On<P_CH_LOGIN>((s, p) => Login(s, p.accountSeq, p.authdata, new P_HC_LOGIN()));
+		World.On<P_CH_JOIN_ROOM>(OnJoinRoom);
+		World.On<P_CH_LEAVE_ROOM>((s, p) => { RoomOf.Remove(s); s.Send(new P_HC_LEAVE_ROOM { roomID = p.roomID }); });
+		World.On<P_CH_CHAT>((s, p) => ToRoom(World, s, new P_HC_CHAT { chatSize = p.chatData.Length, chatData = p.chatData, guildSeq = p.guildSeq,
+			accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }));
+		World.On<P_CH_USER_MEGAPHONE>((s, p) => { foreach (GameSession to in World.Sessions.Where(RoomOf.ContainsKey)) to.Send(new P_HC_USER_MEGAPHONE { chatSize = p.chatData.Length, chatData = p.chatData }); });
+		Guild.On<P_CH_GUILD_LOGIN>((s, p) => { if (Login(s, p.accountSeq, p.authdata, new P_HC_GUILD_LOGIN())) GuildOf[s] = p.guildSeq; });
+		Guild.On<P_CH_GUILD_JOIN_ROOM>(OnJoinGuildRoom);
+		Guild.On<P_CH_LEAVE_ROOM>((s, p) => { RoomOf.Remove(s); s.Send(new P_HC_LEAVE_ROOM { roomID = p.roomID }); });
+		Guild.On<P_CH_GUILD_CHAT>((s, p) => ToRoom(Guild, s, new P_HC_GUILD_CHAT { chatSize = p.chatData.Length, chatData = p.chatData,
+			accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }));
+		foreach (PacketServer server in new[] { World, Guild })
+		{
+			server.On<P_CH_PONG>((s, p) => { });
+			server.On<P_CH_USER_INFO_CHANGED>((s, p) => { });
+		}
+	}
+
+	internal static void Start()
+	{
+		World.Start();
+		Guild.Start();
+	}
+
+	internal static void Stop()
+	{
+		World.Stop();
+		Guild.Stop();
+		RoomOf.Clear();
+		GuildOf.Clear();
+	}
+
+	/// <summary>
+	/// The one chat server of this machine, its rooms for every language, and the caller's token.
+	/// </summary>
+	static string ServerInfo(WebRequest request, int serverId, int port)
+	{
+		long seq = request.Long("senderUserKey");
+		if (Server.State.Find(seq) == null)
+			return new JObject { ["result"] = -1 }.ToString();
+		if (!Tokens.TryGetValue(seq, out string token))
+			Tokens[seq] = token = Guid.NewGuid().ToString("N");
+		var rooms = new JArray(new[] { "kr", "en", "jp", "cs", "ct" }.Select(lang => new JObject { ["startRoomID"] = 1, ["endRoomID"] = Rooms, ["langType"] = lang }));
+		var info = new JObject { ["serverID"] = serverId, ["authData"] = token, ["address"] = "127.0.0.1", ["port"] = port, ["lstChannelInfo"] = rooms };
+		return new JObject { ["result"] = 0, ["lstChatServerInfo"] = new JArray(info) }.ToString();
+	}
+
+	static bool Login(GameSession session, long seq, byte[] authData, PACKET_BASE reply)
+	{
+		if (!Tokens.TryGetValue(seq, out string token) || Wire.Text(authData) != token || Server.State.Find(seq) == null)
+		{
+			session.Send(new P_HC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_LOGIN_ERROR });
+			return false;
+		}
+		session.AccountSeq = seq;
+		session.Account = Server.State.Find(seq);
+		session.Send(reply);
+		return true;
+	}
+
+	static void OnJoinRoom(GameSession session, P_CH_JOIN_ROOM packet)
+	{
+		if (session.Account == null || packet.roomID < 1 || packet.roomID > Rooms)
+		{
+			session.Send(new P_HC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_CHAT_JOIN_ROOM });
+			return;
+		}
+		RoomOf[session] = packet.roomID;
+		session.Send(new P_HC_JOIN_ROOM { roomID = packet.roomID });
+	}
+
+	/// <summary>
+	/// A guild's room is the guild itself: the one the session logged in with.
+	/// </summary>
+	static void OnJoinGuildRoom(GameSession session, P_CH_GUILD_JOIN_ROOM packet)
+	{
+		if (packet.roomID <= 0 || !GuildOf.TryGetValue(session, out long guild) || guild != packet.roomID)
+		{
+			session.Send(new P_HC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_CHAT_JOIN_ROOM });
+			return;
+		}
+		RoomOf[session] = packet.roomID;
+		session.Send(new P_HC_JOIN_ROOM { roomID = packet.roomID });
+	}
+
+	/// <summary>
+	/// A line from a session in a room goes to everyone in that room.
+	/// </summary>
+	static void ToRoom(PacketServer server, GameSession from, PACKET_BASE line)
+	{
+		if (!RoomOf.TryGetValue(from, out long room))
+			return;
+		foreach (GameSession to in server.Sessions.Where(s => RoomOf.TryGetValue(s, out long r) && r == room))
+			to.Send(line);
+	}
+}

@@ -1,0 +1,313 @@
+// Plain stand-in for the game's servers: missions, the mailbox, friends and rankings. Mission definitions
+// come from the server table data/Server/missions (their windows from today's date), each account's
+// progress is counted from the mission log events the client reports, and a taken reward goes to the
+// mailbox; taking a mail puts its item into the account. The friend API keeps requests and friends on
+// both accounts; rankings order the accounts by what they hold.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using ObveVik.Packet;
+
+public static class Social
+{
+	const int PageSize = 20;
+	const long Day = 86400, Week = 7 * Day;
+	const int MailDays = 31;
+
+	class MissionRow
+	{
+		public int Type, Category, Group, WeekDay, PurchaseGroup, CompleteType, RewardType, RewardId;
+		public long Seq, Parent, CompleteValue, RewardValue;
+		public string Title, Desc;
+	}
+
+	internal static void Register()
+	{
+		Web.On("missions", request => Missions(m => m.Type != (int)Define.USER_MISSION_TYPE.MT_PURCHASE_MAIN));
+		Web.On("purchase_missions2", request => Missions(m => m.Type == (int)Define.USER_MISSION_TYPE.MT_PURCHASE_MAIN));
+		Game.On<P_CG_NOTICE_USER_MISSION>((s, p) => Progress(s, p.mltType, count => count + 1));
+		Game.On<P_CG_CHECK_FRIENDS_COUNT>((s, p) => Progress(s, (int)Define.MISSION_LOG_TYPE.MLT_FRIENDS_COUNT, count => s.Account.Friends.Count));
+		Game.On<P_CG_REWARD_USER_MISSION>(OnRewardMission);
+		Game.On<P_CG_USER_MAIL_LIST>(OnMailList);
+		Game.On<P_CG_RECEIVE_MAIL>(OnReceiveMail);
+		Web.On("GetAllFriendList", request => Users(Server.State.Find(request.Long("userKey"))?.Friends));
+		Web.On("GetFriendRequestList", request => Users(Server.State.Find(request.Long("userKey"))?.FriendRequests));
+		Web.On("GetFriendRecommendList", request => Users(Server.State.Accounts.Values.OrderByDescending(a => a.CreateTime).Take(PageSize).Select(a => a.Seq)));
+		Web.On("GetUsersInfo", request => Users((request.Form.GetValueOrDefault("strListUserKey") ?? "").Split(',').Select(k => long.TryParse(k, out long seq) ? seq : 0)));
+		Web.On("GetUsersInfoByNickName", request => Users(new[] { Server.State.FindByNickname(request.Form.GetValueOrDefault("recverUserNickName"))?.Seq ?? 0 }));
+		Web.On("RequestFriend", RequestFriend);
+		Web.On("AcceptFriend", request => Answer(request, "acceptUserKey", true));
+		Web.On("DenyFriend", request => Answer(request, "denyUserKey", false));
+		Web.On("DeleteFriend", DeleteFriend);
+	}
+
+	#region Missions
+
+	static List<MissionRow> MissionRows() => Tables.Rows("Server/missions", "i32", "i64", "i32", "i32", "i64", "i32", "i32", "i32", "i64", "i32", "i32", "i64", "s64", "s64")
+		.Select(r => new MissionRow
+		{
+			Type = (int)r[0], Seq = (long)r[1], Category = (int)r[2], Group = (int)r[3], Parent = (long)r[4], WeekDay = (int)r[5], PurchaseGroup = (int)r[6],
+			CompleteType = (int)r[7], CompleteValue = (long)r[8], RewardType = (int)r[9], RewardId = (int)r[10], RewardValue = (long)r[11], Title = (string)r[12], Desc = (string)r[13],
+		}).ToList();
+
+	/// <summary>
+	/// The window a mission of this type runs in: daily ones today (UTC), period ones this week from
+	/// Monday, the others a year from now.
+	/// </summary>
+	static (long start, long end) Window(int type)
+	{
+		long now = Server.Now();
+		if (type == (int)Define.USER_MISSION_TYPE.MT_DAILY)
+			return (now - now % Day, now - now % Day + Day);
+		if (type == (int)Define.USER_MISSION_TYPE.MT_PERIOD_MAIN || type == (int)Define.USER_MISSION_TYPE.MT_PERIOD_SUB)
+		{
+			long monday = now - (now - 4 * Day) % Week;
+			return (monday, monday + Week);
+		}
+		return (0, now + 365 * Day);
+	}
+
+	static string Missions(Func<MissionRow, bool> which)
+	{
+		List<MissionRow> rows = MissionRows();
+		var list = new JArray(rows.Where(m => m.Parent == 0 && which(m)).Select(m => MissionJson(m, rows)));
+		return new JObject { ["result"] = 0, ["lstItem"] = list, ["guildMissionTimeInfo"] = new JObject() }.ToString();
+	}
+
+	static JObject MissionJson(MissionRow m, List<MissionRow> rows)
+	{
+		(long start, long end) = Window(m.Type);
+		var subs = new JArray(rows.Where(s => s.Parent == m.Seq).Select(s => MissionJson(s, rows)));
+		return new JObject
+		{
+			["mission_type"] = m.Type, ["mission_seq"] = m.Seq, ["mission_category"] = m.Category, ["mission_group"] = m.Group, ["display_order"] = m.Seq,
+			["mission_title"] = m.Title, ["desc"] = m.Desc, ["complete_type"] = m.CompleteType, ["complete_arg1"] = m.CompleteValue,
+			["reward"] = new JObject { ["reward_ItemType"] = m.RewardType, ["reward_iteminfoID"] = m.RewardId, ["reward_iteminfo_value"] = m.RewardValue },
+			["start_time"] = start, ["end_time"] = end, ["week_day"] = m.WeekDay, ["purchase_group"] = m.PurchaseGroup,
+			[m.Type == (int)Define.USER_MISSION_TYPE.MT_PURCHASE_MAIN ? "lstMissionInfoPurchase" : "lstMissionInfoPeriod"] = subs,
+		};
+	}
+
+	/// <summary>
+	/// The account's record of a mission, begun afresh when its window has moved on since it began;
+	/// null (with create false) when there is none.
+	/// </summary>
+	static USER_MISSION_INFO Record(Account account, MissionRow m, bool create)
+	{
+		USER_MISSION_INFO record = account.Missions.Find(r => r.mission_type == m.Type && r.mission_seq == m.Seq);
+		long start = Window(m.Type).start;
+		if (record != null && record.begin_time < start)
+		{
+			account.Missions.Remove(record);
+			record = null;
+		}
+		if (record == null && create)
+			account.Missions.Add(record = new USER_MISSION_INFO { mission_type = m.Type, mission_seq = m.Seq, begin_time = Math.Max(start, 1) });
+		return record;
+	}
+
+	/// <summary>
+	/// A mission log event: every unrewarded mission it completes counts on (up to its target), and
+	/// the client hears of each record, new or changed.
+	/// </summary>
+	static void Progress(GameSession session, int logType, Func<long, long> count)
+	{
+		if (session.Account == null)
+			return;
+		foreach (MissionRow m in MissionRows().Where(m => m.CompleteType == logType))
+		{
+			bool known = Record(session.Account, m, false) != null;
+			USER_MISSION_INFO record = Record(session.Account, m, true);
+			if (record.rval || record.cval >= m.CompleteValue)
+				continue;
+			record.cval = Math.Min(count(record.cval), m.CompleteValue);
+			if (known)
+				session.Send(new P_GC_UPDATE_USER_MISSION { userMissionInfo = record, optionValue = record.option_value });
+			else
+				session.Send(new P_GC_INSERT_USER_MISSION { userMissionInfo = record, optionValue = record.option_value });
+		}
+		Server.State.Save();
+	}
+
+	/// <summary>
+	/// A completed, unrewarded mission's reward goes to the mailbox; a sub-mission's reward counts
+	/// on its main mission.
+	/// </summary>
+	static void OnRewardMission(GameSession session, P_CG_REWARD_USER_MISSION packet)
+	{
+		if (session.Account == null)
+			return;
+		List<MissionRow> rows = MissionRows();
+		MissionRow m = rows.Find(r => r.Type == packet.mission_type && r.Seq == packet.mission_seq);
+		USER_MISSION_INFO record = m == null ? null : Record(session.Account, m, false);
+		if (record == null || record.rval || record.cval < m.CompleteValue)
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_RECEIVE_MISSION_REWARD });
+			return;
+		}
+		record.rval = true;
+		AddMail(session.Account, "", m.Title, (int)Define.MAIL_STRING_TYPE.STRING_MISSION, m.RewardType, m.RewardId, m.RewardValue);
+		MissionRow main = rows.Find(r => r.Seq == m.Parent);
+		if (main != null)
+		{
+			USER_MISSION_INFO mainRecord = Record(session.Account, main, true);
+			mainRecord.cval = Math.Min(mainRecord.cval + 1, main.CompleteValue);
+			session.Send(new P_GC_UPDATE_USER_MISSION { userMissionInfo = mainRecord, optionValue = mainRecord.option_value });
+		}
+		Server.State.Save();
+		session.Send(new P_GC_REWARD_USER_MISSION { userMissionInfo = record });
+	}
+
+	#endregion
+
+	#region Mail
+
+	public static void AddMail(Account account, string sender, string message, int stringType, int itemType, int itemId, long value)
+	{
+		long now = Server.Now();
+		account.Mails.Add(new USER_MAIL_INFO
+		{
+			seq = Server.State.NewSeq(), nickName = Wire.Text(sender, 61), message = Wire.Text(message, 129), stringType = stringType,
+			sendTime = now, limitTime = now + MailDays * Day, iteminfo_ID = itemId, itemType = itemType, itemValue = value,
+		});
+	}
+
+	/// <summary>
+	/// The mails after lastSeq, oldest first, 20 to a page, with the whole count; expired ones are gone.
+	/// </summary>
+	static void OnMailList(GameSession session, P_CG_USER_MAIL_LIST packet)
+	{
+		if (session.Account == null)
+			return;
+		session.Account.Mails.RemoveAll(m => m.limitTime != -1 && m.limitTime < Server.Now());
+		List<USER_MAIL_INFO> mails = session.Account.Mails.OrderBy(m => m.seq).ToList();
+		var reply = new P_GC_USER_MAIL_LIST { maxCount = mails.Count };
+		mails.Where(m => m.seq > packet.lastSeq).Take(PageSize).ToArray().CopyTo(reply.mailList, 0);
+		session.Send(reply);
+	}
+
+	/// <summary>
+	/// Takes a mail: its currency goes into the wallet, any other item is added to (or stacked on)
+	/// the account's other items.
+	/// </summary>
+	static void OnReceiveMail(GameSession session, P_CG_RECEIVE_MAIL packet)
+	{
+		Account account = session.Account;
+		USER_MAIL_INFO mail = account?.Mails.Find(m => m.seq == packet.userMailInfo.seq);
+		if (mail == null)
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_RECEIVE_MAIL });
+			return;
+		}
+		account.Mails.Remove(mail);
+		var type = (Define.ITEM_TYPE)mail.itemType;
+		string wallet = WalletField(type);
+		if (wallet != null)
+		{
+			var field = typeof(WALLET_INFO).GetField(wallet);
+			field.SetValue(account.Wallet, (long)field.GetValue(account.Wallet) + mail.itemValue);
+			session.Send(new P_GC_RECEIVE_MAIL_WALLET { mailSeq = mail.seq, walletInfo = account.Wallet });
+		}
+		else
+		{
+			USER_ITEM_OTHER item = account.Others.Find(o => o.itemtype == mail.itemType && o.iteminfo_ID == mail.iteminfo_ID);
+			if (item == null)
+				account.Others.Add(item = new USER_ITEM_OTHER { seq = Server.State.NewSeq(), itemtype = mail.itemType, iteminfo_ID = mail.iteminfo_ID, limittime = -1 });
+			item.value += mail.itemValue;
+			session.Send(new P_GC_RECEIVE_MAIL_OTHER { mailSeq = mail.seq, userItemInfo = item });
+		}
+		Server.State.Save();
+	}
+
+	static string WalletField(Define.ITEM_TYPE type)
+	{
+		switch (type)
+		{
+			case Define.ITEM_TYPE.ITEM_TYPE_CASH: return "cash_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_CASH_P: return "cash_p_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_GOLD: return "gold_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_JOY: return "joy_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_DUST: return "dust_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_SOCIAL: return "social_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT: return "mileage_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER: return "mystic_powder_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_TOPAZ: return "topaz_vlaue";
+		}
+		return null;
+	}
+
+	#endregion
+
+	#region Friends
+
+	/// <summary>
+	/// A player as the friend and rank lists show one.
+	/// </summary>
+	static JObject User(Account account)
+	{
+		USER_ITEM_CHARACTER character = account.Characters.Find(c => c.seq == account.EquippedCharacter);
+		return new JObject
+		{
+			["userkey"] = account.Seq, ["nickname"] = account.Nickname, ["exp"] = account.Exp, ["iteminfo_char_ID"] = character?.iteminfo_char_ID ?? 0,
+			["grade"] = character?.grade ?? 0, ["mcc"] = account.Mcc, ["sex"] = account.Sex, ["login_time"] = account.CreateTime, ["logout_time"] = 0,
+			["picture_reject_flag"] = true, ["friend_search_flag"] = true,
+		};
+	}
+
+	static string Users(IEnumerable<long> seqs)
+	{
+		var list = new JArray((seqs ?? new long[0]).Select(seq => Server.State.Find(seq)).Where(a => a != null).Select(User));
+		return new JObject { ["result"] = 0, ["lstUserInfo"] = list }.ToString();
+	}
+
+	static string Result(int result, string key = null, long value = 0)
+	{
+		var json = new JObject { ["result"] = result };
+		if (key != null)
+			json[key] = value;
+		return json.ToString();
+	}
+
+	/// <summary>
+	/// A request waits on the receiver's list; none to oneself, to a friend, or twice.
+	/// </summary>
+	static string RequestFriend(WebRequest request)
+	{
+		Account sender = Server.State.Find(request.Long("senderUserKey")), receiver = Server.State.Find(request.Long("recverUserKey"));
+		if (sender == null || receiver == null || sender == receiver || sender.Friends.Contains(receiver.Seq) || receiver.FriendRequests.Contains(sender.Seq))
+			return Result(-1);
+		receiver.FriendRequests.Add(sender.Seq);
+		Server.State.Save();
+		return Result(0);
+	}
+
+	/// <summary>
+	/// Accepting or denying a request takes it off the list; accepting makes both friends.
+	/// </summary>
+	static string Answer(WebRequest request, string key, bool accept)
+	{
+		Account account = Server.State.Find(request.Long("userKey")), other = Server.State.Find(request.Long(key));
+		if (account == null || other == null || !account.FriendRequests.Remove(other.Seq))
+			return Result(-1);
+		if (accept && !account.Friends.Contains(other.Seq))
+		{
+			account.Friends.Add(other.Seq);
+			other.Friends.Add(account.Seq);
+		}
+		Server.State.Save();
+		return Result(0, key, other.Seq);
+	}
+
+	static string DeleteFriend(WebRequest request)
+	{
+		Account account = Server.State.Find(request.Long("userKey")), other = Server.State.Find(request.Long("deleteUserKey"));
+		if (account == null || other == null || !account.Friends.Remove(other.Seq))
+			return Result(-1);
+		other.Friends.Remove(account.Seq);
+		Server.State.Save();
+		return Result(0, "deleteUserKey", other.Seq);
+	}
+
+	#endregion
+}
