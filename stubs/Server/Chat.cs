@@ -15,8 +15,8 @@ public static class Chat
 
 	static readonly Dictionary<long, string> Tokens = new Dictionary<long, string>();
 	static readonly Dictionary<GameSession, long> RoomOf = new Dictionary<GameSession, long>(), GuildOf = new Dictionary<GameSession, long>();
-	static readonly PacketServer World = new PacketServer(WorldPort, () => new P_HC_CONNECT_OK { connectedChatServerID = 1 }, () => new P_HC_PING());
-	static readonly PacketServer Guild = new PacketServer(GuildPort, () => new P_HC_CONNECT_OK { connectedChatServerID = 2 }, () => new P_HC_PING());
+	static readonly PacketServer World = new PacketServer(WorldPort, () => new P_HC_CONNECT_OK { connectedChatServerID = 1 }, session => new P_HC_PING());
+	static readonly PacketServer Guild = new PacketServer(GuildPort, () => new P_HC_CONNECT_OK { connectedChatServerID = 2 }, session => new P_HC_PING());
 
 	internal static void Register()
 	{

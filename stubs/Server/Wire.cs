@@ -32,6 +32,9 @@ public static class Wire
 		[typeof(P_GC_UPDATE_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
 		[typeof(P_GC_INSERT_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
 		[typeof(USER_MISSION_INFO)] = new[] { "mission_type", "mission_seq", "cval", "rval", "begin_time" },
+		[typeof(USER_MAKE_ITEM_INFO)] = new[] { "seq", "mission_index", "endtime", "success_value", "order_index" },
+		[typeof(USER_MISSION_COMPLETE_ITEM_INFO)] = new[] { "seq", "mission_index", "endtime", "success_value" },
+		[typeof(USER_BUFF_INFO)] = new[] { "_buffType", "_buffValue", "_buffTriggerPlayerId", "_remainTurnCount", "_causeType", "_causeID", "_additionalData" },
 		[typeof(DEVICE_ENVIRONMENT)] = new[] { "mcc", "platform", "build_version", "marketID", "dradevoTrackerID", "dradevoTrackerADID", "deviceModel",
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
