@@ -34,6 +34,8 @@ public class Account
 	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
 	public List<long> Friends = new List<long>();
 	public List<long> FriendRequests = new List<long>();
+	public int[] Tutorials = new int[31];
+	public USER_GAME_RECORD Record = new USER_GAME_RECORD();
 }
 
 public class ServerState
