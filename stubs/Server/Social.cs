@@ -40,6 +40,11 @@ public static class Social
 		Web.On("AcceptFriend", request => Answer(request, "acceptUserKey", true));
 		Web.On("DenyFriend", request => Answer(request, "denyUserKey", false));
 		Web.On("DeleteFriend", DeleteFriend);
+		Web.On("GetAssetRankList", request => RankList(AssetRanking(), (int)request.Long("minRank"), (int)request.Long("maxRank")));
+		Web.On("GetMyAssetRankInfo", MyAssetRank);
+		Web.On("GetLadderGroupRankList", request => RankList(LadderRanking(), 1, PageSize));
+		Web.On("GetUserLadderGroupRankInfo", MyLadderRank);
+		Web.On("GetLastWeekRanker", request => new JObject { ["result"] = 0, ["lstLastWeekSeasonRanker"] = new JArray(), ["lstLastWeekAssetRanker"] = new JArray() }.ToString());
 	}
 
 	#region Missions
@@ -307,6 +312,63 @@ public static class Social
 		other.Friends.Remove(account.Seq);
 		Server.State.Save();
 		return Result(0, "deleteUserKey", other.Seq);
+	}
+
+	#endregion
+
+	#region Rankings
+
+	/// <summary>
+	/// The asset ranking: every account by the joy it holds, most first.
+	/// </summary>
+	static List<(Account account, long point)> AssetRanking() => Server.State.Accounts.Values
+		.Select(a => (a, a.Wallet.joy_value)).OrderByDescending(r => r.Item2).ThenBy(r => r.a.Seq).ToList();
+
+	/// <summary>
+	/// The ladder ranking (one group): every account by its week rank point, then its exp.
+	/// </summary>
+	static List<(Account account, long point)> LadderRanking() => Server.State.Accounts.Values
+		.OrderByDescending(a => a.Record.weekRankPoint).ThenByDescending(a => a.Exp).ThenBy(a => a.Seq).Select(a => (a, a.Record.weekRankPoint)).ToList();
+
+	static string RankList(List<(Account account, long point)> ranking, int first, int last)
+	{
+		var list = new JArray();
+		for (int rank = Math.Max(first, 1); rank <= Math.Min(last, ranking.Count); rank++)
+		{
+			JObject user = User(ranking[rank - 1].account);
+			user["rank"] = rank;
+			user["rankpoint"] = ranking[rank - 1].point;
+			list.Add(user);
+		}
+		return new JObject { ["result"] = 0, ["lstUserInfo"] = list }.ToString();
+	}
+
+	static JObject MyRank(List<(Account account, long point)> ranking, long seq)
+	{
+		int index = ranking.FindIndex(r => r.account.Seq == seq);
+		return new JObject { ["rank"] = index + 1, ["rankpoint"] = index < 0 ? 0 : ranking[index].point };
+	}
+
+	static string MyAssetRank(WebRequest request)
+	{
+		long now = Server.Now(), monday = now - (now - 4 * Day) % Week;
+		return new JObject
+		{
+			["result"] = 0, ["curWeekMyInfo"] = MyRank(AssetRanking(), request.Long("userKey")), ["lastWeekMyInfo"] = new JObject { ["rank"] = 0, ["rankpoint"] = 0 },
+			["lastRankName"] = "", ["thisWeekTime"] = monday, ["nextWeekTime"] = monday + Week,
+		}.ToString();
+	}
+
+	static string MyLadderRank(WebRequest request)
+	{
+		Account account = Server.State.Find(request.Long("userKey"));
+		JObject mine = MyRank(LadderRanking(), request.Long("userKey"));
+		var info = new JObject
+		{
+			["curWeekLadderGrade"] = account?.Record.ladder_grade ?? 0, ["curWeekLadderGroup"] = account?.Record.ladder_group ?? 0,
+			["curWeekLadderRank"] = mine["rank"], ["curWeekLadderPoint"] = mine["rankpoint"],
+		};
+		return new JObject { ["result"] = 0, ["ladderRankInfo"] = info }.ToString();
 	}
 
 	#endregion
