@@ -29,7 +29,6 @@ public static class Social
 		Game.On<P_CG_NOTICE_USER_MISSION>((s, p) => Progress(s, p.mltType, count => count + 1));
 		Game.On<P_CG_CHECK_FRIENDS_COUNT>((s, p) => Progress(s, (int)Define.MISSION_LOG_TYPE.MLT_FRIENDS_COUNT, count => s.Account.Friends.Count));
 		Game.On<P_CG_REWARD_USER_MISSION>(OnRewardMission);
-		Game.On<P_CG_USER_MAIL_LIST>(OnMailList);
 		Game.On<P_CG_RECEIVE_MAIL>(OnReceiveMail);
 		Web.On("GetAllFriendList", request => Users(Server.State.Find(request.Long("userKey"))?.Friends));
 		Web.On("GetFriendRequestList", request => Users(Server.State.Find(request.Long("userKey"))?.FriendRequests));
@@ -176,20 +175,6 @@ public static class Social
 			seq = Server.State.NewSeq(), nickName = Wire.Text(sender, 61), message = Wire.Text(message, 129), stringType = stringType,
 			sendTime = now, limitTime = now + MailDays * Day, iteminfo_ID = itemId, itemType = itemType, itemValue = value,
 		});
-	}
-
-	/// <summary>
-	/// The mails after lastSeq, oldest first, 20 to a page, with the whole count; expired ones are gone.
-	/// </summary>
-	static void OnMailList(GameSession session, P_CG_USER_MAIL_LIST packet)
-	{
-		if (session.Account == null)
-			return;
-		session.Account.Mails.RemoveAll(m => m.limitTime != -1 && m.limitTime < Server.Now());
-		List<USER_MAIL_INFO> mails = session.Account.Mails.OrderBy(m => m.seq).ToList();
-		var reply = new P_GC_USER_MAIL_LIST { maxCount = mails.Count };
-		mails.Where(m => m.seq > packet.lastSeq).Take(PageSize).ToArray().CopyTo(reply.mailList, 0);
-		session.Send(reply);
 	}
 
 	/// <summary>

@@ -36,6 +36,9 @@ public class Account
 	public List<long> FriendRequests = new List<long>();
 	public int[] Tutorials = new int[31];
 	public USER_GAME_RECORD Record = new USER_GAME_RECORD();
+	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
+	public List<USER_MAKE_ITEM_INFO> MakeItems = new List<USER_MAKE_ITEM_INFO>();
+	public List<USER_MISSION_COMPLETE_ITEM_INFO> CompleteItems = new List<USER_MISSION_COMPLETE_ITEM_INFO>();
 }
 
 public class ServerState

@@ -13,7 +13,8 @@ public static class Wire
 {
 	/// <summary>
 	/// Field order of the types whose Decoding/Encoding does not follow declaration order; a field
-	/// left out is not on the wire. A name "x:4" writes only the first 4 bytes of a wider number.
+	/// left out is not on the wire. A name "x:4" writes only the first 4 bytes of a wider number; an
+	/// empty name after it fills the rest of that number's width with zeros.
 	/// </summary>
 	static readonly Dictionary<Type, string[]> Orders = new Dictionary<Type, string[]>
 	{
@@ -32,6 +33,7 @@ public static class Wire
 		[typeof(P_GC_UPDATE_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
 		[typeof(P_GC_INSERT_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
 		[typeof(USER_MISSION_INFO)] = new[] { "mission_type", "mission_seq", "cval", "rval", "begin_time" },
+		[typeof(P_GC_USER_POPUPSTORE_LIST)] = new[] { "popupstoreInfos", "count" },
 		[typeof(USER_MAKE_ITEM_INFO)] = new[] { "seq", "mission_index", "endtime", "success_value", "order_index" },
 		[typeof(USER_MISSION_COMPLETE_ITEM_INFO)] = new[] { "seq", "mission_index", "endtime", "success_value" },
 		[typeof(USER_BUFF_INFO)] = new[] { "_buffType", "_buffValue", "_buffTriggerPlayerId", "_remainTurnCount", "_causeType", "_causeID", "_additionalData" },
@@ -107,9 +109,13 @@ public static class Wire
 
 	static object FreshOf(Type type)
 	{
-		if (Fresh.TryGetValue(type, out object fresh))
-			return fresh;
-		Fresh[type] = fresh = Activator.CreateInstance(type);
+		lock (Fresh)
+			return Fresh.TryGetValue(type, out object fresh) ? fresh : Fresh[type] = NewFresh(type);
+	}
+
+	static object NewFresh(Type type)
+	{
+		object fresh = Activator.CreateInstance(type);
 		// Some records make their arrays only in Decoding: reading zeros gives them their lengths.
 		MethodInfo decoding = type.GetMethod("Decoding", new[] { typeof(byte[]), typeof(int) });
 		try
