@@ -57,6 +57,8 @@ public static class Match
 		Game.On<P_CG_SKIP_TUTORIAL>((s, p) => RecordTutorial(s, p.tutorialIndex, 1));
 		Game.On<P_CG_SINGLE_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), p.npcIdx[0]));
 		Game.On<P_CG_AUTO_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1));
+		// In-match chat: a line goes to every player of the room, as the sender's.
+		Game.On<P_CG_INGAME_CHAT>((s, p) => InRoom(s, (room, seat) => Broadcast(room, new P_GC_INGAME_CHAT { playerID = seat.Id, isSameTeam = p.isSameTeam, chat = p.chat })));
 		Game.On<P_CG_TESTMODE_MATCH>((s, p) => Start(s, (int)Define.PLAY_TYPE.PLAY_TYPE_SINGLE_TEST, p.mapID, TestEquip(p.testEquipInfo), 1));
 		Game.On<P_CG_LOADING_SUCCESS>((s, p) => InRoom(s, OnLoaded));
 		Game.On<P_CG_READY_OK>((s, p) => InRoom(s, OnReady));

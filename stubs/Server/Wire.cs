@@ -30,6 +30,7 @@ public static class Wire
 		[typeof(USER_EQUIP_ITEM_SKILL_LIST_DECK)] = new[] { "index", "seq_list" },
 		[typeof(USER_GUILD_INFO)] = new[] { "op_rankname", "guild_point", "op_reward", "guildPlayCount", "chargePlayTime", "guildgameAbsenceTime", "guildSkinID" },
 		[typeof(USER_MALL_INFO)] = new[] { "seq", "mallSeq", "buyCount", "rewardedIDs", "limitTime" },
+		[typeof(P_GC_INGAME_CHAT)] = new[] { "isSameTeam", "chat", "loopType" },
 		[typeof(P_GC_UPDATE_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
 		[typeof(P_GC_INSERT_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
 		[typeof(USER_MISSION_INFO)] = new[] { "mission_type", "mission_seq", "cval", "rval", "begin_time" },
