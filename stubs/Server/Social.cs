@@ -43,6 +43,8 @@ public static class Social
 		Web.On("GetMyAssetRankInfo", MyAssetRank);
 		Web.On("GetLadderGroupRankList", request => RankList(LadderRanking(), 1, PageSize));
 		Web.On("GetUserLadderGroupRankInfo", MyLadderRank);
+		Game.On<P_CG_HALL_OF_FAME_REWARD_LIST>((s, p) => s.Send(new P_GC_HALL_OF_FAME_REWARD_LIST { listCount = s.Account?.HallOfFame.Count ?? 0, rewardList = s.Account?.HallOfFame ?? new List<int>() }));
+		Game.On<P_CG_HALL_OF_FAME_REWARD>(OnHallOfFameReward);
 		Web.On("GetLastWeekRanker", request => new JObject { ["result"] = 0, ["lstLastWeekSeasonRanker"] = new JArray(), ["lstLastWeekAssetRanker"] = new JArray() }.ToString());
 	}
 
@@ -354,6 +356,22 @@ public static class Social
 			["curWeekLadderRank"] = mine["rank"], ["curWeekLadderPoint"] = mine["rankpoint"],
 		};
 		return new JObject { ["result"] = 0, ["ladderRankInfo"] = info }.ToString();
+	}
+
+	/// <summary>
+	/// Watching a hall-of-fame final to its end earns the table's reward once per tournament, by mail.
+	/// </summary>
+	static void OnHallOfFameReward(GameSession session, P_CG_HALL_OF_FAME_REWARD packet)
+	{
+		Account account = session.Account;
+		bool listed = Tables.Rows("HallofFame", new[] { "i32", "s32", "i64", "i32" }.Concat(Enumerable.Repeat("s128", 8)).ToArray()).Any(r => (int)r[0] == packet.tournamentID);
+		object[] reward = Tables.Rows("HallofFame_Reward", "i32", "i32", "i64", "s32", "s32").LastOrDefault();
+		if (account == null || !listed || reward == null || account.HallOfFame.Contains(packet.tournamentID))
+			return;
+		account.HallOfFame.Add(packet.tournamentID);
+		AddMail(account, "", (string)reward[4], (int)Define.MAIL_STRING_TYPE.STRING_INDEX, (int)reward[0], (int)reward[1], (long)reward[2]);
+		Server.State.Save();
+		session.Send(new P_GC_HALL_OF_FAME_REWARD { tournamentID = packet.tournamentID, rewardMailInfo = account.Mails.Last() });
 	}
 
 	#endregion

@@ -34,6 +34,7 @@ public class Account
 	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
 	public List<long> Friends = new List<long>();
 	public List<long> FriendRequests = new List<long>();
+	public List<int> HallOfFame = new List<int>();
 	public int[] Tutorials = new int[31];
 	public USER_GAME_RECORD Record = new USER_GAME_RECORD();
 	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
