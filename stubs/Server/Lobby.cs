@@ -36,7 +36,6 @@ public static class Lobby
 		Web.OnEmpty("GetWebDataMonthlyLimitedPackage", typeof(PacketReceiveGetWebDataMonthlyLimitedPackage));
 		Web.OnEmpty("GetUserBillingInfo", typeof(PacketReceiveGetUserBillingInfo));
 		Web.OnEmpty("VerifiedEmail", typeof(PacketReceiveVerifiedEmail));
-		Web.OnEmpty("MiscMallInfoAll", typeof(PacketReceiveMiscAllMallList));
 		Web.OnEmpty("MiscProductBonus", typeof(PacketReceiveGetWebDataProductBonus));
 		Web.OnEmpty("MiscGetUserProductBonusList", typeof(PacketReceiveGetUserProductBonusList));
 	}

@@ -29,6 +29,9 @@ public class Account
 	public List<USER_STORYMODE_INFO> Stories = new List<USER_STORYMODE_INFO>();
 	public List<USER_MALL_INFO> Malls = new List<USER_MALL_INFO>();
 	public List<USER_MISSION_INFO> Missions = new List<USER_MISSION_INFO>();
+	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
+	public USER_EQUIP_TIMEBOX TimeBoxes = new USER_EQUIP_TIMEBOX();
+	public List<USER_MAKE_ITEM_INFO> MadeItems = new List<USER_MAKE_ITEM_INFO>();
 }
 
 public class ServerState

@@ -1,11 +1,62 @@
 // Plain stand-in for the game's servers: the few rows of the packed data tables (Resources/Data,
-// headerless fixed-width, as the client's DataManager reads them) that the servers' answers take.
+// headerless fixed-width, as the client's DataManager reads them) that the servers' answers take. A
+// table's field names and widths are those of the first line of its text source (data/<table>.txt).
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 
 public static class Tables
 {
 	public static string DataDir = "Resources/Data";
+	public static string SourceDir = "data";
+
+	/// <summary>
+	/// Every row of a packed table, read with the layout its text source names: numbers as long or
+	/// double, texts as string, by field name.
+	/// </summary>
+	public static List<Dictionary<string, object>> Rows(string table)
+	{
+		var rows = new List<Dictionary<string, object>>();
+		string source = Path.Combine(SourceDir, table + ".txt"), packed = Path.Combine(DataDir, table + ".bytes");
+		if (!File.Exists(source) || !File.Exists(packed))
+			return rows;
+		var fields = File.ReadLines(source).First().TrimStart('#').Split('|').Select(f => f.Trim().Split(' ')).ToArray();
+		using var reader = new BinaryReader(File.OpenRead(packed));
+		while (reader.BaseStream.Position < reader.BaseStream.Length)
+		{
+			var row = new Dictionary<string, object>();
+			foreach (string[] field in fields)
+				row[field[1]] = Read(reader, field[0]);
+			rows.Add(row);
+		}
+		return rows;
+	}
+
+	static object Read(BinaryReader reader, string kind)
+	{
+		switch (kind)
+		{
+			case "i8": return (long)reader.ReadSByte();
+			case "u8": return (long)reader.ReadByte();
+			case "i16": return (long)reader.ReadInt16();
+			case "u16": return (long)reader.ReadUInt16();
+			case "i32": return (long)reader.ReadInt32();
+			case "u32": return (long)reader.ReadUInt32();
+			case "i64": return reader.ReadInt64();
+			case "u64": return (long)reader.ReadUInt64();
+			case "f32": return (double)reader.ReadSingle();
+			case "f64": return reader.ReadDouble();
+			case "bool": return reader.ReadBoolean() ? 1L : 0L;
+		}
+		return Encoding.UTF8.GetString(reader.ReadBytes(int.Parse(kind.Substring(1)))).TrimEnd('\0');
+	}
+
+	/// <summary>
+	/// The first row of a table whose field has the value, or null.
+	/// </summary>
+	public static Dictionary<string, object> Find(string table, string field, long value) => Rows(table).FirstOrDefault(r => Convert.ToInt64(r[field]) == value);
 
 	/// <summary>
 	/// The create-scene rows: the character a new account may choose, with its dice and skill cards.

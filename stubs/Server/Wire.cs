@@ -34,6 +34,8 @@ public static class Wire
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+		[typeof(P_CG_USE_MAKE_ITEM)] = new[] { "index", "orderIndex", "info" },
+		[typeof(USER_MAKE_ITEM_INFO)] = new[] { "seq", "mission_index", "endtime", "success_value", "order_index" },
 	};
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
@@ -134,14 +136,13 @@ public static class Wire
 		}
 		else if (type.IsArray)
 		{
-			var array = (Array)value;
-			int length = fresh is Array f ? f.Length : array?.Length ?? 0;
+			// A grid [a, b] goes row by row, as the client's nested loops write and read it.
+			object[] items = ((Array)value)?.Cast<object>().ToArray() ?? new object[0];
+			object[] freshItems = (fresh as Array)?.Cast<object>().ToArray();
+			int length = freshItems?.Length ?? items.Length;
 			Type element = type.GetElementType();
 			for (int i = 0; i < length; i++)
-			{
-				object item = array != null && i < array.Length ? array.GetValue(i) : null;
-				WriteValue(writer, element, item, fresh is Array e && i < e.Length ? e.GetValue(i) : null, 0);
-			}
+				WriteValue(writer, element, i < items.Length ? items[i] : null, freshItems != null ? freshItems[i] : null, 0);
 		}
 		else if (typeof(IList).IsAssignableFrom(type))
 		{
@@ -205,9 +206,17 @@ public static class Wire
 		if (type.IsArray)
 		{
 			Type element = type.GetElementType();
-			var array = Array.CreateInstance(element, ((Array)fresh)?.Length ?? 0);
+			var shape = (Array)fresh;
+			int[] lengths = shape == null ? new int[type.GetArrayRank()] : Enumerable.Range(0, shape.Rank).Select(shape.GetLength).ToArray();
+			var array = Array.CreateInstance(element, lengths);
+			object[] freshItems = shape?.Cast<object>().ToArray();
 			for (int i = 0; i < array.Length; i++)
-				array.SetValue(ReadValue(reader, element, ((Array)fresh).GetValue(i), 0), i);
+			{
+				var at = new int[lengths.Length];
+				for (int d = lengths.Length - 1, rest = i; d >= 0; rest /= lengths[d], d--)
+					at[d] = rest % lengths[d];
+				array.SetValue(ReadValue(reader, element, freshItems[i], 0), at);
+			}
 			return array;
 		}
 		if (type.IsClass && !typeof(IEnumerable).IsAssignableFrom(type))

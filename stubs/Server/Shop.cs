@@ -1,0 +1,256 @@
+// Plain stand-in for the game's servers: the shop and the malls. The listings (which product of which
+// mall is on sale, and when) are the rows of the server's own table data/Server/Mall_List; a buy takes
+// its price from the client's tables (Shop_List, GachaMall_N ...), from the wallet, and gives what the
+// row names. A gacha ticket is drawn by the weights of data/Server/Ticket_Prob, which the probability
+// request also answers. Billing is not here: nothing paid with real money goes through.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using ObveVik.Packet;
+
+public static class Shop
+{
+	static readonly Random Random = new Random();
+
+	internal static void Register()
+	{
+		Web.On("MiscMallInfoAll", MallInfoAll);
+		Web.On("MiscGetItemProbabilityInfo", ProbabilityInfo);
+		Game.On<P_CG_BUY_ITEM>(OnBuyItem);
+		Game.On<P_CG_BUY_GACHA_MALL>(OnBuyGacha);
+	}
+
+	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
+
+	static string MallInfoAll(WebRequest request)
+	{
+		JObject json = Web.Empty(typeof(PacketReceiveMiscAllMallList));
+		json["mallList"] = new JArray(Tables.Rows("Server/Mall_List").Select(row => new JObject(row.Select(field => new JProperty(field.Key, field.Value)))));
+		return json.ToString();
+	}
+
+	/// <summary>
+	/// The wallet field that holds a currency item type, or null for an item that is not money.
+	/// </summary>
+	static string Purse(long itemType)
+	{
+		switch ((Define.ITEM_TYPE)itemType)
+		{
+			case Define.ITEM_TYPE.ITEM_TYPE_CASH: return "cash_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_CASH_P: return "cash_p_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_GOLD: return "gold_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_JOY: return "joy_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_DUST: return "dust_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_SOCIAL: return "social_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT: return "mileage_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER: return "mystic_powder_value";
+			case Define.ITEM_TYPE.ITEM_TYPE_TOPAZ: return "topaz_vlaue";
+			case Define.ITEM_TYPE.ITEM_TYPE_SKILLMIX_MILEAGE_POINT: return "skillmix_mileage_value";
+		}
+		return null;
+	}
+
+	public static bool IsMoney(long itemType) => Purse(itemType) != null;
+
+	public static long Balance(Account account, long itemType) => (long)typeof(WALLET_INFO).GetField(Purse(itemType)).GetValue(account.Wallet);
+
+	static void AddMoney(Account account, long itemType, long value) => typeof(WALLET_INFO).GetField(Purse(itemType)).SetValue(account.Wallet, Balance(account, itemType) + value);
+
+	/// <summary>
+	/// Takes the price from the wallet; false, and nothing taken, when the wallet holds less.
+	/// </summary>
+	public static bool Pay(Account account, long itemType, long price)
+	{
+		if (Purse(itemType) == null || Balance(account, itemType) < price)
+			return false;
+		AddMoney(account, itemType, -price);
+		return true;
+	}
+
+	/// <summary>
+	/// Adds money to the wallet or a stack to the account's other items (tickets, dust, boxes,
+	/// parts); the stack it changed, or null for money.
+	/// </summary>
+	public static USER_ITEM_OTHER Give(Account account, long itemType, long itemId, long value)
+	{
+		if (itemType <= 0)
+			return null;
+		if (Purse(itemType) != null)
+		{
+			AddMoney(account, itemType, value);
+			return null;
+		}
+		USER_ITEM_OTHER other = account.Others.FirstOrDefault(o => o.itemtype == itemType && o.iteminfo_ID == itemId);
+		if (other == null)
+			account.Others.Add(other = new USER_ITEM_OTHER { seq = Server.State.NewSeq(), itemtype = (int)itemType, iteminfo_ID = (int)itemId });
+		other.value += value;
+		return other;
+	}
+
+	static void Refuse(GameSession session, PACKET_ERROR_CODE code)
+	{
+		session.Send(new P_GC_ERROR { errorCode = (int)code });
+	}
+
+	/// <summary>
+	/// A Shop_List product bought with game money: its price from the wallet, its reward and bonus
+	/// into it.
+	/// </summary>
+	static void OnBuyItem(GameSession session, P_CG_BUY_ITEM packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> row = Tables.Find("Shop_List", "productID", packet.productID);
+		if (account == null || row == null || !Pay(account, Int(row, "sell_ItemType"), Int(row, "sell_value")))
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_ITEM);
+			return;
+		}
+		Give(account, Int(row, "reward_ItemType"), Int(row, "reward_iteminfoID"), Int(row, "reward_iteminfo_value"));
+		Give(account, Int(row, "bonus_ItemType"), Int(row, "bonus_iteminfoID"), Int(row, "bonus_iteminfo_value"));
+		Server.State.Save();
+		session.Send(new P_GC_BUY_ITEM_WALLET { productID = packet.productID, walletInfo = account.Wallet });
+	}
+
+	/// <summary>
+	/// The account's purchase record of a listing, made on its first buy.
+	/// </summary>
+	static USER_MALL_INFO MallRecord(Account account, long mallSeq)
+	{
+		USER_MALL_INFO record = account.Malls.FirstOrDefault(m => m.mallSeq == mallSeq);
+		if (record == null)
+			account.Malls.Add(record = new USER_MALL_INFO { seq = Server.State.NewSeq(), mallSeq = mallSeq });
+		return record;
+	}
+
+	/// <summary>
+	/// The listing of a mall with this seq and product that is on sale now, or null.
+	/// </summary>
+	public static Dictionary<string, object> Listing(long mallSeq, int productId, Define.MALL_TYPE type)
+	{
+		long now = Server.Now();
+		return Tables.Rows("Server/Mall_List").FirstOrDefault(r => Int(r, "seq") == mallSeq && Int(r, "productID") == productId && Int(r, "mallType") == (int)type
+			&& Int(r, "startDate") <= now && (Int(r, "endDate") == -1 || now < Int(r, "endDate")));
+	}
+
+	/// <summary>
+	/// One draw from a ticket: a row of Ticket_Prob picked by its weight.
+	/// </summary>
+	static Dictionary<string, object> Draw(long ticketId)
+	{
+		List<Dictionary<string, object>> rows = Tables.Rows("Server/Ticket_Prob").Where(r => Int(r, "ticketID") == ticketId).ToList();
+		long roll = (long)(Random.NextDouble() * rows.Sum(r => Int(r, "weight")));
+		foreach (Dictionary<string, object> row in rows)
+		{
+			roll -= Int(row, "weight");
+			if (roll < 0)
+				return row;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// A gacha buy: the price of the n-th buy from the wallet, then as many draws from the n-th
+	/// ticket as the row gives; characters, skill cards and goods join the inventory, dice dust
+	/// stacks.
+	/// </summary>
+	static void OnBuyGacha(GameSession session, P_CG_BUY_GACHA_MALL packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> listing = Listing(packet.mallSeq, packet.productID, Define.MALL_TYPE.MALL_TYPE_GACHA);
+		Dictionary<string, object> row = listing == null ? null : Tables.Find("GachaMall_" + Int(listing, "mallIndex"), "productID", packet.productID);
+		if (account == null || row == null)
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_GACHA_MALL);
+			return;
+		}
+		USER_MALL_INFO record = MallRecord(account, packet.mallSeq);
+		int nth = Math.Min(record.buyCount, 11);
+		if (Int(listing, "buyLimit") > 0 && record.buyCount >= Int(listing, "buyLimit") || !Pay(account, Int(row, "priceItemType"), Int(row, "priceItemValue" + nth)))
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_GACHA_MALL);
+			return;
+		}
+		record.buyCount++;
+		long ticket = Int(row, "rewardItemInfoID" + nth);
+		var drawn = new List<Dictionary<string, object>>();
+		for (long i = 0; i < Int(row, "rewardItemValue"); i++)
+			drawn.Add(Draw(ticket));
+		drawn.RemoveAll(d => d == null);
+		ServerState state = Server.State;
+		switch ((GACHA_MALL_INDEX)Int(listing, "mallIndex"))
+		{
+			case GACHA_MALL_INDEX.GACHA_MALL_INDEX_CHARACTER:
+			{
+				var reply = new P_GC_BUY_GACHA_MALL_CHARACTER { mallSeq = packet.mallSeq, productID = packet.productID, walletInfo = account.Wallet, userMallInfo = record };
+				for (int i = 0; i < reply.userItemInfo.Length; i++)
+					reply.userItemInfo[i] = new USER_ITEM_CHARACTER();
+				for (int i = 0; i < drawn.Count && i < reply.userItemInfo.Length; i++)
+					account.Characters.Add(reply.userItemInfo[i] = new USER_ITEM_CHARACTER { seq = state.NewSeq(), iteminfo_char_ID = (int)Int(drawn[i], "itemInfoID"), grade = (int)Int(drawn[i], "grade") });
+				state.Save();
+				session.Send(reply);
+				break;
+			}
+			case GACHA_MALL_INDEX.GACHA_MALL_INDEX_SKILLCARD:
+			{
+				var reply = new P_GC_BUY_GACHA_MALL_SKILLCARD { mallSeq = packet.mallSeq, productID = packet.productID, walletInfo = account.Wallet, userMallInfo = record };
+				for (int i = 0; i < reply.userItemInfo.Length; i++)
+					reply.userItemInfo[i] = new USER_ITEM_SKILL();
+				for (int i = 0; i < drawn.Count && i < reply.userItemInfo.Length; i++)
+					account.SkillCards.Add(reply.userItemInfo[i] = new USER_ITEM_SKILL { seq = state.NewSeq(), iteminfo_skill_ID = (int)Int(drawn[i], "itemInfoID"), grade = (int)Int(drawn[i], "grade") });
+				state.Save();
+				session.Send(reply);
+				break;
+			}
+			case GACHA_MALL_INDEX.GACHA_MALL_INDEX_GOODS:
+			{
+				var reply = new P_GC_BUY_GACHA_MALL_GOODS { mallSeq = packet.mallSeq, productID = packet.productID, walletInfo = account.Wallet, userMallInfo = record };
+				for (int i = 0; i < reply.userItemInfo.Length; i++)
+					reply.userItemInfo[i] = new USER_ITEM_GOODS();
+				for (int i = 0; i < drawn.Count && i < reply.userItemInfo.Length; i++)
+					account.Goods.Add(reply.userItemInfo[i] = new USER_ITEM_GOODS { seq = state.NewSeq(), iteminfo_ID = (int)Int(drawn[i], "itemInfoID"), grade = (int)Int(drawn[i], "grade") });
+				if (drawn.Count > 0)
+					reply.lowestGoodsId = reply.minRateGoodsId = reply.userItemInfo[0].iteminfo_ID;
+				state.Save();
+				session.Send(reply);
+				break;
+			}
+			default:
+			{
+				USER_ITEM_OTHER stack = null;
+				foreach (Dictionary<string, object> d in drawn)
+					stack = Give(account, Int(d, "itemType"), Int(d, "itemInfoID"), 1);
+				state.Save();
+				session.Send(new P_GC_BUY_GACHA_MALL_OTHER { mallSeq = packet.mallSeq, productID = packet.productID, walletInfo = account.Wallet, userMallInfo = record, userItemInfo = stack ?? new USER_ITEM_OTHER() });
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The weights of a ticket: the ticket of each of itemCount draws, and per ticket its items with
+	/// their weight (characters by grade, 11 grades).
+	/// </summary>
+	static string ProbabilityInfo(WebRequest request)
+	{
+		long ticket = request.Long("itemTypeID"), count = Math.Max(1, request.Long("itemCount"));
+		JObject json = Web.Empty(typeof(PacketReceiveMiscGetItemProbabilityInfo));
+		var counts = new JObject();
+		for (int i = 0; i < count; i++)
+			counts[i.ToString()] = ticket;
+		var items = new JArray();
+		foreach (var item in Tables.Rows("Server/Ticket_Prob").Where(r => Int(r, "ticketID") == ticket).GroupBy(r => Int(r, "itemInfoID")))
+		{
+			var grades = new long[11];
+			foreach (Dictionary<string, object> r in item)
+				grades[Math.Min(10, Int(r, "grade"))] += Int(r, "weight");
+			items.Add(new JObject { ["itemInfoID"] = item.Key, ["probArray"] = new JArray(grades), ["probValue"] = grades.Sum() });
+		}
+		// A dice-dust ticket lists its dust items by weight under its own id, and its stack sizes
+		// (one per draw here) beside them.
+		bool dice = request.Long("itemType") == (long)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST_TICKET;
+		json["lstCountProbInfo"] = dice ? new JObject { [ticket.ToString()] = items } : counts;
+		json["lstItemProbablityInfo"] = new JObject { [ticket.ToString()] = dice ? new JArray(new JObject { ["itemCount"] = 1, ["probValue"] = 1 }) : items };
+		return json.ToString();
+	}
+}

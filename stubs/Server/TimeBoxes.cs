@@ -1,0 +1,68 @@
+// Plain stand-in for the game's servers: the time boxes. A box from the account's other items goes into
+// the first free slot with a grade of its TimeBoxGrade rows and opens after that grade's minutes; an
+// opened box's reward (data/Server/TimeBox_Reward, by box and grade) is mailed to the account.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public static class TimeBoxes
+{
+	static readonly Random Random = new Random();
+
+	internal static void Register()
+	{
+		Game.On<P_CG_USE_TIMEBOX>(OnUse);
+		Game.On<P_CG_REWARD_TIMEBOX>(OnReward);
+	}
+
+	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
+
+	static void OnUse(GameSession session, P_CG_USE_TIMEBOX packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_OTHER box = account?.Others.FirstOrDefault(o => o.seq == packet.userItemOther_seq && o.itemtype == (int)Define.ITEM_TYPE.ITEM_TYPE_TIMEBOX && o.value > 0);
+		int slot = account == null ? -1 : Array.FindIndex(account.TimeBoxes.timeBoxOpenSlot, s => s.itemInfoID <= 0);
+		List<Dictionary<string, object>> grades = box == null ? null : Tables.Rows("TimeBoxGrade").Where(r => Int(r, "itemInfoID") == box.iteminfo_ID).ToList();
+		if (box == null || slot < 0 || grades.Count == 0)
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_ITEM });
+			return;
+		}
+		Dictionary<string, object> grade = grades[Random.Next(grades.Count)];
+		box.value--;
+		account.TimeBoxes.timeBoxOpenSlot[slot] = new TIMEBOX_OPENSLOT_INFO { itemInfoID = box.iteminfo_ID, grade = (int)Int(grade, "gradeProbID"), openTime = Server.Now() + Int(grade, "openMinute") * 60 };
+		Server.State.Save();
+		session.Send(new P_GC_USE_TIMEBOX { slotNo = slot, userItemOther = box, userEquipTimeBox = account.TimeBoxes });
+	}
+
+	static void OnReward(GameSession session, P_CG_REWARD_TIMEBOX packet)
+	{
+		Account account = session.Account;
+		TIMEBOX_OPENSLOT_INFO slot = account != null && packet.slotNo >= 0 && packet.slotNo < account.TimeBoxes.timeBoxOpenSlot.Length ? account.TimeBoxes.timeBoxOpenSlot[packet.slotNo] : null;
+		Dictionary<string, object> reward = slot == null || slot.itemInfoID <= 0 || slot.openTime > Server.Now() ? null
+			: Tables.Rows("Server/TimeBox_Reward").FirstOrDefault(r => Int(r, "itemInfoID") == slot.itemInfoID && Int(r, "grade") == slot.grade);
+		if (reward == null)
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_ITEM });
+			return;
+		}
+		USER_MAIL_INFO mail = Mail(account, Int(reward, "reward_ItemType"), Int(reward, "reward_iteminfoID"), Int(reward, "reward_iteminfo_value"), "timebox");
+		account.TimeBoxes.timeBoxOpenSlot[packet.slotNo] = new TIMEBOX_OPENSLOT_INFO();
+		Server.State.Save();
+		var reply = new P_GC_REWARD_TIMEBOX { slotNo = packet.slotNo, userEquipTimeBox = account.TimeBoxes, rewardMailInfo = mail };
+		for (int i = 0; i < reply.bonusRewardMailInfo.Length; i++)
+			reply.bonusRewardMailInfo[i] = new USER_MAIL_INFO();
+		session.Send(reply);
+	}
+
+	/// <summary>
+	/// A mail that carries an item to the account's mailbox, kept 30 days.
+	/// </summary>
+	public static USER_MAIL_INFO Mail(Account account, long itemType, long itemId, long value, string message)
+	{
+		long now = Server.Now();
+		var mail = new USER_MAIL_INFO { seq = Server.State.NewSeq(), message = Wire.Text(message, 129), sendTime = now, limitTime = now + 30 * 86400, itemType = (int)itemType, iteminfo_ID = (int)itemId, itemValue = value };
+		account.Mails.Add(mail);
+		return mail;
+	}
+}
