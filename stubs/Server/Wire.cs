@@ -38,7 +38,6 @@ public static class Wire
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
 		[typeof(P_CG_USE_MAKE_ITEM)] = new[] { "index", "orderIndex", "info" },
-		[typeof(USER_MAKE_ITEM_INFO)] = new[] { "seq", "mission_index", "endtime", "success_value", "order_index" },
 	};
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
