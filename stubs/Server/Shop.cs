@@ -23,6 +23,8 @@ public static class Shop
 
 	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
 
+	static long Field(WebRequest request, string name) => long.TryParse(request.Form.GetValueOrDefault(name), out long value) ? value : 0;
+
 	static string MallInfoAll(WebRequest request)
 	{
 		JObject json = Web.Empty(typeof(PacketReceiveMiscAllMallList));
@@ -233,7 +235,7 @@ public static class Shop
 	/// </summary>
 	static string ProbabilityInfo(WebRequest request)
 	{
-		long ticket = request.Long("itemTypeID"), count = Math.Max(1, request.Long("itemCount"));
+		long ticket = Field(request, "itemTypeID"), count = Math.Max(1, Field(request, "itemCount"));
 		JObject json = Web.Empty(typeof(PacketReceiveMiscGetItemProbabilityInfo));
 		var counts = new JObject();
 		for (int i = 0; i < count; i++)
@@ -248,7 +250,7 @@ public static class Shop
 		}
 		// A dice-dust ticket lists its dust items by weight under its own id, and its stack sizes
 		// (one per draw here) beside them.
-		bool dice = request.Long("itemType") == (long)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST_TICKET;
+		bool dice = Field(request, "itemType") == (long)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST_TICKET;
 		json["lstCountProbInfo"] = dice ? new JObject { [ticket.ToString()] = items } : counts;
 		json["lstItemProbablityInfo"] = new JObject { [ticket.ToString()] = dice ? new JArray(new JObject { ["itemCount"] = 1, ["probValue"] = 1 }) : items };
 		return json.ToString();
