@@ -19,6 +19,9 @@ public static class Shop
 		Web.On("MiscGetItemProbabilityInfo", ProbabilityInfo);
 		Game.On<P_CG_BUY_ITEM>(OnBuyItem);
 		Game.On<P_CG_BUY_GACHA_MALL>(OnBuyGacha);
+		Game.On<P_CG_BUY_JOY_MALL>(OnBuyJoyMall);
+		Game.On<P_CG_BUY_MILEAGE_MALL>(OnBuyMileageMall);
+		Game.On<P_CG_BUY_GIFT_MALL>(OnBuyGiftMall);
 	}
 
 	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
@@ -152,8 +155,8 @@ public static class Shop
 	}
 
 	/// <summary>
-	/// A gacha buy: the price of the n-th buy from the wallet, then as many draws from the n-th
-	/// ticket as the row gives; characters, skill cards and goods join the inventory, dice dust
+	/// A gacha buy: the price of the n-th buy from the wallet and its bonus mileage into it, then as
+	/// many draws from the n-th ticket as the row gives; characters, skill cards and goods join the inventory, dice dust
 	/// stacks.
 	/// </summary>
 	static void OnBuyGacha(GameSession session, P_CG_BUY_GACHA_MALL packet)
@@ -174,6 +177,7 @@ public static class Shop
 			return;
 		}
 		record.buyCount++;
+		Give(account, (long)Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT, 0, Int(row, "bonusMileage" + nth));
 		long ticket = Int(row, "rewardItemInfoID" + nth);
 		var drawn = new List<Dictionary<string, object>>();
 		for (long i = 0; i < Int(row, "rewardItemValue"); i++)
@@ -255,4 +259,85 @@ public static class Shop
 		json["lstItemProbablityInfo"] = new JObject { [ticket.ToString()] = dice ? new JArray(new JObject { ["itemCount"] = 1, ["probValue"] = 1 }) : items };
 		return json.ToString();
 	}
+
+	/// <summary>
+	/// A joy-mall product of the listing's grade: the n-th price from the wallet, the reward mailed.
+	/// </summary>
+	static void OnBuyJoyMall(GameSession session, P_CG_BUY_JOY_MALL packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> listing = Listing(packet.mallSeq, packet.productID, Define.MALL_TYPE.MALL_TYPE_JOYMALL);
+		Dictionary<string, object> row = listing == null ? null : Tables.Find("Joy_Mall_" + Int(listing, "mallIndex"), "productID", packet.productID);
+		USER_MALL_INFO record = row == null || account == null ? null : MallRecord(account, packet.mallSeq);
+		if (record == null || Int(listing, "buyLimit") > 0 && record.buyCount >= Int(listing, "buyLimit") || !Pay(account, Int(row, "sell_ItemType"), Int(row, "sell_value" + Math.Min(record.buyCount, 11))))
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_JOY_MALL);
+			return;
+		}
+		record.buyCount++;
+		var reply = new P_GC_BUY_JOY_MALL { mallSeq = packet.mallSeq, productID = packet.productID, walletInfo = account.Wallet, userMallInfo = record };
+		for (int i = 0; i < reply.userMailInfo.Length; i++)
+			reply.userMailInfo[i] = new USER_MAIL_INFO();
+		reply.userMailInfo[0] = TimeBoxes.Mail(account, Int(row, "reward_ItemType"), Int(row, "reward_iteminfoID"), Int(row, "reward_iteminfo_value"), "joymall");
+		Server.State.Save();
+		session.Send(reply);
+	}
+
+	/// <summary>
+	/// A spin of the luxury (mileage) mall: the n-th mileage price, then one of the product's prizes
+	/// (Client/MileageMallList_0) not won before, mailed; the prizes won are kept in the record.
+	/// </summary>
+	static void OnBuyMileageMall(GameSession session, P_CG_BUY_MILEAGE_MALL packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> listing = Listing(packet.mallSeq, packet.productID, Define.MALL_TYPE.MALL_TYPE_MILEAGE);
+		Dictionary<string, object> row = listing == null ? null : Tables.Find("MileageMall_" + Int(listing, "mallIndex"), "productID", packet.productID);
+		USER_MALL_INFO record = row == null || account == null ? null : MallRecord(account, packet.mallSeq);
+		List<Dictionary<string, object>> prizes = record == null ? null : Tables.Rows("Client/MileageMallList_0").Where(r => Int(r, "relatedProductID") == packet.productID && !record.rewardedIDs.Contains((int)Int(r, "rewardID"))).ToList();
+		int slot = record == null ? -1 : Array.IndexOf(record.rewardedIDs, 0);
+		if (prizes == null || prizes.Count == 0 || slot < 0 || !Pay(account, (long)Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT, Int(row, "mileagePrice" + Math.Min(record.buyCount, 11))))
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_MILEAGE_MALL);
+			return;
+		}
+		Dictionary<string, object> prize = prizes[Random.Next(prizes.Count)];
+		record.buyCount++;
+		record.rewardedIDs[slot] = (int)Int(prize, "rewardID");
+		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int(prize, "itemType"), Int(prize, "itemInfoID"), Int(prize, "itemValue"), "mileagemall");
+		Server.State.Save();
+		session.Send(new P_GC_BUY_MILEAGE_MALL { mallSeq = packet.mallSeq, productID = packet.productID, rewardID = record.rewardedIDs[slot], walletInfo = account.Wallet, userMailInfo = mail, userMallInfo = record });
+	}
+
+	/// <summary>
+	/// A gift-point draw: the price of GiftPointMallinfo in social points, at most its count a day,
+	/// one reward of the VIP grade's GiftPointMall table picked by its probability, mailed.
+	/// </summary>
+	static void OnBuyGiftMall(GameSession session, P_CG_BUY_GIFT_MALL packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> info = Tables.Rows("GiftPointMallinfo").FirstOrDefault();
+		List<Dictionary<string, object>> rewards = Tables.Rows("GiftPointMall_" + VipGrade);
+		long now = Server.Now();
+		if (account != null && account.Charge.limitchargetime_gift <= now)
+		{
+			account.Charge.limitchargetime_gift = now - now % 86400 + 86400;
+			account.Charge.usecount_gift = 0;
+		}
+		if (account == null || info == null || rewards.Count == 0 || account.Charge.usecount_gift >= Int(info, "limitBuyCount") || !Pay(account, (long)Define.ITEM_TYPE.ITEM_TYPE_SOCIAL, Int(info, "sellValue")))
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_GIFT_MALL);
+			return;
+		}
+		long roll = (long)(Random.NextDouble() * rewards.Sum(r => Int(r, "probability")));
+		Dictionary<string, object> reward = rewards.First(r => (roll -= Int(r, "probability")) < 0);
+		account.Charge.usecount_gift++;
+		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int(reward, "reward_ItemType"), Int(reward, "reward_iteminfoID"), Int(reward, "reward_iteminfo_value"), "giftmall");
+		Server.State.Save();
+		session.Send(new P_GC_BUY_GIFT_MALL { resetTime = account.Charge.limitchargetime_gift, vipGrade = VipGrade, productID = (int)Int(reward, "productID"), walletInfo = account.Wallet, userChargeInfo = account.Charge, userMailInfo = mail });
+	}
+
+	/// <summary>
+	/// The VIP grade of every account: none buys VIP here, so all are at the first grade.
+	/// </summary>
+	const int VipGrade = 1;
 }

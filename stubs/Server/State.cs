@@ -34,6 +34,7 @@ public class Account
 	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
 	public USER_EQUIP_TIMEBOX TimeBoxes = new USER_EQUIP_TIMEBOX();
 	public List<USER_MAKE_ITEM_INFO> MadeItems = new List<USER_MAKE_ITEM_INFO>();
+	public USER_CHARGE_INFO Charge = new USER_CHARGE_INFO();
 }
 
 public class ServerState
