@@ -1,7 +1,6 @@
 // Stand-in for the publisher's platform SDK (not its code): Welmeza.Billing, the in-app store. Billing
 // answers unpaid: the store sets up, knows no products and owns nothing, and a purchase or
-// promotion item never succeeds (error -1). Only a test's own call may change that, by setting
-// PaymentKeyForTest: purchases then answer with that payment key.
+// promotion item never succeeds (error -1).
 using System;
 using System.Collections.Generic;
 
@@ -25,11 +24,6 @@ namespace Welmeza.Billing
 
 	public static class DradevoInAppManager
 	{
-		/// <summary>
-		/// Test hook: null (unpaid) unless a test sets it.
-		/// </summary>
-		public static string PaymentKeyForTest;
-
 		private static List<string> s_PromotionItems = new List<string>();
 
 		public static void StartSetup(string userKey, Action<bool, DradevoException> callback)
@@ -49,11 +43,6 @@ namespace Welmeza.Billing
 
 		public static void BuyItem(string sku, int myCardPoint, string itemName, Action<string, DradevoException> callback)
 		{
-			if (PaymentKeyForTest != null)
-			{
-				callback(PaymentKeyForTest, null);
-				return;
-			}
 			callback(null, new DradevoException(-1, "billing is not available"));
 		}
 
