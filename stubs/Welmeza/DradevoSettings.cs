@@ -16,19 +16,6 @@ namespace Welmeza
 			GOOGLE_KOR,
 			GOOGLE_CHINA,
 			GOOGLE_GRAY,
-			GOOGLE_PLAY,
-			GA_GOOGLE,
-			Google,
-			GoogleAndroid,
-			GoogleMarket,
-			GooglePlay,
-			GooglePlayStore_Global,
-			GooglePlayStore_OneStore,
-			GooglePlayStore_Phone,
-			GooglePlayStore_TestFlight,
-			SUT_GoogleMarket,
-			NC_GoogleMarket,
-			IGAWORKS_GoogleMarket,
 			APPSTORE,
 			APP_STORE,
 			AppStore,
@@ -60,7 +47,21 @@ namespace Welmeza
 			RTGamesMarket,
 			JUMP,
 			GLOBAL,
-			SUB_DOLLAR_PRICING
+			SUB_DOLLAR_PRICING,
+			// The Google Play build under the other names the game's screens test for it.
+			GOOGLE_PLAY = GOOGLE,
+			GA_GOOGLE = GOOGLE,
+			Google = GOOGLE,
+			GoogleAndroid = GOOGLE,
+			GoogleMarket = GOOGLE,
+			GooglePlay = GOOGLE,
+			GooglePlayStore_Global = GOOGLE,
+			GooglePlayStore_OneStore = GOOGLE,
+			GooglePlayStore_Phone = GOOGLE,
+			GooglePlayStore_TestFlight = GOOGLE,
+			SUT_GoogleMarket = GOOGLE,
+			NC_GoogleMarket = GOOGLE,
+			IGAWORKS_GoogleMarket = GOOGLE
 		}
 
 		public enum MarketType
