@@ -23,6 +23,9 @@ public class Server : IDisposable
 		Platform.Register();
 		Login.Register();
 		Lobby.Register();
+		Shop.Register();
+		TimeBoxes.Register();
+		Craft.Register();
 		Match.Register();
 		Social.Register();
 		Chat.Register();

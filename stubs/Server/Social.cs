@@ -50,12 +50,14 @@ public static class Social
 
 	#region Missions
 
-	static List<MissionRow> MissionRows() => Tables.Rows("Server/missions", "i32", "i64", "i32", "i32", "i64", "i32", "i32", "i32", "i64", "i32", "i32", "i64", "s64", "s64")
-		.Select(r => new MissionRow
-		{
-			Type = (int)r[0], Seq = (long)r[1], Category = (int)r[2], Group = (int)r[3], Parent = (long)r[4], WeekDay = (int)r[5], PurchaseGroup = (int)r[6],
-			CompleteType = (int)r[7], CompleteValue = (long)r[8], RewardType = (int)r[9], RewardId = (int)r[10], RewardValue = (long)r[11], Title = (string)r[12], Desc = (string)r[13],
-		}).ToList();
+	static List<MissionRow> MissionRows() => Tables.Rows("Server/missions").Select(r => new MissionRow
+	{
+		Type = Int(r, "mission_type"), Seq = (long)r["mission_seq"], Category = Int(r, "mission_category"), Group = Int(r, "mission_group"), Parent = (long)r["parent_seq"],
+		WeekDay = Int(r, "week_day"), PurchaseGroup = Int(r, "purchase_group"), CompleteType = Int(r, "complete_type"), CompleteValue = (long)r["complete_arg1"],
+		RewardType = Int(r, "reward_ItemType"), RewardId = Int(r, "reward_iteminfoID"), RewardValue = (long)r["reward_iteminfo_value"], Title = (string)r["mission_title"], Desc = (string)r["desc"],
+	}).ToList();
+
+	static int Int(Dictionary<string, object> row, string field) => (int)(long)row[field];
 
 	/// <summary>
 	/// The window a mission of this type runs in: daily ones today (UTC), period ones this week from
@@ -364,12 +366,12 @@ public static class Social
 	static void OnHallOfFameReward(GameSession session, P_CG_HALL_OF_FAME_REWARD packet)
 	{
 		Account account = session.Account;
-		bool listed = Tables.Rows("HallofFame", new[] { "i32", "s32", "i64", "i32" }.Concat(Enumerable.Repeat("s128", 8)).ToArray()).Any(r => (int)r[0] == packet.tournamentID);
-		object[] reward = Tables.Rows("HallofFame_Reward", "i32", "i32", "i64", "s32", "s32").LastOrDefault();
+		bool listed = Tables.Find("HallofFame", "id", packet.tournamentID) != null;
+		Dictionary<string, object> reward = Tables.Rows("HallofFame_Reward").LastOrDefault();
 		if (account == null || !listed || reward == null || account.HallOfFame.Contains(packet.tournamentID))
 			return;
 		account.HallOfFame.Add(packet.tournamentID);
-		AddMail(account, "", (string)reward[4], (int)Define.MAIL_STRING_TYPE.STRING_INDEX, (int)reward[0], (int)reward[1], (long)reward[2]);
+		AddMail(account, "", (string)reward["messageIndex"], (int)Define.MAIL_STRING_TYPE.STRING_INDEX, Int(reward, "reward_ItemType"), Int(reward, "reward_iteminfoID"), (long)reward["reward_iteminfo_value"]);
 		Server.State.Save();
 		session.Send(new P_GC_HALL_OF_FAME_REWARD { tournamentID = packet.tournamentID, rewardMailInfo = account.Mails.Last() });
 	}

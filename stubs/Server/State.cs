@@ -40,6 +40,9 @@ public class Account
 	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
 	public List<USER_MAKE_ITEM_INFO> MakeItems = new List<USER_MAKE_ITEM_INFO>();
 	public List<USER_MISSION_COMPLETE_ITEM_INFO> CompleteItems = new List<USER_MISSION_COMPLETE_ITEM_INFO>();
+	public USER_EQUIP_TIMEBOX TimeBoxes = new USER_EQUIP_TIMEBOX();
+	public List<USER_MAKE_ITEM_INFO> MadeItems = new List<USER_MAKE_ITEM_INFO>();
+	public USER_CHARGE_INFO Charge = new USER_CHARGE_INFO();
 }
 
 public class ServerState

@@ -47,6 +47,7 @@ public static class Wire
 			"roomStartTime", "roomGameStart", "roomGameMoney" },
 		[typeof(P_GC_USE_TUTORIAL)] = new[] { "tutorialIndex", "state", "userItemInfo_character", "userItemInfo_dice", "userItemInfo_skill",
 			"userItemInfo_goods", "createResult", "userItemInfo_other" },
+		[typeof(P_CG_USE_MAKE_ITEM)] = new[] { "index", "orderIndex", "info" },
 	};
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
@@ -158,22 +159,14 @@ public static class Wire
 		}
 		else if (type.IsArray)
 		{
-			var array = (Array)value;
-			// A grid goes row by row, the last index fastest.
-			if (type.GetArrayRank() > 1)
-			{
-				foreach (object item in array)
-					WriteValue(writer, type.GetElementType(), item, null, 0);
-				return;
-			}
+			// A grid [a, b] goes row by row, as the client's nested loops write and read it.
+			object[] items = ((Array)value)?.Cast<object>().ToArray() ?? new object[0];
+			object[] freshItems = (fresh as Array)?.Cast<object>().ToArray();
 			// An array that a fresh instance holds empty (or not at all) is as long as it is.
-			int length = fresh is Array f && f.Length > 0 ? f.Length : array?.Length ?? 0;
+			int length = freshItems != null && freshItems.Length > 0 ? freshItems.Length : items.Length;
 			Type element = type.GetElementType();
 			for (int i = 0; i < length; i++)
-			{
-				object item = array != null && i < array.Length ? array.GetValue(i) : null;
-				WriteValue(writer, element, item, fresh is Array e && i < e.Length ? e.GetValue(i) : null, 0);
-			}
+				WriteValue(writer, element, i < items.Length ? items[i] : null, freshItems != null && i < freshItems.Length ? freshItems[i] : null, 0);
 		}
 		else if (typeof(IList).IsAssignableFrom(type))
 		{
@@ -237,11 +230,19 @@ public static class Wire
 		if (type.IsArray)
 		{
 			Type element = type.GetElementType();
-			// An array that a fresh instance holds empty is the variable tail of the frame (chat text).
-			int length = fresh is Array f && f.Length > 0 ? f.Length : (int)(reader.BaseStream.Length - reader.BaseStream.Position) / Width(element);
-			var array = Array.CreateInstance(element, length);
+			var shape = (Array)fresh;
+			// An array that a fresh instance holds empty (or not at all) is the variable tail of the frame (chat text).
+			int[] lengths = shape != null && shape.Length > 0 ? Enumerable.Range(0, shape.Rank).Select(shape.GetLength).ToArray()
+				: new[] { element.IsPrimitive ? (int)(reader.BaseStream.Length - reader.BaseStream.Position) / Width(element) : 0 };
+			var array = Array.CreateInstance(element, lengths);
+			object[] freshItems = shape?.Cast<object>().ToArray();
 			for (int i = 0; i < array.Length; i++)
-				array.SetValue(ReadValue(reader, element, fresh is Array e && i < e.Length ? e.GetValue(i) : null, 0), i);
+			{
+				var at = new int[lengths.Length];
+				for (int d = lengths.Length - 1, rest = i; d >= 0; rest /= lengths[d], d--)
+					at[d] = rest % lengths[d];
+				array.SetValue(ReadValue(reader, element, freshItems != null && i < freshItems.Length ? freshItems[i] : null, 0), at);
+			}
 			return array;
 		}
 		if (type.IsClass && !typeof(IEnumerable).IsAssignableFrom(type))
