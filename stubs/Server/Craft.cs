@@ -8,29 +8,12 @@ using System.Linq;
 
 public static class Craft
 {
-	const int PageSize = 20;
-
 	internal static void Register()
 	{
-		Game.On<P_CG_USER_MAKE_ITEM_LIST>(OnList);
-		Game.On<P_CG_USER_MISSION_COMPLETE_ITEM_LIST>((s, p) => s.Send(new P_GC_USER_MISSION_COMPLETE_ITEM_LIST()));
 		Game.On<P_CG_USE_MAKE_ITEM>(OnMake);
 	}
 
 	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
-
-	static void OnList(GameSession session, P_CG_USER_MAKE_ITEM_LIST packet)
-	{
-		if (session.Account == null)
-			return;
-		List<USER_MAKE_ITEM_INFO> made = session.Account.MadeItems;
-		int start = made.FindIndex(m => m.seq == packet.lastSeq) + 1;
-		var reply = new P_GC_USER_MAKE_ITEM_LIST { maxCount = made.Count };
-		USER_MAKE_ITEM_INFO[] page = made.Skip(start).Take(PageSize).ToArray();
-		for (int i = 0; i < reply.itemlList.Length; i++)
-			reply.itemlList[i] = i < page.Length ? page[i] : new USER_MAKE_ITEM_INFO();
-		session.Send(reply);
-	}
 
 	static void OnMake(GameSession session, P_CG_USE_MAKE_ITEM packet)
 	{
@@ -41,14 +24,14 @@ public static class Craft
 		Dictionary<string, object> step = make == null || Int(make, "startTime") > now || (Int(make, "endTime") > 0 && Int(make, "endTime") <= now) ? null
 			: Tables.Find("makeItem_Detail_" + Int(make, "detailIndex"), "index", packet.orderIndex);
 		var taken = new USE_MAKE_ITEM_PARTS[10, 30];
-		if (account == null || step == null || account.MadeItems.Any(m => Wire.Text(m.mission_index) == index && m.order_index == packet.orderIndex) || !Take(account, step, packet.info, taken, false))
+		if (account == null || step == null || account.MakeItems.Any(m => Wire.Text(m.mission_index) == index && m.order_index == packet.orderIndex) || !Take(account, step, packet.info, taken, false))
 		{
 			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_MAKE_ITEM });
 			return;
 		}
 		Take(account, step, packet.info, taken, true);
 		var made = new USER_MAKE_ITEM_INFO { seq = Server.State.NewSeq(), mission_index = Wire.Text(index, 33), endtime = Int(make, "endTime"), success_value = 1, order_index = packet.orderIndex };
-		account.MadeItems.Add(made);
+		account.MakeItems.Add(made);
 		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int(step, "reward_ItemType"), Int(step, "reward_iteminfoID"), Int(step, "reward_iteminfo_value"), "craft");
 		Server.State.Save();
 		session.Send(new P_GC_USE_MAKE_ITEM { userWalletInfo = account.Wallet, userMakeItemInfo = made, info = taken, userMailInfo = mail });
