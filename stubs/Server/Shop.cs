@@ -22,6 +22,9 @@ public static class Shop
 		Game.On<P_CG_BUY_JOY_MALL>(OnBuyJoyMall);
 		Game.On<P_CG_BUY_MILEAGE_MALL>(OnBuyMileageMall);
 		Game.On<P_CG_BUY_GIFT_MALL>(OnBuyGiftMall);
+		Game.On<P_CG_REFRESH_POWDER_MALL>(OnRefreshPowderMall);
+		Game.On<P_CG_BUY_SLOT_POWDER_MALL>(OnBuyPowderSlot);
+		Game.On<P_CG_BUY_ITEM_POWDER_MALL>(OnBuyPowderItem);
 	}
 
 	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
@@ -340,4 +343,74 @@ public static class Shop
 	/// The VIP grade of every account: none buys VIP here, so all are at the first grade.
 	/// </summary>
 	const int VipGrade = 1;
+
+	/// <summary>
+	/// Fills the powder mall's slots (PowderMallSlotInfo) with an item each, drawn by weight from the
+	/// slot's PowderMallItemProb table. A new day's refresh is free and resets the count; another
+	/// costs what PowderMallRefresh asks at the count reached (the last row beyond it).
+	/// </summary>
+	static void OnRefreshPowderMall(GameSession session, P_CG_REFRESH_POWDER_MALL packet)
+	{
+		Account account = session.Account;
+		if (account == null)
+			return;
+		USER_POWDER_MALL_INFO mall = account.PowderMall;
+		long now = Server.Now();
+		bool newDay = mall.limit_time <= now;
+		List<Dictionary<string, object>> prices = Tables.Rows("PowderMallRefresh");
+		Dictionary<string, object> price = prices.FirstOrDefault(r => Int(r, "refreshCount") == mall.refreshCount) ?? prices.LastOrDefault();
+		if (!newDay && (price == null || !Pay(account, Int(price, "itemType"), Int(price, "itemValue"))))
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_REFRESH_POWDER_MALL);
+			return;
+		}
+		mall.refreshCount = newDay ? 0 : mall.refreshCount + 1;
+		mall.limit_time = now - now % 86400 + 86400;
+		List<Dictionary<string, object>> slots = Tables.Rows("PowderMallSlotInfo");
+		for (int i = 0; i < mall.powderMallInfo.Length; i++)
+		{
+			Dictionary<string, object> slot = slots.FirstOrDefault(r => Int(r, "slotIndex") == i);
+			List<Dictionary<string, object>> items = slot == null ? new List<Dictionary<string, object>>() : Tables.Rows("PowderMallItemProb_" + Int(slot, "probIndex"));
+			long roll = (long)(Random.NextDouble() * items.Sum(r => Int(r, "prob")));
+			Dictionary<string, object> item = items.FirstOrDefault(r => (roll -= Int(r, "prob")) < 0);
+			mall.powderMallInfo[i] = item == null ? new POWDER_MALL_INFO() : new POWDER_MALL_INFO { isOpen = Int(slot, "freeSlotFlag") == 1 || !newDay && mall.powderMallInfo[i].isOpen, probIndex = (int)Int(slot, "probIndex"), itemIndex = (int)Int(item, "itemIndex") };
+		}
+		Server.State.Save();
+		session.Send(new P_GC_REFRESH_POWDER_MALL { userWalletInfo = account.Wallet, userPowderMallInfo = mall });
+	}
+
+	static void OnBuyPowderSlot(GameSession session, P_CG_BUY_SLOT_POWDER_MALL packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> slot = Tables.Find("PowderMallSlotInfo", "slotIndex", packet.slotIndex);
+		POWDER_MALL_INFO info = account == null || slot == null || packet.slotIndex >= account.PowderMall.powderMallInfo.Length ? null : account.PowderMall.powderMallInfo[packet.slotIndex];
+		if (info == null || info.isOpen || !Pay(account, Int(slot, "sellItemType"), Int(slot, "sellItemValue")))
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_SLOT_POWDER_MALL);
+			return;
+		}
+		info.isOpen = true;
+		Server.State.Save();
+		session.Send(new P_GC_BUY_SLOT_POWDER_MALL { slotIndex = packet.slotIndex, userWalletInfo = account.Wallet, userPowderMallInfo = account.PowderMall });
+	}
+
+	/// <summary>
+	/// The item an open slot shows, at its price; its reward is mailed and the slot sold out.
+	/// </summary>
+	static void OnBuyPowderItem(GameSession session, P_CG_BUY_ITEM_POWDER_MALL packet)
+	{
+		Account account = session.Account;
+		POWDER_MALL_INFO info = account == null || packet.slotIndex < 0 || packet.slotIndex >= account.PowderMall.powderMallInfo.Length ? null : account.PowderMall.powderMallInfo[packet.slotIndex];
+		Dictionary<string, object> item = info == null || !info.isOpen || info.isSoldOut || info.probIndex != packet.probIndex || info.itemIndex != packet.itemIndex ? null
+			: Tables.Find("PowderMallItemProb_" + info.probIndex, "itemIndex", info.itemIndex);
+		if (item == null || !Pay(account, Int(item, "sellItemType"), Int(item, "sellItemValue")))
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_ITEM_POWDER_MALL);
+			return;
+		}
+		info.isSoldOut = true;
+		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int(item, "reward_ItemType"), Int(item, "reward_iteminfoID"), Int(item, "reward_iteminfo_value"), "powdermall");
+		Server.State.Save();
+		session.Send(new P_GC_BUY_ITEM_POWDER_MALL { slotIndex = packet.slotIndex, userWalletInfo = account.Wallet, userPowderMallInfo = account.PowderMall, userMailInfo = mail });
+	}
 }

@@ -34,6 +34,7 @@ public class Account
 	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
 	public USER_EQUIP_TIMEBOX TimeBoxes = new USER_EQUIP_TIMEBOX();
 	public USER_CHARGE_INFO Charge = new USER_CHARGE_INFO();
+	public USER_POWDER_MALL_INFO PowderMall = new USER_POWDER_MALL_INFO();
 	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
 	public List<USER_MAKE_ITEM_INFO> MakeItems = new List<USER_MAKE_ITEM_INFO>();
 	public List<USER_MISSION_COMPLETE_ITEM_INFO> CompleteItems = new List<USER_MISSION_COMPLETE_ITEM_INFO>();
