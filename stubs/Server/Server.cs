@@ -26,9 +26,13 @@ public class Server : IDisposable
 		Shop.Register();
 		TimeBoxes.Register();
 		Craft.Register();
+		Match.Register();
+		Social.Register();
+		Chat.Register();
 		Web.Start();
 		Game.Start();
-		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", state " + stateFile);
+		Chat.Start();
+		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", chat " + Chat.WorldPort + "," + Chat.GuildPort + ", state " + stateFile);
 		return running = new Server();
 	}
 
@@ -39,6 +43,7 @@ public class Server : IDisposable
 		running = null;
 		Web.Stop();
 		Game.Stop();
+		Chat.Stop();
 	}
 
 	public void Dispose() => Stop();

@@ -32,12 +32,17 @@ public class Account
 	public List<USER_MALL_INFO> Malls = new List<USER_MALL_INFO>();
 	public List<USER_MISSION_INFO> Missions = new List<USER_MISSION_INFO>();
 	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
-	public USER_EQUIP_TIMEBOX TimeBoxes = new USER_EQUIP_TIMEBOX();
-	public USER_CHARGE_INFO Charge = new USER_CHARGE_INFO();
-	public USER_POWDER_MALL_INFO PowderMall = new USER_POWDER_MALL_INFO();
+	public List<long> Friends = new List<long>();
+	public List<long> FriendRequests = new List<long>();
+	public List<int> HallOfFame = new List<int>();
+	public int[] Tutorials = new int[31];
+	public USER_GAME_RECORD Record = new USER_GAME_RECORD();
 	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
 	public List<USER_MAKE_ITEM_INFO> MakeItems = new List<USER_MAKE_ITEM_INFO>();
 	public List<USER_MISSION_COMPLETE_ITEM_INFO> CompleteItems = new List<USER_MISSION_COMPLETE_ITEM_INFO>();
+	public USER_EQUIP_TIMEBOX TimeBoxes = new USER_EQUIP_TIMEBOX();
+	public USER_CHARGE_INFO Charge = new USER_CHARGE_INFO();
+	public USER_POWDER_MALL_INFO PowderMall = new USER_POWDER_MALL_INFO();
 }
 
 public class ServerState

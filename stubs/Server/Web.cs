@@ -24,6 +24,8 @@ public class WebRequest
 	/// The JSON body of a middleware request (SendPostMiddleWare), null for a form.
 	/// </summary>
 	public JObject Json;
+
+	public long Long(string name) => long.TryParse(Form.GetValueOrDefault(name), out long value) ? value : 0;
 }
 
 public static class Web
