@@ -39,6 +39,7 @@ public static class Social
 		Web.On("AcceptFriend", request => Answer(request, "acceptUserKey", true));
 		Web.On("DenyFriend", request => Answer(request, "denyUserKey", false));
 		Web.On("DeleteFriend", DeleteFriend);
+		Game.On<P_CG_USER_DETAIL_INFO>(OnUserDetail);
 		Web.On("GetAssetRankList", request => RankList(AssetRanking(), (int)request.Long("minRank"), (int)request.Long("maxRank")));
 		Web.On("GetMyAssetRankInfo", MyAssetRank);
 		Web.On("GetLadderGroupRankList", request => RankList(LadderRanking(), 1, PageSize));
@@ -253,6 +254,20 @@ public static class Social
 	{
 		var list = new JArray((seqs ?? new long[0]).Select(seq => Server.State.Find(seq)).Where(a => a != null).Select(User));
 		return new JObject { ["result"] = 0, ["lstUserInfo"] = list }.ToString();
+	}
+
+	/// <summary>
+	/// A player's profile: who they are, what they have equipped and their game record.
+	/// </summary>
+	static void OnUserDetail(GameSession session, P_CG_USER_DETAIL_INFO packet)
+	{
+		Account account = Server.State.Find(packet.guestAccID);
+		if (account == null)
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USER_DETAIL_INFO });
+			return;
+		}
+		session.Send(new P_GC_USER_DETAIL_INFO { userInfo = Login.Info(account), equipInfo = Login.Equip(account), gameRecordInfo = account.Record });
 	}
 
 	static string Result(int result, string key = null, long value = 0)
