@@ -50,8 +50,30 @@ def pack_table(path):
     return bytes(out)
 
 
+def pack_strings(path):
+    """A string table (data/Data_String/*.txt, one `key|text` a line): each record is the key, the
+    text and the font size, each an int32 byte length then its UTF-8 bytes (no font size: length 0)."""
+    out = bytearray()
+    with open(path, encoding="utf-8") as f:
+        for line in f.read().splitlines():
+            if not line.strip() or line.startswith("#"):
+                continue
+            for field in line.split("|", 1) + [""]:
+                data = field.encode("utf-8")
+                out += struct.pack("<i", len(data)) + data
+    return bytes(out)
+
+
 def main():
+    strings = os.path.join(SRC, "Data_String")
+    for name in sorted(os.listdir(strings)) if os.path.isdir(strings) else []:
+        target = os.path.join(ROOT, "Resources", "Data_String", name[:-4] + ".bytes")
+        with open(target, "wb") as f:
+            f.write(pack_strings(os.path.join(strings, name)))
+        print(os.path.relpath(target, ROOT))
     for folder, _, names in os.walk(SRC):
+        if folder.startswith(strings):
+            continue
         for name in sorted(names):
             if not name.endswith(".txt"):
                 continue

@@ -90,6 +90,7 @@ public static class Chat
 			return;
 		}
 		RoomOf[session] = packet.roomID;
+		Server.Log("chat: " + session.Account.Nickname + " joins room " + packet.roomID);
 		session.Send(new P_HC_JOIN_ROOM { roomID = packet.roomID });
 	}
 
@@ -114,6 +115,7 @@ public static class Chat
 	{
 		if (!RoomOf.TryGetValue(from, out long room))
 			return;
+		Server.Log("chat: a line from " + from.Account.Nickname + " to room " + room);
 		foreach (GameSession to in server.Sessions.Where(s => RoomOf.TryGetValue(s, out long r) && r == room))
 			to.Send(line);
 	}
