@@ -24,11 +24,17 @@ public class Server : IDisposable
 		Login.Register();
 		Lobby.Register();
 		Guild.Register();
+		Shop.Register();
+		TimeBoxes.Register();
+		Craft.Register();
 		Match.Register();
 		Story.Register();
+		Social.Register();
+		Chat.Register();
 		Web.Start();
 		Game.Start();
-		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", state " + stateFile);
+		Chat.Start();
+		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", chat " + Chat.WorldPort + "," + Chat.GuildPort + ", state " + stateFile);
 		return running = new Server();
 	}
 
@@ -39,6 +45,7 @@ public class Server : IDisposable
 		running = null;
 		Web.Stop();
 		Game.Stop();
+		Chat.Stop();
 	}
 
 	public void Dispose() => Stop();
