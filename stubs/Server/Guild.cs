@@ -15,6 +15,7 @@ public class GuildMember
 	public long JoinTime;
 	public long StampTime;
 	public long DonatePoint;
+	public long StampRewardTime;
 	public List<int> ShownSkins = new List<int>();
 }
 
@@ -25,6 +26,13 @@ public class GuildHistory
 	public long UserKey;
 	public string Nickname = "";
 	public string Kicker = "";
+}
+
+public class GuildInvite
+{
+	public long Seq;
+	public long Account;
+	public long Time;
 }
 
 public class GuildRecord
@@ -39,6 +47,7 @@ public class GuildRecord
 	public int Skin;
 	public List<GuildMember> Members = new List<GuildMember>();
 	public List<GuildHistory> History = new List<GuildHistory>();
+	public List<GuildInvite> Invites = new List<GuildInvite>();
 
 	[JsonIgnore]
 	public GuildMember Master => Members.FirstOrDefault(m => m.Grade == (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER);
@@ -56,7 +65,18 @@ public static class Guild
 		Game.On<P_CG_LEAVE_GUILD>(OnLeave);
 		Game.On<P_CG_DELETE_GUILD>(OnDelete);
 		Game.On<P_CG_UPDATE_USER_GUILD_INFO>((s, p) => s.Send(new P_GC_UPDATE_USER_GUILD_INFO()));
-		Game.On<P_CG_USER_GUILD_EVENT_LIST>((s, p) => s.Send(new P_GC_USER_GUILD_EVENT_LIST()));
+		Game.On<P_CG_USER_GUILD_EVENT_LIST>(OnEventList);
+		Game.On<P_CG_DELETE_USER_GUILD_EVENT>((s, p) => Server.State.Guilds.Values.ToList().ForEach(g => g.Invites.RemoveAll(i => i.Seq == p.seq && i.Account == s.AccountSeq)));
+		Game.On<P_CG_BANISH_GUILD>(OnBanish);
+		Web.On("GuildInvite", Invite);
+		Web.On("GuildUpdateUserGrade", r => Manage(r, "targetUserKey", (g, target) => ChangeGrade(g, target, (int)Number(r, "targetGrade"))));
+		Web.On("GuildChangeMaster", r => Manage(r, "targetUserKey", ChangeMaster));
+		Web.On("GuildUpdateJoinFlag", r => Manage(r, "userKey", (g, self) => { g.JoinFlag = Number(r, "join_flag") != 0; return true; }));
+		Web.On("GuildStamp", Stamp);
+		Web.On("GuildStampInfo", StampInfo);
+		Web.On("GuildStampReward", StampReward);
+		Web.On("GuildRankInfo", RankInfo);
+		Web.On("GuildLastWeekRanker", r => Reply(new JObject { ["lstGuildInfo"] = new JArray() }));
 		Web.On("GuildSchedule", r => Reply(new JObject { ["info"] = Schedule() }));
 		Web.On("GuildInfo", r => List(Find(r, "guildSeq")));
 		Web.On("GuildRecommendList", r => List(Server.State.Guilds.Values.Where(g => g.JoinFlag && g.Members.Count < g.MaxMembers).ToArray()));
@@ -88,7 +108,7 @@ public static class Guild
 
 	static string Reply(JObject json)
 	{
-		json["result"] = 0;
+		json["result"] ??= 0;
 		return json.ToString();
 	}
 
@@ -296,6 +316,7 @@ public static class Guild
 			return;
 		}
 		guild.Members.Add(new GuildMember { Seq = account.Seq, JoinTime = Server.Now() });
+		guild.Invites.RemoveAll(i => i.Account == account.Seq);
 		AddHistory(guild, Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_JOIN, account.Seq);
 		session.Send(new P_GC_JOIN_GUILD { guildSeq = guild.Seq, guildName = Wire.Text(guild.Name, 61) });
 	}
@@ -332,5 +353,157 @@ public static class Guild
 		Server.State.Guilds.Remove(guild.Seq);
 		Server.State.Save();
 		session.Send(new P_GC_DELETE_GUILD { guildSeq = guild.Seq });
+	}
+
+	/// <summary>
+	/// The account's invitations, as guild events.
+	/// </summary>
+	static void OnEventList(GameSession session, P_CG_USER_GUILD_EVENT_LIST packet)
+	{
+		var reply = new P_GC_USER_GUILD_EVENT_LIST();
+		var events = Server.State.Guilds.Values.SelectMany(g => g.Invites.Where(i => i.Account == session.AccountSeq).Select(i => new USER_GUILD_EVENT_INFO
+		{
+			seq = i.Seq, createtime = i.Time, type = (int)Define.GUILD_USER_EVENT.GUILD_USER_INVATE, guildSeq = g.Seq, guildName = Wire.Text(g.Name, 61), mcc = g.Mcc,
+		})).Where(e => e.seq > packet.lastSeq).OrderBy(e => e.seq).ToList();
+		reply.maxCount = events.Count;
+		for (int i = 0; i < events.Count && i < reply.itemlList.Length; i++)
+			reply.itemlList[i] = events[i];
+		session.Send(reply);
+	}
+
+	/// <summary>
+	/// A master or admin invites an account that has no guild.
+	/// </summary>
+	static string Invite(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember inviter = guild?.Member(Number(request, "userKey"));
+		long invited = Number(request, "invitedUserKey");
+		if (inviter == null || inviter.Grade > (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN || Server.State.Find(invited) == null || Of(invited) != null)
+			return Fail();
+		if (!guild.Invites.Any(i => i.Account == invited))
+			guild.Invites.Add(new GuildInvite { Seq = Server.State.NewSeq(), Account = invited, Time = Server.Now() });
+		Server.State.Save();
+		return Reply(new JObject());
+	}
+
+	/// <summary>
+	/// A master's change to a member (the target by the named field): applied when the change says so.
+	/// </summary>
+	static string Manage(WebRequest request, string target, Func<GuildRecord, GuildMember, bool> change)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember member = guild?.Member(Number(request, target));
+		if (member == null || guild.Master?.Seq != Number(request, "userKey") || !change(guild, member))
+			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_INVALID_GUILD_GRADE });
+		Server.State.Save();
+		return Reply(new JObject());
+	}
+
+	static bool ChangeGrade(GuildRecord guild, GuildMember member, int grade)
+	{
+		if (member == guild.Master || (grade != (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN && grade != (int)Define.GUILD_USER_GRADE.GUILD_USER_USER) || grade == member.Grade)
+			return false;
+		member.Grade = grade;
+		AddHistory(guild, grade == (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN ? Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_ADMIN_UP : Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_ADMIN_DOWN, member.Seq);
+		return true;
+	}
+
+	static bool ChangeMaster(GuildRecord guild, GuildMember member)
+	{
+		if (member == guild.Master)
+			return false;
+		guild.Master.Grade = (int)Define.GUILD_USER_GRADE.GUILD_USER_USER;
+		member.Grade = (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER;
+		AddHistory(guild, Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_MASTER_CHANGE, member.Seq);
+		return true;
+	}
+
+	/// <summary>
+	/// A master or admin expels a member of a lower grade.
+	/// </summary>
+	static void OnBanish(GameSession session, P_CG_BANISH_GUILD packet)
+	{
+		GuildRecord guild = Server.State.Guilds.GetValueOrDefault(packet.guildSeq);
+		GuildMember kicker = guild?.Member(session.AccountSeq), target = guild?.Member(packet.targetSeq);
+		if (kicker == null || target == null || kicker.Grade > (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN || target.Grade <= kicker.Grade)
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_BANISH_GUILD);
+			return;
+		}
+		guild.Members.Remove(target);
+		AddHistory(guild, Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_BANISH, target.Seq, Nickname(kicker.Seq));
+		session.Send(new P_GC_BANISH_GUILD { guildSeq = guild.Seq, targetSeq = target.Seq });
+	}
+
+	static long Today() => Server.Now() - Server.Now() % 86400;
+
+	/// <summary>
+	/// A member's attendance, once a day.
+	/// </summary>
+	static string Stamp(WebRequest request)
+	{
+		GuildMember member = Find(request, "guildSeq")?.Member(Number(request, "userKey"));
+		if (member == null)
+			return Fail();
+		if (member.StampTime >= Today())
+			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_ALREADY_GUILD_STAMP });
+		member.StampTime = Server.Now();
+		Server.State.Save();
+		return Reply(new JObject());
+	}
+
+	/// <summary>
+	/// How many members attended, today and yesterday.
+	/// </summary>
+	static string StampInfo(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		if (guild == null)
+			return Fail();
+		var days = new JArray();
+		foreach (long day in new[] { Today() - 86400, Today() })
+			days.Add(new JObject { ["standard_stamp_time"] = day, ["count"] = guild.Members.Count(m => m.StampTime >= day && m.StampTime < day + 86400) });
+		return Reply(new JObject { ["lstItem"] = days });
+	}
+
+	/// <summary>
+	/// Today's reward for yesterday's attendance, for a member who attended yesterday.
+	/// </summary>
+	static string StampReward(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember member = guild?.Member(Number(request, "userKey"));
+		if (member == null)
+			return Fail();
+		if (member.StampTime >= Today() || member.StampTime < Today() - 86400 || member.StampRewardTime >= Today())
+			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_GUILD_REWARD_NOT_STAMP_YESTERDAY });
+		member.StampRewardTime = Server.Now();
+		Server.State.Save();
+		return Reply(new JObject());
+	}
+
+	/// <summary>
+	/// The guilds ranked by exp: the top ten and the asking guild's neighbours.
+	/// </summary>
+	static string RankInfo(WebRequest request)
+	{
+		var ranked = Server.State.Guilds.Values.OrderByDescending(g => g.Exp).ThenBy(g => g.Seq).ToList();
+		JObject Ranked(GuildRecord g)
+		{
+			JObject json = Json(g);
+			json["rank"] = ranked.IndexOf(g) + 1;
+			json["week_rankpoint"] = g.Exp;
+			return json;
+		}
+		int mine = ranked.FindIndex(g => g.Seq == Number(request, "guildSeq"));
+		return Reply(new JObject
+		{
+			["info"] = new JObject
+			{
+				["lstTopRank"] = new JArray(ranked.Take(10).Select(Ranked)),
+				["lstMyRankAround"] = new JArray(mine < 0 ? new JObject[0] : ranked.Skip(Math.Max(0, mine - 2)).Take(5).Select(Ranked).ToArray()),
+			},
+		});
 	}
 }
