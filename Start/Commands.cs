@@ -102,7 +102,8 @@ public class Commands
 		return roots;
 	}
 
-	// The active object at a path of names from a root, without growing a placeholder's children.
+	// The active object at a path of names from a root, without growing a placeholder's children; where
+	// siblings share a name (the rows of a list), the first one under which the rest of the path is found.
 	static GameObject Find(string path)
 	{
 		string[] names = path.Trim('/').Split('/');
@@ -114,7 +115,6 @@ public class Commands
 		return null;
 	}
 
-	// The first active object down the rest of the path, trying each child of the name in turn (the rows of a list share their names).
 	static GameObject Find(GameObject go, string[] names, int n)
 	{
 		if (n == names.Length) return go;

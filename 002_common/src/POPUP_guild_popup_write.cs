@@ -137,7 +137,7 @@ public class POPUP_guild_popup_write : POPUP_Base
 		}
 
 		// A non-empty result from the filter is the offending text, shown in the error toast.
-		string chk	= StringManager.Instance().FilterChatting( comment );
+		string chk	= StringManager.Instance().FilterChatting( comment, false );
 		if( !chk.Equals(string.Empty) ) {
 			PopupManager.ShowToastID( "ERROR_FILTER_STRING", chk );
 			return;

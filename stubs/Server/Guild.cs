@@ -48,6 +48,7 @@ public class GuildRecord
 	public List<GuildMember> Members = new List<GuildMember>();
 	public List<GuildHistory> History = new List<GuildHistory>();
 	public List<GuildInvite> Invites = new List<GuildInvite>();
+	public List<GuildHistory> Board = new List<GuildHistory>();
 
 	[JsonIgnore]
 	public GuildMember Master => Members.FirstOrDefault(m => m.Grade == (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER);
@@ -72,6 +73,8 @@ public static class Guild
 		Web.On("GuildUpdateUserGrade", r => Manage(r, "targetUserKey", (g, target) => ChangeGrade(g, target, (int)Number(r, "targetGrade"))));
 		Web.On("GuildChangeMaster", r => Manage(r, "targetUserKey", ChangeMaster));
 		Web.On("GuildUpdateJoinFlag", r => Manage(r, "userKey", (g, self) => { g.JoinFlag = Number(r, "join_flag") != 0; return true; }));
+		Web.On("GuildBoardList", Board);
+		Web.On("GuildBoardWrite", r => Find(r, "guildSeq")?.Member(Number(r, "userKey")) == null ? Fail() : WriteBoard(r));
 		Web.On("GuildStamp", Stamp);
 		Web.On("GuildStampInfo", StampInfo);
 		Web.On("GuildStampReward", StampReward);
@@ -183,6 +186,25 @@ public static class Guild
 			member.ShownSkins.Add(skin);
 		Server.State.Save();
 		return Reply(new JObject { ["skinID"] = skin });
+	}
+
+	static string Board(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		return guild == null ? Fail() : Reply(new JObject
+		{
+			["lstItem"] = new JArray(guild.Board.AsEnumerable().Reverse().Select(b => new JObject { ["userKey"] = b.UserKey, ["dateTime"] = b.Time, ["comment"] = b.Nickname })),
+		});
+	}
+
+	/// <summary>
+	/// A member's post on the guild board (kept as a history row whose text is the comment).
+	/// </summary>
+	static string WriteBoard(WebRequest request)
+	{
+		Find(request, "guildSeq").Board.Add(new GuildHistory { UserKey = Number(request, "userKey"), Time = Server.Now(), Nickname = request.Form.GetValueOrDefault("comment") ?? "" });
+		Server.State.Save();
+		return Reply(new JObject());
 	}
 
 	static string History(WebRequest request)
