@@ -35,6 +35,19 @@ public class GuildInvite
 	public long Time;
 }
 
+/// <summary>
+/// A player on the mercenary market: the guilds asking for him, and the guild that hired him.
+/// </summary>
+public class Mercenary
+{
+	public long Account;
+	public string Comment = "";
+	public int DesiredRank;
+	public List<long> Requests = new List<long>();
+	public long Guild;
+	public long Expire;
+}
+
 public class GuildRecord
 {
 	public long Seq;
@@ -96,7 +109,16 @@ public static class Guild
 		Game.On<P_CG_USER_GUILD_MISSION_LIST>((s, p) => s.Send(new P_GC_USER_GUILD_MISSION_LIST()));
 		Web.On("GuildEmblem", r => Reply(new JObject { ["info"] = new JObject { ["emblem_charge"] = 0 } }));
 		Web.On("GuildUserDonate", r => Reply(new JObject { ["info"] = new JObject { ["donate_time"] = 0, ["shop"] = 0 } }));
-		Web.On("GuildMercenaryInfoList", r => Reply(new JObject { ["info"] = new JArray() }));
+		Web.On("GuildMercenaryInfoList", r => Mercenaries("info", m => m.Guild == Number(r, "guildSeq") && m.Guild != 0));
+		Web.On("MercenaryMarket", r => Mercenaries("MercenaryMarket", m => m.Guild == 0));
+		Web.On("AddToMercenaryMarket", AddMercenary);
+		Web.On("RemoveFromMercenaryMarket", r => Mercenary(r, "userKey", m => m.Guild == 0 && Server.State.Mercenaries.Remove(m)));
+		Web.On("SendMercenaryRequest", r => Master(r) == null ? Fail() : Mercenary(r, "mercenaryUserKey", m => m.Guild == 0 && !m.Requests.Contains(Number(r, "guildSeq")) && Add(m.Requests, Number(r, "guildSeq"))));
+		Web.On("CancelMercenaryRequest", r => Master(r) == null ? Fail() : Mercenary(r, "mercenaryUserKey", m => m.Requests.Remove(Number(r, "guildSeq"))));
+		Web.On("MercenaryRequest", r => Reply(new JObject { ["MercenaryMarket"] = new JArray(Server.State.Mercenaries.Find(m => m.Account == Number(r, "userKey"))?.Requests ?? new List<long>()) }));
+		Web.On("MercenaryRequestFromGuild", r => Mercenaries("requestMercenaryList", m => m.Requests.Contains(Number(r, "guildSeq"))));
+		Web.On("AcceptMercenaryRequest", r => Mercenary(r, "userKey", m => Hire(m, Server.State.Guilds.GetValueOrDefault(Number(r, "guildSeq")))));
+		Web.On("DismissMercenaryContract", r => Master(r) == null ? Fail() : Mercenary(r, "mercenaryUserKey", m => m.Guild == Number(r, "guildSeq") && Dismiss(m)));
 		Web.On("GuildNoticeWrite", r => Write(r, (g, text) => g.Notice = text, "notice", Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_CHANGE_NOTICE));
 		Web.On("GuildAboutWrite", r => Write(r, (g, text) => g.About = text, "about", Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_CHANGE_ABOUT));
 	}
@@ -527,5 +549,105 @@ public static class Guild
 				["lstMyRankAround"] = new JArray(mine < 0 ? new JObject[0] : ranked.Skip(Math.Max(0, mine - 2)).Take(5).Select(Ranked).ToArray()),
 			},
 		});
+	}
+
+	static bool Add(List<long> list, long value)
+	{
+		list.Add(value);
+		return true;
+	}
+
+	static GuildRecord Master(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		return guild?.Master?.Seq == Number(request, "userKey") ? guild : null;
+	}
+
+	/// <summary>
+	/// The mercenaries the filter keeps, as GuildMercenaryUserInfo.ParseJson reads them, under the named list.
+	/// </summary>
+	static string Mercenaries(string list, Func<Mercenary, bool> filter) => Reply(new JObject
+	{
+		[list] = new JArray(Server.State.Mercenaries.Where(filter).Select(m => new JObject
+		{
+			["account_seq"] = m.Account, ["comment"] = m.Comment, ["desiredGuildRank"] = m.DesiredRank, ["prevweek_guildgame_point"] = 0,
+		})),
+	});
+
+	/// <summary>
+	/// A change to the mercenary (by the named field): saved and told to him when the change says so.
+	/// </summary>
+	static string Mercenary(WebRequest request, string field, Func<Mercenary, bool> change)
+	{
+		Mercenary mercenary = Server.State.Mercenaries.Find(m => m.Account == Number(request, field));
+		if (mercenary == null || !change(mercenary))
+			return Fail();
+		Server.State.Save();
+		Tell(mercenary.Account);
+		return Reply(new JObject());
+	}
+
+	/// <summary>
+	/// A player of no guild goes on the market, once.
+	/// </summary>
+	static string AddMercenary(WebRequest request)
+	{
+		long user = Number(request, "userKey");
+		if (Server.State.Find(user) == null || Of(user) != null || Server.State.Mercenaries.Any(m => m.Account == user))
+			return Fail();
+		Server.State.Mercenaries.Add(new Mercenary { Account = user, Comment = request.Form.GetValueOrDefault("comment") ?? "", DesiredRank = (int)Number(request, "desiredGuildRank") });
+		Server.State.Save();
+		Tell(user);
+		return Reply(new JObject());
+	}
+
+	/// <summary>
+	/// The mercenary accepts a guild that asked for him: he plays for it, as a member of mercenary
+	/// grade, until this week's matches end.
+	/// </summary>
+	static bool Hire(Mercenary mercenary, GuildRecord guild)
+	{
+		if (guild == null || mercenary.Guild != 0 || !mercenary.Requests.Contains(guild.Seq) || guild.Members.Count >= guild.MaxMembers)
+			return false;
+		mercenary.Guild = guild.Seq;
+		mercenary.Expire = (long)Schedule()["thisWeekEndTime"];
+		mercenary.Requests.Clear();
+		guild.Members.Add(new GuildMember { Seq = mercenary.Account, Grade = (int)Define.GUILD_USER_GRADE.GUILD_USER_MERCENARY, JoinTime = Server.Now() });
+		guild.History.Add(new GuildHistory { Type = (int)Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_MERCENARY_IN, Time = Server.Now(), UserKey = mercenary.Account, Nickname = Nickname(mercenary.Account) });
+		return true;
+	}
+
+	static bool Dismiss(Mercenary mercenary)
+	{
+		GuildRecord guild = Server.State.Guilds.GetValueOrDefault(mercenary.Guild);
+		guild?.Members.RemoveAll(m => m.Seq == mercenary.Account);
+		guild?.History.Add(new GuildHistory { Type = (int)Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_MERCENARY_OUT, Time = Server.Now(), UserKey = mercenary.Account, Nickname = Nickname(mercenary.Account) });
+		return Server.State.Mercenaries.Remove(mercenary);
+	}
+
+	/// <summary>
+	/// The account's mercenary state: 0 off the market, 1 on it, 2 hired by a guild.
+	/// </summary>
+	public static USER_MERCENARY_INFO MercenaryInfo(long account)
+	{
+		Mercenary mercenary = Server.State.Mercenaries.Find(m => m.Account == account);
+		GuildRecord guild = Server.State.Guilds.GetValueOrDefault(mercenary?.Guild ?? 0);
+		return new USER_MERCENARY_INFO
+		{
+			state = mercenary == null ? 0 : guild == null ? 1 : 2,
+			guildSeq = guild?.Seq ?? 0,
+			guildName = Wire.Text(guild?.Name, 60),
+			expireTime = guild == null ? 0 : mercenary.Expire,
+		};
+	}
+
+	/// <summary>
+	/// Tells an online player his mercenary state.
+	/// </summary>
+	static void Tell(long account)
+	{
+		Account player = Server.State.Find(account);
+		if (player != null)
+			Game.SessionOf(account)?.Send(new P_GC_UPDATE_MERCENARY_USER_INFO { userInfo = Login.Info(player), userMecenaryInfo = MercenaryInfo(account) });
 	}
 }

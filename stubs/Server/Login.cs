@@ -171,6 +171,7 @@ public static class Login
 			walletInfo = account.Wallet,
 			equipInfo = Equip(account),
 			gameRecordInfo = account.Record,
+			userMercenaryInfo = Guild.MercenaryInfo(account.Seq),
 		};
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
 		packet.privilegeInfo.tutorial = account.Tutorial;

@@ -60,6 +60,7 @@ public class ServerState
 	public long NextSeq = 1;
 	public Dictionary<long, Account> Accounts = new Dictionary<long, Account>();
 	public Dictionary<long, GuildRecord> Guilds = new Dictionary<long, GuildRecord>();
+	public List<Mercenary> Mercenaries = new List<Mercenary>();
 
 	[JsonIgnore]
 	public string Path;
