@@ -146,6 +146,8 @@ public static class Login
 			friend_search_flag = account.FriendSearch,
 			exp = account.Exp,
 			mcc = account.Mcc,
+			guildSeq = Guild.Of(account.Seq)?.Seq ?? 0,
+			guildName = Wire.Text(Guild.Of(account.Seq)?.Name, 61),
 		};
 	}
 
@@ -168,8 +170,12 @@ public static class Login
 			userInfo = Info(account),
 			walletInfo = account.Wallet,
 			equipInfo = Equip(account),
+			gameRecordInfo = account.Record,
+			userMercenaryInfo = Guild.MercenaryInfo(account.Seq),
 		};
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
+		packet.privilegeInfo.tutorial = account.Tutorial;
+		packet.userMiniGameInfo.chargePlayTime = account.MinigameChargeTime;
 		packet.inventoryCount.max_character = InventorySize;
 		packet.inventoryCount.max_skillcard = InventorySize;
 		packet.inventoryCount.max_goods = InventorySize;

@@ -30,6 +30,9 @@ public static class Wire
 		[typeof(USER_EQUIP_ITEM_SKILL_LIST_DECK)] = new[] { "index", "seq_list" },
 		[typeof(USER_GUILD_INFO)] = new[] { "op_rankname", "guild_point", "op_reward", "guildPlayCount", "chargePlayTime", "guildgameAbsenceTime", "guildSkinID" },
 		[typeof(USER_MALL_INFO)] = new[] { "seq", "mallSeq", "buyCount", "rewardedIDs", "limitTime" },
+		[typeof(P_GC_INGAME_CHAT)] = new[] { "isSameTeam", "chat", "loopType" },
+		[typeof(P_GC_UPDATE_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
+		[typeof(P_GC_INSERT_USER_MISSION)] = new[] { "userMissionInfo", "optionValue" },
 		[typeof(USER_MISSION_INFO)] = new[] { "mission_type", "mission_seq", "cval", "rval", "begin_time" },
 		[typeof(P_GC_USER_POPUPSTORE_LIST)] = new[] { "popupstoreInfos", "count" },
 		[typeof(USER_MAKE_ITEM_INFO)] = new[] { "seq", "mission_index", "endtime", "success_value", "order_index" },
@@ -39,17 +42,39 @@ public static class Wire
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+		// The create-guild request writes its name before its country.
+		[typeof(P_CG_CREATE_GUILD)] = new[] { "guildName", "mcc" },
+		[typeof(P_GC_USER_GUILD_MISSION_LIST)] = new[] { "missionInfo", "nextMissionSeq" },
+		[typeof(P_GC_STORYMODE_GAME_START)] = new[] { "result", "userInfo", "equipInfo", "playInfo", "gameRecordInfo", "startMoney", "gameMoney", "multiplyValue" },
+		[typeof(ROOM_INFO)] = new[] { "mapID", "nowUserCount", "maxUserCount", "state", "playType", "dayBuffIndex", "daySkillSettingIndex",
+			"htGleaningBonus", "htGoldBonus", "htLPBonus", "htEXPBonus", "htGuildPointBonus", "htDropSettingID", "gameServerID", "roomID",
+			"roomStartTime", "roomGameStart", "roomGameMoney" },
+		[typeof(P_GC_USE_TUTORIAL)] = new[] { "tutorialIndex", "state", "userItemInfo_character", "userItemInfo_dice", "userItemInfo_skill",
+			"userItemInfo_goods", "createResult", "userItemInfo_other" },
+		[typeof(P_CG_USE_MAKE_ITEM)] = new[] { "index", "orderIndex", "info" },
 	};
 
+	/// <summary>
+	/// Bytes that the client reads after a packet's fields, made from the packet (a map it cannot lay out).
+	/// </summary>
+	public static readonly Dictionary<Type, Func<object, byte[]>> Tails = new Dictionary<Type, Func<object, byte[]>>();
+
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
+
+	/// <summary>
+	/// The packet type enums of each socket: game (CG/GC), chat (CH/HC) and observer (CO/OC).
+	/// </summary>
+	static readonly Type[] Kinds = { typeof(Packet_GC.PACKET_GC), typeof(Packet_CG.PACKET_CG), typeof(Packet_HC.PACKET_HC),
+		typeof(Packet_CH.PACKET_CH), typeof(Packet_OC.PACKET_OC), typeof(Packet_CO.PACKET_CO) };
 
 	public static int TypeId(Type packetType)
 	{
 		string name = packetType.Name.Substring(2);
-		if (Enum.TryParse(name, out Packet_GC.PACKET_GC gc))
-			return (int)gc;
-		return (int)Enum.Parse<Packet_CG.PACKET_CG>(name);
+		Type kind = Kinds.First(k => k.Name.EndsWith(name.Substring(0, 2)));
+		return Convert.ToInt32(Enum.Parse(kind, name));
 	}
+
+	public static string TypeName(int type) => Kinds.Select(k => Enum.IsDefined(k, type) ? Enum.GetName(k, type) : null).FirstOrDefault(n => n != null) ?? type.ToString();
 
 	public static byte[] Write(object packet)
 	{
@@ -57,6 +82,8 @@ public static class Wire
 		var writer = new BinaryWriter(stream);
 		packet.GetType().GetField("type").SetValue(packet, TypeId(packet.GetType()));
 		WriteObject(writer, packet);
+		if (Tails.TryGetValue(packet.GetType(), out var tail))
+			writer.Write(tail(packet));
 		packet.GetType().GetField("size").SetValue(packet, (int)stream.Length);
 		stream.Position = 0;
 		writer.Write((int)stream.Length);
@@ -147,14 +174,14 @@ public static class Wire
 		}
 		else if (type.IsArray)
 		{
-			var array = (Array)value;
-			int length = fresh is Array f ? f.Length : array?.Length ?? 0;
+			// A grid [a, b] goes row by row, as the client's nested loops write and read it.
+			object[] items = ((Array)value)?.Cast<object>().ToArray() ?? new object[0];
+			object[] freshItems = (fresh as Array)?.Cast<object>().ToArray();
+			// An array that a fresh instance holds empty (or not at all) is as long as it is.
+			int length = freshItems != null && freshItems.Length > 0 ? freshItems.Length : items.Length;
 			Type element = type.GetElementType();
 			for (int i = 0; i < length; i++)
-			{
-				object item = array != null && i < array.Length ? array.GetValue(i) : null;
-				WriteValue(writer, element, item, fresh is Array e && i < e.Length ? e.GetValue(i) : null, 0);
-			}
+				WriteValue(writer, element, i < items.Length ? items[i] : null, freshItems != null && i < freshItems.Length ? freshItems[i] : null, 0);
 		}
 		else if (typeof(IList).IsAssignableFrom(type))
 		{
@@ -218,9 +245,19 @@ public static class Wire
 		if (type.IsArray)
 		{
 			Type element = type.GetElementType();
-			var array = Array.CreateInstance(element, ((Array)fresh)?.Length ?? 0);
+			var shape = (Array)fresh;
+			// An array that a fresh instance holds empty (or not at all) is the variable tail of the frame (chat text).
+			int[] lengths = shape != null && shape.Length > 0 ? Enumerable.Range(0, shape.Rank).Select(shape.GetLength).ToArray()
+				: new[] { element.IsPrimitive ? (int)(reader.BaseStream.Length - reader.BaseStream.Position) / Width(element) : 0 };
+			var array = Array.CreateInstance(element, lengths);
+			object[] freshItems = shape?.Cast<object>().ToArray();
 			for (int i = 0; i < array.Length; i++)
-				array.SetValue(ReadValue(reader, element, ((Array)fresh).GetValue(i), 0), i);
+			{
+				var at = new int[lengths.Length];
+				for (int d = lengths.Length - 1, rest = i; d >= 0; rest /= lengths[d], d--)
+					at[d] = rest % lengths[d];
+				array.SetValue(ReadValue(reader, element, freshItems != null && i < freshItems.Length ? freshItems[i] : null, 0), at);
+			}
 			return array;
 		}
 		if (type.IsClass && !typeof(IEnumerable).IsAssignableFrom(type))
