@@ -47,6 +47,7 @@ public class GuideTutorial : MonoBehaviour
         {
             return;
         }
+        util.GetComponent<UILabel>(this.gameObject, string.Format("step_{0}/label", step), false).text = msg;
     }
 
     public void SetActiveStep(int step)
@@ -54,6 +55,10 @@ public class GuideTutorial : MonoBehaviour
         if (step <= 0 || step > MAX_STEP)
         {
             return;
+        }
+        for (int i = 1; i <= MAX_STEP; i++)
+        {
+            util.Find(this.gameObject, string.Format("step_{0}/on", i), false).SetActive(i == step);
         }
     }
 
