@@ -38,6 +38,12 @@ public static class Host
 			go.transform.Find("Plane");
 			go.transform.Find("Modal");
 		});
+		// The story script popup: its text areas, one a line of a script row.
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_STORY_SCRIPT", go =>
+		{
+			go.transform.Find("CAM_art_2/Anchor_bottom/bg_panel/textObj/textArea1");
+			go.transform.Find("CAM_art_2/Anchor_bottom/bg_panel/textObj/textArea2");
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash").AddComponent<Splash>(); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage().AddComponent<UpdateSceneMessage>(); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage().AddComponent<LoginSceneMessage>(); });

@@ -82,7 +82,8 @@ public static class Story
 			start.playInfo[slot] = seated ? new USER_PLAY_INFO { _slotIndex = slot, _orderNum = slot, _joyMoney = row.startJoy, _playMoney = row.startJoy } : new USER_PLAY_INFO();
 			if (slot == 0)
 				continue;
-			start.userInfo[slot] = new USER_INFO();
+			// An empty seat has no account (a new USER_INFO says -1).
+			start.userInfo[slot] = new USER_INFO { accountSeq = 0 };
 			start.equipInfo[slot] = new USER_EQUIP_INFO();
 			if (!seated || !equips.TryGetValue(row.equipID[slot], out STORYMODE_EQUIP_INFO ai))
 				continue;
