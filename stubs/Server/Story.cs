@@ -97,6 +97,13 @@ public static class Story
 			start.mapStoryModeAiUserSeq[-ai.id] = ai.id;
 		}
 		StoryMatches[session] = row.id;
+		// The room first (its seats become the client's players), then the start.
+		session.Send(new P_GC_AUTO_MATCH
+		{
+			userId = account.Seq,
+			roomInfo = new ROOM_INFO { mapID = row.mapID, nowUserCount = row.playerCount, maxUserCount = row.playerCount, playType = (int)Define.PLAY_TYPE.PLAY_TYPE_AI_2 + row.playerCount - 2,
+				gameServerID = 1, roomID = Server.State.NewSeq(), roomStartTime = Server.Now(), roomGameStart = row.startJoy, roomGameMoney = row.startJoy },
+		});
 		session.Send(start);
 	}
 
