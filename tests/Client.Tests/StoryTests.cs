@@ -9,8 +9,19 @@ using Xunit;
 // The out-of-match tutorial, story mode and the minigame, each opened from the lobby with the start's own
 // typed commands, on the server stand-in started in this process.
 [Collection("Engine")]
-public class StoryTests
+public class StoryTests : IClassFixture<StoryTests.SignOut>
 {
+	// After the class: the client leaves the game server and signs out of the platform before the stand-in stops.
+	public class SignOut : IDisposable
+	{
+		public void Dispose()
+		{
+			NetworkManager.Instance.Disconnect_All();
+			Welmeza.DradevoSessionManager.Logout((state, error) => { });
+			Server.Stop();
+		}
+	}
+
 	const string Ui = "GUIManagerContainer/UIRoot/";
 	const string LobbyUi = Ui + "PivotUIRoot/LOBBY_UI_ROOT/";
 	const string Dialogue = Ui + "PivotAlwaysOnTop/AnchorBottom/TUTORIAL_DIALOGUE/main/";
@@ -41,7 +52,16 @@ public class StoryTests
 			Host.RegisterScenes();
 			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
-			Host.Boot();
+			// Booted before in this process (another class): sign out and in again from the login scene.
+			if (GameGlobal.Instance().currentSceneMsg != null)
+			{
+				new SignOut().Dispose();
+				Server.Start(Path.Combine(dir, "state.json")).ToString();
+				Server.State.Accounts[account.Seq] = account;
+				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOGIN, false, true, true);
+			}
+			else
+				Host.Boot();
 		}
 		else
 			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, true);
