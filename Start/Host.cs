@@ -43,13 +43,16 @@ public static class Host
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage().AddComponent<LoginSceneMessage>(); });
 		Engine.RegisterScene("scene_create", () => { UiRoot(); MainMessage().AddComponent<CreateSceneMessage>(); });
 		Engine.RegisterScene("scene_lobby", () => { UiRoot(); MainMessage().AddComponent<LobbySceneMessageAttachHelper>(); });
-		Engine.RegisterScene("scene_bridge", () => MainMessage().AddComponent<BridgeSceneMessage>());
+		// Not named MainMessage: CoIngameLoading looks for the in-game scene's MainMessage while this scene is still up.
+		Engine.RegisterScene("scene_bridge", () => new GameObject("Bridge").AddComponent<BridgeSceneMessage>());
 		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
 		Engine.RegisterScene("scene_ingame", () =>
 		{
 			new GameObject("Main Camera").AddComponent<Camera>();
 			new GameObject("DiceRoot");
 			new GameObject("dummy_server").AddComponent<dummy_server>();
+			Board.Register();
+			Ingame.Register();
 			Art("MainMessage").AddComponent<ingame_main>();
 		});
 	}

@@ -1,0 +1,70 @@
+// The host's part of the in-match screens: what the in-match prefabs hold that the game's code finds by
+// name anywhere below a root (util.FindChildRecursive) rather than by path, which a blank placeholder
+// cannot grow. Their art stays blank.
+using UnityEngine;
+
+public static class Ingame
+{
+	public static void Register()
+	{
+		var digits = new System.Collections.Generic.List<string>(Digits("number_position"));
+		for (int i = 0; i < 4; i++)
+			digits.AddRange(Digits("number_position_" + i));
+		digits.Add("number_dot");
+		Holds("Prefab/INGAME_EFFECT_MULTIPLE_PRICE", digits.ToArray());
+		Holds("Prefab/Map/roll_button_01", "lock_roll");
+		Holds("Prefab/INGAME_BTN_ROLL_SECOND", "lock_roll");
+		Engine.RegisterPrefab("Prefab/INGAME_UI_ROOT", root =>
+		{
+			Grow(root,
+			"Camera", "AlwaysOnTop/Panel", "Anchor/Panel/game_joy_alert", "Anchor/Panel/popup_panel/img_blackbox",
+			"AnchorTop/bg_turn_new/tornament_time", "AnchorTop/bg_turn_new/game_money", "AnchorTop/bg_turn_new/story_mode",
+			"AnchorTop/tornament_observe_num", "AnchorTop/skill_history", "AnchorTop/mystery_moon", "AnchorTop/game_finish_alert",
+			"AnchorTop/gold_cow_lose_alert", "AnchorTop/btn_story_mode_quest/quest", "AnchorTop/btn_story_mode_exit",
+			"AnchorTopRight/ai_mode_btn_exit", "AnchorTopRight/btn_exit/main/btn_exit", "AnchorTopRight/btn_exit/main/btn_quick_start",
+			"AnchorBottom/Skill_bottom", "AnchorBottom/Roll_btn_point", "AnchorBottom/CharacterSkill_btn_point", "AnchorBottom/charm_btn_point",
+			"AnchorBottom/btn_movable_tolls", "AnchorBottom/new_emoticon/btn_emoticon", "AnchorBottom/auto_progress/btn_auto_progress",
+			"AnchorBottom/skillcard_select_center", "AnchorBottom/btn_SkillCancel", "AnchorBottom/btn_ScrollCancel",
+			"AnchorRight/popup_lose_cause", "Anchor/alert_mount", "Anchor/Empty_Click", "Anchor/select_target_alert", "Anchor/ingame_chat",
+			"Anchor/INGAME_UI_EFFECT_MYTURN", "Anchor/INGAME_UI_EFFECT_DANGER_TURN_END", "Anchor/INGAME_DICE_NUM",
+				"Anchor/effect_MoneyInfo");
+			for (int i = 0; i < 19; i++)
+				root.transform.Find("AnchorBottom/new_emoticon/emo_btn_" + i);
+			for (int i = 1; i <= 4; i++)
+			{
+				root.transform.Find("Anchor/HUD_0" + i + "_emoticon_balloon");
+				string hud = (i <= 2 ? "AnchorBottom" : "AnchorTop") + "/HUD_0" + i + "/";
+				foreach (string part in Hud)
+					root.transform.Find(hud + part);
+			}
+		});
+	}
+
+	// A player's HUD: the parts GamePlayer finds by name (a name that another contains comes first).
+	static readonly string[] Hud = { "bg_name/txt_name", "bg_moneyinfo/txt_money", "bg_moneyinfo/txt_joy", "bg_moneyinfo/move_txt_joy",
+		"img_portrait", "bg_character", "box_grade", "iocn_grade", "Progress Bar/Foreground", "Progress Bar_white", "SkillInfo", "SkillInfo1",
+		"BuyoutInfo", "TollBonusInfo", "ability_status_infomation/buff_text", "skill_status_infomation/img_buff_icon",
+		"skill_status_infomation/img_debuff_icon", "skill_status_infomation/buff_text", "bankruptcy", "character_event_skill",
+		"character_title_bonus", "charm_tolls_num", "goods_ani", "icon_hiddencard", "img_blue_team", "img_red_team", "img_text_FREE",
+		"mystery_info", "own_building", "ping", "rank_ani", "scroll_btn_point", "txt_rankingNum" };
+
+	// A prefab whose children are found by name: they are grown at the paths given.
+	static void Holds(string prefab, params string[] paths)
+	{
+		Engine.RegisterPrefab(prefab, root => Grow(root, paths));
+	}
+
+	static string[] Digits(string parent)
+	{
+		var paths = new string[10];
+		for (int i = 0; i < 10; i++)
+			paths[i] = parent + "/number_" + i;
+		return paths;
+	}
+
+	static void Grow(GameObject root, params string[] paths)
+	{
+		foreach (string path in paths)
+			root.transform.Find(path);
+	}
+}
