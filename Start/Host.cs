@@ -48,6 +48,7 @@ public static class Host
 		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
 		Engine.RegisterScene("scene_ingame", () =>
 		{
+			UiRoot();
 			new GameObject("Main Camera").AddComponent<Camera>();
 			new GameObject("DiceRoot");
 			new GameObject("dummy_server").AddComponent<dummy_server>();

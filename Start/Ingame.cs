@@ -12,6 +12,7 @@ public static class Ingame
 			digits.AddRange(Digits("number_position_" + i));
 		digits.Add("number_dot");
 		Holds("Prefab/INGAME_EFFECT_MULTIPLE_PRICE", digits.ToArray());
+		Holds("Prefab/TUTORIAL_INGAME", "Anchor/description/btn_touch", "Anchor/description/text_01", "Anchor/allow_building", "Anchor/HUD_01_box");
 		Holds("Prefab/Map/roll_button_01", "lock_roll");
 		Holds("Prefab/INGAME_BTN_ROLL_SECOND", "lock_roll");
 		Engine.RegisterPrefab("Prefab/INGAME_UI_ROOT", root =>
