@@ -13,8 +13,9 @@ public static class Ingame
 		digits.Add("number_dot");
 		Holds("Prefab/INGAME_EFFECT_MULTIPLE_PRICE", digits.ToArray());
 		Holds("Prefab/TUTORIAL_INGAME", "Anchor/description/btn_touch", "Anchor/description/text_01", "Anchor/allow_building", "Anchor/HUD_01_box");
-		Holds("Prefab/Map/roll_button_01", "lock_roll");
-		Holds("Prefab/INGAME_BTN_ROLL_SECOND", "lock_roll");
+		Holds("Prefab/INGAME_OBJECT_BUILDING", "building1", "building2", "building3", "building4");
+		Engine.RegisterPrefab("Prefab/Map/roll_button_01", RollButton);
+		Engine.RegisterPrefab("Prefab/INGAME_BTN_ROLL_SECOND", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_UI_ROOT", root =>
 		{
 			Grow(root,
@@ -47,7 +48,23 @@ public static class Ingame
 		"BuyoutInfo", "TollBonusInfo", "ability_status_infomation/buff_text", "skill_status_infomation/img_buff_icon",
 		"skill_status_infomation/img_debuff_icon", "skill_status_infomation/buff_text", "bankruptcy", "character_event_skill",
 		"character_title_bonus", "charm_tolls_num", "goods_ani", "icon_hiddencard", "img_blue_team", "img_red_team", "img_text_FREE",
-		"mystery_info", "own_building", "ping", "rank_ani", "scroll_btn_point", "txt_rankingNum" };
+		"mystery_info", "own_building", "ping", "rank_ani", "scroll_btn_point", "txt_rankingNum", "UserInfo_line", "hud_active",
+		"INGAME_LOAN_IN", "INGAME_LOAN_OUT", "INGAME_MONEY_IN", "INGAME_MONEY_OUT", "JAILBREAK_REMAINING_TURN", "balloon_me",
+		"INGAME_ALERT_ITEM_STATUS_SKILL_ABILITYBUFF_HUD" };
+
+	// A roll button carries its script from the start (the game looks it up only once it is hidden), and
+	// each face's button passes a touch's press and release to it.
+	static void RollButton(GameObject button)
+	{
+		button.transform.Find("lock_roll");
+		button.AddComponent<UIMessageRollBTN>();
+		foreach (string face in new[] { "double", "fortune", "misery", "triple", "single", "second" })
+		{
+			GameObject roll = button.transform.Find(face + "/btn_roll").gameObject;
+			roll.AddComponent<BoxCollider>();
+			roll.AddComponent<RollTouch>();
+		}
+	}
 
 	// A prefab whose children are found by name: they are grown at the paths given.
 	static void Holds(string prefab, params string[] paths)
@@ -67,5 +84,14 @@ public static class Ingame
 	{
 		foreach (string path in paths)
 			root.transform.Find(path);
+	}
+}
+
+// Stands in for the event trigger on a roll button's face: a press and a release go to the button's script.
+public class RollTouch : MonoBehaviour
+{
+	void OnPress(bool pressed)
+	{
+		transform.parent.parent.gameObject.SendMessage(pressed ? "OnPress" : "OnRelease", null, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -185,6 +185,8 @@ namespace UnityEngine
 				t.LoadImage(File.ReadAllBytes(file));
 				o = t;
 			}
+			else if (file != null && ext == ".anim" && systemTypeInstance.IsAssignableFrom(typeof(AnimationClip)))
+				o = new AnimationClip();
 			else
 				o = Blank(systemTypeInstance, path);
 			if (o == null) return null;
