@@ -13,6 +13,20 @@ public static class Ingame
 		digits.Add("number_dot");
 		Holds("Prefab/INGAME_EFFECT_MULTIPLE_PRICE", digits.ToArray());
 		Holds("Prefab/TUTORIAL_INGAME", "Anchor/description/btn_touch", "Anchor/description/text_01", "Anchor/allow_building", "Anchor/HUD_01_box");
+		string[] betting = { "betting_button_icon_x1/img_select", "betting_button_icon_x2/img_select", "betting_button_icon_x2/complete_type",
+			"betting_button_icon_x4/img_select", "betting_button_icon_x4/disabled_type",
+			"betting_button_off", "betting_button_on/betting_fee", "betting_button_on/img_text_FREE", "betting_button_none", "text_now_toll",
+			"text_apply_toll", "text_block_name", "HUD_01_position/move_txt_joy" };
+		Popup<popup_betting>("INGAME_POPUP_BETTING", betting);
+		Popup<popup_betting_stack>("INGAME_POPUP_BETTING_STACK", betting);
+		Popup<popup_acquiring>("INGAME_POPUP_ACQUIRING", "ingame_text_item_number");
+		Popup<popup_cross_block>("INGAME_POPUP_LUCKY_ROAD", "text_title", "text_sub");
+		Popup<popup_cross_block>("INGAME_POPUP_MISERY_ROAD", "text_title", "text_sub");
+		Popup<popup_jail_break>("INGAME_POPUP_JAILBREAK", "money_costs", "text_02", "PRISON_DISCOUNT");
+		Popup<popup_loan>("INGAME_POPUP_LOAN", "money_costs");
+		Popup<popup_exit>("INGAME_POPUP_EXIT", "btn_lp");
+		Popup<popup_quick_start>("INGAME_POPUP_QUICK_START");
+		Popup<popup_rank_shield>("INGAME_POPUP_GENIUS_SHIELD");
 		Holds("Prefab/INGAME_OBJECT_BUILDING", "building1", "building2", "building3", "building4");
 		Engine.RegisterPrefab("Prefab/Map/roll_button_01", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_BTN_ROLL_SECOND", RollButton);
@@ -28,7 +42,13 @@ public static class Ingame
 			"AnchorBottom/btn_movable_tolls", "AnchorBottom/new_emoticon/btn_emoticon", "AnchorBottom/auto_progress/btn_auto_progress",
 			"AnchorBottom/skillcard_select_center", "AnchorBottom/btn_SkillCancel", "AnchorBottom/btn_ScrollCancel",
 			"AnchorRight/popup_lose_cause", "Anchor/alert_mount", "Anchor/Empty_Click", "Anchor/select_target_alert", "Anchor/ingame_chat",
-			"Anchor/INGAME_UI_EFFECT_MYTURN", "Anchor/INGAME_UI_EFFECT_DANGER_TURN_END", "Anchor/INGAME_DICE_NUM",
+			"Anchor/INGAME_UI_EFFECT_MYTURN", "Anchor/INGAME_UI_EFFECT_DANGER_TURN_END", "Anchor/INGAME_DICE_NUM/dice_number_frame/img_frame_nomal",
+				"Anchor/INGAME_DICE_NUM/dice_number_frame/text_nuber_nomal", "Anchor/INGAME_DICE_NUM/dice_number_frame/img_frame_controller",
+				"Anchor/INGAME_DICE_NUM/dice_number_frame/text_nuber_controller", "Anchor/INGAME_DICE_NUM/dice_number_frame/img_controller_wing_R",
+				"Anchor/INGAME_DICE_NUM/dice_number_frame/img_controller_wing_L",
+				"Anchor/INGAME_DICE_NUM/dice_single", "Anchor/INGAME_DICE_NUM/dice_double", "Anchor/INGAME_DICE_NUM/dice_triple",
+				"Anchor/INGAME_DICE_NUM/dice_plus", "Anchor/INGAME_DICE_NUM/dice_minus", "Anchor/INGAME_DICE_NUM/dice_controller",
+				"Anchor/INGAME_DICE_NUM/eff_num_normal", "Anchor/INGAME_DICE_NUM/eff_num_controller",
 				"Anchor/effect_MoneyInfo");
 			for (int i = 0; i < 19; i++)
 				root.transform.Find("AnchorBottom/new_emoticon/emo_btn_" + i);
@@ -64,6 +84,16 @@ public static class Ingame
 			roll.AddComponent<BoxCollider>();
 			roll.AddComponent<RollTouch>();
 		}
+	}
+
+	// An in-match popup: the script that the popup manager looks up by its base class, and its parts.
+	static void Popup<T>(string prefab, params string[] paths) where T : Component
+	{
+		Engine.RegisterPrefab("Prefab/" + prefab, root =>
+		{
+			root.AddComponent<T>();
+			Grow(root, paths);
+		});
 	}
 
 	// A prefab whose children are found by name: they are grown at the paths given.
