@@ -168,6 +168,7 @@ public static class Login
 			userInfo = Info(account),
 			walletInfo = account.Wallet,
 			equipInfo = Equip(account),
+			gameRecordInfo = account.Record,
 		};
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
 		packet.privilegeInfo.tutorial = account.Tutorial;

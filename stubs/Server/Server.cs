@@ -23,6 +23,7 @@ public class Server : IDisposable
 		Platform.Register();
 		Login.Register();
 		Lobby.Register();
+		Match.Register();
 		Story.Register();
 		Web.Start();
 		Game.Start();
