@@ -33,18 +33,28 @@ public static class Host
 			go.transform.Find("Plane");
 			go.transform.Find("Modal");
 		});
+		// The story script popup: its text areas, one a line of a script row.
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_STORY_SCRIPT", go =>
+		{
+			go.transform.Find("CAM_art_2/Anchor_bottom/bg_panel/textObj/textArea1");
+			go.transform.Find("CAM_art_2/Anchor_bottom/bg_panel/textObj/textArea2");
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });
 		Engine.RegisterScene("scene_create", () => { UiRoot(); MainMessage(typeof(CreateSceneMessage)); });
 		Engine.RegisterScene("scene_lobby", () => { UiRoot(); MainMessage(typeof(LobbySceneMessageAttachHelper)); });
-		Engine.RegisterScene("scene_bridge", () => MainMessage(typeof(BridgeSceneMessage)));
+		// Not named MainMessage: CoIngameLoading looks for the in-game scene's MainMessage while this scene is still up.
+		Engine.RegisterScene("scene_bridge", () => new GameObject("Bridge").AddComponent<BridgeSceneMessage>());
 		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
 		Engine.RegisterScene("scene_ingame", () =>
 		{
+			UiRoot();
 			new GameObject("Main Camera").AddComponent<Camera>();
 			new GameObject("DiceRoot");
 			new GameObject("dummy_server").AddComponent<dummy_server>();
+			Board.Register();
+			Ingame.Register();
 			Art("MainMessage", typeof(ingame_main));
 		});
 	}

@@ -82,7 +82,8 @@ public static class Story
 			start.playInfo[slot] = seated ? new USER_PLAY_INFO { _slotIndex = slot, _orderNum = slot, _joyMoney = row.startJoy, _playMoney = row.startJoy } : new USER_PLAY_INFO();
 			if (slot == 0)
 				continue;
-			start.userInfo[slot] = new USER_INFO();
+			// An empty seat has no account (a new USER_INFO says -1).
+			start.userInfo[slot] = new USER_INFO { accountSeq = 0 };
 			start.equipInfo[slot] = new USER_EQUIP_INFO();
 			if (!seated || !equips.TryGetValue(row.equipID[slot], out STORYMODE_EQUIP_INFO ai))
 				continue;
@@ -96,6 +97,13 @@ public static class Story
 			start.mapStoryModeAiUserSeq[-ai.id] = ai.id;
 		}
 		StoryMatches[session] = row.id;
+		// The room first (its seats become the client's players), then the start.
+		session.Send(new P_GC_AUTO_MATCH
+		{
+			userId = account.Seq,
+			roomInfo = new ROOM_INFO { mapID = row.mapID, nowUserCount = row.playerCount, maxUserCount = row.playerCount, playType = (int)Define.PLAY_TYPE.PLAY_TYPE_AI_2 + row.playerCount - 2,
+				gameServerID = 1, roomID = Server.State.NewSeq(), roomStartTime = Server.Now(), roomGameStart = row.startJoy, roomGameMoney = row.startJoy },
+		});
 		session.Send(start);
 	}
 
