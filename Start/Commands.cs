@@ -68,6 +68,8 @@ public class Commands
 		if (!go.activeInHierarchy) return;
 		UILabel label = Get<UILabel>(go);
 		if (label != null && label.enabled) m_Output.WriteLine("  label " + path + " = " + label.text);
+		UIToggle toggle = Get<UIToggle>(go);
+		if (toggle != null) m_Output.WriteLine("  toggle " + path + " = " + toggle.value);
 		if (Clickable(go)) m_Output.WriteLine("  click " + path);
 		for (int i = 0; i < go.transform.childCount; i++)
 		{

@@ -12,7 +12,6 @@ public static class Login
 	/// </summary>
 	const long StartGold = 10000, StartJoy = 1000000, StartCash = 100;
 	const int StartDiceId = 1;
-	const int InventorySize = 100;
 
 	static readonly Dictionary<long, int> Checksums = new Dictionary<long, int>();
 	static readonly Random Random = new Random();
@@ -125,6 +124,9 @@ public static class Login
 			account.SkillCards.Add(card);
 			account.EquippedSkills[slot] = card.seq;
 		}
+		// The nickname changes a new account may make, as one ticket of that many uses.
+		if (row != null && row.changeNicknameCount > 0)
+			account.Others.Add(new USER_ITEM_OTHER { seq = state.NewSeq(), itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CHANGE_NICKNAME, value = row.changeNicknameCount });
 		state.Accounts[seq] = account;
 		return account;
 	}
@@ -168,11 +170,11 @@ public static class Login
 			userInfo = Info(account),
 			walletInfo = account.Wallet,
 			equipInfo = Equip(account),
+			monthStampInfo = Rewards.Stamps(account),
+			userChargeInfo = account.Charge,
+			inventoryCount = Profile.InventoryCount(account),
 		};
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
-		packet.inventoryCount.max_character = InventorySize;
-		packet.inventoryCount.max_skillcard = InventorySize;
-		packet.inventoryCount.max_goods = InventorySize;
 		return packet;
 	}
 

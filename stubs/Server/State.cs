@@ -35,12 +35,23 @@ public class Account
 	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
 	public List<USER_MAKE_ITEM_INFO> MakeItems = new List<USER_MAKE_ITEM_INFO>();
 	public List<USER_MISSION_COMPLETE_ITEM_INFO> CompleteItems = new List<USER_MISSION_COMPLETE_ITEM_INFO>();
+	public USER_MONTH_STAMP_INFO Stamps = new USER_MONTH_STAMP_INFO();
+	public USER_CHARGE_INFO Charge = new USER_CHARGE_INFO();
+	public long VipExp;
+	/// <summary>
+	/// The inventory sizes bought; null until the first login gives the tables' first sizes.
+	/// </summary>
+	public USER_INVENTORY_COUNT InventoryCount;
 }
 
 public class ServerState
 {
 	public long NextSeq = 1;
 	public Dictionary<long, Account> Accounts = new Dictionary<long, Account>();
+	/// <summary>
+	/// The platform's image notices, as the operator writes them into the state file.
+	/// </summary>
+	public List<ImageNotice> ImageNotices = new List<ImageNotice>();
 
 	[JsonIgnore]
 	public string Path;

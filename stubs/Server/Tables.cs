@@ -31,4 +31,19 @@ public static class Tables
 		}
 		return rows;
 	}
+
+	/// <summary>
+	/// A table's records of the given width, each as its bytes (none when the file is missing).
+	/// </summary>
+	public static List<byte[]> Records(string table, int width)
+	{
+		var rows = new List<byte[]>();
+		string path = Path.Combine(DataDir, table + ".bytes");
+		if (!File.Exists(path))
+			return rows;
+		byte[] all = File.ReadAllBytes(path);
+		for (int at = 0; at + width <= all.Length; at += width)
+			rows.Add(all[at..(at + width)]);
+		return rows;
+	}
 }

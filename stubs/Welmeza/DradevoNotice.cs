@@ -1,6 +1,7 @@
 // Stand-in for the publisher's platform SDK (not its code): DradevoNotice, the platform's notices,
-// banners and ending popup. The stand-in platform has none: every request succeeds and leaves
-// them empty (urgentNotice null, no image notices, no banners, no ending popup info).
+// banners and ending popup. The image notices are asked of the platform server (GlobalServerURL,
+// /notice/ImageNotice, through the game's own platform request); the other requests succeed and
+// leave theirs empty (urgentNotice null, no banners, no ending popup info).
 using System;
 using System.Collections.Generic;
 using SimpleJSON;
@@ -66,9 +67,11 @@ namespace Welmeza
 			callback(true, null);
 		}
 
+		const int ImageNoticeRequest = 1;
+
 		public void GetImageNotice(Action<bool, DradevoException> callback)
 		{
-			callback(true, null);
+			WebNetworkMgr.instance.SendGetDradevo(new REQUEST_DESC(DRADEVO_CATEGORY.NOTICE, ImageNoticeRequest, callback), DradevoManager.GlobalServerURL + "/notice/ImageNotice");
 		}
 
 		public void GetBanner(Action<bool, DradevoException> callback)
@@ -91,6 +94,14 @@ namespace Welmeza
 		/// </summary>
 		public void ResponseNotice(REQUEST_DESC requestDesc, JSONNode root)
 		{
+			if (requestDesc.subCategory == ImageNoticeRequest && root != null && root["status"].AsInt != 0)
+			{
+				imageNotice.Clear();
+				foreach (JSONNode notice in root["notices"].Children)
+				{
+					imageNotice.Add(new DradevoImageNotice { idx = notice["idx"].AsInt, isTop = notice["isTop"].AsInt, image_path = notice["image_path"], image_path2 = notice["image_path2"], url = notice["url"] });
+				}
+			}
 			Respond(requestDesc, root);
 		}
 
