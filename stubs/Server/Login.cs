@@ -175,6 +175,8 @@ public static class Login
 			inventoryCount = Profile.InventoryCount(account),
 		};
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
+		packet.privilegeInfo.tutorial = account.Tutorial;
+		packet.userMiniGameInfo.chargePlayTime = account.MinigameChargeTime;
 		return packet;
 	}
 

@@ -23,6 +23,7 @@ public class Server : IDisposable
 		Platform.Register();
 		Login.Register();
 		Lobby.Register();
+		Story.Register();
 		Rewards.Register();
 		Profile.Register();
 		Web.Start();

@@ -32,6 +32,17 @@ public class Account
 	public List<USER_MALL_INFO> Malls = new List<USER_MALL_INFO>();
 	public List<USER_MISSION_INFO> Missions = new List<USER_MISSION_INFO>();
 	public List<USER_MAIL_INFO> Mails = new List<USER_MAIL_INFO>();
+	/// <summary>
+	/// Each tutorial's state by its index (1 done or skipped), as USER_PRIVILEGE_INFO carries it.
+	/// </summary>
+	public int[] Tutorial = new int[31];
+	public int MinigameBest;
+	public long MinigameChargeTime;
+	/// <summary>
+	/// -1 when no minigame is being played; the steps whose item reward was given in the current one.
+	/// </summary>
+	public int MinigameStep = -1;
+	public List<int> MinigameRewardSteps = new List<int>();
 	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
 	public List<USER_MAKE_ITEM_INFO> MakeItems = new List<USER_MAKE_ITEM_INFO>();
 	public List<USER_MISSION_COMPLETE_ITEM_INFO> CompleteItems = new List<USER_MISSION_COMPLETE_ITEM_INFO>();
