@@ -175,7 +175,7 @@ public static class Login
 			inventoryCount = Profile.InventoryCount(account),
 		};
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
-		packet.privilegeInfo.tutorial = account.Tutorial;
+		packet.privilegeInfo = Rewards.Privilege(account);
 		packet.userMiniGameInfo.chargePlayTime = account.MinigameChargeTime;
 		return packet;
 	}

@@ -15,13 +15,14 @@ public class ImageNotice
 
 public static class Rewards
 {
-	const int MonthStampWidth = 172, FreeChargeWidth = 32, VipWidth = 673;
+	const int MonthStampWidth = 172, FreeChargeWidth = 32, VipWidth = 673, DailyWidth = 176;
 	const long MailDays = 30;
 
 	internal static void Register()
 	{
 		Game.On<P_CG_USE_MONTH_STAMP>(OnMonthStamp);
 		Game.On<P_CG_USE_FREE_CHARGE>(OnFreeCharge);
+		Game.On<P_CG_USE_DAILY_REWARD>(OnDailyReward);
 		Web.On("ImageNotice", request => new JObject { ["status"] = 1, ["notices"] = JArray.FromObject(Server.State.ImageNotices) }.ToString());
 	}
 
@@ -81,6 +82,38 @@ public static class Rewards
 		Server.State.Save();
 		session.Send(new P_GC_USE_FREE_CHARGE { chargeInfo = charge, walletInfo = account.Wallet });
 	}
+
+	/// <summary>
+	/// The daily reward of the VIP grade's dailyreward row (grade 1 and below the first): its two
+	/// wallet rewards and VIP exp, once its period has passed since the last.
+	/// </summary>
+	static void OnDailyReward(GameSession session, P_CG_USE_DAILY_REWARD packet)
+	{
+		Account account = session.Account;
+		if (account == null)
+			return;
+		int grade = VipRow(account) is byte[] vip ? BitConverter.ToInt32(vip, 0) : 0;
+		List<byte[]> rows = Tables.Records("dailyreward", DailyWidth);
+		byte[] row = rows.Count > 0 ? rows[Math.Min(Math.Max(0, grade - 1), rows.Count - 1)] : null;
+		USER_CHARGE_INFO charge = account.Charge;
+		if (row == null || charge.limitchargetime_daily > Server.Now())
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_DAILY_REWARD });
+			return;
+		}
+		Give(account, BitConverter.ToInt32(row, 8), BitConverter.ToInt64(row, 16));
+		Give(account, BitConverter.ToInt32(row, 88), BitConverter.ToInt64(row, 96));
+		account.VipExp += BitConverter.ToInt64(row, 168);
+		charge.limitchargetime_daily = Server.Now() + BitConverter.ToInt64(row, 0);
+		Server.State.Save();
+		session.Send(new P_GC_UPDATE_WALLET_INFO { walletInfo = account.Wallet });
+		session.Send(new P_GC_USE_DAILY_REWARD { chargeInfo = charge, privilegeInfo = Privilege(account) });
+	}
+
+	/// <summary>
+	/// What the account's privilege record carries here: its tutorial states and VIP exp.
+	/// </summary>
+	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp };
 
 	/// <summary>
 	/// The vip_info row of the account's grade: the highest whose VIP exp it has reached.
