@@ -124,9 +124,10 @@ public static class Login
 			account.SkillCards.Add(card);
 			account.EquippedSkills[slot] = card.seq;
 		}
-		// The nickname changes a new account may make, as one ticket of that many uses.
+		// The nickname changes a new account may make, as one ticket (item info 1, the one the nickname
+		// popup looks for) of that many uses.
 		if (row != null && row.changeNicknameCount > 0)
-			account.Others.Add(new USER_ITEM_OTHER { seq = state.NewSeq(), itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CHANGE_NICKNAME, value = row.changeNicknameCount });
+			account.Others.Add(new USER_ITEM_OTHER { seq = state.NewSeq(), itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CHANGE_NICKNAME, iteminfo_ID = 1, value = row.changeNicknameCount });
 		state.Accounts[seq] = account;
 		return account;
 	}

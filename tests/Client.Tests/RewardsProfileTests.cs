@@ -1,0 +1,141 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Jobs 36, 37, 40 and 41 through the game's own requests and receivers, from a lobby the start's scene
+// builders boot into on the server stand-in (in-process): the month stamp, the free joy charge, the daily
+// reward, an inventory extension paid from the wallet and a nickname change with the account's ticket.
+[Collection("Engine")]
+public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
+{
+	readonly Account account;
+
+	public RewardsProfileTests(Lobby lobby) { account = lobby.Account; }
+
+	/// <summary>
+	/// One boot into the lobby for the class: each test spends what no other test reads.
+	/// </summary>
+	public class Lobby : IDisposable
+	{
+		const long Seq = 7301;
+		readonly string dir = Path.Combine(Path.GetTempPath(), "misc-test-" + Guid.NewGuid().ToString("N"));
+		readonly Server server;
+		public readonly Account Account;
+
+		public Lobby()
+		{
+			Directory.CreateDirectory(dir);
+			Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+			server = Server.Start(Path.Combine(dir, "state.json"));
+			Account account = Account = new Account { Seq = Seq, Nickname = "Tester" };
+			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
+			account.EquippedCharacter = 1;
+			account.Wallet.cash_value = 100;
+			account.Wallet.joy_value = 1000;
+			account.Others.Add(new USER_ITEM_OTHER { seq = 2, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CHANGE_NICKNAME, iteminfo_ID = 1, value = 1 });
+			account.Tutorial[0] = 1;
+			Server.State.Accounts[Seq] = account;
+			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, (int)Seq);
+			Host.RegisterScenes();
+			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
+			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+			Host.Boot();
+			Assert.True(TickUntil(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance()._lobbyPacketReceiveFinished));
+		}
+
+		public void Dispose()
+		{
+			NetworkManager.Instance.Disconnect_All();
+			server.Dispose();
+		}
+	}
+
+	static bool TickUntil(Func<bool> done, double seconds = 30)
+	{
+		var clock = Stopwatch.StartNew();
+		while (!done() && clock.Elapsed.TotalSeconds < seconds)
+		{
+			Engine.Tick(1f / 30f);
+			Thread.Sleep(5);
+		}
+		return done();
+	}
+
+	static void Settle() => TickUntil(() => false, 1);
+
+	[Fact]
+	public void TodaysStampIsTakenOnceWithTheTablesRewardMailed()
+	{
+		NetworkProcess.Instance().Send_CG_USE_MONTH_STAMP();
+		Assert.True(TickUntil(() => GameGlobal.Instance().monthStampInfo.stampCount == 1));
+		Assert.False(TimeManager.IsDayPassed(GameGlobal.Instance().monthStampInfo.stampTime));
+		USER_MAIL_INFO mail = Assert.Single(account.Mails);
+		Assert.Equal((int)Define.ITEM_TYPE.ITEM_TYPE_JOY, mail.itemType);
+		Assert.Equal(50000, mail.itemValue);
+
+		NetworkProcess.Instance().Send_CG_USE_MONTH_STAMP();
+		Settle();
+		Assert.Equal(1, GameGlobal.Instance().monthStampInfo.stampCount);
+		Assert.Single(account.Mails);
+	}
+
+	[Fact]
+	public void AFreeChargeAddsJoyAndWaitsAPeriodForTheNext()
+	{
+		Assert.Equal(1, GameGlobal.Instance().GetFreeChargeCount());
+		NetworkProcess.Instance().Send_CG_FREE_CHARGE();
+		Assert.True(TickUntil(() => GameGlobal.Instance().WalletInfo.joy_value == 301000));
+		Assert.Equal(0, GameGlobal.Instance().GetFreeChargeCount());
+		Assert.InRange(GameGlobal.Instance().GetFreeChargeRemainTime(), 3500, 3600);
+
+		NetworkProcess.Instance().Send_CG_FREE_CHARGE();
+		Settle();
+		Assert.Equal(301000, GameGlobal.Instance().WalletInfo.joy_value);
+	}
+
+	[Fact]
+	public void TheDailyRewardPaysItsRowAndVipExpThenCountsDown()
+	{
+		NetworkProcess.Instance().Send_CG_USE_DAILY_REWARD();
+		Assert.True(TickUntil(() => GameGlobal.Instance().privileageInfo.vip_exp == 100));
+		Assert.Equal(105, GameGlobal.Instance().WalletInfo.cash_value);
+		Assert.InRange(GameGlobal.Instance().userChargeInfo.limitchargetime_daily - TimeManager.GetCurrntUTCTime(), 14300, 14400);
+
+		NetworkProcess.Instance().Send_CG_USE_DAILY_REWARD();
+		Settle();
+		Assert.Equal(105, GameGlobal.Instance().WalletInfo.cash_value);
+	}
+
+	[Fact]
+	public void AnInventoryExtensionIsPaidFromTheWalletAndRefusedWithoutTheCash()
+	{
+		Assert.Equal(50, GameGlobal.Instance().InventoryCount.max_character);
+		NetworkProcess.Instance().Send_CG_BUY_CHARACTER_INVENTORY(Character.GetNextLevelInventoryCount());
+		Assert.True(TickUntil(() => GameGlobal.Instance().InventoryCount.max_character == 60));
+		Assert.Equal(50, GameGlobal.Instance().WalletInfo.cash_value);
+
+		// The next size costs 100: the popup's own wallet check refuses it, and so does the server.
+		Assert.False(util.CheckWallet(Character._buyInvenPriceType, Character._buyInvenPrice));
+		NetworkProcess.Instance().Send_CG_BUY_CHARACTER_INVENTORY(Character.GetNextLevelInventoryCount());
+		Settle();
+		Assert.Equal(60, GameGlobal.Instance().InventoryCount.max_character);
+		Assert.Equal(50, account.Wallet.cash_value);
+	}
+
+	[Fact]
+	public void ANicknameTicketRenamesTheAccountOnce()
+	{
+		Assert.NotEqual("", StringManager.Instance().FilterNickName("mrcheater"));
+		NetworkProcess.Instance().Send_CG_BUY_ITEM_CHANGE_NICKNAME(-1, 2, "Bobby");
+		Assert.True(TickUntil(() => Utility.ByteToString(GameGlobal.Instance().OwnerInfo.nickName) == "Bobby"));
+		Assert.Equal(0, GameGlobal.Instance().Inventory.GetOtherItemCount(Define.ITEM_TYPE.ITEM_TYPE_CHANGE_NICKNAME));
+
+		NetworkProcess.Instance().Send_CG_BUY_ITEM_CHANGE_NICKNAME(-1, 2, "Carol");
+		Settle();
+		Assert.Equal("Bobby", account.Nickname);
+	}
+}
