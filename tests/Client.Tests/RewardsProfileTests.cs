@@ -100,30 +100,32 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 	[Fact]
 	public void TheDailyRewardPaysItsRowAndVipExpThenCountsDown()
 	{
+		long cash = GameGlobal.Instance().WalletInfo.cash_value;
 		NetworkProcess.Instance().Send_CG_USE_DAILY_REWARD();
 		Assert.True(TickUntil(() => GameGlobal.Instance().privileageInfo.vip_exp == 100));
-		Assert.Equal(105, GameGlobal.Instance().WalletInfo.cash_value);
+		Assert.Equal(cash + 5, GameGlobal.Instance().WalletInfo.cash_value);
 		Assert.InRange(GameGlobal.Instance().userChargeInfo.limitchargetime_daily - TimeManager.GetCurrntUTCTime(), 14300, 14400);
 
 		NetworkProcess.Instance().Send_CG_USE_DAILY_REWARD();
 		Settle();
-		Assert.Equal(105, GameGlobal.Instance().WalletInfo.cash_value);
+		Assert.Equal(cash + 5, GameGlobal.Instance().WalletInfo.cash_value);
 	}
 
 	[Fact]
 	public void AnInventoryExtensionIsPaidFromTheWalletAndRefusedWithoutTheCash()
 	{
 		Assert.Equal(50, GameGlobal.Instance().InventoryCount.max_character);
+		long cash = GameGlobal.Instance().WalletInfo.cash_value;
 		NetworkProcess.Instance().Send_CG_BUY_CHARACTER_INVENTORY(Character.GetNextLevelInventoryCount());
 		Assert.True(TickUntil(() => GameGlobal.Instance().InventoryCount.max_character == 60));
-		Assert.Equal(50, GameGlobal.Instance().WalletInfo.cash_value);
+		Assert.Equal(cash - 50, GameGlobal.Instance().WalletInfo.cash_value);
 
 		// The next size costs 100: the popup's own wallet check refuses it, and so does the server.
 		Assert.False(util.CheckWallet(Character._buyInvenPriceType, Character._buyInvenPrice));
 		NetworkProcess.Instance().Send_CG_BUY_CHARACTER_INVENTORY(Character.GetNextLevelInventoryCount());
 		Settle();
 		Assert.Equal(60, GameGlobal.Instance().InventoryCount.max_character);
-		Assert.Equal(50, account.Wallet.cash_value);
+		Assert.Equal(cash - 50, account.Wallet.cash_value);
 	}
 
 	[Fact]
