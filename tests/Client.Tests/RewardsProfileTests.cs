@@ -44,7 +44,9 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
 			Host.Boot();
-			Assert.True(TickUntil(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance()._lobbyPacketReceiveFinished));
+			// Logged in as this account (an earlier test's lobby may still be the current scene).
+			Assert.True(TickUntil(() => GameGlobal.Instance().OwnerInfo.accountSeq == Seq && GameGlobal.Instance().currentSceneMsg is LobbySceneMessage
+				&& GameGlobal.Instance()._lobbyPacketReceiveFinished));
 		}
 
 		public void Dispose()
