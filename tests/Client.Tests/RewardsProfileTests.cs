@@ -31,7 +31,7 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 			Directory.CreateDirectory(dir);
 			Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
 			server = Server.Start(Path.Combine(dir, "state.json"));
-			Account account = Account = new Account { Seq = Seq, Nickname = "Tester" };
+			Account account = Account = new Account { Seq = Seq, Nickname = "Rewarded" };
 			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
 			account.EquippedCharacter = 1;
 			account.Wallet.cash_value = 100;
@@ -43,10 +43,14 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 			Host.RegisterScenes();
 			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
-			Host.Boot();
+			// A lobby an earlier test booted is left by the game's own logout, which signs in again as this key.
+			if (GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_LOBBY)
+				DradevoController.instance.Logout();
+			else
+				Host.Boot();
 			// Logged in as this account (an earlier test's lobby may still be the current scene).
 			Assert.True(TickUntil(() => GameGlobal.Instance().OwnerInfo.accountSeq == Seq && GameGlobal.Instance().currentSceneMsg is LobbySceneMessage
-				&& GameGlobal.Instance()._lobbyPacketReceiveFinished));
+				&& GameGlobal.Instance()._lobbyPacketReceiveFinished), "scene " + GameGlobal.Instance().GetCurrentScene() + ", account " + GameGlobal.Instance().OwnerInfo.accountSeq);
 		}
 
 		public void Dispose()

@@ -23,6 +23,8 @@ public class StartTests
 			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
 			account.EquippedCharacter = 1;
 			account.Wallet.gold_value = 2500;
+			// Past the in-game tutorial: otherwise the lobby starts it (story mode) at once.
+			account.Tutorial[0] = 1;
 			Server.State.Accounts[account.Seq] = account;
 
 			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7001);
