@@ -1354,18 +1354,6 @@ public class LobbySceneMessage : SceneMessageEx
 
 			break;
 
-		case (int)PACKET_GC.GC_USE_NEWBE_STAMP:
-		{
-			var popup_lobby_popup_newbie_stamp =
-					 PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) as POPUP_lobby_popup_newbie_stamp;
-
-			if (popup_lobby_popup_newbie_stamp != null)
-			{
-				popup_lobby_popup_newbie_stamp.PlayStamp(GameGlobal.Instance().monthStampInfo.newbeStampCount);
-			}
-		}
-			break;
-
 		case (int)PACKET_GC.GC_USE_TIME_STAMP_NORMAL:
 		{
 			var popup_lobby_popup_banner_guide =

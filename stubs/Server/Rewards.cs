@@ -1,5 +1,5 @@
-// Plain stand-in for the game's servers: the daily and timed rewards. The month and newbie stamps take one
-// stamp a day, its reward (that day's row of the stamp table) sent as mail; the free joy charge builds one charge per
+// Plain stand-in for the game's servers: the daily and timed rewards. The month stamp takes one stamp a
+// day, its reward (the month's stamp table row) sent as mail; the free joy charge builds one charge per
 // period of the freecharge table up to the VIP grade's count (vip_info by the account's VIP exp). The
 // platform's image notices are those of the state file.
 using System;
@@ -15,31 +15,23 @@ public class ImageNotice
 
 public static class Rewards
 {
-	const int MonthStampWidth = 172, NewbieStampWidth = 148, FreeChargeWidth = 32, VipWidth = 673, DailyWidth = 176;
+	const int MonthStampWidth = 172, FreeChargeWidth = 32, VipWidth = 673, DailyWidth = 176;
 	const long MailDays = 30;
 
 	internal static void Register()
 	{
 		Game.On<P_CG_USE_MONTH_STAMP>(OnMonthStamp);
-		Game.On<P_CG_USE_NEWBE_STAMP>(OnNewbieStamp);
 		Game.On<P_CG_USE_FREE_CHARGE>(OnFreeCharge);
 		Game.On<P_CG_USE_DAILY_REWARD>(OnDailyReward);
 		Web.On("ImageNotice", request => new JObject { ["status"] = 1, ["notices"] = JArray.FromObject(Server.State.ImageNotices) }.ToString());
 	}
 
 	/// <summary>
-	/// The account's stamps, the month (0-based) rolled over to this one with its count cleared. An
-	/// account is a newbie (newbie stamp table 1) for as many days from its creation as the table has stamps.
+	/// The account's stamps, the month (0-based) rolled over to this one with its count cleared.
 	/// </summary>
 	public static USER_MONTH_STAMP_INFO Stamps(Account account)
 	{
 		USER_MONTH_STAMP_INFO stamps = account.Stamps;
-		if (stamps.newbeStampIndex == 0)
-		{
-			stamps.newbeStampIndex = 1;
-			stamps.newbeStampLimittime = account.CreateTime + Tables.Records("newbestamp_1", NewbieStampWidth).Count * 86400L;
-			stamps.isNewbe = stamps.newbeStampLimittime > Server.Now();
-		}
 		if (stamps.resetMonthTime <= Server.Now())
 		{
 			DateTime now = DateTime.UtcNow;
@@ -68,26 +60,6 @@ public static class Rewards
 		stamps.stampTime = Server.Now();
 		Server.State.Save();
 		session.Send(new P_GC_USE_MONTH_STAMP { monthStampInfo = stamps });
-	}
-
-	static void OnNewbieStamp(GameSession session, P_CG_USE_NEWBE_STAMP packet)
-	{
-		Account account = session.Account;
-		if (account == null)
-			return;
-		USER_MONTH_STAMP_INFO stamps = Stamps(account);
-		List<byte[]> days = Tables.Records("newbestamp_" + stamps.newbeStampIndex, NewbieStampWidth);
-		if (!stamps.isNewbe || stamps.newbeStampLimittime <= Server.Now() || SameDay(stamps.newbeStampTime) || stamps.newbeStampCount >= days.Count)
-		{
-			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_NEWBE_STAMP });
-			return;
-		}
-		byte[] day = days[stamps.newbeStampCount];
-		Mail(account, "newbie stamp " + (stamps.newbeStampCount + 1), BitConverter.ToInt32(day, 4), BitConverter.ToInt32(day, 8), BitConverter.ToInt64(day, 12));
-		stamps.newbeStampCount++;
-		stamps.newbeStampTime = Server.Now();
-		Server.State.Save();
-		session.Send(new P_GC_USE_NEWBE_STAMP { newbeStampInfo = stamps });
 	}
 
 	static void OnFreeCharge(GameSession session, P_CG_USE_FREE_CHARGE packet)
