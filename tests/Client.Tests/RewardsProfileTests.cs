@@ -1,14 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Jobs 36, 37, 40 and 41 through the game's own requests and receivers, from a lobby the start's scene
-// builders boot into on the server stand-in (in-process): the month stamp, the free joy charge, the daily
-// reward, an inventory extension paid from the wallet and a nickname change with the account's ticket.
+// Jobs 36, 37, 39, 40 and 41 through the game's own requests and receivers, from a lobby the start's scene
+// builders boot into on the server stand-in (in-process): the platform's image notices, the month stamp, the
+// free joy charge, the daily reward, an inventory extension paid from the wallet and a nickname change with
+// the account's ticket.
 [Collection("Engine")]
 public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 {
@@ -39,6 +39,8 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 			account.Others.Add(new USER_ITEM_OTHER { seq = 2, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CHANGE_NICKNAME, iteminfo_ID = 1, value = 1 });
 			account.Tutorial[0] = 1;
 			Server.State.Accounts[Seq] = account;
+			Server.State.ImageNotices.Add(new ImageNotice { idx = 7, isTop = 1, url = "http://127.0.0.1:8000/notice/7" });
+			Server.State.ImageNotices.Add(new ImageNotice { idx = 8, url = "http://127.0.0.1:8000/notice/8" });
 			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, (int)Seq);
 			Host.RegisterScenes();
 			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
@@ -72,6 +74,14 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 	}
 
 	static void Settle() => TickUntil(() => false, 1);
+
+	[Fact]
+	public void ThePlatformsImageNoticesReachTheLobby()
+	{
+		Assert.True(TickUntil(() => DradevoController.instance.GetImageNoticeCount() == 2));
+		Assert.Equal(8, DradevoController.instance.GetImageNoticeIdx(1));
+		Assert.Equal("http://127.0.0.1:8000/notice/7", DradevoController.instance.GetImageNoticeTargetURL(0));
+	}
 
 	[Fact]
 	public void TodaysStampIsTakenOnceWithTheTablesRewardMailed()
