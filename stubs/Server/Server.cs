@@ -31,6 +31,8 @@ public class Server : IDisposable
 		Story.Register();
 		Social.Register();
 		Chat.Register();
+		Rewards.Register();
+		Profile.Register();
 		Web.Start();
 		Game.Start();
 		Chat.Start();

@@ -53,6 +53,12 @@ public class Account
 	public USER_EQUIP_TIMEBOX TimeBoxes = new USER_EQUIP_TIMEBOX();
 	public USER_CHARGE_INFO Charge = new USER_CHARGE_INFO();
 	public USER_POWDER_MALL_INFO PowderMall = new USER_POWDER_MALL_INFO();
+	public USER_MONTH_STAMP_INFO Stamps = new USER_MONTH_STAMP_INFO();
+	public long VipExp;
+	/// <summary>
+	/// The inventory sizes bought; null until the first login gives the tables' first sizes.
+	/// </summary>
+	public USER_INVENTORY_COUNT InventoryCount;
 }
 
 public class ServerState
@@ -61,6 +67,10 @@ public class ServerState
 	public Dictionary<long, Account> Accounts = new Dictionary<long, Account>();
 	public Dictionary<long, GuildRecord> Guilds = new Dictionary<long, GuildRecord>();
 	public List<Mercenary> Mercenaries = new List<Mercenary>();
+	/// <summary>
+	/// The platform's image notices, as the operator writes them into the state file.
+	/// </summary>
+	public List<ImageNotice> ImageNotices = new List<ImageNotice>();
 
 	[JsonIgnore]
 	public string Path;
