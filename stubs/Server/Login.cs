@@ -135,6 +135,9 @@ public static class Login
 		equip.dice = account.Dice.FirstOrDefault(d => d.seq == account.EquippedDice) ?? equip.dice;
 		for (int slot = 0; slot < equip.skillList.skillList.Length; slot++)
 			equip.skillList.skillList[slot] = account.SkillCards.FirstOrDefault(c => c.seq == account.EquippedSkills[slot]) ?? new USER_ITEM_SKILL();
+		for (int slot = 0; slot < equip.goodsList.goodsList.Length && slot < account.EquippedGoods.Length; slot++)
+			equip.goodsList.goodsList[slot] = account.Goods.FirstOrDefault(g => g.seq == account.EquippedGoods[slot]) ?? new USER_ITEM_GOODS();
+		equip.titleID = account.TitleId;
 		return equip;
 	}
 
@@ -148,7 +151,7 @@ public static class Login
 			walletInfo = account.Wallet,
 			equipInfo = Equip(account),
 		};
-		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
+		packet.skillDeckInfo = Inventory.Decks(account);
 		packet.inventoryCount.max_character = InventorySize;
 		packet.inventoryCount.max_skillcard = InventorySize;
 		packet.inventoryCount.max_goods = InventorySize;

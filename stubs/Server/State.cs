@@ -19,6 +19,10 @@ public class Account
 	public long EquippedCharacter;
 	public long EquippedDice;
 	public long[] EquippedSkills = new long[9];
+	public long[][] SkillDecks;
+	public int DeckIndex;
+	public long[] EquippedGoods = new long[4];
+	public int TitleId;
 	public List<USER_ITEM_CHARACTER> Characters = new List<USER_ITEM_CHARACTER>();
 	public List<USER_HIDDEN_CARD> HiddenCards = new List<USER_HIDDEN_CARD>();
 	public List<USER_TITLE> Titles = new List<USER_TITLE>();

@@ -31,4 +31,40 @@ public static class Tables
 		}
 		return rows;
 	}
+
+	/// <summary>
+	/// The rows of a table, each as its numbers in field order (a text field reads as 0); layout names
+	/// each field's type as the table's text source does ("i32 i64 s32 ..."). No file, no rows.
+	/// </summary>
+	public static List<long[]> Rows(string table, string layout)
+	{
+		var rows = new List<long[]>();
+		string path = Path.Combine(DataDir, table + ".bytes");
+		if (!File.Exists(path))
+			return rows;
+		string[] fields = layout.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+		using var reader = new BinaryReader(File.OpenRead(path));
+		while (reader.BaseStream.Position < reader.BaseStream.Length)
+		{
+			var row = new long[fields.Length];
+			for (int i = 0; i < fields.Length; i++)
+			{
+				switch (fields[i])
+				{
+					case "i32": row[i] = reader.ReadInt32(); break;
+					case "i64": row[i] = reader.ReadInt64(); break;
+					case "f64": row[i] = (long)reader.ReadDouble(); break;
+					case "bool": row[i] = reader.ReadBoolean() ? 1 : 0; break;
+					default: reader.ReadBytes(int.Parse(fields[i].Substring(1))); break;
+				}
+			}
+			rows.Add(row);
+		}
+		return rows;
+	}
+
+	/// <summary>
+	/// The row of a table whose first field is id, or null.
+	/// </summary>
+	public static long[] Row(string table, string layout, long id) => Rows(table, layout).Find(r => r[0] == id);
 }

@@ -13,7 +13,8 @@ public static class Wire
 {
 	/// <summary>
 	/// Field order of the types whose Decoding/Encoding does not follow declaration order; a field
-	/// left out is not on the wire. A name "x:4" writes only the first 4 bytes of a wider number.
+	/// left out is not on the wire. A name "x:4" writes only the first 4 bytes of a wider number; an
+	/// array "x#4" has 4 elements on the wire, "x#n" as many as the field n read before it holds.
 	/// </summary>
 	static readonly Dictionary<Type, string[]> Orders = new Dictionary<Type, string[]>
 	{
@@ -34,6 +35,14 @@ public static class Wire
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+		[typeof(P_CG_ENCHANT_CHARACTER)] = new[] { "userItemSeq", "seq_count:4", "seq_list#seq_count" },
+		[typeof(P_CG_EQUIP_USER_GOODS)] = new[] { "userItemSeq#4" },
+		[typeof(P_GC_ENCHANT_CHARACTER)] = new[] { "userItemInfo", "walletInfo", "titleID", "enchantType", "seq_count", "seq_list#seq_count" },
+		[typeof(P_GC_RESELL_CHARACTER)] = new[] { "userItemSeq", "walletInfo", "titleID" },
+		[typeof(P_GC_SMELT_CHARACTER_MATERIAL)] = new[] { "userItemInfo", "materialSeq" },
+		[typeof(P_GC_SKILLMIX_MILEAGE_REWARD)] = new[] { "rewardMailInfo", "walletInfo" },
+		[typeof(P_GC_ENCHANT_GOODS)] = new[] { "userItemInfo", "seq_list", "walletInfo", "enchantType" },
+		[typeof(P_GC_TRANSCEND_GOODS)] = new[] { "userItemInfo", "seq_list", "walletInfo", "success", "advanceEnchant", "beforeGrade" },
 	};
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
@@ -64,7 +73,7 @@ public static class Wire
 		return (T)ReadObject(reader, typeof(T), new T());
 	}
 
-	static IEnumerable<(FieldInfo field, string name, int width)> Layout(Type type)
+	static IEnumerable<(FieldInfo field, string name, int width, string count)> Layout(Type type)
 	{
 		var chain = new List<Type>();
 		for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
@@ -75,15 +84,15 @@ public static class Wire
 			if (!Orders.TryGetValue(t, out string[] order))
 			{
 				foreach (FieldInfo f in fields)
-					yield return (f, f.Name, 0);
+					yield return (f, f.Name, 0, null);
 				continue;
 			}
 			foreach (string entry in order)
 			{
-				string[] parts = entry.Split(':');
-				int width = parts.Length > 1 ? int.Parse(parts[1]) : 0;
+				string[] parts = entry.Split(':', '#');
+				int width = entry.Contains(':') ? int.Parse(parts[1]) : 0;
 				// An empty entry stands for padding bytes of the width of the number before it.
-				yield return (parts[0] == "" ? null : t.GetField(parts[0]), parts[0], width);
+				yield return (parts[0] == "" ? null : t.GetField(parts[0]), parts[0], width, entry.Contains('#') ? parts[1] : null);
 			}
 		}
 	}
@@ -109,7 +118,7 @@ public static class Wire
 	{
 		object fresh = FreshOf(value.GetType());
 		int lastPad = 0;
-		foreach (var (field, name, width) in Layout(value.GetType()))
+		foreach (var (field, name, width, count) in Layout(value.GetType()))
 		{
 			if (field == null)
 			{
@@ -117,8 +126,19 @@ public static class Wire
 				continue;
 			}
 			lastPad = width > 0 ? Width(field.FieldType) - width : 0;
-			WriteValue(writer, field.FieldType, field.GetValue(value), field.GetValue(fresh), width);
+			WriteValue(writer, field.FieldType, field.GetValue(value), Length(value, count) ?? field.GetValue(fresh), width);
 		}
+	}
+
+	/// <summary>
+	/// An array of the length that an "x#n" entry gives, to stand for the fresh one; null without one.
+	/// </summary>
+	static Array Length(object target, string count)
+	{
+		if (count == null)
+			return null;
+		int length = int.TryParse(count, out int n) ? n : Convert.ToInt32(target.GetType().GetField(count).GetValue(target));
+		return new object[length];
 	}
 
 	static int Width(Type type) => type == typeof(bool) ? 1 : System.Runtime.InteropServices.Marshal.SizeOf(type.IsEnum ? Enum.GetUnderlyingType(type) : type);
@@ -179,7 +199,7 @@ public static class Wire
 	{
 		object fresh = FreshOf(type);
 		int lastPad = 0;
-		foreach (var (field, name, width) in Layout(type))
+		foreach (var (field, name, width, count) in Layout(type))
 		{
 			if (field == null)
 			{
@@ -187,7 +207,7 @@ public static class Wire
 				continue;
 			}
 			lastPad = width > 0 ? Width(field.FieldType) - width : 0;
-			field.SetValue(target, ReadValue(reader, field.FieldType, field.GetValue(fresh), width));
+			field.SetValue(target, ReadValue(reader, field.FieldType, Length(target, count) ?? field.GetValue(fresh), width));
 		}
 		return target;
 	}

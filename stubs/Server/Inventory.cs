@@ -1,0 +1,429 @@
+// Plain stand-in for the game's servers: what the player does with what they own: characters, dice and
+// their dust, skill cards and decks, card packs, goods. Each request changes the account's state (what
+// is equipped, exp and grades, counts, the wallet) by the costs and values of the data tables, and the
+// reply carries the changed items and wallet. A request the state does not allow gets GC_ERROR.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public static class Inventory
+{
+	const string ItemCharacterLayout = "i32 i32 i32 i32 i32 i32 i32 i32 s32 s64 s32 s32 s64 s128 s128 s64 s32 s32 i32";
+	const string PriceLayout = "i32 i64 i32 i32 i32 i32 i32 i32";
+	const string ItemGoodsLayout = "i32 i32 i32 i32 i32 i32 i32 i32 i64 i32 i32 i32 i32 s32 s16 s16 s16 s16 s16 s16 s16 s16 s16 s16 i32 i32 s128 s16 s32 s32 s32 i32 i32 s32 s128 s32 s32 s32 i32 i32";
+	const string DiceDustLayout = "i32 i32 i64 s32 s32 s128 i32 i32 s128 s32 s32 s32 s32";
+	const string DiceCostLayout = "i32 i32 i64 i64 i64 i64 i64 i64 i64 i64 i64 i64";
+	const int DiceDustType = 18;
+
+	internal static void Register()
+	{
+		Game.On<P_CG_EQUIP_USER_CHARACTER>(OnEquipCharacter);
+		Game.On<P_CG_ENCHANT_CHARACTER>(OnEnchantCharacter);
+		Game.On<P_CG_RESELL_CHARACTER>(OnResellCharacter);
+		Game.On<P_CG_SMELT_CHARACTER>(OnSmeltCharacter);
+		Game.On<P_CG_LOCK_USER_ITEM_CHARACTER>((s, p) => Lock(s, s.Account?.Characters.Find(c => c.seq == p.userItemSeq), c => c.locked = p.isLock, new P_GC_LOCK_USER_ITEM_CHARACTER { userItemSeq = p.userItemSeq, isLock = p.isLock }));
+		Game.On<P_CG_EQUIP_USER_DICE>(OnEquipDice);
+		Game.On<P_CG_ENCHANT_DICE>(OnEnchantDice);
+		Game.On<P_CG_BUY_ITEM_DICE>(OnBuyDice);
+		Game.On<P_CG_RESELL_DICE_DUST>(OnResellDiceDust);
+		Game.On<P_CG_EQUIP_USER_SKILLCARD_DECK>(OnEquipDeck);
+		Game.On<P_CG_EQUIP_USER_SKILLCARD>(OnEquipSkillCards);
+		Game.On<P_CG_LOCK_USER_ITEM_SKILL>((s, p) => Lock(s, s.Account?.SkillCards.Find(c => c.seq == p.userItemSeq), c => c.locked = p.isLock, new P_GC_LOCK_USER_ITEM_SKILL { userItemSeq = p.userItemSeq, isLock = p.isLock }));
+		Game.On<P_CG_EQUIP_USER_GOODS>(OnEquipGoods);
+		Game.On<P_CG_ENCHANT_GOODS>(OnEnchantGoods);
+		Game.On<P_CG_RESELL_GOODS>(OnResellGoods);
+		Game.On<P_CG_LOCK_USER_ITEM_GOODS>((s, p) => Lock(s, s.Account?.Goods.Find(g => g.seq == p.userItemSeq), g => g.locked = p.isLock, new P_GC_LOCK_USER_ITEM_GOODS { userItemSeq = p.userItemSeq, isLock = p.isLock }));
+	}
+
+	static void Error(GameSession session, PACKET_ERROR_CODE code) => session.Send(new P_GC_ERROR { errorCode = (int)code });
+
+	static void Lock<T>(GameSession session, T item, Action<T> set, PACKET_BASE reply) where T : class
+	{
+		if (item == null)
+			return;
+		set(item);
+		Server.State.Save();
+		session.Send(reply);
+	}
+
+	/// <summary>
+	/// The wallet field that an item type of the tables counts in, or null for an item that is not money.
+	/// </summary>
+	static Func<WALLET_INFO, long> Purse(int itemType, out Action<WALLET_INFO, long> set)
+	{
+		switch ((Define.ITEM_TYPE)itemType)
+		{
+			case Define.ITEM_TYPE.ITEM_TYPE_CASH: set = (w, v) => w.cash_value = v; return w => w.cash_value;
+			case Define.ITEM_TYPE.ITEM_TYPE_CASH_P: set = (w, v) => w.cash_p_value = v; return w => w.cash_p_value;
+			case Define.ITEM_TYPE.ITEM_TYPE_GOLD: set = (w, v) => w.gold_value = v; return w => w.gold_value;
+			case Define.ITEM_TYPE.ITEM_TYPE_JOY: set = (w, v) => w.joy_value = v; return w => w.joy_value;
+			case Define.ITEM_TYPE.ITEM_TYPE_DUST: set = (w, v) => w.dust_value = v; return w => w.dust_value;
+			case Define.ITEM_TYPE.ITEM_TYPE_SOCIAL: set = (w, v) => w.social_value = v; return w => w.social_value;
+			case Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT: set = (w, v) => w.mileage_value = v; return w => w.mileage_value;
+			case Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER: set = (w, v) => w.mystic_powder_value = v; return w => w.mystic_powder_value;
+			case Define.ITEM_TYPE.ITEM_TYPE_TOPAZ: set = (w, v) => w.topaz_vlaue = v; return w => w.topaz_vlaue;
+			case Define.ITEM_TYPE.ITEM_TYPE_SKILLMIX_MILEAGE_POINT: set = (w, v) => w.skillmix_mileage_value = v; return w => w.skillmix_mileage_value;
+		}
+		set = null;
+		return null;
+	}
+
+	/// <summary>
+	/// Adds value (negative to pay) to the wallet field of itemType; false, and nothing taken, when the
+	/// wallet holds too little or the type is not money.
+	/// </summary>
+	public static bool Add(Account account, long itemType, long value)
+	{
+		Func<WALLET_INFO, long> get = Purse((int)itemType, out Action<WALLET_INFO, long> set);
+		if (get == null || get(account.Wallet) + value < 0)
+			return value == 0;
+		set(account.Wallet, get(account.Wallet) + value);
+		return true;
+	}
+
+	// ---- characters
+
+	/// <summary>
+	/// The level rows of a character (one per level; for each of the 11 grades exp, enchant exp, sell
+	/// item type and sell value), from its item row's level index.
+	/// </summary>
+	static List<long[]> CharacterLevels(int itemId)
+	{
+		long[] item = Tables.Row("Item_Character", ItemCharacterLayout, itemId);
+		string layout = string.Concat(Enumerable.Repeat("i64 i64 i32 i64 ", 11));
+		return item == null ? new List<long[]>() : Tables.Rows("Char_Level_Info_" + item[5], layout);
+	}
+
+	/// <summary>
+	/// The grade rows: active, level limit, evolve price type and value.
+	/// </summary>
+	static List<long[]> CharacterGrades() => Tables.Rows("Character_EnchantInfo", "i32 i32 i32 i64");
+
+	static long CharacterMaxExp(List<long[]> levels, int grade)
+	{
+		List<long[]> grades = CharacterGrades();
+		if (grade >= grades.Count || levels.Count == 0)
+			return 0;
+		return levels[Math.Min((int)grades[grade][1], levels.Count) - 1][grade * 4];
+	}
+
+	/// <summary>
+	/// The level row that a character's exp reaches at its grade.
+	/// </summary>
+	static long[] CharacterLevel(USER_ITEM_CHARACTER character, out int column)
+	{
+		List<long[]> levels = CharacterLevels(character.iteminfo_char_ID);
+		int at = column = character.grade * 4;
+		int limit = (int)(CharacterGrades().ElementAtOrDefault(character.grade)?[1] ?? levels.Count);
+		return levels.Take(limit).LastOrDefault(row => row[at] <= character.exp);
+	}
+
+	static void OnEquipCharacter(GameSession session, P_CG_EQUIP_USER_CHARACTER packet)
+	{
+		USER_ITEM_CHARACTER character = session.Account?.Characters.Find(c => c.seq == packet.userItemSeq);
+		if (character == null)
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_EQUIP_ITEM);
+			return;
+		}
+		session.Account.EquippedCharacter = character.seq;
+		Server.State.Save();
+		session.Send(new P_GC_EQUIP_USER_ITEM_CHARACTER { userItemInfo = character });
+	}
+
+	/// <summary>
+	/// The feeds give their enchant exp to the target, up to its grade's last level, for the price per
+	/// exp of CharacterData; the feeds are used up.
+	/// </summary>
+	static void OnEnchantCharacter(GameSession session, P_CG_ENCHANT_CHARACTER packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_CHARACTER target = account?.Characters.Find(c => c.seq == packet.userItemSeq);
+		List<USER_ITEM_CHARACTER> feeds = account?.Characters.Where(c => packet.seq_list.Contains(c.seq) && c.seq != packet.userItemSeq).ToList();
+		long[] price = Tables.Rows("CharacterData", PriceLayout).FirstOrDefault();
+		if (target == null || feeds.Count == 0 || price == null || feeds.Any(f => f.locked || f.seq == account.EquippedCharacter))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_ENCHANT_CHARACTER);
+			return;
+		}
+		long exp = 0;
+		foreach (USER_ITEM_CHARACTER feed in feeds)
+			exp += CharacterLevel(feed, out int column)?[column + 1] ?? 0;
+		if (!Add(account, price[0], -price[1] * exp))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_ENCHANT_CHARACTER);
+			return;
+		}
+		target.exp = Math.Min(target.exp + exp, CharacterMaxExp(CharacterLevels(target.iteminfo_char_ID), target.grade));
+		account.Characters.RemoveAll(feeds.Contains);
+		Server.State.Save();
+		long[] used = feeds.Select(f => f.seq).ToArray();
+		session.Send(new P_GC_ENCHANT_CHARACTER { userItemInfo = target, walletInfo = account.Wallet, titleID = account.TitleId, seq_count = used.Length, seq_list = used });
+	}
+
+	/// <summary>
+	/// Each sold character pays its level's sell value; the equipped or a locked one is not sold.
+	/// </summary>
+	static void OnResellCharacter(GameSession session, P_CG_RESELL_CHARACTER packet)
+	{
+		Account account = session.Account;
+		List<USER_ITEM_CHARACTER> sold = account?.Characters.Where(c => c.seq > 0 && packet.userItemSeq.Contains(c.seq)).ToList();
+		if (sold == null || sold.Count == 0 || sold.Any(c => c.locked || c.seq == account.EquippedCharacter))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_RESELL_CHARACTER);
+			return;
+		}
+		foreach (USER_ITEM_CHARACTER character in sold)
+		{
+			long[] level = CharacterLevel(character, out int column);
+			if (level != null)
+				Add(account, level[column + 2], level[column + 3]);
+		}
+		account.Characters.RemoveAll(sold.Contains);
+		Server.State.Save();
+		var reply = new P_GC_RESELL_CHARACTER { walletInfo = account.Wallet, titleID = account.TitleId };
+		for (int i = 0; i < sold.Count && i < reply.userItemSeq.Length; i++)
+			reply.userItemSeq[i] = sold[i].seq;
+		session.Send(reply);
+	}
+
+	/// <summary>
+	/// Evolve: a character at its grade's last level goes up one grade, to exp 0, for its grade's
+	/// evolve price; the next grade must be active.
+	/// </summary>
+	static void OnSmeltCharacter(GameSession session, P_CG_SMELT_CHARACTER packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_CHARACTER character = account?.Characters.Find(c => c.seq == packet.userItemSeq);
+		List<long[]> grades = CharacterGrades();
+		if (character == null || character.grade + 1 >= grades.Count || grades[character.grade + 1][0] == 0
+			|| character.exp < CharacterMaxExp(CharacterLevels(character.iteminfo_char_ID), character.grade)
+			|| !Add(account, grades[character.grade][2], -grades[character.grade][3]))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_SMELT_CHARACTER);
+			return;
+		}
+		character.grade++;
+		character.exp = 0;
+		Server.State.Save();
+		session.Send(new P_GC_SMELT_CHARACTER { userItemInfo = character, walletInfo = account.Wallet });
+	}
+
+	// ---- dice
+
+	static void OnEquipDice(GameSession session, P_CG_EQUIP_USER_DICE packet)
+	{
+		USER_ITEM_DICE dice = session.Account?.Dice.Find(d => d.seq == packet.userItemSeq);
+		if (dice == null || packet.equipSlot != 0)
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_EQUIP_ITEM);
+			return;
+		}
+		session.Account.EquippedDice = dice.seq;
+		Server.State.Save();
+		session.Send(new P_GC_EQUIP_USER_ITEM_DICE { userItemInfo = dice });
+	}
+
+	/// <summary>
+	/// The dust and gold that a dice's next grade costs (Dice_Enchant_Dice_Dust, Dice_Enchant_Gold), or
+	/// null past its Dice_Enchant range.
+	/// </summary>
+	static (long dust, long gold)? DiceCost(int diceId, long grade)
+	{
+		long[] range = Tables.Row("Dice_Enchant", "i32 i32 i32", diceId);
+		long[] dust = Tables.Row("Dice_Enchant_Dice_Dust", DiceCostLayout, diceId);
+		long[] gold = Tables.Row("Dice_Enchant_Gold", DiceCostLayout.Substring(4), diceId);
+		if (range == null || dust == null || grade + 1 < range[1] || grade + 1 > range[2] || grade >= 10)
+			return null;
+		return (dust[2 + grade], gold?[1 + grade] ?? 0);
+	}
+
+	static USER_ITEM_OTHER DiceDust(Account account, long seq, int diceId)
+	{
+		long[] dust = Tables.Row("Dice_Enchant_Dice_Dust", DiceCostLayout, diceId);
+		return account.Others.Find(o => o.seq == seq && o.itemtype == DiceDustType && dust != null && o.iteminfo_ID == dust[1]);
+	}
+
+	static void OnEnchantDice(GameSession session, P_CG_ENCHANT_DICE packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_DICE dice = account?.Dice.Find(d => d.seq == packet.userItemSeq_Dice);
+		USER_ITEM_OTHER dust = dice == null ? null : DiceDust(account, packet.userItemSeq_DiceDust, dice.iteminfo_dice_ID);
+		var cost = dice == null ? null : DiceCost(dice.iteminfo_dice_ID, dice.enchant_value + 1);
+		if (dust == null || cost == null || dust.value < cost.Value.dust || !Add(account, (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD, -cost.Value.gold))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_ENCHANT_DICE);
+			return;
+		}
+		dust.value -= cost.Value.dust;
+		dice.enchant_value++;
+		Server.State.Save();
+		session.Send(new P_GC_ENCHANT_DICE { userItemInfo = dice, otherItemInfo = dust, walletInfo = account.Wallet });
+	}
+
+	/// <summary>
+	/// A dice not yet owned is made from its dust at the first grade's cost.
+	/// </summary>
+	static void OnBuyDice(GameSession session, P_CG_BUY_ITEM_DICE packet)
+	{
+		Account account = session.Account;
+		long[] range = Tables.Row("Dice_Enchant", "i32 i32 i32", packet.iteminfoID_Dice);
+		USER_ITEM_OTHER dust = account == null ? null : DiceDust(account, packet.userItemSeq_DiceDust, packet.iteminfoID_Dice);
+		var cost = range == null ? null : DiceCost(packet.iteminfoID_Dice, range[1] - 1);
+		if (dust == null || cost == null || account.Dice.Any(d => d.iteminfo_dice_ID == packet.iteminfoID_Dice)
+			|| dust.value < cost.Value.dust || !Add(account, (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD, -cost.Value.gold))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_BUY_DICE);
+			return;
+		}
+		dust.value -= cost.Value.dust;
+		var dice = new USER_ITEM_DICE { seq = Server.State.NewSeq(), iteminfo_dice_ID = packet.iteminfoID_Dice, grade = 1, enchant_value = range[1] - 1 };
+		account.Dice.Add(dice);
+		Server.State.Save();
+		session.Send(new P_GC_BUY_ITEM_DICE { userItemInfo_Dice = dice, userItemInfo_DiceDust = dust, walletInfo = account.Wallet });
+	}
+
+	/// <summary>
+	/// Sells some of a dust for its Item_Dice_Dust resell value each.
+	/// </summary>
+	static void OnResellDiceDust(GameSession session, P_CG_RESELL_DICE_DUST packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_OTHER dust = account?.Others.Find(o => o.seq == packet.userItemSeq && o.itemtype == DiceDustType);
+		long[] row = dust == null ? null : Tables.Row("Item_Dice_Dust", DiceDustLayout, dust.iteminfo_ID);
+		if (row == null || packet.resellValue <= 0 || packet.resellValue > dust.value || !Add(account, row[1], row[2] * packet.resellValue))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_RESELL_DICE_DUST);
+			return;
+		}
+		dust.value -= packet.resellValue;
+		Server.State.Save();
+		session.Send(new P_GC_RESELL_DICE_DUST { userItemInfo = dust, walletInfo = account.Wallet });
+	}
+
+	// ---- skill cards
+
+	/// <summary>
+	/// The account's three decks, the first from the cards equipped when it had no decks.
+	/// </summary>
+	public static USER_EQUIP_ITEM_SKILL_LIST_DECK Decks(Account account)
+	{
+		if (account.SkillDecks == null)
+			account.SkillDecks = new[] { (long[])account.EquippedSkills.Clone(), new long[9], new long[9] };
+		var decks = new USER_EQUIP_ITEM_SKILL_LIST_DECK { index = account.DeckIndex };
+		for (int i = 0; i < decks.seq_list.Length; i++)
+			decks.seq_list[i] = account.SkillDecks[i];
+		return decks;
+	}
+
+	static void OnEquipDeck(GameSession session, P_CG_EQUIP_USER_SKILLCARD_DECK packet)
+	{
+		Account account = session.Account;
+		if (account == null || packet.index < 0 || packet.index >= 3 || packet.userItemSeq.Any(seq => seq > 0 && !account.SkillCards.Any(c => c.seq == seq)))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_EQUIP_ITEM);
+			return;
+		}
+		Decks(account);
+		account.SkillDecks[packet.index] = packet.userItemSeq;
+		Server.State.Save();
+		session.Send(new P_GC_EQUIP_USER_ITEM_SKILLCARD_DECK { index = packet.index, userItemSeq = packet.userItemSeq });
+	}
+
+	static void OnEquipSkillCards(GameSession session, P_CG_EQUIP_USER_SKILLCARD packet)
+	{
+		Account account = session.Account;
+		if (account == null || packet.index < 0 || packet.index >= 3)
+			return;
+		Decks(account);
+		account.DeckIndex = packet.index;
+		account.EquippedSkills = (long[])account.SkillDecks[packet.index].Clone();
+		Server.State.Save();
+		session.Send(new P_GC_EQUIP_USER_ITEM_SKILLCARD { index = packet.index });
+	}
+
+	// ---- goods
+
+	static long[] GoodsItem(int itemId) => Tables.Row("Item_Goods", ItemGoodsLayout, itemId);
+
+	/// <summary>
+	/// The level rows of a goods (exp from which the level starts, enchant exp, sell type and value).
+	/// </summary>
+	static List<long[]> GoodsLevels(int itemId)
+	{
+		long[] item = GoodsItem(itemId);
+		return item == null ? new List<long[]>() : Tables.Rows("GoodsLevel_" + item[5], "i64 i64 i32 i64");
+	}
+
+	static long[] GoodsLevel(USER_ITEM_GOODS goods) => GoodsLevels(goods.iteminfo_ID).LastOrDefault(row => row[0] <= goods.exp);
+
+	/// <summary>
+	/// Equips up to four goods, one to a slot; a slot of 0 is empty.
+	/// </summary>
+	static void OnEquipGoods(GameSession session, P_CG_EQUIP_USER_GOODS packet)
+	{
+		Account account = session.Account;
+		long[] slots = packet.userItemSeq.Take(4).Select(seq => seq > 0 ? seq : 0).ToArray();
+		if (account == null || slots.Any(seq => seq > 0 && !account.Goods.Any(g => g.seq == seq)) || slots.Where(seq => seq > 0).Distinct().Count() != slots.Count(seq => seq > 0))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_EQUIP_ITEM);
+			return;
+		}
+		account.EquippedGoods = slots;
+		Server.State.Save();
+		session.Send(new P_GC_EQUIP_USER_ITEM_GOODS { userItemSeq = slots });
+	}
+
+	/// <summary>
+	/// As a character's enchant: the feeds' level enchant exp goes to the target up to its last level,
+	/// at GoodsData's price per exp; equipped or locked goods are not fed.
+	/// </summary>
+	static void OnEnchantGoods(GameSession session, P_CG_ENCHANT_GOODS packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_GOODS target = account?.Goods.Find(g => g.seq == packet.userItemSeq);
+		List<USER_ITEM_GOODS> feeds = account?.Goods.Where(g => g.seq != packet.userItemSeq && packet.seq_list.Contains(g.seq)).ToList();
+		long[] price = Tables.Rows("GoodsData", PriceLayout).FirstOrDefault();
+		if (target == null || feeds.Count == 0 || price == null || feeds.Any(f => f.locked || account.EquippedGoods.Contains(f.seq)))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_ENCHANT_GOODS);
+			return;
+		}
+		long exp = feeds.Sum(f => GoodsLevel(f)?[1] ?? 0);
+		if (!Add(account, price[0], -price[1] * exp))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_ENCHANT_GOODS);
+			return;
+		}
+		target.exp = Math.Min(target.exp + exp, GoodsLevels(target.iteminfo_ID).LastOrDefault()?[0] ?? 0);
+		account.Goods.RemoveAll(feeds.Contains);
+		Server.State.Save();
+		var reply = new P_GC_ENCHANT_GOODS { userItemInfo = target, walletInfo = account.Wallet };
+		for (int i = 0; i < feeds.Count && i < reply.seq_list.Length; i++)
+			reply.seq_list[i] = feeds[i].seq;
+		session.Send(reply);
+	}
+
+	static void OnResellGoods(GameSession session, P_CG_RESELL_GOODS packet)
+	{
+		Account account = session.Account;
+		List<USER_ITEM_GOODS> sold = account?.Goods.Where(g => g.seq > 0 && packet.userItemSeq.Contains(g.seq)).ToList();
+		if (sold == null || sold.Count == 0 || sold.Any(g => g.locked || account.EquippedGoods.Contains(g.seq)))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_RESELL_GOODS);
+			return;
+		}
+		foreach (USER_ITEM_GOODS goods in sold)
+		{
+			long[] level = GoodsLevel(goods);
+			if (level != null)
+				Add(account, level[2], level[3]);
+		}
+		account.Goods.RemoveAll(sold.Contains);
+		Server.State.Save();
+		var reply = new P_GC_RESELL_GOODS { walletInfo = account.Wallet };
+		for (int i = 0; i < sold.Count && i < reply.userItemSeq.Length; i++)
+			reply.userItemSeq[i] = sold[i].seq;
+		session.Send(reply);
+	}
+}
