@@ -21,6 +21,9 @@ public static class Inventory
 		Game.On<P_CG_ENCHANT_CHARACTER>(OnEnchantCharacter);
 		Game.On<P_CG_RESELL_CHARACTER>(OnResellCharacter);
 		Game.On<P_CG_SMELT_CHARACTER>(OnSmeltCharacter);
+		Game.On<P_CG_UNLOCK_CHARACTER_TITLE>(OnUnlockTitle);
+		Game.On<P_CG_EQUIP_CHARACTER_TITLE>(OnEquipTitle);
+		Game.On<P_CG_UNLOCK_CHARACTER_HIDDEN_CARD>(OnUnlockHiddenCard);
 		Game.On<P_CG_LOCK_USER_ITEM_CHARACTER>((s, p) => Lock(s, s.Account?.Characters.Find(c => c.seq == p.userItemSeq), c => c.locked = p.isLock, new P_GC_LOCK_USER_ITEM_CHARACTER { userItemSeq = p.userItemSeq, isLock = p.isLock }));
 		Game.On<P_CG_EQUIP_USER_DICE>(OnEquipDice);
 		Game.On<P_CG_ENCHANT_DICE>(OnEnchantDice);
@@ -28,6 +31,7 @@ public static class Inventory
 		Game.On<P_CG_RESELL_DICE_DUST>(OnResellDiceDust);
 		Game.On<P_CG_EQUIP_USER_SKILLCARD_DECK>(OnEquipDeck);
 		Game.On<P_CG_EQUIP_USER_SKILLCARD>(OnEquipSkillCards);
+		Game.On<P_CG_USE_MY_CARD_PACK>(OnUseMyCardPack);
 		Game.On<P_CG_LOCK_USER_ITEM_SKILL>((s, p) => Lock(s, s.Account?.SkillCards.Find(c => c.seq == p.userItemSeq), c => c.locked = p.isLock, new P_GC_LOCK_USER_ITEM_SKILL { userItemSeq = p.userItemSeq, isLock = p.isLock }));
 		Game.On<P_CG_EQUIP_USER_GOODS>(OnEquipGoods);
 		Game.On<P_CG_ENCHANT_GOODS>(OnEnchantGoods);
@@ -209,6 +213,60 @@ public static class Inventory
 		session.Send(new P_GC_SMELT_CHARACTER { userItemInfo = character, walletInfo = account.Wallet });
 	}
 
+	/// <summary>
+	/// A title of char_title that the account does not hold yet is added (the client asks when its
+	/// characters meet the title's terms).
+	/// </summary>
+	static void OnUnlockTitle(GameSession session, P_CG_UNLOCK_CHARACTER_TITLE packet)
+	{
+		Account account = session.Account;
+		if (account == null || Tables.Row("char_title", "i32", packet.titleID) == null || account.Titles.Any(t => t.titleID == packet.titleID))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_UNLOCK_TITLE);
+			return;
+		}
+		var title = new USER_TITLE { seq = Server.State.NewSeq(), accoutnSeq = account.Seq, titleID = packet.titleID };
+		account.Titles.Add(title);
+		Server.State.Save();
+		session.Send(new P_GC_UNLOCK_CHARACTER_TITLE { userTitle = title });
+	}
+
+	/// <summary>
+	/// Wears a held title; 0 takes it off.
+	/// </summary>
+	static void OnEquipTitle(GameSession session, P_CG_EQUIP_CHARACTER_TITLE packet)
+	{
+		Account account = session.Account;
+		if (account == null || (packet.titleID != 0 && !account.Titles.Any(t => t.titleID == packet.titleID)))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_EQUIP_ITEM);
+			return;
+		}
+		account.TitleId = (int)packet.titleID;
+		Server.State.Save();
+		session.Send(new P_GC_EQUIP_CHARACTER_TITLE { titleID = account.TitleId });
+	}
+
+	/// <summary>
+	/// The hidden card of a character's skill (char_skill row of its id and grade) is added once.
+	/// </summary>
+	static void OnUnlockHiddenCard(GameSession session, P_CG_UNLOCK_CHARACTER_HIDDEN_CARD packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_CHARACTER character = account?.Characters.Find(c => c.seq == packet.userCharacterSeq);
+		bool skill = character != null && Tables.Rows("char_skill", "i32 i32 i32 i32 i32 s64 s32 s64")
+			.Any(r => r[0] == character.iteminfo_char_ID && r[1] <= character.grade && character.grade <= r[2] && r[4] == packet.hiddenCardID);
+		if (!skill || account.HiddenCards.Any(h => h.hiddenCardID == packet.hiddenCardID))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_UNLOCK_HIDDEN_CARD);
+			return;
+		}
+		var card = new USER_HIDDEN_CARD { seq = Server.State.NewSeq(), accoutnSeq = account.Seq, hiddenCardID = packet.hiddenCardID };
+		account.HiddenCards.Add(card);
+		Server.State.Save();
+		session.Send(new P_GC_UNLOCK_CHARACTER_HIDDEN_CARD { userhiddenCard = card });
+	}
+
 	// ---- dice
 
 	static void OnEquipDice(GameSession session, P_CG_EQUIP_USER_DICE packet)
@@ -262,14 +320,14 @@ public static class Inventory
 	}
 
 	/// <summary>
-	/// A dice not yet owned is made from its dust at the first grade's cost.
+	/// A dice not yet owned is made from its dust at the cost of its first grade.
 	/// </summary>
 	static void OnBuyDice(GameSession session, P_CG_BUY_ITEM_DICE packet)
 	{
 		Account account = session.Account;
 		long[] range = Tables.Row("Dice_Enchant", "i32 i32 i32", packet.iteminfoID_Dice);
 		USER_ITEM_OTHER dust = account == null ? null : DiceDust(account, packet.userItemSeq_DiceDust, packet.iteminfoID_Dice);
-		var cost = range == null ? null : DiceCost(packet.iteminfoID_Dice, range[1] - 1);
+		var cost = range == null ? null : DiceCost(packet.iteminfoID_Dice, range[1]);
 		if (dust == null || cost == null || account.Dice.Any(d => d.iteminfo_dice_ID == packet.iteminfoID_Dice)
 			|| dust.value < cost.Value.dust || !Add(account, (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD, -cost.Value.gold))
 		{
@@ -277,7 +335,7 @@ public static class Inventory
 			return;
 		}
 		dust.value -= cost.Value.dust;
-		var dice = new USER_ITEM_DICE { seq = Server.State.NewSeq(), iteminfo_dice_ID = packet.iteminfoID_Dice, grade = 1, enchant_value = range[1] - 1 };
+		var dice = new USER_ITEM_DICE { seq = Server.State.NewSeq(), iteminfo_dice_ID = packet.iteminfoID_Dice, grade = 1, enchant_value = range[1] };
 		account.Dice.Add(dice);
 		Server.State.Save();
 		session.Send(new P_GC_BUY_ITEM_DICE { userItemInfo_Dice = dice, userItemInfo_DiceDust = dust, walletInfo = account.Wallet });
@@ -340,6 +398,27 @@ public static class Inventory
 		account.EquippedSkills = (long[])account.SkillDecks[packet.index].Clone();
 		Server.State.Save();
 		session.Send(new P_GC_EQUIP_USER_ITEM_SKILLCARD { index = packet.index });
+	}
+
+	/// <summary>
+	/// Opens a card pack: the eight cards chosen must be of the pack (mycard_pack_info_N), the pack's
+	/// price is paid, and one of the eight, drawn at random, is added.
+	/// </summary>
+	static void OnUseMyCardPack(GameSession session, P_CG_USE_MY_CARD_PACK packet)
+	{
+		Account account = session.Account;
+		long[] pack = Tables.Row("mycard_pack", "i32 i32 i64 s32 s32", packet.typeID);
+		List<long[]> cards = Tables.Rows("mycard_pack_info_" + packet.typeID, "i32");
+		if (account == null || pack == null || packet.skillcardIDs.Any(id => !cards.Any(c => c[0] == id)) || !Add(account, pack[1], -pack[2]))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_USE_ITEM);
+			return;
+		}
+		int drawn = packet.skillcardIDs[Random.Shared.Next(packet.skillcardIDs.Length)];
+		var card = new USER_ITEM_SKILL { seq = Server.State.NewSeq(), iteminfo_skill_ID = drawn, grade = 1 };
+		account.SkillCards.Add(card);
+		Server.State.Save();
+		session.Send(new P_GC_USE_MY_CARD_PACK { skillcard = card, walletInfo = account.Wallet });
 	}
 
 	// ---- goods
