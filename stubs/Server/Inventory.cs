@@ -36,6 +36,7 @@ public static class Inventory
 		Game.On<P_CG_EQUIP_USER_GOODS>(OnEquipGoods);
 		Game.On<P_CG_ENCHANT_GOODS>(OnEnchantGoods);
 		Game.On<P_CG_RESELL_GOODS>(OnResellGoods);
+		Game.On<P_CG_SMELT_GOODS>(OnSmeltGoods);
 		Game.On<P_CG_LOCK_USER_ITEM_GOODS>((s, p) => Lock(s, s.Account?.Goods.Find(g => g.seq == p.userItemSeq), g => g.locked = p.isLock, new P_GC_LOCK_USER_ITEM_GOODS { userItemSeq = p.userItemSeq, isLock = p.isLock }));
 	}
 
@@ -504,5 +505,34 @@ public static class Inventory
 		for (int i = 0; i < sold.Count && i < reply.userItemSeq.Length; i++)
 			reply.userItemSeq[i] = sold[i].seq;
 		session.Send(reply);
+	}
+
+	/// <summary>
+	/// Smelts a goods at its last level into a goods of the next grade: with a kit (the item's fixed
+	/// smelt item) into its fixed result, otherwise, for the item's smelt price, into one of the same
+	/// group drawn at random. A goods whose smelt index is -1 is at its last grade.
+	/// </summary>
+	static void OnSmeltGoods(GameSession session, P_CG_SMELT_GOODS packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_GOODS goods = account?.Goods.Find(g => g.seq == packet.userItemSeq);
+		long[] item = goods == null ? null : GoodsItem(goods.iteminfo_ID);
+		USER_ITEM_GOODS kit = packet.userItemSeq_fixed > 0 ? account?.Goods.Find(g => g.seq == packet.userItemSeq_fixed && item != null && g.iteminfo_ID == item[9]) : null;
+		List<long[]> results = Tables.Rows("Item_Goods", ItemGoodsLayout).Where(r => item != null && (kit != null ? r[0] == item[10] : r[1] == item[1] && r[3] == item[3] + 1)).ToList();
+		if (item == null || goods.locked || item[6] == -1 || goods.exp < (GoodsLevels(goods.iteminfo_ID).LastOrDefault()?[0] ?? 0)
+			|| (packet.userItemSeq_fixed > 0 && kit == null) || results.Count == 0 || (kit == null && !Add(account, item[7], -item[8])))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_SMELT_GOODS);
+			return;
+		}
+		var smelted = new USER_ITEM_GOODS { seq = Server.State.NewSeq(), iteminfo_ID = (int)results[Random.Shared.Next(results.Count)][0], grade = goods.grade };
+		account.Goods.Remove(goods);
+		account.Goods.Remove(kit);
+		account.Goods.Add(smelted);
+		int slot = Array.IndexOf(account.EquippedGoods, goods.seq);
+		if (slot >= 0)
+			account.EquippedGoods[slot] = smelted.seq;
+		Server.State.Save();
+		session.Send(new P_GC_SMELT_GOODS { smeltGoodsSeq = goods.seq, smeltGoodsSeq_fixed = kit?.seq ?? 0, userItemInfo = smelted, walletInfo = account.Wallet });
 	}
 }
