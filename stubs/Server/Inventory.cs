@@ -13,6 +13,7 @@ public static class Inventory
 	const string ItemGoodsLayout = "i32 i32 i32 i32 i32 i32 i32 i32 i64 i32 i32 i32 i32 s32 s16 s16 s16 s16 s16 s16 s16 s16 s16 s16 i32 i32 s128 s16 s32 s32 s32 i32 i32 s32 s128 s32 s32 s32 i32 i32";
 	const string DiceDustLayout = "i32 i32 i64 s32 s32 s128 i32 i32 s128 s32 s32 s32 s32";
 	const string DiceCostLayout = "i32 i32 i64 i64 i64 i64 i64 i64 i64 i64 i64 i64";
+	const string ItemSkillCardLayout = "i32 i32 i32 i32 i32 i32 i32 i32 i32 s32 s32 s128 s32 s128 s128 s16 s16 i32 s32 s32 s32 s128 s64 s64 s8 s32 i32 s128 s32 s128 i32 s32 s32 i32 i32 i32 i32 s32";
 	const int DiceDustType = 18;
 
 	internal static void Register()
@@ -32,6 +33,7 @@ public static class Inventory
 		Game.On<P_CG_EQUIP_USER_SKILLCARD_DECK>(OnEquipDeck);
 		Game.On<P_CG_EQUIP_USER_SKILLCARD>(OnEquipSkillCards);
 		Game.On<P_CG_USE_MY_CARD_PACK>(OnUseMyCardPack);
+		Game.On<P_CG_MIX_SKILLCARD>(OnMixSkillCards);
 		Game.On<P_CG_LOCK_USER_ITEM_SKILL>((s, p) => Lock(s, s.Account?.SkillCards.Find(c => c.seq == p.userItemSeq), c => c.locked = p.isLock, new P_GC_LOCK_USER_ITEM_SKILL { userItemSeq = p.userItemSeq, isLock = p.isLock }));
 		Game.On<P_CG_EQUIP_USER_GOODS>(OnEquipGoods);
 		Game.On<P_CG_ENCHANT_GOODS>(OnEnchantGoods);
@@ -399,6 +401,43 @@ public static class Inventory
 		account.EquippedSkills = (long[])account.SkillDecks[packet.index].Clone();
 		Server.State.Save();
 		session.Send(new P_GC_EQUIP_USER_ITEM_SKILLCARD { index = packet.index });
+	}
+
+	/// <summary>
+	/// Mixes six held cards, none locked or in a deck, by a recipe of SkillCard_Mix_Prob: its price is
+	/// paid, its mileage added, and one card of its result list (or, without one, of its grade range),
+	/// drawn at random, takes the six's place.
+	/// </summary>
+	static void OnMixSkillCards(GameSession session, P_CG_MIX_SKILLCARD packet)
+	{
+		Account account = session.Account;
+		var texts = new List<string[]>();
+		List<long[]> recipes = Tables.Rows("SkillCard_Mix_Prob", "i32 i32 i32 i32 i64 i32 i64 s32 s32 i32 s32 s32 s32 s512 i32 i32 i32" + string.Concat(Enumerable.Repeat(" i32", 12)), texts);
+		int at = recipes.FindIndex(r => r[0] == packet.mixID);
+		if (account == null)
+			return;
+		List<USER_ITEM_SKILL> used = account.SkillCards.Where(c => packet.userItemSeq.Contains(c.seq)).ToList();
+		Decks(account);
+		if (at < 0 || used.Count != 6 || used.Any(c => c.locked || account.SkillDecks.Any(deck => deck.Contains(c.seq))))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_MIX_SKILLCARD);
+			return;
+		}
+		long[] recipe = recipes[at];
+		string list = texts[at][5];
+		List<long> results = list != "-1" && list.Length > 0 ? list.Split(';').Select(long.Parse).ToList()
+			: Tables.Rows("Item_SkillCard", ItemSkillCardLayout).Where(r => r[3] >= recipe[15] && r[3] <= recipe[16]).Select(r => r[0]).ToList();
+		if (results.Count == 0 || (recipe[3] > 0 && !Add(account, recipe[3], -recipe[4])))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_MIX_SKILLCARD);
+			return;
+		}
+		Add(account, recipe[5], recipe[6]);
+		var card = new USER_ITEM_SKILL { seq = Server.State.NewSeq(), iteminfo_skill_ID = (int)results[Random.Shared.Next(results.Count)], grade = 1 };
+		account.SkillCards.RemoveAll(used.Contains);
+		account.SkillCards.Add(card);
+		Server.State.Save();
+		session.Send(new P_GC_MIX_SKILLCARD { mixUserItemSeq = used.Select(c => c.seq).ToArray(), userItemInfo = card, walletInfo = account.Wallet });
 	}
 
 	/// <summary>

@@ -34,9 +34,10 @@ public static class Tables
 
 	/// <summary>
 	/// The rows of a table, each as its numbers in field order (a text field reads as 0); layout names
-	/// each field's type as the table's text source does ("i32 i64 s32 ..."). No file, no rows.
+	/// each field's type as the table's text source does ("i32 i64 s32 ..."). No file, no rows. With
+	/// texts, each row's text fields are added to it in order.
 	/// </summary>
-	public static List<long[]> Rows(string table, string layout)
+	public static List<long[]> Rows(string table, string layout, List<string[]> texts = null)
 	{
 		var rows = new List<long[]>();
 		string path = Path.Combine(DataDir, table + ".bytes");
@@ -47,6 +48,7 @@ public static class Tables
 		while (reader.BaseStream.Position < reader.BaseStream.Length)
 		{
 			var row = new long[fields.Length];
+			var text = new List<string>();
 			for (int i = 0; i < fields.Length; i++)
 			{
 				switch (fields[i])
@@ -55,10 +57,11 @@ public static class Tables
 					case "i64": row[i] = reader.ReadInt64(); break;
 					case "f64": row[i] = (long)reader.ReadDouble(); break;
 					case "bool": row[i] = reader.ReadBoolean() ? 1 : 0; break;
-					default: reader.ReadBytes(int.Parse(fields[i].Substring(1))); break;
+					default: text.Add(System.Text.Encoding.UTF8.GetString(reader.ReadBytes(int.Parse(fields[i].Substring(1)))).TrimEnd('\0')); break;
 				}
 			}
 			rows.Add(row);
+			texts?.Add(text.ToArray());
 		}
 		return rows;
 	}
