@@ -39,6 +39,7 @@ public static class Inventory
 		Game.On<P_CG_ENCHANT_GOODS>(OnEnchantGoods);
 		Game.On<P_CG_RESELL_GOODS>(OnResellGoods);
 		Game.On<P_CG_SMELT_GOODS>(OnSmeltGoods);
+		Game.On<P_CG_TRANSCEND_GOODS>(OnTranscendGoods);
 		Game.On<P_CG_LOCK_USER_ITEM_GOODS>((s, p) => Lock(s, s.Account?.Goods.Find(g => g.seq == p.userItemSeq), g => g.locked = p.isLock, new P_GC_LOCK_USER_ITEM_GOODS { userItemSeq = p.userItemSeq, isLock = p.isLock }));
 	}
 
@@ -573,5 +574,45 @@ public static class Inventory
 			account.EquippedGoods[slot] = smelted.seq;
 		Server.State.Save();
 		session.Send(new P_GC_SMELT_GOODS { smeltGoodsSeq = goods.seq, smeltGoodsSeq_fixed = kit?.seq ?? 0, userItemInfo = smelted, walletInfo = account.Wallet });
+	}
+
+	/// <summary>
+	/// Transcends a goods one grade (transcend_info of the next grade) with other goods as material:
+	/// the materials' rates (transcend_fixed_cons_rate by item, else transcend_cons_rate by grade)
+	/// over the grade's request rate are the chance; the advance way pays its dearer price and always
+	/// succeeds. The materials are used up either way; a first success draws the goods' ability from
+	/// transcend_ability_prob.
+	/// </summary>
+	static void OnTranscendGoods(GameSession session, P_CG_TRANSCEND_GOODS packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_GOODS goods = account?.Goods.Find(g => g.seq == packet.userItemSeq);
+		long[] step = goods == null ? null : Tables.Row("transcend_info", "i32 i64 i32 i32 i32 i64 i32 i32 i64", goods.transcend_grade + 1);
+		List<USER_ITEM_GOODS> materials = account?.Goods.Where(g => g.seq > 0 && g.seq != packet.userItemSeq && packet.seq_list.Contains(g.seq)).ToList();
+		if (step == null || materials.Count == 0 || materials.Any(m => m.locked || account.EquippedGoods.Contains(m.seq))
+			|| !Add(account, packet.advanceEnchant ? step[6] : step[3], -(packet.advanceEnchant ? step[8] : step[5])))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_TRANSCEND_GOODS);
+			return;
+		}
+		long rate = materials.Sum(m => Tables.Row("transcend_fixed_cons_rate", "i32 i32", m.iteminfo_ID)?[1] ?? Tables.Row("transcend_cons_rate", "i32 i32", m.grade)?[1] ?? 0);
+		bool success = packet.advanceEnchant || Random.Shared.NextDouble() * step[1] < rate;
+		int before = goods.transcend_grade;
+		if (success)
+		{
+			goods.transcend_grade++;
+			var texts = new List<string[]>();
+			List<long[]> probs = Tables.Rows("transcend_ability_prob", "i32 s128", texts);
+			int at = probs.FindIndex(r => r[0] == GoodsItem(goods.iteminfo_ID)[39]);
+			string[] abilities = at < 0 ? new string[0] : texts[at][0].Split(',', ';');
+			if (goods.transcend_ability == 0 && abilities.Length > 0 && abilities[0].Length > 0)
+				goods.transcend_ability = int.Parse(abilities[Random.Shared.Next(abilities.Length)]);
+		}
+		account.Goods.RemoveAll(materials.Contains);
+		Server.State.Save();
+		var reply = new P_GC_TRANSCEND_GOODS { success = success, advanceEnchant = packet.advanceEnchant, beforeGrade = before, userItemInfo = goods, walletInfo = account.Wallet };
+		for (int i = 0; i < materials.Count && i < reply.seq_list.Length; i++)
+			reply.seq_list[i] = materials[i].seq;
+		session.Send(reply);
 	}
 }
