@@ -5,6 +5,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json.Linq;
+using ObveVik.Packet;
 
 public static class Inventory
 {
@@ -35,12 +37,51 @@ public static class Inventory
 		Game.On<P_CG_USE_MY_CARD_PACK>(OnUseMyCardPack);
 		Game.On<P_CG_MIX_SKILLCARD>(OnMixSkillCards);
 		Game.On<P_CG_LOCK_USER_ITEM_SKILL>((s, p) => Lock(s, s.Account?.SkillCards.Find(c => c.seq == p.userItemSeq), c => c.locked = p.isLock, new P_GC_LOCK_USER_ITEM_SKILL { userItemSeq = p.userItemSeq, isLock = p.isLock }));
+		Ratings("MiscSkillCard", "typeSeason", a => a.SkillCardRatings, typeof(PacketReceiveMiscSkillCardRatingUserPointList));
+		Ratings("MiscGoods", "goodsType", a => a.GoodsRatings, typeof(PacketReceiveMiscGoodsRatingUserPointList));
 		Game.On<P_CG_EQUIP_USER_GOODS>(OnEquipGoods);
 		Game.On<P_CG_ENCHANT_GOODS>(OnEnchantGoods);
 		Game.On<P_CG_RESELL_GOODS>(OnResellGoods);
 		Game.On<P_CG_SMELT_GOODS>(OnSmeltGoods);
 		Game.On<P_CG_TRANSCEND_GOODS>(OnTranscendGoods);
 		Game.On<P_CG_LOCK_USER_ITEM_GOODS>((s, p) => Lock(s, s.Account?.Goods.Find(g => g.seq == p.userItemSeq), g => g.locked = p.isLock, new P_GC_LOCK_USER_ITEM_GOODS { userItemSeq = p.userItemSeq, isLock = p.isLock }));
+	}
+
+	/// <summary>
+	/// The web Misc rating calls of skill cards or goods (keyed by typeSeason or goodsType): a player's
+	/// ratings, the average of every player's rating of one, a first rating and a change of one.
+	/// </summary>
+	static void Ratings(string prefix, string key, Func<Account, Dictionary<string, float>> ratings, Type listType)
+	{
+		JObject Item(string id, float rating) => new JObject { [key] = key == "goodsType" ? (JToken)int.Parse(id) : id, ["rating"] = rating };
+		Web.On(prefix + "RatingUserPointList", request =>
+		{
+			JObject reply = Web.Empty(listType);
+			Account account = Server.State.Find(long.Parse(request.Form.GetValueOrDefault("userKey") ?? "0"));
+			reply["lstItem"] = new JArray(account == null ? new JObject[0] : ratings(account).Select(r => Item(r.Key, r.Value)).ToArray());
+			return reply.ToString();
+		});
+		Web.On(prefix + "RatingAveragePoint", request =>
+		{
+			string id = request.Form.GetValueOrDefault(key) ?? "";
+			List<float> all = Server.State.Accounts.Values.Where(a => ratings(a).ContainsKey(id)).Select(a => ratings(a)[id]).ToList();
+			return new JObject { ["result"] = 0, ["item"] = Item(id, all.Count == 0 ? 0 : all.Average()) }.ToString();
+		});
+		Func<WebRequest, string> rate = request =>
+		{
+			Account account = Server.State.Find(long.Parse(request.Form.GetValueOrDefault("userKey") ?? "0"));
+			string id = request.Form.GetValueOrDefault(key) ?? "";
+			if (account == null || !float.TryParse(request.Form.GetValueOrDefault("userRating"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float rating))
+				return "{\"result\":-1}";
+			lock (Server.State)
+			{
+				ratings(account)[id] = rating;
+				Server.State.Save();
+			}
+			return new JObject { ["result"] = 0, ["item"] = Item(id, rating) }.ToString();
+		};
+		Web.On(prefix + "RatingAndReward", rate);
+		Web.On(prefix + "RatingUpdate", rate);
 	}
 
 	static void Error(GameSession session, PACKET_ERROR_CODE code) => session.Send(new P_GC_ERROR { errorCode = (int)code });

@@ -25,6 +25,8 @@ public class Account
 	public int DeckIndex;
 	public long[] EquippedGoods = new long[4];
 	public int TitleId;
+	public Dictionary<string, float> SkillCardRatings = new Dictionary<string, float>();
+	public Dictionary<string, float> GoodsRatings = new Dictionary<string, float>();
 	public List<USER_ITEM_CHARACTER> Characters = new List<USER_ITEM_CHARACTER>();
 	public List<USER_HIDDEN_CARD> HiddenCards = new List<USER_HIDDEN_CARD>();
 	public List<USER_TITLE> Titles = new List<USER_TITLE>();
