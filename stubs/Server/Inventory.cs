@@ -36,6 +36,7 @@ public static class Inventory
 		Game.On<P_CG_EQUIP_USER_SKILLCARD>(OnEquipSkillCards);
 		Game.On<P_CG_USE_MY_CARD_PACK>(OnUseMyCardPack);
 		Game.On<P_CG_MIX_SKILLCARD>(OnMixSkillCards);
+		Game.On<P_CG_SKILLMIX_MILEAGE_REWARD>(OnMixMileageReward);
 		Game.On<P_CG_LOCK_USER_ITEM_SKILL>((s, p) => Lock(s, s.Account?.SkillCards.Find(c => c.seq == p.userItemSeq), c => c.locked = p.isLock, new P_GC_LOCK_USER_ITEM_SKILL { userItemSeq = p.userItemSeq, isLock = p.isLock }));
 		Ratings("MiscSkillCard", "typeSeason", a => a.SkillCardRatings, typeof(PacketReceiveMiscSkillCardRatingUserPointList));
 		Ratings("MiscGoods", "goodsType", a => a.GoodsRatings, typeof(PacketReceiveMiscGoodsRatingUserPointList));
@@ -480,6 +481,27 @@ public static class Inventory
 		account.SkillCards.Add(card);
 		Server.State.Save();
 		session.Send(new P_GC_MIX_SKILLCARD { mixUserItemSeq = used.Select(c => c.seq).ToArray(), userItemInfo = card, walletInfo = account.Wallet });
+	}
+
+	/// <summary>
+	/// Trades mix mileage for a SkillCard_Mix_Mileage reward, which comes by mail.
+	/// </summary>
+	static void OnMixMileageReward(GameSession session, P_CG_SKILLMIX_MILEAGE_REWARD packet)
+	{
+		Account account = session.Account;
+		var texts = new List<string[]>();
+		List<long[]> rows = Tables.Rows("SkillCard_Mix_Mileage", "i32 i32 i32 s32 i32 i32 i64 s32 s32", texts);
+		int at = rows.FindIndex(r => r[0] == packet.mixMileageID);
+		if (account == null || at < 0 || !Add(account, (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLMIX_MILEAGE_POINT, -rows[at][1]))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_USE_ITEM);
+			return;
+		}
+		var mail = new USER_MAIL_INFO { seq = Server.State.NewSeq(), sendTime = Server.Now(), limitTime = Server.Now() + 30 * 86400, itemType = (int)rows[at][4], iteminfo_ID = (int)rows[at][5], itemValue = rows[at][6] };
+		mail.message = Wire.Text(texts[at][2], mail.message.Length);
+		account.Mails.Add(mail);
+		Server.State.Save();
+		session.Send(new P_GC_SKILLMIX_MILEAGE_REWARD { rewardMailInfo = mail, walletInfo = account.Wallet });
 	}
 
 	/// <summary>
