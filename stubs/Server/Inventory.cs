@@ -37,6 +37,7 @@ public static class Inventory
 		Game.On<P_CG_USE_MY_CARD_PACK>(OnUseMyCardPack);
 		Game.On<P_CG_MIX_SKILLCARD>(OnMixSkillCards);
 		Game.On<P_CG_SKILLMIX_MILEAGE_REWARD>(OnMixMileageReward);
+		Game.On<P_CG_ENCHANT_SKILL>(OnEnchantSkillCard);
 		Game.On<P_CG_LOCK_USER_ITEM_SKILL>((s, p) => Lock(s, s.Account?.SkillCards.Find(c => c.seq == p.userItemSeq), c => c.locked = p.isLock, new P_GC_LOCK_USER_ITEM_SKILL { userItemSeq = p.userItemSeq, isLock = p.isLock }));
 		Ratings("MiscSkillCard", "typeSeason", a => a.SkillCardRatings, typeof(PacketReceiveMiscSkillCardRatingUserPointList));
 		Ratings("MiscGoods", "goodsType", a => a.GoodsRatings, typeof(PacketReceiveMiscGoodsRatingUserPointList));
@@ -481,6 +482,56 @@ public static class Inventory
 		account.SkillCards.Add(card);
 		Server.State.Save();
 		session.Send(new P_GC_MIX_SKILLCARD { mixUserItemSeq = used.Select(c => c.seq).ToArray(), userItemInfo = card, walletInfo = account.Wallet });
+	}
+
+	/// <summary>
+	/// Enchants a card with up to six enchant materials (one of each used up): each gives its
+	/// SkillEnchantMaterial exp, times the card's bonus multiple (in hundreds) when of the card's bonus
+	/// group, for its gold. At SkillEnchant's max exp the card gains an enchant (up to its maximum) and,
+	/// on the first, an ability drawn from its SkillEnchantAbilityList.
+	/// </summary>
+	static void OnEnchantSkillCard(GameSession session, P_CG_ENCHANT_SKILL packet)
+	{
+		Account account = session.Account;
+		USER_ITEM_SKILL card = account?.SkillCards.Find(c => c.seq == packet.userItemSeq);
+		long[] item = card == null ? null : Tables.Row("Item_SkillCard", ItemSkillCardLayout, card.iteminfo_skill_ID);
+		long[] info = Tables.Rows("SkillEnchant", "i32 i32 i32 i32 i32 i64").FirstOrDefault();
+		var reply = new P_GC_ENCHANT_SKILL();
+		long exp = 0, gold = 0;
+		for (int i = 0; item != null && i < packet.seq_list.Length && i < reply.seq_list.Length; i++)
+		{
+			USER_ITEM_OTHER other = account.Others.Find(o => o.seq == packet.seq_list[i] && o.seq > 0 && o.itemtype == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLENCHANT_MATERIAL && o.value > 0);
+			long[] material = other == null ? null : Tables.Row("SkillEnchantMaterial", "i32 i32 i32 i32 s128 s32 s32 s32", other.iteminfo_ID);
+			if (material == null)
+				continue;
+			reply.enchantMultiply[i] = material[1] == item[6] ? (int)item[7] / 100 : 1;
+			exp += material[2] * reply.enchantMultiply[i];
+			gold += material[3];
+			reply.seq_list[i] = other.seq;
+			reply.userItemOther[i] = other;
+		}
+		if (info == null || exp == 0 || card.locked || card.enchantCount >= item[8] || !Add(account, (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD, -gold))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_USE_ITEM);
+			return;
+		}
+		foreach (USER_ITEM_OTHER other in reply.userItemOther.Where(o => o != null && o.seq > 0))
+			other.value--;
+		card.enchant_exp += (int)exp;
+		if (card.enchant_exp >= info[2])
+		{
+			card.enchantCount++;
+			card.enchant_exp = 0;
+			var texts = new List<string[]>();
+			int at = Tables.Rows("SkillEnchantAbilityList", "i32 s128", texts).FindIndex(r => r[0] == item[5]);
+			string[] abilities = at < 0 ? new string[0] : texts[at][0].Split(';', StringSplitOptions.RemoveEmptyEntries);
+			if (card.enchantAbilityID == 0 && abilities.Length > 0)
+				card.enchantAbilityID = int.Parse(abilities[Random.Shared.Next(abilities.Length)]);
+		}
+		Server.State.Save();
+		reply.userItemInfo = card;
+		reply.walletInfo = account.Wallet;
+		session.Send(reply);
 	}
 
 	/// <summary>
