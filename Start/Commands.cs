@@ -69,10 +69,14 @@ public class Commands
 		UILabel label = Get<UILabel>(go);
 		if (label != null && label.enabled) m_Output.WriteLine("  label " + path + " = " + label.text);
 		if (Clickable(go)) m_Output.WriteLine("  click " + path);
+		Dictionary<string, int> seen = new Dictionary<string, int>();
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
 			GameObject child = go.transform.GetChild(i).gameObject;
-			Show(child, path + "/" + child.name);
+			if (!child.activeInHierarchy) continue;
+			// The second and later active children of one name are shown, and found, as NAME#2, NAME#3 ...
+			seen[child.name] = seen.TryGetValue(child.name, out int count) ? count + 1 : 1;
+			Show(child, path + "/" + child.name + (seen[child.name] > 1 ? "#" + seen[child.name] : ""));
 		}
 	}
 
@@ -113,10 +117,14 @@ public class Commands
 			for (int n = 1; n < names.Length && go != null; n++)
 			{
 				GameObject next = null;
+				int hash = names[n].LastIndexOf('#'), nth;
+				bool indexed = hash > 0 && int.TryParse(names[n].Substring(hash + 1), out nth);
+				string name = indexed ? names[n].Substring(0, hash) : names[n];
+				nth = indexed ? int.Parse(names[n].Substring(hash + 1)) : 1;
 				for (int i = 0; i < go.transform.childCount && next == null; i++)
 				{
 					GameObject child = go.transform.GetChild(i).gameObject;
-					if (child.name == names[n] && child.activeInHierarchy) next = child;
+					if (child.name == name && child.activeInHierarchy && --nth == 0) next = child;
 				}
 				go = next;
 			}
