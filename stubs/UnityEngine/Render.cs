@@ -192,8 +192,6 @@ namespace UnityEngine
 
 	public class SpriteRenderer : Renderer
 	{
-		// A sprite renderer starts with the default sprite material, as the engine gives it.
-		public SpriteRenderer() { sharedMaterial = new Material(Shader.Find("Sprites/Default")); }
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
 	}
