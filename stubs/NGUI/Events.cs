@@ -77,7 +77,9 @@ public class EventDelegate
 		if (mTarget == null || mMethod == null) return false;
 		object[] args = new object[parameters.Length];
 		for (int i = 0; i < args.Length; ++i) args[i] = mParameters[i] != null ? mParameters[i].value : null;
-		mMethod.Invoke(mTarget, args);
+		// A throw in the called method surfaces as itself, as in a direct call.
+		try { mMethod.Invoke(mTarget, args); }
+		catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
 		return true;
 	}
 

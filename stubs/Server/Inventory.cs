@@ -367,14 +367,15 @@ public static class Inventory
 	}
 
 	/// <summary>
-	/// A dice not yet owned is made from its dust at the cost of its first grade.
+	/// A dice not yet owned is made from its dust, at its lowest grade (one below Dice_Enchant's
+	/// minimum) for that grade's cost.
 	/// </summary>
 	static void OnBuyDice(GameSession session, P_CG_BUY_ITEM_DICE packet)
 	{
 		Account account = session.Account;
 		long[] range = Tables.Row("Dice_Enchant", "i32 i32 i32", packet.iteminfoID_Dice);
 		USER_ITEM_OTHER dust = account == null ? null : DiceDust(account, packet.userItemSeq_DiceDust, packet.iteminfoID_Dice);
-		var cost = range == null ? null : DiceCost(packet.iteminfoID_Dice, range[1]);
+		var cost = range == null ? null : DiceCost(packet.iteminfoID_Dice, range[1] - 1);
 		if (dust == null || cost == null || account.Dice.Any(d => d.iteminfo_dice_ID == packet.iteminfoID_Dice)
 			|| dust.value < cost.Value.dust || !Add(account, (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD, -cost.Value.gold))
 		{
@@ -382,7 +383,7 @@ public static class Inventory
 			return;
 		}
 		dust.value -= cost.Value.dust;
-		var dice = new USER_ITEM_DICE { seq = Server.State.NewSeq(), iteminfo_dice_ID = packet.iteminfoID_Dice, grade = 1, enchant_value = range[1] };
+		var dice = new USER_ITEM_DICE { seq = Server.State.NewSeq(), iteminfo_dice_ID = packet.iteminfoID_Dice, grade = 1, enchant_value = range[1] - 1 };
 		account.Dice.Add(dice);
 		Server.State.Save();
 		session.Send(new P_GC_BUY_ITEM_DICE { userItemInfo_Dice = dice, userItemInfo_DiceDust = dust, walletInfo = account.Wallet });
