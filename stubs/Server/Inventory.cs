@@ -20,6 +20,8 @@ public static class Inventory
 
 	internal static void Register()
 	{
+		// The day's buffs, which the enchant prices read: none is on.
+		Game.On<P_CG_DAY_BUFF_EVENT>((s, p) => s.Send(new P_GC_DAY_BUFF_EVENT { limitTime = Server.Now() - Server.Now() % 86400 + 86400 }));
 		Game.On<P_CG_EQUIP_USER_CHARACTER>(OnEquipCharacter);
 		Game.On<P_CG_ENCHANT_CHARACTER>(OnEnchantCharacter);
 		Game.On<P_CG_RESELL_CHARACTER>(OnResellCharacter);

@@ -173,6 +173,7 @@ public static class Login
 			equipInfo = Equip(account),
 		};
 		packet.skillDeckInfo = Inventory.Decks(account);
+		packet.privilegeInfo.tutorial = account.Tutorial;
 		packet.inventoryCount.max_character = InventorySize;
 		packet.inventoryCount.max_skillcard = InventorySize;
 		packet.inventoryCount.max_goods = InventorySize;

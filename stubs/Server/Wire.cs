@@ -40,6 +40,7 @@ public static class Wire
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+		[typeof(P_GC_DAY_BUFF_EVENT)] = new[] { "dayBuffIndex", "limitTime", "sysBuffInfo", "sysBuff_StartTime", "sysBuff_EndTime", "daySkillSetting" },
 		[typeof(P_CG_ENCHANT_CHARACTER)] = new[] { "userItemSeq", "seq_count:4", "seq_list#seq_count" },
 		[typeof(P_CG_EQUIP_USER_GOODS)] = new[] { "userItemSeq#4" },
 		[typeof(P_GC_ENCHANT_CHARACTER)] = new[] { "userItemInfo", "walletInfo", "titleID", "enchantType", "seq_count", "seq_list#seq_count" },
