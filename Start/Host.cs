@@ -33,6 +33,9 @@ public static class Host
 			go.transform.Find("Plane");
 			go.transform.Find("Modal");
 		});
+		// The enchant screens' timings, which their prefabs carry (a blank one would never fill its gauge).
+		Engine.RegisterPrefab("Prefab/CHARACTER_UI_ROOT", go => Timings(go));
+		Engine.RegisterPrefab("Prefab/GUI/Goods/GOODS_UI_ENCHANT", go => Timings(go.transform.Find("enchant").gameObject));
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });
@@ -56,6 +59,15 @@ public static class Host
 	}
 
 	// The object the code finds by this name, with the scene's message component.
+	static void Timings(GameObject go)
+	{
+		KeyValueData data = go.AddComponent<KeyValueData>();
+		string[] pairs = { "enchant_slider_max_speed", "200", "enchant_slider_accel", "8", "enchant_slider_max_speed_final", "400",
+			"enchant_slider_accel_final", "8", "enchant_small_item_delay", "0.1", "enchant_result_delay", "0.5" };
+		data._KV = new KeyValueData.KV[pairs.Length / 2];
+		for (int i = 0; i < data._KV.Length; i++) data._KV[i] = new KeyValueData.KV { key = pairs[2 * i], value = pairs[2 * i + 1] };
+	}
+
 	static void MainMessage(Type component)
 	{
 		new GameObject("MainMessage").AddComponent(component);
