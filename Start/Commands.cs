@@ -71,10 +71,14 @@ public class Commands
 		UIToggle toggle = Get<UIToggle>(go);
 		if (toggle != null) m_Output.WriteLine("  toggle " + path + " = " + toggle.value);
 		if (Clickable(go)) m_Output.WriteLine("  click " + path);
+		Dictionary<string, int> seen = new Dictionary<string, int>();
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
 			GameObject child = go.transform.GetChild(i).gameObject;
-			Show(child, path + "/" + child.name);
+			if (!child.activeInHierarchy) continue;
+			// The second and later active children of one name are shown, and found, as NAME#2, NAME#3 ...
+			seen[child.name] = seen.TryGetValue(child.name, out int count) ? count + 1 : 1;
+			Show(child, path + "/" + child.name + (seen[child.name] > 1 ? "#" + seen[child.name] : ""));
 		}
 	}
 
@@ -117,14 +121,19 @@ public class Commands
 		return null;
 	}
 
+	// NAME#k (as show prints them) is the k-th active child of that name; a plain NAME tries each in turn.
 	static GameObject Find(GameObject go, string[] names, int n)
 	{
 		if (n == names.Length) return go;
+		int hash = names[n].LastIndexOf('#'), nth = 0;
+		bool indexed = hash > 0 && int.TryParse(names[n].Substring(hash + 1), out nth);
+		string name = indexed ? names[n].Substring(0, hash) : names[n];
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
 			GameObject child = go.transform.GetChild(i).gameObject;
-			GameObject found = child.name == names[n] && child.activeInHierarchy ? Find(child, names, n + 1) : null;
-			if (found != null) return found;
+			if (child.name != name || !child.activeInHierarchy || (indexed && --nth > 0)) continue;
+			GameObject found = Find(child, names, n + 1);
+			if (found != null || indexed) return found;
 		}
 		return null;
 	}

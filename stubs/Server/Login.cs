@@ -161,6 +161,9 @@ public static class Login
 		equip.dice = account.Dice.FirstOrDefault(d => d.seq == account.EquippedDice) ?? equip.dice;
 		for (int slot = 0; slot < equip.skillList.skillList.Length; slot++)
 			equip.skillList.skillList[slot] = account.SkillCards.FirstOrDefault(c => c.seq == account.EquippedSkills[slot]) ?? new USER_ITEM_SKILL();
+		for (int slot = 0; slot < equip.goodsList.goodsList.Length && slot < account.EquippedGoods.Length; slot++)
+			equip.goodsList.goodsList[slot] = account.Goods.FirstOrDefault(g => g.seq == account.EquippedGoods[slot]) ?? new USER_ITEM_GOODS();
+		equip.titleID = account.TitleId;
 		return equip;
 	}
 
@@ -179,7 +182,7 @@ public static class Login
 			userChargeInfo = account.Charge,
 			inventoryCount = Profile.InventoryCount(account),
 		};
-		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
+		packet.skillDeckInfo = Inventory.Decks(account);
 		packet.privilegeInfo = Rewards.Privilege(account);
 		packet.userMiniGameInfo.chargePlayTime = account.MinigameChargeTime;
 		return packet;

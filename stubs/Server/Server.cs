@@ -33,6 +33,7 @@ public class Server : IDisposable
 		Chat.Register();
 		Rewards.Register();
 		Profile.Register();
+		Inventory.Register();
 		Web.Start();
 		Game.Start();
 		Chat.Start();
