@@ -195,6 +195,11 @@ public static class Social
 			return;
 		}
 		account.Mails.Remove(mail);
+		if (TimeBoxes.Receive(session, account, mail))
+		{
+			Server.State.Save();
+			return;
+		}
 		var type = (Define.ITEM_TYPE)mail.itemType;
 		string wallet = WalletField(type);
 		if (wallet != null)

@@ -56,6 +56,24 @@ public static class TimeBoxes
 	}
 
 	/// <summary>
+	/// Takes a mailed time box: it joins the account's boxes of its kind, which last the minutes of
+	/// its Item_TimeBox row from now. False for a mail that holds something else.
+	/// </summary>
+	public static bool Receive(GameSession session, Account account, USER_MAIL_INFO mail)
+	{
+		Dictionary<string, object> row = mail.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_TIMEBOX ? Tables.Find("Item_TimeBox", "itemInfoID", mail.iteminfo_ID) : null;
+		if (row == null)
+			return false;
+		USER_ITEM_OTHER box = Shop.Give(account, mail.itemType, mail.iteminfo_ID, mail.itemValue);
+		box.limittime = Server.Now() + Int(row, "endTime") * 60;
+		var reply = new P_GC_RECEIVE_MAIL_TIMEBOX { mailSeq = mail.seq, isInventory = true };
+		for (int i = 0; i < reply.userItemInfo.Length; i++)
+			reply.userItemInfo[i] = i == 0 ? box : new USER_ITEM_OTHER();
+		session.Send(reply);
+		return true;
+	}
+
+	/// <summary>
 	/// A mail that carries an item to the account's mailbox, kept 30 days.
 	/// </summary>
 	public static USER_MAIL_INFO Mail(Account account, long itemType, long itemId, long value, string message)
