@@ -1,7 +1,7 @@
-// Plain stand-in for the game's servers: crafting (make items). A craft names its makeItem_Info row and
+// Plain stand-in for the game's servers: crafting (make items) and completions. A craft names its makeItem_Info row and
 // the step of its makeItem_Detail_N table; each part the client hands in must be the account's own and
 // of the kind and count the step asks for. The parts are taken, the step's reward is mailed and the
-// step is recorded as made.
+// step is recorded as made. A completion (completeItem_nolimit) asks its parts the same way.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +11,7 @@ public static class Craft
 	internal static void Register()
 	{
 		Game.On<P_CG_USE_MAKE_ITEM>(OnMake);
+		Game.On<P_CG_USE_MISSION_COMPLETE_ITEM>(OnComplete);
 	}
 
 	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
@@ -35,6 +36,30 @@ public static class Craft
 		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int(step, "reward_ItemType"), Int(step, "reward_iteminfoID"), Int(step, "reward_iteminfo_value"), "craft");
 		Server.State.Save();
 		session.Send(new P_GC_USE_MAKE_ITEM { userWalletInfo = account.Wallet, userMakeItemInfo = made, info = taken, userMailInfo = mail });
+	}
+
+	/// <summary>
+	/// A completion of a completeItem_nolimit row: its parts checked and, when the row consumes
+	/// them, taken; its reward mailed; the completion recorded.
+	/// </summary>
+	static void OnComplete(GameSession session, P_CG_USE_MISSION_COMPLETE_ITEM packet)
+	{
+		Account account = session.Account;
+		string index = Wire.Text(packet.index);
+		Dictionary<string, object> row = Tables.Rows("completeItem_nolimit").FirstOrDefault(r => (string)r["index"] == index);
+		var taken = new USE_MAKE_ITEM_PARTS[10, 30];
+		if (account == null || row == null || account.CompleteItems.Any(c => Wire.Text(c.mission_index) == index) || !Take(account, row, packet.info, taken, false))
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_MISSION_COMPLETE_ITEM });
+			return;
+		}
+		if (Int(row, "isConsumed") == 1)
+			Take(account, row, packet.info, taken, true);
+		var done = new USER_MISSION_COMPLETE_ITEM_INFO { seq = Server.State.NewSeq(), mission_index = Wire.Text(index, 33), endtime = Int(row, "startEnd"), success_value = 1 };
+		account.CompleteItems.Add(done);
+		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int(row, "reward_ItemType"), Int(row, "reward_iteminfoID"), Int(row, "reward_iteminfo_value"), "complete");
+		Server.State.Save();
+		session.Send(new P_GC_USE_MISSION_COMPLETE_ITEM { userWalletInfo = account.Wallet, userCompleteInfo = done, info = taken, userMailInfo = mail });
 	}
 
 	/// <summary>
