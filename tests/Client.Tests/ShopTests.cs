@@ -1,0 +1,128 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Job 23 as the start joins it: a returning guest boots into the lobby on the server
+// stand-in and touches the screens; the wallet and inventory are read back from the screens and the
+// server's state.
+[Collection("Engine")]
+public class ShopTests
+{
+	const string Root = "GUIManagerContainer/UIRoot/";
+
+	static void Run(float seconds)
+	{
+		var clock = Stopwatch.StartNew();
+		while (clock.Elapsed.TotalSeconds < seconds)
+		{
+			Engine.Tick(1f / 30f);
+			Thread.Sleep(5);
+		}
+	}
+
+	/// <summary>
+	/// The active object at a path below the UI root, trying each same-named child in turn (the rows
+	/// of a list share their names); "Popup?" stands for whichever popup layer holds the popup.
+	/// </summary>
+	static GameObject Find(string path)
+	{
+		for (int layer = 1; layer <= 5; layer++)
+		{
+			GameObject go = Down(GameObject.Find("GUIManagerContainer").transform, ("UIRoot/" + path.Replace("Popup?", "Popup" + layer)).Split('/'), 0);
+			if (go != null)
+				return go;
+		}
+		return null;
+	}
+
+	static GameObject Down(Transform at, string[] names, int index)
+	{
+		if (index == names.Length)
+			return at.gameObject;
+		for (int i = 0; i < at.childCount; i++)
+		{
+			Transform child = at.GetChild(i);
+			GameObject found = child.name == names[index] && child.gameObject.activeInHierarchy ? Down(child, names, index + 1) : null;
+			if (found != null)
+				return found;
+		}
+		return null;
+	}
+
+	static void Click(string path)
+	{
+		GameObject go = Find(path);
+		Assert.True(go != null && go.activeInHierarchy, path);
+		UICamera.Click(go);
+		Run(1.5f);
+	}
+
+	static string Label(string path) => Find(path).GetComponent<UILabel>().text;
+
+	/// <summary>
+	/// Boots a guest whose account the test made into the lobby, and closes the store popup the
+	/// lobby opens on entry.
+	/// </summary>
+	static void Boot(string dir, Account account)
+	{
+		Server.State.Accounts[account.Seq] = account;
+		Host.RegisterScenes();
+		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
+		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+		Host.Boot();
+		var clock = Stopwatch.StartNew();
+		while (!(GameGlobal.Instance().currentSceneMsg is LobbySceneMessage) && clock.Elapsed.TotalSeconds < 30)
+			Run(0.1f);
+		Run(2);
+		if (Find("PivotAlwaysOnTop/Anchor/btn_close") != null)
+			Click("PivotAlwaysOnTop/Anchor/btn_close");
+	}
+
+	static Account Guest(long seq)
+	{
+		var account = new Account { Seq = seq, Nickname = "Shopper" };
+		account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
+		account.EquippedCharacter = 1;
+		account.Wallet.cash_value = 100;
+		account.Wallet.gold_value = 10000;
+		account.Wallet.joy_value = 1000000;
+		return account;
+	}
+
+	[Fact]
+	public void ACompletionTakesTheThreePartsItAsksAndMailsItsReward()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "shop-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7102);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+		Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
+		using (Server.Start(Path.Combine(dir, "state.json")))
+		{
+			Account account = Guest(7102);
+			account.Others.Add(new USER_ITEM_OTHER { seq = 50, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CRAFT, iteminfo_ID = 1, value = 3, limittime = -1 });
+			Boot(dir, account);
+			try
+			{
+				// Job 23: three parts complete the first row; the second asks five and stays shut.
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
+				Run(2);
+				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list/Grid/_grid/COMPLETE_MAIN_LIST/name/btn_on");
+				Click("PivotPopup/Popup1/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
+				Run(2);
+				Assert.Equal("complete_1", Wire.Text(account.CompleteItems.Single().mission_index));
+				Assert.Equal(0, account.Others.Single(o => o.seq == 50).value);
+				Assert.Equal(30, account.Mails.Single().itemValue);
+			}
+			finally
+			{
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+}
