@@ -1,0 +1,133 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// Missions, mail, friends, rankings and chat through the game's own managers, in the lobby that the
+// start boots into on the server stand-in: alice plays; bob has asked to be her friend.
+public class SocialLobby : IDisposable
+{
+	public const long Alice = 7101, Bob = 7102;
+	readonly Server server;
+
+	public SocialLobby()
+	{
+		string root = Host.RepositoryRoot(), dir = Path.Combine(Path.GetTempPath(), "social-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Tables.DataDir = Path.Combine(root, "Resources", "Data");
+		Tables.SourceDir = Path.Combine(root, "data");
+		server = Server.Start(Path.Combine(dir, "state.json"));
+		foreach (var (seq, name, joy) in new[] { (Alice, "alice", 1000L), (Bob, "bob", 5000L) })
+		{
+			var account = new Account { Seq = seq, Nickname = name };
+			account.Characters.Add(new USER_ITEM_CHARACTER { seq = seq, iteminfo_char_ID = 1, grade = 1 });
+			account.EquippedCharacter = seq;
+			account.Wallet.joy_value = joy;
+			Server.State.Accounts[seq] = account;
+		}
+		Server.State.Accounts[Alice].FriendRequests.Add(Bob);
+
+		Host.Configure(Path.Combine(root, "Resources"), dir, (int)Alice);
+		Host.RegisterScenes();
+		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
+		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+		Host.Boot();
+		Tick(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance()._lobbyPacketReceiveFinished);
+		Tick(() => false, 2);
+	}
+
+	/// <summary>
+	/// Runs the player loop until the condition holds (or the seconds pass).
+	/// </summary>
+	public bool Tick(Func<bool> until, double seconds = 20)
+	{
+		var clock = Stopwatch.StartNew();
+		while (!until() && clock.Elapsed.TotalSeconds < seconds)
+		{
+			Engine.Tick(1f / 30f);
+			Thread.Sleep(5);
+		}
+		return until();
+	}
+
+	public void Dispose()
+	{
+		NetworkManager.Instance.Disconnect_All();
+		server.Dispose();
+	}
+}
+
+[Collection("Engine")]
+public class SocialTests : IClassFixture<SocialLobby>
+{
+	readonly SocialLobby lobby;
+
+	public SocialTests(SocialLobby lobby) { this.lobby = lobby; }
+
+	[Fact]
+	public void AnEarnedMissionRewardGoesByMailIntoTheWallet()
+	{
+		MissionManager missions = GameGlobal.Instance()._missionManager;
+		Inventory inventory = GameGlobal.Instance().Inventory;
+		Assert.True(lobby.Tick(() => missions.GetMissionList(Define.MISSION_CATEGORY.MC_DAILY).Count == 3));
+		MissionInfo mailbox = missions.GetMissionList(Define.MISSION_CATEGORY.MC_DAILY).Find(m => m.complete.key == Define.MISSION_LOG_TYPE.MLT_SHOW_MAILBOX);
+
+		// Not earned yet: the server refuses, and no mail comes.
+		NetworkProcess.Instance().Send_CG_REWARD_USER_MISSION(mailbox.key);
+		lobby.Tick(() => false, 1);
+		Assert.Equal(0, inventory.GetMailCount());
+
+		missions.Send_CG_NOTICE_USER_MISSION(Define.MISSION_LOG_TYPE.MLT_SHOW_MAILBOX);
+		Assert.True(lobby.Tick(() => mailbox.CanReceive()));
+		NetworkProcess.Instance().Send_CG_REWARD_USER_MISSION(mailbox.key);
+		Assert.True(lobby.Tick(() => inventory.GetMailCount() == 1));
+		USER_MAIL_INFO mail = inventory.GetMailAtIndex(0);
+		Assert.Equal(mailbox.reward.reward_iteminfo_value, mail.itemValue);
+
+		long joy = GameGlobal.Instance().WalletInfo.joy_value;
+		NetworkProcess.Instance().Send_CG_RECIVE_MAIL(mail);
+		Assert.True(lobby.Tick(() => inventory.GetMailCount() == 0));
+		Assert.Equal(joy + mail.itemValue, GameGlobal.Instance().WalletInfo.joy_value);
+		Assert.True(mailbox.rval);
+	}
+
+	[Fact]
+	public void AcceptingARequestMakesBothFriends()
+	{
+		bool? loaded = null;
+		FriendManager.instance.SendGetFriendRequestList(ok => loaded = ok, false);
+		Assert.True(lobby.Tick(() => loaded != null) && loaded.Value);
+		Assert.Equal("bob", Assert.Single(FriendManager.instance._lstRequestedFriend).nickname);
+
+		bool accepted = false;
+		WebNetworkMgr.instance.SendAcceptFriend(pw => accepted = true, SocialLobby.Bob);
+		Assert.True(lobby.Tick(() => accepted));
+		Assert.Empty(FriendManager.instance._lstRequestedFriend);
+		Assert.Equal(SocialLobby.Bob, Assert.Single(FriendManager.instance._lstFriend).userkey);
+		Assert.Contains(SocialLobby.Alice, Server.State.Accounts[SocialLobby.Bob].Friends);
+	}
+
+	[Fact]
+	public void TheAssetRankingPutsTheRicherPlayerFirst()
+	{
+		bool? listed = null, mine = null;
+		FriendManager.instance.SendGetRankAssetList(ok => listed = ok);
+		FriendManager.instance.SendGetMyRankAssetInfo(ok => mine = ok);
+		Assert.True(lobby.Tick(() => listed != null && mine != null));
+		Assert.Equal(new[] { "bob", "alice" }, FriendManager.instance._RankInfoAsset.lstUserInfo.Select(u => u.nickname).ToArray());
+		Assert.Equal(2, FriendManager.instance._RankInfoAsset.curWeekMyInfo.rank);
+	}
+
+	[Fact]
+	public void AChatLineComesBackToTheSenderWithTheFilteredWordMasked()
+	{
+		UITextListEx lines = GUIManager.Instance.GetChat().GetComponentsInChildren<UITextListEx>(true).First(l => l.transform.parent.name == "outgame");
+		Assert.True(lobby.Tick(() => lines.GetAllText().Contains("s_entering_chat2")));
+
+		ChatManager.Instance.SendChat("mrcheater says hi");
+		Assert.True(lobby.Tick(() => lines.GetAllText().Contains("alice[-]: mr####### says hi")));
+	}
+}
