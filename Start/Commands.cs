@@ -121,7 +121,8 @@ public class Commands
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
 			GameObject child = go.transform.GetChild(i).gameObject;
-			GameObject found = child.name == names[n] && child.activeInHierarchy ? Find(child, names, n + 1) : null;
+			// A typed path cannot end a name with a space (one button's name does).
+			GameObject found = child.name.TrimEnd() == names[n] && child.activeInHierarchy ? Find(child, names, n + 1) : null;
 			if (found != null) return found;
 		}
 		return null;

@@ -33,6 +33,11 @@ public static class Host
 			go.transform.Find("Plane");
 			go.transform.Find("Modal");
 		});
+		// The player profile: the eight league-tournament grade icons its tournament panel takes by index.
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_USER_INFO", go =>
+		{
+			for (int i = 0; i < 8; i++) go.transform.Find("left/tournament/league_tournament/grade/grade" + i);
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });
