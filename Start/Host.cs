@@ -44,7 +44,9 @@ public static class Host
 		Engine.RegisterScene("scene_create", () => { UiRoot(); MainMessage(typeof(CreateSceneMessage)); });
 		Engine.RegisterScene("scene_lobby", () => { UiRoot(); MainMessage(typeof(LobbySceneMessageAttachHelper)); });
 		Engine.RegisterScene("scene_bridge", () => MainMessage(typeof(BridgeSceneMessage)));
-		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
+		// ClearMemory sweeps every object but a few by name (one is "Camera") and then loads the splash: it
+		// runs on the scene's camera, which the sweep keeps.
+		Engine.RegisterScene("scene_clear", () => new GameObject("Camera").AddComponent<ClearMemory>());
 		Engine.RegisterScene("scene_ingame", () =>
 		{
 			new GameObject("Main Camera").AddComponent<Camera>();

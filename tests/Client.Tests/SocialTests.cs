@@ -10,7 +10,12 @@ using Xunit;
 // start boots into on the server stand-in: alice plays; bob has asked to be her friend.
 public class SocialLobby : IDisposable
 {
-	public const long Alice = 7101, Bob = 7102;
+	public const long Bob = 7102;
+	/// <summary>
+	/// Alice's account: the guest key, or the one the platform stand-in still has signed in when an
+	/// earlier test ran the game in this process (a restart keeps the signed-in user).
+	/// </summary>
+	public readonly long Alice = DradevoUser.Instance.LocalUser?.userKey ?? 7101;
 	readonly Server server;
 
 	public SocialLobby()
@@ -34,8 +39,13 @@ public class SocialLobby : IDisposable
 		Host.RegisterScenes();
 		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
-		Host.Boot();
-		Tick(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance()._lobbyPacketReceiveFinished);
+		// A game already run in this process restarts the game's own way (as a language change does).
+		if (GameGlobal.Instance().currentSceneMsg == null)
+			Host.Boot();
+		else
+			UnityEngine.SceneManagement.SceneManager.LoadScene("scene_clear");
+		Tick(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance()._lobbyPacketReceiveFinished
+			&& GameGlobal.Instance()._account_Seq == Alice, 40);
 		Tick(() => false, 2);
 	}
 
@@ -107,7 +117,7 @@ public class SocialTests : IClassFixture<SocialLobby>
 		Assert.True(lobby.Tick(() => accepted));
 		Assert.Empty(FriendManager.instance._lstRequestedFriend);
 		Assert.Equal(SocialLobby.Bob, Assert.Single(FriendManager.instance._lstFriend).userkey);
-		Assert.Contains(SocialLobby.Alice, Server.State.Accounts[SocialLobby.Bob].Friends);
+		Assert.Contains(lobby.Alice, Server.State.Accounts[SocialLobby.Bob].Friends);
 	}
 
 	[Fact]
