@@ -41,7 +41,7 @@ public static class Shop
 	/// <summary>
 	/// The wallet field that holds a currency item type, or null for an item that is not money.
 	/// </summary>
-	static string Purse(long itemType)
+	internal static string Purse(long itemType)
 	{
 		switch ((Define.ITEM_TYPE)itemType)
 		{

@@ -196,8 +196,7 @@ public static class Social
 			return;
 		}
 		account.Mails.Remove(mail);
-		var type = (Define.ITEM_TYPE)mail.itemType;
-		string wallet = WalletField(type);
+		string wallet = Shop.Purse(mail.itemType);
 		if (wallet != null)
 		{
 			var field = typeof(WALLET_INFO).GetField(wallet);
@@ -213,23 +212,6 @@ public static class Social
 			session.Send(new P_GC_RECEIVE_MAIL_OTHER { mailSeq = mail.seq, userItemInfo = item });
 		}
 		Server.State.Save();
-	}
-
-	static string WalletField(Define.ITEM_TYPE type)
-	{
-		switch (type)
-		{
-			case Define.ITEM_TYPE.ITEM_TYPE_CASH: return "cash_value";
-			case Define.ITEM_TYPE.ITEM_TYPE_CASH_P: return "cash_p_value";
-			case Define.ITEM_TYPE.ITEM_TYPE_GOLD: return "gold_value";
-			case Define.ITEM_TYPE.ITEM_TYPE_JOY: return "joy_value";
-			case Define.ITEM_TYPE.ITEM_TYPE_DUST: return "dust_value";
-			case Define.ITEM_TYPE.ITEM_TYPE_SOCIAL: return "social_value";
-			case Define.ITEM_TYPE.ITEM_TYPE_MILEAGE_POINT: return "mileage_value";
-			case Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER: return "mystic_powder_value";
-			case Define.ITEM_TYPE.ITEM_TYPE_TOPAZ: return "topaz_vlaue";
-		}
-		return null;
 	}
 
 	#endregion
