@@ -131,7 +131,8 @@ public class Commands
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
 			GameObject child = go.transform.GetChild(i).gameObject;
-			if (child.name != name || !child.activeInHierarchy || (indexed && --nth > 0)) continue;
+			// A typed path cannot end a name with a space (one button's name does).
+			if (child.name.TrimEnd() != name || !child.activeInHierarchy || (indexed && --nth > 0)) continue;
 			GameObject found = Find(child, names, n + 1);
 			if (found != null || indexed) return found;
 		}

@@ -42,6 +42,11 @@ public static class Host
 		// The enchant screens' timings, which their prefabs carry (a blank one would never fill its gauge).
 		Engine.RegisterPrefab("Prefab/CHARACTER_UI_ROOT", go => Timings(go));
 		Engine.RegisterPrefab("Prefab/GUI/Goods/GOODS_UI_ENCHANT", go => Timings(go.transform.Find("enchant").gameObject));
+		// The player profile: the eight league-tournament grade icons its tournament panel takes by index.
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_USER_INFO", go =>
+		{
+			for (int i = 0; i < 8; i++) go.transform.Find("left/tournament/league_tournament/grade/grade" + i);
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });
@@ -49,7 +54,9 @@ public static class Host
 		Engine.RegisterScene("scene_lobby", () => { UiRoot(); MainMessage(typeof(LobbySceneMessageAttachHelper)); });
 		// Not named MainMessage: CoIngameLoading looks for the in-game scene's MainMessage while this scene is still up.
 		Engine.RegisterScene("scene_bridge", () => new GameObject("Bridge").AddComponent<BridgeSceneMessage>());
-		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
+		// ClearMemory sweeps every object but a few by name (one is "Camera") and then loads the splash: it
+		// runs on the scene's camera, which the sweep keeps.
+		Engine.RegisterScene("scene_clear", () => new GameObject("Camera").AddComponent<ClearMemory>());
 		Engine.RegisterScene("scene_ingame", () =>
 		{
 			UiRoot();
