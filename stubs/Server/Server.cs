@@ -27,6 +27,7 @@ public class Server : IDisposable
 		TimeBoxes.Register();
 		Craft.Register();
 		Match.Register();
+		Story.Register();
 		Social.Register();
 		Chat.Register();
 		Web.Start();
