@@ -196,6 +196,11 @@ public static class Social
 			return;
 		}
 		account.Mails.Remove(mail);
+		if (TimeBoxes.Receive(session, account, mail))
+		{
+			Server.State.Save();
+			return;
+		}
 		string wallet = Shop.Purse(mail.itemType);
 		if (wallet != null)
 		{
