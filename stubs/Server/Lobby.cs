@@ -1,7 +1,7 @@
 // Plain stand-in for the game's servers: what the client asks for on its way to the lobby. The paged
 // inventory lists answer what the account owns, 20 to a page after the last seq the client holds, with
 // maxCount the whole count; skill-mix fever closes the chain. The web requests that login fires answer
-// result 0 with nothing held: the account keeps no missions, images, hot times, packages or bonuses.
+// result 0 with nothing held: no guild-skin missions (the missions are Social's), images, hot times, packages or bonuses.
 using System;
 using System.Collections.Generic;
 using System.Linq;
