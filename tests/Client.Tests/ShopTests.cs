@@ -73,9 +73,13 @@ public class ShopTests
 		Host.RegisterScenes();
 		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
-		Host.Boot();
+		// A game already run in this process restarts the game's own way (as a language change does).
+		if (GameGlobal.Instance().currentSceneMsg == null)
+			Host.Boot();
+		else
+			UnityEngine.SceneManagement.SceneManager.LoadScene("scene_clear");
 		var clock = Stopwatch.StartNew();
-		while (!(GameGlobal.Instance().currentSceneMsg is LobbySceneMessage) && clock.Elapsed.TotalSeconds < 30)
+		while (!(GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance()._account_Seq == account.Seq) && clock.Elapsed.TotalSeconds < 30)
 			Run(0.1f);
 		Run(2);
 		if (Find("PivotAlwaysOnTop/Anchor/btn_close") != null)
@@ -98,12 +102,14 @@ public class ShopTests
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "shop-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
-		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7102);
+		// The platform stand-in keeps a user signed in by an earlier test in this process.
+		long seq = DradevoUser.Instance.LocalUser?.userKey ?? 7102;
+		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, (int)seq);
 		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
 		Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
 		using (Server.Start(Path.Combine(dir, "state.json")))
 		{
-			Account account = Guest(7102);
+			Account account = Guest(seq);
 			account.Others.Add(new USER_ITEM_OTHER { seq = 50, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CRAFT, iteminfo_ID = 1, value = 3, limittime = -1 });
 			Boot(dir, account);
 			try
