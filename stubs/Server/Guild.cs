@@ -110,6 +110,7 @@ public static class Guild
 		Web.On("GuildEmblem", r => Reply(new JObject { ["info"] = new JObject { ["emblem_charge"] = 0 } }));
 		Web.On("GuildUserDonate", r => Reply(new JObject { ["info"] = new JObject { ["donate_time"] = 0, ["shop"] = 0 } }));
 		Web.On("GuildMercenaryInfoList", r => Mercenaries("info", m => m.Guild == Number(r, "guildSeq") && m.Guild != 0));
+		Game.On<P_CG_UPDATE_MERCENARY_USER_INFO>((s, p) => Tell(s.AccountSeq));
 		Web.On("MercenaryMarket", r => Mercenaries("MercenaryMarket", m => m.Guild == 0));
 		Web.On("AddToMercenaryMarket", AddMercenary);
 		Web.On("RemoveFromMercenaryMarket", r => Mercenary(r, "userKey", m => m.Guild == 0 && Server.State.Mercenaries.Remove(m)));
