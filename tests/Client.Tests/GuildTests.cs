@@ -61,8 +61,11 @@ public class GuildTests
 			Host.RegisterScenes();
 			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+			// A guest signed in by an earlier boot in this process signs out first.
+			Welmeza.DradevoSessionManager.Logout((state, error) => { });
+			var before = GameGlobal.Instance().currentSceneMsg;
 			Host.Boot();
-			Run(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage);
+			Run(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance().currentSceneMsg != before);
 
 			Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_guild");
 			Run(() => GameGlobal.Instance().currentSceneMsg is GuildCreateSceneMessage);

@@ -17,6 +17,7 @@ public class StartTests
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
 		using (Server.Start(Path.Combine(dir, "state.json")))
 		{
 			var account = new Account { Seq = 7001, Nickname = "Tester" };
