@@ -33,18 +33,29 @@ public static class Host
 			go.transform.Find("Plane");
 			go.transform.Find("Modal");
 		});
+		// The player profile: the eight league-tournament grade icons its tournament panel takes by index.
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_USER_INFO", go =>
+		{
+			for (int i = 0; i < 8; i++) go.transform.Find("left/tournament/league_tournament/grade/grade" + i);
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });
 		Engine.RegisterScene("scene_create", () => { UiRoot(); MainMessage(typeof(CreateSceneMessage)); });
 		Engine.RegisterScene("scene_lobby", () => { UiRoot(); MainMessage(typeof(LobbySceneMessageAttachHelper)); });
-		Engine.RegisterScene("scene_bridge", () => MainMessage(typeof(BridgeSceneMessage)));
-		Engine.RegisterScene("scene_clear", () => new GameObject("ClearMemory").AddComponent<ClearMemory>());
+		// Not named MainMessage: CoIngameLoading looks for the in-game scene's MainMessage while this scene is still up.
+		Engine.RegisterScene("scene_bridge", () => new GameObject("Bridge").AddComponent<BridgeSceneMessage>());
+		// ClearMemory sweeps every object but a few by name (one is "Camera") and then loads the splash: it
+		// runs on the scene's camera, which the sweep keeps.
+		Engine.RegisterScene("scene_clear", () => new GameObject("Camera").AddComponent<ClearMemory>());
 		Engine.RegisterScene("scene_ingame", () =>
 		{
+			UiRoot();
 			new GameObject("Main Camera").AddComponent<Camera>();
 			new GameObject("DiceRoot");
 			new GameObject("dummy_server").AddComponent<dummy_server>();
+			Board.Register();
+			Ingame.Register();
 			Art("MainMessage", typeof(ingame_main));
 		});
 	}
