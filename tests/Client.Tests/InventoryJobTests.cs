@@ -15,14 +15,14 @@ public class InventoryJobTests
 
 	static Account Boot(string dir, Action<Account> own)
 	{
-		var account = new Account { Seq = 7002, Nickname = "Keeper", Tutorial = Enumerable.Repeat(1, 31).ToArray() };
+		var account = new Account { Seq = 7001, Nickname = "Keeper", Tutorial = Enumerable.Repeat(1, 31).ToArray() };
 		account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
 		account.EquippedCharacter = 1;
 		account.Wallet.gold_value = 5000;
 		own(account);
 		Server.State.Accounts[account.Seq] = account;
 		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
-		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7002);
+		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7001);
 		Host.RegisterScenes();
 		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
@@ -57,7 +57,7 @@ public class InventoryJobTests
 	}
 
 	[Fact]
-	public void ADiceIsMadeFromItsDustAndTheDustAndGoldItCostsAreTaken()
+	public void ADiceIsMadeFromItsDustAndEquippedGoodsAreNotSold()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
@@ -68,43 +68,29 @@ public class InventoryJobTests
 				a.Dice.Add(new USER_ITEM_DICE { seq = 2, iteminfo_dice_ID = 1, grade = 1 });
 				a.EquippedDice = 2;
 				a.Others.Add(new USER_ITEM_OTHER { seq = 3, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST, iteminfo_ID = 2, value = 12 });
+				a.Goods.Add(new USER_ITEM_GOODS { seq = 4, iteminfo_ID = 1, grade = 1 });
+				a.Goods.Add(new USER_ITEM_GOODS { seq = 5, iteminfo_ID = 2, grade = 1 });
+				a.EquippedGoods = new long[] { 4, 0, 0, 0 };
 			});
 			Open("btn_dice");
 			Click("PivotUIRoot/DICE_UI_ROOT/Anchor/DiceItemPanel/Grid/_grid/DICE_ITEM_2/btn_dice_on");
 			Click("PivotPopup/Popup1/DICE_DUST_COMPOSE/RightInfo/DiceDust/btnCompose", 3);
-			NetworkManager.Instance.Disconnect_All();
 
 			// Dice_Enchant_Dice_Dust and Dice_Enchant_Gold: grade 0 of dice 2 costs 5 dust and 100 gold.
 			Assert.Equal("4,900", Label("PivotUIRoot/COMMON_HUD/AnchorTopRight/Panel/gold/cell/label"));
 			Assert.Equal("[FED841]7[-]/10", Label("PivotUIRoot/DICE_UI_ROOT/Anchor/DiceItemPanel/Grid/_grid/DICE_ITEM_2/DiceDustCount/lblDustCount"));
 			Assert.Contains(account.Dice, d => d.iteminfo_dice_ID == 2 && d.enchant_value == 0);
-		}
-	}
 
-	[Fact]
-	public void EquippedGoodsAreNotSoldAndTheWalletStays()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		using (Server.Start(Path.Combine(dir, "state.json")))
-		{
-			Account account = Boot(dir, a =>
-			{
-				a.Goods.Add(new USER_ITEM_GOODS { seq = 4, iteminfo_ID = 1, grade = 1 });
-				a.Goods.Add(new USER_ITEM_GOODS { seq = 5, iteminfo_ID = 2, grade = 1 });
-				a.EquippedGoods = new long[] { 4, 0, 0, 0 };
-			});
-			Open("btn_goods");
+			// Selling the equipped goods is refused; the other sells for its GoodsLevel_1 price, 50.
 			NetworkProcess.Instance().Send_CG_RESELL_GOODS(new long[] { 4, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
 			Run(() => false, 2);
 			NetworkProcess.Instance().Send_CG_RESELL_GOODS(new long[] { 5, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
 			Run(() => false, 2);
 			NetworkManager.Instance.Disconnect_All();
 
-			// The level-1 row of GoodsLevel_1 sells for 50 gold; the equipped one stays.
-			Assert.Equal("5,050", Label("PivotUIRoot/COMMON_HUD/AnchorTopRight/Panel/gold/cell/label"));
+			Assert.Equal(4950, GameGlobal.Instance().WalletInfo.gold_value);
 			Assert.Equal(new long[] { 4 }, account.Goods.Select(g => g.seq).ToArray());
-			Assert.Single(GameGlobal.Instance().Inventory._lstGoods);
+			Assert.Equal(new long[] { 4 }, GameGlobal.Instance().Inventory._lstGoods.Select(g => g._seq).ToArray());
 		}
 	}
 }

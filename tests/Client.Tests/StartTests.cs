@@ -19,7 +19,7 @@ public class StartTests
 		Directory.CreateDirectory(dir);
 		using (Server.Start(Path.Combine(dir, "state.json")))
 		{
-			var account = new Account { Seq = 7001, Nickname = "Tester" };
+			var account = new Account { Seq = 7001, Nickname = "Tester", Tutorial = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(1, 31)) };
 			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
 			account.EquippedCharacter = 1;
 			account.Wallet.gold_value = 2500;
