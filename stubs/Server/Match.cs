@@ -40,6 +40,8 @@ public static class Match
 		public int Cycle, Turn, Pending;
 		public long Tax;
 		public bool OneMore, Ended;
+		// A story match: told of each player's end (won or not) before the match's end goes out.
+		public Action<GameSession, bool> StoryEnd;
 		public Seat Current => Seats[Turn];
 	}
 
@@ -157,7 +159,9 @@ public static class Match
 		return equip;
 	}
 
-	static void Start(GameSession session, int playType, int mapId, USER_EQUIP_INFO equip, int npcIndex)
+	// A story match names its opponent, sends its own start made from the match's, and hears the end.
+	internal static void Start(GameSession session, int playType, int mapId, USER_EQUIP_INFO equip, int npcIndex,
+		(USER_INFO info, USER_EQUIP_INFO equip) opponent = default, Func<P_GC_GAME_START, PACKET_BASE> storyStart = null, Action<GameSession, bool> storyEnd = null)
 	{
 		CHANNEL_GRADE_INFO grade = DataManager.instance.GetChannelGradeInfo(playType);
 		MAP_LOGIC_INFO logic = DataManager.instance.GetMapLogicInfo(mapId);
@@ -179,7 +183,8 @@ public static class Match
 			foreach (GameSession guest in party.Guests.Values)
 				room.Seats.Add(NewSeat(room, guest.Account.Seq, guest, Login.Info(guest.Account), Login.Equip(guest.Account), guest.Account.Wallet.joy_value));
 		if (room.Seats.Count == 1)
-			room.Seats.Add(Opponent(room, account, npcIndex));
+			room.Seats.Add(opponent.info != null ? NewSeat(room, opponent.info.accountSeq, null, opponent.info, opponent.equip, grade.startJoy) : Opponent(room, account, npcIndex));
+		room.StoryEnd = storyEnd;
 		room.Info.nowUserCount = room.Info.maxUserCount = room.Seats.Count;
 		room.Info.roomGameStart = grade.startJoy;
 		room.Info.roomGameMoney = grade.startJoy;
@@ -198,7 +203,7 @@ public static class Match
 			lock (Rooms)
 				Rooms[seat.Session] = room;
 			seat.Session.Send(new P_GC_AUTO_MATCH { userId = seat.Id, roomInfo = room.Info });
-			seat.Session.Send(start);
+			seat.Session.Send(storyStart?.Invoke(start) ?? start);
 		}
 		Server.Log("match " + room.Id + ": " + account.Seq + " against " + room.Seats[1].Id + ", play type " + playType + ", map " + mapId);
 	}
@@ -626,6 +631,7 @@ public static class Match
 			record.lastGainEXP = result._exp;
 			record.lastRoomStartTime = room.Info.roomStartTime;
 			Server.Log("match " + room.Id + ": " + account.Seq + (win ? " wins" : " loses") + ", joy " + change + ", exp " + result._exp);
+			room.StoryEnd?.Invoke(seat.Session, win);
 			if (seat == leaver)
 				seat.Session.Send(new P_GC_EXIT_PLAY { playerID = seat.Id, userId = seat.Id, playResult = result });
 		}

@@ -10,7 +10,7 @@ using System.Linq;
 
 public static class Story
 {
-	const int StoryPlayers = 4;
+	const int Seats = 4;
 	/// <summary>
 	/// The Storymode row of the story match each session started.
 	/// </summary>
@@ -61,56 +61,39 @@ public static class Story
 		if (account == null)
 			return;
 		STORYMODE_INFO row = Stories().FirstOrDefault(r => r.id == packet.storyID);
-		var start = new P_GC_STORYMODE_GAME_START { result = (int)P_GC_STORYMODE_GAME_START.Result.RC_ERROR };
 		// A phase opens once the one before it in its main phase is cleared.
 		if (row == null || Cleared(account, row.mainPhase) + 1 < row.subPhase)
 		{
-			session.Send(start);
+			session.Send(new P_GC_STORYMODE_GAME_START { result = (int)P_GC_STORYMODE_GAME_START.Result.RC_ERROR });
 			return;
 		}
-		Dictionary<int, STORYMODE_EQUIP_INFO> equips = Equips();
-		start.result = (int)P_GC_STORYMODE_GAME_START.Result.RC_SUCCESS;
-		start.startMoney = start.gameMoney = row.startJoy;
-		start.multiplyValue = 1;
-		start.userInfo[0] = Login.Info(account);
-		start.equipInfo[0] = Login.Equip(account);
-		for (int slot = 0; slot < StoryPlayers; slot++)
-		{
-			start.gameRecordInfo[slot] = new USER_GAME_RECORD();
-			// A slot past the row's player count stays empty (slot index -1).
-			bool seated = slot < row.playerCount;
-			start.playInfo[slot] = seated ? new USER_PLAY_INFO { _slotIndex = slot, _orderNum = slot, _joyMoney = row.startJoy, _playMoney = row.startJoy } : new USER_PLAY_INFO();
-			if (slot == 0)
-				continue;
-			// An empty seat has no account (a new USER_INFO says -1).
-			start.userInfo[slot] = new USER_INFO { accountSeq = 0 };
-			start.equipInfo[slot] = new USER_EQUIP_INFO();
-			if (!seated || !equips.TryGetValue(row.equipID[slot], out STORYMODE_EQUIP_INFO ai))
-				continue;
-			// An AI player's seq is its equip row, as the client maps it back through mapStoryModeAiUserSeq.
-			start.userInfo[slot].accountSeq = -ai.id;
-			start.userInfo[slot].nickName = Wire.Text("AI " + ai.id, 61);
-			start.equipInfo[slot].character.iteminfo_char_ID = ai.characterID;
-			start.equipInfo[slot].character.grade = ai.characterGrade;
-			start.equipInfo[slot].dice.iteminfo_dice_ID = ai.diceID;
-			start.equipInfo[slot].dice.grade = ai.diceGrade;
-			start.mapStoryModeAiUserSeq[-ai.id] = ai.id;
-		}
+		// The row's AI player (its second equip id) is the match's opponent, under its equip row as seq.
+		Equips().TryGetValue(row.equipID[1], out STORYMODE_EQUIP_INFO ai);
+		ai = ai ?? new STORYMODE_EQUIP_INFO();
+		var info = new USER_INFO { accountSeq = -ai.id, nickName = Wire.Text("AI " + ai.id, 61), exp = account.Exp };
+		var equip = new USER_EQUIP_INFO();
+		equip.character.iteminfo_char_ID = ai.characterID;
+		equip.character.grade = ai.characterGrade;
+		equip.dice.iteminfo_dice_ID = ai.diceID;
+		equip.dice.grade = ai.diceGrade;
+		for (int i = 0; i < ai.skillID.Length; i++)
+			equip.skillList.skillList[i] = new USER_ITEM_SKILL { iteminfo_skill_ID = ai.skillID[i] };
 		StoryMatches[session] = row.id;
-		// The room first (its seats become the client's players), then the start.
-		session.Send(new P_GC_AUTO_MATCH
+		Match.Start(session, (int)Define.PLAY_TYPE.PLAY_TYPE_AI_2 + row.playerCount - 2, row.mapID, Login.Equip(account), 0, (info, equip), game =>
 		{
-			userId = account.Seq,
-			roomInfo = new ROOM_INFO { mapID = row.mapID, nowUserCount = row.playerCount, maxUserCount = row.playerCount, playType = (int)Define.PLAY_TYPE.PLAY_TYPE_AI_2 + row.playerCount - 2,
-				gameServerID = 1, roomID = Server.State.NewSeq(), roomStartTime = Server.Now(), roomGameStart = row.startJoy, roomGameMoney = row.startJoy },
-		});
-		session.Send(start);
+			var story = new P_GC_STORYMODE_GAME_START { result = game.result, startMoney = game.startMoney, gameMoney = game.gameMoney, multiplyValue = game.multiplyValue,
+				userInfo = game.userInfo, equipInfo = game.equipInfo, playInfo = game.playInfo, gameRecordInfo = game.gameRecordInfo };
+			// An empty seat has no account (a new USER_INFO says -1; the client maps each seated account).
+			story.userInfo = game.userInfo.Select((u, slot) => game.playInfo[slot]._slotIndex < 0 ? new USER_INFO { accountSeq = 0 } : u).ToArray();
+			story.mapStoryModeAiUserSeq[info.accountSeq] = ai.id;
+			return story;
+		}, EndMatch);
 	}
 
 	static byte[] AiIds(P_GC_STORYMODE_GAME_START packet)
 	{
-		var ids = new byte[4 * StoryPlayers];
-		for (int slot = 0; slot < StoryPlayers; slot++)
+		var ids = new byte[4 * Seats];
+		for (int slot = 0; slot < Seats; slot++)
 		{
 			long seq = packet.userInfo[slot]?.accountSeq ?? 0;
 			BitConverter.GetBytes(packet.mapStoryModeAiUserSeq.GetValueOrDefault(seq)).CopyTo(ids, 4 * slot);

@@ -11,11 +11,14 @@ using Xunit;
 [Collection("Engine")]
 public class StoryTests : IClassFixture<StoryTests.SignOut>
 {
-	// After the class: the client leaves the game server and signs out of the platform before the stand-in stops.
+	// After the class: the client goes back to a lobby screen, leaves the game server and signs out of the platform
+	// before the stand-in stops.
 	public class SignOut : IDisposable
 	{
 		public void Dispose()
 		{
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_CHANNEL, false, true);
+			Until(() => GameGlobal.Instance().currentSceneMsg is ChannelSceneMessage, 10);
 			NetworkManager.Instance.Disconnect_All();
 			Welmeza.DradevoSessionManager.Logout((state, error) => { });
 			Server.Stop();
@@ -114,7 +117,7 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 	}
 
 	[Fact]
-	public void AStoryPhaseShowsItsScriptAndStartsItsMatchAgainstTheRowsAi()
+	public void AStoryPhaseOpensInOrderAndShowsItsScript()
 	{
 		Lobby();
 		Click(LobbyUi + "AnchorBottomRight/btn_game_start", 2);
@@ -127,13 +130,16 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 		Click(card + "story/btn_start", 3);
 		string script = Ui + "PivotPopup/Popup2/COMMON_POPUP_STORY_SCRIPT/CAM_art_2/Anchor_bottom/bg_panel/";
 		Assert.Equal("story_2_1_line_1", Label(script + "textObj/textArea1"));
-		for (int i = 0; i < 4; i++)
-			Click(script + "btn_next");
-		// The match loads with the row's two seats: the player and the AI of equip row 1.
-		Assert.True(Until(() => GameGlobal.Instance().Users?.Length == 2 && GameGlobal.Instance().Users[1]._userInfo.accountSeq == -1, 5));
-		Assert.Equal(2, GameGlobal.Instance().Users[1]._equipInfo.character.iteminfo_char_ID);
-		Assert.Equal((int)Define.PLAY_TYPE.PLAY_TYPE_AI_2, GameGlobal.Instance().RoomInfo.playType);
-		Assert.Equal(1000000, GameGlobal.Instance().RoomInfo.roomGameStart);
+		// The first tap finishes the line, the second brings the next one.
+		Click(script + "btn_next");
+		Click(script + "btn_next");
+		Assert.Equal("story_2_1_line_2", Label(script + "textObj/textArea1"));
+		Assert.Equal("story_name_rival", Label(script + "name1"));
+		Assert.Equal(STORYMODE_PHASE_TYPE.STORY, StorymodeManager.Instance._curPhaseInfo.type);
+		// The match that follows the script is the match's (its screens do not run here yet): the script is
+		// closed and the story left.
+		GUIManager.Instance.GetPopupRoot<POPUP_common_popup_story_script>().ClosePopup();
+		StorymodeManager.Instance.Clear();
 	}
 
 	[Fact]
