@@ -52,7 +52,10 @@ public static class Login
 		if (session.Account == null || session.Account.Nickname.Length == 0)
 			session.Send(new P_GC_LOGIN { result = (int)P_GC_LOGIN.Result.RC_CREATE_USER });
 		else
+		{
 			session.Send(UserInfo(session.Account, false));
+			Game.RaiseLoggedIn(session);
+		}
 	}
 
 	static void OnCreateUser(GameSession session, P_CG_CREATE_USER packet)
@@ -170,6 +173,7 @@ public static class Login
 			equipInfo = Equip(account),
 		};
 		packet.skillDeckInfo.seq_list[0] = account.EquippedSkills;
+		packet.privilegeInfo.tutorial = account.Tutorial;
 		packet.inventoryCount.max_character = InventorySize;
 		packet.inventoryCount.max_skillcard = InventorySize;
 		packet.inventoryCount.max_goods = InventorySize;

@@ -23,6 +23,7 @@ public class Server : IDisposable
 		Platform.Register();
 		Login.Register();
 		Lobby.Register();
+		Tournament.Register();
 		Web.Start();
 		Game.Start();
 		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", state " + stateFile);

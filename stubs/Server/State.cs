@@ -35,6 +35,15 @@ public class Account
 	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
 	public List<USER_MAKE_ITEM_INFO> MakeItems = new List<USER_MAKE_ITEM_INFO>();
 	public List<USER_MISSION_COMPLETE_ITEM_INFO> CompleteItems = new List<USER_MISSION_COMPLETE_ITEM_INFO>();
+	/// <summary>
+	/// Each tutorial's state by its index (1 done or skipped), as USER_PRIVILEGE_INFO carries it.
+	/// </summary>
+	public int[] Tutorial = new int[31];
+	/// <summary>
+	/// The tournament applied to, when, and the last one whose rewards were mailed.
+	/// </summary>
+	public int TournamentId, TournamentRewarded;
+	public long TournamentApplied;
 }
 
 public class ServerState

@@ -1,5 +1,6 @@
 // Plain stand-in for the game's servers: the few rows of the packed data tables (Resources/Data,
 // headerless fixed-width, as the client's DataManager reads them) that the servers' answers take.
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -29,6 +30,21 @@ public static class Tables
 			row.changeNicknameCount = reader.ReadInt32();
 			rows.Add(row);
 		}
+		return rows;
+	}
+
+	/// <summary>
+	/// Every row of a packed table, each read by read; none when the table is not there.
+	/// </summary>
+	public static List<T> Rows<T>(string table, Func<BinaryReader, T> read)
+	{
+		var rows = new List<T>();
+		string path = Path.Combine(DataDir, table + ".bytes");
+		if (!File.Exists(path))
+			return rows;
+		using var reader = new BinaryReader(File.OpenRead(path));
+		while (reader.BaseStream.Position < reader.BaseStream.Length)
+			rows.Add(read(reader));
 		return rows;
 	}
 }

@@ -39,6 +39,14 @@ public static class Wire
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+		// The tournament's and the league's own orders.
+		[typeof(P_GC_TOURNAMENT_INFO)] = new[] { "tournamentID", "maxPlayerCount", "maxStageCount", "state", "stage", "mapID", "sName", "sDescription", "sRule",
+			"timestampForRegistrationBegin", "timestampForRegistrationEnd", "timestampForDoingMatchBegin", "timestampForDoingMatchEnd",
+			"timestampForShowResultBegin", "timestampForShowResultEnd", "timestampForStageBegin", "timeForWaiting", "timestampForStageEnd", "rewards", "mcc" },
+		[typeof(P_GC_TOURNAMENT_MATCHTABLE_IN_GROUP)] = new[] { "group", "players", "playernumInGroup", "beginStage" },
+		[typeof(P_GC_TOURNAMENT_WINNER)] = new[] { "accountSeq", "nickName", "mcc", "guildSeq", "guildName", "equiped_char_ID" },
+		[typeof(P_GC_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP)] = new[] { "rankLadderGroup", "rankLadderGroupIndex", "group", "players", "playernumInGroup", "beginStage" },
+		[typeof(P_GC_LEAGUE_TOURNAMENT_RANK_LADDER_INFO)] = new[] { "rankLadderGroup" },
 	};
 
 	static readonly Dictionary<Type, object> Fresh = new Dictionary<Type, object>();
