@@ -102,25 +102,27 @@ public class Commands
 		return roots;
 	}
 
-	// The active object at a path of names from a root, without growing a placeholder's children.
+	// The active object at a path of names from a root, without growing a placeholder's children; where
+	// two active siblings share a name (a placeholder template beside its instance), each is tried.
 	static GameObject Find(string path)
 	{
 		string[] names = path.Trim('/').Split('/');
 		foreach (GameObject root in Roots())
 		{
-			if (root.name != names[0]) continue;
-			GameObject go = root;
-			for (int n = 1; n < names.Length && go != null; n++)
-			{
-				GameObject next = null;
-				for (int i = 0; i < go.transform.childCount && next == null; i++)
-				{
-					GameObject child = go.transform.GetChild(i).gameObject;
-					if (child.name == names[n] && child.activeInHierarchy) next = child;
-				}
-				go = next;
-			}
+			GameObject go = root.name == names[0] ? Find(root, names, 1) : null;
 			if (go != null) return go;
+		}
+		return null;
+	}
+
+	static GameObject Find(GameObject go, string[] names, int n)
+	{
+		if (n == names.Length) return go;
+		for (int i = 0; i < go.transform.childCount; i++)
+		{
+			GameObject child = go.transform.GetChild(i).gameObject;
+			GameObject found = child.name == names[n] && child.activeInHierarchy ? Find(child, names, n + 1) : null;
+			if (found != null) return found;
 		}
 		return null;
 	}
