@@ -24,7 +24,8 @@ public class Commands
 		{
 			case "click":
 				{
-					GameObject go = Find(rest);
+					// Of the active objects at the path (a placeholder template and its instance share a name), the one that takes a click.
+					GameObject go = Find(rest, Clickable) ?? Find(rest);
 					if (go == null) m_Output.WriteLine("  no active object at " + rest);
 					else UICamera.Click(go);
 					return 0;
@@ -104,24 +105,24 @@ public class Commands
 
 	// The active object at a path of names from a root, without growing a placeholder's children; where
 	// two active siblings share a name (a placeholder template beside its instance), each is tried.
-	static GameObject Find(string path)
+	static GameObject Find(string path, Func<GameObject, bool> fits = null)
 	{
 		string[] names = path.Trim('/').Split('/');
 		foreach (GameObject root in Roots())
 		{
-			GameObject go = root.name == names[0] ? Find(root, names, 1) : null;
+			GameObject go = root.name == names[0] ? Find(root, names, 1, fits) : null;
 			if (go != null) return go;
 		}
 		return null;
 	}
 
-	static GameObject Find(GameObject go, string[] names, int n)
+	static GameObject Find(GameObject go, string[] names, int n, Func<GameObject, bool> fits)
 	{
-		if (n == names.Length) return go;
+		if (n == names.Length) return fits == null || fits(go) ? go : null;
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
 			GameObject child = go.transform.GetChild(i).gameObject;
-			GameObject found = child.name == names[n] && child.activeInHierarchy ? Find(child, names, n + 1) : null;
+			GameObject found = child.name == names[n] && child.activeInHierarchy ? Find(child, names, n + 1, fits) : null;
 			if (found != null) return found;
 		}
 		return null;

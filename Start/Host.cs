@@ -13,6 +13,7 @@ public static class Host
 	public static void Configure(string resources, string persistent, int key)
 	{
 		BuildSetting.WebConnectType = WebDefineURL.ConnectType.LOCAL;
+		BuildSetting._isShowLog = Environment.GetEnvironmentVariable("SHOWLOG") == "1"; if (Environment.GetEnvironmentVariable("ANDROID") == "1") Application.platform = RuntimePlatform.Android; // DEBUG-ONLY
 		BuildSetting._useResources = true;
 		// The version server is a RELEASE one only (WebDefineURL.VersionServerURL): without _isVersion
 		// UpdateLogic skips it and the LOCAL addresses are used.
