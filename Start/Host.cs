@@ -13,7 +13,6 @@ public static class Host
 	public static void Configure(string resources, string persistent, int key)
 	{
 		BuildSetting.WebConnectType = WebDefineURL.ConnectType.LOCAL;
-		BuildSetting._isShowLog = Environment.GetEnvironmentVariable("SHOWLOG") == "1"; if (Environment.GetEnvironmentVariable("ANDROID") == "1") Application.platform = RuntimePlatform.Android; // DEBUG-ONLY
 		BuildSetting._useResources = true;
 		// The version server is a RELEASE one only (WebDefineURL.VersionServerURL): without _isVersion
 		// UpdateLogic skips it and the LOCAL addresses are used.
@@ -33,6 +32,12 @@ public static class Host
 			go.AddComponent<MovieTextureEx>();
 			go.transform.Find("Plane");
 			go.transform.Find("Modal");
+		});
+		// The interleague map's pins: one a nation of the flag table, each naming its mcc.
+		Engine.RegisterPrefab("prefab/GUI/Interleague/INTERLEAGUE_POPUP_SELECT_MAP", go =>
+		{
+			foreach (string mcc in new[] { "450", "440" })
+				go.transform.Find("Anchor/Panel_pins/pin_" + mcc).gameObject.AddComponent<KeyValueData>().Set("mcc", mcc);
 		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });

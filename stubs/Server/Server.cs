@@ -24,6 +24,7 @@ public class Server : IDisposable
 		Login.Register();
 		Lobby.Register();
 		Tournament.Register();
+		Middleware.Register();
 		Web.Start();
 		Game.Start();
 		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", state " + stateFile);

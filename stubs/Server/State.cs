@@ -44,6 +44,10 @@ public class Account
 	/// </summary>
 	public int TournamentId, TournamentRewarded;
 	public long TournamentApplied;
+	/// <summary>
+	/// The interleague season joined, the nation and its record; null before joining.
+	/// </summary>
+	public USER_INTER_LEAGUE_DATA Interleague;
 }
 
 public class ServerState
