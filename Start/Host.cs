@@ -33,9 +33,11 @@ public static class Host
 			go.transform.Find("Plane");
 			go.transform.Find("Modal");
 		});
-		// The interleague map's pins: one a nation of the flag table, each naming its mcc.
+		// The interleague map's pins: one a nation of the flag table, each naming its mcc; the map's own
+		// data names the line said when a nation is chosen.
 		Engine.RegisterPrefab("prefab/GUI/Interleague/INTERLEAGUE_POPUP_SELECT_MAP", go =>
 		{
+			go.AddComponent<KeyValueData>().Set("select_end", "interleague_select_end");
 			foreach (string mcc in new[] { "450", "440" })
 				go.transform.Find("Anchor/Panel_pins/pin_" + mcc).gameObject.AddComponent<KeyValueData>().Set("mcc", mcc);
 		});

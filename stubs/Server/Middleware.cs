@@ -61,7 +61,10 @@ public static class Middleware
 
 	static IEnumerable<Account> Players(int leagueId) => Server.State.Accounts.Values.Where(a => a.Interleague != null && a.Interleague.league_id == leagueId);
 
-	static float Rate(int win, int games) => games == 0 ? 0 : (float)win / games;
+	/// <summary>
+	/// Wins in percent of games.
+	/// </summary>
+	static float Rate(int win, int games) => games == 0 ? 0 : 100f * win / games;
 
 	static w2c.rep_interleague_nation_ranking NationRanking(int leagueId)
 	{
