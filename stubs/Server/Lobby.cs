@@ -79,6 +79,8 @@ public static class Lobby
 	{
 		long now = Server.Now();
 		long week = 7 * 86400;
-		session.Send(new P_GC_UPDATE_GAME_RECORD_INFO { nextWeekRankTime = now - now % week + week });
+		var reply = new P_GC_UPDATE_GAME_RECORD_INFO { nextWeekRankTime = now - now % week + week };
+		reply.gameRecord.ladder_grade = session.Account?.LadderGrade ?? 0;
+		session.Send(reply);
 	}
 }

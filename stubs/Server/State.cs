@@ -45,6 +45,11 @@ public class Account
 	public int TournamentId, TournamentRewarded;
 	public long TournamentApplied;
 	/// <summary>
+	/// The ladder grade (the league's group) and when the account last applied to the league.
+	/// </summary>
+	public int LadderGrade;
+	public long LeagueApplied;
+	/// <summary>
 	/// The interleague season joined, the nation and its record; null before joining.
 	/// </summary>
 	public USER_INTER_LEAGUE_DATA Interleague;

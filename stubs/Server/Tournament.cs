@@ -34,6 +34,12 @@ public static class Tournament
 		Game.On<P_CG_TOURNAMENT_MATCHTABLE_IN_GROUP>(OnGroup);
 		Game.On<P_CG_TOURNAMENT_GET_OPPONENT>(OnOpponent);
 		Game.On<P_CG_TOURNAMENT_WINNER>(OnWinner);
+		Game.LoggedIn += session => { if (League() != null) session.Send(new P_GC_LEAGUE_TOURNAMENT_INFO { tournamentID = Wire.Text("league_" + League().registStartTime, 32) }); };
+		Game.On<P_CG_LEAGUE_TOURNAMENT_PLAYER_INFO>((s, p) => s.Send(LeaguePlayerInfo(s.Account)));
+		Game.On<P_CG_LEAGUE_TOURNAMENT_APPLY>(OnLeagueApply);
+		Game.On<P_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO>((s, p) => s.Send(new P_GC_LEAGUE_TOURNAMENT_MATCHTABLE_INFO { rankLadderGroup = s.Account.LadderGrade, groupCount = 1, playernumInGroup = 16 }));
+		Game.On<P_CG_LEAGUE_TOURNAMENT_RANK_LADDER_INFO>(OnRankLadder);
+		Game.On<P_CG_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP>(OnLeagueGroup);
 	}
 
 	/// <summary>
@@ -96,13 +102,15 @@ public static class Tournament
 	/// The stage each seat has reached (Stages+1 before the first round, 0 for the champion) after
 	/// the stages that have ended.
 	/// </summary>
-	public static int[] Reached(Schedule t, int seats)
+	public static int[] Reached(Schedule t, int seats) => Reached(t.Stages, t.StageEnd, seats);
+
+	static int[] Reached(int stages, long[] stageEnd, int seats)
 	{
-		var reached = Enumerable.Repeat(t.Stages, seats).ToArray();
+		var reached = Enumerable.Repeat(stages, seats).ToArray();
 		long now = Server.Now();
-		for (int stage = t.Stages; stage >= 1 && now >= t.StageEnd[stage - 1]; stage--)
+		for (int stage = stages; stage >= 1 && now >= stageEnd[stage - 1]; stage--)
 		{
-			int block = 1 << (t.Stages - stage + 1);
+			int block = 1 << (stages - stage + 1);
 			for (int start = 0; start < seats; start += block)
 			{
 				// The first seat of the block still in this stage goes on: a lone one by default, of a
@@ -203,5 +211,104 @@ public static class Tournament
 		Server.State.Save();
 		session.Send(new P_GC_TOURNAMENT_WINNER { accountSeq = champion.Seq, mcc = champion.Mcc, nickName = Wire.Text(champion.Nickname, 61),
 			equiped_char_ID = champion.Characters.FirstOrDefault(c => c.seq == champion.EquippedCharacter)?.iteminfo_char_ID ?? 0 });
+	}
+
+	/// <summary>
+	/// Today's league schedule: the first league_tnm_time_info row of this weekday whose registration
+	/// to result window holds the clock, its times made absolute from the start of the day.
+	/// </summary>
+	public static LEAGUE_TOURNAMENT_TIME_INFO League()
+	{
+		long now = Server.Now(), day = now - now % 86400;
+		int weekday = (int)DateTimeOffset.FromUnixTimeSeconds(now).DayOfWeek;
+		return Tables.Rows("league_tnm_time_info", r =>
+		{
+			var row = new LEAGUE_TOURNAMENT_TIME_INFO { userCount = r.ReadInt32(), matchingWaitTime = r.ReadInt32(), startWeek = r.ReadInt32(),
+				registStartTime = day + r.ReadInt64(), registEndTime = day + r.ReadInt64(), matchStartTime = day + r.ReadInt64() };
+			for (int i = row.stageStartTime.Length - 1; i >= 0; i--)
+			{
+				row.stageStartTime[i] = day + r.ReadInt64();
+				row.stageEndTime[i] = day + r.ReadInt64();
+			}
+			row.matchEndTime = day + r.ReadInt64();
+			row.resultGuideStartTime = day + r.ReadInt64();
+			row.resultGuideEndTime = day + r.ReadInt64();
+			return row;
+		}).FirstOrDefault(row => row.startWeek == weekday && row.registStartTime <= now && now <= row.resultGuideEndTime);
+	}
+
+	/// <summary>
+	/// The league's entrants of the account's ladder grade, in the order they applied.
+	/// </summary>
+	static List<Account> LeagueSeats(LEAGUE_TOURNAMENT_TIME_INFO league, int grade) => Server.State.Accounts.Values
+		.Where(a => a.LeagueApplied >= league.registStartTime && a.LadderGrade == grade).OrderBy(a => a.LeagueApplied).ThenBy(a => a.Seq).ToList();
+
+	static P_GC_LEAGUE_TOURNAMENT_PLAYER_INFO LeaguePlayerInfo(Account account)
+	{
+		LEAGUE_TOURNAMENT_TIME_INFO league = League();
+		List<Account> seats = league == null ? new List<Account>() : LeagueSeats(league, account.LadderGrade);
+		int seat = seats.IndexOf(account);
+		if (seat < 0)
+			return new P_GC_LEAGUE_TOURNAMENT_PLAYER_INFO { tindex = -1, rankLadderGrade = account.LadderGrade };
+		int stages = league.stageStartTime.Length;
+		int[] reached = Reached(stages, league.stageEndTime, seats.Count);
+		int stage = Math.Max(reached[seat], 1);
+		bool lost = Server.Now() >= league.stageEndTime[stage - 1] && reached[seat] > 0;
+		return new P_GC_LEAGUE_TOURNAMENT_PLAYER_INFO { tindex = seat, isApplyed = true, group = 1, stage = stage, rankLadderGrade = account.LadderGrade,
+			matchResult = (int)(reached[seat] == 0 ? Define.TOURNAMENT_MATCH_RESULT.TMR_WIN : lost ? Define.TOURNAMENT_MATCH_RESULT.TMR_LOSE : Define.TOURNAMENT_MATCH_RESULT.TMR_NONE) };
+	}
+
+	/// <summary>
+	/// Applying costs the league_tnm_apply_info row of the account's ladder grade, taken from the wallet.
+	/// </summary>
+	static void OnLeagueApply(GameSession session, P_CG_LEAGUE_TOURNAMENT_APPLY packet)
+	{
+		Account account = session.Account;
+		LEAGUE_TOURNAMENT_TIME_INFO league = League();
+		var fee = Tables.Rows("league_tnm_apply_info", r => new { Grade = r.ReadInt32(), Type = r.ReadInt32(), Info = r.ReadInt32(), Value = r.ReadInt64(), Rest = r.ReadBytes(64) })
+			.FirstOrDefault(f => f.Grade == account.LadderGrade);
+		long now = Server.Now();
+		bool ok = league != null && fee != null && now > league.registStartTime && now <= league.registEndTime && account.LeagueApplied < league.registStartTime
+			&& Pay(account.Wallet, (Define.ITEM_TYPE)fee.Type, fee.Value);
+		if (ok)
+		{
+			account.LeagueApplied = now;
+			Server.State.Save();
+		}
+		session.Send(new P_GC_LEAGUE_TOURNAMENT_APPLY { result = ok, walletInfo = account.Wallet });
+	}
+
+	static bool Pay(WALLET_INFO wallet, Define.ITEM_TYPE type, long price)
+	{
+		switch (type)
+		{
+			case Define.ITEM_TYPE.ITEM_TYPE_CASH when wallet.cash_value >= price: wallet.cash_value -= price; return true;
+			case Define.ITEM_TYPE.ITEM_TYPE_GOLD when wallet.gold_value >= price: wallet.gold_value -= price; return true;
+			case Define.ITEM_TYPE.ITEM_TYPE_JOY when wallet.joy_value >= price: wallet.joy_value -= price; return true;
+		}
+		return false;
+	}
+
+	static void OnRankLadder(GameSession session, P_CG_LEAGUE_TOURNAMENT_RANK_LADDER_INFO packet)
+	{
+		LEAGUE_TOURNAMENT_TIME_INFO league = League();
+		var reply = new P_GC_LEAGUE_TOURNAMENT_RANK_LADDER_INFO();
+		for (int grade = 0; league != null && grade < reply.rankLadderGroup.Length; grade++)
+			reply.rankLadderGroup[grade] = LeagueSeats(league, grade).Count;
+		session.Send(reply);
+	}
+
+	static void OnLeagueGroup(GameSession session, P_CG_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP packet)
+	{
+		LEAGUE_TOURNAMENT_TIME_INFO league = League();
+		if (league == null)
+			return;
+		List<Account> seats = LeagueSeats(league, packet.rankLadderGroup);
+		int stages = league.stageStartTime.Length;
+		int[] reached = Reached(stages, league.stageEndTime, seats.Count);
+		var reply = new P_GC_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP { rankLadderGroup = packet.rankLadderGroup, group = 1, beginStage = stages, playernumInGroup = Math.Min(seats.Count, 8) };
+		for (int i = 0; i < reply.playernumInGroup; i++)
+			reply.players[i] = Player(seats[i], reached[i]);
+		session.Send(reply);
 	}
 }

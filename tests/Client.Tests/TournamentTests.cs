@@ -1,0 +1,103 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+// The tournament and the interleague as the start joins them: a returning player boots into the lobby
+// on the server stand-in, where the tournament's schedule and the interleague's season arrive.
+[Collection("Engine")]
+public class TournamentTests : IClassFixture<TournamentTests.Lobby>
+{
+	internal static void Tick(Func<bool> until, double seconds = 20)
+	{
+		var clock = Stopwatch.StartNew();
+		while (!until() && clock.Elapsed.TotalSeconds < seconds)
+		{
+			Engine.Tick(1f / 30f);
+			Thread.Sleep(5);
+		}
+	}
+
+	/// <summary>
+	/// Boots an account (Tester) into the lobby, once for the class, beside two rivals who applied to
+	/// the tournament and play the interleague for Korea and Japan.
+	/// </summary>
+	public class Lobby : IDisposable
+	{
+		readonly Server server;
+
+		public Lobby()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "tournament-test-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+			server = Server.Start(Path.Combine(dir, "state.json"));
+			for (int i = 0; i < 3; i++)
+			{
+				var account = new Account { Seq = 7001 + i, Nickname = i == 0 ? "Tester" : "Rival" + i, Tutorial = Enumerable.Repeat(1, 31).ToArray() };
+				account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
+				account.EquippedCharacter = 1;
+				if (i > 0)
+				{
+					account.TournamentId = 1;
+					account.TournamentApplied = i;
+					account.Interleague = new USER_INTER_LEAGUE_DATA { league_id = 1, account_seq = account.Seq, nation = i == 1 ? 450 : 440, game_count = 4, win = 4 - i, lose = i };
+				}
+				Server.State.Accounts[account.Seq] = account;
+			}
+			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7001);
+			Host.RegisterScenes();
+			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
+			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+			Host.Boot();
+			Tick(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance().tournamentInfo?.info != null, 30);
+		}
+
+		public void Dispose()
+		{
+			NetworkManager.Instance.Disconnect_All();
+			server.Dispose();
+		}
+	}
+
+	[Fact]
+	public void AnEntrantWhoseOpponentIsAbsentWinsByDefaultAndIsMailedTheRewardOfHisWinsWhenTheChampionIsShown()
+	{
+		TOURNAMENT_INFO tournament = GameGlobal.Instance().tournamentInfo;
+		Assert.Equal(Define.TOURNAMENT_STATE.TST_DOING_REGISTRATION, tournament.state);
+
+		NetworkProcess.Instance().Send_CG_TOURNAMENT_APPLY();
+		NetworkProcess.Instance().Send_CG_TOURNAMENT_PLAYER_INFO();
+		Tick(() => tournament._tournamentPlayInfo?.isApplyed == true);
+		Assert.Equal(2, tournament._tournamentPlayInfo.tindex);
+
+		// The clock moved on to the results: the third seat had no opponent in the first round and
+		// met the earlier entrant in the semifinal.
+		Tournament.Anchor -= 60 + 15 + 3 * 30 + 60 + 5;
+		NetworkProcess.Instance().Send_CG_TOURNAMENT_PLAYER_INFO();
+		NetworkProcess.Instance().Send_CG_TOURNAMENT_WINNER();
+		Tick(() => tournament.winner != null);
+		Assert.Equal("Rival1", Utility.ByteToString(tournament.winner.nickName));
+		Assert.Equal((int)Define.TOURNAMENT_MATCH_RESULT.TMR_LOSE, tournament._tournamentPlayInfo.matchResult);
+		Assert.Equal(2, tournament._tournamentPlayInfo.stage);
+		Assert.Equal(new long[] { 3000, 500 }, Server.State.Find(7001).Mails.Select(m => m.itemValue));
+	}
+
+	[Fact]
+	public void APlayerWhoChoseANationSeesItRankedByItsPlayersWins()
+	{
+		NetworkProcess.Instance().Send_CG_INTERLEAGUE_NATION_SELECT((common.def.nation_code)440);
+		Tick(() => InterleagueManager.instance.IsPlayerJoinedLeague());
+		bool done = false;
+		InterleagueManager.instance.SendLeague(success => done = success, 1);
+		Tick(() => done);
+
+		Assert.Equal(new[] { 450, 440 }, InterleagueManager.instance._curNationInfo.nations_ranking.Select(n => n.nation));
+		Assert.Equal(2, InterleagueManager.instance.GetNationRank(1, 440));
+		Assert.Equal(new[] { "Rival2", "Tester" }, InterleagueManager.instance._curUserInfo.users_ranking.Select(u => u.nickname));
+		Assert.Equal(2, InterleagueManager.instance._curUserInfo.my_ranking.rank);
+	}
+}
