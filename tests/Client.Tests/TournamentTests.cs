@@ -60,6 +60,11 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		{
 			NetworkManager.Instance.Disconnect_All();
 			server.Dispose();
+			// The next test class boots or ticks an engine of its own: no scene of this one is left.
+			foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+				UnityEngine.Object.Destroy(go);
+			GameGlobal.Instance().currentSceneMsg = null;
+			Engine.Tick(0.1f);
 		}
 	}
 
