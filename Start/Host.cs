@@ -41,6 +41,12 @@ public static class Host
 			foreach (string mcc in new[] { "450", "440" })
 				go.transform.Find("Anchor/Panel_pins/pin_" + mcc).gameObject.AddComponent<KeyValueData>().Set("mcc", mcc);
 		});
+		// The league guide: its two pages of text.
+		Engine.RegisterPrefab("Prefab/GUI/Tournament/LEAGUE_TOURNAMENT_POPUP_GUIDE", go =>
+		{
+			go.transform.Find("text/text/text_1");
+			go.transform.Find("text/text/text_2");
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });
