@@ -24,7 +24,8 @@ public class Commands
 		{
 			case "click":
 				{
-					GameObject go = Find(rest);
+					// Of the active objects at the path (a placeholder template and its instance share a name), the one that takes a click.
+					GameObject go = Find(rest, Clickable) ?? Find(rest);
 					if (go == null) m_Output.WriteLine("  no active object at " + rest);
 					else UICamera.Click(go);
 					return 0;
@@ -109,22 +110,23 @@ public class Commands
 	}
 
 	// The active object at a path of names from a root, without growing a placeholder's children; where
-	// siblings share a name (the rows of a list), the first one under which the rest of the path is found.
-	static GameObject Find(string path)
+	// siblings share a name (the rows of a list, a placeholder template beside its instance), the first one
+	// under which the rest of the path is found (and that fits, where a test is given).
+	static GameObject Find(string path, Func<GameObject, bool> fits = null)
 	{
 		string[] names = path.Trim('/').Split('/');
 		foreach (GameObject root in Roots())
 		{
-			GameObject go = root.name == names[0] ? Find(root, names, 1) : null;
+			GameObject go = root.name == names[0] ? Find(root, names, 1, fits) : null;
 			if (go != null) return go;
 		}
 		return null;
 	}
 
 	// NAME#k (as show prints them) is the k-th active child of that name; a plain NAME tries each in turn.
-	static GameObject Find(GameObject go, string[] names, int n)
+	static GameObject Find(GameObject go, string[] names, int n, Func<GameObject, bool> fits)
 	{
-		if (n == names.Length) return go;
+		if (n == names.Length) return fits == null || fits(go) ? go : null;
 		int hash = names[n].LastIndexOf('#'), nth = 0;
 		bool indexed = hash > 0 && int.TryParse(names[n].Substring(hash + 1), out nth);
 		string name = indexed ? names[n].Substring(0, hash) : names[n];
@@ -133,7 +135,7 @@ public class Commands
 			GameObject child = go.transform.GetChild(i).gameObject;
 			// A typed path cannot end a name with a space (one button's name does).
 			if (child.name.TrimEnd() != name || !child.activeInHierarchy || (indexed && --nth > 0)) continue;
-			GameObject found = Find(child, names, n + 1);
+			GameObject found = Find(child, names, n + 1, fits);
 			if (found != null || indexed) return found;
 		}
 		return null;

@@ -47,6 +47,20 @@ public static class Host
 		{
 			for (int i = 0; i < 8; i++) go.transform.Find("left/tournament/league_tournament/grade/grade" + i);
 		});
+		// The interleague map's pins: one a nation of the flag table, each naming its mcc; the map's own
+		// data names the line said when a nation is chosen.
+		Engine.RegisterPrefab("prefab/GUI/Interleague/INTERLEAGUE_POPUP_SELECT_MAP", go =>
+		{
+			go.AddComponent<KeyValueData>().Set("select_end", "interleague_select_end");
+			foreach (string mcc in new[] { "450", "440" })
+				go.transform.Find("Anchor/Panel_pins/pin_" + mcc).gameObject.AddComponent<KeyValueData>().Set("mcc", mcc);
+		});
+		// The league guide: its two pages of text.
+		Engine.RegisterPrefab("Prefab/GUI/Tournament/LEAGUE_TOURNAMENT_POPUP_GUIDE", go =>
+		{
+			go.transform.Find("text/text/text_1");
+			go.transform.Find("text/text/text_2");
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });

@@ -51,7 +51,10 @@ public static class Login
 		if (session.Account == null || session.Account.Nickname.Length == 0)
 			session.Send(new P_GC_LOGIN { result = (int)P_GC_LOGIN.Result.RC_CREATE_USER });
 		else
+		{
 			session.Send(UserInfo(session.Account, false));
+			Game.RaiseLoggedIn(session);
+		}
 	}
 
 	static void OnCreateUser(GameSession session, P_CG_CREATE_USER packet)

@@ -34,6 +34,8 @@ public class Server : IDisposable
 		Rewards.Register();
 		Profile.Register();
 		Inventory.Register();
+		Tournament.Register();
+		Middleware.Register();
 		Web.Start();
 		Game.Start();
 		Chat.Start();

@@ -65,6 +65,20 @@ public class Account
 	/// The inventory sizes bought; null until the first login gives the tables' first sizes.
 	/// </summary>
 	public USER_INVENTORY_COUNT InventoryCount;
+	/// <summary>
+	/// The tournament applied to, when, and the last one whose rewards were mailed.
+	/// </summary>
+	public int TournamentId, TournamentRewarded;
+	public long TournamentApplied;
+	/// <summary>
+	/// The ladder grade (the league's group) and when the account last applied to the league.
+	/// </summary>
+	public int LadderGrade;
+	public long LeagueApplied;
+	/// <summary>
+	/// The interleague season joined, the nation and its record; null before joining.
+	/// </summary>
+	public USER_INTER_LEAGUE_DATA Interleague;
 }
 
 public class ServerState

@@ -184,4 +184,19 @@ public static class Tables
 	/// The row of a table whose first field is id, or null.
 	/// </summary>
 	public static long[] Row(string table, string layout, long id) => Rows(table, layout).Find(r => r[0] == id);
+
+	/// <summary>
+	/// Every row of a packed table, each read by read; none when the table is not there.
+	/// </summary>
+	public static List<T> Rows<T>(string table, Func<BinaryReader, T> read)
+	{
+		var rows = new List<T>();
+		string path = Path.Combine(DataDir, table + ".bytes");
+		if (!File.Exists(path))
+			return rows;
+		using var reader = new BinaryReader(File.OpenRead(path));
+		while (reader.BaseStream.Position < reader.BaseStream.Length)
+			rows.Add(read(reader));
+		return rows;
+	}
 }

@@ -62,6 +62,14 @@ public static class Wire
 		[typeof(P_GC_SKILLMIX_MILEAGE_REWARD)] = new[] { "rewardMailInfo", "walletInfo" },
 		[typeof(P_GC_ENCHANT_GOODS)] = new[] { "userItemInfo", "seq_list", "walletInfo", "enchantType" },
 		[typeof(P_GC_TRANSCEND_GOODS)] = new[] { "userItemInfo", "seq_list", "walletInfo", "success", "advanceEnchant", "beforeGrade" },
+		// The tournament's and the league's own orders.
+		[typeof(P_GC_TOURNAMENT_INFO)] = new[] { "tournamentID", "maxPlayerCount", "maxStageCount", "state", "stage", "mapID", "sName", "sDescription", "sRule",
+			"timestampForRegistrationBegin", "timestampForRegistrationEnd", "timestampForDoingMatchBegin", "timestampForDoingMatchEnd",
+			"timestampForShowResultBegin", "timestampForShowResultEnd", "timestampForStageBegin", "timeForWaiting", "timestampForStageEnd", "rewards", "mcc" },
+		[typeof(P_GC_TOURNAMENT_MATCHTABLE_IN_GROUP)] = new[] { "group", "players", "playernumInGroup", "beginStage" },
+		[typeof(P_GC_TOURNAMENT_WINNER)] = new[] { "accountSeq", "nickName", "mcc", "guildSeq", "guildName", "equiped_char_ID" },
+		[typeof(P_GC_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP)] = new[] { "rankLadderGroup", "rankLadderGroupIndex", "group", "players", "playernumInGroup", "beginStage" },
+		[typeof(P_GC_LEAGUE_TOURNAMENT_RANK_LADDER_INFO)] = new[] { "rankLadderGroup" },
 	};
 
 	/// <summary>
