@@ -21,7 +21,6 @@ public class InventoryJobTests
 		account.Wallet.gold_value = 5000;
 		own(account);
 		Server.State.Accounts[account.Seq] = account;
-		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
 		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7001);
 		Host.RegisterScenes();
 		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
@@ -61,6 +60,7 @@ public class InventoryJobTests
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
 		using (Server.Start(Path.Combine(dir, "state.json")))
 		{
 			Account account = Boot(dir, a =>
