@@ -61,9 +61,6 @@ public static class Match
 
 	internal static void Register()
 	{
-		UnityEngine.Engine.ResourcesPath = Path.GetDirectoryName(Path.GetFullPath(Tables.DataDir));
-		BuildSetting._useResources = true;
-		DataManager.instance.LoadData();
 		Game.On<P_CG_SINGLE_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), p.npcIdx[0]));
 		Game.On<P_CG_AUTO_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1));
 		Game.On<P_CG_TESTMODE_MATCH>((s, p) => Start(s, (int)Define.PLAY_TYPE.PLAY_TYPE_SINGLE_TEST, p.mapID, TestEquip(p.testEquipInfo), 1));
@@ -157,8 +154,19 @@ public static class Match
 		return equip;
 	}
 
+	// The client's own table loader reads the packed tables (in the client's process, they are loaded already).
+	static void LoadTables()
+	{
+		if (DataManager.instance.isLoad)
+			return;
+		UnityEngine.Engine.ResourcesPath = Path.GetDirectoryName(Path.GetFullPath(Tables.DataDir));
+		BuildSetting._useResources = true;
+		DataManager.instance.LoadData();
+	}
+
 	static void Start(GameSession session, int playType, int mapId, USER_EQUIP_INFO equip, int npcIndex)
 	{
+		LoadTables();
 		CHANNEL_GRADE_INFO grade = DataManager.instance.GetChannelGradeInfo(playType);
 		MAP_LOGIC_INFO logic = DataManager.instance.GetMapLogicInfo(mapId);
 		MAP_BASE_INFO map = DataManager.instance.GetMapBaseInfo(mapId);
@@ -235,7 +243,7 @@ public static class Match
 	// The board as the client's dummy_server reads it: blocks with type, next, prev, by, tolls and group.
 	static void LoadBoard(Room room, string dataPath)
 	{
-		JSONNode blocks = JSONNode.Parse(File.ReadAllText(Path.Combine(UnityEngine.Engine.ResourcesPath, dataPath + ".json")))["BLOCKS"];
+		JSONNode blocks = JSONNode.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(dataPath).text)["BLOCKS"];
 		for (int n = 0; n < blocks.Count; n++)
 		{
 			JSONNode node = blocks[n];
