@@ -67,9 +67,17 @@ public static class Board
 			block_link link = regions[node["id"].AsInt];
 			link.nextBlock = regions[node["next"].AsInt].gameObject;
 			link.prevBlock = regions[node["prev"].AsInt].gameObject;
-			if (node["by"].AsInt >= 0)
-				link.byBlock = regions[node["by"].AsInt].gameObject;
+			// No branch: a reference to nothing, as a prefab saves it (not null, or the prefab's blank
+			// placeholder would fill it).
+			link.byBlock = node["by"].AsInt >= 0 ? regions[node["by"].AsInt].gameObject : Missing();
 		}
+	}
+
+	static GameObject Missing()
+	{
+		var gone = new GameObject("missing");
+		Object.DestroyImmediate(gone);
+		return gone;
 	}
 
 	static GameObject Child(GameObject parent, string name)
