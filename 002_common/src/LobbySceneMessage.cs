@@ -70,9 +70,6 @@ public class LobbySceneMessage : SceneMessageEx
 				}
 			}
 		}
-		// Off a device no agreement is asked, so none is waited for (CoStart waits for it).
-		if (Application.isEditor || (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.IPhonePlayer))
-			DradevoController.instance.isAllowedEULA = true;
 		
 		// Initialize runs before the login packet and before _CurrentRoot is read below.
 		Initialize();
