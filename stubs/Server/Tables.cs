@@ -18,20 +18,17 @@ public static class Tables
 	/// </summary>
 	public static List<Dictionary<string, object>> Rows(string table)
 	{
-		var rows = new List<Dictionary<string, object>>();
-		string source = Path.Combine(SourceDir, table + ".txt"), packed = Path.Combine(DataDir, table + ".bytes");
-		if (!File.Exists(source) || !File.Exists(packed))
-			return rows;
+		string source = Path.Combine(SourceDir, table + ".txt");
+		if (!File.Exists(source))
+			return new List<Dictionary<string, object>>();
 		var fields = File.ReadLines(source).First().TrimStart('#').Split('|').Select(f => f.Trim().Split(' ')).ToArray();
-		using var reader = new BinaryReader(File.OpenRead(packed));
-		while (reader.BaseStream.Position < reader.BaseStream.Length)
+		return Rows(table, reader =>
 		{
 			var row = new Dictionary<string, object>();
 			foreach (string[] field in fields)
 				row[field[1]] = Read(reader, field[0]);
-			rows.Add(row);
-		}
-		return rows;
+			return row;
+		});
 	}
 
 	static object Read(BinaryReader reader, string kind)
@@ -63,12 +60,7 @@ public static class Tables
 	/// </summary>
 	public static List<CREATE_SCENE_CHRACTER_INFO> StartCharacters()
 	{
-		var rows = new List<CREATE_SCENE_CHRACTER_INFO>();
-		string path = Path.Combine(DataDir, "CreateScene_Char_List.bytes");
-		if (!File.Exists(path))
-			return rows;
-		using var reader = new BinaryReader(File.OpenRead(path));
-		while (reader.BaseStream.Position < reader.BaseStream.Length)
+		return Rows("CreateScene_Char_List", reader =>
 		{
 			var row = new CREATE_SCENE_CHRACTER_INFO { itemInfoID_Char = reader.ReadInt32(), itemInfoID_Dice = reader.ReadInt32() };
 			for (int i = 0; i < 9; i++)
@@ -78,21 +70,14 @@ public static class Tables
 			for (int i = 0; i < 4; i++)
 				row.itemInfoID_Intance_Value[i] = reader.ReadInt64();
 			row.changeNicknameCount = reader.ReadInt32();
-			rows.Add(row);
-		}
-		return rows;
+			return row;
+		});
 	}
 
 	/// <summary>
 	/// The rows of a packed table, each read by a reader over its fixed-size bytes.
 	/// </summary>
-	static IEnumerable<BinaryReader> Rows(string table, int size)
-	{
-		string path = Path.Combine(DataDir, table + ".bytes");
-		byte[] bytes = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
-		for (int offset = 0; offset + size <= bytes.Length; offset += size)
-			yield return new BinaryReader(new MemoryStream(bytes, offset, size));
-	}
+	static List<BinaryReader> Rows(string table, int size) => Rows(table, reader => new BinaryReader(new MemoryStream(reader.ReadBytes(size))));
 
 	/// <summary>
 	/// The user level of an amount of exp: the UserLevel rows whose limit it has reached.
@@ -134,17 +119,7 @@ public static class Tables
 	/// <summary>
 	/// A table's records of the given width, each as its bytes (none when the file is missing).
 	/// </summary>
-	public static List<byte[]> Records(string table, int width)
-	{
-		var rows = new List<byte[]>();
-		string path = Path.Combine(DataDir, table + ".bytes");
-		if (!File.Exists(path))
-			return rows;
-		byte[] all = File.ReadAllBytes(path);
-		for (int at = 0; at + width <= all.Length; at += width)
-			rows.Add(all[at..(at + width)]);
-		return rows;
-	}
+	public static List<byte[]> Records(string table, int width) => Rows(table, reader => reader.ReadBytes(width));
 
 	/// <summary>
 	/// The rows of a table, each as its numbers in field order (a text field reads as 0); layout names
@@ -153,31 +128,22 @@ public static class Tables
 	/// </summary>
 	public static List<long[]> Rows(string table, string layout, List<string[]> texts = null)
 	{
-		var rows = new List<long[]>();
-		string path = Path.Combine(DataDir, table + ".bytes");
-		if (!File.Exists(path))
-			return rows;
-		string[] fields = layout.Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
-		using var reader = new BinaryReader(File.OpenRead(path));
-		while (reader.BaseStream.Position < reader.BaseStream.Length)
+		string[] fields = layout.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		return Rows(table, reader =>
 		{
 			var row = new long[fields.Length];
 			var text = new List<string>();
 			for (int i = 0; i < fields.Length; i++)
 			{
-				switch (fields[i])
-				{
-					case "i32": row[i] = reader.ReadInt32(); break;
-					case "i64": row[i] = reader.ReadInt64(); break;
-					case "f64": row[i] = (long)reader.ReadDouble(); break;
-					case "bool": row[i] = reader.ReadBoolean() ? 1 : 0; break;
-					default: text.Add(System.Text.Encoding.UTF8.GetString(reader.ReadBytes(int.Parse(fields[i].Substring(1)))).TrimEnd('\0')); break;
-				}
+				object value = Read(reader, fields[i]);
+				if (value is string s)
+					text.Add(s);
+				else
+					row[i] = value is double d ? (long)d : (long)value;
 			}
-			rows.Add(row);
 			texts?.Add(text.ToArray());
-		}
-		return rows;
+			return row;
+		});
 	}
 
 	/// <summary>
