@@ -245,7 +245,16 @@ public class ClientScoket
 	{
 		AsyncCallback callback = new AsyncCallback(this.ReceiveCallBack);
 		byte[] buffer = new byte[1024];
-		this._socket.BeginReceive(buffer, 0, 1024, SocketFlags.None, callback, buffer);
+		// As Send does: a socket closed meanwhile (Close sets it to null) ends the receiving, not the thread.
+		try
+		{
+			this._socket.BeginReceive(buffer, 0, 1024, SocketFlags.None, callback, buffer);
+		}
+		catch (Exception ex)
+		{
+			global::util.Unused(ex);
+			this.ClosePacket();
+		}
 	}
 
 	public void Send(byte[] buffer)
