@@ -80,18 +80,26 @@ public static class Web
 
 	static void Accept()
 	{
-		try
+		Closed(() =>
 		{
 			while (listener.IsListening)
 			{
 				HttpListenerContext context = listener.GetContext();
-				ThreadPool.QueueUserWorkItem(_ => Answer(context));
+				ThreadPool.QueueUserWorkItem(_ => Closed(() => Answer(context)));
 			}
-		}
-		catch (HttpListenerException)
+		});
+	}
+
+	/// <summary>
+	/// Runs the action; a listener that Stop closed meanwhile (its context disposed) ends it quietly.
+	/// </summary>
+	static void Closed(Action action)
+	{
+		try
 		{
+			action();
 		}
-		catch (ObjectDisposedException)
+		catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException)
 		{
 		}
 	}
