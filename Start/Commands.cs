@@ -30,6 +30,17 @@ public class Commands
 					else UICamera.Click(go);
 					return 0;
 				}
+			case "press":
+				{
+					// A touch held down on an object (until `release`).
+					GameObject go = Find(rest);
+					if (go == null) m_Output.WriteLine("  no active object at " + rest);
+					else UICamera.Press(go, true);
+					return 0;
+				}
+			case "release":
+				if (UICamera.currentTouch?.pressed != null) UICamera.Press(UICamera.currentTouch.pressed, false);
+				return 0;
 			case "type":
 				{
 					UIInput input = null;
@@ -60,7 +71,7 @@ public class Commands
 				Engine.Quit();
 				return 0;
 		}
-		m_Output.WriteLine("  commands: click PATH, type PATH TEXT, wait SECONDS, show, quit");
+		m_Output.WriteLine("  commands: click PATH, press PATH, release, type PATH TEXT, wait SECONDS, show, quit");
 		return 0;
 	}
 

@@ -61,6 +61,18 @@ public static class Host
 			go.transform.Find("text/text/text_1");
 			go.transform.Find("text/text/text_2");
 		});
+		// The guild agit's map (guild_skin's skinMap): three tiles kept for the week's top three and six
+		// of one name for the other members; a tile's collider prefab and name tag are its fields.
+		Engine.RegisterPrefab("Prefab/Agit/AGIT_MAP_01", go =>
+		{
+			for (int i = 0; i < 9; i++)
+			{
+				GameObject tile = go.transform.Find("pivots/pivotMap/tile_" + i).gameObject;
+				tile.name = i < 3 ? "ranker_" + (i + 1) : "tile";
+				tile.AddComponent<PrefabInstance>();
+				tile.AddComponent<Block_AgitPlayer>()._type = (Block_AgitPlayer.TYPE)(i < 3 ? i + 1 : 0);
+			}
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });

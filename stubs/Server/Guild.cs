@@ -82,6 +82,7 @@ public static class Guild
 		Game.On<P_CG_USER_GUILD_EVENT_LIST>(OnEventList);
 		Game.On<P_CG_DELETE_USER_GUILD_EVENT>((s, p) => Server.State.Guilds.Values.ToList().ForEach(g => g.Invites.RemoveAll(i => i.Seq == p.seq && i.Account == s.AccountSeq)));
 		Game.On<P_CG_BANISH_GUILD>(OnBanish);
+		Game.On<P_CG_BUY_GUILD_SHOP>(OnBuyShop);
 		Web.On("GuildInvite", Invite);
 		Web.On("GuildUpdateUserGrade", r => Manage(r, "targetUserKey", (g, target) => ChangeGrade(g, target, (int)Number(r, "targetGrade"))));
 		Web.On("GuildChangeMaster", r => Manage(r, "targetUserKey", ChangeMaster));
@@ -176,11 +177,12 @@ public static class Guild
 	{
 		Account account = Server.State.Find(member.Seq) ?? new Account();
 		int character = account.Characters.FirstOrDefault(c => c.seq == account.EquippedCharacter)?.iteminfo_char_ID ?? 0;
+		bool online = Game.SessionOf(member.Seq) != null;
 		return new JObject
 		{
 			["seq"] = member.Seq, ["guild_seq"] = guild.Seq, ["account_seq"] = member.Seq, ["nickname"] = account.Nickname,
 			["grade"] = member.Grade, ["exp"] = account.Exp, ["mcc"] = account.Mcc, ["sex"] = account.Sex, ["iteminfo_char_ID"] = character,
-			["login_time"] = Server.Now(), ["join_time"] = member.JoinTime, ["stamp_time"] = member.StampTime,
+			["login_time"] = online ? Server.Now() : 0, ["logout_time"] = online ? 0 : Server.Now(), ["join_time"] = member.JoinTime, ["stamp_time"] = member.StampTime,
 			["donate_point"] = member.DonatePoint, ["participate_guild_game"] = true,
 		};
 	}
@@ -479,6 +481,27 @@ public static class Guild
 		guild.Members.Remove(target);
 		AddHistory(guild, Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_BANISH, target.Seq, Nickname(kicker.Seq));
 		session.Send(new P_GC_BANISH_GUILD { guildSeq = guild.Seq, targetSeq = target.Seq });
+	}
+
+	/// <summary>
+	/// A member buys a guild_shop_info_normal product: paid with its use item (the guild coin) from
+	/// his items, its reward mailed.
+	/// </summary>
+	static void OnBuyShop(GameSession session, P_CG_BUY_GUILD_SHOP packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> row = packet.shopType == (int)Define.GUILD_SHOP_TYPE.GUILD_SHOP_NORMAL ? Tables.Find("guild_shop_info_normal", "id", packet.productID) : null;
+		long Int(string field) => Convert.ToInt64(row[field]);
+		USER_ITEM_OTHER coin = row == null || account == null || Of(account.Seq) == null ? null : account.Others.FirstOrDefault(o => o.itemtype == Int("useItemType") && o.iteminfo_ID == Int("useItemID"));
+		if (coin == null || coin.value < Int("useItemValue"))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_BUY_GUILD_SHOP);
+			return;
+		}
+		coin.value -= Int("useItemValue");
+		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int("reward_ItemType"), Int("reward_iteminfoID"), Int("reward_iteminfo_value"), (string)row["messageIndex"]);
+		Server.State.Save();
+		session.Send(new P_GC_BUY_GUILD_SHOP { guildShopType = packet.shopType, guildShopNormalID = packet.productID, userItemInfo = coin, userGuildShop = new USER_GUILD_SHOP { productID = packet.productID }, userMailInfo = mail });
 	}
 
 	static long Today() => Server.Now() - Server.Now() % 86400;

@@ -45,6 +45,7 @@ public static class Wire
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
 		// The create-guild request writes its name before its country.
 		[typeof(P_CG_CREATE_GUILD)] = new[] { "guildName", "mcc" },
+		[typeof(P_GC_BUY_GUILD_SHOP)] = new[] { "guildShopType", "userItemInfo", "userGuildShop", "guildShopNormalID", "userMailInfo" },
 		[typeof(P_GC_USER_GUILD_MISSION_LIST)] = new[] { "missionInfo", "nextMissionSeq" },
 		[typeof(P_GC_STORYMODE_GAME_START)] = new[] { "result", "userInfo", "equipInfo", "playInfo", "gameRecordInfo", "startMoney", "gameMoney", "multiplyValue" },
 		[typeof(ROOM_INFO)] = new[] { "mapID", "nowUserCount", "maxUserCount", "state", "playType", "dayBuffIndex", "daySkillSettingIndex",
