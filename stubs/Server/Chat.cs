@@ -28,7 +28,7 @@ public static class Chat
 		World.On<P_CH_CHAT>((s, p) => ToRoom(World, s, new P_HC_CHAT { chatSize = p.chatData.Length, chatData = p.chatData, guildSeq = p.guildSeq,
 			accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }));
 		World.On<P_CH_USER_MEGAPHONE>((s, p) => { foreach (GameSession to in World.Sessions.Where(RoomOf.ContainsKey)) to.Send(new P_HC_USER_MEGAPHONE { chatSize = p.chatData.Length, chatData = p.chatData }); });
-		Guild.On<P_CH_GUILD_LOGIN>((s, p) => { if (Login(s, p.accountSeq, p.authdata, new P_HC_GUILD_LOGIN())) GuildOf[s] = p.guildSeq; });
+		Guild.On<P_CH_GUILD_LOGIN>((s, p) => { if (Login(s, p.accountSeq, p.authdata, new P_HC_GUILD_LOGIN())) GuildIn(s, p.guildSeq); });
 		Guild.On<P_CH_GUILD_JOIN_ROOM>(OnJoinGuildRoom);
 		Guild.On<P_CH_LEAVE_ROOM>((s, p) => { RoomOf.Remove(s); s.Send(new P_HC_LEAVE_ROOM { roomID = p.roomID }); });
 		Guild.On<P_CH_GUILD_CHAT>((s, p) => ToRoom(Guild, s, new P_HC_GUILD_CHAT { chatSize = p.chatData.Length, chatData = p.chatData,
@@ -92,6 +92,17 @@ public static class Chat
 		RoomOf[session] = packet.roomID;
 		Server.Log("chat: " + session.Account.Nickname + " joins room " + packet.roomID);
 		session.Send(new P_HC_JOIN_ROOM { roomID = packet.roomID });
+	}
+
+	/// <summary>
+	/// A member signed in to his guild's chat: the guild's other members there are told.
+	/// </summary>
+	static void GuildIn(GameSession session, long guild)
+	{
+		GuildOf[session] = guild;
+		var notice = new P_HC_GUILD_NOTIFICATION_LOGIN { accountSeq = session.AccountSeq, sex = session.Account.Sex, nickName = Wire.Text(session.Account.Nickname, 61) };
+		foreach (GameSession to in Guild.Sessions.Where(o => o != session && GuildOf.TryGetValue(o, out long g) && g == guild))
+			to.Send(notice);
 	}
 
 	/// <summary>

@@ -507,16 +507,18 @@ public static class Guild
 	static long Today() => Server.Now() - Server.Now() % 86400;
 
 	/// <summary>
-	/// A member's attendance, once a day.
+	/// A member's attendance, once a day: the guild gains the exp of guild_common_reward's stamp row.
 	/// </summary>
 	static string Stamp(WebRequest request)
 	{
-		GuildMember member = Find(request, "guildSeq")?.Member(Number(request, "userKey"));
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember member = guild?.Member(Number(request, "userKey"));
 		if (member == null)
 			return Fail();
 		if (member.StampTime >= Today())
 			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_ALREADY_GUILD_STAMP });
 		member.StampTime = Server.Now();
+		guild.Exp += (long?)Tables.Find("guild_common_reward", "type", (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_STAMP)?["exp"] ?? 0;
 		Server.State.Save();
 		return Reply(new JObject());
 	}
@@ -536,7 +538,8 @@ public static class Guild
 	}
 
 	/// <summary>
-	/// Today's reward for yesterday's attendance, for a member who attended yesterday.
+	/// Today's reward for yesterday's attendance, for a member who attended yesterday: the guildstamp
+	/// row of yesterday's attendance, mailed; taking it is today's attendance.
 	/// </summary>
 	static string StampReward(WebRequest request)
 	{
@@ -546,7 +549,11 @@ public static class Guild
 			return Fail();
 		if (member.StampTime >= Today() || member.StampTime < Today() - 86400 || member.StampRewardTime >= Today())
 			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_GUILD_REWARD_NOT_STAMP_YESTERDAY });
-		member.StampRewardTime = Server.Now();
+		int attended = guild.Members.Count(m => m.StampTime >= Today() - 86400 && m.StampTime < Today());
+		var row = Tables.Rows("guildstamp").LastOrDefault(r => (long)r["memberCount"] <= attended);
+		if (row != null)
+			TimeBoxes.Mail(Server.State.Find(member.Seq), (long)row["reward_ItemType"], (long)row["reward_iteminfoID"], (long)row["reward_iteminfo_value"], (string)row["messageIndex"]);
+		member.StampTime = member.StampRewardTime = Server.Now();
 		Server.State.Save();
 		return Reply(new JObject());
 	}
