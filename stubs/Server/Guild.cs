@@ -62,6 +62,8 @@ public class GuildRecord
 	public List<GuildHistory> History = new List<GuildHistory>();
 	public List<GuildInvite> Invites = new List<GuildInvite>();
 	public List<GuildHistory> Board = new List<GuildHistory>();
+	public long EmblemCharge;
+	public Dictionary<int, long> EmblemLimits = new Dictionary<int, long>();
 
 	[JsonIgnore]
 	public GuildMember Master => Members.FirstOrDefault(m => m.Grade == (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER);
@@ -108,7 +110,9 @@ public static class Guild
 		Web.On("InsertSkinDirect", ShowSkin);
 		Web.On("GetGuildSkinMissionReward", r => Reply(new JObject { ["lstMissionSeq"] = new JArray() }));
 		Game.On<P_CG_USER_GUILD_MISSION_LIST>((s, p) => s.Send(new P_GC_USER_GUILD_MISSION_LIST()));
-		Web.On("GuildEmblem", r => Reply(new JObject { ["info"] = new JObject { ["emblem_charge"] = 0 } }));
+		Web.On("GuildEmblem", Emblem);
+		Game.On<P_CG_CHARGE_GUILD_EMBLEM>(OnChargeEmblem);
+		Game.On<P_CG_USE_GUILD_EMBLEM>(OnUseEmblem);
 		Web.On("GuildUserDonate", r => Reply(new JObject { ["info"] = new JObject { ["donate_time"] = 0, ["shop"] = 0 } }));
 		Web.On("GuildMercenaryInfoList", r => Mercenaries("info", m => m.Guild == Number(r, "guildSeq") && m.Guild != 0));
 		Game.On<P_CG_UPDATE_MERCENARY_USER_INFO>((s, p) => Tell(s.AccountSeq));
@@ -502,6 +506,61 @@ public static class Guild
 		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int("reward_ItemType"), Int("reward_iteminfoID"), Int("reward_iteminfo_value"), (string)row["messageIndex"]);
 		Server.State.Save();
 		session.Send(new P_GC_BUY_GUILD_SHOP { guildShopType = packet.shopType, guildShopNormalID = packet.productID, userItemInfo = coin, userGuildShop = new USER_GUILD_SHOP { productID = packet.productID }, userMailInfo = mail });
+	}
+
+	/// <summary>
+	/// The guild's emblem gauge and each guild_emblem row's active time (keyed by the row's place).
+	/// </summary>
+	static string Emblem(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		if (guild == null)
+			return Fail();
+		var info = new JObject { ["emblem_charge"] = guild.EmblemCharge };
+		var rows = Tables.Rows("guild_emblem");
+		for (int i = 0; i < rows.Count; i++)
+			info["emblem_activelimittime_" + (i + 1)] = guild.EmblemLimits.GetValueOrDefault((int)(long)rows[i]["emblemID"]);
+		return Reply(new JObject { ["info"] = info });
+	}
+
+	/// <summary>
+	/// A member charges the guild's emblem gauge: guild_common_reward's emblem row names the coins
+	/// it costs and the points it adds, up to the gauge's global maximum.
+	/// </summary>
+	static void OnChargeEmblem(GameSession session, P_CG_CHARGE_GUILD_EMBLEM packet)
+	{
+		Account account = session.Account;
+		GuildRecord guild = account == null ? null : Of(account.Seq);
+		var row = Tables.Find("guild_common_reward", "type", (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_EMBLEM_CHARGE);
+		USER_ITEM_OTHER coin = row == null ? null : account?.Others.FirstOrDefault(o => o.itemtype == (long)row["donate_ItemType"] && o.iteminfo_ID == (long)row["donate_ItemID"]);
+		long max = Tables.Rows("globaldata")[15]["value"] is long value ? value : 0;
+		if (guild == null || coin == null || coin.value < (long)row["donate_ItemValue"] || guild.EmblemCharge >= max)
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_DONATE_GUILD_EMBLEM);
+			return;
+		}
+		coin.value -= (long)row["donate_ItemValue"];
+		guild.EmblemCharge = Math.Min(max, guild.EmblemCharge + (long)row["emblemChargePoint"]);
+		Server.State.Save();
+		session.Send(new P_GC_CHARGE_GUILD_EMBLEM { charge_point = guild.EmblemCharge, userItemInfo = coin });
+	}
+
+	/// <summary>
+	/// A master or admin spends the gauge on a guild_emblem row: active for the row's time.
+	/// </summary>
+	static void OnUseEmblem(GameSession session, P_CG_USE_GUILD_EMBLEM packet)
+	{
+		GuildRecord guild = Of(session.AccountSeq);
+		var row = Tables.Find("guild_emblem", "emblemID", packet.emblemID);
+		if (row == null || guild == null || guild.Member(session.AccountSeq).Grade > (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN || guild.EmblemCharge < (long)row["activePoint"])
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_DONATE_GUILD_EMBLEM);
+			return;
+		}
+		guild.EmblemCharge -= (long)row["activePoint"];
+		guild.EmblemLimits[packet.emblemID] = Server.Now() + (long)row["activeTime"];
+		Server.State.Save();
+		session.Send(new P_GC_USE_GUILD_EMBLEM { emblemID = packet.emblemID, charge_point = guild.EmblemCharge, limitTime = guild.EmblemLimits[packet.emblemID] });
 	}
 
 	static long Today() => Server.Now() - Server.Now() % 86400;
