@@ -16,6 +16,7 @@ public class GuildMember
 	public long StampTime;
 	public long DonatePoint;
 	public long StampRewardTime;
+	public bool Participate = true;
 	public List<int> ShownSkins = new List<int>();
 }
 
@@ -104,6 +105,7 @@ public static class Guild
 		Web.On("GuildUserInfo", OwnerInfo);
 		Web.On("GuildUserInfoList", r => Members(Find(r, "guildSeq")));
 		Web.On("GuildUserRankList", r => Members(Find(r, "guildSeq")));
+		Web.On("ChangeToParticipateGuildGame", Participate);
 		Web.On("GuildMasterDelegation", r => Reply(new JObject()));
 		Web.On("GuildHistory", History);
 		Web.On("GetSkinDirectList", r => Reply(new JObject { ["lstSkinID"] = new JArray(Find(r, "guildSeq")?.Member(Number(r, "userKey"))?.ShownSkins ?? new List<int>()) }));
@@ -187,7 +189,7 @@ public static class Guild
 			["seq"] = member.Seq, ["guild_seq"] = guild.Seq, ["account_seq"] = member.Seq, ["nickname"] = account.Nickname,
 			["grade"] = member.Grade, ["exp"] = account.Exp, ["mcc"] = account.Mcc, ["sex"] = account.Sex, ["iteminfo_char_ID"] = character,
 			["login_time"] = online ? Server.Now() : 0, ["logout_time"] = online ? 0 : Server.Now(), ["join_time"] = member.JoinTime, ["stamp_time"] = member.StampTime,
-			["donate_point"] = member.DonatePoint, ["participate_guild_game"] = true,
+			["donate_point"] = member.DonatePoint, ["participate_guild_game"] = member.Participate,
 		};
 	}
 
@@ -561,6 +563,22 @@ public static class Guild
 		guild.EmblemLimits[packet.emblemID] = Server.Now() + (long)row["activeTime"];
 		Server.State.Save();
 		session.Send(new P_GC_USE_GUILD_EMBLEM { emblemID = packet.emblemID, charge_point = guild.EmblemCharge, limitTime = guild.EmblemLimits[packet.emblemID] });
+	}
+
+	/// <summary>
+	/// A member's place in the guild matches, set by himself or by a master or admin.
+	/// </summary>
+	static string Participate(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember member = guild?.Member(Number(request, "userKey")), target = guild?.Member(Number(request, "targetUserKey"));
+		if (target == null)
+			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_NOT_GUILD_MEMBER });
+		if (member == null || (member != target && member.Grade > (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN))
+			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_INVALID_GUILD_GRADE });
+		target.Participate = Number(request, "participation") != 0;
+		Server.State.Save();
+		return Reply(new JObject());
 	}
 
 	static long Today() => Server.Now() - Server.Now() % 86400;
