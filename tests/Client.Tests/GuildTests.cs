@@ -98,6 +98,8 @@ public class GuildTests
 			Click(Popup("COMMON_POPUP_RESIZE_YES_NO") + "/Anchor/btn_ok");
 			Run(() => GameGlobal.Instance().currentSceneMsg is GuildAgitSceneMessage);
 			Wait();
+			// The founder, online, stands on a tile of the agit's map with his name tag.
+			Assert.Contains(GameObject.Find(Ui + "PivotUIRoot/GUILD_AGIT_UI_ROOT").GetComponentsInChildren<UILabel>(), l => l.text == "[2EFE2E]Founder[-]");
 
 			// The guild shop: the first product (20 guild coins) is bought and mailed, the second (50) is refused.
 			Click("PivotUIRoot/GUILD_AGIT_UI_ROOT/AnchorBottomLeft/menu/widget_menu/menu/menu_grid/btn_guild_shop");
