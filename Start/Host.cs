@@ -55,6 +55,8 @@ public static class Host
 			foreach (string mcc in new[] { "450", "440" })
 				go.transform.Find("Anchor/Panel_pins/pin_" + mcc).gameObject.AddComponent<KeyValueData>().Set("mcc", mcc);
 		});
+		// The character card's star row, which the prefab carries (a copy made under a hidden list sets it up at once).
+		Engine.RegisterPrefab("Prefab/CHARACTER_SMALL_LIST", go => go.transform.Find("pivot/star_info/PI_STAR").gameObject.AddComponent<PrefabInstance>());
 		// The league guide: its two pages of text.
 		Engine.RegisterPrefab("Prefab/GUI/Tournament/LEAGUE_TOURNAMENT_POPUP_GUIDE", go =>
 		{
