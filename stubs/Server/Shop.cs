@@ -345,7 +345,7 @@ public static class Shop
 	const int VipGrade = 1;
 
 	/// <summary>
-	/// Fills the powder mall's slots (PowderMallSlotInfo) with an item each, drawn by weight from the
+	/// Fills the powder mall's slots (PowderMallSlotInfo, numbered from 1 as the client sends them) with an item each, drawn by weight from the
 	/// slot's PowderMallItemProb table. A new day's refresh is free and resets the count; another
 	/// costs what PowderMallRefresh asks at the count reached (the last row beyond it).
 	/// </summary>
@@ -369,7 +369,7 @@ public static class Shop
 		List<Dictionary<string, object>> slots = Tables.Rows("PowderMallSlotInfo");
 		for (int i = 0; i < mall.powderMallInfo.Length; i++)
 		{
-			Dictionary<string, object> slot = slots.FirstOrDefault(r => Int(r, "slotIndex") == i);
+			Dictionary<string, object> slot = slots.FirstOrDefault(r => Int(r, "slotIndex") == i + 1);
 			List<Dictionary<string, object>> items = slot == null ? new List<Dictionary<string, object>>() : Tables.Rows("PowderMallItemProb_" + Int(slot, "probIndex"));
 			long roll = (long)(Random.NextDouble() * items.Sum(r => Int(r, "prob")));
 			Dictionary<string, object> item = items.FirstOrDefault(r => (roll -= Int(r, "prob")) < 0);
@@ -383,7 +383,7 @@ public static class Shop
 	{
 		Account account = session.Account;
 		Dictionary<string, object> slot = Tables.Find("PowderMallSlotInfo", "slotIndex", packet.slotIndex);
-		POWDER_MALL_INFO info = account == null || slot == null || packet.slotIndex >= account.PowderMall.powderMallInfo.Length ? null : account.PowderMall.powderMallInfo[packet.slotIndex];
+		POWDER_MALL_INFO info = account == null || slot == null || packet.slotIndex > account.PowderMall.powderMallInfo.Length ? null : account.PowderMall.powderMallInfo[packet.slotIndex - 1];
 		if (info == null || info.isOpen || !Pay(account, Int(slot, "sellItemType"), Int(slot, "sellItemValue")))
 		{
 			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_SLOT_POWDER_MALL);
@@ -400,7 +400,7 @@ public static class Shop
 	static void OnBuyPowderItem(GameSession session, P_CG_BUY_ITEM_POWDER_MALL packet)
 	{
 		Account account = session.Account;
-		POWDER_MALL_INFO info = account == null || packet.slotIndex < 0 || packet.slotIndex >= account.PowderMall.powderMallInfo.Length ? null : account.PowderMall.powderMallInfo[packet.slotIndex];
+		POWDER_MALL_INFO info = account == null || packet.slotIndex < 1 || packet.slotIndex > account.PowderMall.powderMallInfo.Length ? null : account.PowderMall.powderMallInfo[packet.slotIndex - 1];
 		Dictionary<string, object> item = info == null || !info.isOpen || info.isSoldOut || info.probIndex != packet.probIndex || info.itemIndex != packet.itemIndex ? null
 			: Tables.Find("PowderMallItemProb_" + info.probIndex, "itemIndex", info.itemIndex);
 		if (item == null || !Pay(account, Int(item, "sellItemType"), Int(item, "sellItemValue")))
