@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Job 23 as the start joins it: a returning guest boots into the lobby on the server
+// Jobs 20 and 23 as the start joins them: a returning guest boots into the lobby on the server
 // stand-in and touches the screens; the wallet and inventory are read back from the screens and the
 // server's state.
 [Collection("Engine")]
@@ -67,7 +67,7 @@ public class ShopTests
 	/// Boots a guest whose account the test made into the lobby, and closes the store popup the
 	/// lobby opens on entry.
 	/// </summary>
-	static void Boot(string dir, Account account)
+	static void Boot(Account account)
 	{
 		Server.State.Accounts[account.Seq] = account;
 		Host.RegisterScenes();
@@ -97,21 +97,67 @@ public class ShopTests
 		return account;
 	}
 
-	[Fact]
-	public void ACompletionTakesTheThreePartsItAsksAndMailsItsReward()
+	/// <summary>
+	/// Points the client and the server stand-in at the repository's data and a fresh folder; the
+	/// state file the server keeps.
+	/// </summary>
+	static string Setup(out long seq)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "shop-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		// The platform stand-in keeps a user signed in by an earlier test in this process.
-		long seq = DradevoUser.Instance.LocalUser?.userKey ?? 7102;
+		seq = DradevoUser.Instance.LocalUser?.userKey ?? 7102;
 		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, (int)seq);
 		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
 		Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
-		using (Server.Start(Path.Combine(dir, "state.json")))
+		return Path.Combine(dir, "state.json");
+	}
+
+	[Fact]
+	public void ACharacterDrawShowsItsResultAndADrawTheGoldCannotPayOpensTheShop()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			Account account = Guest(seq);
+			account.Wallet.gold_value = 1500;
+			Boot(account);
+			try
+			{
+				// Job 20: the draw costs 1,000 gold; the second finds 500 and the game sends the player to the shop.
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorLeft/ani_pivot/menu_left/btn_character");
+				Run(2);
+				Click("PivotUIRoot/CHARACTER_UI_ROOT/Anchor/Left/Default_character/btn_gacha");
+				for (int draw = 0; draw < 2; draw++)
+				{
+					Click("PivotUIRoot/CHARACTER_UI_ROOT/CHARACTER_UI_GACHA(Clone)/Anchor/1_button");
+					Click("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
+					Run(2);
+					if (draw == 0)
+					{
+						Assert.StartsWith("char_name_", Label("PivotPopup/Popup1/COMMON_GACHA_RESULT/art_cam_2/AnchorTop/name_ui/max_label"));
+						Click("PivotPopup/Popup1/COMMON_GACHA_RESULT/art_cam_2/Anchor_Bottom/btn/btn_confirm");
+					}
+				}
+				Assert.Equal(2, account.Characters.Count);
+				Assert.Equal(500, account.Wallet.gold_value);
+				Assert.NotNull(Find("PivotUIRoot/SHOP_UI_ROOT"));
+			}
+			finally
+			{
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
+	public void ACompletionTakesTheThreePartsItAsksAndMailsItsReward()
+	{
+		using (Server.Start(Setup(out long seq)))
 		{
 			Account account = Guest(seq);
 			account.Others.Add(new USER_ITEM_OTHER { seq = 50, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CRAFT, iteminfo_ID = 1, value = 3, limittime = -1 });
-			Boot(dir, account);
+			Boot(account);
 			try
 			{
 				// Job 23: three parts complete the first row; the second asks five and stays shut.
