@@ -141,11 +141,19 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		// A placeholder grows the component when it has none and the type is a concrete Component.
+		// A placeholder grows the component when it has none and the type is a concrete Component, but no
+		// second script of a concrete kind it carries (a popup asked whether it is another popup).
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			return c == null && m_Placeholder && !m_Destroyed && Engine.Growable(type) ? AddComponent(type, true) : c;
+			return c == null && m_Placeholder && !m_Destroyed && Engine.Growable(type) && !CarriesKind(type) ? AddComponent(type, true) : c;
+		}
+		bool CarriesKind(Type type)
+		{
+			foreach (Component c in m_Components)
+				for (Type b = c.GetType(); b != typeof(MonoBehaviour) && typeof(MonoBehaviour).IsAssignableFrom(b); b = b.BaseType)
+					if (!b.IsAbstract && b.IsAssignableFrom(type)) return true;
+			return false;
 		}
 		internal Component FindComponent(Type type)
 		{
@@ -168,7 +176,8 @@ namespace UnityEngine
 		{
 			Component[] all = GetComponentsInChildren(typeof(T), includeInactive);
 			if (all.Length > 0) return (T)(object)all[0];
-			return m_Placeholder ? (T)(object)GetComponent(typeof(T)) : default(T);
+			// A bare placeholder (a pivot or anchor the code puts things into) grows nothing for it.
+			return m_Placeholder && m_Components.Count > 1 ? (T)(object)GetComponent(typeof(T)) : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Engine.Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
