@@ -47,6 +47,14 @@ public static class Host
 		{
 			for (int i = 0; i < 8; i++) go.transform.Find("left/tournament/league_tournament/grade/grade" + i);
 		});
+		// The community popup's nickname field (the popup reads its label), and a list row's picture, whose
+		// instance the row takes from its PrefabInstance as it is made (the row may sit in a hidden tab).
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_COMMUNITY", go =>
+		{
+			Transform input = go.transform.Find("menu/search/invite_friend/search/Input");
+			input.gameObject.AddComponent<UIInput>().label = input.Find("Label").gameObject.AddComponent<UILabel>();
+		});
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_COMMUNITY_LIST", go => go.transform.Find("PI_IMG").gameObject.AddComponent<PrefabInstance>());
 		// The interleague map's pins: one a nation of the flag table, each naming its mcc; the map's own
 		// data names the line said when a nation is chosen.
 		Engine.RegisterPrefab("prefab/GUI/Interleague/INTERLEAGUE_POPUP_SELECT_MAP", go =>
