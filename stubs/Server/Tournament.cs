@@ -27,7 +27,7 @@ public static class Tournament
 	internal static void Register()
 	{
 		Anchor = Server.Now() - 1;
-		Game.LoggedIn += session => session.Send(Info(Current()));
+		Game.LoggedIn += session => { session.Send(Info(Current())); session.Send(PlayerInfo(Current(), session.Account)); };
 		Game.On<P_CG_TOURNAMENT_PLAYER_INFO>((s, p) => s.Send(PlayerInfo(Current(), s.Account)));
 		Game.On<P_CG_TOURNAMENT_APPLY>(OnApply);
 		Game.On<P_CG_TOURNAMENT_MATCHTABLE_INFO>((s, p) => s.Send(new P_GC_TOURNAMENT_MATCHTABLE_INFO { groupCount = Math.Max(1, (Seats(Current()).Count + 7) / 8), playernumInGroup = 8 }));
