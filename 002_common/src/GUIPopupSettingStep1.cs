@@ -5,7 +5,7 @@ using Btn = POPUP_common_popup_setting.Btn;
 
 /// <summary>
 /// Second step. Picks solo or team for free or ranked games. Ranked solo sets the grade and opens
-/// the instance popup. Every other choice goes to step 2 as VS_USER.
+/// the instance popup. Free solo goes to step 2 as VS_AI, every other choice as VS_USER.
 /// </summary>
 public class GUIPopupSettingStep1 : MonoBehaviour
 {
@@ -191,12 +191,9 @@ public class GUIPopupSettingStep1 : MonoBehaviour
 			
 			yield return StartCoroutine(util.WaitAnimation(_btnFreeIndivisual._Go.GetComponent<Animation>(), "btn_select"));
 
-			_owner._Step2.Show(GUIPopupSettingStep2.TYPE.VS_USER);
+			_owner._Step2.Show(GUIPopupSettingStep2.TYPE.VS_AI);
 		}
 
-        // This runs for every type after the branch above, so the free path calls Step2.Show
-        // twice, and ranked solo shows step 2 after the instance popup.
-        _owner._Step2.Show( GUIPopupSettingStep2.TYPE.VS_USER );
         Hide();
 		
 		_isCoroutineProcessing		= false;
