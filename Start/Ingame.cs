@@ -27,6 +27,16 @@ public static class Ingame
 		Popup<popup_exit>("INGAME_POPUP_EXIT", "btn_lp");
 		Popup<popup_quick_start>("INGAME_POPUP_QUICK_START");
 		Popup<popup_rank_shield>("INGAME_POPUP_GENIUS_SHIELD");
+		// The first-player popup: each player's HUD and card, found by name (a name that another contains comes first).
+		var first = new System.Collections.Generic.List<string>();
+		for (int i = 1; i <= 4; i++)
+		{
+			foreach (string part in new[] { "main_0" + i + "/user_img", "name_bar/national_flag/flag", "img_name_bar", "balloon_me", "balloon_item",
+				"use_ticket/Label_Joy", "text_player_name", "guild_name/label", "img_portrait", "char_portrait", "bg_character", "grade" })
+				first.Add("HUD_0" + i + "/" + part);
+			first.AddRange(new[] { "img_card_back_hud_0" + i + "/img_card", "img_card_back_hud_0" + i + "/img_card_num/text_num", "hud_0" + i + "_team_text" });
+		}
+		Popup<popup_choose_first_player>("INGAME_POPUP_CHOOSE_FIRST_PLAYER", first.ToArray());
 		Holds("Prefab/INGAME_OBJECT_BUILDING", "building1", "building2", "building3", "building4");
 		Engine.RegisterPrefab("Prefab/Map/roll_button_01", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_BTN_ROLL_SECOND", RollButton);
