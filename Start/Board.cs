@@ -11,12 +11,16 @@ using UnityEngine;
 public static class Board
 {
 	/// <summary>
-	/// Makes each map's board prefab be built from its data file when the game loads it.
+	/// Makes each map's board prefab be built from its data file when the game loads it, and each
+	/// character's body hold its mount.
 	/// </summary>
 	public static void Register()
 	{
 		foreach (MAP_BASE_INFO map in DataManager.instance._mapBaseInfoList)
 			Engine.RegisterPrefab("Prefab/" + map.blockPrefabPath, prefab => Fill(prefab, map.dataPath));
+		// A character's body: the mount that its turn mark and alerts are put on.
+		foreach (ITEM_CHARACTER character in DataManager.instance._itemCharacterMap.Values)
+			Engine.RegisterPrefab("Prefab/" + character.prefabName, body => body.transform.Find("mark_mount"));
 	}
 
 	static void Fill(GameObject prefab, string dataPath)

@@ -293,8 +293,13 @@ public static class Match
 	static void OnLoaded(Room room, Seat seat)
 	{
 		seat.Loaded = true;
-		if (room.Seats.All(s => s.Ai || s.Loaded))
-			Broadcast(room, new P_GC_APPLY_START_ITEM());
+		if (!room.Seats.All(s => s.Ai || s.Loaded))
+			return;
+		// No start items: -1 in every player's slots.
+		var items = new P_GC_APPLY_START_ITEM();
+		for (int i = 0; i < 16; i++)
+			items.startItemValue[i / 4, i % 4] = -1;
+		Broadcast(room, items);
 	}
 
 	static void OnReady(Room room, Seat seat)
@@ -330,6 +335,7 @@ public static class Match
 		if (room.Board[play._currentBlockId]._by == null)
 			dice.dice2 = Random.Next(1, 6);
 		Broadcast(room, dice);
+		Server.Log("match " + room.Id + ": " + seat.Id + " rolls " + dice.dice1 + "+" + dice.dice2 + " from block " + play._currentBlockId + ", money " + play._playMoney);
 		bool isDouble = dice.dice1 == dice.dice2;
 		if (isDouble)
 			play._doubleDiceCount++;
