@@ -37,6 +37,7 @@ public static class Ingame
 			first.AddRange(new[] { "img_card_back_hud_0" + i + "/img_card", "img_card_back_hud_0" + i + "/img_card_num/text_num", "hud_0" + i + "_team_text" });
 		}
 		Popup<popup_choose_first_player>("INGAME_POPUP_CHOOSE_FIRST_PLAYER", first.ToArray());
+		Holds("Prefab/INGAME_STATUS_ALERT_PAY_TOLL", "txt_money", "TOLL_DISCOUNT/text_02");
 		Holds("Prefab/INGAME_OBJECT_BUILDING", "building1", "building2", "building3", "building4");
 		Engine.RegisterPrefab("Prefab/Map/roll_button_01", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_BTN_ROLL_SECOND", RollButton);
@@ -79,7 +80,8 @@ public static class Ingame
 		"skill_status_infomation/img_debuff_icon", "skill_status_infomation/buff_text", "bankruptcy", "character_event_skill",
 		"character_title_bonus", "charm_tolls_num", "goods_ani", "icon_hiddencard", "img_blue_team", "img_red_team", "img_text_FREE",
 		"mystery_info", "own_building", "ping", "rank_ani", "scroll_btn_point", "txt_rankingNum", "UserInfo_line", "hud_active",
-		"INGAME_LOAN_IN", "INGAME_LOAN_OUT", "INGAME_MONEY_IN", "INGAME_MONEY_OUT", "JAILBREAK_REMAINING_TURN", "balloon_me",
+		"INGAME_LOAN_IN/Label", "INGAME_LOAN_IN/group", "INGAME_LOAN_OUT/Label", "INGAME_LOAN_OUT/group", "INGAME_MONEY_IN/Label",
+		"INGAME_MONEY_IN/group", "INGAME_MONEY_OUT/Label", "INGAME_MONEY_OUT/group", "JAILBREAK_REMAINING_TURN/remaining_turn", "balloon_me",
 		"INGAME_ALERT_ITEM_STATUS_SKILL_ABILITYBUFF_HUD" };
 
 	// A roll button carries its script from the start (the game looks it up only once it is hidden), and

@@ -320,7 +320,8 @@ public static class Match
 			seat.Session.Send(new P_GC_SELECT_PRISON_BREAK_WAY { playerID = seat.Id, breakCharge = room.Logic.prisonBreakCharge });
 			Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = true });
 		}
-		Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
+		else
+			Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
 		foreach (Seat s in room.Seats)
 			s.Finished = false;
 		if (seat.Ai)
@@ -598,12 +599,17 @@ public static class Match
 
 	static void PrisonBreak(Room room, Seat seat, bool byMoney)
 	{
-		if (room.Current != seat || !byMoney || seat.Play._prisonRemainedCount == 0)
+		if (room.Current != seat || seat.Play._prisonRemainedCount == 0)
 			return;
-		Broadcast(room, new P_GC_PAY_PRISON_BREAK_CHARGE { playerID = seat.Id, fromBeforeMoney = seat.Play._playMoney, charge = room.Logic.prisonBreakCharge });
-		AddMoney(room, seat, -room.Logic.prisonBreakCharge);
-		seat.Play._prisonRemainedCount = 0;
-		Broadcast(room, new P_GC_ON_PRISON { playerID = seat.Id, blockId = seat.Play._currentBlockId, remainedCount = 0 });
+		if (byMoney)
+		{
+			Broadcast(room, new P_GC_PAY_PRISON_BREAK_CHARGE { playerID = seat.Id, fromBeforeMoney = seat.Play._playMoney, charge = room.Logic.prisonBreakCharge });
+			AddMoney(room, seat, -room.Logic.prisonBreakCharge);
+			seat.Play._prisonRemainedCount = 0;
+			Broadcast(room, new P_GC_ON_PRISON { playerID = seat.Id, blockId = seat.Play._currentBlockId, remainedCount = 0 });
+		}
+		// Either answer lets the turn go on, as the dummy server's does.
+		Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
 	}
 
 	// Leaving loses the match.
