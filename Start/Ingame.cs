@@ -37,7 +37,12 @@ public static class Ingame
 			first.AddRange(new[] { "img_card_back_hud_0" + i + "/img_card", "img_card_back_hud_0" + i + "/img_card_num/text_num", "hud_0" + i + "_team_text" });
 		}
 		Popup<popup_choose_first_player>("INGAME_POPUP_CHOOSE_FIRST_PLAYER", first.ToArray());
+		// The alerts over a character or block whose labels are found by name.
 		Holds("Prefab/INGAME_STATUS_ALERT_PAY_TOLL", "txt_money", "TOLL_DISCOUNT/text_02");
+		Holds("Prefab/INGAME_STATUS_ALERT_REWARD", "txt_money");
+		Holds("Prefab/INGAME_ALERT_TAX", "text_money", "text_money_tax", "text_block_num");
+		Holds("Prefab/INGAME_ALERT_ITEM_STATUS_DEAL_TOLL_INCREASE", "text_02");
+		Holds("Prefab/INGAME_ALERT_ITEM_STATUS_RESORT_TOLL_INCREASE", "text_02");
 		Holds("Prefab/INGAME_OBJECT_BUILDING", "building1", "building2", "building3", "building4");
 		Engine.RegisterPrefab("Prefab/Map/roll_button_01", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_BTN_ROLL_SECOND", RollButton);
@@ -60,7 +65,7 @@ public static class Ingame
 				"Anchor/INGAME_DICE_NUM/dice_single", "Anchor/INGAME_DICE_NUM/dice_double", "Anchor/INGAME_DICE_NUM/dice_triple",
 				"Anchor/INGAME_DICE_NUM/dice_plus", "Anchor/INGAME_DICE_NUM/dice_minus", "Anchor/INGAME_DICE_NUM/dice_controller",
 				"Anchor/INGAME_DICE_NUM/eff_num_normal", "Anchor/INGAME_DICE_NUM/eff_num_controller",
-				"Anchor/effect_MoneyInfo");
+				"Anchor/effect_MoneyInfo/txt_money");
 			for (int i = 0; i < 19; i++)
 				root.transform.Find("AnchorBottom/new_emoticon/emo_btn_" + i);
 			for (int i = 1; i <= 4; i++)
