@@ -121,6 +121,19 @@ public class SocialTests : IClassFixture<SocialLobby>
 	}
 
 	[Fact]
+	public void AProfileOpenedOverTheCommunityShowsThatPlayer()
+	{
+		GameObject community = PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.COMMUNITY,
+			arg = new POPUP_common_popup_community.ARG { _State = POPUP_common_popup_community.STATE.ADMIN } });
+		GameObject profile = PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.USER_INFO, arg = SocialLobby.Bob });
+		UILabel name = profile.transform.Find("title/label_name").GetComponent<UILabel>();
+		Assert.True(lobby.Tick(() => name.text == "bob"));
+		UICamera.Click(profile.transform.Find("btn_close").gameObject);
+		UICamera.Click(community.transform.Find("btn_close").gameObject);
+		lobby.Tick(() => false, 1);
+	}
+
+	[Fact]
 	public void TheAssetRankingPutsTheRicherPlayerFirst()
 	{
 		bool? listed = null, mine = null;
