@@ -2,7 +2,9 @@
 // address with a token per account (GetChatServerInfo, GetGuildChatServerInfo); on the chat socket
 // (the game socket's framing, CH packets in, HC out) a client logs in with that token, joins a numbered
 // room and its lines go to everyone in the room, itself included; a megaphone goes to everyone. The
-// guild chat socket does the same for the members of one guild.
+// guild chat socket does the same for the members of one guild. The observer socket (its address from
+// GetObserverServerInfo) replays a match the stand-in played to whoever joins its room, and carries the
+// watchers' chat.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,13 +12,15 @@ using Newtonsoft.Json.Linq;
 
 public static class Chat
 {
-	public const int WorldPort = 2600, GuildPort = 2601;
+	public const int WorldPort = 2600, GuildPort = 2601, ObserverPort = 2602;
 	const int Rooms = 10;
 
 	static readonly Dictionary<long, string> Tokens = new Dictionary<long, string>();
 	static readonly Dictionary<GameSession, long> RoomOf = new Dictionary<GameSession, long>(), GuildOf = new Dictionary<GameSession, long>();
 	static readonly PacketServer World = new PacketServer(WorldPort, () => new P_HC_CONNECT_OK { connectedChatServerID = 1 }, session => new P_HC_PING());
 	static readonly PacketServer Guild = new PacketServer(GuildPort, () => new P_HC_CONNECT_OK { connectedChatServerID = 2 }, session => new P_HC_PING());
+	static readonly PacketServer Observer = new PacketServer(ObserverPort, () => new P_OC_CONNECT_OK { connectedObserverServerID = 3 }, session => new P_OC_PING());
+	static readonly Dictionary<GameSession, (long Room, long Start)> Watching = new Dictionary<GameSession, (long, long)>();
 
 	internal static void Register()
 	{
@@ -33,6 +37,15 @@ public static class Chat
 		Guild.On<P_CH_LEAVE_ROOM>((s, p) => { RoomOf.Remove(s); s.Send(new P_HC_LEAVE_ROOM { roomID = p.roomID }); });
 		Guild.On<P_CH_GUILD_CHAT>((s, p) => ToRoom(Guild, s, new P_HC_GUILD_CHAT { chatSize = p.chatData.Length, chatData = p.chatData,
 			accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }));
+		Web.On("GetObserverServerInfo", request => new JObject { ["result"] = 0, ["chatServerInfo"] = JObject.Parse(ServerInfo(request, 3, ObserverPort))["lstChatServerInfo"]?[0] }.ToString());
+		Observer.On<P_CO_LOGIN>((s, p) => Login(s, p.accountSeq, p.authdata, new P_OC_LOGIN()));
+		Observer.On<P_CO_JOIN_ROOM>(OnWatch);
+		Observer.On<P_CO_INGAME_ROOM_INFO>((s, p) => Replay(s));
+		Observer.On<P_CO_INGAME_DATA>((s, p) => Replay(s));
+		Observer.On<P_CO_LEAVE_ROOM>((s, p) => { Watching.Remove(s); s.Send(new P_OC_LEAVE_ROOM()); });
+		Observer.On<P_CO_CHAT>((s, p) => { foreach (GameSession to in Observer.Sessions.Where(o => Watching.TryGetValue(o, out var room) && room == Watching.GetValueOrDefault(s)))
+			to.Send(new P_OC_CHAT { chatSize = p.chatData.Length, chatData = p.chatData, accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }); });
+		Observer.On<P_CO_PONG>((s, p) => { });
 		foreach (PacketServer server in new[] { World, Guild })
 		{
 			server.On<P_CH_PONG>((s, p) => { });
@@ -44,12 +57,15 @@ public static class Chat
 	{
 		World.Start();
 		Guild.Start();
+		Observer.Start();
 	}
 
 	internal static void Stop()
 	{
 		World.Stop();
 		Guild.Stop();
+		Observer.Stop();
+		Watching.Clear();
 		RoomOf.Clear();
 		GuildOf.Clear();
 	}
@@ -106,6 +122,33 @@ public static class Chat
 		}
 		RoomOf[session] = packet.roomID;
 		session.Send(new P_HC_JOIN_ROOM { roomID = packet.roomID });
+	}
+
+	/// <summary>
+	/// A watcher joins a match the stand-in played (by its room and start time); another room is gone.
+	/// </summary>
+	static void OnWatch(GameSession session, P_CO_JOIN_ROOM packet)
+	{
+		object[] played = session.Account == null ? null : Match.Replay(packet.gameRoomID, packet.gameRoomStartTime);
+		if (played == null)
+		{
+			session.Send(new P_OC_LEAVE_ROOM { isBreak = true });
+			return;
+		}
+		Watching[session] = (packet.gameRoomID, packet.gameRoomStartTime);
+		session.Send(new P_OC_JOIN_ROOM());
+	}
+
+	/// <summary>
+	/// The watched match's packets as its first player got them, then the end of the data.
+	/// </summary>
+	static void Replay(GameSession session)
+	{
+		if (!Watching.TryGetValue(session, out var room))
+			return;
+		foreach (object packet in Match.Replay(room.Room, room.Start))
+			if (packet is PACKET_GAME_BASE game) session.Send(game); else session.Send((PACKET_BASE)packet);
+		session.Send(new P_OC_INGAME_DATA_END());
 	}
 
 	/// <summary>

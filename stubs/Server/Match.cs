@@ -60,6 +60,8 @@ public static class Match
 	static readonly Dictionary<long, Party> Parties = new Dictionary<long, Party>();
 	static readonly Random Random = new Random();
 	static long nextRoomId = 1;
+	// Each room's packets as its players got them (the first seat's start), for the observer's replay.
+	static readonly Dictionary<long, List<object>> Played = new Dictionary<long, List<object>>();
 
 	internal static void Register()
 	{
@@ -208,6 +210,8 @@ public static class Match
 			start.gameRecordInfo[i] = seat == null || seat.Ai ? new USER_GAME_RECORD() : seat.Session.Account.Record;
 			start.guildInfo[i] = new USER_GUILD_INFO();
 		}
+		Keep(room, new P_GC_AUTO_MATCH { userId = room.Seats[0].Id, roomInfo = room.Info });
+		Keep(room, start);
 		foreach (Seat seat in room.Seats.Where(s => !s.Ai))
 		{
 			lock (Rooms)
@@ -284,8 +288,28 @@ public static class Match
 
 	static void Broadcast(Room room, PACKET_GAME_BASE packet)
 	{
+		Keep(room, packet);
 		foreach (Seat seat in room.Seats)
 			seat.Session?.Send(packet);
+	}
+
+	static void Keep(Room room, object packet)
+	{
+		lock (Played)
+		{
+			if (!Played.TryGetValue(room.Id, out List<object> list))
+				Played[room.Id] = list = new List<object>();
+			list.Add(packet);
+		}
+	}
+
+	/// <summary>
+	/// The packets of the match played in this room and started at this time; null for no such match.
+	/// </summary>
+	internal static object[] Replay(long roomId, long startTime)
+	{
+		lock (Played)
+			return Played.TryGetValue(roomId, out List<object> list) && ((P_GC_AUTO_MATCH)list[0]).roomInfo.roomStartTime == startTime ? list.ToArray() : null;
 	}
 
 	static Seat SeatOf(Room room, long id) => room.Seats.First(s => s.Id == id);

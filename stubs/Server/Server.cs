@@ -39,7 +39,7 @@ public class Server : IDisposable
 		Web.Start();
 		Game.Start();
 		Chat.Start();
-		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", chat " + Chat.WorldPort + "," + Chat.GuildPort + ", state " + stateFile);
+		Log("server stand-in on 127.0.0.1: web " + string.Join(",", Web.Ports) + ", game " + Game.Port + ", chat " + Chat.WorldPort + "," + Chat.GuildPort + ", observer " + Chat.ObserverPort + ", state " + stateFile);
 		return running = new Server();
 	}
 

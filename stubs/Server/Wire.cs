@@ -43,6 +43,8 @@ public static class Wire
 			"os", "os_version", "deviceName", "ip", "udid", "accumLatency", "pingCount", "langType" },
 		// The fever items follow as a blob of dataSize bytes; none is held, so the counts are all.
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
+		// The observer login writes its replay flag after the token.
+		[typeof(P_CO_LOGIN)] = new[] { "version_CO", "version_OC", "accountSeq", "checkSum", "authdata", "startReplayFromBeginning" },
 		// The create-guild request writes its name before its country.
 		[typeof(P_CG_CREATE_GUILD)] = new[] { "guildName", "mcc" },
 		[typeof(P_GC_USER_GUILD_MISSION_LIST)] = new[] { "missionInfo", "nextMissionSeq" },

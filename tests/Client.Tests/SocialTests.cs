@@ -134,6 +134,14 @@ public class SocialTests : IClassFixture<SocialLobby>
 	}
 
 	[Fact]
+	public void WatchingARoomThatPlayedNoMatchEndsWithTheRoomGone()
+	{
+		ObserverHelper.JoinForObserver(ObserverHelper.TYPE.SIEGE, 1, 1790000000, 999);
+		Assert.True(lobby.Tick(() => GameObject.Find("PivotToast/COMMON_POPUP_RESIZE_TOAST/pivot/common/lblMessage")?.GetComponent<UILabel>().text == "ERROR_OBSERVER_ROOM_IS_BREAK"));
+		Assert.False(GameGlobal.Instance().isObserverMode);
+	}
+
+	[Fact]
 	public void TheAssetRankingPutsTheRicherPlayerFirst()
 	{
 		bool? listed = null, mine = null;
