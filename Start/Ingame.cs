@@ -16,14 +16,15 @@ public static class Ingame
 		string[] betting = { "betting_button_icon_x1/img_select", "betting_button_icon_x2/img_select", "betting_button_icon_x2/complete_type",
 			"betting_button_icon_x4/img_select", "betting_button_icon_x4/disabled_type",
 			"betting_button_off", "betting_button_on/betting_fee", "betting_button_on/img_text_FREE", "betting_button_none", "text_now_toll",
-			"text_apply_toll", "text_block_name", "HUD_01_position/move_txt_joy" };
+			"text_apply_toll", "text_block_name", "HUD_01_position/move_txt_joy", "time_count" };
 		Popup<popup_betting>("INGAME_POPUP_BETTING", betting);
 		Popup<popup_betting_stack>("INGAME_POPUP_BETTING_STACK", betting);
-		Popup<popup_acquiring>("INGAME_POPUP_ACQUIRING", "ingame_text_item_number");
+		Popup<popup_acquiring>("INGAME_POPUP_ACQUIRING", "ingame_text_item_number", "time_count");
 		Popup<popup_cross_block>("INGAME_POPUP_LUCKY_ROAD", "text_title", "text_sub");
 		Popup<popup_cross_block>("INGAME_POPUP_MISERY_ROAD", "text_title", "text_sub");
-		Popup<popup_jail_break>("INGAME_POPUP_JAILBREAK", "money_costs", "text_02", "PRISON_DISCOUNT");
-		Popup<popup_loan>("INGAME_POPUP_LOAN", "money_costs");
+		Popup<popup_jail_break>("INGAME_POPUP_JAILBREAK", "money_costs", "text_02", "PRISON_DISCOUNT", "time_count", "btn_ok", "btn_cancel");
+		Popup<popup_loan>("INGAME_POPUP_LOAN", "money_costs", "time_count", "btn_ok", "btn_cancel");
+		Holds("Prefab/INGAME_POPUP_TIME_COUNT", "time_num");
 		Popup<popup_exit>("INGAME_POPUP_EXIT", "btn_lp");
 		Popup<popup_quick_start>("INGAME_POPUP_QUICK_START");
 		Popup<popup_rank_shield>("INGAME_POPUP_GENIUS_SHIELD");
@@ -103,13 +104,20 @@ public static class Ingame
 		}
 	}
 
-	// An in-match popup: the script that the popup manager looks up by its base class, and its parts.
+	// An in-match popup: the script that the popup manager looks up by its base class, and its parts;
+	// a btn_ok or btn_cancel among them answers the popup as its button does.
 	static void Popup<T>(string prefab, params string[] paths) where T : Component
 	{
 		Engine.RegisterPrefab("Prefab/" + prefab, root =>
 		{
 			root.AddComponent<T>();
 			Grow(root, paths);
+			foreach (string answer in new[] { "btn_ok", "btn_cancel" })
+				if (System.Array.IndexOf(paths, answer) >= 0)
+				{
+					root.transform.Find(answer).gameObject.AddComponent<BoxCollider>();
+					root.transform.Find(answer).gameObject.AddComponent<PopupAnswer>();
+				}
 		});
 	}
 
@@ -140,5 +148,18 @@ public class RollTouch : MonoBehaviour
 	void OnPress(bool pressed)
 	{
 		transform.parent.parent.gameObject.SendMessage(pressed ? "OnPress" : "OnRelease", null, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+// Stands in for the ok and cancel buttons of an in-match popup, which call its Ok or Cancel.
+public class PopupAnswer : MonoBehaviour
+{
+	void OnClick()
+	{
+		popup_base popup = transform.parent.GetComponent<popup_base>();
+		if (name == "btn_ok")
+			popup.Ok();
+		else
+			popup.Cancel();
 	}
 }
