@@ -60,6 +60,8 @@ public static class Match
 	static readonly Dictionary<long, Party> Parties = new Dictionary<long, Party>();
 	static readonly Random Random = new Random();
 	static long nextRoomId = 1;
+	// Each room's packets as its players got them (the first seat's start), for the observer's replay.
+	static readonly Dictionary<long, List<object>> Played = new Dictionary<long, List<object>>();
 
 	internal static void Register()
 	{
@@ -208,6 +210,8 @@ public static class Match
 			start.gameRecordInfo[i] = seat == null || seat.Ai ? new USER_GAME_RECORD() : seat.Session.Account.Record;
 			start.guildInfo[i] = new USER_GUILD_INFO();
 		}
+		Keep(room, new P_GC_AUTO_MATCH { userId = room.Seats[0].Id, roomInfo = room.Info });
+		Keep(room, start);
 		foreach (Seat seat in room.Seats.Where(s => !s.Ai))
 		{
 			lock (Rooms)
@@ -284,8 +288,28 @@ public static class Match
 
 	static void Broadcast(Room room, PACKET_GAME_BASE packet)
 	{
+		Keep(room, packet);
 		foreach (Seat seat in room.Seats)
 			seat.Session?.Send(packet);
+	}
+
+	static void Keep(Room room, object packet)
+	{
+		lock (Played)
+		{
+			if (!Played.TryGetValue(room.Id, out List<object> list))
+				Played[room.Id] = list = new List<object>();
+			list.Add(packet);
+		}
+	}
+
+	/// <summary>
+	/// The packets of the match played in this room and started at this time; null for no such match.
+	/// </summary>
+	internal static object[] Replay(long roomId, long startTime)
+	{
+		lock (Played)
+			return Played.TryGetValue(roomId, out List<object> list) && ((P_GC_AUTO_MATCH)list[0]).roomInfo.roomStartTime == startTime ? list.ToArray() : null;
 	}
 
 	static Seat SeatOf(Room room, long id) => room.Seats.First(s => s.Id == id);
@@ -293,8 +317,13 @@ public static class Match
 	static void OnLoaded(Room room, Seat seat)
 	{
 		seat.Loaded = true;
-		if (room.Seats.All(s => s.Ai || s.Loaded))
-			Broadcast(room, new P_GC_APPLY_START_ITEM());
+		if (!room.Seats.All(s => s.Ai || s.Loaded))
+			return;
+		// No start items: -1 in every player's slots.
+		var items = new P_GC_APPLY_START_ITEM();
+		for (int i = 0; i < 16; i++)
+			items.startItemValue[i / 4, i % 4] = -1;
+		Broadcast(room, items);
 	}
 
 	static void OnReady(Room room, Seat seat)
@@ -315,7 +344,8 @@ public static class Match
 			seat.Session.Send(new P_GC_SELECT_PRISON_BREAK_WAY { playerID = seat.Id, breakCharge = room.Logic.prisonBreakCharge });
 			Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = true });
 		}
-		Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
+		else
+			Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
 		foreach (Seat s in room.Seats)
 			s.Finished = false;
 		if (seat.Ai)
@@ -330,6 +360,7 @@ public static class Match
 		if (room.Board[play._currentBlockId]._by == null)
 			dice.dice2 = Random.Next(1, 6);
 		Broadcast(room, dice);
+		Server.Log("match " + room.Id + ": " + seat.Id + " rolls " + dice.dice1 + "+" + dice.dice2 + " from block " + play._currentBlockId + ", money " + play._playMoney);
 		bool isDouble = dice.dice1 == dice.dice2;
 		if (isDouble)
 			play._doubleDiceCount++;
@@ -592,12 +623,17 @@ public static class Match
 
 	static void PrisonBreak(Room room, Seat seat, bool byMoney)
 	{
-		if (room.Current != seat || !byMoney || seat.Play._prisonRemainedCount == 0)
+		if (room.Current != seat || seat.Play._prisonRemainedCount == 0)
 			return;
-		Broadcast(room, new P_GC_PAY_PRISON_BREAK_CHARGE { playerID = seat.Id, fromBeforeMoney = seat.Play._playMoney, charge = room.Logic.prisonBreakCharge });
-		AddMoney(room, seat, -room.Logic.prisonBreakCharge);
-		seat.Play._prisonRemainedCount = 0;
-		Broadcast(room, new P_GC_ON_PRISON { playerID = seat.Id, blockId = seat.Play._currentBlockId, remainedCount = 0 });
+		if (byMoney)
+		{
+			Broadcast(room, new P_GC_PAY_PRISON_BREAK_CHARGE { playerID = seat.Id, fromBeforeMoney = seat.Play._playMoney, charge = room.Logic.prisonBreakCharge });
+			AddMoney(room, seat, -room.Logic.prisonBreakCharge);
+			seat.Play._prisonRemainedCount = 0;
+			Broadcast(room, new P_GC_ON_PRISON { playerID = seat.Id, blockId = seat.Play._currentBlockId, remainedCount = 0 });
+		}
+		// Either answer lets the turn go on, as the dummy server's does.
+		Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
 	}
 
 	// Leaving loses the match.
