@@ -135,8 +135,8 @@ public class ShopTests
 					Run(2);
 					if (draw == 0)
 					{
-						Assert.StartsWith("char_name_", Label("PivotPopup/Popup1/COMMON_GACHA_RESULT/art_cam_2/AnchorTop/name_ui/max_label"));
-						Click("PivotPopup/Popup1/COMMON_GACHA_RESULT/art_cam_2/Anchor_Bottom/btn/btn_confirm");
+						Assert.StartsWith("char_name_", Label("PivotPopup/Popup?/COMMON_GACHA_RESULT/art_cam_2/AnchorTop/name_ui/max_label"));
+						Click("PivotPopup/Popup?/COMMON_GACHA_RESULT/art_cam_2/Anchor_Bottom/btn/btn_confirm");
 					}
 				}
 				Assert.Equal(2, account.Characters.Count);
