@@ -549,7 +549,7 @@ public bool Receiver (int packetType , byte[] packet)
 					{
 						util.LoadCommunityUserInfo(recvPacket.hostID, () =>
 						{
-							
+							ShowGuestInvitePopup(recvPacket);
 						});
 					}
 					

@@ -153,7 +153,7 @@ public class POPUP_common_popup_invite : POPUP_Base
 
 		POPUP_common_popup_instance popup = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.BUY_INSTANCE_ITEM) as POPUP_common_popup_instance;
 		if (popup != null)
-			popup.Initialize(playType);
+			popup.Initialize(playType, true);
 	}
 	#endregion
 
