@@ -11,7 +11,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// The channel, the match settings and a waiting room with an invite, from the lobby the start boots
+// The channel, the match settings, the start popup and a waiting room with an invite, from the lobby the start boots
 // into, on the server stand-in started in this process: the host (key 7 of the inventory state) plays;
 // its friend joins over a socket of its own with the client's own packets.
 [Collection("Engine")]
@@ -31,6 +31,7 @@ public class RoomTests : IDisposable
 		Tables.SourceDir = Path.Combine(root, "data");
 		server = Server.Start(Path.Combine(dir, "state.json"));
 		Account host = Server.State.Accounts[7];
+		host.Wallet.gold_value = 1000;
 		Account friend = JsonConvert.DeserializeObject<Account>(JsonConvert.SerializeObject(host));
 		friend.Seq = Friend;
 		friend.Nickname = "friend";
@@ -52,21 +53,21 @@ public class RoomTests : IDisposable
 		server.Dispose();
 	}
 
-	// Runs the player loop until the condition holds, for at least as many frames (30 a second) and
-	// seconds as asked.
+	// Runs the player loop until the condition holds, at about the real pace (the client counts the
+	// seconds between the server's pings by the loop's clock), for up to the seconds asked.
 	static bool Tick(Func<bool> until, double seconds)
 	{
-		var clock = Stopwatch.StartNew();
 		bool done;
-		for (int frame = 0; !(done = until()) && (frame < seconds * 30 || clock.Elapsed.TotalSeconds < seconds); frame++)
+		for (int frame = 0; !(done = until()) && frame < seconds * 30; frame++)
 		{
 			Engine.Tick(1f / 30f);
-			Thread.Sleep(5);
+			Thread.Sleep(30);
 		}
 		return done;
 	}
 
-	static string Label(string path) => UnityEngine.Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => l.gameObject.activeInHierarchy && util.GetGameObjectFullPath(l.gameObject) == "/" + path)?.text;
+	// Whether an active label at the path (a placeholder template and its instance share one) shows the text.
+	static bool Shows(string path, string text) => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.gameObject.activeInHierarchy && util.GetGameObjectFullPath(l.gameObject) == "/" + path && l.text == text);
 
 	// A touch on the object at the path once it is there, then two seconds of play.
 	static void Click(string path)
@@ -95,7 +96,7 @@ public class RoomTests : IDisposable
 		{
 			socket.ReceiveTimeout = 20000;
 			var reader = new BinaryReader(socket.GetStream());
-			while (true)
+			for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 20;)
 			{
 				byte[] header = reader.ReadBytes(8);
 				byte[] frame = header.Concat(reader.ReadBytes(BitConverter.ToInt32(header, 0) - 8)).ToArray();
@@ -105,6 +106,7 @@ public class RoomTests : IDisposable
 				packet.Decoding(frame, 0);
 				return packet;
 			}
+			throw new TimeoutException(type.ToString());
 		}
 
 		public void Dispose() => socket.Dispose();
@@ -120,17 +122,24 @@ public class RoomTests : IDisposable
 		Click(setting + "step0/step0_map/grid/pivot_left/btn");
 		Click(setting + "step1/step1_ranking/pivot_right/btn_team");
 		Click(setting + "step2/step2_user/pivot_left/btn_team");
-		// The start popup's two booster slots of VIP grade 0, both chosen: 500 + 1,000 gold.
-		Assert.Equal("1,500", Label(Ui + "PivotPopup/Popup2/COMMON_POPUP_INSTANCE/start_item/price/lb_price"));
-		Click(Ui + "PivotPopup/Popup2/COMMON_POPUP_INSTANCE/btn_start");
-		Assert.True(Tick(() => Label(Room + "LEVEL/User1/_prefab/invited/lv_name/name") == "inventory", 10));
+		// The start popup's two booster slots of VIP grade 0, both chosen: 500 + 1,000 gold, more than the
+		// host's 1,000; without the second one the room opens.
+		string start = Ui + "PivotPopup/Popup2/COMMON_POPUP_INSTANCE/";
+		Assert.True(Shows(start + "start_item/price/lb_price", "1,500"));
+		Click(start + "btn_start");
+		Assert.True(Shows(Ui + "PivotPopup/Popup3/COMMON_POPUP_RESIZE_YES_NO/Anchor/set_nick/label", "r_low_gold\ns_buy_popup"));
+		Click(Ui + "PivotPopup/Popup3/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_cancel");
+		Click(start + "start_item/item/item2");
+		Assert.True(Shows(start + "start_item/price/lb_price", "500"));
+		Click(start + "btn_start");
+		Assert.True(Tick(() => Shows(Room + "LEVEL/User1/_prefab/invited/lv_name/name", "inventory"), 10));
 		Click(Room + "LEVEL/User2/_prefab#2/invite/btn_friend");
 		string row = Room + "popup_invite/ScrollViewFriend/Grid/_grid/ROOM_INVITE_FRIENDS_LIST/";
-		Assert.True(Tick(() => Label(row + "name") == "friend", 10));
+		Assert.True(Tick(() => Shows(row + "name", "friend"), 10));
 		Click(row + "frame_on/btn_invite");
 		var invite = friend.Receive<P_GC_SUGGEST_GUEST>(Packet_GC.PACKET_GC.GC_SUGGEST_GUEST);
 		Assert.Equal((7L, 1, (int)Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4), (invite.hostID, invite.slot, invite.pt));
 		friend.Send(new P_CG_JOIN_HOST { hostID = invite.hostID, slot = invite.slot, pt = invite.pt, mapID = invite.mapID });
-		Assert.True(Tick(() => Label(Room + "LEVEL/User2/_prefab/invited/lv_name/name") == "friend", 10));
+		Assert.True(Tick(() => Shows(Room + "LEVEL/User2/_prefab/invited/lv_name/name", "friend"), 10));
 	}
 }
