@@ -41,6 +41,8 @@ public static class Ingame
 		// The alerts over a character or block whose labels are found by name.
 		Holds("Prefab/INGAME_STATUS_ALERT_PAY_TOLL", "txt_money", "TOLL_DISCOUNT/text_02");
 		Holds("Prefab/INGAME_STATUS_ALERT_REWARD", "txt_money");
+		Holds("Prefab/INGAME_RESULT_CHAMPIONSHIP_WIN", "text_money");
+		Holds("Prefab/INGAME_RESULT_CHAMPIONSHIP_LOSE", "text_money");
 		Holds("Prefab/INGAME_ALERT_TAX", "text_money", "text_money_tax", "text_block_num");
 		Holds("Prefab/INGAME_ALERT_ITEM_STATUS_DEAL_TOLL_INCREASE", "text_02");
 		Holds("Prefab/INGAME_ALERT_ITEM_STATUS_RESORT_TOLL_INCREASE", "text_02");
