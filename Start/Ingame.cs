@@ -27,6 +27,13 @@ public static class Ingame
 		Popup<popup_exit>("INGAME_POPUP_EXIT", "btn_lp");
 		Popup<popup_quick_start>("INGAME_POPUP_QUICK_START");
 		Popup<popup_rank_shield>("INGAME_POPUP_GENIUS_SHIELD");
+		var first = new System.Collections.Generic.List<string>();
+		for (int i = 1; i <= 4; i++)
+			foreach (string part in new[] { "HUD_0{0}/main_0{0}/user_img", "HUD_0{0}/text_player_name", "HUD_0{0}/guild_name", "HUD_0{0}/img_portrait",
+				"HUD_0{0}/char_portrait", "HUD_0{0}/img_name_bar", "HUD_0{0}/bg_character", "HUD_0{0}/grade", "HUD_0{0}/name_bar",
+				"HUD_0{0}/use_ticket", "img_card_back_hud_0{0}/img_card", "img_card_back_hud_0{0}/img_card_num/text_num" })
+				first.Add(string.Format(part, i));
+		Holds("Prefab/INGAME_POPUP_CHOOSE_FIRST_PLAYER", first.ToArray());
 		Holds("Prefab/INGAME_OBJECT_BUILDING", "building1", "building2", "building3", "building4");
 		Engine.RegisterPrefab("Prefab/Map/roll_button_01", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_BTN_ROLL_SECOND", RollButton);

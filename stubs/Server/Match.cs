@@ -227,6 +227,9 @@ public static class Match
 		seat.Play._joyMoney = joy;
 		seat.Play._walletJoy = joy;
 		seat.Play._buyoutCount = room.Logic.baseBuyoutCount;
+		// An empty skill slot is -1 in a match, as dummy_server seats it.
+		foreach (USER_ITEM_SKILL skill in equip.skillList.skillList.Where(s => s.iteminfo_skill_ID == 0))
+			skill.iteminfo_skill_ID = -1;
 		return seat;
 	}
 
