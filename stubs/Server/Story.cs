@@ -67,10 +67,11 @@ public static class Story
 			session.Send(new P_GC_STORYMODE_GAME_START { result = (int)P_GC_STORYMODE_GAME_START.Result.RC_ERROR });
 			return;
 		}
-		// The row's AI player (its second equip id) is the match's opponent, under its equip row as seq.
+		// The row's AI player (its second equip id) is the match's opponent, under its negative equip row as
+		// seq, below -1 (a block owned by -1 is a free one).
 		Equips().TryGetValue(row.equipID[1], out STORYMODE_EQUIP_INFO ai);
 		ai = ai ?? new STORYMODE_EQUIP_INFO();
-		var info = new USER_INFO { accountSeq = -ai.id, nickName = Wire.Text("AI " + ai.id, 61), exp = account.Exp };
+		var info = new USER_INFO { accountSeq = -ai.id - 1, nickName = Wire.Text("AI " + ai.id, 61), exp = account.Exp };
 		var equip = new USER_EQUIP_INFO();
 		equip.character.iteminfo_char_ID = ai.characterID;
 		equip.character.grade = ai.characterGrade;
