@@ -64,7 +64,7 @@ public static class Match
 	internal static void Register()
 	{
 		Game.On<P_CG_SINGLE_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), p.npcIdx[0]));
-		Game.On<P_CG_AUTO_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1));
+		Game.On<P_CG_AUTO_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1, Tournament.Opponent(s, p.playType), null, Tournament.End(s, p.playType)));
 		// In-match chat: a line goes to every player of the room, as the sender's.
 		Game.On<P_CG_INGAME_CHAT>((s, p) => InRoom(s, (room, seat) => Broadcast(room, new P_GC_INGAME_CHAT { playerID = seat.Id, isSameTeam = p.isSameTeam, chat = p.chat })));
 		Game.On<P_CG_TESTMODE_MATCH>((s, p) => Start(s, (int)Define.PLAY_TYPE.PLAY_TYPE_SINGLE_TEST, p.mapID, TestEquip(p.testEquipInfo), 1));
@@ -173,7 +173,7 @@ public static class Match
 		(USER_INFO info, USER_EQUIP_INFO equip) opponent = default, Func<P_GC_GAME_START, PACKET_BASE> storyStart = null, Action<GameSession, bool> storyEnd = null)
 	{
 		LoadTables();
-		CHANNEL_GRADE_INFO grade = DataManager.instance.GetChannelGradeInfo(playType);
+		CHANNEL_GRADE_INFO grade = DataManager.instance.GetChannelGradeInfo(playType) ?? Tournament.Grade(playType);
 		MAP_LOGIC_INFO logic = DataManager.instance.GetMapLogicInfo(mapId);
 		MAP_BASE_INFO map = DataManager.instance.GetMapBaseInfo(mapId);
 		if (session.Account == null || grade == null || logic == null || map == null || equip == null)

@@ -71,6 +71,10 @@ public class Account
 	public int TournamentId, TournamentRewarded;
 	public long TournamentApplied;
 	/// <summary>
+	/// The stages whose game the account won in the tournament applied to.
+	/// </summary>
+	public List<int> TournamentWins = new List<int>();
+	/// <summary>
 	/// The ladder grade (the league's group) and when the account last applied to the league.
 	/// </summary>
 	public int LadderGrade;

@@ -1,8 +1,10 @@
 // Plain stand-in for the game's servers: the tournament. Its schedule is the stand-in's tournament row
 // (data/Server/tournament.txt: registration, preparation, one period a stage, the result) run in cycles
 // from the stand-in's start; its rewards by win count are the rows of data/Server/tournament_reward.txt.
-// Entrants take the bracket's seats in the order they applied. When a stage ends, a lone player of a
-// pair wins by default and a pair that played no game goes to the earlier entrant. The champion's
+// Entrants take the bracket's seats in the order they applied. A tournament match (auto match of the
+// tournament's play type) seats the entrant's opponent of the stage, played by the server; the winner of
+// its game goes on. When a stage ends, a lone player of a pair wins by default and a pair that played no
+// game goes to the earlier entrant. The champion's
 // mails carry the rewards of each entrant's wins when the results are shown.
 using System;
 using System.Collections.Generic;
@@ -102,9 +104,9 @@ public static class Tournament
 	/// The stage each seat has reached (Stages+1 before the first round, 0 for the champion) after
 	/// the stages that have ended.
 	/// </summary>
-	public static int[] Reached(Schedule t, int seats) => Reached(t.Stages, t.StageEnd, seats);
+	static int[] Reached(Schedule t, List<Account> seats) => Reached(t.Stages, t.StageEnd, seats.Count, (seat, stage) => seats[seat].TournamentWins.Contains(stage));
 
-	static int[] Reached(int stages, long[] stageEnd, int seats)
+	static int[] Reached(int stages, long[] stageEnd, int seats, Func<int, int, bool> won = null)
 	{
 		var reached = Enumerable.Repeat(stages, seats).ToArray();
 		long now = Server.Now();
@@ -113,9 +115,10 @@ public static class Tournament
 			int block = 1 << (stages - stage + 1);
 			for (int start = 0; start < seats; start += block)
 			{
-				// The first seat of the block still in this stage goes on: a lone one by default, of a
-				// pair the earlier entrant.
-				int winner = Enumerable.Range(start, Math.Min(block, seats - start)).FirstOrDefault(i => reached[i] == stage, -1);
+				// The seat of the block still in this stage that won its game goes on; else the first: a
+				// lone one by default, of a pair the earlier entrant.
+				var left = Enumerable.Range(start, Math.Min(block, seats - start)).Where(i => reached[i] == stage).ToList();
+				int winner = left.Where(i => won != null && won(i, stage)).DefaultIfEmpty(left.FirstOrDefault(-1)).First();
 				if (winner >= 0)
 					reached[winner] = stage - 1;
 			}
@@ -129,7 +132,7 @@ public static class Tournament
 		int seat = seats.IndexOf(account);
 		if (seat < 0)
 			return new P_GC_TOURNAMENT_PLAYER_INFO { tindex = -1 };
-		int[] reached = Reached(t, seats.Count);
+		int[] reached = Reached(t, seats);
 		int stage = Math.Max(reached[seat], 1);
 		bool lost = Server.Now() >= t.StageEnd[stage - 1] && reached[seat] > 0;
 		return new P_GC_TOURNAMENT_PLAYER_INFO { tindex = seat, isApplyed = true, group = seat / 8 + 1, stage = stage,
@@ -145,6 +148,7 @@ public static class Tournament
 		{
 			session.Account.TournamentId = t.Id;
 			session.Account.TournamentApplied = now;
+			session.Account.TournamentWins.Clear();
 			Server.State.Save();
 		}
 		session.Send(new P_GC_TOURNAMENT_APPLY { result = open });
@@ -159,7 +163,7 @@ public static class Tournament
 	{
 		Schedule t = Current();
 		List<Account> seats = Seats(t);
-		int[] reached = Reached(t, seats.Count);
+		int[] reached = Reached(t, seats);
 		int first = (Math.Max(packet.group, 1) - 1) * 8;
 		var reply = new P_GC_TOURNAMENT_MATCHTABLE_IN_GROUP { group = Math.Max(packet.group, 1), beginStage = t.Stages, playernumInGroup = Math.Clamp(seats.Count - first, 0, 8) };
 		for (int i = 0; i < reply.playernumInGroup; i++)
@@ -172,21 +176,64 @@ public static class Tournament
 	/// </summary>
 	static void OnOpponent(GameSession session, P_CG_TOURNAMENT_GET_OPPONENT packet)
 	{
+		(Account opponent, int stage) = OpponentOf(session.Account);
+		if (stage < 0)
+			return;
+		if (opponent == null)
+			session.Send(new P_GC_TOURNAMENT_NOTICE_DEFAULT_WIN { state = (int)Define.TOURNAMENT_STATE.TST_DOING_TOURNAMENT, stage = stage, haveDefaultWin = true });
+		else
+			session.Send(new P_GC_TOURNAMENT_GET_OPPONENT { opponentSeq = opponent.Seq });
+	}
+
+	/// <summary>
+	/// The stage the account is in (-1 when it has no seat) and the other player of its pair there.
+	/// </summary>
+	static (Account opponent, int stage) OpponentOf(Account account)
+	{
 		Schedule t = Current();
 		List<Account> seats = Seats(t);
-		int seat = seats.IndexOf(session.Account);
+		int seat = seats.IndexOf(account);
 		if (seat < 0)
-			return;
-		int[] reached = Reached(t, seats.Count);
+			return (null, -1);
+		int[] reached = Reached(t, seats);
 		int stage = reached[seat];
 		int half = 1 << (t.Stages - stage);
 		int start = seat / (2 * half) * 2 * half + (seat / half % 2 == 0 ? half : 0);
 		int opponent = Enumerable.Range(start, Math.Max(0, Math.Min(half, seats.Count - start))).FirstOrDefault(i => reached[i] == stage, -1);
-		if (opponent < 0)
-			session.Send(new P_GC_TOURNAMENT_NOTICE_DEFAULT_WIN { state = (int)Define.TOURNAMENT_STATE.TST_DOING_TOURNAMENT, stage = stage, haveDefaultWin = true });
-		else
-			session.Send(new P_GC_TOURNAMENT_GET_OPPONENT { opponentSeq = seats[opponent].Seq });
+		return (opponent < 0 ? null : seats[opponent], stage);
 	}
+
+	static bool IsTournament(int playType) => playType == (int)Define.PLAY_TYPE.PLAY_TYPE_TOURNAMENT_INDIVIDUAL;
+
+	/// <summary>
+	/// A tournament match's opponent: the entrant's opponent of the stage, as his account plays.
+	/// </summary>
+	public static (USER_INFO, USER_EQUIP_INFO) Opponent(GameSession session, int playType)
+	{
+		Account opponent = IsTournament(playType) && session.Account != null ? OpponentOf(session.Account).opponent : null;
+		return opponent == null ? default : (Login.Info(opponent), Login.Equip(opponent));
+	}
+
+	/// <summary>
+	/// A tournament match's end: the winner of the pair's game is marked for the stage.
+	/// </summary>
+	public static Action<GameSession, bool> End(GameSession session, int playType)
+	{
+		if (!IsTournament(playType) || session.Account == null)
+			return null;
+		(Account opponent, int stage) = OpponentOf(session.Account);
+		return (player, win) =>
+		{
+			(win ? player.Account : opponent)?.TournamentWins.Add(stage);
+			Server.State.Save();
+		};
+	}
+
+	/// <summary>
+	/// The channel grade a tournament match is played on (the play type has no row): the first
+	/// two-player row.
+	/// </summary>
+	public static CHANNEL_GRADE_INFO Grade(int playType) => IsTournament(playType) ? DataManager.instance._channelGradeInfoMap.Values.FirstOrDefault(g => g.maxuser == 2) : null;
 
 	/// <summary>
 	/// The champion; on the first ask of the results, each entrant's rewards for his wins by mail.
@@ -197,7 +244,7 @@ public static class Tournament
 		List<Account> seats = Seats(t);
 		if (Server.Now() < t.ResultBegin || seats.Count == 0)
 			return;
-		int[] reached = Reached(t, seats.Count);
+		int[] reached = Reached(t, seats);
 		Account champion = seats[Array.IndexOf(reached, 0)];
 		for (int i = 0; i < seats.Count; i++)
 		{

@@ -81,7 +81,7 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 
 		// The clock moved on to the results: the third seat had no opponent in the first round and
 		// met the earlier entrant in the semifinal.
-		Tournament.Anchor -= 60 + 15 + 3 * 30 + 60 + 5;
+		Tournament.Anchor -= Tournament.Current().ResultBegin - Server.Now() + 5;
 		NetworkProcess.Instance().Send_CG_TOURNAMENT_PLAYER_INFO();
 		NetworkProcess.Instance().Send_CG_TOURNAMENT_WINNER();
 		Tick(() => tournament.winner != null);
