@@ -293,8 +293,13 @@ public static class Match
 	static void OnLoaded(Room room, Seat seat)
 	{
 		seat.Loaded = true;
-		if (room.Seats.All(s => s.Ai || s.Loaded))
-			Broadcast(room, new P_GC_APPLY_START_ITEM());
+		if (!room.Seats.All(s => s.Ai || s.Loaded))
+			return;
+		// No start items: -1 in every player's slots.
+		var items = new P_GC_APPLY_START_ITEM();
+		for (int i = 0; i < 16; i++)
+			items.startItemValue[i / 4, i % 4] = -1;
+		Broadcast(room, items);
 	}
 
 	static void OnReady(Room room, Seat seat)
@@ -315,7 +320,8 @@ public static class Match
 			seat.Session.Send(new P_GC_SELECT_PRISON_BREAK_WAY { playerID = seat.Id, breakCharge = room.Logic.prisonBreakCharge });
 			Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = true });
 		}
-		Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
+		else
+			Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
 		foreach (Seat s in room.Seats)
 			s.Finished = false;
 		if (seat.Ai)
@@ -330,6 +336,7 @@ public static class Match
 		if (room.Board[play._currentBlockId]._by == null)
 			dice.dice2 = Random.Next(1, 6);
 		Broadcast(room, dice);
+		Server.Log("match " + room.Id + ": " + seat.Id + " rolls " + dice.dice1 + "+" + dice.dice2 + " from block " + play._currentBlockId + ", money " + play._playMoney);
 		bool isDouble = dice.dice1 == dice.dice2;
 		if (isDouble)
 			play._doubleDiceCount++;
@@ -592,12 +599,17 @@ public static class Match
 
 	static void PrisonBreak(Room room, Seat seat, bool byMoney)
 	{
-		if (room.Current != seat || !byMoney || seat.Play._prisonRemainedCount == 0)
+		if (room.Current != seat || seat.Play._prisonRemainedCount == 0)
 			return;
-		Broadcast(room, new P_GC_PAY_PRISON_BREAK_CHARGE { playerID = seat.Id, fromBeforeMoney = seat.Play._playMoney, charge = room.Logic.prisonBreakCharge });
-		AddMoney(room, seat, -room.Logic.prisonBreakCharge);
-		seat.Play._prisonRemainedCount = 0;
-		Broadcast(room, new P_GC_ON_PRISON { playerID = seat.Id, blockId = seat.Play._currentBlockId, remainedCount = 0 });
+		if (byMoney)
+		{
+			Broadcast(room, new P_GC_PAY_PRISON_BREAK_CHARGE { playerID = seat.Id, fromBeforeMoney = seat.Play._playMoney, charge = room.Logic.prisonBreakCharge });
+			AddMoney(room, seat, -room.Logic.prisonBreakCharge);
+			seat.Play._prisonRemainedCount = 0;
+			Broadcast(room, new P_GC_ON_PRISON { playerID = seat.Id, blockId = seat.Play._currentBlockId, remainedCount = 0 });
+		}
+		// Either answer lets the turn go on, as the dummy server's does.
+		Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
 	}
 
 	// Leaving loses the match.
