@@ -40,6 +40,11 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 				var account = new Account { Seq = 7001 + i, Nickname = i == 0 ? "Tester" : "Rival" + i, Tutorial = Enumerable.Repeat(1, 31).ToArray() };
 				account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
 				account.EquippedCharacter = 1;
+				for (int slot = 0; slot < 9; slot++)
+				{
+					account.SkillCards.Add(new USER_ITEM_SKILL { seq = 10 + slot, iteminfo_skill_ID = 1 });
+					account.EquippedSkills[slot] = 10 + slot;
+				}
 				if (i > 0)
 				{
 					account.TournamentId = 1;
@@ -69,7 +74,7 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 	}
 
 	[Fact]
-	public void AnEntrantWhoseOpponentIsAbsentWinsByDefaultAndIsMailedTheRewardOfHisWinsWhenTheChampionIsShown()
+	public void AnEntrantWinsByDefaultMeetsHisStageOpponentInATournamentMatchAndIsMailedTheRewardOfHisWins()
 	{
 		TOURNAMENT_INFO tournament = GameGlobal.Instance().tournamentInfo;
 		Assert.Equal(Define.TOURNAMENT_STATE.TST_DOING_REGISTRATION, tournament.state);
@@ -78,6 +83,15 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		NetworkProcess.Instance().Send_CG_TOURNAMENT_PLAYER_INFO();
 		Tick(() => tournament._tournamentPlayInfo?.isApplyed == true);
 		Assert.Equal(2, tournament._tournamentPlayInfo.tindex);
+
+		// In the semifinal the tournament match seats the stage's opponent, the first round's earlier
+		// entrant; leaving it loses.
+		Tournament.Anchor -= Tournament.Current().StageBegin[1] - Server.Now() + 1;
+		NetworkProcess.Instance().Send_CG_AUTO_MATCH(Define.PLAY_TYPE.PLAY_TYPE_TOURNAMENT_INDIVIDUAL, tournament.info.mapID);
+		Tick(() => GameGlobal.Instance().Users?.Length == 2 && GameGlobal.Instance().Users[1]._userInfo.accountSeq == 7002);
+		Assert.Equal("Rival1", Utility.ByteToString(GameGlobal.Instance().Users[1]._userInfo.nickName));
+		NetworkProcess.Instance().Send_CG_EXIT_PLAY(false);
+		Tick(() => Server.State.Find(7002).TournamentWins.Contains(2));
 
 		// The clock moved on to the results: the third seat had no opponent in the first round and
 		// met the earlier entrant in the semifinal.
