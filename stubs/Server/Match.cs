@@ -64,7 +64,7 @@ public static class Match
 	internal static void Register()
 	{
 		Game.On<P_CG_SINGLE_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), p.npcIdx[0]));
-		Game.On<P_CG_AUTO_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1, Tournament.Opponent(s, p.playType), null, Tournament.End(s, p.playType)));
+		Game.On<P_CG_AUTO_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1, Tournament.Opponent(s, p.playType), null, Tournament.End(s, p.playType) ?? Middleware.SiegeEnd(s, p)));
 		// In-match chat: a line goes to every player of the room, as the sender's.
 		Game.On<P_CG_INGAME_CHAT>((s, p) => InRoom(s, (room, seat) => Broadcast(room, new P_GC_INGAME_CHAT { playerID = seat.Id, isSameTeam = p.isSameTeam, chat = p.chat })));
 		Game.On<P_CG_TESTMODE_MATCH>((s, p) => Start(s, (int)Define.PLAY_TYPE.PLAY_TYPE_SINGLE_TEST, p.mapID, TestEquip(p.testEquipInfo), 1));

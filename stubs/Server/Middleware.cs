@@ -16,12 +16,12 @@ using Newtonsoft.Json;
 
 public static class Middleware
 {
-	static long anchor;
+	public static long Anchor;
 
 	internal static void Register()
 	{
-		anchor = Server.Now() - 1;
-		Web.On("middle_interleague_info", r => JsonConvert.SerializeObject(new w2c.rep_interleague_info { info = Season() == null ? new List<interleague_info>() : new List<interleague_info> { Season() } }));
+		Anchor = Server.Now() - 1;
+		Web.On("middle_interleague_info", r => JsonConvert.SerializeObject(new w2c.rep_interleague_info { info = Season() == null ? new List<interleague_info>() : new List<interleague_info> { Reward(Season()) } }));
 		Web.On("middle_interleague_nation_ranking", r => JsonConvert.SerializeObject(NationRanking((int)r.Json["league_id"])));
 		Web.On("middle_interleague_user_ranking", r => JsonConvert.SerializeObject(UserRanking((int)r.Json["league_id"], (long)r.Json["account_seq"], (int)r.Json["nation_code"])));
 		Game.On<P_CG_INTERLEAGUE_NATION_SELECT>(OnNationSelect);
@@ -31,11 +31,14 @@ public static class Middleware
 		Web.On("siege_get_reward_info", r => JsonConvert.SerializeObject(new sg2c.rep_seige_reward_info { rewards_info = Tables.Rows("Server/siege_reward",
 			b => (office: b.ReadInt32(), reward: new siege_reward_info { index = b.ReadInt32(), reward_type = (siege_reward_type)b.ReadInt32(), item_type = b.ReadInt32(),
 				item_id = b.ReadInt32(), item_value = b.ReadInt64(), mail_title = Wire.Text(b.ReadBytes(32)) })).Where(x => x.office == (int)r.Json["office_id"]).Select(x => x.reward).ToList() }));
-		Web.On("siege_auction_result", r => JsonConvert.SerializeObject(new sg2c.rep_siege_auction_result { auction_result = new List<siege_auction_result>() }));
+		Web.On("siege_auction_bidding", r => JsonConvert.SerializeObject(Bid((long)r.Json["user_seq"], (long)r.Json["guild_seq"], (int)r.Json["office_id"], (long)r.Json["point"])));
+		Web.On("siege_auction_result", r => JsonConvert.SerializeObject(new sg2c.rep_siege_auction_result { auction_result = Auction((int)r.Json["office_id"]) }));
 		Web.On("siege_match_entry", r => JsonConvert.SerializeObject(new sg2c.rep_siege_match_entry { office_id = (branch_office_name)(int)r.Json["office_id"],
-			season_id = (int)r.Json["season_id"], match_entry = new List<match_user>(), match_records = new List<match_record>() }));
+			season_id = (int)r.Json["season_id"], match_entry = Entry((int)r.Json["office_id"]), match_records = Records.Where(m => (int)m.office_id == (int)r.Json["office_id"]).ToList() }));
 		Web.On("siege_result", r => JsonConvert.SerializeObject(new sg2c.rep_siege_result { office_id = (branch_office_name)(int)r.Json["office_id"], season_id = (int)r.Json["season_id"],
-			office_data = Offices().FirstOrDefault(o => o.office_id == (branch_office_name)(int)r.Json["office_id"]), siege_result = new List<siege_result>() }));
+			office_data = Offices().FirstOrDefault(o => o.office_id == (branch_office_name)(int)r.Json["office_id"]),
+			siege_result = Records.Where(m => (int)m.office_id == (int)r.Json["office_id"]).GroupBy(m => m.user_seq).Select(g => new siege_result { office_id = g.First().office_id,
+				season_id = g.First().season_id, user_seq = g.Key, guild_seq = g.First().guild_seq, game_point = SuccessPoint() * g.Sum(m => m.win) }).ToList() }));
 		Web.On("siege_office_bid_info", r => JsonConvert.SerializeObject(new sg2c.rep_siege_office_bid_info { office_name = (branch_office_name)(int)r.Json["office_id"],
 			season_id = (int)r.Json["season_id"], office_bid_info = new siege_auction_office_guild_bid() }));
 		Game.LoggedIn += session =>
@@ -54,9 +57,9 @@ public static class Middleware
 		var row = Tables.Rows("Server/interleague", r => new { Id = r.ReadInt32(), Length = r.ReadInt32(), CalcPeriod = r.ReadInt32() }).FirstOrDefault();
 		if (row == null)
 			return null;
-		long end = anchor + row.Length;
+		long end = Anchor + row.Length;
 		var state = Server.Now() < end ? InterleagueManager.league_state.in_progress : InterleagueManager.league_state.end;
-		return new interleague_info { id = row.Id, state = (int)state, start_time = anchor, end_time = end, calc_time = end, calc_period = row.CalcPeriod };
+		return new interleague_info { id = row.Id, state = (int)state, start_time = Anchor, end_time = end, calc_time = end, calc_period = row.CalcPeriod };
 	}
 
 	static IEnumerable<Account> Players(int leagueId) => Server.State.Accounts.Values.Where(a => a.Interleague != null && a.Interleague.league_id == leagueId);
@@ -102,6 +105,36 @@ public static class Middleware
 	}
 
 	/// <summary>
+	/// Once a season has ended, each of its players is mailed once the rows of his nation's rank
+	/// (inter_wolrd_rank_reward) and of his own rank in the nation (inter_person_rank_reward).
+	/// </summary>
+	static interleague_info Reward(interleague_info season)
+	{
+		if (season.state != (int)InterleagueManager.league_state.end)
+			return season;
+		List<interleague_nation_ranking> nations = NationRanking(season.id).nations_ranking;
+		foreach (Account account in Players(season.id).Where(a => a.InterleagueRewarded != season.id).ToList())
+		{
+			account.InterleagueRewarded = season.id;
+			RankRewards(account, "inter_wolrd_rank_reward", nations.First(n => n.nation == account.Interleague.nation).rank);
+			RankRewards(account, "inter_person_rank_reward", UserRanking(season.id, account.Seq, account.Interleague.nation).my_ranking.rank);
+		}
+		Server.State.Save();
+		return season;
+	}
+
+	/// <summary>
+	/// The rows whose rank band holds the rank, else the -1 row, as the client reads them.
+	/// </summary>
+	static void RankRewards(Account account, string table, int rank)
+	{
+		var rows = Tables.Rows(table);
+		var band = rows.Where(r => Convert.ToInt32(r["minRank"]) <= rank && rank <= Convert.ToInt32(r["maxRank"])).ToList();
+		foreach (var row in band.Count > 0 ? band : rows.Where(r => Convert.ToInt32(r["minRank"]) == -1).ToList())
+			Rewards.Mail(account, row["messageIndex"].ToString(), Convert.ToInt32(row["itemType"]), Convert.ToInt32(row["itemInfoID"]), Convert.ToInt64(row["value"]));
+	}
+
+	/// <summary>
 	/// Joins the season in progress for the chosen nation, once.
 	/// </summary>
 	static void OnNationSelect(GameSession session, P_CG_INTERLEAGUE_NATION_SELECT packet)
@@ -136,9 +169,73 @@ public static class Middleware
 	static IEnumerable<siege_office> Offices() => SiegeRows().Select(row => new siege_office
 	{
 		office_id = (branch_office_name)row.Office, season_id = row.Season,
-		state = (siege_state)Enumerable.Range(1, (int)siege_state.siege_end).LastOrDefault(s => anchor + row.Offsets[s] <= Server.Now()),
+		state = (siege_state)Enumerable.Range(1, (int)siege_state.siege_end).LastOrDefault(s => Anchor + row.Offsets[s] <= Server.Now()),
 	});
 
 	static Dictionary<branch_office_name, Dictionary<siege_state, DateTimeOffset>> TimeTable() => SiegeRows().ToDictionary(row => (branch_office_name)row.Office,
-		row => Enumerable.Range(1, (int)siege_state.siege_end).ToDictionary(s => (siege_state)s, s => DateTimeOffset.FromUnixTimeSeconds(anchor + row.Offsets[s])));
+		row => Enumerable.Range(1, (int)siege_state.siege_end).ToDictionary(s => (siege_state)s, s => DateTimeOffset.FromUnixTimeSeconds(Anchor + row.Offsets[s])));
+
+	// The bids of this run and the siege games' records, kept in memory.
+	static readonly List<siege_auction_bid> Bids = new List<siege_auction_bid>();
+	static readonly List<match_record> Records = new List<match_record>();
+
+	/// <summary>
+	/// A bid of the account's own guild while the office's auction is open, within the siege_bid
+	/// row's bounds, paid from the wallet in the row's item.
+	/// </summary>
+	static sg2c.rep_siege_auction_bidding Bid(long user, long guild, int office, long point)
+	{
+		var reply = new sg2c.rep_siege_auction_bidding();
+		var rule = Tables.Rows("siege_bid").FirstOrDefault();
+		Account account = Server.State.Find(user);
+		siege_office data = Offices().FirstOrDefault(o => (int)o.office_id == office);
+		if (data == null || data.state != siege_state.auction_ingress)
+			reply.result = common.msg.result.code.siege_auction_not_time_to_bid;
+		else if (guild <= 0 || Guild.Of(user)?.Seq != guild)
+			reply.result = common.msg.result.code.siege_auction_not_a_guild_member;
+		else if (rule == null || point < Convert.ToInt64(rule["bidMin"]) || point > Convert.ToInt64(rule["bidMax"]))
+			reply.result = common.msg.result.code.siege_auction_bid_amount_is_invalid;
+		else if (!Tournament.Pay(account.Wallet, (Define.ITEM_TYPE)Convert.ToInt32(rule["bidItemType"]), point))
+			reply.result = common.msg.result.code.siege_auction_not_enough_bid_point;
+		else
+		{
+			reply.bidding_result = new siege_auction_bid { office_id = (branch_office_name)office, season_id = data.season_id, user_seq = user, guild_seq = guild, point = point,
+				bid_time = DateTime.UtcNow, bid_count = Bids.Count(b => b.guild_seq == guild && (int)b.office_id == office) + 1 };
+			Bids.Add(reply.bidding_result);
+			Server.State.Save();
+		}
+		return reply;
+	}
+
+	/// <summary>
+	/// The office's bidding guilds ranked by their bids' total.
+	/// </summary>
+	static List<siege_auction_result> Auction(int office) => Bids.Where(b => (int)b.office_id == office).GroupBy(b => b.guild_seq)
+		.OrderByDescending(g => g.Sum(b => b.point)).Select((g, i) => new siege_auction_result { office_id = (branch_office_name)office, season_id = g.First().season_id,
+			guild_seq = g.Key, total_bid_count = g.Count(), total_bid_point = g.Sum(b => b.point), rank = i + 1 }).ToList();
+
+	/// <summary>
+	/// The match entries: the members of the auction's winning guild.
+	/// </summary>
+	static List<match_user> Entry(int office)
+	{
+		siege_auction_result winner = Auction(office).FirstOrDefault();
+		GuildRecord guild = winner == null ? null : Server.State.Guilds.GetValueOrDefault(winner.guild_seq);
+		return guild == null ? new List<match_user>() : guild.Members.Select(m => new match_user { office_id = (branch_office_name)office, season_id = winner.season_id,
+			guild_seq = guild.Seq, user_seq = m.Seq }).ToList();
+	}
+
+	static int SuccessPoint() => Tables.Rows("siege_matching").Select(r => Convert.ToInt32(r["successPoint"])).FirstOrDefault();
+
+	/// <summary>
+	/// A siege match's end: the player's game is recorded for the office, won or lost.
+	/// </summary>
+	public static Action<GameSession, bool> SiegeEnd(GameSession session, P_CG_AUTO_MATCH packet)
+	{
+		if (packet.playType != (int)Define.PLAY_TYPE.PLAY_TYPE_SIEGE_INDIVIDUAL)
+			return null;
+		DateTime start = DateTime.UtcNow;
+		return (player, win) => Records.Add(new match_record { match_key = Records.Count + 1, office_id = (branch_office_name)packet.siege_office_id, season_id = packet.siege_season_id,
+			user_seq = player.Account.Seq, guild_seq = Guild.Of(player.Account.Seq)?.Seq ?? 0, match_start_time = start, match_end_time = DateTime.UtcNow, win = win ? 1 : 0 });
+	}
 }

@@ -78,11 +78,13 @@ public class Account
 	/// The ladder grade (the league's group) and when the account last applied to the league.
 	/// </summary>
 	public int LadderGrade;
-	public long LeagueApplied;
+	public long LeagueApplied, LeagueRewarded;
+	public List<int> LeagueWins = new List<int>();
 	/// <summary>
 	/// The interleague season joined, the nation and its record; null before joining.
 	/// </summary>
 	public USER_INTER_LEAGUE_DATA Interleague;
+	public int InterleagueRewarded;
 }
 
 public class ServerState

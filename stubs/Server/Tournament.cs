@@ -42,6 +42,8 @@ public static class Tournament
 		Game.On<P_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO>((s, p) => s.Send(new P_GC_LEAGUE_TOURNAMENT_MATCHTABLE_INFO { rankLadderGroup = s.Account.LadderGrade, groupCount = 1, playernumInGroup = 16 }));
 		Game.On<P_CG_LEAGUE_TOURNAMENT_RANK_LADDER_INFO>(OnRankLadder);
 		Game.On<P_CG_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP>(OnLeagueGroup);
+		Game.On<P_CG_LEAGUE_TOURNAMENT_GET_OPPONENT>(OnLeagueOpponent);
+		Game.On<P_CG_LEAGUE_TOURNAMENT_WINNER>(OnLeagueWinner);
 	}
 
 	/// <summary>
@@ -186,54 +188,67 @@ public static class Tournament
 	}
 
 	/// <summary>
-	/// The stage the account is in (-1 when it has no seat) and the other player of its pair there.
+	/// The stage the account is in (-1 when it has no seat) and the other player of its pair there: in
+	/// the tournament, or with league set in the league of its ladder grade.
 	/// </summary>
-	static (Account opponent, int stage) OpponentOf(Account account)
+	static (Account opponent, int stage) OpponentOf(Account account, bool league = false)
 	{
-		Schedule t = Current();
-		List<Account> seats = Seats(t);
+		Schedule t = league ? null : Current();
+		LEAGUE_TOURNAMENT_TIME_INFO day = league ? League() : null;
+		if (t == null && day == null)
+			return (null, -1);
+		List<Account> seats = league ? LeagueSeats(day, account.LadderGrade) : Seats(t);
+		int stages = league ? day.stageEndTime.Length : t.Stages;
 		int seat = seats.IndexOf(account);
 		if (seat < 0)
 			return (null, -1);
-		int[] reached = Reached(t, seats);
+		int[] reached = Reached(stages, league ? day.stageEndTime : t.StageEnd, seats.Count, (i, stage) => Wins(seats[i], league).Contains(stage));
 		int stage = reached[seat];
-		int half = 1 << (t.Stages - stage);
+		int half = 1 << (stages - stage);
 		int start = seat / (2 * half) * 2 * half + (seat / half % 2 == 0 ? half : 0);
 		int opponent = Enumerable.Range(start, Math.Max(0, Math.Min(half, seats.Count - start))).FirstOrDefault(i => reached[i] == stage, -1);
 		return (opponent < 0 ? null : seats[opponent], stage);
 	}
 
-	static bool IsTournament(int playType) => playType == (int)Define.PLAY_TYPE.PLAY_TYPE_TOURNAMENT_INDIVIDUAL;
+	static List<int> Wins(Account account, bool league) => league ? account.LeagueWins : account.TournamentWins;
+
+	static bool IsTournament(int playType) => playType == (int)Define.PLAY_TYPE.PLAY_TYPE_TOURNAMENT_INDIVIDUAL || IsLeague(playType);
+
+	static bool IsLeague(int playType) => playType == (int)Define.PLAY_TYPE.PLAY_TYPE_LEAGUE_TOURNAMENT_INDIVIDUAL;
 
 	/// <summary>
-	/// A tournament match's opponent: the entrant's opponent of the stage, as his account plays.
+	/// A tournament or league match's opponent: the entrant's opponent of the stage, as his account plays.
 	/// </summary>
 	public static (USER_INFO, USER_EQUIP_INFO) Opponent(GameSession session, int playType)
 	{
-		Account opponent = IsTournament(playType) && session.Account != null ? OpponentOf(session.Account).opponent : null;
+		Account opponent = IsTournament(playType) && session.Account != null ? OpponentOf(session.Account, IsLeague(playType)).opponent : null;
 		return opponent == null ? default : (Login.Info(opponent), Login.Equip(opponent));
 	}
 
 	/// <summary>
-	/// A tournament match's end: the winner of the pair's game is marked for the stage.
+	/// A tournament or league match's end: the winner of the pair's game is marked for the stage.
 	/// </summary>
 	public static Action<GameSession, bool> End(GameSession session, int playType)
 	{
 		if (!IsTournament(playType) || session.Account == null)
 			return null;
-		(Account opponent, int stage) = OpponentOf(session.Account);
+		bool league = IsLeague(playType);
+		(Account opponent, int stage) = OpponentOf(session.Account, league);
 		return (player, win) =>
 		{
-			(win ? player.Account : opponent)?.TournamentWins.Add(stage);
+			Account winner = win ? player.Account : opponent;
+			if (winner != null)
+				Wins(winner, league).Add(stage);
 			Server.State.Save();
 		};
 	}
 
 	/// <summary>
-	/// The channel grade a tournament match is played on (the play type has no row): the first
-	/// two-player row.
+	/// The channel grade a tournament, league or siege match is played on (their play types have no
+	/// row): the first two-player row.
 	/// </summary>
-	public static CHANNEL_GRADE_INFO Grade(int playType) => IsTournament(playType) ? DataManager.instance._channelGradeInfoMap.Values.FirstOrDefault(g => g.maxuser == 2) : null;
+	public static CHANNEL_GRADE_INFO Grade(int playType) => IsTournament(playType) || playType == (int)Define.PLAY_TYPE.PLAY_TYPE_SIEGE_INDIVIDUAL
+		? DataManager.instance._channelGradeInfoMap.Values.FirstOrDefault(g => g.maxuser == 2) : null;
 
 	/// <summary>
 	/// The champion; on the first ask of the results, each entrant's rewards for his wins by mail.
@@ -298,7 +313,7 @@ public static class Tournament
 		if (seat < 0)
 			return new P_GC_LEAGUE_TOURNAMENT_PLAYER_INFO { tindex = -1, rankLadderGrade = account.LadderGrade };
 		int stages = league.stageStartTime.Length;
-		int[] reached = Reached(stages, league.stageEndTime, seats.Count);
+		int[] reached = Reached(stages, league.stageEndTime, seats.Count, (i, s) => seats[i].LeagueWins.Contains(s));
 		int stage = Math.Max(reached[seat], 1);
 		bool lost = Server.Now() >= league.stageEndTime[stage - 1] && reached[seat] > 0;
 		return new P_GC_LEAGUE_TOURNAMENT_PLAYER_INFO { tindex = seat, isApplyed = true, group = 1, stage = stage, rankLadderGrade = account.LadderGrade,
@@ -320,12 +335,13 @@ public static class Tournament
 		if (ok)
 		{
 			account.LeagueApplied = now;
+			account.LeagueWins.Clear();
 			Server.State.Save();
 		}
 		session.Send(new P_GC_LEAGUE_TOURNAMENT_APPLY { result = ok, walletInfo = account.Wallet });
 	}
 
-	static bool Pay(WALLET_INFO wallet, Define.ITEM_TYPE type, long price)
+	internal static bool Pay(WALLET_INFO wallet, Define.ITEM_TYPE type, long price)
 	{
 		switch (type)
 		{
@@ -352,10 +368,50 @@ public static class Tournament
 			return;
 		List<Account> seats = LeagueSeats(league, packet.rankLadderGroup);
 		int stages = league.stageStartTime.Length;
-		int[] reached = Reached(stages, league.stageEndTime, seats.Count);
+		int[] reached = Reached(stages, league.stageEndTime, seats.Count, (i, s) => seats[i].LeagueWins.Contains(s));
 		var reply = new P_GC_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP { rankLadderGroup = packet.rankLadderGroup, group = 1, beginStage = stages, playernumInGroup = Math.Min(seats.Count, 8) };
 		for (int i = 0; i < reply.playernumInGroup; i++)
 			reply.players[i] = Player(seats[i], reached[i]);
+		session.Send(reply);
+	}
+
+	static void OnLeagueOpponent(GameSession session, P_CG_LEAGUE_TOURNAMENT_GET_OPPONENT packet)
+	{
+		(Account opponent, int stage) = OpponentOf(session.Account, true);
+		if (stage < 0)
+			return;
+		if (opponent == null)
+			session.Send(new P_GC_LEAGUE_TOURNAMENT_NOTICE_DEFAULT_WIN { state = (int)Define.TOURNAMENT_STATE.TST_DOING_TOURNAMENT, stage = stage, haveDefaultWin = true });
+		else
+			session.Send(new P_GC_LEAGUE_TOURNAMENT_GET_OPPONENT { accountSeq = opponent.Seq });
+	}
+
+	/// <summary>
+	/// The grade's champion; from the result guide on, each entrant of the grade is mailed once the
+	/// grade's league_tnm_reward rows of his wins (five a tier, the most wins first).
+	/// </summary>
+	static void OnLeagueWinner(GameSession session, P_CG_LEAGUE_TOURNAMENT_WINNER packet)
+	{
+		LEAGUE_TOURNAMENT_TIME_INFO league = League();
+		if (league == null || Server.Now() < league.resultGuideStartTime)
+			return;
+		List<Account> seats = LeagueSeats(league, packet.rankLadderGrade);
+		int stages = league.stageEndTime.Length;
+		int[] reached = Reached(stages, league.stageEndTime, seats.Count, (i, s) => seats[i].LeagueWins.Contains(s));
+		var reply = new P_GC_LEAGUE_TOURNAMENT_WINNER { rankLadderGrade = packet.rankLadderGrade };
+		if (seats.Count > 0)
+			reply.accountSeq[0] = seats[Array.IndexOf(reached, 0)].Seq;
+		var rewards = Tables.Rows("league_tnm_reward_" + packet.rankLadderGrade);
+		for (int i = 0; i < seats.Count; i++)
+		{
+			if (seats[i].LeagueRewarded >= league.registStartTime)
+				continue;
+			seats[i].LeagueRewarded = league.registStartTime;
+			int tier = rewards.Count / 5 - 1 - (stages - reached[i]);
+			foreach (var item in rewards.Skip(Math.Max(0, tier) * 5).Take(tier < 0 ? 0 : 5).Where(r => Convert.ToInt32(r["itemType"]) != 0))
+				global::Rewards.Mail(seats[i], item["messageIndex"].ToString(), Convert.ToInt32(item["itemType"]), Convert.ToInt32(item["itemInfoID"]), Convert.ToInt64(item["value"]));
+		}
+		Server.State.Save();
 		session.Send(reply);
 	}
 }

@@ -106,7 +106,7 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 	}
 
 	[Fact]
-	public void APlayerWhoChoseANationSeesItRankedByItsPlayersWins()
+	public void APlayerWhoChoseANationSeesItRankedByItsPlayersWinsAndTheRanksAreRewardedAtTheSeasonsEnd()
 	{
 		NetworkProcess.Instance().Send_CG_INTERLEAGUE_NATION_SELECT((common.def.nation_code)440);
 		Tick(() => InterleagueManager.instance.IsPlayerJoinedLeague());
@@ -118,5 +118,11 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		Assert.Equal(2, InterleagueManager.instance.GetNationRank(1, 440));
 		Assert.Equal(new[] { "Rival2", "Tester" }, InterleagueManager.instance._curUserInfo.users_ranking.Select(u => u.nickname));
 		Assert.Equal(2, InterleagueManager.instance._curUserInfo.my_ranking.rank);
+
+		// The season ends: Rival2, first of the second nation, is mailed its world and personal rewards.
+		Middleware.Anchor -= 7200;
+		InterleagueManager.instance.SendInterleagueInfo(success => done = !success);
+		Tick(() => !done);
+		Assert.Equal(new long[] { 50, 50000 }, Server.State.Find(7003).Mails.Select(m => m.itemValue));
 	}
 }
