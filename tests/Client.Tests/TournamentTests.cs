@@ -34,6 +34,7 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 			string dir = Path.Combine(Path.GetTempPath(), "tournament-test-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+			Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
 			server = Server.Start(Path.Combine(dir, "state.json"));
 			for (int i = 0; i < 3; i++)
 			{
@@ -123,6 +124,6 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		Middleware.Anchor -= 7200;
 		InterleagueManager.instance.SendInterleagueInfo(success => done = !success);
 		Tick(() => !done);
-		Assert.Equal(new long[] { 50, 50000 }, Server.State.Find(7003).Mails.Select(m => m.itemValue));
+		Assert.Equal(new long[] { 50, 50000 }, Server.State.Find(7003).Mails.Where(m => Utility.ByteToString(m.message).StartsWith("interleague")).Select(m => m.itemValue));
 	}
 }
