@@ -34,12 +34,18 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 			string dir = Path.Combine(Path.GetTempPath(), "tournament-test-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+			Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
 			server = Server.Start(Path.Combine(dir, "state.json"));
 			for (int i = 0; i < 3; i++)
 			{
 				var account = new Account { Seq = 7001 + i, Nickname = i == 0 ? "Tester" : "Rival" + i, Tutorial = Enumerable.Repeat(1, 31).ToArray() };
 				account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
 				account.EquippedCharacter = 1;
+				for (int slot = 0; slot < 9; slot++)
+				{
+					account.SkillCards.Add(new USER_ITEM_SKILL { seq = 10 + slot, iteminfo_skill_ID = 1 });
+					account.EquippedSkills[slot] = 10 + slot;
+				}
 				if (i > 0)
 				{
 					account.TournamentId = 1;
@@ -69,7 +75,7 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 	}
 
 	[Fact]
-	public void AnEntrantWhoseOpponentIsAbsentWinsByDefaultAndIsMailedTheRewardOfHisWinsWhenTheChampionIsShown()
+	public void AnEntrantWinsByDefaultMeetsHisStageOpponentInATournamentMatchAndIsMailedTheRewardOfHisWins()
 	{
 		TOURNAMENT_INFO tournament = GameGlobal.Instance().tournamentInfo;
 		Assert.Equal(Define.TOURNAMENT_STATE.TST_DOING_REGISTRATION, tournament.state);
@@ -79,9 +85,18 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		Tick(() => tournament._tournamentPlayInfo?.isApplyed == true);
 		Assert.Equal(2, tournament._tournamentPlayInfo.tindex);
 
+		// In the semifinal the tournament match seats the stage's opponent, the first round's earlier
+		// entrant; leaving it loses.
+		Tournament.Anchor -= Tournament.Current().StageBegin[1] - Server.Now() + 1;
+		NetworkProcess.Instance().Send_CG_AUTO_MATCH(Define.PLAY_TYPE.PLAY_TYPE_TOURNAMENT_INDIVIDUAL, tournament.info.mapID);
+		Tick(() => GameGlobal.Instance().Users?.Length == 2 && GameGlobal.Instance().Users[1]._userInfo.accountSeq == 7002);
+		Assert.Equal("Rival1", Utility.ByteToString(GameGlobal.Instance().Users[1]._userInfo.nickName));
+		NetworkProcess.Instance().Send_CG_EXIT_PLAY(false);
+		Tick(() => Server.State.Find(7002).TournamentWins.Contains(2));
+
 		// The clock moved on to the results: the third seat had no opponent in the first round and
 		// met the earlier entrant in the semifinal.
-		Tournament.Anchor -= 60 + 15 + 3 * 30 + 60 + 5;
+		Tournament.Anchor -= Tournament.Current().ResultBegin - Server.Now() + 5;
 		NetworkProcess.Instance().Send_CG_TOURNAMENT_PLAYER_INFO();
 		NetworkProcess.Instance().Send_CG_TOURNAMENT_WINNER();
 		Tick(() => tournament.winner != null);
@@ -92,7 +107,7 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 	}
 
 	[Fact]
-	public void APlayerWhoChoseANationSeesItRankedByItsPlayersWins()
+	public void APlayerWhoChoseANationSeesItRankedByItsPlayersWinsAndTheRanksAreRewardedAtTheSeasonsEnd()
 	{
 		NetworkProcess.Instance().Send_CG_INTERLEAGUE_NATION_SELECT((common.def.nation_code)440);
 		Tick(() => InterleagueManager.instance.IsPlayerJoinedLeague());
@@ -104,5 +119,11 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		Assert.Equal(2, InterleagueManager.instance.GetNationRank(1, 440));
 		Assert.Equal(new[] { "Rival2", "Tester" }, InterleagueManager.instance._curUserInfo.users_ranking.Select(u => u.nickname));
 		Assert.Equal(2, InterleagueManager.instance._curUserInfo.my_ranking.rank);
+
+		// The season ends: Rival2, first of the second nation, is mailed its world and personal rewards.
+		Middleware.Anchor -= 7200;
+		InterleagueManager.instance.SendInterleagueInfo(success => done = !success);
+		Tick(() => !done);
+		Assert.Equal(new long[] { 50, 50000 }, Server.State.Find(7003).Mails.Where(m => Utility.ByteToString(m.message).StartsWith("interleague")).Select(m => m.itemValue));
 	}
 }
