@@ -2,7 +2,9 @@
 // Transform, with the object tree, activation, component messages (Awake/OnEnable/OnDisable/OnDestroy),
 // Unity's == null on destroyed objects, Destroy at the end of the frame and Instantiate copying the tree.
 // A blank placeholder object (a prefab that is not there) grows the child a path names and the concrete
-// component that GetComponent, GetComponentInChildren or GetComponentInParent asks for (Engine.MakePlaceholder).
+// component that GetComponent, GetComponentInChildren or GetComponentInParent asks for (Engine.MakePlaceholder);
+// GetComponentInChildren grows it only on a placeholder with no children (one holding others, e.g. a pivot
+// the code instantiates into, is being asked whether one is there).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -168,7 +170,7 @@ namespace UnityEngine
 		{
 			Component[] all = GetComponentsInChildren(typeof(T), includeInactive);
 			if (all.Length > 0) return (T)(object)all[0];
-			return m_Placeholder ? (T)(object)GetComponent(typeof(T)) : default(T);
+			return m_Placeholder && m_Transform.m_Children.Count == 0 ? (T)(object)GetComponent(typeof(T)) : default(T);
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Engine.Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
