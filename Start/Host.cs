@@ -42,6 +42,8 @@ public static class Host
 		// The enchant screens' timings, which their prefabs carry (a blank one would never fill its gauge).
 		Engine.RegisterPrefab("Prefab/CHARACTER_UI_ROOT", go => Timings(go));
 		Engine.RegisterPrefab("Prefab/GUI/Goods/GOODS_UI_ENCHANT", go => Timings(go.transform.Find("enchant").gameObject));
+		// The skill enchant's material list, which slides in by the tween its prefab carries.
+		Engine.RegisterPrefab("Prefab/GUI/Skill/SKILL_UI_ENCHANT_MATERAIL_INVENTORY", go => go.AddComponent<TweenPosition>());
 		// The player profile: the eight league-tournament grade icons its tournament panel takes by index.
 		Engine.RegisterPrefab("Prefab/COMMON_POPUP_USER_INFO", go =>
 		{
