@@ -93,4 +93,40 @@ public class InventoryJobTests
 			Assert.Equal(new long[] { 4 }, GameGlobal.Instance().Inventory._lstGoods.Select(g => g._seq).ToArray());
 		}
 	}
+
+	[Fact]
+	public void ACardTakesAnotherCardsSlotAndSixSpareCardsMixIntoOne()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+		using (Server.Start(Path.Combine(dir, "state.json")))
+		{
+			// Nine cards of nine types in the deck; card 10 and six spares (ids 1 to 6) beside it.
+			Account account = Boot(dir, a =>
+			{
+				for (int i = 0; i < 16; i++)
+					a.SkillCards.Add(new USER_ITEM_SKILL { seq = 10 + i, iteminfo_skill_ID = i < 10 ? i + 1 : i - 9, grade = 1 });
+				a.EquippedSkills = Enumerable.Range(10, 9).Select(seq => (long)seq).ToArray();
+			});
+			Open("btn_skillcard");
+			const string skill = "PivotUIRoot/SKILL_UI_ROOT/Anchor/", slot4 = skill + "Left/pivot_skill_equip/SKILL_UI_EQUIP(Clone)/Add_deck/grid/SkillSlot_04/SKILLCARD_SMALL_LIST(Clone)";
+			Transform grid = GameObject.Find(Root + skill + "pivot_right/SKILL_UI_RIGHT(Clone)/ScrollView/ScrollView/Grid/_grid").transform;
+			UICamera.Click(Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject).First(go => go.activeSelf && go.transform.Find("name")?.GetComponent<UILabel>().text == "skill_name_10"));
+			Click(slot4, 3);
+			Assert.Equal(19, account.EquippedSkills[3]);
+
+			// SkillCard_Mix_Prob 1: six cards of grades 1 to 5 for 300 gold, one of cards 4, 5, 6 back.
+			Click(skill + "Left/tab/btn_tab_mix");
+			Click(skill + "Left/pivot_skill_mix/SKILL_UI_MIX_LIST(Clone)/ScrollView/grid/SKILL_UI_MIX_LIST_ITEM(Clone)");
+			Click(skill + "Left/pivot_skill_mix/SKILL_UI_MIX_MILEAGE(Clone)/btn_auto");
+			Click(skill + "Left/pivot_skill_mix/SKILL_UI_MIX_MILEAGE(Clone)/btn_mix");
+			Click("PivotPopup/Popup1/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok", 4);
+			NetworkManager.Instance.Disconnect_All();
+
+			Assert.Equal(4700, GameGlobal.Instance().WalletInfo.gold_value);
+			Assert.Equal(11, account.SkillCards.Count);
+			Assert.Contains(account.SkillCards.Last().iteminfo_skill_ID, new[] { 4, 5, 6 });
+		}
+	}
 }
