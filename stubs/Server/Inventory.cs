@@ -281,6 +281,23 @@ public static class Inventory
 	}
 
 	/// <summary>
+	/// A mail holding a character (its id; the value is its grade) adds the character. False for a
+	/// mail that holds something else.
+	/// </summary>
+	public static bool ReceiveCharacter(GameSession session, Account account, USER_MAIL_INFO mail)
+	{
+		if (mail.itemType != (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER)
+			return false;
+		var character = new USER_ITEM_CHARACTER { seq = Server.State.NewSeq(), iteminfo_char_ID = mail.iteminfo_ID, grade = (int)Math.Max(1, mail.itemValue) };
+		account.Characters.Add(character);
+		var reply = new P_GC_RECEIVE_MAIL_CHARACTER { mailSeq = mail.seq, isInventory = true };
+		for (int i = 0; i < reply.userItemInfo.Length; i++)
+			reply.userItemInfo[i] = i == 0 ? character : new USER_ITEM_CHARACTER();
+		session.Send(reply);
+		return true;
+	}
+
+	/// <summary>
 	/// Wears a held title; 0 takes it off.
 	/// </summary>
 	static void OnEquipTitle(GameSession session, P_CG_EQUIP_CHARACTER_TITLE packet)
