@@ -2,7 +2,9 @@
 // Transform, with the object tree, activation, component messages (Awake/OnEnable/OnDisable/OnDestroy),
 // Unity's == null on destroyed objects, Destroy at the end of the frame and Instantiate copying the tree.
 // A blank placeholder object (a prefab that is not there) grows the child a path names and the concrete
-// component that GetComponent, GetComponentInChildren or GetComponentInParent asks for (Engine.MakePlaceholder).
+// component that GetComponent, GetComponentInChildren or GetComponentInParent asks for (Engine.MakePlaceholder);
+// GetComponentInChildren grows nothing on a bare placeholder (a pivot the code instantiates into is being
+// asked whether one is there), and GetComponent no second script of a kind the object carries.
 using System;
 using System.Collections;
 using System.Collections.Generic;
