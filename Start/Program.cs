@@ -21,6 +21,9 @@ public static class Program
 			if (args[i] == "--key") key = int.Parse(args[i + 1]);
 			else if (args[i] == "--resources") resources = args[i + 1];
 			else if (args[i] == "--data") data = args[i + 1];
+			// --platform IPhonePlayer: a phone build, whose lobby asks the platform for the terms'
+			// agreement (LobbySceneMessage) and then runs its startup: popups, day buffs, event buttons.
+			else if (args[i] == "--platform") Application.platform = Enum.Parse<RuntimePlatform>(args[i + 1]);
 		}
 		data = data ?? Path.Combine(Path.GetTempPath(), "dice-client-start", "key" + key);
 

@@ -23,6 +23,7 @@ public static class Rewards
 		Game.On<P_CG_USE_MONTH_STAMP>(OnMonthStamp);
 		Game.On<P_CG_USE_FREE_CHARGE>(OnFreeCharge);
 		Game.On<P_CG_USE_DAILY_REWARD>(OnDailyReward);
+		Match.Ended += OnMatchEnded;
 		Web.On("ImageNotice", request => new JObject { ["status"] = 1, ["notices"] = JArray.FromObject(Server.State.ImageNotices) }.ToString());
 	}
 
@@ -60,6 +61,23 @@ public static class Rewards
 		stamps.stampTime = Server.Now();
 		Server.State.Save();
 		session.Send(new P_GC_USE_MONTH_STAMP { monthStampInfo = stamps });
+	}
+
+	/// <summary>
+	/// A losing streak of the continuouslose row's count mails its three rewards and tells the player.
+	/// </summary>
+	static void OnMatchEnded(GameSession session, bool win)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> row = Tables.Rows("continuouslose").LastOrDefault();
+		account.LoseStreak = win ? 0 : account.LoseStreak + 1;
+		if (row == null || account.LoseStreak < Convert.ToInt32(row["rewardLoseCount"]))
+			return;
+		account.LoseStreak = 0;
+		for (int i = 1; i <= 3; i++)
+			Mail(account, "losing streak", Convert.ToInt32(row["reward_ItemType_" + i]), Convert.ToInt32(row["reward_iteminfoID_" + i]), Convert.ToInt64(row["reward_iteminfo_value_" + i]));
+		Server.State.Save();
+		session.Send(new P_GC_CONTINUOUS_LOSE_REWARD());
 	}
 
 	static void OnFreeCharge(GameSession session, P_CG_USE_FREE_CHARGE packet)
