@@ -64,20 +64,33 @@ public static class Rewards
 	}
 
 	/// <summary>
-	/// A losing streak of the continuouslose row's count mails its three rewards and tells the player.
+	/// After each match: a losing streak of the continuouslose row's count mails its three rewards and
+	/// tells the player; one drop is counted, and the dropreward_repeat step it reaches in its cycle (the
+	/// last row's limit) and the dropreward_accrue total it reaches mail their rewards.
 	/// </summary>
 	static void OnMatchEnded(GameSession session, bool win)
 	{
 		Account account = session.Account;
-		Dictionary<string, object> row = Tables.Rows("continuouslose").LastOrDefault();
+		Dictionary<string, object> lose = Tables.Rows("continuouslose").LastOrDefault();
 		account.LoseStreak = win ? 0 : account.LoseStreak + 1;
-		if (row == null || account.LoseStreak < Convert.ToInt32(row["rewardLoseCount"]))
-			return;
-		account.LoseStreak = 0;
-		for (int i = 1; i <= 3; i++)
-			Mail(account, "losing streak", Convert.ToInt32(row["reward_ItemType_" + i]), Convert.ToInt32(row["reward_iteminfoID_" + i]), Convert.ToInt64(row["reward_iteminfo_value_" + i]));
+		if (lose != null && account.LoseStreak >= Convert.ToInt32(lose["rewardLoseCount"]))
+		{
+			account.LoseStreak = 0;
+			for (int i = 1; i <= 3; i++)
+				Mail(account, "losing streak", Convert.ToInt32(lose["reward_ItemType_" + i]), Convert.ToInt32(lose["reward_iteminfoID_" + i]), Convert.ToInt64(lose["reward_iteminfo_value_" + i]));
+			session.Send(new P_GC_CONTINUOUS_LOSE_REWARD());
+		}
+		List<Dictionary<string, object>> repeat = Tables.Rows("dropreward_repeat");
+		if (repeat.Count > 0)
+		{
+			account.DropAccrue++;
+			long cycle = Convert.ToInt64(repeat.Last()["limit_value"]), step = (account.DropAccrue - 1) % cycle + 1;
+			foreach (var row in repeat.Where(r => Convert.ToInt64(r["limit_value"]) == step)
+				.Concat(Tables.Rows("dropreward_accrue").Where(r => Convert.ToInt64(r["limit_value"]) == account.DropAccrue)))
+				Mail(account, "drop reward", Convert.ToInt32(row["reward_itemtype"]), Convert.ToInt32(row["reward_iteminfo"]), Convert.ToInt64(row["reward_iteminfo_value"]));
+			session.Send(new P_GC_DROP_REWARD { dropreward_repeat_value = (int)(account.DropAccrue % cycle), dropreward_accrue_value = account.DropAccrue, gainDropReward = 1 });
+		}
 		Server.State.Save();
-		session.Send(new P_GC_CONTINUOUS_LOSE_REWARD());
 	}
 
 	static void OnFreeCharge(GameSession session, P_CG_USE_FREE_CHARGE packet)
@@ -129,9 +142,10 @@ public static class Rewards
 	}
 
 	/// <summary>
-	/// What the account's privilege record carries here: its tutorial states and VIP exp.
+	/// What the account's privilege record carries here: its tutorial states, VIP exp and drop counts.
 	/// </summary>
-	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp };
+	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp,
+		dropreward_accrue_value = account.DropAccrue, dropreward_repeat_value = account.DropAccrue % Math.Max(1, Tables.Rows("dropreward_repeat").Select(r => Convert.ToInt32(r["limit_value"])).LastOrDefault()) };
 
 	/// <summary>
 	/// The vip_info row of the account's grade: the highest whose VIP exp it has reached.

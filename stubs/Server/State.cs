@@ -42,7 +42,7 @@ public class Account
 	/// Each tutorial's state by its index (1 done or skipped), as USER_PRIVILEGE_INFO carries it.
 	/// </summary>
 	public int[] Tutorial = new int[31];
-	public int LoseStreak;
+	public int LoseStreak, DropAccrue;
 	public int MinigameBest;
 	public long MinigameChargeTime;
 	/// <summary>
