@@ -47,6 +47,14 @@ public static class Host
 		{
 			for (int i = 0; i < 8; i++) go.transform.Find("left/tournament/league_tournament/grade/grade" + i);
 		});
+		// The community popup's nickname field (the popup reads its label), and a list row's picture, whose
+		// instance the row takes from its PrefabInstance as it is made (the row may sit in a hidden tab).
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_COMMUNITY", go =>
+		{
+			Transform input = go.transform.Find("menu/search/invite_friend/search/Input");
+			input.gameObject.AddComponent<UIInput>().label = input.Find("Label").gameObject.AddComponent<UILabel>();
+		});
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_COMMUNITY_LIST", go => go.transform.Find("PI_IMG").gameObject.AddComponent<PrefabInstance>());
 		// The interleague map's pins: one a nation of the flag table, each naming its mcc; the map's own
 		// data names the line said when a nation is chosen.
 		Engine.RegisterPrefab("prefab/GUI/Interleague/INTERLEAGUE_POPUP_SELECT_MAP", go =>
@@ -55,11 +63,25 @@ public static class Host
 			foreach (string mcc in new[] { "450", "440" })
 				go.transform.Find("Anchor/Panel_pins/pin_" + mcc).gameObject.AddComponent<KeyValueData>().Set("mcc", mcc);
 		});
+		// The character card's star row, which the prefab carries (a copy made under a hidden list sets it up at once).
+		Engine.RegisterPrefab("Prefab/CHARACTER_SMALL_LIST", go => go.transform.Find("pivot/star_info/PI_STAR").gameObject.AddComponent<PrefabInstance>());
 		// The league guide: its two pages of text.
 		Engine.RegisterPrefab("Prefab/GUI/Tournament/LEAGUE_TOURNAMENT_POPUP_GUIDE", go =>
 		{
 			go.transform.Find("text/text/text_1");
 			go.transform.Find("text/text/text_2");
+		});
+		// The guild agit's map (guild_skin's skinMap): three tiles kept for the week's top three and six
+		// of one name for the other members; a tile's collider prefab and name tag are its fields.
+		Engine.RegisterPrefab("Prefab/Agit/AGIT_MAP_01", go =>
+		{
+			for (int i = 0; i < 9; i++)
+			{
+				GameObject tile = go.transform.Find("pivots/pivotMap/tile_" + i).gameObject;
+				tile.name = i < 3 ? "ranker_" + (i + 1) : "tile";
+				tile.AddComponent<PrefabInstance>();
+				tile.AddComponent<Block_AgitPlayer>()._type = (Block_AgitPlayer.TYPE)(i < 3 ? i + 1 : 0);
+			}
 		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });

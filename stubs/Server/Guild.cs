@@ -16,6 +16,7 @@ public class GuildMember
 	public long StampTime;
 	public long DonatePoint;
 	public long StampRewardTime;
+	public bool Participate = true;
 	public List<int> ShownSkins = new List<int>();
 }
 
@@ -62,6 +63,8 @@ public class GuildRecord
 	public List<GuildHistory> History = new List<GuildHistory>();
 	public List<GuildInvite> Invites = new List<GuildInvite>();
 	public List<GuildHistory> Board = new List<GuildHistory>();
+	public long EmblemCharge;
+	public Dictionary<int, long> EmblemLimits = new Dictionary<int, long>();
 
 	[JsonIgnore]
 	public GuildMember Master => Members.FirstOrDefault(m => m.Grade == (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER);
@@ -82,6 +85,7 @@ public static class Guild
 		Game.On<P_CG_USER_GUILD_EVENT_LIST>(OnEventList);
 		Game.On<P_CG_DELETE_USER_GUILD_EVENT>((s, p) => Server.State.Guilds.Values.ToList().ForEach(g => g.Invites.RemoveAll(i => i.Seq == p.seq && i.Account == s.AccountSeq)));
 		Game.On<P_CG_BANISH_GUILD>(OnBanish);
+		Game.On<P_CG_BUY_GUILD_SHOP>(OnBuyShop);
 		Web.On("GuildInvite", Invite);
 		Web.On("GuildUpdateUserGrade", r => Manage(r, "targetUserKey", (g, target) => ChangeGrade(g, target, (int)Number(r, "targetGrade"))));
 		Web.On("GuildChangeMaster", r => Manage(r, "targetUserKey", ChangeMaster));
@@ -101,13 +105,16 @@ public static class Guild
 		Web.On("GuildUserInfo", OwnerInfo);
 		Web.On("GuildUserInfoList", r => Members(Find(r, "guildSeq")));
 		Web.On("GuildUserRankList", r => Members(Find(r, "guildSeq")));
+		Web.On("ChangeToParticipateGuildGame", Participate);
 		Web.On("GuildMasterDelegation", r => Reply(new JObject()));
 		Web.On("GuildHistory", History);
 		Web.On("GetSkinDirectList", r => Reply(new JObject { ["lstSkinID"] = new JArray(Find(r, "guildSeq")?.Member(Number(r, "userKey"))?.ShownSkins ?? new List<int>()) }));
 		Web.On("InsertSkinDirect", ShowSkin);
 		Web.On("GetGuildSkinMissionReward", r => Reply(new JObject { ["lstMissionSeq"] = new JArray() }));
 		Game.On<P_CG_USER_GUILD_MISSION_LIST>((s, p) => s.Send(new P_GC_USER_GUILD_MISSION_LIST()));
-		Web.On("GuildEmblem", r => Reply(new JObject { ["info"] = new JObject { ["emblem_charge"] = 0 } }));
+		Web.On("GuildEmblem", Emblem);
+		Game.On<P_CG_CHARGE_GUILD_EMBLEM>(OnChargeEmblem);
+		Game.On<P_CG_USE_GUILD_EMBLEM>(OnUseEmblem);
 		Web.On("GuildUserDonate", r => Reply(new JObject { ["info"] = new JObject { ["donate_time"] = 0, ["shop"] = 0 } }));
 		Web.On("GuildMercenaryInfoList", r => Mercenaries("info", m => m.Guild == Number(r, "guildSeq") && m.Guild != 0));
 		Game.On<P_CG_UPDATE_MERCENARY_USER_INFO>((s, p) => Tell(s.AccountSeq));
@@ -176,12 +183,13 @@ public static class Guild
 	{
 		Account account = Server.State.Find(member.Seq) ?? new Account();
 		int character = account.Characters.FirstOrDefault(c => c.seq == account.EquippedCharacter)?.iteminfo_char_ID ?? 0;
+		bool online = Game.SessionOf(member.Seq) != null;
 		return new JObject
 		{
 			["seq"] = member.Seq, ["guild_seq"] = guild.Seq, ["account_seq"] = member.Seq, ["nickname"] = account.Nickname,
 			["grade"] = member.Grade, ["exp"] = account.Exp, ["mcc"] = account.Mcc, ["sex"] = account.Sex, ["iteminfo_char_ID"] = character,
-			["login_time"] = Server.Now(), ["join_time"] = member.JoinTime, ["stamp_time"] = member.StampTime,
-			["donate_point"] = member.DonatePoint, ["participate_guild_game"] = true,
+			["login_time"] = online ? Server.Now() : 0, ["logout_time"] = online ? 0 : Server.Now(), ["join_time"] = member.JoinTime, ["stamp_time"] = member.StampTime,
+			["donate_point"] = member.DonatePoint, ["participate_guild_game"] = member.Participate,
 		};
 	}
 
@@ -481,19 +489,113 @@ public static class Guild
 		session.Send(new P_GC_BANISH_GUILD { guildSeq = guild.Seq, targetSeq = target.Seq });
 	}
 
+	/// <summary>
+	/// A member buys a guild_shop_info_normal product: paid with its use item (the guild coin) from
+	/// his items, its reward mailed.
+	/// </summary>
+	static void OnBuyShop(GameSession session, P_CG_BUY_GUILD_SHOP packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> row = packet.shopType == (int)Define.GUILD_SHOP_TYPE.GUILD_SHOP_NORMAL ? Tables.Find("guild_shop_info_normal", "id", packet.productID) : null;
+		long Int(string field) => Convert.ToInt64(row[field]);
+		USER_ITEM_OTHER coin = row == null || account == null || Of(account.Seq) == null ? null : account.Others.FirstOrDefault(o => o.itemtype == Int("useItemType") && o.iteminfo_ID == Int("useItemID"));
+		if (coin == null || coin.value < Int("useItemValue"))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_BUY_GUILD_SHOP);
+			return;
+		}
+		coin.value -= Int("useItemValue");
+		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int("reward_ItemType"), Int("reward_iteminfoID"), Int("reward_iteminfo_value"), (string)row["messageIndex"]);
+		Server.State.Save();
+		session.Send(new P_GC_BUY_GUILD_SHOP { guildShopType = packet.shopType, guildShopNormalID = packet.productID, userItemInfo = coin, userGuildShop = new USER_GUILD_SHOP { productID = packet.productID }, userMailInfo = mail });
+	}
+
+	/// <summary>
+	/// The guild's emblem gauge and each guild_emblem row's active time (keyed by the row's place).
+	/// </summary>
+	static string Emblem(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		if (guild == null)
+			return Fail();
+		var info = new JObject { ["emblem_charge"] = guild.EmblemCharge };
+		var rows = Tables.Rows("guild_emblem");
+		for (int i = 0; i < rows.Count; i++)
+			info["emblem_activelimittime_" + (i + 1)] = guild.EmblemLimits.GetValueOrDefault((int)(long)rows[i]["emblemID"]);
+		return Reply(new JObject { ["info"] = info });
+	}
+
+	/// <summary>
+	/// A member charges the guild's emblem gauge: guild_common_reward's emblem row names the coins
+	/// it costs and the points it adds, up to the gauge's global maximum.
+	/// </summary>
+	static void OnChargeEmblem(GameSession session, P_CG_CHARGE_GUILD_EMBLEM packet)
+	{
+		Account account = session.Account;
+		GuildRecord guild = account == null ? null : Of(account.Seq);
+		var row = Tables.Find("guild_common_reward", "type", (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_EMBLEM_CHARGE);
+		USER_ITEM_OTHER coin = row == null ? null : account?.Others.FirstOrDefault(o => o.itemtype == (long)row["donate_ItemType"] && o.iteminfo_ID == (long)row["donate_ItemID"]);
+		long max = Tables.Rows("globaldata")[15]["value"] is long value ? value : 0;
+		if (guild == null || coin == null || coin.value < (long)row["donate_ItemValue"] || guild.EmblemCharge >= max)
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_DONATE_GUILD_EMBLEM);
+			return;
+		}
+		coin.value -= (long)row["donate_ItemValue"];
+		guild.EmblemCharge = Math.Min(max, guild.EmblemCharge + (long)row["emblemChargePoint"]);
+		Server.State.Save();
+		session.Send(new P_GC_CHARGE_GUILD_EMBLEM { charge_point = guild.EmblemCharge, userItemInfo = coin });
+	}
+
+	/// <summary>
+	/// A master or admin spends the gauge on a guild_emblem row: active for the row's time.
+	/// </summary>
+	static void OnUseEmblem(GameSession session, P_CG_USE_GUILD_EMBLEM packet)
+	{
+		GuildRecord guild = Of(session.AccountSeq);
+		var row = Tables.Find("guild_emblem", "emblemID", packet.emblemID);
+		if (row == null || guild == null || guild.Member(session.AccountSeq).Grade > (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN || guild.EmblemCharge < (long)row["activePoint"])
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_DONATE_GUILD_EMBLEM);
+			return;
+		}
+		guild.EmblemCharge -= (long)row["activePoint"];
+		guild.EmblemLimits[packet.emblemID] = Server.Now() + (long)row["activeTime"];
+		Server.State.Save();
+		session.Send(new P_GC_USE_GUILD_EMBLEM { emblemID = packet.emblemID, charge_point = guild.EmblemCharge, limitTime = guild.EmblemLimits[packet.emblemID] });
+	}
+
+	/// <summary>
+	/// A member's place in the guild matches, set by himself or by a master or admin.
+	/// </summary>
+	static string Participate(WebRequest request)
+	{
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember member = guild?.Member(Number(request, "userKey")), target = guild?.Member(Number(request, "targetUserKey"));
+		if (target == null)
+			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_NOT_GUILD_MEMBER });
+		if (member == null || (member != target && member.Grade > (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN))
+			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_INVALID_GUILD_GRADE });
+		target.Participate = Number(request, "participation") != 0;
+		Server.State.Save();
+		return Reply(new JObject());
+	}
+
 	static long Today() => Server.Now() - Server.Now() % 86400;
 
 	/// <summary>
-	/// A member's attendance, once a day.
+	/// A member's attendance, once a day: the guild gains the exp of guild_common_reward's stamp row.
 	/// </summary>
 	static string Stamp(WebRequest request)
 	{
-		GuildMember member = Find(request, "guildSeq")?.Member(Number(request, "userKey"));
+		GuildRecord guild = Find(request, "guildSeq");
+		GuildMember member = guild?.Member(Number(request, "userKey"));
 		if (member == null)
 			return Fail();
 		if (member.StampTime >= Today())
 			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_ALREADY_GUILD_STAMP });
 		member.StampTime = Server.Now();
+		guild.Exp += (long?)Tables.Find("guild_common_reward", "type", (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_STAMP)?["exp"] ?? 0;
 		Server.State.Save();
 		return Reply(new JObject());
 	}
@@ -513,7 +615,8 @@ public static class Guild
 	}
 
 	/// <summary>
-	/// Today's reward for yesterday's attendance, for a member who attended yesterday.
+	/// Today's reward for yesterday's attendance, for a member who attended yesterday: the guildstamp
+	/// row of yesterday's attendance, mailed; taking it is today's attendance.
 	/// </summary>
 	static string StampReward(WebRequest request)
 	{
@@ -523,7 +626,11 @@ public static class Guild
 			return Fail();
 		if (member.StampTime >= Today() || member.StampTime < Today() - 86400 || member.StampRewardTime >= Today())
 			return Reply(new JObject { ["result"] = (int)ObveVik.Packet.ResultType.ERROR_GUILD_REWARD_NOT_STAMP_YESTERDAY });
-		member.StampRewardTime = Server.Now();
+		int attended = guild.Members.Count(m => m.StampTime >= Today() - 86400 && m.StampTime < Today());
+		var row = Tables.Rows("guildstamp").LastOrDefault(r => (long)r["memberCount"] <= attended);
+		if (row != null)
+			TimeBoxes.Mail(Server.State.Find(member.Seq), (long)row["reward_ItemType"], (long)row["reward_iteminfoID"], (long)row["reward_iteminfo_value"], (string)row["messageIndex"]);
+		member.StampTime = member.StampRewardTime = Server.Now();
 		Server.State.Save();
 		return Reply(new JObject());
 	}
