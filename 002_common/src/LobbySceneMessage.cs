@@ -1351,6 +1351,14 @@ public class LobbySceneMessage : SceneMessageEx
 
 			break;
 
+		case (int)PACKET_GC.GC_USE_NEWBE_STAMP:
+			(PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) as POPUP_lobby_popup_newbie_stamp)?.PlayStamp(GameGlobal.Instance().monthStampInfo.newbeStampCount);
+			break;
+
+		case (int)PACKET_GC.GC_USE_COMEBACK_STAMP:
+			(PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.COMEBACK_STAMP) as POPUP_lobby_popup_stamp_comeback)?.PlayStamp(GameGlobal.Instance().monthStampInfo.comebackuserStampCount);
+			break;
+
 		case (int)PACKET_GC.GC_USE_TIME_STAMP_NORMAL:
 		{
 			var popup_lobby_popup_banner_guide =

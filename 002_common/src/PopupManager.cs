@@ -250,6 +250,8 @@ public class PopupManager : UnityEngine.MonoBehaviour
                 return new CrateInfo("Prefab/LOBBY_POPUP_STAMP");
             case POPUPTYPE.COMEBACK_STAMP:
                 return new CrateInfo("Prefab/LOBBY_POPUP_STAMP_COMEBACK");
+            case POPUPTYPE.NEWBIE_STAMP:
+                return new CrateInfo("Prefab/LOBBY_POPUP_NEWBIE_STAMP");
 
             case POPUPTYPE.APP_REVIEW:
                 return new CrateInfo("Prefab/LOBBY_POPUP_APP_REVIEW");

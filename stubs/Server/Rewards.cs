@@ -155,7 +155,7 @@ public static class Rewards
 		return Tables.Records("vip_info", VipWidth).Where(r => BitConverter.ToInt64(r, 4) <= account.VipExp).LastOrDefault();
 	}
 
-	static bool SameDay(long time) => time > 0 && DateTimeOffset.FromUnixTimeSeconds(time).UtcDateTime.Date == DateTime.UtcNow.Date;
+	internal static bool SameDay(long time) => time > 0 && DateTimeOffset.FromUnixTimeSeconds(time).UtcDateTime.Date == DateTime.UtcNow.Date;
 
 	/// <summary>
 	/// Adds an amount of a wallet item type (cash, gold, joy) to the wallet.

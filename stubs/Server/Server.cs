@@ -32,6 +32,7 @@ public class Server : IDisposable
 		Social.Register();
 		Chat.Register();
 		Rewards.Register();
+		Events.Register();
 		Profile.Register();
 		Inventory.Register();
 		Tournament.Register();
