@@ -8,7 +8,7 @@ using Xunit;
 // Jobs 36, 37, 39, 40 and 41 through the game's own requests and receivers, from a lobby the start's scene
 // builders boot into on the server stand-in (in-process): the platform's image notices, the month stamp, the
 // free joy charge, the daily reward, an inventory extension paid from the wallet and a nickname change with
-// the account's ticket.
+// the account's ticket; the lobby's startup queue's newbie stamp.
 [Collection("Engine")]
 public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 {
@@ -30,6 +30,7 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 		{
 			Directory.CreateDirectory(dir);
 			Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+			Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
 			server = Server.Start(Path.Combine(dir, "state.json"));
 			Account account = Account = new Account { Seq = Seq, Nickname = "Rewarded" };
 			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
@@ -38,6 +39,7 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 			account.Wallet.joy_value = 1000;
 			account.Others.Add(new USER_ITEM_OTHER { seq = 2, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CHANGE_NICKNAME, iteminfo_ID = 1, value = 1 });
 			account.Tutorial[0] = 1;
+			account.Stamps = new USER_MONTH_STAMP_INFO { isNewbe = true, newbeStampIndex = 1, newbeStampLimittime = Server.Now() + 86400 };
 			Server.State.Accounts[Seq] = account;
 			Server.State.ImageNotices.Add(new ImageNotice { idx = 7, isTop = 1, url = "http://127.0.0.1:8000/notice/7" });
 			Server.State.ImageNotices.Add(new ImageNotice { idx = 8, url = "http://127.0.0.1:8000/notice/8" });
@@ -89,14 +91,30 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 		NetworkProcess.Instance().Send_CG_USE_MONTH_STAMP();
 		Assert.True(TickUntil(() => GameGlobal.Instance().monthStampInfo.stampCount == 1));
 		Assert.False(TimeManager.IsDayPassed(GameGlobal.Instance().monthStampInfo.stampTime));
-		USER_MAIL_INFO mail = Assert.Single(account.Mails);
+		USER_MAIL_INFO mail = Assert.Single(account.Mails, m => m.itemValue == 50000);
 		Assert.Equal((int)Define.ITEM_TYPE.ITEM_TYPE_JOY, mail.itemType);
-		Assert.Equal(50000, mail.itemValue);
 
 		NetworkProcess.Instance().Send_CG_USE_MONTH_STAMP();
 		Settle();
 		Assert.Equal(1, GameGlobal.Instance().monthStampInfo.stampCount);
-		Assert.Single(account.Mails);
+		Assert.Single(account.Mails, m => m.itemValue == 50000);
+	}
+
+	[Fact]
+	public void TheStartupsNewbieStampTakesTodaysRewardOnce()
+	{
+		// The lobby's startup queue (a phone build starts it after the terms' agreement) opens the newbie stamp first.
+		var lobby = (LobbySceneMessage)GameGlobal.Instance().currentSceneMsg;
+		lobby.CheckPopups();
+		Assert.True(TickUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.NEWBIE_STAMP) is POPUP_lobby_popup_newbie_stamp));
+		UICamera.Click(GameObject.Find("GUIManagerContainer/UIRoot/PivotPopup/Popup1/LOBBY_POPUP_NEWBIE_STAMP/Check"));
+		Assert.True(TickUntil(() => GameGlobal.Instance().monthStampInfo.newbeStampCount == 1));
+		Assert.Contains(account.Mails, m => m.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD && m.itemValue == 1000);
+		lobby.StopCoroutine("ShowPopups");
+
+		NetworkProcess.Instance().Send_CG_USE_NEWBE_STAMP();
+		Settle();
+		Assert.Equal(1, account.Stamps.newbeStampCount);
 	}
 
 	[Fact]
