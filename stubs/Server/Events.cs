@@ -1,6 +1,7 @@
 // Plain stand-in for the game's servers: the newbie and comeback stamps. Each takes one stamp a day while
 // the account's period lasts, its reward (the row of the account's newbestamp_N / comebackstamp_N table at
-// the stamp count) sent as mail.
+// the stamp count) sent as mail. A joy recovery gives back the channel's share (Channel_Grade_Info joyRecovery
+// percent) of the last game's recoverable joy, paid in cash at joyRecoveryPerCash joy a cash, once a day.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +15,26 @@ public static class Events
 		Game.On<P_CG_USE_COMEBACK_STAMP>((session, packet) => Stamp(session, "comebackstamp_", PACKET_ERROR_CODE.ERROR_USE_COMEBACK_STAMP,
 			s => s.comebackuserDate > 0 ? s.comebackuserIndex : 0, s => s.comebackuserStampLimittime, s => ref s.comebackuserStampCount, s => ref s.comebackuserStampTime,
 			s => new P_GC_USE_COMEBACK_STAMP { userMonthStampInfo = s }));
+		Game.On<P_CG_USE_JOY_RECOVERY>(OnJoyRecovery);
+	}
+
+	static void OnJoyRecovery(GameSession session, P_CG_USE_JOY_RECOVERY packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> channel = account == null ? null : Tables.Find("Channel_Grade_Info", "playtype", account.Record.lastGameType);
+		long joy = channel == null ? 0 : account.Record.recovery_able_joy * Convert.ToInt64(channel["joyRecovery"]) / 100;
+		long price = joy / Math.Max(1, Convert.ToInt64(channel?["joyRecoveryPerCash"] ?? 1L));
+		if (joy <= 0 || account.Wallet.cash_value < price || account.Charge.limitchargetime_recovery > Server.Now())
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_JOY_RECOVERY });
+			return;
+		}
+		account.Wallet.cash_value -= price;
+		account.Wallet.joy_value += joy;
+		account.Record.recovery_able_joy = 0;
+		account.Charge.limitchargetime_recovery = Server.Now() + 86400;
+		Server.State.Save();
+		session.Send(new P_GC_USE_JOY_RECOVERY { chargeInfo = account.Charge, walletInfo = account.Wallet });
 	}
 
 	delegate ref T Field<T>(USER_MONTH_STAMP_INFO stamps);
