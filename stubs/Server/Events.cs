@@ -1,9 +1,11 @@
 // Plain stand-in for the game's servers: the newbie and comeback stamps. Each takes one stamp a day while
 // the account's period lasts, its reward (the row of the account's newbestamp_N / comebackstamp_N table at
 // the stamp count) sent as mail. A joy recovery gives back the channel's share (Channel_Grade_Info joyRecovery
-// percent) of the last game's recoverable joy, paid in cash at joyRecoveryPerCash joy a cash, once a day.
+// percent) of the last game's recoverable joy, paid in cash at joyRecoveryPerCash joy a cash, once a day. The
+// app review's reward (the appreview row) is mailed once.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public static class Events
 {
@@ -16,6 +18,7 @@ public static class Events
 			s => s.comebackuserDate > 0 ? s.comebackuserIndex : 0, s => s.comebackuserStampLimittime, s => ref s.comebackuserStampCount, s => ref s.comebackuserStampTime,
 			s => new P_GC_USE_COMEBACK_STAMP { userMonthStampInfo = s }));
 		Game.On<P_CG_USE_JOY_RECOVERY>(OnJoyRecovery);
+		Game.On<P_CG_USE_APP_REVIEW>(OnAppReview);
 	}
 
 	static void OnJoyRecovery(GameSession session, P_CG_USE_JOY_RECOVERY packet)
@@ -58,5 +61,20 @@ public static class Events
 		time(stamps) = Server.Now();
 		Server.State.Save();
 		session.Send(reply(stamps));
+	}
+
+	static void OnAppReview(GameSession session, P_CG_USE_APP_REVIEW packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> reward = Tables.Rows("appreview").LastOrDefault();
+		if (account == null || reward == null || account.AppReview)
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_APP_REVIEW });
+			return;
+		}
+		Rewards.Mail(account, "app review", Convert.ToInt32(reward["reward_ItemType"]), Convert.ToInt32(reward["reward_iteminfoID"]), Convert.ToInt64(reward["reward_iteminfo_value"]));
+		account.AppReview = true;
+		Server.State.Save();
+		session.Send(new P_GC_USE_APP_REVIEW { privilegeInfo = Rewards.Privilege(account) });
 	}
 }

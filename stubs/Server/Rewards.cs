@@ -144,7 +144,7 @@ public static class Rewards
 	/// <summary>
 	/// What the account's privilege record carries here: its tutorial states, VIP exp and drop counts.
 	/// </summary>
-	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp,
+	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp, app_review = account.AppReview,
 		dropreward_accrue_value = account.DropAccrue, dropreward_repeat_value = account.DropAccrue % Math.Max(1, Tables.Rows("dropreward_repeat").Select(r => Convert.ToInt32(r["limit_value"])).LastOrDefault()) };
 
 	/// <summary>
