@@ -2,7 +2,8 @@
 // the account's period lasts, its reward (the row of the account's newbestamp_N / comebackstamp_N table at
 // the stamp count) sent as mail. A joy recovery gives back the channel's share (Channel_Grade_Info joyRecovery
 // percent) of the last game's recoverable joy, paid in cash at joyRecoveryPerCash joy a cash, once a day. The
-// app review's reward (the appreview row) is mailed once.
+// app review's reward (the appreview row) is mailed once; a share's (the snsreward row of its kind) once a
+// row's period.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +20,7 @@ public static class Events
 			s => new P_GC_USE_COMEBACK_STAMP { userMonthStampInfo = s }));
 		Game.On<P_CG_USE_JOY_RECOVERY>(OnJoyRecovery);
 		Game.On<P_CG_USE_APP_REVIEW>(OnAppReview);
+		Game.On<P_CG_USE_SNS_REWARD>(OnShareReward);
 	}
 
 	static void OnJoyRecovery(GameSession session, P_CG_USE_JOY_RECOVERY packet)
@@ -76,5 +78,24 @@ public static class Events
 		account.AppReview = true;
 		Server.State.Save();
 		session.Send(new P_GC_USE_APP_REVIEW { privilegeInfo = Rewards.Privilege(account) });
+	}
+
+	static readonly string[] ShareTimes = { "skill", "result", "rank", "character", "goods" };
+
+	static void OnShareReward(GameSession session, P_CG_USE_SNS_REWARD packet)
+	{
+		Account account = session.Account;
+		List<Dictionary<string, object>> rows = Tables.Rows("snsreward");
+		var time = packet.snsRewardType >= 0 && packet.snsRewardType < Math.Min(rows.Count, ShareTimes.Length) ? typeof(USER_CHARGE_INFO).GetField("limitchargetime_sns_" + ShareTimes[packet.snsRewardType]) : null;
+		if (account == null || time == null || (long)time.GetValue(account.Charge) > Server.Now())
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_SNS_REWARD });
+			return;
+		}
+		Dictionary<string, object> row = rows[packet.snsRewardType];
+		Rewards.Mail(account, "share", Convert.ToInt32(row["reward_ItemType"]), Convert.ToInt32(row["reward_iteminfoID"]), Convert.ToInt64(row["reward_iteminfo_value"]));
+		time.SetValue(account.Charge, Server.Now() + Convert.ToInt64(row["limitChargeTime"]));
+		Server.State.Save();
+		session.Send(new P_GC_USE_SNS_REWARD { chargeInfo = account.Charge });
 	}
 }
