@@ -144,7 +144,7 @@ public static class Rewards
 	/// <summary>
 	/// What the account's privilege record carries here: its tutorial states, VIP exp and drop counts.
 	/// </summary>
-	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp,
+	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp, app_review = account.AppReview,
 		dropreward_accrue_value = account.DropAccrue, dropreward_repeat_value = account.DropAccrue % Math.Max(1, Tables.Rows("dropreward_repeat").Select(r => Convert.ToInt32(r["limit_value"])).LastOrDefault()) };
 
 	/// <summary>
@@ -155,7 +155,7 @@ public static class Rewards
 		return Tables.Records("vip_info", VipWidth).Where(r => BitConverter.ToInt64(r, 4) <= account.VipExp).LastOrDefault();
 	}
 
-	static bool SameDay(long time) => time > 0 && DateTimeOffset.FromUnixTimeSeconds(time).UtcDateTime.Date == DateTime.UtcNow.Date;
+	internal static bool SameDay(long time) => time > 0 && DateTimeOffset.FromUnixTimeSeconds(time).UtcDateTime.Date == DateTime.UtcNow.Date;
 
 	/// <summary>
 	/// Adds an amount of a wallet item type (cash, gold, joy) to the wallet.
