@@ -23,6 +23,7 @@ public static class Rewards
 		Game.On<P_CG_USE_MONTH_STAMP>(OnMonthStamp);
 		Game.On<P_CG_USE_FREE_CHARGE>(OnFreeCharge);
 		Game.On<P_CG_USE_DAILY_REWARD>(OnDailyReward);
+		Match.Ended += OnMatchEnded;
 		Web.On("ImageNotice", request => new JObject { ["status"] = 1, ["notices"] = JArray.FromObject(Server.State.ImageNotices) }.ToString());
 	}
 
@@ -60,6 +61,36 @@ public static class Rewards
 		stamps.stampTime = Server.Now();
 		Server.State.Save();
 		session.Send(new P_GC_USE_MONTH_STAMP { monthStampInfo = stamps });
+	}
+
+	/// <summary>
+	/// After each match: a losing streak of the continuouslose row's count mails its three rewards and
+	/// tells the player; one drop is counted, and the dropreward_repeat step it reaches in its cycle (the
+	/// last row's limit) and the dropreward_accrue total it reaches mail their rewards.
+	/// </summary>
+	static void OnMatchEnded(GameSession session, bool win)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> lose = Tables.Rows("continuouslose").LastOrDefault();
+		account.LoseStreak = win ? 0 : account.LoseStreak + 1;
+		if (lose != null && account.LoseStreak >= Convert.ToInt32(lose["rewardLoseCount"]))
+		{
+			account.LoseStreak = 0;
+			for (int i = 1; i <= 3; i++)
+				Mail(account, "losing streak", Convert.ToInt32(lose["reward_ItemType_" + i]), Convert.ToInt32(lose["reward_iteminfoID_" + i]), Convert.ToInt64(lose["reward_iteminfo_value_" + i]));
+			session.Send(new P_GC_CONTINUOUS_LOSE_REWARD());
+		}
+		List<Dictionary<string, object>> repeat = Tables.Rows("dropreward_repeat");
+		if (repeat.Count > 0)
+		{
+			account.DropAccrue++;
+			long cycle = Convert.ToInt64(repeat.Last()["limit_value"]), step = (account.DropAccrue - 1) % cycle + 1;
+			foreach (var row in repeat.Where(r => Convert.ToInt64(r["limit_value"]) == step)
+				.Concat(Tables.Rows("dropreward_accrue").Where(r => Convert.ToInt64(r["limit_value"]) == account.DropAccrue)))
+				Mail(account, "drop reward", Convert.ToInt32(row["reward_itemtype"]), Convert.ToInt32(row["reward_iteminfo"]), Convert.ToInt64(row["reward_iteminfo_value"]));
+			session.Send(new P_GC_DROP_REWARD { dropreward_repeat_value = (int)(account.DropAccrue % cycle), dropreward_accrue_value = account.DropAccrue, gainDropReward = 1 });
+		}
+		Server.State.Save();
 	}
 
 	static void OnFreeCharge(GameSession session, P_CG_USE_FREE_CHARGE packet)
@@ -111,9 +142,10 @@ public static class Rewards
 	}
 
 	/// <summary>
-	/// What the account's privilege record carries here: its tutorial states and VIP exp.
+	/// What the account's privilege record carries here: its tutorial states, VIP exp and drop counts.
 	/// </summary>
-	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp };
+	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp, app_review = account.AppReview,
+		dropreward_accrue_value = account.DropAccrue, dropreward_repeat_value = account.DropAccrue % Math.Max(1, Tables.Rows("dropreward_repeat").Select(r => Convert.ToInt32(r["limit_value"])).LastOrDefault()) };
 
 	/// <summary>
 	/// The vip_info row of the account's grade: the highest whose VIP exp it has reached.
@@ -123,7 +155,7 @@ public static class Rewards
 		return Tables.Records("vip_info", VipWidth).Where(r => BitConverter.ToInt64(r, 4) <= account.VipExp).LastOrDefault();
 	}
 
-	static bool SameDay(long time) => time > 0 && DateTimeOffset.FromUnixTimeSeconds(time).UtcDateTime.Date == DateTime.UtcNow.Date;
+	internal static bool SameDay(long time) => time > 0 && DateTimeOffset.FromUnixTimeSeconds(time).UtcDateTime.Date == DateTime.UtcNow.Date;
 
 	/// <summary>
 	/// Adds an amount of a wallet item type (cash, gold, joy) to the wallet.
