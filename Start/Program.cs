@@ -16,11 +16,9 @@ public static class Program
 		string root = Host.RepositoryRoot();
 		string resources = Path.Combine(root, "Resources");
 		string data = null;
-		bool agreed = false;
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			if (args[i] == "--key") key = int.Parse(args[i + 1]);
-			else if (args[i] == "--agreed") agreed = args[i + 1] == "yes";
 			else if (args[i] == "--resources") resources = args[i + 1];
 			else if (args[i] == "--data") data = args[i + 1];
 			// --platform IPhonePlayer: a phone build, whose lobby asks the platform for the terms'
@@ -36,9 +34,6 @@ public static class Program
 		Host.Configure(resources, data, key);
 		Host.RegisterScenes();
 		Host.Boot();
-		// --agreed yes: the player took the terms, as the platform's agreement popup records on a device (off
-		// one it never opens); the lobby's startup (its popups, the tournament buttons) then runs.
-		DradevoController.instance.isAllowedEULA = agreed;
 
 		BlockingCollection<string> lines = new BlockingCollection<string>();
 		new Thread(() =>
