@@ -106,5 +106,12 @@ public class MatchTests : IDisposable
 			commands.Run("click " + result);
 			return GameGlobal.Instance().currentSceneMsg is LobbySceneMessage;
 		}, 90));
+		// A second match starts from the lobby as the first did.
+		Click(Ui + "PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/btn_game_start", 3);
+		Click(Ui + "PivotUIRoot/CHANNEL_UI_ROOT_new/Anchor/chnnel_list/btn_02", 2);
+		Click(Settings + "step0/step0_map/grid/pivot_left/btn", 2);
+		Click(Settings + "step1/step1_free/pivot_left/btn_single", 2);
+		Click(Settings + "step2/step2_ai/step2/btn_start", 2);
+		Assert.True(Until(() => GameObject.Find("INGAME_UI_ROOT(Clone)") != null, 30));
 	}
 }
