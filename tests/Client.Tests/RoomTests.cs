@@ -32,6 +32,7 @@ public class RoomTests : IDisposable
 		server = Server.Start(Path.Combine(dir, "state.json"));
 		Account host = Server.State.Accounts[7];
 		host.Wallet.gold_value = 1000;
+		host.VipExp = 0;
 		Account friend = JsonConvert.DeserializeObject<Account>(JsonConvert.SerializeObject(host));
 		friend.Seq = Friend;
 		friend.Nickname = "friend";
