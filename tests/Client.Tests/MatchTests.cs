@@ -49,7 +49,7 @@ public class MatchTests : IDisposable
 		Server.Stop();
 	}
 
-	static void Run(float seconds)
+	internal static void Run(float seconds)
 	{
 		for (float t = 0; t < seconds; t += 1f / 30f)
 		{
@@ -58,7 +58,7 @@ public class MatchTests : IDisposable
 		}
 	}
 
-	static bool Until(Func<bool> done, float seconds)
+	internal static bool Until(Func<bool> done, float seconds)
 	{
 		var clock = Stopwatch.StartNew();
 		while (!done() && clock.Elapsed.TotalSeconds < seconds)
@@ -66,7 +66,7 @@ public class MatchTests : IDisposable
 		return done();
 	}
 
-	static string Label(string path) => UnityEngine.Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => l.gameObject.activeInHierarchy && util.GetGameObjectFullPath(l.gameObject) == "/" + path)?.text;
+	internal static string Label(string path) => UnityEngine.Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => l.gameObject.activeInHierarchy && util.GetGameObjectFullPath(l.gameObject) == "/" + path)?.text;
 
 	void Click(string path, float wait = 1)
 	{

@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -40,7 +38,7 @@ public class StreakTests : IDisposable
 		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
 		Host.Boot();
-		Assert.True(Until(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage, 30));
+		Assert.True(MatchTests.Until(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage, 30));
 		StartupPopups.Close();
 	}
 
@@ -52,30 +50,10 @@ public class StreakTests : IDisposable
 		Server.Stop();
 	}
 
-	// The player loop at about the wall clock's pace (the client drops a connection with no ping for 50 of its seconds).
-	static void Run(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1f / 30f)
-		{
-			Engine.Tick(1f / 30f);
-			Thread.Sleep(30);
-		}
-	}
-
-	static bool Until(Func<bool> done, float seconds)
-	{
-		var clock = Stopwatch.StartNew();
-		while (!done() && clock.Elapsed.TotalSeconds < seconds)
-			Run(0.1f);
-		return done();
-	}
-
-	static string Label(string path) => UnityEngine.Object.FindObjectsOfType<UILabel>().FirstOrDefault(l => l.gameObject.activeInHierarchy && util.GetGameObjectFullPath(l.gameObject) == "/" + path)?.text;
-
 	void Click(string path, float wait = 1)
 	{
 		commands.Run("click " + path);
-		Run(wait);
+		MatchTests.Run(wait);
 	}
 
 	[Fact]
@@ -86,19 +64,19 @@ public class StreakTests : IDisposable
 		Click(Settings + "step0/step0_map/grid/pivot_left/btn", 2);
 		Click(Settings + "step1/step1_free/pivot_left/btn_single", 2);
 		Click(Settings + "step2/step2_ai/step2/btn_start", 2);
-		Assert.True(Until(() => GameObject.Find("INGAME_UI_ROOT(Clone)") != null, 30));
-		Run(3);
+		Assert.True(MatchTests.Until(() => GameObject.Find("INGAME_UI_ROOT(Clone)") != null, 30));
+		MatchTests.Run(3);
 		// The player leaves the match: a loss.
 		GameObject.Find("MainMessage").GetComponent<ingame_main>().OnExit();
-		Assert.True(Until(() => GameGlobal.Instance().continuosLoseCountForReward == 3, 20));
+		Assert.True(MatchTests.Until(() => GameGlobal.Instance().continuosLoseCountForReward == 3, 20));
 		Assert.Equal(1, account.Record.totalLose);
 		Assert.Equal(0, account.LoseStreak);
 		Assert.Equal(new long[] { 3000, 1000, 10 }, account.Mails.Where(m => Wire.Text(m.message) == "losing streak").Select(m => m.itemValue));
-		Assert.True(Until(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage, 60));
+		Assert.True(MatchTests.Until(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage, 60));
 		// The lobby's startup shows the reward from the continuouslose row; taking it clears the count.
 		string popup = Ui + "PivotPopup/Popup1/COMMON_POPUP_CONTINUOS_LOSE/";
-		Assert.True(Until(() => { StartupPopups.Close(); return Label(popup + "item/item1/text/Label") != null; }, 60));
-		Assert.Equal(StringManager.Instance().GetItemCountString(DataManager.instance.GetContinuousLoseReward(3).rewardInfo[0], true), Label(popup + "item/item1/text/Label"));
+		Assert.True(MatchTests.Until(() => { StartupPopups.Close(); return MatchTests.Label(popup + "item/item1/text/Label") != null; }, 60));
+		Assert.Equal(StringManager.Instance().GetItemCountString(DataManager.instance.GetContinuousLoseReward(3).rewardInfo[0], true), MatchTests.Label(popup + "item/item1/text/Label"));
 		Click(popup + "btn_reward");
 		Assert.Equal(0, GameGlobal.Instance().continuosLoseCountForReward);
 	}
