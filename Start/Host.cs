@@ -44,6 +44,11 @@ public static class Host
 		Engine.RegisterPrefab("Prefab/GUI/Goods/GOODS_UI_ENCHANT", go => Timings(go.transform.Find("enchant").gameObject));
 		// The skill enchant's material list, which slides in by the tween its prefab carries.
 		Engine.RegisterPrefab("Prefab/GUI/Skill/SKILL_UI_ENCHANT_MATERAIL_INVENTORY", go => go.AddComponent<TweenPosition>());
+		// The edition mix: four material slots in its grid (a recipe fills as many as its parts ask).
+		Engine.RegisterPrefab("Prefab/GUI/Skill/SKILL_UI_EDITION_MIX", go =>
+		{
+			for (int i = 1; i <= 4; i++) go.transform.Find("slot/skillcard_small_slot/slot_" + i);
+		});
 		// The player profile: the eight league-tournament grade icons its tournament panel takes by index.
 		Engine.RegisterPrefab("Prefab/COMMON_POPUP_USER_INFO", go =>
 		{

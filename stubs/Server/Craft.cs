@@ -68,7 +68,7 @@ public static class Craft
 	/// required grade (any for -1); stacks by their value. What was taken goes into taken as the client reads it
 	/// back: the seq, and for a stack the value left.
 	/// </summary>
-	static bool Take(Account account, Dictionary<string, object> step, USE_MAKE_ITEM_PARTS[,] given, USE_MAKE_ITEM_PARTS[,] taken, bool take)
+	internal static bool Take(Account account, Dictionary<string, object> step, USE_MAKE_ITEM_PARTS[,] given, USE_MAKE_ITEM_PARTS[,] taken, bool take)
 	{
 		for (int i = 0; i < 10; i++)
 		{

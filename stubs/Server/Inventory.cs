@@ -38,6 +38,7 @@ public static class Inventory
 		Game.On<P_CG_EQUIP_USER_SKILLCARD>(OnEquipSkillCards);
 		Game.On<P_CG_USE_MY_CARD_PACK>(OnUseMyCardPack);
 		Game.On<P_CG_MIX_SKILLCARD>(OnMixSkillCards);
+		Game.On<P_CG_USE_SKILLCARD_EDITION_ITEM>(OnEditionMix);
 		Game.On<P_CG_SKILLMIX_MILEAGE_REWARD>(OnMixMileageReward);
 		Game.On<P_CG_ENCHANT_SKILL>(OnEnchantSkillCard);
 		Game.On<P_CG_LOCK_USER_ITEM_SKILL>((s, p) => Lock(s, s.Account?.SkillCards.Find(c => c.seq == p.userItemSeq), c => c.locked = p.isLock, new P_GC_LOCK_USER_ITEM_SKILL { userItemSeq = p.userItemSeq, isLock = p.isLock }));
@@ -472,6 +473,31 @@ public static class Inventory
 	/// paid, its mileage added, and one card of its result list (or, without one, of its grade range),
 	/// drawn at random, takes the six's place.
 	/// </summary>
+	/// <summary>
+	/// An edition mix of a skillcard_edition row (named as the client names it: its start in seconds,
+	/// the reward's type and id, "skilledition"): its parts taken as a completion's, the reward card
+	/// added, the edition recorded (once, as the row's limit of one).
+	/// </summary>
+	static void OnEditionMix(GameSession session, P_CG_USE_SKILLCARD_EDITION_ITEM packet)
+	{
+		Account account = session.Account;
+		string index = Wire.Text(packet.index);
+		Dictionary<string, object> row = Tables.Rows("skillcard_edition").FirstOrDefault(r => string.Format("{0}{1:D2}{2:D2}skilledition", new DateTimeOffset(DateTime.SpecifyKind(DateTime.Parse((string)r["startTime"]), DateTimeKind.Utc)).ToUnixTimeSeconds(), Convert.ToInt32(r["reward_ItemType"]), Convert.ToInt32(r["reward_iteminfoID"])) == index);
+		var taken = new USE_MAKE_ITEM_PARTS[10, 30];
+		if (account == null || row == null || account.CompleteItems.Any(c => Wire.Text(c.mission_index) == index) || !Craft.Take(account, row, packet.info, taken, false))
+		{
+			Error(session, PACKET_ERROR_CODE.ERROR_USE_MISSION_COMPLETE_ITEM);
+			return;
+		}
+		Craft.Take(account, row, packet.info, taken, true);
+		var card = new USER_ITEM_SKILL { seq = Server.State.NewSeq(), iteminfo_skill_ID = Convert.ToInt32(row["reward_iteminfoID"]), grade = 1 };
+		account.SkillCards.Add(card);
+		var done = new USER_MISSION_COMPLETE_ITEM_INFO { seq = Server.State.NewSeq(), mission_index = Wire.Text(index, 33), success_value = 1 };
+		account.CompleteItems.Add(done);
+		Server.State.Save();
+		session.Send(new P_GC_USE_SKILLCARD_EDITION_ITEM { userWalletInfo = account.Wallet, userCompleteInfo = done, info = taken, userItemInfo = card });
+	}
+
 	static void OnMixSkillCards(GameSession session, P_CG_MIX_SKILLCARD packet)
 	{
 		Account account = session.Account;
