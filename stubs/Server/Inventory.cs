@@ -54,7 +54,8 @@ public static class Inventory
 
 	/// <summary>
 	/// The web Misc rating calls of skill cards or goods (keyed by typeSeason or goodsType): a player's
-	/// ratings, the average of every player's rating of one, a first rating and a change of one.
+	/// ratings, the average of every player's rating of one, a first rating (which mails the MiscServerData
+	/// reward) and a change of one.
 	/// </summary>
 	static void Ratings(string prefix, string key, Func<Account, Dictionary<string, float>> ratings, Type listType)
 	{
@@ -72,7 +73,8 @@ public static class Inventory
 			List<float> all = Server.State.Accounts.Values.Where(a => ratings(a).ContainsKey(id)).Select(a => ratings(a)[id]).ToList();
 			return new JObject { ["result"] = 0, ["item"] = Item(id, all.Count == 0 ? 0 : all.Average()) }.ToString();
 		});
-		Func<WebRequest, string> rate = request =>
+		long Reward(string field) => Convert.ToInt64(Tables.Rows("WebServerData/MiscServerData").First(r => (string)r["key"] == prefix.Substring(4) + "Rating_Reward_" + field)["value"]);
+		Func<WebRequest, bool, string> rate = (request, reward) =>
 		{
 			Account account = Server.State.Find(long.Parse(request.Form.GetValueOrDefault("userKey") ?? "0"));
 			string id = request.Form.GetValueOrDefault(key) ?? "";
@@ -80,13 +82,15 @@ public static class Inventory
 				return "{\"result\":-1}";
 			lock (Server.State)
 			{
+				if (reward && !ratings(account).ContainsKey(id))
+					TimeBoxes.Mail(account, Reward("ItemType"), Reward("ItemInfo"), Reward("ItemValue"), "rating");
 				ratings(account)[id] = rating;
 				Server.State.Save();
 			}
 			return new JObject { ["result"] = 0, ["item"] = Item(id, rating) }.ToString();
 		};
-		Web.On(prefix + "RatingAndReward", rate);
-		Web.On(prefix + "RatingUpdate", rate);
+		Web.On(prefix + "RatingAndReward", request => rate(request, true));
+		Web.On(prefix + "RatingUpdate", request => rate(request, false));
 	}
 
 	static void Error(GameSession session, PACKET_ERROR_CODE code) => session.Send(new P_GC_ERROR { errorCode = (int)code });
