@@ -42,10 +42,10 @@ def pack_table(path):
         if len(values) != len(kinds):
             sys.exit("%s: %d values for %d fields" % (where, len(values), len(kinds)))
         row = b"".join(pack_value(kind, value, where) for kind, value in zip(kinds, values))
-        if row[0] >= 0x80:
-            # The loaders loop on BinaryReader.PeekChar, which decodes UTF-8 and throws on a lone
-            # byte of 0x80 or more followed by another character.
-            sys.exit("%s: a row must start with a byte below 0x80" % where)
+        if row[0] >= 0xC0:
+            # The loaders loop on BinaryReader.PeekChar, which decodes UTF-8 and throws on a lead
+            # byte of a multi-byte character (0xC0 or more) that the next bytes do not complete.
+            sys.exit("%s: a row must start with a byte below 0xC0" % where)
         out += row
     return bytes(out)
 
