@@ -447,10 +447,7 @@ public partial class ingame_main : MonoBehaviour
 	private void LoadMap()
 	{
 		// data load
-		// The tournament, league and siege play types (402-404) have no row of their own: they take the
-		// two-player free row, as the server does.
-		_channelGradeInfo = DataManager.instance.GetChannelGradeInfo(GameGlobal.Instance().RoomInfo.playType)
-			?? DataManager.instance.GetChannelGradeInfo((int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_2);
+		_channelGradeInfo = DataManager.instance.GetChannelGradeInfo(GameGlobal.Instance().RoomInfo.playType);
 		_mapBaseInfo = DataManager.instance.GetMapBaseInfo(GameGlobal.Instance().RoomInfo.mapID);
 		_mapLogicInfo = DataManager.instance.GetMapLogicInfo(GameGlobal.Instance().RoomInfo.mapID);
 
