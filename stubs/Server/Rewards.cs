@@ -88,7 +88,7 @@ public static class Rewards
 			foreach (var row in repeat.Where(r => Convert.ToInt64(r["limit_value"]) == step)
 				.Concat(Tables.Rows("dropreward_accrue").Where(r => Convert.ToInt64(r["limit_value"]) == account.DropAccrue)))
 				Mail(account, "drop reward", Convert.ToInt32(row["reward_itemtype"]), Convert.ToInt32(row["reward_iteminfo"]), Convert.ToInt64(row["reward_iteminfo_value"]));
-			session.Send(new P_GC_DROP_REWARD { dropreward_repeat_value = (int)(account.DropAccrue % cycle), dropreward_accrue_value = account.DropAccrue, gainDropReward = 1 });
+			session.Send(new P_GC_DROP_REWARD { dropreward_repeat_value = DropRepeat(account, repeat), dropreward_accrue_value = account.DropAccrue, gainDropReward = 1 });
 		}
 		Server.State.Save();
 	}
@@ -145,7 +145,12 @@ public static class Rewards
 	/// What the account's privilege record carries here: its tutorial states, VIP exp and drop counts.
 	/// </summary>
 	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp, app_review = account.AppReview,
-		dropreward_accrue_value = account.DropAccrue, dropreward_repeat_value = account.DropAccrue % Math.Max(1, Tables.Rows("dropreward_repeat").Select(r => Convert.ToInt32(r["limit_value"])).LastOrDefault()) };
+		dropreward_accrue_value = account.DropAccrue, dropreward_repeat_value = DropRepeat(account, Tables.Rows("dropreward_repeat")) };
+
+	/// <summary>
+	/// The account's drops within the dropreward_repeat cycle (its last row's limit); 0 without rows.
+	/// </summary>
+	static int DropRepeat(Account account, List<Dictionary<string, object>> repeat) => repeat.Count == 0 ? 0 : (int)(account.DropAccrue % Convert.ToInt64(repeat.Last()["limit_value"]));
 
 	/// <summary>
 	/// The vip_info row of the account's grade: the highest whose VIP exp it has reached.
