@@ -1399,7 +1399,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					POPUP_common_popup_mailbox popup = PopupManager.GetPopupRoot (PopupManager.POPUPTYPE.MAIL) as POPUP_common_popup_mailbox;
 					//모두받기 시 0 (처리완료)
-					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.ALL) {
+					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NONE) {
 						GameGlobal.Instance().Inventory.AddOrUpdateOtherItem(recvPacket.userItemInfo);
 					}
 					//팝업결과 띄움
@@ -1455,7 +1455,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					POPUP_common_popup_mailbox popup = PopupManager.GetPopupRoot (PopupManager.POPUPTYPE.MAIL) as POPUP_common_popup_mailbox;
 					//모두받기 시 0 (처리완료)
-					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.ALL) {
+					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NONE) {
 						for(int i = 0; i < recvPacket.userItemInfo.Length; i++)
 						{
 							if(recvPacket.userItemInfo[i].seq <= 0)
@@ -1484,7 +1484,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					POPUP_common_popup_mailbox popup = PopupManager.GetPopupRoot (PopupManager.POPUPTYPE.MAIL) as POPUP_common_popup_mailbox;
 					//모두받기 시 0 (처리완료)
-					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.ALL) 
+					if (popup == null || popup._allReceiveState == POPUP_common_popup_mailbox.ALL_RECEIVE_STATE.NONE) 
 					{
 						for(int i = 0; i < recvPacket.userItemInfo.Length; i++)
 						{

@@ -40,8 +40,9 @@ public static class Chat
 		Web.On("GetObserverServerInfo", request => new JObject { ["result"] = 0, ["chatServerInfo"] = JObject.Parse(ServerInfo(request, 3, ObserverPort))["lstChatServerInfo"]?[0] }.ToString());
 		Observer.On<P_CO_LOGIN>((s, p) => Login(s, p.accountSeq, p.authdata, new P_OC_LOGIN()));
 		Observer.On<P_CO_JOIN_ROOM>(OnWatch);
-		Observer.On<P_CO_INGAME_ROOM_INFO>((s, p) => Replay(s));
-		Observer.On<P_CO_INGAME_DATA>((s, p) => Replay(s));
+		Observer.On<P_CO_INGAME_ROOM_INFO>((s, p) => Replay(s, 0));
+		Observer.On<P_CO_INGAME_CONTINUE_DATA>((s, p) => s.Send(new P_OC_CONTINUE_DATA_END()));
+		Observer.On<P_CO_INGAME_DATA>((s, p) => Replay(s, p.seq));
 		Observer.On<P_CO_LEAVE_ROOM>((s, p) => { Watching.Remove(s); s.Send(new P_OC_LEAVE_ROOM()); });
 		Observer.On<P_CO_CHAT>((s, p) => { foreach (GameSession to in Observer.Sessions.Where(o => Watching.TryGetValue(o, out var room) && room == Watching.GetValueOrDefault(s)))
 			to.Send(new P_OC_CHAT { chatSize = p.chatData.Length, chatData = p.chatData, accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }); });
@@ -151,15 +152,23 @@ public static class Chat
 	}
 
 	/// <summary>
-	/// The watched match's packets as its first player got them, then the end of the data.
+	/// The watched match as its first player got it: the room info (its match and start), or the play
+	/// recorded after the seq asked for (so far, for a match still playing) and the end of the data.
 	/// </summary>
-	static void Replay(GameSession session)
+	static void Replay(GameSession session, int after)
 	{
 		if (!Watching.TryGetValue(session, out var room))
 			return;
 		foreach (object packet in Match.Replay(room.Room, room.Start))
-			if (packet is PACKET_GAME_BASE game) session.Send(game); else session.Send((PACKET_BASE)packet);
-		session.Send(new P_OC_INGAME_DATA_END());
+			if (packet is PACKET_GAME_BASE game)
+			{
+				if (after > 0 && game.recordingSeq > after)
+					session.Send(game);
+			}
+			else if (after == 0)
+				session.Send((PACKET_BASE)packet);
+		if (after > 0)
+			session.Send(new P_OC_INGAME_DATA_END());
 	}
 
 	/// <summary>

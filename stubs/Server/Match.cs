@@ -42,6 +42,7 @@ public static class Match
 		public int Cycle, Turn, Pending;
 		public long Tax;
 		public bool OneMore, Ended;
+		public DateTime Began = DateTime.UtcNow;
 		// A story match: told of each player's end (won or not) before the match's end goes out.
 		public Action<GameSession, bool> StoryEnd;
 		public Seat Current => Seats[Turn];
@@ -306,6 +307,12 @@ public static class Match
 		{
 			if (!Played.TryGetValue(room.Id, out List<object> list))
 				Played[room.Id] = list = new List<object>();
+			// A game packet carries its place in the record and its time since the start (the watcher's pacing).
+			if (packet is PACKET_GAME_BASE game)
+			{
+				game.recordingSeq = list.Count;
+				game.elapsedTimeSinceGameStart = (long)(DateTime.UtcNow - room.Began).TotalMilliseconds;
+			}
 			list.Add(packet);
 		}
 	}
@@ -317,6 +324,16 @@ public static class Match
 	{
 		lock (Played)
 			return Played.TryGetValue(roomId, out List<object> list) && ((P_GC_AUTO_MATCH)list[0]).roomInfo.roomStartTime == startTime ? list.ToArray() : null;
+	}
+
+	/// <summary>
+	/// The room and start time of the last match played with this account; zeros for none.
+	/// </summary>
+	internal static (long Room, long Start) LastPlayed(long account)
+	{
+		lock (Played)
+			return Played.Where(p => p.Value.OfType<P_GC_GAME_START>().Any(start => start.userInfo.Any(u => u.accountSeq == account)))
+				.Select(p => (p.Key, ((P_GC_AUTO_MATCH)p.Value[0]).roomInfo.roomStartTime)).LastOrDefault();
 	}
 
 	static Seat SeatOf(Room room, long id) => room.Seats.First(s => s.Id == id);

@@ -46,6 +46,7 @@ public static class Social
 		Web.On("GetUserLadderGroupRankInfo", MyLadderRank);
 		Game.On<P_CG_HALL_OF_FAME_REWARD_LIST>((s, p) => s.Send(new P_GC_HALL_OF_FAME_REWARD_LIST { listCount = s.Account?.HallOfFame.Count ?? 0, rewardList = s.Account?.HallOfFame ?? new List<int>() }));
 		Game.On<P_CG_HALL_OF_FAME_REWARD>(OnHallOfFameReward);
+		Game.On<P_CG_TOURNAMENT_TOP_RECORD>(OnTopRecord);
 		Web.On("GetLastWeekRanker", request => new JObject { ["result"] = 0, ["lstLastWeekSeasonRanker"] = new JArray(), ["lstLastWeekAssetRanker"] = new JArray() }.ToString());
 	}
 
@@ -376,6 +377,21 @@ public static class Social
 		AddMail(account, "", (string)reward["messageIndex"], (int)Define.MAIL_STRING_TYPE.STRING_INDEX, Int(reward, "reward_ItemType"), Int(reward, "reward_iteminfoID"), (long)reward["reward_iteminfo_value"]);
 		Server.State.Save();
 		session.Send(new P_GC_HALL_OF_FAME_REWARD { tournamentID = packet.tournamentID, rewardMailInfo = account.Mails.Last() });
+	}
+
+	/// <summary>
+	/// A hall-of-fame final's record: its winner and, to watch, the last match played with him (none:
+	/// room 0, which the observer socket answers as gone).
+	/// </summary>
+	static void OnTopRecord(GameSession session, P_CG_TOURNAMENT_TOP_RECORD packet)
+	{
+		Dictionary<string, object> row = Tables.Find("HallofFame", "id", packet.lastTournamentID);
+		if (row == null)
+			return;
+		long winner = (long)row["winnerSeq"];
+		(long room, long start) = Match.LastPlayed(winner);
+		session.Send(new P_GC_TOURNAMENT_TOP_RECORD { record = new TOURNAMENT_TOP_RECORD { tournamentID = packet.lastTournamentID,
+			name = Wire.Text((string)row["tournamentName"], 32), winnerAccountSeq = winner, replayGameserverID = 1, replayRoomStartTime = start, replayGameroomID = room } });
 	}
 
 	#endregion
