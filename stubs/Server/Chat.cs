@@ -44,8 +44,8 @@ public static class Chat
 		Observer.On<P_CO_INGAME_CONTINUE_DATA>((s, p) => s.Send(new P_OC_CONTINUE_DATA_END()));
 		Observer.On<P_CO_INGAME_DATA>((s, p) => Replay(s, p.seq));
 		Observer.On<P_CO_LEAVE_ROOM>((s, p) => { Watching.Remove(s); s.Send(new P_OC_LEAVE_ROOM()); });
-		Observer.On<P_CO_CHAT>((s, p) => { foreach (GameSession to in Observer.Sessions.Where(o => Watching.TryGetValue(o, out var room) && room == Watching.GetValueOrDefault(s)))
-			to.Send(new P_OC_CHAT { chatSize = p.chatData.Length, chatData = p.chatData, accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }); });
+		Observer.On<P_CO_CHAT>((s, p) => ToWatchers(s, new P_OC_CHAT { chatSize = p.chatData.Length, chatData = p.chatData, accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }));
+		Observer.On<P_CO_EMOTICON>((s, p) => ToWatchers(s, new P_OC_EMOTICON { emoticon = p.emoticon, accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }));
 		Observer.On<P_CO_PONG>((s, p) => { });
 		foreach (PacketServer server in new[] { World, Guild })
 		{
@@ -169,6 +169,16 @@ public static class Chat
 				session.Send((PACKET_BASE)packet);
 		if (after > 0)
 			session.Send(new P_OC_INGAME_DATA_END());
+	}
+
+	/// <summary>
+	/// A watcher's line or emoticon goes to everyone watching the same match.
+	/// </summary>
+	static void ToWatchers(GameSession from, PACKET_BASE line)
+	{
+		if (Watching.TryGetValue(from, out var room))
+			foreach (GameSession to in Observer.Sessions.Where(o => Watching.TryGetValue(o, out var watched) && watched == room))
+				to.Send(line);
 	}
 
 	/// <summary>

@@ -707,8 +707,11 @@ public static class Match
 				seat.Session.Send(new P_GC_EXIT_PLAY { playerID = seat.Id, userId = seat.Id, playResult = result });
 		}
 		Server.State.Save();
+		// A match left ends in the record too, for its watchers.
 		if (leaver == null)
 			Broadcast(room, end);
+		else
+			Keep(room, end);
 		lock (Rooms)
 			foreach (Seat seat in room.Seats.Where(s => !s.Ai))
 				Rooms.Remove(seat.Session);

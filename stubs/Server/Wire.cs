@@ -45,6 +45,8 @@ public static class Wire
 		[typeof(P_GC_SKILLMIX_FEVER_INFO)] = new[] { "dataCount", "dataSize" },
 		// The observer login writes its replay flag after the token.
 		[typeof(P_CO_LOGIN)] = new[] { "version_CO", "version_OC", "accountSeq", "checkSum", "authdata", "startReplayFromBeginning" },
+		// A watcher's line carries the nickname before the text.
+		[typeof(P_OC_CHAT)] = new[] { "chatSize", "accountSeq", "vipGrade", "sex", "nickName", "chatData" },
 		// The create-guild request writes its name before its country.
 		[typeof(P_CG_CREATE_GUILD)] = new[] { "guildName", "mcc" },
 		[typeof(P_GC_BUY_GUILD_SHOP)] = new[] { "guildShopType", "userItemInfo", "userGuildShop", "guildShopNormalID", "userMailInfo" },

@@ -12,10 +12,10 @@ public class SocialLobby : IDisposable
 {
 	public const long Bob = 7102;
 	/// <summary>
-	/// Alice's account: the guest key, or the one the platform stand-in still has signed in when an
+	/// Alice's account (9, the hall of fame's first winner): the guest key, or the one the platform stand-in still has signed in when an
 	/// earlier test ran the game in this process (a restart keeps the signed-in user).
 	/// </summary>
-	public readonly long Alice = DradevoUser.Instance.LocalUser?.userKey ?? 7101;
+	public readonly long Alice = DradevoUser.Instance.LocalUser?.userKey ?? 9;
 	readonly Server server;
 
 	public SocialLobby()
@@ -34,6 +34,12 @@ public class SocialLobby : IDisposable
 			Server.State.Accounts[seq] = account;
 		}
 		Server.State.Accounts[Alice].FriendRequests.Add(Bob);
+		// A deck of nine skill cards, which a match asks for.
+		for (int i = 0; i < 9; i++)
+		{
+			Server.State.Accounts[Alice].SkillCards.Add(new USER_ITEM_SKILL { seq = 10 + i, iteminfo_skill_ID = 1 + i % 8, grade = 1 });
+			Server.State.Accounts[Alice].EquippedSkills[i] = 10 + i;
+		}
 
 		Host.Configure(Path.Combine(root, "Resources"), dir, (int)Alice);
 		Host.RegisterScenes();
@@ -105,6 +111,27 @@ public class SocialTests : IClassFixture<SocialLobby>
 	}
 
 	[Fact]
+	public void ReceivingAllMailsAddsEachItemOnceAndShowsWhatCame()
+	{
+		Account alice = Server.State.Accounts[lobby.Alice];
+		Social.AddMail(alice, "", "", 0, (int)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST, 1, 5);
+		Social.AddMail(alice, "", "", 0, (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD, 0, 300);
+		var inventory = GameGlobal.Instance().Inventory;
+		long gold = GameGlobal.Instance().WalletInfo.gold_value;
+		NetworkProcess.Instance().Send_CG_USER_MAIL_LIST();
+		Assert.True(lobby.Tick(() => inventory.GetMailCount() == 2));
+
+		GameObject mailbox = PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.MAIL });
+		UICamera.Click(mailbox.transform.Find("Anchor/btn_all").gameObject);
+		Assert.True(lobby.Tick(() => GameObject.Find("COMMON_POPUP_MAILBOX_ALLCHECKBOX")?.GetComponentsInChildren<UILabel>().Any(l => l.text == "dust_name_1 x5") == true));
+		Assert.Equal(5, inventory.GetOtherItemCount(Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST, 1));
+		Assert.Equal(gold + 300, GameGlobal.Instance().WalletInfo.gold_value);
+		Assert.Equal(0, inventory.GetMailCount());
+		PopupManager.ClosePopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.MAIL_ALL_RESULT }, GameObject.Find("COMMON_POPUP_MAILBOX_ALLCHECKBOX"));
+		PopupManager.ClosePopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.MAIL }, mailbox);
+	}
+
+	[Fact]
 	public void AcceptingARequestMakesBothFriends()
 	{
 		bool? loaded = null;
@@ -160,5 +187,49 @@ public class SocialTests : IClassFixture<SocialLobby>
 
 		ChatManager.Instance.SendChat("mrcheater says hi");
 		Assert.True(lobby.Tick(() => lines.GetAllText().Contains("alice[-]: mr####### says hi")));
+	}
+}
+
+// Watching from the start: alice's practice match, left once begun, replayed from the hall of fame's row of
+// the final she won; played to its end at the pace it was recorded, the replay earns the final's reward.
+[Collection("Engine")]
+public class SpectatingTests : IClassFixture<SocialLobby>
+{
+	const string Settings = "GUIManagerContainer/UIRoot/PivotPopup/Popup1/COMMON_POPUP_SETTING/Anchor/";
+	readonly SocialLobby lobby;
+	readonly Commands commands = new Commands(TextWriter.Null);
+
+	public SpectatingTests(SocialLobby lobby) { this.lobby = lobby; }
+
+	[Fact]
+	public void TheHallOfFameReplaysTheWinnersMatchFromItsStart()
+	{
+		foreach (string path in new[] { "GUIManagerContainer/UIRoot/PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/btn_game_start", "GUIManagerContainer/UIRoot/PivotUIRoot/CHANNEL_UI_ROOT_new/Anchor/chnnel_list/btn_02",
+			Settings + "step0/step0_map/grid/pivot_left/btn", Settings + "step1/step1_free/pivot_left/btn_single", Settings + "step2/step2_ai/step2/btn_start" })
+		{
+			commands.Run("click " + path);
+			lobby.Tick(() => false, 2);
+		}
+		Assert.True(lobby.Tick(() => GameObject.Find("INGAME_UI_ROOT(Clone)") != null, 30));
+		lobby.Tick(() => false, 5);
+		GameObject.Find("MainMessage").GetComponent<ingame_main>().OnExit();
+		Assert.True(lobby.Tick(() => ClickResult() && GameGlobal.Instance().currentSceneMsg is LobbySceneMessage, 60));
+
+		GameObject fame = PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.HALL_OF_FAME });
+		UILabel winner = null;
+		Assert.True(lobby.Tick(() => (winner = fame.GetComponentsInChildren<UILabel>().FirstOrDefault(l => l.name == "lb_id" && l.text == "alice")) != null));
+		UICamera.Click(winner.transform.parent.Find("btn_replay").gameObject);
+		Assert.True(lobby.Tick(() => GameGlobal.Instance().isObserverMode && MatchTests.Label("INGAME_UI_ROOT(Clone)/AnchorBottom/HUD_01/bg_name/txt_name") == "alice", 60));
+		Assert.True(lobby.Tick(() => ClickResult() && Server.State.Accounts[lobby.Alice].HallOfFame.Contains(1), 90));
+		Assert.True(lobby.Tick(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage, 30));
+	}
+
+	// A touch on the match's result popup, when one is up.
+	static bool ClickResult()
+	{
+		popup_result result = UnityEngine.Object.FindObjectOfType<popup_result>();
+		if (result != null)
+			UICamera.Click(result.gameObject);
+		return true;
 	}
 }
