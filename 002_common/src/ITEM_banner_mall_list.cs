@@ -38,9 +38,9 @@ public class ITEM_banner_mall_list : MonoBehaviour
         // Clear text and textures first so a reused row never shows the previous entry's data,
         // even when Refresh is skipped below.
         this.SetEmpty();
-        // A MYSTERY entry with no mall info stays blank and starts no countdown; other types
+        // A BANNER_MALL entry with no mall info stays blank and starts no countdown; other types
         // always refresh.
-        if (this._itemInfo._itemType == POPUP_lobby_popup_banner_mall.ITEM_TYPE.MYSTERY)
+        if (this._itemInfo._itemType == POPUP_lobby_popup_banner_mall.ITEM_TYPE.BANNER_MALL)
         {
             this._mallInfo = itemInfo._mallIInfo;
             if (this._mallInfo != null)
@@ -78,7 +78,7 @@ public class ITEM_banner_mall_list : MonoBehaviour
             this._c._lblRemainSellCount.gameObject.SetActive(true);
             this._c._lblRemainSellCount.text = StringManager.Instance().GetSpecialString("Craft_MinMax_Count", 0, 1, null, null);
         }
-        else if (this._itemInfo._itemType == POPUP_lobby_popup_banner_mall.ITEM_TYPE.MYSTERY)
+        else if (this._itemInfo._itemType == POPUP_lobby_popup_banner_mall.ITEM_TYPE.BANNER_MALL)
         {
             // Package icon, VIP and name are only looked up for mall indexes 0 and 1 with a
             // positive product ID; otherwise name and VIP fall back to null and 0.
@@ -113,7 +113,7 @@ public class ITEM_banner_mall_list : MonoBehaviour
         while (true)
         {
             long limitTime = 0L;
-            if (this._itemInfo._itemType == POPUP_lobby_popup_banner_mall.ITEM_TYPE.MYSTERY)
+            if (this._itemInfo._itemType == POPUP_lobby_popup_banner_mall.ITEM_TYPE.BANNER_MALL)
             {
                 limitTime = this._mallInfo.endDate;
             }

@@ -48,6 +48,7 @@ public static class Wire
 		// The create-guild request writes its name before its country.
 		[typeof(P_CG_CREATE_GUILD)] = new[] { "guildName", "mcc" },
 		[typeof(P_GC_BUY_GUILD_SHOP)] = new[] { "guildShopType", "userItemInfo", "userGuildShop", "guildShopNormalID", "userMailInfo" },
+		[typeof(P_GC_BUY_MILEAGE_MALL)] = new[] { "mallSeq", "productID", "walletInfo", "userMailInfo", "userMallInfo", "rewardID" },
 		[typeof(P_GC_USER_GUILD_MISSION_LIST)] = new[] { "missionInfo", "nextMissionSeq" },
 		[typeof(P_GC_STORYMODE_GAME_START)] = new[] { "result", "userInfo", "equipInfo", "playInfo", "gameRecordInfo", "startMoney", "gameMoney", "multiplyValue" },
 		[typeof(ROOM_INFO)] = new[] { "mapID", "nowUserCount", "maxUserCount", "state", "playType", "dayBuffIndex", "daySkillSettingIndex",
