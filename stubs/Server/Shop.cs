@@ -22,7 +22,6 @@ public static class Shop
 		Game.On<P_CG_BUY_JOY_MALL>(OnBuyJoyMall);
 		Game.On<P_CG_BUY_MILEAGE_MALL>(OnBuyMileageMall);
 		Game.On<P_CG_BUY_GIFT_MALL>(OnBuyGiftMall);
-		Game.On<P_CG_BUY_BANNER_MALL>(OnBuyBannerMall);
 		Game.On<P_CG_REFRESH_POWDER_MALL>(OnRefreshPowderMall);
 		Game.On<P_CG_BUY_SLOT_POWDER_MALL>(OnBuyPowderSlot);
 		Game.On<P_CG_BUY_ITEM_POWDER_MALL>(OnBuyPowderItem);
@@ -283,29 +282,6 @@ public static class Shop
 		for (int i = 0; i < reply.userMailInfo.Length; i++)
 			reply.userMailInfo[i] = new USER_MAIL_INFO();
 		reply.userMailInfo[0] = TimeBoxes.Mail(account, Int(row, "reward_ItemType"), Int(row, "reward_iteminfoID"), Int(row, "reward_iteminfo_value"), "joymall");
-		Server.State.Save();
-		session.Send(reply);
-	}
-
-	/// <summary>
-	/// A banner-mall package bought with game money: the Shop_Package_List price from the wallet,
-	/// the package mailed.
-	/// </summary>
-	static void OnBuyBannerMall(GameSession session, P_CG_BUY_BANNER_MALL packet)
-	{
-		Account account = session.Account;
-		Dictionary<string, object> row = Listing(packet.mallSeq, packet.productID, Define.MALL_TYPE.MALL_TYPE_BANNER) == null ? null : Tables.Find("Shop_Package_List", "productID", packet.productID);
-		if (account == null || row == null || !Pay(account, Int(row, "sell_ItemType"), Int(row, "sell_value")))
-		{
-			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_BANNER_MALL);
-			return;
-		}
-		USER_MALL_INFO record = MallRecord(account, packet.mallSeq);
-		record.buyCount++;
-		var reply = new P_GC_BUY_BANNER_MALL { mallSeq = packet.mallSeq, productID = packet.productID, walletInfo = account.Wallet, userMallInfo = record };
-		for (int i = 0; i < reply.userMailInfo.Length; i++)
-			reply.userMailInfo[i] = new USER_MAIL_INFO();
-		reply.userMailInfo[0] = TimeBoxes.Mail(account, Int(row, "reward_ItemType"), Int(row, "reward_iteminfoID"), Int(row, "reward_iteminfo_value"), "bannermall");
 		Server.State.Save();
 		session.Send(reply);
 	}

@@ -13,6 +13,8 @@ public static class TimeBoxes
 	{
 		Game.On<P_CG_USE_TIMEBOX>(OnUse);
 		Game.On<P_CG_REWARD_TIMEBOX>(OnReward);
+		// The slots a returning player equipped come with the login, as the client reads them nowhere else.
+		Game.LoggedIn += session => session.Send(new P_GC_USER_TIMEBOX_INFO { userEquipTimeBox = session.Account.TimeBoxes });
 	}
 
 	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);

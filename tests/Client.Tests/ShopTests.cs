@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Jobs 20 and 23 as the start joins them: a returning guest boots into the lobby on the server
+// Jobs 18 to 23 as the start joins them: a returning guest boots into the lobby on the server
 // stand-in and touches the screens; the wallet and inventory are read back from the screens and the
 // server's state.
 [Collection("Engine")]
@@ -170,6 +170,117 @@ public class ShopTests
 				Assert.Equal("complete_1", Wire.Text(account.CompleteItems.Single().mission_index));
 				Assert.Equal(0, account.Others.Single(o => o.seq == 50).value);
 				Assert.Equal(30, account.Mails.Single().itemValue);
+			}
+			finally
+			{
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
+	public void AShopBuyIsPaidFromTheWalletAndOneItCannotPayIsRefused()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			Account account = Guest(seq);
+			account.Wallet.cash_value = 60;
+			Boot(account);
+			try
+			{
+				// Job 18: 5,000 gold for 40 cash from the wallet mall's gold tab; the second finds 20 cash.
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_shop");
+				Click("PivotUIRoot/SHOP_UI_ROOT/Anchor/navigation/Scroll View/table/btn_05");
+				Click("PivotPopup/Popup1/SHOP_POPUP_WALLET_MALL/tab_2set/tab02");
+				for (int buy = 0; buy < 2; buy++)
+				{
+					Click("PivotPopup/Popup1/SHOP_POPUP_WALLET_MALL/ScrollView/Grid/_grid/SHOP_LIST/Anchor/ItemInfo/art_cam_3_panel/btn_purchase");
+					Click("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
+				}
+				Assert.Equal(20, account.Wallet.cash_value);
+				Assert.Equal(15000, account.Wallet.gold_value);
+				Assert.StartsWith("r_low_cash", Label("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/set_nick/label"));
+			}
+			finally
+			{
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
+	public void ALuxurySpinIsPaidInMileageAndMailsItsPrize()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			Account account = Guest(seq);
+			account.Wallet.mileage_value = 150;
+			Boot(account);
+			try
+			{
+				// Job 19: a spin of the luxury mall's listing costs 100 mileage; the client reads the reply's wallet.
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_shop");
+				Click("PivotUIRoot/SHOP_UI_ROOT/Anchor/navigation/Scroll View/table/btn_04");
+				Click("PivotPopup/Popup1/SKILLCARD_POPUP_LUXURY/tabs/tab4");
+				Click("PivotPopup/Popup1/SKILLCARD_POPUP_LUXURY/ScrollView/grid_decide/ITEM_SKILLCARD_POPUP_LUXURY(Clone)/Pivot/btn_Price");
+				Click("PivotPopup/Popup2/POPUP_LUXURY_GACHA/main/btn_panel/button");
+				Click("PivotPopup/Popup3/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
+				Run(10);
+				Assert.Equal("[ec416d]50[-] / 1000000", Label("PivotPopup/Popup2/POPUP_LUXURY_GACHA/main/mileage/lblMileage"));
+				Assert.Single(account.Mails);
+			}
+			finally
+			{
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
+	public void AnInAppPackageGoesToBillingWhichAnswersUnpaid()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			Account account = Guest(seq);
+			Boot(account);
+			try
+			{
+				// Job 21: a cash package of the wallet mall; the platform's billing answers unpaid and the wallet stays.
+				Click("PivotUIRoot/COMMON_HUD/AnchorTopRight/Panel/diamond/btn_diamond");
+				Click("PivotPopup/Popup1/SHOP_POPUP_WALLET_MALL/ScrollView/Grid/_grid/SHOP_LIST/Anchor/ItemInfo/art_cam_3_panel/btn_purchase");
+				Click("PivotPopup/Popup2/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
+				Run(2);
+				Assert.StartsWith("Billing_CANCELED", Label("PivotPopup/Popup?/COMMON_POPUP_RESIZE_OK/Anchor/set_nick/label"));
+				Assert.Equal(100, account.Wallet.cash_value);
+			}
+			finally
+			{
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
+	public void ATimeBoxWhoseTimeIsUpOpensAndAnotherIsEquipped()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			Account account = Guest(seq);
+			account.Others.Add(new USER_ITEM_OTHER { seq = 60, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_TIMEBOX, iteminfo_ID = 1, value = 1, limittime = 2000000000 });
+			account.TimeBoxes.timeBoxOpenSlot[0] = new TIMEBOX_OPENSLOT_INFO { itemInfoID = 1, grade = 1, openTime = Server.Now() - 1 };
+			Boot(account);
+			try
+			{
+				// Job 22: the held box takes the second slot and counts down; the first slot's box is due and opens (3,000 gold mailed).
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_tiemcapsule");
+				Run(2);
+				Click("PivotUIRoot/TIMEBOX_UI_ROOT/Anchor/right/ScrollView/grid/_grid/ITEM_TIMEBOX_SMALL/bg");
+				Click("PivotPopup/Popup?/POPUP_TIMEBOX_EQUIP/btn_ok");
+				Assert.True(account.TimeBoxes.timeBoxOpenSlot[1].openTime > Server.Now());
+				Click("PivotUIRoot/TIMEBOX_UI_ROOT/Anchor/left/slot/PI_ITEM_SLOT1/_prefab/equip/btn_reward");
+				Assert.Equal(3000, account.Mails.Single().itemValue);
+				Assert.Equal(0, account.Others.Single(o => o.seq == 60).value);
 			}
 			finally
 			{
