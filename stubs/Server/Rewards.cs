@@ -142,9 +142,9 @@ public static class Rewards
 	}
 
 	/// <summary>
-	/// What the account's privilege record carries here: its tutorial states, VIP exp and drop counts.
+	/// What the account's privilege record carries here: its tutorial states, VIP exp, drop counts and mission pass.
 	/// </summary>
-	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp, app_review = account.AppReview,
+	public static USER_PRIVILEGE_INFO Privilege(Account account) => new USER_PRIVILEGE_INFO { tutorial = account.Tutorial, vip_exp = account.VipExp, app_review = account.AppReview, purchase_mission = account.PurchaseMission,
 		dropreward_accrue_value = account.DropAccrue, dropreward_repeat_value = DropRepeat(account, Tables.Rows("dropreward_repeat")) };
 
 	/// <summary>

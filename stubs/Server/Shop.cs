@@ -18,6 +18,7 @@ public static class Shop
 		Web.On("MiscMallInfoAll", MallInfoAll);
 		Web.On("MiscGetItemProbabilityInfo", ProbabilityInfo);
 		Game.On<P_CG_BUY_ITEM>(OnBuyItem);
+		Game.On<P_CG_BUY_ITEM_PACKAGE>(OnBuyItemPackage);
 		Game.On<P_CG_BUY_GACHA_MALL>(OnBuyGacha);
 		Game.On<P_CG_BUY_JOY_MALL>(OnBuyJoyMall);
 		Game.On<P_CG_BUY_MILEAGE_MALL>(OnBuyMileageMall);
@@ -118,6 +119,43 @@ public static class Shop
 		Give(account, Int(row, "bonus_ItemType"), Int(row, "bonus_iteminfoID"), Int(row, "bonus_iteminfo_value"));
 		Server.State.Save();
 		session.Send(new P_GC_BUY_ITEM_WALLET { productID = packet.productID, walletInfo = account.Wallet });
+	}
+
+	/// <summary>
+	/// A Shop_Package_List package bought with game money (the mission pass): its price from the wallet,
+	/// then each reward of the Item_Package row it names: a purchase-mission one opens the pass of that
+	/// purchase group, the others are mailed.
+	/// </summary>
+	static void OnBuyItemPackage(GameSession session, P_CG_BUY_ITEM_PACKAGE packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> row = Tables.Find("Shop_Package_List", "productID", packet.productID);
+		Dictionary<string, object> package = row == null ? null : Tables.Find("Item_Package", "itemInfoID", Int(row, "reward_iteminfoID"));
+		if (account == null || package == null || !Pay(account, Int(row, "sell_ItemType"), Int(row, "sell_value")))
+		{
+			Refuse(session, PACKET_ERROR_CODE.ERROR_BUY_ITEM_PACKAGE);
+			return;
+		}
+		var reply = new P_GC_BUY_ITEM_PACKAGE { productID = packet.productID };
+		for (int i = 0; i < reply.userMailInfo.Length; i++)
+		{
+			long type = Int(package, "t" + (i + 1)), value = Int(package, "v" + (i + 1));
+			reply.userMailInfo[i] = type <= 0 || type == (long)Define.ITEM_TYPE.ITEM_TYPE_PURCHASE_MISSION ? new USER_MAIL_INFO() : TimeBoxes.Mail(account, type, Int(package, "id" + (i + 1)), value, "package");
+			if (type != (long)Define.ITEM_TYPE.ITEM_TYPE_PURCHASE_MISSION)
+				continue;
+			account.PurchaseMission = Math.Max(account.PurchaseMission, (int)value);
+			// The pass's main mission (data/Server/missions) begins: the client counts a pass as in progress from its record.
+			foreach (Dictionary<string, object> main in Tables.Rows("Server/missions").Where(r => Int(r, "mission_type") == (int)Define.USER_MISSION_TYPE.MT_PURCHASE_MAIN && Int(r, "purchase_group") == value))
+			{
+				var record = new USER_MISSION_INFO { mission_type = (int)Define.USER_MISSION_TYPE.MT_PURCHASE_MAIN, mission_seq = Int(main, "mission_seq"), begin_time = Server.Now() };
+				account.Missions.Add(record);
+				session.Send(new P_GC_INSERT_USER_MISSION { userMissionInfo = record });
+			}
+		}
+		reply.walletInfo = account.Wallet;
+		reply.privilegeInfo = Rewards.Privilege(account);
+		Server.State.Save();
+		session.Send(reply);
 	}
 
 	/// <summary>

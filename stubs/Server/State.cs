@@ -62,6 +62,10 @@ public class Account
 	public USER_POWDER_MALL_INFO PowderMall = new USER_POWDER_MALL_INFO();
 	public USER_MONTH_STAMP_INFO Stamps = new USER_MONTH_STAMP_INFO();
 	public long VipExp;
+	/// <summary>
+	/// The highest purchase group of the mission pass bought (0 none).
+	/// </summary>
+	public int PurchaseMission;
 	public bool AppReview;
 	/// <summary>
 	/// The inventory sizes bought; null until the first login gives the tables' first sizes.

@@ -105,6 +105,21 @@ public class SocialTests : IClassFixture<SocialLobby>
 	}
 
 	[Fact]
+	public void AMissionPassBoughtWithDiamondsStartsItsMissions()
+	{
+		MissionManager missions = GameGlobal.Instance()._missionManager;
+		Assert.True(lobby.Tick(() => missions.CanBuyPurchaseMission()));
+		int pass = DataManager.instance._shopPackageInfoMap.Values.Single().productID;
+		Assert.False(missions.IsProgressingPurchaseMission());
+
+		Server.State.Accounts[lobby.Alice].Wallet.cash_value = 500;
+		NetworkProcess.Instance().Send_CG_BUY_ITEM_PACKAGE(pass);
+		Assert.True(lobby.Tick(() => missions.IsProgressingPurchaseMission()));
+		Assert.Equal(500 - DataManager.instance._shopPackageInfoMap[pass].sell_value, GameGlobal.Instance().WalletInfo.cash_value);
+		Assert.Single(missions.GetPurchaseMissionList(GameGlobal.Instance().privileageInfo.purchase_mission));
+	}
+
+	[Fact]
 	public void AcceptingARequestMakesBothFriends()
 	{
 		bool? loaded = null;
