@@ -38,6 +38,8 @@ public static class Ingame
 			first.AddRange(new[] { "img_card_back_hud_0" + i + "/img_card", "img_card_back_hud_0" + i + "/img_card_num/text_num", "hud_0" + i + "_team_text" });
 		}
 		Popup<popup_choose_first_player>("INGAME_POPUP_CHOOSE_FIRST_PLAYER", first.ToArray());
+		Popup<popup_choose_first_player>("INGAME_POPUP_CHOOSE_FIRST_PLAYER_GUILD", first.ToArray());
+		Popup<popup_choose_first_player>("INGAME_POPUP_CHOOSE_FIRST_PLAYER_GUILD_INDIVIDUAL", first.ToArray());
 		// The alerts over a character or block whose labels are found by name.
 		Holds("Prefab/INGAME_STATUS_ALERT_PAY_TOLL", "txt_money", "TOLL_DISCOUNT/text_02");
 		Holds("Prefab/INGAME_STATUS_ALERT_REWARD", "txt_money");
