@@ -1,14 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
+using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
 // Guilds through the start's scenes on the server stand-in: from the lobby a player founds a guild in
 // the create scene and lands in its agit; a name the code refuses never reaches the server; the guild
-// shop sells for guild coins and refuses a product they do not cover.
+// shop sells for guild coins and refuses a product they do not cover; a master's management change
+// reaches the member; a mercenary accepts a guild's request.
 [Collection("Engine")]
 public class GuildTests
 {
@@ -34,6 +38,12 @@ public class GuildTests
 		}
 	}
 
+	static void Pause(double seconds)
+	{
+		var clock = Stopwatch.StartNew();
+		Run(() => clock.Elapsed.TotalSeconds > seconds);
+	}
+
 	static void Click(string path) => UICamera.Click(GameObject.Find(Ui + path));
 
 	static void Type(string path, string text) => GameObject.Find(Ui + path).GetComponent<UIInput>().value = text;
@@ -52,34 +62,62 @@ public class GuildTests
 
 	static void ClickIn(string popup, string path) => UICamera.Click(Shown(GameObject.Find(Ui + "PivotPopup").transform, popup).Find(path).gameObject);
 
+	// The list row under the named popup whose label (two levels down) shows the text, once it shows.
+	static Transform Row(string popup, string text)
+	{
+		Transform row = null;
+		Run(() => (row = Shown(GameObject.Find(Ui + "PivotPopup").transform, popup)?.GetComponentsInChildren<UILabel>().FirstOrDefault(l => l.text == text)?.transform.parent.parent) != null);
+		return row;
+	}
+
 	static string Label(string path) => GameObject.Find(Ui + path).GetComponent<UILabel>().text;
+
+	static string Start(int key)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "guild-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, key);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+		Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
+		return dir;
+	}
+
+	// An account with a character and the tutorial done.
+	static Account NewAccount(long seq, string nickname)
+	{
+		var account = new Account { Seq = seq, Nickname = nickname, Exp = 1100 };
+		account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
+		account.EquippedCharacter = 1;
+		Array.Fill(account.Tutorial, 1);
+		Server.State.Accounts[account.Seq] = account;
+		return account;
+	}
+
+	// The start signs the account in, into the lobby; a game already run in this process restarts the
+	// game's own way (as a language change does).
+	static void Boot(long seq)
+	{
+		Host.RegisterScenes();
+		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
+		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+		// A guest signed in by an earlier boot in this process signs out first.
+		Welmeza.DradevoSessionManager.Logout((state, error) => { });
+		if (GameGlobal.Instance().currentSceneMsg == null)
+			Host.Boot();
+		else
+			UnityEngine.SceneManagement.SceneManager.LoadScene("scene_clear");
+		Run(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance()._account_Seq == seq);
+	}
 
 	[Fact]
 	public void APlayerFoundsAGuildFromTheLobbyAndEntersItsAgit()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "guild-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7101);
-		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
-		Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
-		using (Server.Start(Path.Combine(dir, "state.json")))
+		using (Server.Start(Path.Combine(Start(7101), "state.json")))
 		{
-			var account = new Account { Seq = 7101, Nickname = "Founder", Exp = 1100 };
-			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
-			account.EquippedCharacter = 1;
+			Account account = NewAccount(7101, "Founder");
 			account.Wallet.gold_value = 8000;
 			account.Others.Add(new USER_ITEM_OTHER { seq = 9, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CRAFT, iteminfo_ID = 11000, value = 30 });
-			Array.Fill(account.Tutorial, 1);
-			Server.State.Accounts[account.Seq] = account;
-
-			Host.RegisterScenes();
-			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
-			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
-			// A guest signed in by an earlier boot in this process signs out first.
-			Welmeza.DradevoSessionManager.Logout((state, error) => { });
-			var before = GameGlobal.Instance().currentSceneMsg;
-			Host.Boot();
-			Run(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage && GameGlobal.Instance().currentSceneMsg != before);
+			Boot(7101);
 
 			Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_guild");
 			Run(() => GameGlobal.Instance().currentSceneMsg is GuildCreateSceneMessage);
@@ -123,6 +161,75 @@ public class GuildTests
 			Assert.Equal(guild.Seq, GameGlobal.Instance().OwnerGuildSeq);
 			Assert.Equal("Dragons", Label("PivotUIRoot/GUILD_AGIT_UI_ROOT/AnchorRight/PivotRightAni/tap/guild_donation_notice/guild_info_area/guild_name"));
 			Assert.Equal("Founder", Label("PivotUIRoot/GUILD_AGIT_UI_ROOT/AnchorRight/PivotRightAni/tap/guild_donation_notice/guild_info/guild_master/lbl"));
+		}
+	}
+
+	static GuildRecord Guild(long master, params (long seq, Define.GUILD_USER_GRADE grade)[] members)
+	{
+		var guild = new GuildRecord { Seq = 500, Name = "Dragons", MaxMembers = 30, Skin = 1 };
+		guild.Members.Add(new GuildMember { Seq = master, Grade = (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER });
+		foreach (var (seq, grade) in members)
+			guild.Members.Add(new GuildMember { Seq = seq, Grade = (int)grade });
+		Server.State.Guilds[guild.Seq] = guild;
+		return guild;
+	}
+
+	// Job 30: the master makes a member admin in the management popup; the member, asking the guild
+	// API for himself, is told his new grade.
+	[Fact]
+	public void AMasterMakesAMemberAdminAndTheMemberIsToldSo()
+	{
+		using (Server.Start(Path.Combine(Start(7102), "state.json")))
+		{
+			NewAccount(7102, "Founder");
+			NewAccount(7103, "Member");
+			GuildRecord guild = Guild(7102, (7103, Define.GUILD_USER_GRADE.GUILD_USER_USER));
+			Boot(7102);
+			Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_guild");
+			Run(() => GameGlobal.Instance().currentSceneMsg is GuildAgitSceneMessage);
+			Run(() => GameObject.Find(Ui + "PivotUIRoot/GUILD_AGIT_UI_ROOT").GetComponentsInChildren<UILabel>().Any(l => l.text == "Founder"));
+			Click("PivotUIRoot/GUILD_AGIT_UI_ROOT/AnchorRight/PivotRightAni/tap/guild_donation_notice/guild_info/guild_guild_management");
+			Pause(3);
+			UICamera.Click(Row("GUILD_POPUP_MANAGE", "Member").Find("btns/btn_admin").gameObject);
+			Wait();
+			ClickIn("COMMON_POPUP_RESIZE_YES_NO", "Anchor/btn_ok");
+			Run(() => guild.Member(7103).Grade == (int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN);
+			NetworkManager.Instance.Disconnect_All();
+			var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["userKey"] = "7103", ["guildSeq"] = "500" });
+			string reply = new HttpClient().PostAsync("http://127.0.0.1:7000/GuildUserInfo", form).Result.Content.ReadAsStringAsync().Result;
+			Assert.Equal((int)Define.GUILD_USER_GRADE.GUILD_USER_ADMIN, JSON.Parse(reply)["item"]["grade"].AsInt);
+			Assert.Equal((int)Define.GUILD_HISTORY_TYPE.GUILD_HISTORY_ADMIN_UP, guild.History.Last().Type);
+		}
+	}
+
+	// Job 31: a player on the mercenary market accepts the guild that asked for him and plays for it.
+	[Fact]
+	public void AMercenaryAcceptsAGuildsRequestAndIsHired()
+	{
+		using (Server.Start(Path.Combine(Start(7105), "state.json")))
+		{
+			NewAccount(7104, "Founder");
+			NewAccount(7105, "Loner");
+			GuildRecord guild = Guild(7104);
+			Server.State.Mercenaries.Add(new Mercenary { Account = 7105, Comment = "strong roller", Requests = { 500 } });
+			Boot(7105);
+			Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_guild");
+			Run(() => GameGlobal.Instance().currentSceneMsg is GuildCreateSceneMessage);
+			Run(() => GameObject.Find(Ui + "PivotUIRoot/GUILD_CREATE_UI_ROOT").GetComponentsInChildren<UILabel>().Any(l => l.text == "Dragons"));
+			Click("PivotUIRoot/GUILD_CREATE_UI_ROOT/Anchor/right/none_select/btn_mercenary");
+			Run(() => Shown(GameObject.Find(Ui + "PivotPopup").transform, "MERCENARY_POPUP") != null);
+			Pause(3);
+			// The guild's skin alert (Popup1) opens first.
+			Click("PivotPopup/Popup2/MERCENARY_POPUP/request/tab/tab_guild");
+			Pause(3);
+			Click("PivotPopup/Popup2/MERCENARY_POPUP/request/guild/ScrollView/Grid/_grid/MERCENARY_POPUP_GUILD_LIST/btn_accept");
+			Wait();
+			ClickIn("COMMON_POPUP_RESIZE_YES_NO", "Anchor/btn_ok");
+			Run(() => GameGlobal.Instance().MercenaryInfo.state == 2);
+			NetworkManager.Instance.Disconnect_All();
+			Assert.Equal(500, GameGlobal.Instance().MercenaryInfo.guildSeq);
+			Assert.Equal((int)Define.GUILD_USER_GRADE.GUILD_USER_MERCENARY, guild.Member(7105).Grade);
+			Assert.Equal("HIRED_MERCENARY,Dragons", Label("PivotToast/COMMON_POPUP_RESIZE_TOAST/pivot/common/lblMessage"));
 		}
 	}
 }
