@@ -90,6 +90,11 @@ public static class Host
 				tile.AddComponent<Block_AgitPlayer>()._type = (Block_AgitPlayer.TYPE)(i < 3 ? i + 1 : 0);
 			}
 		});
+		// The random box popup's five reward slots (a box's rewards fill its grid's first five children).
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_RANDOMBOX", go =>
+		{
+			for (int i = 1; i <= 5; i++) go.transform.Find("Anchor/ScrollView/grid/slot_" + i);
+		});
 		Engine.RegisterScene("scene_splash", () => { UiRoot(); Art("Splash", typeof(Splash)); });
 		Engine.RegisterScene("scene_update", () => { UiRoot(); MainMessage(typeof(UpdateSceneMessage)); });
 		Engine.RegisterScene("scene_login", () => { UiRoot(); MainMessage(typeof(LoginSceneMessage)); });

@@ -196,7 +196,7 @@ public static class Social
 			return;
 		}
 		account.Mails.Remove(mail);
-		if (TimeBoxes.Receive(session, account, mail) || Inventory.ReceiveCharacter(session, account, mail))
+		if (TimeBoxes.Receive(session, account, mail) || Inventory.ReceiveCharacter(session, account, mail) || Boxes.Receive(session, account, mail, packet.selectIndex))
 		{
 			Server.State.Save();
 			return;
