@@ -1,7 +1,8 @@
 // Plain stand-in for the game's servers: the newbie and comeback stamps. Each takes one stamp a day while
 // the account's period lasts, its reward (the row of the account's newbestamp_N / comebackstamp_N table at
 // the stamp count) sent as mail. A joy recovery gives back the channel's share (Channel_Grade_Info joyRecovery
-// percent) of the last game's recoverable joy, paid in cash at joyRecoveryPerCash joy a cash, once a day. The
+// percent) of the last game's recoverable joy, paid in cash at joyRecoveryPerCash joy a cash, once a day; a joy
+// shield, after a disconnected game, its joyShield percent of the joy lost, free, the VIP grade's joyShieldCount a day. The
 // app review's reward (the appreview row) is mailed once; a share's (the snsreward row of its kind) once a
 // row's period.
 using System;
@@ -19,6 +20,7 @@ public static class Events
 			s => s.comebackuserDate > 0 ? s.comebackuserIndex : 0, s => s.comebackuserStampLimittime, s => ref s.comebackuserStampCount, s => ref s.comebackuserStampTime,
 			s => new P_GC_USE_COMEBACK_STAMP { userMonthStampInfo = s }));
 		Game.On<P_CG_USE_JOY_RECOVERY>(OnJoyRecovery);
+		Game.On<P_CG_USE_JOY_SHIELD>(OnJoyShield);
 		Game.On<P_CG_USE_APP_REVIEW>(OnAppReview);
 		Game.On<P_CG_USE_SNS_REWARD>(OnShareReward);
 	}
@@ -40,6 +42,30 @@ public static class Events
 		account.Charge.limitchargetime_recovery = Server.Now() + 86400;
 		Server.State.Save();
 		session.Send(new P_GC_USE_JOY_RECOVERY { chargeInfo = account.Charge, walletInfo = account.Wallet });
+	}
+
+	static void OnJoyShield(GameSession session, P_CG_USE_JOY_SHIELD packet)
+	{
+		Account account = session.Account;
+		if (account == null)
+			return;
+		Dictionary<string, object> channel = Tables.Find("Channel_Grade_Info", "playtype", account.Record.lastGameType);
+		long joy = channel == null ? 0 : account.Record.lastJoyValue * Convert.ToInt64(channel["joyShield"]) / 100, now = Server.Now();
+		USER_CHARGE_INFO charge = account.Charge;
+		if (charge.limitchargetime_shield <= now)
+			charge.usecount_shield = 0;
+		int most = Rewards.VipRow(account) is byte[] vip ? BitConverter.ToInt32(vip, 80) : 0;
+		if (joy <= 0 || account.Record.lastType != (int)Define.GAME_END_TYPE.GET_DISCONNECTED || charge.usecount_shield >= most)
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_JOY_SHIELD });
+			return;
+		}
+		account.Wallet.joy_value += joy;
+		account.Record.lastType = (int)Define.GAME_END_TYPE.GET_NORMAL;
+		charge.usecount_shield++;
+		charge.limitchargetime_shield = now - now % 86400 + 86400;
+		Server.State.Save();
+		session.Send(new P_GC_USE_JOY_SHIELD { chargeInfo = charge, walletInfo = account.Wallet });
 	}
 
 	delegate ref T Field<T>(USER_MONTH_STAMP_INFO stamps);

@@ -155,7 +155,7 @@ public static class Rewards
 	/// <summary>
 	/// The vip_info row of the account's grade: the highest whose VIP exp it has reached.
 	/// </summary>
-	static byte[] VipRow(Account account)
+	internal static byte[] VipRow(Account account)
 	{
 		return Tables.Records("vip_info", VipWidth).Where(r => BitConverter.ToInt64(r, 4) <= account.VipExp).LastOrDefault();
 	}
