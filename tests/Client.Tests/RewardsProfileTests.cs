@@ -8,7 +8,7 @@ using Xunit;
 // Jobs 36, 37, 39, 40 and 41 through the game's own requests and receivers, from a lobby the start's scene
 // builders boot into on the server stand-in (in-process): the platform's image notices, the month stamp, the
 // free joy charge, the daily reward, an inventory extension paid from the wallet and a nickname change with
-// the account's ticket; the lobby's startup queue's newbie stamp.
+// the account's ticket; the lobby's startup queue's newbie stamp; mailed random and selection boxes.
 [Collection("Engine")]
 public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 {
@@ -173,5 +173,28 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 		NetworkProcess.Instance().Send_CG_BUY_ITEM_CHANGE_NICKNAME(-1, 2, "Carol");
 		Settle();
 		Assert.Equal("Bobby", account.Nickname);
+	}
+
+	[Fact]
+	public void MailedBoxesDrawFromTheirTableOrGiveTheChosenRows()
+	{
+		Social.AddMail(account, "", "", 0, (int)Define.ITEM_TYPE.ITEM_TYPE_RANDOM_BOX, 1, 2);
+		Social.AddMail(account, "", "", 0, (int)Define.ITEM_TYPE.ITEM_TYPE_SELECT_BOX, 1, 1);
+		USER_MAIL_INFO random = account.Mails[^2], select = account.Mails[^1];
+		NetworkProcess.Instance().Send_CG_USER_MAIL_LIST();
+		Assert.True(TickUntil(() => GameGlobal.Instance().Inventory.GetMail(select.seq) != null));
+		PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.MAIL });
+		int mails = account.Mails.Count;
+
+		// Two boxes of three prob indexes each: six rewards mailed, the popup counting the boxes.
+		NetworkProcess.Instance().Send_CG_RECIVE_MAIL(GameGlobal.Instance().Inventory.GetMail(random.seq));
+		Assert.True(TickUntil(() => (PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.RANDOM_BOX) is POPUP_Base box ? util.GetComponent<UILabel>(box.gameObject, "Anchor/btn_ok/count/Label").text : null) == "1 [928977]/ 2[-]"));
+		Assert.Equal(mails - 1 + 6, account.Mails.Count);
+
+		NetworkProcess.Instance().Send_CG_RECIVE_MAIL_SELECTION(GameGlobal.Instance().Inventory.GetMail(select.seq), new[] { 1, 2, 0, 0, 0 });
+		Assert.True(TickUntil(() => GameGlobal.Instance().Inventory.GetMail(select.seq) == null));
+		Assert.Contains(account.Mails, m => m.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD && m.itemValue == 3000);
+		Assert.Contains(account.Mails, m => m.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH && m.itemValue == 30);
+		GUIManager.Instance.ClearAllPopup();
 	}
 }
