@@ -4,10 +4,12 @@
 // percent) of the last game's recoverable joy, paid in cash at joyRecoveryPerCash joy a cash, once a day; a joy
 // shield, after a disconnected game, its joyShield percent of the joy lost, free, the VIP grade's joyShieldCount a day. The
 // app review's reward (the appreview row) is mailed once; a share's (the snsreward row of its kind) once a
-// row's period.
+// row's period. The time stamp takes the next row of normal_timestamp_N once its delaySec has passed since the
+// last, the banner guide (data/Server/user_guide_popup) carrying its page.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 
 public static class Events
 {
@@ -21,6 +23,13 @@ public static class Events
 			s => new P_GC_USE_COMEBACK_STAMP { userMonthStampInfo = s }));
 		Game.On<P_CG_USE_JOY_RECOVERY>(OnJoyRecovery);
 		Game.On<P_CG_USE_JOY_SHIELD>(OnJoyShield);
+		Game.On<P_CG_USE_TIME_STAMP_NORMAL>(OnTimeStamp);
+		Web.On("MiscUserGuidePopup", request =>
+		{
+			JObject reply = Web.Empty(typeof(ObveVik.Packet.PacketReceiveMiscUserGuidePopup));
+			reply["userGuidePopupList"] = JArray.FromObject(Tables.Rows("Server/user_guide_popup"));
+			return reply.ToString();
+		});
 		Game.On<P_CG_USE_APP_REVIEW>(OnAppReview);
 		Game.On<P_CG_USE_SNS_REWARD>(OnShareReward);
 	}
@@ -42,6 +51,26 @@ public static class Events
 		account.Charge.limitchargetime_recovery = Server.Now() + 86400;
 		Server.State.Save();
 		session.Send(new P_GC_USE_JOY_RECOVERY { chargeInfo = account.Charge, walletInfo = account.Wallet });
+	}
+
+	static void OnTimeStamp(GameSession session, P_CG_USE_TIME_STAMP_NORMAL packet)
+	{
+		Account account = session.Account;
+		if (account == null)
+			return;
+		USER_MONTH_STAMP_INFO stamps = account.Stamps;
+		List<Dictionary<string, object>> rows = Tables.Rows("normal_timestamp_" + stamps.normalStampIndex);
+		Dictionary<string, object> row = rows.Count == 0 ? null : rows[stamps.normalStampCount % rows.Count];
+		if (row == null || Server.Now() < stamps.normalStampTime + Convert.ToInt64(row["delaySec"]))
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_TIME_STAMP_NORMAL });
+			return;
+		}
+		Rewards.Mail(account, "time stamp " + row["count"], Convert.ToInt32(row["reward_ItemType"]), Convert.ToInt32(row["reward_iteminfoID"]), Convert.ToInt64(row["reward_iteminfo_value"]));
+		stamps.normalStampCount++;
+		stamps.normalStampTime = Server.Now();
+		Server.State.Save();
+		session.Send(new P_GC_USE_TIME_STAMP_NORMAL { userMonthStampInfo = stamps });
 	}
 
 	static void OnJoyShield(GameSession session, P_CG_USE_JOY_SHIELD packet)

@@ -35,7 +35,6 @@ public static class Lobby
 		Web.OnEmpty("MiscDisplayImageInfo", typeof(PacketReceiveMiscDisplayImageList));
 		Web.OnEmpty("MiscSkillMixHottime", typeof(PacketReceiveSkillMixHottime));
 		Web.OnEmpty("MiscItemGetInfo", typeof(PacketReceiveMiscItemGetInfo));
-		Web.OnEmpty("MiscUserGuidePopup", typeof(PacketReceiveMiscUserGuidePopup));
 		Web.OnEmpty("GetWebDataMonthlyLimitedPackage", typeof(PacketReceiveGetWebDataMonthlyLimitedPackage));
 		Web.OnEmpty("GetUserBillingInfo", typeof(PacketReceiveGetUserBillingInfo));
 		Web.OnEmpty("VerifiedEmail", typeof(PacketReceiveVerifiedEmail));
