@@ -90,6 +90,12 @@ public static class Host
 				tile.AddComponent<Block_AgitPlayer>()._type = (Block_AgitPlayer.TYPE)(i < 3 ? i + 1 : 0);
 			}
 		});
+		// The option popup's graphic levels: one radio group, as its prefab sets them (a click on the level on keeps it on).
+		Engine.RegisterPrefab("Prefab/COMMON_POPUP_OPTION", go =>
+		{
+			foreach (string level in new[] { "low", "normal", "high" })
+				go.transform.Find("detailoption/option_07/radio/" + level).gameObject.AddComponent<UIToggle>().group = 7;
+		});
 		// The random box popup's five reward slots (a box's rewards fill its grid's first five children).
 		Engine.RegisterPrefab("Prefab/COMMON_POPUP_RANDOMBOX", go =>
 		{
