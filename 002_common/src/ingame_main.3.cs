@@ -238,7 +238,7 @@ public partial class ingame_main : MonoBehaviour
 
 		}else {
 			// A new game opens the first-player popup. Which one depends on guild match and team
-			// mode; OnFinishSendGetUsersInfo finds each by a part of its name.
+			// mode; OnFinishSendGetUsersInfo only looks for the non-guild popup by name.
 			if( PlayTypeHelper.Instance().IsGuildMatch( (Define.PLAY_TYPE) GameGlobal.Instance().RoomInfo.playType) ) {
 				if( PlayTypeHelper.Instance().IsPlayTypeTeam((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType) ) {
 					util.AddChild( _uiPopupPanel, ResourceManager.Load<GameObject>("Prefab/INGAME_POPUP_CHOOSE_FIRST_PLAYER_GUILD") );
@@ -306,7 +306,8 @@ public partial class ingame_main : MonoBehaviour
 			}
 		}
 
-		// Found by a part of its name, so the guild versions are found too.
+		// The popup found here is the non-guild first-player popup; the guild versions are not
+		// found by this name.
 		var popupBuffIconTransform = util.FindChildRecursive(_uiPopupPanel.transform, "INGAME_POPUP_CHOOSE_FIRST_PLAYER", false);
 		if (null != popupBuffIconTransform)
 		{
