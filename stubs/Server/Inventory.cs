@@ -473,11 +473,6 @@ public static class Inventory
 	}
 
 	/// <summary>
-	/// Mixes six held cards, none locked or in a deck, by a recipe of SkillCard_Mix_Prob: its price is
-	/// paid, its mileage added, and one card of its result list (or, without one, of its grade range),
-	/// drawn at random, takes the six's place.
-	/// </summary>
-	/// <summary>
 	/// An edition mix of a skillcard_edition row (named as the client names it: its start in seconds,
 	/// the reward's type and id, "skilledition"): its parts taken as a completion's, the reward card
 	/// added, the edition recorded (once, as the row's limit of one).
@@ -502,6 +497,11 @@ public static class Inventory
 		session.Send(new P_GC_USE_SKILLCARD_EDITION_ITEM { userWalletInfo = account.Wallet, userCompleteInfo = done, info = taken, userItemInfo = card });
 	}
 
+	/// <summary>
+	/// Mixes six held cards, none locked or in a deck, by a recipe of SkillCard_Mix_Prob: its price is
+	/// paid, its mileage added, and one card of its result list (or, without one, of its grade range),
+	/// drawn at random, takes the six's place.
+	/// </summary>
 	static void OnMixSkillCards(GameSession session, P_CG_MIX_SKILLCARD packet)
 	{
 		Account account = session.Account;

@@ -1,5 +1,5 @@
 using System;
-using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -26,15 +26,16 @@ public class InventoryJobTests
 		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
 		Host.Boot();
-		Run(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage, 30);
+		Run(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage, 150);
 		Run(() => false, 8);
 		return account;
 	}
 
+	// Runs the player loop for that many seconds of the game's time, a few times faster than the clock's:
+	// the client's ping watchdog (50 s of its time) then outlasts a test between two of the server's pings.
 	static void Run(Func<bool> done, float seconds)
 	{
-		var clock = Stopwatch.StartNew();
-		while (!done() && clock.Elapsed.TotalSeconds < seconds)
+		for (float time = 0; !done() && time < seconds; time += 1f / 30f)
 		{
 			Engine.Tick(1f / 30f);
 			Thread.Sleep(5);
@@ -54,6 +55,15 @@ public class InventoryJobTests
 		Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
 		Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorLeft/ani_pivot/menu_left/" + screen, 4);
 	}
+
+	// The active rows of the grid at path, and a row's label at a path under it.
+	static IEnumerable<GameObject> Rows(string grid)
+	{
+		Transform t = GameObject.Find(Root + grid).transform;
+		return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).gameObject).Where(go => go.activeSelf).ToList();
+	}
+
+	static string Text(GameObject row, string path) => row.transform.Find(path)?.GetComponent<UILabel>().text;
 
 	[Fact]
 	public void ADiceIsMadeFromItsDustAndEquippedGoodsAreNotSold()
@@ -111,8 +121,7 @@ public class InventoryJobTests
 			});
 			Open("btn_skillcard");
 			const string skill = "PivotUIRoot/SKILL_UI_ROOT/Anchor/", slot4 = skill + "Left/pivot_skill_equip/SKILL_UI_EQUIP(Clone)/Add_deck/grid/SkillSlot_04/SKILLCARD_SMALL_LIST(Clone)";
-			Transform grid = GameObject.Find(Root + skill + "pivot_right/SKILL_UI_RIGHT(Clone)/ScrollView/ScrollView/Grid/_grid").transform;
-			UICamera.Click(Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject).First(go => go.activeSelf && go.transform.Find("name")?.GetComponent<UILabel>().text == "skill_name_10"));
+			UICamera.Click(Rows(skill + "pivot_right/SKILL_UI_RIGHT(Clone)/ScrollView/ScrollView/Grid/_grid").First(row => Text(row, "name") == "skill_name_10"));
 			Click(slot4, 3);
 			Assert.Equal(19, account.EquippedSkills[3]);
 
@@ -127,6 +136,64 @@ public class InventoryJobTests
 			Assert.Equal(4700, GameGlobal.Instance().WalletInfo.gold_value);
 			Assert.Equal(11, account.SkillCards.Count);
 			Assert.Contains(account.SkillCards.Last().iteminfo_skill_ID, new[] { 4, 5, 6 });
+		}
+	}
+
+	[Fact]
+	public void ACharacterSoldFromTheListPaysItsPriceAndLeavesTheCount()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+		using (Server.Start(Path.Combine(dir, "state.json")))
+		{
+			Account account = Boot(dir, a => a.Characters.Add(new USER_ITEM_CHARACTER { seq = 2, iteminfo_char_ID = 2, grade = 1 }));
+			Open("btn_character");
+			const string screen = "PivotUIRoot/CHARACTER_UI_ROOT/", count = screen + "AnchorTopLeft/char_count/ico_gold/lblCount";
+			Assert.Equal("2 / 50", Label(count));
+			Click(screen + "Anchor/tab/btn_tab_sell");
+			Click(screen + "Anchor/Left/sell_character/btn_sell");
+			UICamera.Click(Rows(screen + "Anchor/Right/ScrollView/ScrollView/Grid/_grid").First(row => Text(row, "pivot/name") == "char_name_2"));
+			Run(() => false, 1);
+			long price = long.Parse(Label(screen + "Anchor/Left/sell_character/btn_sell/price/label"));
+			Click(screen + "Anchor/Left/sell_character/btn_sell");
+			NetworkManager.Instance.Disconnect_All();
+
+			Assert.Equal(50, price);
+			Assert.Equal(5050, GameGlobal.Instance().WalletInfo.gold_value);
+			Assert.Equal("1 / 50", Label(count));
+			Assert.Equal(new long[] { 1 }, account.Characters.Select(c => c.seq).ToArray());
+		}
+	}
+
+	[Fact]
+	public void AnOpenedCardPackAddsOneOfItsEightCards()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+		using (Server.Start(Path.Combine(dir, "state.json")))
+		{
+			Account account = Boot(dir, a => { });
+			Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_shop", 2);
+			Click("PivotUIRoot/SHOP_UI_ROOT/Anchor/navigation/Scroll View/table/btn_01", 3);
+			const string pack = "PivotUIRoot/SKILL_MYPACK_UI_ROOT/Anchor/", list = pack + "create_pack/pivot_right/SKILL_UI_RIGHT_MYPACK(Clone)/ScrollView/ScrollView/Grid/_grid";
+			Click(pack + "select_pack/right/ScrollView/grid/_grid/SKILL_MYPACK_LIST_ITEM", 2);
+			// mycard_pack_info_1: cards 1 to 8, each put into the pack from the list; mycard_pack 1 costs 500 gold.
+			foreach (GameObject row in Rows(list).Where(row => row.name == "SKILLCARD_LARGE_LIST").Take(8))
+			{
+				UICamera.Click(row);
+				Run(() => false, 0.3f);
+			}
+			Assert.Equal("8/8", Label(pack + "create_pack/left/mypack/lb_num"));
+			Click(pack + "create_pack/left/mypack/btn_open", 1);
+			Click("PivotPopup/Popup1/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok", 3);
+			NetworkManager.Instance.Disconnect_All();
+
+			Assert.Equal(4500, GameGlobal.Instance().WalletInfo.gold_value);
+			USER_ITEM_SKILL drawn = Assert.Single(account.SkillCards);
+			Assert.InRange(drawn.iteminfo_skill_ID, 1, 8);
+			Assert.NotNull(GameGlobal.Instance().Inventory.GetSkillCard(drawn.seq));
 		}
 	}
 }
