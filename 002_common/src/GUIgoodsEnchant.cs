@@ -706,7 +706,7 @@ public class GUIGoodsEnchant : UIRootEx
 			_goEnchantEffect.SetActive(false);
 
 			_lstMaterialList.Clear();
-			_gridReuse.ResetPosition();
+			_gridReuse.ResetPosition(0);
 
 			// Refetched because the inventory holds the post-enchant values. _tutorialGoodsSeq is
 			// reset so the next real enchant uses the selected goods.
