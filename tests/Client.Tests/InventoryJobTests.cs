@@ -25,20 +25,23 @@ public class InventoryJobTests
 		Host.RegisterScenes();
 		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
 		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+		// One process runs every test of the class: the client's inventory starts empty for each account, as
+		// it does in a process of its own (a card an earlier test drew would otherwise go into this one's mix).
+		GameGlobal.Instance().Inventory = (dynamic)Activator.CreateInstance(GameGlobal.Instance().Inventory.GetType());
 		Host.Boot();
 		Run(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage, 150);
 		Run(() => false, 8);
 		return account;
 	}
 
-	// Runs the player loop for that many seconds of the game's time, a few times faster than the clock's:
-	// the client's ping watchdog (50 s of its time) then outlasts a test between two of the server's pings.
+	// Runs the player loop for that many seconds of the game's time, about twice as fast as the clock's:
+	// the client's ping watchdog (50 s of its time) then outlasts the server's pings (every 15 s).
 	static void Run(Func<bool> done, float seconds)
 	{
 		for (float time = 0; !done() && time < seconds; time += 1f / 30f)
 		{
 			Engine.Tick(1f / 30f);
-			Thread.Sleep(5);
+			Thread.Sleep(15);
 		}
 	}
 
