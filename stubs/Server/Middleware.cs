@@ -164,12 +164,15 @@ public static class Middleware
 	});
 
 	/// <summary>
-	/// Each office in the last state whose time has come.
+	/// Each office in the last state whose time has come; once the results are counted, held by the
+	/// guild whose members won the most of its siege games.
 	/// </summary>
-	static IEnumerable<siege_office> Offices() => SiegeRows().Select(row => new siege_office
+	static IEnumerable<siege_office> Offices() => SiegeRows().Select(row =>
 	{
-		office_id = (branch_office_name)row.Office, season_id = row.Season,
-		state = (siege_state)Enumerable.Range(1, (int)siege_state.siege_end).LastOrDefault(s => Anchor + row.Offsets[s] <= Server.Now()),
+		var state = (siege_state)Enumerable.Range(1, (int)siege_state.siege_end).LastOrDefault(s => Anchor + row.Offsets[s] <= Server.Now());
+		return new siege_office { office_id = (branch_office_name)row.Office, season_id = row.Season, state = state,
+			guild_seq = state < siege_state.siege_calc_result ? 0 : Records.Where(m => (int)m.office_id == row.Office && m.win > 0).GroupBy(m => m.guild_seq)
+				.OrderByDescending(g => g.Count()).Select(g => g.Key).FirstOrDefault() };
 	});
 
 	static Dictionary<branch_office_name, Dictionary<siege_state, DateTimeOffset>> TimeTable() => SiegeRows().ToDictionary(row => (branch_office_name)row.Office,

@@ -1,6 +1,6 @@
 // Plain stand-in for the game's servers: the program. It loads the state file, opens the web ports and
 // the game server on 127.0.0.1, and lets each area register what it answers.
-//   dotnet run --project stubs/Server/Server.csproj [-- --state FILE] [--data DIR]
+//   dotnet run --project stubs/Server/Server.csproj [-- --state FILE] [--data DIR] [--clock 2026-12-13T21:14:00Z]
 using System;
 using System.Threading;
 
@@ -9,7 +9,13 @@ public class Server : IDisposable
 	public static ServerState State { get; private set; }
 	static Server running;
 
-	public static long Now() => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+	/// <summary>
+	/// Seconds the stand-in's clock runs ahead of the wall clock (--clock TIME sets it: the clock
+	/// starts at that UTC date and time).
+	/// </summary>
+	public static long ClockOffset;
+
+	public static long Now() => DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockOffset;
 
 	public static void Log(string text) => Console.WriteLine(DateTime.Now.ToString("HH:mm:ss ") + text);
 
@@ -63,6 +69,9 @@ public class Server : IDisposable
 		option = Array.IndexOf(args, "--data");
 		if (option >= 0 && option + 1 < args.Length)
 			Tables.DataDir = args[option + 1];
+		option = Array.IndexOf(args, "--clock");
+		if (option >= 0 && option + 1 < args.Length)
+			ClockOffset = DateTimeOffset.Parse(args[option + 1]).ToUnixTimeSeconds() - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		using (Start(stateFile))
 		{
 			var quit = new ManualResetEvent(false);

@@ -188,8 +188,9 @@ public static class Tournament
 	}
 
 	/// <summary>
-	/// The stage the account is in (-1 when it has no seat) and the other player of its pair there: in
-	/// the tournament, or with league set in the league of its ladder grade.
+	/// The stage the account is in (-1 when it has no seat) and the other player of its pair there (once
+	/// the stage has ended, the one who went on): in the tournament, or with league set in the league
+	/// of its ladder grade.
 	/// </summary>
 	static (Account opponent, int stage) OpponentOf(Account account, bool league = false)
 	{
@@ -206,7 +207,7 @@ public static class Tournament
 		int stage = reached[seat];
 		int half = 1 << (stages - stage);
 		int start = seat / (2 * half) * 2 * half + (seat / half % 2 == 0 ? half : 0);
-		int opponent = Enumerable.Range(start, Math.Max(0, Math.Min(half, seats.Count - start))).FirstOrDefault(i => reached[i] == stage, -1);
+		int opponent = Enumerable.Range(start, Math.Max(0, Math.Min(half, seats.Count - start))).FirstOrDefault(i => reached[i] <= stage, -1);
 		return (opponent < 0 ? null : seats[opponent], stage);
 	}
 
