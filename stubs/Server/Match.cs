@@ -212,7 +212,7 @@ public static class Match
 			start.equipInfo[i] = seat?.Equip ?? new USER_EQUIP_INFO();
 			start.playInfo[i] = seat?.Play ?? new USER_PLAY_INFO();
 			start.gameRecordInfo[i] = seat == null || seat.Ai ? new USER_GAME_RECORD() : seat.Session.Account.Record;
-			start.guildInfo[i] = new USER_GUILD_INFO();
+			start.guildInfo[i] = new USER_GUILD_INFO { guildSkinID = seat == null || seat.Ai ? 0 : Guild.Of(seat.Session.Account.Seq)?.Skin ?? 0 };
 		}
 		Keep(room, new P_GC_AUTO_MATCH { userId = room.Seats[0].Id, roomInfo = room.Info });
 		Keep(room, start);

@@ -107,11 +107,48 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 	}
 
 	[Fact]
+	public void ALeagueEntrantPaysHisGradesFeeOnceAndMeetsTheEarlierEntrantInTheFirstStage()
+	{
+		// The stand-in's clock half a minute into a registration (league_tnm_time_info: every half hour).
+		long now = Server.Now(), slot = now - now % 1800;
+		Server.ClockOffset += slot + 30 - now;
+		try
+		{
+			Account tester = Server.State.Find(7001), rival = Server.State.Find(7002);
+			tester.LadderGrade = rival.LadderGrade = 3;
+			tester.Wallet.gold_value = 70000;
+			rival.LeagueApplied = slot + 10;
+			NetworkProcess.Instance().Send_CG_LEAGUE_TOURNAMENT_APPLY();
+			NetworkProcess.Instance().Send_CG_LEAGUE_TOURNAMENT_APPLY();
+			Tick(() => GameGlobal.Instance().WalletInfo.gold_value == 10000);
+			Assert.Equal(10000, Server.State.Find(7001).Wallet.gold_value);
+
+			// The first stage: the league match seats the earlier entrant; leaving it loses.
+			Server.ClockOffset += 960 - 30 + 1;
+			NetworkProcess.Instance().Send_CG_AUTO_MATCH(Define.PLAY_TYPE.PLAY_TYPE_LEAGUE_TOURNAMENT_INDIVIDUAL, 1);
+			Tick(() => GameGlobal.Instance().RoomInfo?.playType == (int)Define.PLAY_TYPE.PLAY_TYPE_LEAGUE_TOURNAMENT_INDIVIDUAL
+				&& GameGlobal.Instance().Users?.Length == 2 && GameGlobal.Instance().Users[1]._userInfo.accountSeq == 7002);
+			Assert.Equal("Rival1", Utility.ByteToString(GameGlobal.Instance().Users[1]._userInfo.nickName));
+			NetworkProcess.Instance().Send_CG_EXIT_PLAY(false);
+			Tick(() => rival.LeagueWins.Contains(4));
+			Assert.Contains(4, rival.LeagueWins);
+		}
+		finally
+		{
+			Server.ClockOffset = 0;
+		}
+	}
+
+	[Fact]
 	public void APlayerWhoChoseANationSeesItRankedByItsPlayersWinsAndTheRanksAreRewardedAtTheSeasonsEnd()
 	{
+		// A match clears the season the lobby was given (GameGlobal.ClearRoom): it is asked for again.
+		bool done = false;
+		InterleagueManager.instance.SendInterleagueInfo(success => done = success);
+		Tick(() => done);
 		NetworkProcess.Instance().Send_CG_INTERLEAGUE_NATION_SELECT((common.def.nation_code)440);
 		Tick(() => InterleagueManager.instance.IsPlayerJoinedLeague());
-		bool done = false;
+		done = false;
 		InterleagueManager.instance.SendLeague(success => done = success, 1);
 		Tick(() => done);
 
