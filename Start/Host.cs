@@ -78,6 +78,11 @@ public static class Host
 			go.transform.Find("text/text/text_1");
 			go.transform.Find("text/text/text_2");
 		});
+		// The league reward screen's seven grade tabs, which it takes by index.
+		Engine.RegisterPrefab("Prefab/GUI/Tournament/LEAGUE_TOURNAMENT_REWARD_UI_ROOT", go =>
+		{
+			for (int i = 1; i <= 7; i++) go.transform.Find("Anchor/tab/tab" + i);
+		});
 		// The guild agit's map (guild_skin's skinMap): three tiles kept for the week's top three and six
 		// of one name for the other members; a tile's collider prefab and name tag are its fields.
 		Engine.RegisterPrefab("Prefab/Agit/AGIT_MAP_01", go =>
