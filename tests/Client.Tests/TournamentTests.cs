@@ -22,8 +22,8 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 	}
 
 	/// <summary>
-	/// Boots an account (Tester) into the lobby, once for the class, beside two rivals who applied to
-	/// the tournament and play the interleague for Korea and Japan.
+	/// Boots an account (Tester, master of a guild) into the lobby, once for the class, beside two rivals
+	/// who applied to the tournament and play the interleague for Korea and Japan.
 	/// </summary>
 	public class Lobby : IDisposable
 	{
@@ -54,6 +54,8 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 				}
 				Server.State.Accounts[account.Seq] = account;
 			}
+			Server.State.Guilds[9001] = new GuildRecord { Seq = 9001, Name = "Testers", MaxMembers = 30, Skin = 1,
+				Members = { new GuildMember { Seq = 7001, Grade = (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER } } };
 			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7001);
 			Host.RegisterScenes();
 			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
@@ -103,7 +105,7 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		Assert.Equal("Rival1", Utility.ByteToString(tournament.winner.nickName));
 		Assert.Equal((int)Define.TOURNAMENT_MATCH_RESULT.TMR_LOSE, tournament._tournamentPlayInfo.matchResult);
 		Assert.Equal(2, tournament._tournamentPlayInfo.stage);
-		Assert.Equal(new long[] { 3000, 500 }, Server.State.Find(7001).Mails.Select(m => m.itemValue));
+		Assert.Equal(new long[] { 3000, 500 }, Server.State.Find(7001).Mails.Where(m => Utility.ByteToString(m.nickName) == "Tournament_name_1").Select(m => m.itemValue));
 	}
 
 	[Fact]
@@ -136,6 +138,52 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		finally
 		{
 			Server.ClockOffset = 0;
+		}
+	}
+
+	[Fact]
+	public void AGuildThatWonTheSiegeAuctionEntersItsMemberWhoseLostSiegeGameIsRecorded()
+	{
+		SiegeManager siege = SiegeManager.instance;
+		bool done = false;
+		siege.SendSiegeInfo(() => done = true);
+		Tick(() => done);
+		Server.State.Find(7001).Wallet.gold_value = 10000;
+		done = false;
+		siege.SendAuctionBidding(success => done = success, siege._curOfficeID, 5000);
+		Tick(() => done);
+		Assert.Equal(5000, Server.State.Find(7001).Wallet.gold_value);
+
+		// The siege's main stage (data/Server/siege.txt): the auction's winner enters its members.
+		long shift = Middleware.Anchor + 181 - Server.Now();
+		Middleware.Anchor -= shift;
+		try
+		{
+			done = false;
+			siege.SendSiegeInfo(() => done = true);
+			Tick(() => done);
+			Assert.Equal(common.def.siege.siege_state.siege_ingress, siege._curState);
+			done = false;
+			siege.SendMatchEntry(success => done = success, siege._curOfficeID);
+			Tick(() => done);
+			Assert.Contains(siege._curOfficeData._lstMatchEntry, e => e.user_seq == 7001);
+
+			// A siege match left is a lost game, recorded for the office.
+			NetworkProcess.Instance().Send_CG_AUTO_MATCH(Define.PLAY_TYPE.PLAY_TYPE_SIEGE_INDIVIDUAL, 1);
+			Tick(() => GameGlobal.Instance().RoomInfo?.playType == (int)Define.PLAY_TYPE.PLAY_TYPE_SIEGE_INDIVIDUAL && GameGlobal.Instance().Users?.Length == 2);
+			NetworkProcess.Instance().Send_CG_EXIT_PLAY(false);
+			done = false;
+			Tick(() =>
+			{
+				siege.SendMatchEntry(success => done = success && siege._curOfficeData._lstMatchRecord.Count > 0, siege._curOfficeID);
+				Tick(() => false, 0.5);
+				return done;
+			});
+			Assert.Contains(siege._curOfficeData._lstMatchRecord, r => r.user_seq == 7001 && r.win == 0);
+		}
+		finally
+		{
+			Middleware.Anchor += shift;
 		}
 	}
 
