@@ -570,7 +570,8 @@ public static class Match
 	static void Bankrupt(Room room, Seat seat)
 	{
 		seat.Play._isBankrup = true;
-		Broadcast(room, new P_GC_BANKRUPT { playerID = seat.Id });
+		// No skill card or goods caused it: the cause lies past both of their bands (the result's cause popup stays hidden).
+		Broadcast(room, new P_GC_BANKRUPT { playerID = seat.Id, causeType = 100000 });
 		foreach (Block block in room.Board.Values.Where(b => b._owner == seat.Id))
 		{
 			block.Clear();
