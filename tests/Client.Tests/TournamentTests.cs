@@ -22,8 +22,8 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 	}
 
 	/// <summary>
-	/// Boots an account (Tester) into the lobby, once for the class, beside two rivals who applied to
-	/// the tournament and play the interleague for Korea and Japan.
+	/// Boots an account (Tester, master of a guild) into the lobby, once for the class, beside two rivals
+	/// who applied to the tournament and play the interleague for Korea and Japan.
 	/// </summary>
 	public class Lobby : IDisposable
 	{
@@ -54,6 +54,8 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 				}
 				Server.State.Accounts[account.Seq] = account;
 			}
+			Server.State.Guilds[9001] = new GuildRecord { Seq = 9001, Name = "Testers", MaxMembers = 30, Skin = 1,
+				Members = { new GuildMember { Seq = 7001, Grade = (int)Define.GUILD_USER_GRADE.GUILD_USER_MASTER } } };
 			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7001);
 			Host.RegisterScenes();
 			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
@@ -103,15 +105,98 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		Assert.Equal("Rival1", Utility.ByteToString(tournament.winner.nickName));
 		Assert.Equal((int)Define.TOURNAMENT_MATCH_RESULT.TMR_LOSE, tournament._tournamentPlayInfo.matchResult);
 		Assert.Equal(2, tournament._tournamentPlayInfo.stage);
-		Assert.Equal(new long[] { 3000, 500 }, Server.State.Find(7001).Mails.Select(m => m.itemValue));
+		Assert.Equal(new long[] { 3000, 500 }, Server.State.Find(7001).Mails.Where(m => Utility.ByteToString(m.nickName) == "Tournament_name_1").Select(m => m.itemValue));
+	}
+
+	[Fact]
+	public void ALeagueEntrantPaysHisGradesFeeOnceAndMeetsTheEarlierEntrantInTheFirstStage()
+	{
+		// The stand-in's clock half a minute into a registration (league_tnm_time_info: every half hour).
+		long now = Server.Now(), slot = now - now % 1800;
+		Server.ClockOffset += slot + 30 - now;
+		try
+		{
+			Account tester = Server.State.Find(7001), rival = Server.State.Find(7002);
+			tester.LadderGrade = rival.LadderGrade = 3;
+			tester.Wallet.gold_value = 70000;
+			rival.LeagueApplied = slot + 10;
+			NetworkProcess.Instance().Send_CG_LEAGUE_TOURNAMENT_APPLY();
+			NetworkProcess.Instance().Send_CG_LEAGUE_TOURNAMENT_APPLY();
+			Tick(() => GameGlobal.Instance().WalletInfo.gold_value == 10000);
+			Assert.Equal(10000, Server.State.Find(7001).Wallet.gold_value);
+
+			// The first stage: the league match seats the earlier entrant; leaving it loses.
+			Server.ClockOffset += 960 - 30 + 1;
+			NetworkProcess.Instance().Send_CG_AUTO_MATCH(Define.PLAY_TYPE.PLAY_TYPE_LEAGUE_TOURNAMENT_INDIVIDUAL, 1);
+			Tick(() => GameGlobal.Instance().RoomInfo?.playType == (int)Define.PLAY_TYPE.PLAY_TYPE_LEAGUE_TOURNAMENT_INDIVIDUAL
+				&& GameGlobal.Instance().Users?.Length == 2 && GameGlobal.Instance().Users[1]._userInfo.accountSeq == 7002);
+			Assert.Equal("Rival1", Utility.ByteToString(GameGlobal.Instance().Users[1]._userInfo.nickName));
+			NetworkProcess.Instance().Send_CG_EXIT_PLAY(false);
+			Tick(() => rival.LeagueWins.Contains(4));
+			Assert.Contains(4, rival.LeagueWins);
+		}
+		finally
+		{
+			Server.ClockOffset = 0;
+		}
+	}
+
+	[Fact]
+	public void AGuildThatWonTheSiegeAuctionEntersItsMemberWhoseLostSiegeGameIsRecorded()
+	{
+		SiegeManager siege = SiegeManager.instance;
+		bool done = false;
+		siege.SendSiegeInfo(() => done = true);
+		Tick(() => done);
+		Server.State.Find(7001).Wallet.gold_value = 10000;
+		done = false;
+		siege.SendAuctionBidding(success => done = success, siege._curOfficeID, 5000);
+		Tick(() => done);
+		Assert.Equal(5000, Server.State.Find(7001).Wallet.gold_value);
+
+		// The siege's main stage (data/Server/siege.txt): the auction's winner enters its members.
+		long shift = Middleware.Anchor + 181 - Server.Now();
+		Middleware.Anchor -= shift;
+		try
+		{
+			done = false;
+			siege.SendSiegeInfo(() => done = true);
+			Tick(() => done);
+			Assert.Equal(common.def.siege.siege_state.siege_ingress, siege._curState);
+			done = false;
+			siege.SendMatchEntry(success => done = success, siege._curOfficeID);
+			Tick(() => done);
+			Assert.Contains(siege._curOfficeData._lstMatchEntry, e => e.user_seq == 7001);
+
+			// A siege match left is a lost game, recorded for the office.
+			NetworkProcess.Instance().Send_CG_AUTO_MATCH(Define.PLAY_TYPE.PLAY_TYPE_SIEGE_INDIVIDUAL, 1);
+			Tick(() => GameGlobal.Instance().RoomInfo?.playType == (int)Define.PLAY_TYPE.PLAY_TYPE_SIEGE_INDIVIDUAL && GameGlobal.Instance().Users?.Length == 2);
+			NetworkProcess.Instance().Send_CG_EXIT_PLAY(false);
+			done = false;
+			Tick(() =>
+			{
+				siege.SendMatchEntry(success => done = success && siege._curOfficeData._lstMatchRecord.Count > 0, siege._curOfficeID);
+				Tick(() => false, 0.5);
+				return done;
+			});
+			Assert.Contains(siege._curOfficeData._lstMatchRecord, r => r.user_seq == 7001 && r.win == 0);
+		}
+		finally
+		{
+			Middleware.Anchor += shift;
+		}
 	}
 
 	[Fact]
 	public void APlayerWhoChoseANationSeesItRankedByItsPlayersWinsAndTheRanksAreRewardedAtTheSeasonsEnd()
 	{
+		// A match clears the season the lobby was given (GameGlobal.ClearRoom): it is asked for again.
+		bool done = false;
+		InterleagueManager.instance.SendInterleagueInfo(success => done = success);
+		Tick(() => done);
 		NetworkProcess.Instance().Send_CG_INTERLEAGUE_NATION_SELECT((common.def.nation_code)440);
 		Tick(() => InterleagueManager.instance.IsPlayerJoinedLeague());
-		bool done = false;
+		done = false;
 		InterleagueManager.instance.SendLeague(success => done = success, 1);
 		Tick(() => done);
 
