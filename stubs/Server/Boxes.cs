@@ -4,12 +4,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Tables;
 
 public static class Boxes
 {
 	static readonly Random Random = new Random();
-
-	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
 
 	static USER_MAIL_INFO Reward(Account account, Dictionary<string, object> row, string message) => row == null ? new USER_MAIL_INFO()
 		: TimeBoxes.Mail(account, Int(row, "reward_ItemType"), Int(row, "reward_iteminfoID"), Int(row, "reward_iteminfo_value"), message);

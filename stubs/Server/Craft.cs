@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Tables;
 
 public static class Craft
 {
@@ -13,8 +14,6 @@ public static class Craft
 		Game.On<P_CG_USE_MAKE_ITEM>(OnMake);
 		Game.On<P_CG_USE_MISSION_COMPLETE_ITEM>(OnComplete);
 	}
-
-	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
 
 	static void OnMake(GameSession session, P_CG_USE_MAKE_ITEM packet)
 	{

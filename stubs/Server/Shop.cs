@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using ObveVik.Packet;
+using static Tables;
 
 public static class Shop
 {
@@ -27,8 +28,6 @@ public static class Shop
 		Game.On<P_CG_BUY_SLOT_POWDER_MALL>(OnBuyPowderSlot);
 		Game.On<P_CG_BUY_ITEM_POWDER_MALL>(OnBuyPowderItem);
 	}
-
-	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
 
 	static long Field(WebRequest request, string name) => long.TryParse(request.Form.GetValueOrDefault(name), out long value) ? value : 0;
 

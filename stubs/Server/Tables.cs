@@ -56,6 +56,11 @@ public static class Tables
 	public static Dictionary<string, object> Find(string table, string field, long value) => Rows(table).FirstOrDefault(r => Convert.ToInt64(r[field]) == value);
 
 	/// <summary>
+	/// A row's whole-number field.
+	/// </summary>
+	public static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
+
+	/// <summary>
 	/// The create-scene rows: the character a new account may choose, with its dice and skill cards.
 	/// </summary>
 	public static List<CREATE_SCENE_CHRACTER_INFO> StartCharacters()

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Tables;
 
 public static class TimeBoxes
 {
@@ -16,8 +17,6 @@ public static class TimeBoxes
 		// The slots a returning player equipped come with the login, as the client reads them nowhere else.
 		Game.LoggedIn += session => session.Send(new P_GC_USER_TIMEBOX_INFO { userEquipTimeBox = session.Account.TimeBoxes });
 	}
-
-	static long Int(Dictionary<string, object> row, string field) => Convert.ToInt64(row[field]);
 
 	static void OnUse(GameSession session, P_CG_USE_TIMEBOX packet)
 	{
