@@ -281,7 +281,7 @@ public static class Guild
 	static JObject Schedule()
 	{
 		RANK_INFO_GUILD row = Tables.GuildRankInfo() ?? new RANK_INFO_GUILD { weekCycle = 1, startWeeak = 1, playHour = 160 };
-		DateTime now = DateTime.UtcNow;
+		DateTime now = DateTimeOffset.FromUnixTimeSeconds(Server.Now()).UtcDateTime;
 		DateTime start = now.Date.AddDays(-(((int)now.DayOfWeek - row.startWeeak + 7) % 7)).AddHours(row.startHour);
 		if (start > now)
 			start = start.AddDays(-7);

@@ -79,6 +79,8 @@ public class GuildTests
 		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, key);
 		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
 		Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
+		// The stand-in's clock mid-week: from Sunday 23:00 UTC the guild week (rankinfo_guild) is over.
+		Server.ClockOffset = DateTimeOffset.Parse("2026-12-09T12:00:00Z").ToUnixTimeSeconds() - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		return dir;
 	}
 
