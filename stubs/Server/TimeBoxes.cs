@@ -1,6 +1,8 @@
 // Plain stand-in for the game's servers: the time boxes. A box from the account's other items goes into
 // the first free slot with a grade of its TimeBoxGrade rows and opens after that grade's minutes; an
-// opened box's reward (data/Server/TimeBox_Reward, by box and grade) is mailed to the account.
+// opened box's reward (data/Server/TimeBox_Reward, by box and grade) is mailed to the account. Gift points
+// (TimeBox_GiftPointInfo's price, its daily uses and the VIP row's extra) shorten the longest-running box by
+// a TimeBox_GiftPointProb row drawn by its prob.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +16,7 @@ public static class TimeBoxes
 	{
 		Game.On<P_CG_USE_TIMEBOX>(OnUse);
 		Game.On<P_CG_REWARD_TIMEBOX>(OnReward);
+		Game.On<P_CG_USE_GIFTPOINT_TIMEBOX>(OnUseGiftPoint);
 		// The slots a returning player equipped come with the login, as the client reads them nowhere else.
 		Game.LoggedIn += session => session.Send(new P_GC_USER_TIMEBOX_INFO { userEquipTimeBox = session.Account.TimeBoxes });
 	}
@@ -54,6 +57,39 @@ public static class TimeBoxes
 		for (int i = 0; i < reply.bonusRewardMailInfo.Length; i++)
 			reply.bonusRewardMailInfo[i] = new USER_MAIL_INFO();
 		session.Send(reply);
+	}
+
+	static void OnUseGiftPoint(GameSession session, P_CG_USE_GIFTPOINT_TIMEBOX packet)
+	{
+		Account account = session.Account;
+		Dictionary<string, object> info = Tables.Rows("TimeBox_GiftPointInfo").LastOrDefault();
+		long now = Server.Now();
+		USER_EQUIP_TIMEBOX boxes = account?.TimeBoxes;
+		if (boxes != null && boxes.useGPLimitTime <= now)
+			boxes.useGPCount = 0;
+		// The box that the client's popup targets: the latest open time still to come, the first on a tie.
+		int slot = -1;
+		for (int i = 0; boxes != null && i < boxes.timeBoxOpenSlot.Length; i++)
+			if (boxes.timeBoxOpenSlot[i].itemInfoID > 0 && boxes.timeBoxOpenSlot[i].openTime >= now && (slot < 0 || boxes.timeBoxOpenSlot[i].openTime > boxes.timeBoxOpenSlot[slot].openTime))
+				slot = i;
+		int uses = info == null ? 0 : (int)Int(info, "dailyUseCount") + (Rewards.VipRow(account) is byte[] vip ? BitConverter.ToInt32(vip, vip.Length - 4) : 0);
+		List<Dictionary<string, object>> probs = Tables.Rows("TimeBox_GiftPointProb");
+		if (slot < 0 || boxes.useGPCount >= uses || account.Wallet.social_value < Int(info, "giftPoint") || probs.Count == 0)
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_USE_GIFTPOINT_TIMEBOX });
+			return;
+		}
+		long draw = Random.NextInt64(probs.Sum(r => Int(r, "prob")));
+		Dictionary<string, object> prob = probs.First(r => (draw -= Int(r, "prob")) < 0);
+		account.Wallet.social_value -= Int(info, "giftPoint");
+		boxes.timeBoxOpenSlot[slot].openTime -= Int(prob, "reduceMin") * 60;
+		boxes.useGPCount++;
+		// The uses start over at the table's hour (UTC) of the next day that the count is read on.
+		DateTimeOffset reset = DateTimeOffset.FromUnixTimeSeconds(now).UtcDateTime.Date.AddHours(Int(info, "resetUtcHour"));
+		boxes.useGPLimitTime = (reset.ToUnixTimeSeconds() > now ? reset : reset.AddDays(1)).ToUnixTimeSeconds();
+		Server.State.Save();
+		Server.Log("timebox: " + account.Seq + " slot " + slot + " opens " + Int(prob, "reduceMin") + " min sooner, in " + (boxes.timeBoxOpenSlot[slot].openTime - now) + " s; gift points " + account.Wallet.social_value + ", uses " + boxes.useGPCount + " of " + uses);
+		session.Send(new P_GC_USE_GIFTPOINT_TIMEBOX { slotNo = slot, reduceMin = (int)Int(prob, "reduceMin"), timeBoxEffectGrade = (int)Int(prob, "effectGrade"), userWalletInfo = account.Wallet, userEquipTimeBox = boxes });
 	}
 
 	/// <summary>

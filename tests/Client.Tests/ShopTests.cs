@@ -288,4 +288,39 @@ public class ShopTests
 			}
 		}
 	}
+
+	[Fact]
+	public void GiftPointsShortenTheLongestRunningBoxUpToTheDailyUses()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			Account account = Guest(seq);
+			account.Wallet.social_value = 150;
+			long now = Server.Now();
+			account.TimeBoxes.timeBoxOpenSlot[0] = new TIMEBOX_OPENSLOT_INFO { itemInfoID = 1, grade = 1, openTime = now + 600 };
+			account.TimeBoxes.timeBoxOpenSlot[1] = new TIMEBOX_OPENSLOT_INFO { itemInfoID = 1, grade = 2, openTime = now + 3600 };
+			Boot(account);
+			try
+			{
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_tiemcapsule");
+				Click("PivotUIRoot/TIMEBOX_UI_ROOT/Anchor/left/gp_gauge/btn_get");
+				Click("PivotPopup/Popup?/POPUP_TIMEBOX_GP/btn_ok");
+				// The later box is one or two minutes (TimeBox_GiftPointProb) sooner, paid 10 gift points (TimeBox_GiftPointInfo).
+				Assert.Contains(now + 3600 - account.TimeBoxes.timeBoxOpenSlot[1].openTime, new long[] { 60, 120 });
+				Assert.Equal(now + 600, account.TimeBoxes.timeBoxOpenSlot[0].openTime);
+				Assert.Equal(140, GameGlobal.Instance().WalletInfo.social_value);
+				Assert.Equal("[ffd235]3[-] / 4", Label("PivotUIRoot/TIMEBOX_UI_ROOT/Anchor/left/gp_gauge/count/Label"));
+				// The day's uses spent: the server refuses and takes nothing.
+				account.TimeBoxes.useGPCount = 4;
+				NetworkProcess.Instance().Send_CG_USE_GIFTPOINT_TIMEBOX();
+				Run(1.5f);
+				Assert.Equal(140, account.Wallet.social_value);
+			}
+			finally
+			{
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
 }
