@@ -118,14 +118,14 @@ public static class Social
 	}
 
 	/// <summary>
-	/// A mission log event: every unrewarded mission it completes counts on (up to its target), and
-	/// the client hears of each record, new or changed.
+	/// A mission log event: every unrewarded mission it completes counts on (up to its target; a mission
+	/// pass's only once that pass is bought), and the client hears of each record, new or changed.
 	/// </summary>
 	static void Progress(GameSession session, int logType, Func<long, long> count)
 	{
 		if (session.Account == null)
 			return;
-		foreach (MissionRow m in MissionRows().Where(m => m.CompleteType == logType))
+		foreach (MissionRow m in MissionRows().Where(m => m.CompleteType == logType && m.PurchaseGroup <= session.Account.PurchaseMission))
 		{
 			bool known = Record(session.Account, m, false) != null;
 			USER_MISSION_INFO record = Record(session.Account, m, true);

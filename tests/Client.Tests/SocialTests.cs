@@ -147,6 +147,26 @@ public class SocialTests : IClassFixture<SocialLobby>
 	}
 
 	[Fact]
+	public void APassMissionCountsNothingBeforeThePassIsBought()
+	{
+		Account alice = Server.State.Accounts[lobby.Alice];
+		int bought = alice.PurchaseMission;
+		alice.PurchaseMission = 0;
+		alice.Missions.RemoveAll(m => m.mission_seq == 201 || m.mission_seq == 1101);
+		try
+		{
+			// A mission list seen counts the daily check (201), not the pass's own check (1101).
+			GameGlobal.Instance()._missionManager.Send_CG_NOTICE_USER_MISSION(Define.MISSION_LOG_TYPE.MLT_SHOW_MT_MISSION_LIST);
+			Assert.True(lobby.Tick(() => alice.Missions.Any(m => m.mission_seq == 201 && m.cval == 1)));
+			Assert.DoesNotContain(alice.Missions, m => m.mission_seq == 1101);
+		}
+		finally
+		{
+			alice.PurchaseMission = bought;
+		}
+	}
+
+	[Fact]
 	public void AcceptingARequestMakesBothFriends()
 	{
 		bool? loaded = null;
