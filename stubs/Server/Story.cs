@@ -1,6 +1,7 @@
 // Plain stand-in for the game's servers: the out-of-match tutorials, story mode and the minigame. A used or
-// skipped tutorial is kept in the account's tutorial states (sent back at the next login); a story phase
-// is started against the AI players of its Storymode row and, won, is marked clear with the row's reward;
+// skipped tutorial is kept in the account's tutorial states (sent back at the next login), one finished the
+// first time mails its tutorial row's reward; a story phase is started against the AI players of its
+// Storymode row and, won, is marked clear with the row's reward;
 // the minigame keeps the account's play charges, character rests and best score, and its rewards come
 // from the day's minigame_final_reward table. Rewards go to the account's mailbox.
 using System;
@@ -32,8 +33,12 @@ public static class Story
 	static void OnUseTutorial(GameSession session, P_CG_USE_TUTORIAL packet)
 	{
 		Account account = session.Account;
-		if (account == null || packet.tutorialIndex < 0 || packet.tutorialIndex >= account.Tutorial.Length || Row(Tutorials(), packet.tutorialIndex) == null)
+		TUTORIAL_INFO row = Row(Tutorials(), packet.tutorialIndex);
+		if (account == null || packet.tutorialIndex < 0 || packet.tutorialIndex >= account.Tutorial.Length || row == null)
 			return;
+		// Finished (state 1) for the first time: the row's reward goes to the mailbox (the reply carries no wallet).
+		if (packet.state == 1 && account.Tutorial[packet.tutorialIndex] != 1 && row.rewardItemInfo.reward_ItemType > 0)
+			Mail(account, row.rewardItemInfo);
 		account.Tutorial[packet.tutorialIndex] = packet.state;
 		Server.State.Save();
 		session.Send(new P_GC_USE_TUTORIAL { tutorialIndex = packet.tutorialIndex, state = packet.state });

@@ -83,6 +83,12 @@ public class IngameTutorialTests
 				Assert.Equal("0", Label(Ingame + "AnchorTop/HUD_03/own_building/label"));
 				commands.Run("click " + Popups + "INGAME_RESULT_STORY_WIN");
 				Assert.True(Until(() => account.Tutorial[0] == 1 && GameGlobal.Instance().currentSceneMsg is LobbySceneMessage));
+				// The reward that the result promised (the tutorial row's 1,000 gold) comes once, by mail, into the client's mailbox.
+				REWARD_ITEM_INFO reward = DataManager.instance.GetTutorial("tutorial_ingame").rewardItemInfo;
+				USER_MAIL_INFO mail = account.Mails.Single();
+				Assert.Equal((reward.reward_ItemType, reward.reward_iteminfo_value), (mail.itemType, mail.itemValue));
+				NetworkProcess.Instance().Send_CG_USER_MAIL_LIST();
+				Assert.True(Until(() => GameGlobal.Instance().Inventory.GetMailCount() == 1));
 				NetworkManager.Instance.Disconnect_All();
 			}
 		}

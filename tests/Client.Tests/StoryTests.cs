@@ -102,6 +102,7 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 	public void TheChannelTutorialStepsThroughItsPhasesAndIsKeptByTheServer()
 	{
 		Account account = Lobby();
+		int mails = account.Mails.Count;
 		Click(LobbyUi + "AnchorBottomRight/btn_game_start", 2);
 		Assert.Equal("tutorial_channel_talk_1", Label(Dialogue + "img_back/text"));
 		// A second tap while the line is fading in is not taken.
@@ -113,6 +114,11 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 		Assert.True(Until(() => account.Tutorial[1] == 1 && account.Tutorial[2] == 1, 5));
 		Assert.Equal("tutorial_guide_channel_done", Label(Ui + "PivotAlwaysOnTop/GUIDE_TUTORIAL/toast_pop/pivot/label"));
 		Assert.Equal(1, GameGlobal.Instance().privileageInfo.tutorial[1]);
+		// The tutorial finished mails its row's 500 gold once (a second finish gives nothing), the one skipped nothing.
+		Assert.Equal(500, account.Mails.Skip(mails).Single().itemValue);
+		NetworkProcess.Instance().Send_CG_USE_TUTORIAL(1, 1, 0, 0, 0, 0);
+		Run(1);
+		Assert.Equal(mails + 1, account.Mails.Count);
 		Click(Ui + "PivotPopup/Popup1/COMMON_POPUP_SINGLE_MODE_SELECT/Anchor/btn_close");
 	}
 
@@ -146,6 +152,7 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 	public void TheMinigameIsPlayedToItsEndAndItsScoreAndRewardsAreKept()
 	{
 		Account account = Lobby();
+		int mails = account.Mails.Count;
 		Click(LobbyUi + "AnchorBottomRight/btn_minigame/on", 2);
 		// No characters chosen: the start is refused.
 		Click(Minigame + "Anchor/select/btn_start");
@@ -164,9 +171,9 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 		int score = int.Parse(Label(Minigame + "Anchor/game/ui_layer/reward_popup/score/score_num"));
 		Assert.Equal(score, account.MinigameBest);
 		Assert.Equal(account.Characters.Count, account.Characters.Count(c => c.minigame_limittime > Server.Now()));
-		// A mail for each item taken on the way and one for the day's score reward, if the score reaches one.
+		// A mail for the tutorial, for each item taken on the way and one for the day's score reward, if the score reaches one.
 		int items = int.Parse(Label(Minigame + "AnchorTop/ui_top/reward_count/num").Substring(2));
 		int final = DataManager.instance.GetMinigameFinalReward((int)TimeManager.NowDayOfWeek(), score) != null ? 1 : 0;
-		Assert.Equal(items + final, account.Mails.Count);
+		Assert.Equal(mails + 1 + items + final, account.Mails.Count);
 	}
 }
