@@ -27,6 +27,7 @@ public static class Match
 		public USER_PLAY_INFO Play = new USER_PLAY_INFO();
 		public bool Loaded, Ready, Finished;
 		public long StartMoney;
+		public int Bets;
 		public bool Ai => Session == null;
 	}
 
@@ -45,6 +46,8 @@ public static class Match
 		public DateTime Began = DateTime.UtcNow;
 		// A story match: told of each player's end (won or not) before the match's end goes out.
 		public Action<GameSession, bool> StoryEnd;
+		// A story match: told of each player at each turn given.
+		public Action<GameSession> StoryTurn;
 		public Seat Current => Seats[Turn];
 	}
 
@@ -177,7 +180,8 @@ public static class Match
 
 	// A story match names its opponent, sends its own start made from the match's, and hears the end.
 	internal static void Start(GameSession session, int playType, int mapId, USER_EQUIP_INFO equip, int npcIndex,
-		(USER_INFO info, USER_EQUIP_INFO equip) opponent = default, Func<P_GC_GAME_START, PACKET_BASE> storyStart = null, Action<GameSession, bool> storyEnd = null)
+		(USER_INFO info, USER_EQUIP_INFO equip) opponent = default, Func<P_GC_GAME_START, PACKET_BASE> storyStart = null, Action<GameSession, bool> storyEnd = null,
+		Action<GameSession> storyTurn = null)
 	{
 		LoadTables();
 		CHANNEL_GRADE_INFO grade = DataManager.instance.GetChannelGradeInfo(playType) ?? Tournament.Grade(playType);
@@ -202,6 +206,7 @@ public static class Match
 		if (room.Seats.Count == 1)
 			room.Seats.Add(opponent.info != null ? NewSeat(room, opponent.info.accountSeq, null, opponent.info, opponent.equip, grade.startJoy) : Opponent(room, account, npcIndex));
 		room.StoryEnd = storyEnd;
+		room.StoryTurn = storyTurn;
 		room.Info.nowUserCount = room.Info.maxUserCount = room.Seats.Count;
 		room.Info.roomGameStart = grade.startJoy;
 		room.Info.roomGameMoney = grade.startJoy;
@@ -338,6 +343,23 @@ public static class Match
 
 	static Seat SeatOf(Room room, long id) => room.Seats.First(s => s.Id == id);
 
+	/// <summary>
+	/// What the session's player has done in the match he plays (a story match's quests count it): his play
+	/// info (money, passes of start, buyouts left), his start's money and buyouts, the cycles begun, the deal
+	/// and resort blocks he holds, the opponents bankrupt and his bets; null out of a match.
+	/// </summary>
+	internal static (USER_PLAY_INFO Play, long StartMoney, int Buyouts, int Cycles, int Deals, int Resorts, int Bankrupt, int Bets)? Progress(GameSession session)
+	{
+		Room room;
+		lock (Rooms)
+			if (!Rooms.TryGetValue(session, out room))
+				return null;
+		Seat seat = room.Seats.First(s => s.Session == session);
+		return (seat.Play, seat.StartMoney, room.Logic.baseBuyoutCount, room.Logic.battleTotalCycle - room.Cycle + 1,
+			room.Board.Values.Count(b => b._type == Block.Type.BT_DEAL && b._owner == seat.Id), room.Board.Values.Count(b => b._type == Block.Type.BT_RESORT && b._owner == seat.Id),
+			room.Seats.Count(s => s != seat && s.Play._isBankrup), seat.Bets);
+	}
+
 	static void OnLoaded(Room room, Seat seat)
 	{
 		seat.Loaded = true;
@@ -362,6 +384,8 @@ public static class Match
 	static void GiveTurn(Room room, long from)
 	{
 		Seat seat = room.Current;
+		foreach (Seat player in room.Seats.Where(s => !s.Ai))
+			room.StoryTurn?.Invoke(player.Session);
 		Broadcast(room, new P_GC_GIVE_TURN { playerID = from, toId = seat.Id, remainedCycle = room.Cycle, diceNum = 2, diceId = seat.Equip.dice.iteminfo_dice_ID });
 		if (seat.Play._prisonRemainedCount > 0 && seat.Play._playMoney > 0 && !seat.Ai)
 		{
@@ -464,6 +488,7 @@ public static class Match
 			if (block._type != Block.Type.BT_START)
 				continue;
 			Broadcast(room, new P_GC_PASS_START { playerID = seat.Id, blockId = block._id, increaseGrade = 1 });
+			seat.Play._countOfPassStartBlock++;
 			foreach (Block owned in room.Board.Values.Where(b => b._type == Block.Type.BT_DEAL && b._owner == seat.Id))
 				owned.Upgrade();
 		}
@@ -630,6 +655,7 @@ public static class Match
 		{
 			seat.Play._joyMoney -= block.GetBuff(BUFF_TYPE.BFT_BETTING_TYPE_1) != null || bettingType == 1 ? block._bettingFee : block._bettingFee * 2;
 			block.AddBuff(buff);
+			seat.Bets++;
 			Broadcast(room, new P_GC_ADD_BUFF_TO_BLOCK { playerID = seat.Id, blockID = blockId, buffType = (int)buff.buffType, buffValue = buff.value, triggerPlayerID = seat.Id, turnCount = -1, isImmortal = true });
 		}
 		Settle(room);

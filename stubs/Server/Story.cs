@@ -1,7 +1,8 @@
 // Plain stand-in for the game's servers: the out-of-match tutorials, story mode and the minigame. A used or
 // skipped tutorial is kept in the account's tutorial states (sent back at the next login), one finished the
 // first time mails its tutorial row's reward; a story phase is started against the AI players of its
-// Storymode row and, won, is marked clear with the row's reward;
+// Storymode row, its quests counted from the match at each turn and at the end, and, won, is marked clear
+// with the row's reward;
 // the minigame keeps the account's play charges, character rests and best score, and its rewards come
 // from the day's minigame_final_reward table. Rewards go to the account's mailbox.
 using System;
@@ -93,7 +94,7 @@ public static class Story
 			story.userInfo = game.userInfo.Select((u, slot) => game.playInfo[slot]._slotIndex < 0 ? new USER_INFO { accountSeq = 0 } : u).ToArray();
 			story.mapStoryModeAiUserSeq[info.accountSeq] = ai.id;
 			return story;
-		}, EndMatch);
+		}, EndMatch, s => s.Send(Quests(s, row, false)));
 	}
 
 	static byte[] AiIds(P_GC_STORYMODE_GAME_START packet)
@@ -109,8 +110,8 @@ public static class Story
 
 	/// <summary>
 	/// The end of the story match the session started: a win marks its phase clear and mails the phase's
-	/// reward the first time; the client hears GC_STORYMODE_END either way. The match calls it when a
-	/// story match ends.
+	/// reward the first time; the client hears the phase's quests (as at each turn) and GC_STORYMODE_END either
+	/// way. The match calls it when a story match ends.
 	/// </summary>
 	public static void EndMatch(GameSession session, bool won)
 	{
@@ -125,10 +126,46 @@ public static class Story
 			Mail(account, row.rewardItemInfo);
 			Server.State.Save();
 		}
-		var end = new P_GC_STORYMODE_END { success = won ? 1 : 0 };
-		for (int i = 0; i < end.storyModeQuestInfo.Length; i++)
-			end.storyModeQuestInfo[i] = new STORYMODE_QUEST_ITEM_INFO { id = row.questItemInfo[i].id };
-		session.Send(end);
+		// The phase's quests as the match left them: the client counts them from GC_STORYMODE_QUEST.
+		P_GC_STORYMODE_QUEST quests = Quests(session, row, won);
+		session.Send(quests);
+		session.Send(new P_GC_STORYMODE_END { success = won ? 1 : 0, storyModeQuestInfo = quests._storyModeQuestInfoList.ToArray() });
+	}
+
+	/// <summary>
+	/// The progress of the phase's three quests in the story match that the session plays.
+	/// </summary>
+	static P_GC_STORYMODE_QUEST Quests(GameSession session, STORYMODE_INFO row, bool won)
+	{
+		var quests = new P_GC_STORYMODE_QUEST();
+		foreach (STORYMODE_QUEST_ITEM_INFO quest in row.questItemInfo)
+			quests._storyModeQuestInfoList.Add(new STORYMODE_QUEST_ITEM_INFO { id = quest.id, value = QuestValue(session, quest, won) });
+		return quests;
+	}
+
+	/// <summary>
+	/// A phase quest's progress in the story match that the session plays, counted as the client compares it
+	/// with the quest's value: what was done, or for a win within the turns the value itself when kept and 0
+	/// when not.
+	/// </summary>
+	static long QuestValue(GameSession session, STORYMODE_QUEST_ITEM_INFO quest, bool won)
+	{
+		if (Match.Progress(session) is not { } done)
+			return 0;
+		switch ((STORYMODE_QUEST_TYPE)quest.id)
+		{
+			case STORYMODE_QUEST_TYPE.BANKRUPT: return done.Bankrupt;
+			case STORYMODE_QUEST_TYPE.WIN_LIMIT_TURN: return won && done.Cycles <= quest.value ? quest.value : 0;
+			case STORYMODE_QUEST_TYPE.BUILD_BUILDING: return done.Deals;
+			case STORYMODE_QUEST_TYPE.HAVE_RESORT: return done.Resorts;
+			case STORYMODE_QUEST_TYPE.MAKE_JOY: return Math.Max(0, done.Play._playMoney - done.StartMoney);
+			case STORYMODE_QUEST_TYPE.BETTING_N_TIMES: return done.Bets;
+			case STORYMODE_QUEST_TYPE.ACQUISITION_N_TIMES: return done.Buyouts - done.Play._buyoutCount;
+			case STORYMODE_QUEST_TYPE.PASS_START: return done.Play._countOfPassStartBlock;
+			// Skill cards used (the stand-in's matches play none; the client takes "no more than" as below the
+			// value) and the gold cow's stamps (no board of the stand-in has one).
+			default: return 0;
+		}
 	}
 
 	static void OnMinigameStart(GameSession session, P_CG_MINIGAME_START packet)

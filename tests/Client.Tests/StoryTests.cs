@@ -123,9 +123,9 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 	}
 
 	[Fact]
-	public void AStoryPhaseOpensInOrderAndShowsItsScript()
+	public void AStoryPhaseOpensInOrderAndItsMatchCountsItsQuests()
 	{
-		Lobby();
+		Account account = Lobby();
 		Click(LobbyUi + "AnchorBottomRight/btn_game_start", 2);
 		Click(Ui + "PivotUIRoot/CHANNEL_UI_ROOT_new/Anchor/chnnel_list/btn_01");
 		Click(Ui + "PivotPopup/Popup1/COMMON_POPUP_SINGLE_MODE_SELECT/Anchor/select/grid/event_story/btn", 2);
@@ -142,9 +142,28 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 		Assert.Equal("story_2_1_line_2", Label(script + "textObj/textArea1"));
 		Assert.Equal("story_name_rival", Label(script + "name1"));
 		Assert.Equal(STORYMODE_PHASE_TYPE.STORY, StorymodeManager.Instance._curPhaseInfo.type);
-		// The match that follows the script is the match's (its screens do not run here yet): the script is
-		// closed and the story left.
-		GUIManager.Instance.GetPopupRoot<POPUP_common_popup_story_script>().ClosePopup();
+		// The match follows the script; the player rolls on each turn until the stand-in ends it.
+		Assert.True(Until(() =>
+		{
+			commands.Run("click " + script + "btn_next");
+			return GameObject.Find("INGAME_UI_ROOT(Clone)") != null;
+		}, 60));
+		// The phase's quests count the match, at its turns and in its result: the third, the deal blocks that the
+		// client's board shows the player holding.
+		ingame_main main = GameObject.Find("MainMessage").GetComponent<ingame_main>();
+		string Deals() => "story_quest_3,1 (" + main.GetBlockCount(b => b.BlockType() == ingame_main.Block.Type.BT_DEAL && b.Owner == main.CurrentMyPlayerID) + "/1)";
+		int played = account.Record.playCount;
+		bool counted = false;
+		Assert.True(Until(() =>
+		{
+			commands.Run("click INGAME_UI_ROOT(Clone)/AnchorBottom/roll_button_01/double/btn_roll");
+			counted |= Deals() != "story_quest_3,1 (0/1)" && Label("INGAME_UI_ROOT(Clone)/AnchorTop/btn_story_mode_quest/quest/main/txt_03/txt") == Deals();
+			return account.Record.playCount > played;
+		}, 600));
+		Assert.True(counted);
+		string result = "INGAME_UI_ROOT(Clone)/Anchor/Panel/popup_panel/INGAME_RESULT_STORY_" + (account.Record.lastWin == 1 ? "WIN" : "LOSE") + "/sub_03/txt";
+		Assert.True(Until(() => Label(result) != null, 30));
+		Assert.Equal(Deals(), Label(result));
 		StorymodeManager.Instance.Clear();
 	}
 
