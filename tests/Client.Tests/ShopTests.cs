@@ -311,11 +311,12 @@ public class ShopTests
 				Assert.Equal(now + 600, account.TimeBoxes.timeBoxOpenSlot[0].openTime);
 				Assert.Equal(140, GameGlobal.Instance().WalletInfo.social_value);
 				Assert.Equal("[ffd235]3[-] / 4", Label("PivotUIRoot/TIMEBOX_UI_ROOT/Anchor/left/gp_gauge/count/Label"));
-				// The day's uses spent: the server refuses and takes nothing.
+				// The day's uses spent: the server refuses and takes nothing, and the refusal frees the client's queued requests.
 				account.TimeBoxes.useGPCount = 4;
 				NetworkProcess.Instance().Send_CG_USE_GIFTPOINT_TIMEBOX();
 				Run(1.5f);
 				Assert.Equal(140, account.Wallet.social_value);
+				Assert.Equal(Packet_CG.PACKET_CG.CG_PACKET_LOCK_TYPE_BEGIN, NetworkManager.Instance._curLockPacket);
 			}
 			finally
 			{
