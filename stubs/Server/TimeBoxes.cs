@@ -72,7 +72,7 @@ public static class TimeBoxes
 		for (int i = 0; boxes != null && i < boxes.timeBoxOpenSlot.Length; i++)
 			if (boxes.timeBoxOpenSlot[i].itemInfoID > 0 && boxes.timeBoxOpenSlot[i].openTime >= now && (slot < 0 || boxes.timeBoxOpenSlot[i].openTime > boxes.timeBoxOpenSlot[slot].openTime))
 				slot = i;
-		int uses = info == null ? 0 : (int)Int(info, "dailyUseCount") + (Rewards.VipRow(account) is byte[] vip ? BitConverter.ToInt32(vip, vip.Length - 4) : 0);
+		int uses = account == null || info == null ? 0 : (int)Int(info, "dailyUseCount") + (Rewards.VipRow(account) is byte[] vip ? BitConverter.ToInt32(vip, vip.Length - 4) : 0);
 		List<Dictionary<string, object>> probs = Tables.Rows("TimeBox_GiftPointProb");
 		if (slot < 0 || boxes.useGPCount >= uses || account.Wallet.social_value < Int(info, "giftPoint") || probs.Count == 0)
 		{
