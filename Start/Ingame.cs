@@ -92,7 +92,9 @@ public static class Ingame
 		"mystery_info", "own_building", "ping", "rank_ani", "scroll_btn_point", "txt_rankingNum", "UserInfo_line", "hud_active",
 		"INGAME_LOAN_IN/Label", "INGAME_LOAN_IN/group", "INGAME_LOAN_OUT/Label", "INGAME_LOAN_OUT/group", "INGAME_MONEY_IN/Label",
 		"INGAME_MONEY_IN/group", "INGAME_MONEY_OUT/Label", "INGAME_MONEY_OUT/group", "JAILBREAK_REMAINING_TURN/remaining_turn", "balloon_me",
-		"INGAME_ALERT_ITEM_STATUS_SKILL_ABILITYBUFF_HUD" };
+		"INGAME_ALERT_ITEM_STATUS_SKILL_ABILITYBUFF_HUD", "INGAME_START_ITEM_START_MONEY_BONUS/text_02",
+		"INGAME_START_ITEM_SUPPORT_INVESTMENT/text_02", "INGAME_START_ITEM_INSTANCES_INCREASE/text_02",
+		"INGAME_START_ITEM_INSTANCES_FACTOR/text_02", "INGAME_START_ITEM_INSTANCES_CITY_CONQUERED/text_02" };
 
 	// A roll button carries its script from the start (the game looks it up only once it is hidden), and
 	// each face's button passes a touch's press and release to it.

@@ -511,6 +511,35 @@ public static class Guild
 	}
 
 	/// <summary>
+	/// The guild-shop buffs chosen at a match's start (guild_shop_info_buff ids, -1 for none), paid
+	/// together with their rows' use item (the guild coin) from the member's own, as the instance
+	/// popup sums them; each is the member's guild-shop entry of that slot at the guild's level.
+	/// Null when he is in no guild or the coins fall short.
+	/// </summary>
+	internal static USER_GUILD_SHOP[] PayBuffs(GameSession session, int[] buyIds)
+	{
+		var buffs = new USER_GUILD_SHOP[5];
+		var rows = buyIds.Select(id => id <= 0 ? null : Tables.Find("guild_shop_info_buff", "id", id)).ToList();
+		for (int i = 0; i < buffs.Length; i++)
+			buffs[i] = new USER_GUILD_SHOP();
+		if (rows.All(r => r == null))
+			return buffs;
+		GuildRecord guild = Of(session.Account.Seq);
+		Dictionary<string, object> first = rows.First(r => r != null);
+		USER_ITEM_OTHER coin = session.Account.Others.FirstOrDefault(o => o.itemtype == Tables.Int(first, "useItemType") && o.iteminfo_ID == Tables.Int(first, "useItemID"));
+		long price = rows.Where(r => r != null).Sum(r => Tables.Int(r, "useItemValue"));
+		if (guild == null || coin == null || coin.value < price)
+			return null;
+		coin.value -= price;
+		for (int i = 0; i < buffs.Length; i++)
+			if (rows[i] != null)
+				buffs[i] = new USER_GUILD_SHOP { productID = buyIds[i], level = Level(guild), count = 1 };
+		session.Send(new P_GC_UPDATE_OTHER_ITEM { otherItemInfo = coin });
+		Server.Log("guild " + guild.Seq + ": " + session.Account.Seq + " pays " + price + " guild coins for buffs " + string.Join(",", buyIds.Where(id => id > 0)) + ", " + coin.value + " left");
+		return buffs;
+	}
+
+	/// <summary>
 	/// The guild's emblem gauge and each guild_emblem row's active time (keyed by the row's place).
 	/// </summary>
 	static string Emblem(WebRequest request)

@@ -27,6 +27,8 @@ public static class Match
 		public USER_PLAY_INFO Play = new USER_PLAY_INFO();
 		public bool Loaded, Ready, Finished;
 		public long StartMoney;
+		// The values of the start items paid for, by instance slot (-1 for none).
+		public int[] StartItems = { -1, -1, -1, -1 };
 		public bool Ai => Session == null;
 	}
 
@@ -61,6 +63,8 @@ public static class Match
 
 	static readonly Dictionary<GameSession, Room> Rooms = new Dictionary<GameSession, Room>();
 	static readonly Dictionary<long, Party> Parties = new Dictionary<long, Party>();
+	// What each account paid for at its match request or join, until its seat takes it.
+	static readonly Dictionary<long, (int[] Items, USER_GUILD_SHOP[] Buffs)> Chosen = new Dictionary<long, (int[], USER_GUILD_SHOP[])>();
 	static readonly Random Random = new Random();
 	static long nextRoomId = 1;
 	// Each room's packets as its players got them (the first seat's start), for the observer's replay.
@@ -70,8 +74,8 @@ public static class Match
 	{
 		Game.On<P_CG_SINGLE_MATCH>((s, p) => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), p.npcIdx[0]));
 		// A match against players is found after a moment of matching (the client opens its matching popup first).
-		Game.On<P_CG_AUTO_MATCH>((s, p) => System.Threading.Tasks.Task.Delay(3000).ContinueWith(t => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1,
-			Tournament.Opponent(s, p.playType), null, Tournament.End(s, p.playType) ?? Middleware.SiegeEnd(s, p))));
+		Game.On<P_CG_AUTO_MATCH>((s, p) => { if (Choose(s, p.itemInfoID, p.userItemSeq_instance, p.guildItemBuyID)) System.Threading.Tasks.Task.Delay(3000).ContinueWith(t => Start(s, p.playType, p.mapID, s.Account == null ? null : Login.Equip(s.Account), 1,
+			Tournament.Opponent(s, p.playType), null, Tournament.End(s, p.playType) ?? Middleware.SiegeEnd(s, p))); });
 		// In-match chat: a line goes to every player of the room, as the sender's.
 		Game.On<P_CG_INGAME_CHAT>((s, p) => InRoom(s, (room, seat) => Broadcast(room, new P_GC_INGAME_CHAT { playerID = seat.Id, isSameTeam = p.isSameTeam, chat = p.chat })));
 		Game.On<P_CG_TESTMODE_MATCH>((s, p) => Start(s, (int)Define.PLAY_TYPE.PLAY_TYPE_SINGLE_TEST, p.mapID, TestEquip(p.testEquipInfo), 1));
@@ -120,6 +124,8 @@ public static class Match
 			session.Send(new P_GC_MATCHING_NOTICE { cause = (int)Define.MatchingNoticeCause.MNC_JOIN_FAILED });
 			return;
 		}
+		if (!Choose(session, packet.itemInfoID, packet.userItemSeq_instance, packet.guildItemBuyID))
+			return;
 		party.Invited.Remove(session.Account.Seq);
 		party.Slots[packet.slot] = session.Account.Seq;
 		party.Guests[session.Account.Seq] = session;
@@ -154,6 +160,62 @@ public static class Match
 
 	// --- seating and start ---
 
+	// A refused start: the player and the guests of his waiting room are told by the matching notice,
+	// which their clients read (GC_GAME_START's error is only logged).
+	static void Refuse(GameSession session, Define.MatchingNoticeCause cause)
+	{
+		var notice = new P_GC_MATCHING_NOTICE { cause = (int)cause };
+		session.Send(notice);
+		if (session.Account != null && Parties.Remove(session.Account.Seq, out Party party))
+			foreach (GameSession guest in party.Guests.Values)
+				guest.Send(notice);
+	}
+
+	// A match request or join pays for its start items, each by the instance slot's price in the
+	// account's vip_info row (as the instance popup reads it) or with one of the account's own, and
+	// for its guild buffs (Guild.PayBuffs); the items' values (data/Server/start_item) and the buffs
+	// wait for the account's seat. A request that cannot pay is refused.
+	static bool Choose(GameSession session, int[] itemIds, long[] itemSeqs, int[] buffIds)
+	{
+		Account account = session.Account;
+		if (account == null)
+			return true;
+		LoadTables();
+		VIP_INFO vip = DataManager.instance.ExpToVipInfo(account.VipExp);
+		WALLET_INFO wallet = Newtonsoft.Json.JsonConvert.DeserializeObject<WALLET_INFO>(Newtonsoft.Json.JsonConvert.SerializeObject(account.Wallet));
+		var owned = new List<USER_ITEM_OTHER>();
+		var items = new int[4];
+		bool paid = true;
+		for (int i = 0; i < 4; i++)
+		{
+			USER_ITEM_OTHER own = account.Others.FirstOrDefault(o => o.seq == itemSeqs[i] && o.itemtype == (int)Define.ITEM_TYPE.ITEM_TYPE_INSTANCE && o.value > 0);
+			VIP_ITEM_INSTANCE_INFO row = vip.instanceItem[i];
+			int id = own?.iteminfo_ID ?? itemIds[i];
+			if (own != null)
+				owned.Add(own);
+			else if (id > 0)
+				paid &= row.iteminfoID_instance == id && Guild.Pay(wallet, (Define.ITEM_TYPE)row.sell_ItemType, row.sell_value);
+			items[i] = id <= 0 ? -1 : Tables.Find("Server/start_item", "itemInfoID", id) is Dictionary<string, object> value ? (int)Tables.Int(value, "value") : 0;
+		}
+		USER_GUILD_SHOP[] buffs = paid ? Guild.PayBuffs(session, buffIds) : null;
+		if (!paid || buffs == null)
+		{
+			Server.Log("match: " + account.Seq + " cannot pay the start items or guild buffs chosen");
+			Refuse(session, paid ? Define.MatchingNoticeCause.MNC_GUILD_SHOP_UNSUITABLE : Define.MatchingNoticeCause.MNC_INSTANCE_UNSUITABLE);
+			return false;
+		}
+		account.Wallet = wallet;
+		foreach (USER_ITEM_OTHER own in owned)
+		{
+			own.value--;
+			session.Send(new P_GC_UPDATE_OTHER_ITEM { otherItemInfo = own });
+		}
+		session.Send(new P_GC_UPDATE_WALLET_INFO { walletInfo = wallet });
+		Chosen[account.Seq] = (items, buffs);
+		Server.State.Save();
+		return true;
+	}
+
 	static USER_EQUIP_INFO TestEquip(USER_TEST_EQUIP_INFO test)
 	{
 		var equip = new USER_EQUIP_INFO();
@@ -186,7 +248,7 @@ public static class Match
 		if (session.Account == null || grade == null || logic == null || map == null || equip == null)
 		{
 			Server.Log("match: no play type " + playType + " or map " + mapId + " in the tables");
-			session.Send(new P_GC_GAME_START { result = (int)P_GC_GAME_START.Result.RC_ERROR });
+			Refuse(session, Define.MatchingNoticeCause.MNC_START_FAILED);
 			return;
 		}
 		var room = new Room { Id = nextRoomId++, Logic = logic, Grade = grade, Cycle = logic.battleTotalCycle };
@@ -195,12 +257,21 @@ public static class Match
 		LoadBoard(room, map.dataPath);
 		Account account = session.Account;
 		room.Seats.Add(NewSeat(room, account.Seq, session, Login.Info(account), equip, account.Wallet.joy_value));
-		// The guests of the player's waiting room play too; alone, the player meets the opponent.
+		// The guests of the player's waiting room play too; alone, the player meets the opponent. A
+		// team play type seats its category's count, the room's half (red) against opponents (blue),
+		// each the next single-NPC row.
 		if (Parties.Remove(account.Seq, out Party party))
 			foreach (GameSession guest in party.Guests.Values)
 				room.Seats.Add(NewSeat(room, guest.Account.Seq, guest, Login.Info(guest.Account), Login.Equip(guest.Account), guest.Account.Wallet.joy_value));
-		if (room.Seats.Count == 1)
-			room.Seats.Add(opponent.info != null ? NewSeat(room, opponent.info.accountSeq, null, opponent.info, opponent.equip, grade.startJoy) : Opponent(room, account, npcIndex));
+		PlayTypeHelper.PlayTypeCategory category = PlayTypeHelper.Instance().GetPlayTypeCategory((Define.PLAY_TYPE)playType, false);
+		int count = category != null && category.isTeam ? category.maxUserCount : 2;
+		if (room.Seats.Count == 1 && opponent.info != null)
+			room.Seats.Add(NewSeat(room, opponent.info.accountSeq, null, opponent.info, opponent.equip, grade.startJoy));
+		for (int npc = npcIndex; room.Seats.Count < count; npc++)
+			room.Seats.Add(Opponent(room, account, npc));
+		if (count > 2)
+			foreach (Seat seat in room.Seats)
+				seat.Play._teamType = (int)(seat.Play._slotIndex < count / 2 ? Define.TEAM_TYPE.TEAM_RED : Define.TEAM_TYPE.TEAM_BLUE);
 		room.StoryEnd = storyEnd;
 		room.Info.nowUserCount = room.Info.maxUserCount = room.Seats.Count;
 		room.Info.roomGameStart = grade.startJoy;
@@ -230,6 +301,11 @@ public static class Match
 	static Seat NewSeat(Room room, long id, GameSession session, USER_INFO info, USER_EQUIP_INFO equip, long joy)
 	{
 		var seat = new Seat { Id = id, Session = session, Info = info, Equip = equip, StartMoney = room.Grade.startJoy };
+		if (session != null && Chosen.Remove(id, out var chosen))
+		{
+			seat.StartItems = chosen.Items;
+			equip.userGuildShop = chosen.Buffs;
+		}
 		seat.Play._slotIndex = room.Seats.Count;
 		seat.Play._orderNum = room.Seats.Count;
 		seat.Play._playMoney = room.Grade.startJoy;
@@ -338,15 +414,26 @@ public static class Match
 
 	static Seat SeatOf(Room room, long id) => room.Seats.First(s => s.Id == id);
 
+	// A seat's side: its team in a team match, else itself.
+	static long Side(Seat seat) => seat.Play._teamType != 0 ? seat.Play._teamType : seat.Id;
+
 	static void OnLoaded(Room room, Seat seat)
 	{
 		seat.Loaded = true;
 		if (!room.Seats.All(s => s.Ai || s.Loaded))
 			return;
-		// No start items: -1 in every player's slots.
+		// Each player's start items by slot (-1 in the empty ones); the first three add their percent
+		// of the start money (the first in tenths), as the client's ApplyStartItem counts it on the HUD.
 		var items = new P_GC_APPLY_START_ITEM();
 		for (int i = 0; i < 16; i++)
 			items.startItemValue[i / 4, i % 4] = -1;
+		foreach (Seat player in room.Seats)
+			for (int i = 0; i < 4; i++)
+			{
+				items.startItemValue[player.Play._slotIndex, i] = player.StartItems[i];
+				if (i < 3 && player.StartItems[i] != -1)
+					player.Play._playMoney += room.Grade.startJoy * player.StartItems[i] / 100 / (i == 0 ? 10 : 1);
+			}
 		Broadcast(room, items);
 	}
 
@@ -432,7 +519,7 @@ public static class Match
 				return;
 			}
 		} while (room.Current.Play._playMoney <= 0);
-		if (room.Seats.Count(s => s.Play._playMoney > 0) <= 1)
+		if (room.Seats.Where(s => s.Play._playMoney > 0).Select(Side).Distinct().Count() <= 1)
 		{
 			Finish(room, null);
 			return;
@@ -664,15 +751,16 @@ public static class Match
 	// Leaving loses the match.
 	static void Exit(Room room, Seat seat)
 	{
-		Seat winner = room.Seats.First(s => s != seat);
+		Seat winner = room.Seats.First(s => Side(s) != Side(seat));
 		seat.Play._isExit = true;
 		Finish(room, winner, seat);
 	}
 
 	// --- the end ---
 
-	// The winner: the one given, else the one with the most money. Each player's joy moves by the
-	// money won or lost, within the channel grade's limits; exp is the grade's win or lose exp.
+	// The winner: the one given, else the one with the most money (in a team match, with his team).
+	// Each player's joy moves by the money won or lost, within the channel grade's limits; exp is the
+	// grade's win or lose exp.
 	static void Finish(Room room, Seat winner, Seat leaver = null)
 	{
 		if (room.Ended)
@@ -684,7 +772,7 @@ public static class Match
 			end.playResultInfoList[i] = new BATTLE_RESULT_PLAYER_INFO { _playerId = -1 };
 		foreach (Seat seat in room.Seats)
 		{
-			bool win = seat == winner;
+			bool win = Side(seat) == Side(winner);
 			long change = Math.Max(-room.Grade.lossJoyMax, Math.Min(room.Grade.gainJoyMax, seat.Play._playMoney - seat.StartMoney));
 			var result = new BATTLE_RESULT_PLAYER_INFO { _playerId = seat.Id, _isWin = win, _originalJoy = seat.Play._walletJoy, _currentJoy = Math.Max(0, seat.Play._walletJoy + change), _exp = win ? room.Grade.win_exp : room.Grade.lose_exp };
 			end.playResultInfoList[seat.Play._slotIndex] = result;
