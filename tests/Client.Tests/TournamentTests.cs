@@ -168,9 +168,14 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 			Tick(() => done);
 			Assert.Contains(siege._curOfficeData._lstMatchEntry, e => e.user_seq == 7001);
 
-			// A siege match left is a lost game, recorded for the office.
+			// A guild buff chosen for the siege (guild_shop_info_buff row 1: 10 guild coins) is paid from the
+			// member's coins and is his in the match. A siege match left is a lost game, recorded for the office.
+			Server.State.Find(7001).Others.Add(new USER_ITEM_OTHER { seq = 900, itemtype = 26, iteminfo_ID = 11000, value = 25 });
+			GameGlobal.Instance()._curGuildShopItemDic[0] = new System.Collections.Generic.KeyValuePair<int, long>((int)Define.PURCHASE_ITEM_TYPE.TYPE_BUY, 1);
 			NetworkProcess.Instance().Send_CG_AUTO_MATCH(Define.PLAY_TYPE.PLAY_TYPE_SIEGE_INDIVIDUAL, 1);
-			Tick(() => GameGlobal.Instance().RoomInfo?.playType == (int)Define.PLAY_TYPE.PLAY_TYPE_SIEGE_INDIVIDUAL && GameGlobal.Instance().Users?.Length == 2);
+			Tick(() => GameGlobal.Instance().RoomInfo?.playType == (int)Define.PLAY_TYPE.PLAY_TYPE_SIEGE_INDIVIDUAL && GameGlobal.Instance().Users?[0]._equipInfo?.userGuildShop[0]?.productID == 1);
+			Assert.Equal(15, Server.State.Find(7001).Others.Last().value);
+			Assert.Equal(1, GameGlobal.Instance().Users[0]._equipInfo.userGuildShop[0].productID);
 			NetworkProcess.Instance().Send_CG_EXIT_PLAY(false);
 			done = false;
 			Tick(() =>
