@@ -95,11 +95,19 @@ public static class Host
 				tile.AddComponent<Block_AgitPlayer>()._type = (Block_AgitPlayer.TYPE)(i < 3 ? i + 1 : 0);
 			}
 		});
-		// The option popup's graphic levels: one radio group, as its prefab sets them (a click on the level on keeps it on).
+		// The option popup's graphic levels and its voices: a radio group each, as its prefab sets them (a click on the one on keeps it on).
 		Engine.RegisterPrefab("Prefab/COMMON_POPUP_OPTION", go =>
 		{
 			foreach (string level in new[] { "low", "normal", "high" })
 				go.transform.Find("detailoption/option_07/radio/" + level).gameObject.AddComponent<UIToggle>().group = 7;
+			foreach (string voice in new[] { "woman", "man", "noone" })
+				go.transform.Find("detailoption/option_09/radio/" + voice).gameObject.AddComponent<UIToggle>().group = 9;
+		});
+		// The skill-card enchant's reel: seven ability labels and the one it stops on (the popup sets the fourth to the result).
+		Engine.RegisterPrefab("Prefab/COMPLETE_POPUP_SKILLCARD_ALERT", go =>
+		{
+			for (int i = 1; i <= 7; i++) go.transform.Find("ability_acquire/slotmachien/rill/label_" + i).gameObject.AddComponent<UILabel>();
+			go.transform.Find("ability_acquire/slotmachien/rill/select/select_Label").gameObject.AddComponent<UILabel>();
 		});
 		// The random box popup's five reward slots (a box's rewards fill its grid's first five children).
 		Engine.RegisterPrefab("Prefab/COMMON_POPUP_RANDOMBOX", go =>

@@ -8,7 +8,8 @@ using Xunit;
 // Jobs 36, 37, 39, 40 and 41 through the game's own requests and receivers, from a lobby the start's scene
 // builders boot into on the server stand-in (in-process): the platform's image notices, the month stamp, the
 // free joy charge, the daily reward, an inventory extension paid from the wallet and a nickname change with
-// the account's ticket; the lobby's startup queue's newbie stamp; mailed random and selection boxes.
+// the account's ticket; the lobby's startup queue's newbie stamp; mailed random and selection boxes; the guide
+// mission's completion alert, a gift-point draw and the option popup's voices (jobs 24, 19 and 40).
 [Collection("Engine")]
 public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 {
@@ -37,6 +38,7 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 			account.EquippedCharacter = 1;
 			account.Wallet.cash_value = 100;
 			account.Wallet.joy_value = 1000;
+			account.Wallet.social_value = 100;
 			account.Others.Add(new USER_ITEM_OTHER { seq = 2, itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_CHANGE_NICKNAME, iteminfo_ID = 1, value = 1 });
 			account.Tutorial[0] = 1;
 			account.Stamps = new USER_MONTH_STAMP_INFO { isNewbe = true, newbeStampIndex = 1, newbeStampLimittime = Server.Now() + 86400 };
@@ -195,6 +197,56 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 		Assert.True(TickUntil(() => GameGlobal.Instance().Inventory.GetMail(select.seq) == null));
 		Assert.Contains(account.Mails, m => m.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD && m.itemValue == 3000);
 		Assert.Contains(account.Mails, m => m.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH && m.itemValue == 30);
+		GUIManager.Instance.ClearAllPopup();
+	}
+
+	static GameObject Popup(string path) => GameObject.Find("GUIManagerContainer/UIRoot/PivotPopup/" + path);
+
+	[Fact]
+	public void ACompletedGuideMissionShowsItsAlertWhichCloses()
+	{
+		// Opening the guide missions completes the first (data/Server/missions: 501, on MLT_GUIDE_MISSION).
+		PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.GUIDE_MISSION });
+		Assert.True(TickUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.GUIDE_MISSION_COMPLETE_ALERT) is POPUP_common_popup_guide_mission_complete_alert));
+		Assert.Equal("mission_guide_open", Popup("Popup2/COMMON_POPUP_GUIDE_MISSION_COMPLETE_ALERT/mission_title").GetComponent<UILabel>().text);
+		UICamera.Click(Popup("Popup2/COMMON_POPUP_GUIDE_MISSION_COMPLETE_ALERT/btn_ok"));
+		Assert.True(TickUntil(() => PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.GUIDE_MISSION_COMPLETE_ALERT) == null));
+		Assert.NotNull(PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.GUIDE_MISSION));
+		GUIManager.Instance.ClearAllPopup();
+	}
+
+	[Fact]
+	public void AGiftPointDrawRevealsTheRewardOfThePlayersVipGrade()
+	{
+		PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.COMMUNITY_GIFTPOINT_REWARD });
+		Settle();
+		UICamera.Click(Popup("Popup1/COMMON_POPUP_GIFT_POINT_REWARD/btn_gacha"));
+		Settle();
+		UICamera.Click(Popup("Popup1/COMMON_POPUP_GIFT_POINT_REWARD/popup_draw/item3/gift2"));
+		// The close button shows once the picked box and the other two are revealed from the grade's table.
+		Assert.True(TickUntil(() => Popup("Popup1/COMMON_POPUP_GIFT_POINT_REWARD/popup_draw/btn_ok")?.activeInHierarchy == true));
+		USER_MAIL_INFO mail = Assert.Single(account.Mails, m => Utility.ByteToString(m.message) == "giftmall");
+		// The picked box holds the mailed reward's name (its unboxed picture is shown by the prefab's animation).
+		Transform picked = Popup("Popup1/COMMON_POPUP_GIFT_POINT_REWARD/popup_draw/item3/gift2").transform;
+		Assert.StartsWith("gift_", picked.Find("textureUnBox/gift_label/lblRewardItem").GetComponent<UILabel>().text);
+		Assert.Equal(0, account.Wallet.social_value);
+		GUIManager.Instance.ClearAllPopup();
+	}
+
+	[Fact]
+	public void TheOptionsVoicesAreOneRadioGroup()
+	{
+		PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.OPTION });
+		Settle();
+		UICamera.Click(Popup("Popup1/COMMON_POPUP_OPTION/tab/detailoptionBtn"));
+		Settle();
+		UIToggle woman = Popup("Popup1/COMMON_POPUP_OPTION/detailoption/option_09/radio/woman").GetComponent<UIToggle>();
+		UIToggle man = Popup("Popup1/COMMON_POPUP_OPTION/detailoption/option_09/radio/man").GetComponent<UIToggle>();
+		Assert.True(woman.value);
+		UICamera.Click(man.gameObject);
+		Assert.True(TickUntil(() => account.Sex == 1));
+		Assert.True(man.value);
+		Assert.False(woman.value);
 		GUIManager.Instance.ClearAllPopup();
 	}
 }
