@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -247,6 +248,19 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 		Assert.True(TickUntil(() => account.Sex == 1));
 		Assert.True(man.value);
 		Assert.False(woman.value);
+		GUIManager.Instance.ClearAllPopup();
+	}
+
+	[Fact]
+	public void TheSkillCardEnchantsReelStopsOnTheAbilityWon()
+	{
+		var won = new USER_ITEM_SKILL { seq = 99, iteminfo_skill_ID = 10, enchantAbilityID = 2 };
+		var info = new POPUP_complete_popup_skillcard_alert.EnchantInfo { user_item_skill = won, skillcard = SkillCard.Create(won), ablility_title = "Won", ablility_desc = "" };
+		PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.SKILLCARD_ENCHANT_COMPLETE, arg = info });
+		// The reel cycles the card's abilities (SkillEnchantAbilityList 1: abilities 1 and 2) and its fourth label shows the one won.
+		UILabel[] reel = null;
+		Assert.True(TickUntil(() => (reel = PopupManager.GetPopupRoot(PopupManager.POPUPTYPE.SKILLCARD_ENCHANT_COMPLETE)?.transform.Find("ability_acquire/slotmachien/rill").GetComponentsInChildren<UILabel>(true))?.Length > 3));
+		Assert.Equal(new[] { "enchant_ability_1", "enchant_ability_2", "enchant_ability_1", "Won" }, reel.Take(4).Select(l => l.text));
 		GUIManager.Instance.ClearAllPopup();
 	}
 }
