@@ -77,7 +77,7 @@ public class Commands
 
 	void Show(GameObject go, string path)
 	{
-		if (!go.activeInHierarchy) return;
+		if (!Visible(go)) return;
 		UILabel label = Get<UILabel>(go);
 		if (label != null && label.enabled) m_Output.WriteLine("  label " + path + " = " + label.text);
 		UIToggle toggle = Get<UIToggle>(go);
@@ -87,11 +87,20 @@ public class Commands
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
 			GameObject child = go.transform.GetChild(i).gameObject;
-			if (!child.activeInHierarchy) continue;
+			if (!Visible(child)) continue;
 			// The second and later active children of one name are shown, and found, as NAME#2, NAME#3 ...
 			seen[child.name] = seen.TryGetValue(child.name, out int count) ? count + 1 : 1;
 			Show(child, path + "/" + child.name + (seen[child.name] > 1 ? "#" + seen[child.name] : ""));
 		}
+	}
+
+	// Active, and not a row that its reuse grid has let go: UIGridReuse parks such a row 5000 units aside,
+	// outside its scroll panel's clip region, where the engine neither draws nor touches it (the stand-in
+	// does not clip: the grid's panel is a blank beside its rows, not above them).
+	static bool Visible(GameObject go)
+	{
+		UIGridReuseItem row = Get<UIGridReuseItem>(go);
+		return go.activeInHierarchy && (row == null || row.IsActive());
 	}
 
 	// An object that takes a click: a listener with a click delegate, or a behaviour with an OnClick message.
@@ -145,7 +154,7 @@ public class Commands
 		{
 			GameObject child = go.transform.GetChild(i).gameObject;
 			// A typed path cannot end a name with a space (one button's name does).
-			if (child.name.TrimEnd() != name || !child.activeInHierarchy || (indexed && --nth > 0)) continue;
+			if (child.name.TrimEnd() != name || !Visible(child) || (indexed && --nth > 0)) continue;
 			GameObject found = Find(child, names, n + 1, fits);
 			if (found != null || indexed) return found;
 		}
