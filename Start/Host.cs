@@ -124,7 +124,7 @@ public static class Host
 			new GameObject("dummy_server").AddComponent<dummy_server>();
 			Board.Register();
 			Ingame.Register();
-			Art("MainMessage", typeof(ingame_main));
+			Art("MainMessage", typeof(ingame_main), main => Ingame.BuffDigits(main.GetComponent<ingame_main>()._arriveRandomBlockBuffMultiple.gameObject));
 		});
 	}
 
@@ -150,13 +150,14 @@ public static class Host
 	}
 
 	// A scene object whose art is not in the tree: a blank placeholder with its component, whose saved
-	// references are filled before it wakes.
-	static void Art(string name, Type component)
+	// references are filled before it wakes (and what holds may grow their parts).
+	static void Art(string name, Type component, Action<GameObject> holds = null)
 	{
 		GameObject go = new GameObject(name);
 		go.SetActive(false);
 		go.AddComponent(component);
 		Engine.MakePlaceholder(go);
+		holds?.Invoke(go);
 		go.SetActive(true);
 	}
 

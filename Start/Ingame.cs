@@ -49,6 +49,8 @@ public static class Ingame
 		Holds("Prefab/INGAME_ALERT_ITEM_STATUS_DEAL_TOLL_INCREASE", "text_02");
 		Holds("Prefab/INGAME_ALERT_ITEM_STATUS_RESORT_TOLL_INCREASE", "text_02");
 		Holds("Prefab/INGAME_OBJECT_BUILDING", "building1", "building2", "building3", "building4");
+		// The takeover effect: the sprites it tints in the old and the new owner's colours.
+		Holds("Prefab/INGAME_EFFECT_CHANGE_OWNERSHIP", "possession_02_01", "possession_05_01", "possession_06_01", "possession_07_01");
 		Engine.RegisterPrefab("Prefab/Map/roll_button_01", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_BTN_ROLL_SECOND", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_UI_ROOT", root =>
@@ -129,6 +131,13 @@ public static class Ingame
 	static void Holds(string prefab, params string[] paths)
 	{
 		Engine.RegisterPrefab(prefab, root => Grow(root, paths));
+	}
+
+	// The scene's buff-block multiplier (ingame_main's field): three digit places of ten digits each.
+	public static void BuffDigits(GameObject multiplier)
+	{
+		for (int i = 0; i < 3; i++)
+			Grow(multiplier, Digits("number_position_" + i));
 	}
 
 	static string[] Digits(string parent)
