@@ -21,14 +21,7 @@ public class FlipSpriteActivator : MonoBehaviour
         if (Flip_Active != _current_active)
         {
             _current_active = Flip_Active;
-            // This returns every active object, not only roots, and then each subtree is walked
-            // again. A nested FlipSprite is therefore reached once per ancestor and gets Flip
-            // called several times with the same value.
-            GameObject[] roots = FindObjectsOfType<GameObject>();
-            foreach (GameObject go in roots)
-            {
-                FlipSprite(go.transform, _current_active);
-            }
+            FlipSprite(transform, _current_active);
         }
 	}
 
