@@ -161,7 +161,11 @@ public class InventoryJobTests
 			long price = long.Parse(Label(screen + "Anchor/Left/sell_character/btn_sell/price/label"));
 			Click(screen + "Anchor/Left/sell_character/btn_sell");
 			NetworkManager.Instance.Disconnect_All();
+			// The sold character's row, let go by the list's reuse grid, is not on the display.
+			var shown = new StringWriter();
+			new Commands(shown).Run("show");
 
+			Assert.DoesNotContain(shown.ToString().Split('\n'), line => line.Contains("/_grid/CHARACTER_SMALL_LIST") && line.EndsWith("= char_name_2"));
 			Assert.Equal(50, price);
 			Assert.Equal(5050, GameGlobal.Instance().WalletInfo.gold_value);
 			Assert.Equal("1 / 50", Label(count));

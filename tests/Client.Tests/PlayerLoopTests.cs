@@ -49,4 +49,31 @@ public class PlayerLoopTests
 		Engine.Tick(0.6f);
 		Assert.True(go == null);
 	}
+
+	[Fact]
+	public void AFlipSpriteActivatorFlipsTheSpritesUnderItsOwnObjectOnly()
+	{
+		Sprite front = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero), back = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+		FlipSprite Part(Transform parent)
+		{
+			var go = new GameObject("part");
+			go.transform.parent = parent;
+			go.AddComponent<SpriteRenderer>().sprite = front;
+			var flip = go.AddComponent<FlipSprite>();
+			flip.flip_sprite = back;
+			return flip;
+		}
+		var body = new GameObject("body");
+		var activator = body.AddComponent<FlipSpriteActivator>();
+		FlipSprite own = Part(body.transform), other = Part(new GameObject("other body").transform);
+		Engine.Tick(0.1f);
+
+		activator.Flip_Active = true;
+		Engine.Tick(0.1f);
+		Assert.Same(back, own.GetComponent<SpriteRenderer>().sprite);
+		Assert.Same(front, other.GetComponent<SpriteRenderer>().sprite);
+		Object.Destroy(body);
+		Object.Destroy(other.transform.parent.gameObject);
+		Engine.Tick(0.1f);
+	}
 }
