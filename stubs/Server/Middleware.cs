@@ -184,7 +184,8 @@ public static class Middleware
 
 	/// <summary>
 	/// A bid of the account's own guild while the office's auction is open, within the siege_bid
-	/// row's bounds, paid from the wallet in the row's item.
+	/// row's bounds, paid from the wallet in the row's item; the charged wallet goes to the bidder's
+	/// game session, the packet the client reads for a wallet change.
 	/// </summary>
 	static sg2c.rep_siege_auction_bidding Bid(long user, long guild, int office, long point)
 	{
@@ -206,6 +207,7 @@ public static class Middleware
 				bid_time = DateTime.UtcNow, bid_count = Bids.Count(b => b.guild_seq == guild && (int)b.office_id == office) + 1 };
 			Bids.Add(reply.bidding_result);
 			Server.State.Save();
+			Game.SessionOf(user)?.Send(new P_GC_UPDATE_WALLET_INFO { walletInfo = account.Wallet });
 		}
 		return reply;
 	}

@@ -153,6 +153,9 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		siege.SendAuctionBidding(success => done = success, siege._curOfficeID, 5000);
 		Tick(() => done);
 		Assert.Equal(5000, Server.State.Find(7001).Wallet.gold_value);
+		// The HUD's wallet: the charged one comes on the game socket.
+		Tick(() => GameGlobal.Instance().WalletInfo.gold_value == 5000);
+		Assert.Equal(5000, GameGlobal.Instance().WalletInfo.gold_value);
 
 		// The siege's main stage (data/Server/siege.txt): the auction's winner enters its members.
 		long shift = Middleware.Anchor + 181 - Server.Now();
