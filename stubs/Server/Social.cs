@@ -12,6 +12,10 @@ using ObveVik.Packet;
 public static class Social
 {
 	const int PageSize = 20;
+	/// <summary>
+	/// Last week's rankers that the client is sent: the three that its loading screen shows.
+	/// </summary>
+	const int Rankers = 3;
 	const long Day = 86400, Week = 7 * Day;
 	const int MailDays = 31;
 
@@ -40,6 +44,9 @@ public static class Social
 		Web.On("DenyFriend", request => Answer(request, "denyUserKey", false));
 		Web.On("DeleteFriend", DeleteFriend);
 		Game.On<P_CG_USER_DETAIL_INFO>(OnUserDetail);
+		Game.On<P_CG_USER_RECOMMEND_INFO>((s, p) => OnRecommendInfo(s));
+		Game.On<P_CG_RECOMMEND_USER>(OnRecommendUser);
+		Game.On<P_CG_REWARD_RECOMMEND_ACHIEVE>(OnRecommendAchieve);
 		Web.On("GetAssetRankList", request => RankList(AssetRanking(), (int)request.Long("minRank"), (int)request.Long("maxRank")));
 		Web.On("GetMyAssetRankInfo", MyAssetRank);
 		Web.On("GetLadderGroupRankList", request => RankList(LadderRanking(), 1, PageSize));
@@ -47,7 +54,8 @@ public static class Social
 		Game.On<P_CG_HALL_OF_FAME_REWARD_LIST>((s, p) => s.Send(new P_GC_HALL_OF_FAME_REWARD_LIST { listCount = s.Account?.HallOfFame.Count ?? 0, rewardList = s.Account?.HallOfFame ?? new List<int>() }));
 		Game.On<P_CG_HALL_OF_FAME_REWARD>(OnHallOfFameReward);
 		Game.On<P_CG_TOURNAMENT_TOP_RECORD>(OnTopRecord);
-		Web.On("GetLastWeekRanker", request => new JObject { ["result"] = 0, ["lstLastWeekSeasonRanker"] = new JArray(), ["lstLastWeekAssetRanker"] = new JArray() }.ToString());
+		Web.On("GetLastWeekRanker", request => new JObject { ["result"] = 0, ["lstLastWeekSeasonRanker"] = Ranked(LastWeek(s => s.LastWeekLadder), 1, Rankers),
+			["lstLastWeekAssetRanker"] = Ranked(LastWeek(s => s.LastWeekAsset), 1, Rankers) }.ToString());
 	}
 
 	#region Missions
@@ -308,6 +316,76 @@ public static class Social
 
 	#endregion
 
+	#region Recommender
+
+	/// <summary>
+	/// The account's recommender, the rewards it took, and the accounts that named it with their exp
+	/// (the client's 100 slots, the rest empty).
+	/// </summary>
+	static void OnRecommendInfo(GameSession session)
+	{
+		Account account = session.Account;
+		if (account == null)
+			return;
+		var reply = new P_GC_USER_RECOMMEND_INFO { recommendee_account_Seq = account.Recommender, achieved = account.RecommendAchieved };
+		List<Account> named = Recommended(account);
+		for (int i = 0; i < reply.recommendInfo.Length; i++)
+			reply.recommendInfo[i] = i < named.Count ? new USER_RECOMMEND_INFO { account_Seq = named[i].Seq, exp = named[i].Exp } : new USER_RECOMMEND_INFO();
+		session.Send(reply);
+	}
+
+	static List<Account> Recommended(Account account) => Server.State.Accounts.Values.Where(a => a.Recommender == account.Seq).OrderBy(a => a.Seq).ToList();
+
+	/// <summary>
+	/// A recommender is named once, by the recommend_info row: the player at most its limit_level, the
+	/// recommender another account of at least its recommend_limit_level, named by fewer than its
+	/// recommendMax; the row's reward is mailed.
+	/// </summary>
+	static void OnRecommendUser(GameSession session, P_CG_RECOMMEND_USER packet)
+	{
+		Account account = session.Account, recommender = Server.State.Find(packet.recommend_account_Seq);
+		Dictionary<string, object> row = Tables.Rows("recommend_info").FirstOrDefault();
+		if (account == null || recommender == null || recommender == account || row == null || account.Recommender != 0
+			|| Tables.UserLevel(account.Exp) > Int(row, "limit_level") || Tables.UserLevel(recommender.Exp) < Int(row, "recommend_limit_level"))
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_RECOMMEND_USER });
+			return;
+		}
+		if (Recommended(recommender).Count >= Int(row, "recommendMax"))
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_RECOMMEND_MAX_USER });
+			return;
+		}
+		account.Recommender = recommender.Seq;
+		AddMail(account, "", (string)row["messageIndex"], (int)Define.MAIL_STRING_TYPE.STRING_INDEX, Int(row, "reward_ItemType"), Int(row, "reward_iteminfoID"), (long)row["reward_iteminfo_value"]);
+		Server.State.Save();
+		session.Send(new P_GC_RECOMMEND_USER { recommendee_account_Seq = recommender.Seq, userMailInfo = account.Mails.Last() });
+	}
+
+	/// <summary>
+	/// A recommend_reward_achieve row's reward, once, when at least its achieve_limit_value of the
+	/// accounts that named this one have reached its achieve_level.
+	/// </summary>
+	static void OnRecommendAchieve(GameSession session, P_CG_REWARD_RECOMMEND_ACHIEVE packet)
+	{
+		Account account = session.Account;
+		List<Dictionary<string, object>> rows = Tables.Rows("recommend_reward_achieve");
+		int place = rows.FindIndex(r => Int(r, "index") == packet.reward_index);
+		if (account == null || place < 0 || place >= account.RecommendAchieved.Length || account.RecommendAchieved[place]
+			|| Recommended(account).Count(a => Tables.UserLevel(a.Exp) >= Int(rows[place], "achieve_level")) < Int(rows[place], "achieve_limit_value"))
+		{
+			session.Send(new P_GC_ERROR { errorCode = (int)PACKET_ERROR_CODE.ERROR_REWARD_RECOMMEND_ACHIEVE });
+			return;
+		}
+		account.RecommendAchieved[place] = true;
+		AddMail(account, "", (string)rows[place]["messageIndex"], (int)Define.MAIL_STRING_TYPE.STRING_INDEX, Int(rows[place], "reward_ItemType"),
+			Int(rows[place], "reward_iteminfoID"), (long)rows[place]["reward_iteminfo_value"]);
+		Server.State.Save();
+		session.Send(new P_GC_REWARD_RECOMMEND_ACHIEVE { achieved = account.RecommendAchieved, userMailInfo = account.Mails.Last() });
+	}
+
+	#endregion
+
 	#region Rankings
 
 	/// <summary>
@@ -322,7 +400,28 @@ public static class Social
 	static List<(Account account, long point)> LadderRanking() => Server.State.Accounts.Values
 		.OrderByDescending(a => a.Record.weekRankPoint).ThenByDescending(a => a.Exp).ThenBy(a => a.Seq).Select(a => (a, a.Record.weekRankPoint)).ToList();
 
-	static string RankList(List<(Account account, long point)> ranking, int first, int last)
+	/// <summary>
+	/// The week the rankings run in (its Monday): once one has ended, its standings are kept as last
+	/// week's (the state file's lists stand until then), each account with its point, best first.
+	/// </summary>
+	static List<(Account account, long point)> LastWeek(Func<ServerState, List<long[]>> ranks)
+	{
+		long now = Server.Now(), monday = now - (now - 4 * Day) % Week;
+		ServerState state = Server.State;
+		if (state.RankWeek < monday)
+		{
+			if (state.RankWeek != 0)
+			{
+				state.LastWeekAsset = AssetRanking().Select(r => new[] { r.account.Seq, r.point }).ToList();
+				state.LastWeekLadder = LadderRanking().Select(r => new[] { r.account.Seq, r.point }).ToList();
+			}
+			state.RankWeek = monday;
+			state.Save();
+		}
+		return ranks(state).Select(r => (account: state.Find(r[0]), point: r[1])).Where(r => r.account != null).ToList();
+	}
+
+	static JArray Ranked(List<(Account account, long point)> ranking, int first, int last)
 	{
 		var list = new JArray();
 		for (int rank = Math.Max(first, 1); rank <= Math.Min(last, ranking.Count); rank++)
@@ -332,8 +431,10 @@ public static class Social
 			user["rankpoint"] = ranking[rank - 1].point;
 			list.Add(user);
 		}
-		return new JObject { ["result"] = 0, ["lstUserInfo"] = list }.ToString();
+		return list;
 	}
+
+	static string RankList(List<(Account account, long point)> ranking, int first, int last) => new JObject { ["result"] = 0, ["lstUserInfo"] = Ranked(ranking, first, last) }.ToString();
 
 	static JObject MyRank(List<(Account account, long point)> ranking, long seq)
 	{
@@ -343,11 +444,13 @@ public static class Social
 
 	static string MyAssetRank(WebRequest request)
 	{
-		long now = Server.Now(), monday = now - (now - 4 * Day) % Week;
+		JObject last = MyRank(LastWeek(s => s.LastWeekAsset), request.Long("userKey"));
+		long monday = Server.State.RankWeek;
 		return new JObject
 		{
-			["result"] = 0, ["curWeekMyInfo"] = MyRank(AssetRanking(), request.Long("userKey")), ["lastWeekMyInfo"] = new JObject { ["rank"] = 0, ["rankpoint"] = 0 },
-			["lastRankName"] = "", ["thisWeekTime"] = monday, ["nextWeekTime"] = monday + Week,
+			["result"] = 0, ["curWeekMyInfo"] = MyRank(AssetRanking(), request.Long("userKey")), ["lastWeekMyInfo"] = last,
+			["lastRankName"] = Server.State.LastWeekAsset.Count == 0 ? "" : DateTimeOffset.FromUnixTimeSeconds(monday - Week).ToString("yyyyMMdd"),
+			["thisWeekTime"] = monday, ["nextWeekTime"] = monday + Week,
 		}.ToString();
 	}
 

@@ -52,6 +52,12 @@ public class Account
 	public List<int> MinigameRewardSteps = new List<int>();
 	public List<long> Friends = new List<long>();
 	public List<long> FriendRequests = new List<long>();
+	/// <summary>
+	/// The account this one named as its recommender (0 none) and the recommend_reward_achieve rows
+	/// whose reward it took, by their place in the table.
+	/// </summary>
+	public long Recommender;
+	public bool[] RecommendAchieved = new bool[2];
 	public List<int> HallOfFame = new List<int>();
 	public USER_GAME_RECORD Record = new USER_GAME_RECORD();
 	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();
@@ -103,6 +109,12 @@ public class ServerState
 	/// The platform's image notices, as the operator writes them into the state file.
 	/// </summary>
 	public List<ImageNotice> ImageNotices = new List<ImageNotice>();
+	/// <summary>
+	/// The week the rankings run in (its Monday, 0 before they first ran) and the asset and ladder
+	/// ranks that last week ended with: each account's seq and point, best first.
+	/// </summary>
+	public long RankWeek;
+	public List<long[]> LastWeekAsset = new List<long[]>(), LastWeekLadder = new List<long[]>();
 
 	[JsonIgnore]
 	public string Path;

@@ -248,3 +248,80 @@ public class SpectatingTests : IClassFixture<SocialLobby>
 		return true;
 	}
 }
+
+// The recommender and last week's ranks, for alice in the lobby: her community popup's recommender panel
+// counts the accounts that named her, and last week's rankers are the standings kept when the week ended.
+[Collection("Engine")]
+public class RecommenderTests : IClassFixture<SocialLobby>
+{
+	readonly SocialLobby lobby;
+
+	public RecommenderTests(SocialLobby lobby) { this.lobby = lobby; }
+
+	static string Label(GameObject popup, string path) => popup.transform.Find(path).GetComponent<UILabel>().text;
+
+	[Fact]
+	public void AnAccountThatNamedAliceCountsTowardHerRecommendRewardWhichIsMailedOnce()
+	{
+		Account bob = Server.State.Accounts[SocialLobby.Bob];
+		bob.Recommender = lobby.Alice;
+		bob.Exp = 1100;
+		GameObject community = PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.COMMUNITY,
+			arg = new POPUP_common_popup_community.ARG { _State = POPUP_common_popup_community.STATE.ADMIN } });
+		Assert.True(lobby.Tick(() => community.GetComponent<POPUP_common_popup_community>().user_recommend_info != null));
+		UICamera.Click(community.transform.Find("btn_recommender").gameObject);
+		// recommend_reward_achieve: one account at level 5, three at level 10.
+		Assert.Equal("1 / 1", Label(community, "menu/recommender/target_01/label"));
+		Assert.Equal("0 / 3", Label(community, "menu/recommender/target_02/label"));
+
+		UICamera.Click(community.transform.Find("menu/recommender/target_01/btn").gameObject);
+		Assert.True(lobby.Tick(() => Label(community, "menu/recommender/target_01/cover/Label") == "s2606"));
+		NetworkProcess.Instance().Send_CG_REWARD_RECOMMEND_ACHIEVE(1);
+		lobby.Tick(() => false, 1);
+		Assert.Single(Server.State.Accounts[lobby.Alice].Mails, m => m.itemValue == 1000);
+		UICamera.Click(community.transform.Find("btn_close").gameObject);
+		lobby.Tick(() => false, 1);
+	}
+
+	[Fact]
+	public void ARecommenderUnderTheTablesLevelIsRefusedAndOneAtItIsKeptWithItsReward()
+	{
+		Account alice = Server.State.Accounts[lobby.Alice], bob = Server.State.Accounts[SocialLobby.Bob];
+		bob.Exp = 0;
+		NetworkProcess.Instance().Send_CG_RECOMMEND_USER(SocialLobby.Bob);
+		lobby.Tick(() => false, 1);
+		Assert.Equal(0, alice.Recommender);
+
+		int mails = GameGlobal.Instance().Inventory.GetMailCount();
+		bob.Exp = 1100;
+		NetworkProcess.Instance().Send_CG_RECOMMEND_USER(SocialLobby.Bob);
+		Assert.True(lobby.Tick(() => GameGlobal.Instance().Inventory.GetMailCount() == mails + 1));
+		Assert.Equal(SocialLobby.Bob, alice.Recommender);
+	}
+
+	[Fact]
+	public void LastWeeksRanksAreTheStateFilesUntilTheWeekEndsAndThenItsStandings()
+	{
+		Server.State.LastWeekAsset = new System.Collections.Generic.List<long[]> { new[] { lobby.Alice, 9000L }, new[] { SocialLobby.Bob, 10L } };
+		bool? done = null;
+		FriendManager.instance.SendGetLastWeekRanker(ok => done = ok);
+		Assert.True(lobby.Tick(() => done != null));
+		Assert.Equal(new[] { "alice", "bob" }, FriendManager.instance._lstLastWeekRankerAsset.Select(u => u.nickname).ToArray());
+
+		// A week on, the standings that the week ended with (bob's joy above alice's) are last week's.
+		Server.ClockOffset += 7 * 86400;
+		try
+		{
+			FriendManager.instance.SendGetLastWeekRanker(null);
+			FriendManager.instance.SendGetMyRankAssetInfo(null);
+			Assert.True(lobby.Tick(() => FriendManager.instance._RankInfoAsset.lastWeekMyInfo.rank > 0 && FriendManager.instance._lstLastWeekRankerAsset.Count == 2));
+			Assert.Equal(new[] { "bob", "alice" }, FriendManager.instance._lstLastWeekRankerAsset.Select(u => u.nickname).ToArray());
+			Assert.Equal(2, FriendManager.instance._RankInfoAsset.lastWeekMyInfo.rank);
+			Assert.Equal(1000, FriendManager.instance._RankInfoAsset.lastWeekMyInfo.rankpoint);
+		}
+		finally
+		{
+			Server.ClockOffset -= 7 * 86400;
+		}
+	}
+}
