@@ -4,7 +4,7 @@
 // room and its lines go to everyone in the room, itself included; a megaphone goes to everyone. The
 // guild chat socket does the same for the members of one guild. The observer socket (its address from
 // GetObserverServerInfo) replays a match the stand-in played to whoever joins its room, and carries the
-// watchers' chat.
+// watchers' chat; a player in a match is told how many watch it (ObserverRoomJoinCount).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,6 +47,8 @@ public static class Chat
 		Observer.On<P_CO_CHAT>((s, p) => ToWatchers(s, new P_OC_CHAT { chatSize = p.chatData.Length, chatData = p.chatData, accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }));
 		Observer.On<P_CO_EMOTICON>((s, p) => ToWatchers(s, new P_OC_EMOTICON { emoticon = p.emoticon, accountSeq = s.AccountSeq, sex = s.Account?.Sex ?? 0, nickName = Wire.Text(s.Account?.Nickname, 61) }));
 		Observer.On<P_CO_PONG>((s, p) => { });
+		Web.On("ObserverRoomJoinCount", request => new JObject { ["result"] = 0,
+			["roomJoinCount"] = Observer.Sessions.Count(o => Watching.TryGetValue(o, out var watched) && watched == (request.Long("gameRoomId"), request.Long("gameRoomStartTime"))) }.ToString());
 		foreach (PacketServer server in new[] { World, Guild })
 		{
 			server.On<P_CH_PONG>((s, p) => { });

@@ -26,6 +26,11 @@ public static class Match
 		public USER_EQUIP_INFO Equip;
 		public USER_PLAY_INFO Play = new USER_PLAY_INFO();
 		public bool Loaded, Ready, Finished;
+		/// <summary>
+		/// Auto play: the stand-in plays the player's turns (rolls and choices) as the AI's.
+		/// </summary>
+		public bool Auto;
+		public bool Asked => !Ai && !Auto;
 		public long StartMoney;
 		public bool Ai => Session == null;
 	}
@@ -84,6 +89,7 @@ public static class Match
 		Game.On<P_CG_LOAN>((s, p) => InRoom(s, (room, seat) => Loan(room, seat, p._useLoan)));
 		Game.On<P_CG_SELECT_PRISON_BREAK_WAY>((s, p) => InRoom(s, (room, seat) => PrisonBreak(room, seat, p._byMoney)));
 		Game.On<P_CG_EXIT_PLAY>((s, p) => InRoom(s, Exit));
+		Game.On<P_CG_AUTO_PLAY>((s, p) => InRoom(s, AutoPlay(p._on)));
 		Game.On<P_CG_INVITE_GUEST>(OnInvite);
 		Game.On<P_CG_JOIN_HOST>(OnJoin);
 		Game.On<P_CG_USER_INFO>(OnUserInfo);
@@ -363,7 +369,7 @@ public static class Match
 	{
 		Seat seat = room.Current;
 		Broadcast(room, new P_GC_GIVE_TURN { playerID = from, toId = seat.Id, remainedCycle = room.Cycle, diceNum = 2, diceId = seat.Equip.dice.iteminfo_dice_ID });
-		if (seat.Play._prisonRemainedCount > 0 && seat.Play._playMoney > 0 && !seat.Ai)
+		if (seat.Play._prisonRemainedCount > 0 && seat.Play._playMoney > 0 && seat.Asked)
 		{
 			seat.Session.Send(new P_GC_SELECT_PRISON_BREAK_WAY { playerID = seat.Id, breakCharge = room.Logic.prisonBreakCharge });
 			Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = true });
@@ -372,9 +378,22 @@ public static class Match
 			Broadcast(room, new P_GC_PAUSE_TURN { playerID = seat.Id, bIs = false });
 		foreach (Seat s in room.Seats)
 			s.Finished = false;
-		if (seat.Ai)
+		if (!seat.Asked)
 			Roll(room);
 	}
+
+	/// <summary>
+	/// Auto play switched on or off, confirmed to the player's client (which waits for the off); on his
+	/// turn, not rolled yet, the stand-in rolls at once.
+	/// </summary>
+	static Action<Room, Seat> AutoPlay(bool on) => (room, seat) =>
+	{
+		seat.Auto = on;
+		Server.Log("match " + room.Id + ": " + seat.Id + " auto play " + (on ? "on" : "off"));
+		Broadcast(room, new P_GC_AUTO_PLAY { playerID = seat.Id, on = on });
+		if (on && room.Current == seat && room.Pending == 0)
+			Roll(room);
+	};
 
 	static void Roll(Room room)
 	{
@@ -494,7 +513,7 @@ public static class Match
 				}
 				else if (block._owner == seat.Id)
 				{
-					if (block._type == Block.Type.BT_DEAL && block._bettingFee <= seat.Play._joyMoney && !seat.Ai)
+					if (block._type == Block.Type.BT_DEAL && block._bettingFee <= seat.Play._joyMoney && seat.Asked)
 					{
 						room.Pending++;
 						seat.Session.Send(new P_GC_BETTING { playerID = seat.Id, blockId = block._id, enable = true });
@@ -537,7 +556,7 @@ public static class Match
 		Broadcast(room, new P_GC_PAY_TOLL { playerID = seat.Id, toId = owner.Id, fromBeforeMoney = seat.Play._playMoney, toBeforeMoney = owner.Play._playMoney, amount = toll });
 		AddMoney(room, seat, -toll);
 		AddMoney(room, owner, toll);
-		if (seat.Play._playMoney >= 0 && seat.Play._buyoutCount > 0 && !seat.Ai && !room.Ended)
+		if (seat.Play._playMoney >= 0 && seat.Play._buyoutCount > 0 && seat.Asked && !room.Ended)
 		{
 			room.Pending++;
 			seat.Session.Send(new P_GC_BUYOUT { playerID = seat.Id, blockId = block._id });
@@ -564,7 +583,7 @@ public static class Match
 		play._joyMoney += play._playMoney;
 		if (play._loanCount < room.Logic.maxLoanCount && room.Logic.loanAmount < play._joyMoney)
 		{
-			if (seat.Ai)
+			if (!seat.Asked)
 				TakeLoan(room, seat);
 			else
 			{

@@ -300,6 +300,36 @@ public class RecommenderTests : IClassFixture<SocialLobby>
 	}
 
 	[Fact]
+	public void InAutoPlayTheStandInPlaysThePlayersTurnsUntilItIsSwitchedOff()
+	{
+		const string Settings = "GUIManagerContainer/UIRoot/PivotPopup/Popup1/COMMON_POPUP_SETTING/Anchor/";
+		var commands = new Commands(TextWriter.Null);
+		foreach (string path in new[] { "GUIManagerContainer/UIRoot/PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/btn_game_start", "GUIManagerContainer/UIRoot/PivotUIRoot/CHANNEL_UI_ROOT_new/Anchor/chnnel_list/btn_02",
+			Settings + "step0/step0_map/grid/pivot_left/btn", Settings + "step1/step1_free/pivot_left/btn_single", Settings + "step2/step2_ai/step2/btn_start" })
+		{
+			commands.Run("click " + path);
+			lobby.Tick(() => false, 2);
+		}
+		ingame_main main = null;
+		Assert.True(lobby.Tick(() => (main = GameObject.Find("MainMessage")?.GetComponent<ingame_main>())?.GameStatus?.RemainedCycle > 0, 30));
+		int cycle = main.GameStatus.RemainedCycle;
+
+		// No dice thrown here: the turns go on (well within the 20 s turn limit) only as the stand-in rolls.
+		main.OnAutoPlay(true);
+		Assert.True(lobby.Tick(() => main.GameStatus.RemainedCycle <= cycle - 2, 18));
+		main.OnAutoPlay(false);
+		Assert.True(lobby.Tick(() => !main.IsAutoPlay));
+		main.OnExit();
+		Assert.True(lobby.Tick(() =>
+		{
+			popup_result result = UnityEngine.Object.FindObjectOfType<popup_result>();
+			if (result != null)
+				UICamera.Click(result.gameObject);
+			return GameGlobal.Instance().currentSceneMsg is LobbySceneMessage;
+		}, 60));
+	}
+
+	[Fact]
 	public void LastWeeksRanksAreTheStateFilesUntilTheWeekEndsAndThenItsStandings()
 	{
 		Server.State.LastWeekAsset = new System.Collections.Generic.List<long[]> { new[] { lobby.Alice, 9000L }, new[] { SocialLobby.Bob, 10L } };
