@@ -31,6 +31,8 @@ public static class Lobby
 		Game.On<P_CG_USER_MISSION_GUIDE_EXTRA_REWARD>((s, p) => s.Send(new P_GC_USER_MISSION_GUIDE_EXTRA_REWARD()));
 		Game.On<P_CG_UPDATE_GAME_RECORD_INFO>(OnGameRecord);
 		Game.On<P_CG_SKILLMIX_FEVER_INFO>((s, p) => s.Send(new P_GC_SKILLMIX_FEVER_INFO()));
+		Game.On<P_CG_TODAY_MAP_INFO>((s, p) => OnTodayMap(s));
+		Match.Ended += OnDayMapPlayed;
 		Web.OnEmpty("guild_skin_missions2", typeof(PacketReceiveGuildSkinMissions));
 		Web.OnEmpty("MiscDisplayImageInfo", typeof(PacketReceiveMiscDisplayImageList));
 		Web.OnEmpty("MiscSkillMixHottime", typeof(PacketReceiveSkillMixHottime));
@@ -69,6 +71,47 @@ public static class Lobby
 			nextMissionType = last ? -1 : page[page.Length - 1].mission_type,
 			nextMissionSeq = last ? 0 : page[page.Length - 1].mission_seq,
 		});
+	}
+
+	/// <summary>
+	/// Today's map (UTC): the row of data/Server/todaymap for the day's number, in turn.
+	/// </summary>
+	static Dictionary<string, object> TodayMap(out long day)
+	{
+		List<Dictionary<string, object>> rows = Tables.Rows("Server/todaymap");
+		day = Server.Now() / 86400;
+		return rows.Count == 0 ? null : rows[(int)(day % rows.Count)];
+	}
+
+	/// <summary>
+	/// Today's map until the day's end, its mission (plays that earn its bonus, and the bonus) and the
+	/// account's grade plays on it today.
+	/// </summary>
+	static void OnTodayMap(GameSession session)
+	{
+		Dictionary<string, object> row = TodayMap(out long day);
+		if (row == null || session.Account == null)
+			return;
+		session.Send(new P_GC_TODAY_MAP_INFO { dayMapIndex = (int)Tables.Int(row, "mapID"), limitDayMapTime = (day + 1) * 86400, dayMapMissionMaxCount = (int)Tables.Int(row, "missionMaxCount"),
+			dayMapMissionValue = (int)Tables.Int(row, "missionValue"), userTodayMapInfo = new USER_TODAYMAP_INFO { playcount = session.Account.DayMapDay == day ? session.Account.DayMapPlays : 0, beginTime = day * 86400 } });
+	}
+
+	/// <summary>
+	/// A grade match played to its end on today's map counts for the player's day.
+	/// </summary>
+	static void OnDayMapPlayed(GameSession session, bool win)
+	{
+		Account account = session?.Account;
+		Dictionary<string, object> row = TodayMap(out long day);
+		if (account == null || row == null)
+			return;
+		(long played, long start) = Match.LastPlayed(account.Seq);
+		ROOM_INFO room = (Match.Replay(played, start)?.FirstOrDefault() as P_GC_AUTO_MATCH)?.roomInfo;
+		if (room == null || room.mapID != Tables.Int(row, "mapID") || !PlayTypeHelper.Instance().IsPlayTypeGrade((Define.PLAY_TYPE)room.playType))
+			return;
+		account.DayMapPlays = account.DayMapDay == day ? account.DayMapPlays + 1 : 1;
+		account.DayMapDay = day;
+		Server.State.Save();
 	}
 
 	static void OnGameRecord(GameSession session, P_CG_UPDATE_GAME_RECORD_INFO packet)

@@ -58,6 +58,11 @@ public class Account
 	/// </summary>
 	public long Recommender;
 	public bool[] RecommendAchieved = new bool[2];
+	/// <summary>
+	/// The grade matches played on today's map, and the day (UTC, in days) they were counted for.
+	/// </summary>
+	public int DayMapPlays;
+	public long DayMapDay;
 	public List<int> HallOfFame = new List<int>();
 	public USER_GAME_RECORD Record = new USER_GAME_RECORD();
 	public List<USER_POPUPSTORE_INFO> PopupStores = new List<USER_POPUPSTORE_INFO>();

@@ -330,6 +330,23 @@ public class RecommenderTests : IClassFixture<SocialLobby>
 	}
 
 	[Fact]
+	public void TodaysMapIsTheTablesWithTheGradePlaysCountedForToday()
+	{
+		Account alice = Server.State.Accounts[lobby.Alice];
+		alice.DayMapDay = Server.Now() / 86400;
+		alice.DayMapPlays = 2;
+		NetworkProcess.Instance().Send_CG_TODAY_MAP_INFO();
+		Assert.True(lobby.Tick(() => GameGlobal.Instance()._dayMapPlayCount == 2));
+		Assert.Equal(1, GameGlobal.Instance()._dayMapIndex);
+		Assert.Equal(3, GameGlobal.Instance()._dayMapMissionMaxCount);
+
+		// Plays counted for another day are none today.
+		alice.DayMapDay--;
+		NetworkProcess.Instance().Send_CG_TODAY_MAP_INFO();
+		Assert.True(lobby.Tick(() => GameGlobal.Instance()._dayMapPlayCount == 0));
+	}
+
+	[Fact]
 	public void LastWeeksRanksAreTheStateFilesUntilTheWeekEndsAndThenItsStandings()
 	{
 		Server.State.LastWeekAsset = new System.Collections.Generic.List<long[]> { new[] { lobby.Alice, 9000L }, new[] { SocialLobby.Bob, 10L } };
