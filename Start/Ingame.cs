@@ -49,6 +49,10 @@ public static class Ingame
 		Holds("Prefab/INGAME_ALERT_ITEM_STATUS_DEAL_TOLL_INCREASE", "text_02");
 		Holds("Prefab/INGAME_ALERT_ITEM_STATUS_RESORT_TOLL_INCREASE", "text_02");
 		Holds("Prefab/INGAME_OBJECT_BUILDING", "building1", "building2", "building3", "building4");
+		// Fields that a script fills itself on first use, which the prefab holds empty: a skill card's
+		// description tooltip, and the character-skill button's card.
+		Engine.RegisterPrefab("Prefab/COMMON_SKILLCARD", card => card.AddComponent<UIMessageSkillCard>()._descTooltip = None<POPUP_skillcard_popup_desc_tooltip>(card));
+		Engine.RegisterPrefab("Prefab/INGAME_BTN_CHARACTER_SKILL", button => button.AddComponent<UIMessageCharSkill>().UIMsgSkillCard = None<UIMessageSkillCard>(button));
 		Engine.RegisterPrefab("Prefab/Map/roll_button_01", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_BTN_ROLL_SECOND", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_UI_ROOT", root =>
@@ -129,6 +133,15 @@ public static class Ingame
 	static void Holds(string prefab, params string[] paths)
 	{
 		Engine.RegisterPrefab(prefab, root => Grow(root, paths));
+	}
+
+	// A saved reference to nothing (not null, or the placeholder would fill it with one never set up).
+	static T None<T>(GameObject prefab) where T : Component
+	{
+		GameObject gone = prefab.transform.Find("none").gameObject;
+		T none = gone.AddComponent<T>();
+		Object.DestroyImmediate(gone);
+		return none;
 	}
 
 	static string[] Digits(string parent)

@@ -114,4 +114,22 @@ public class MatchTests : IDisposable
 		Click(Settings + "step2/step2_ai/step2/btn_start", 2);
 		Assert.True(Until(() => GameObject.Find("INGAME_UI_ROOT(Clone)") != null, 30));
 	}
+
+	[Fact]
+	public void ACharacterWithASkillCardLoadsIntoTheMatch()
+	{
+		// Character 22 carries a character-skill card, which its in-match button sets up as the match loads.
+		account.Characters.Add(new USER_ITEM_CHARACTER { seq = 2, iteminfo_char_ID = 22, grade = 1, exp = 150 });
+		account.EquippedCharacter = 2;
+		account.EquippedSkills[8] = 18;
+		GameGlobal.Instance().EquipInfo.character = account.Characters[1];
+		GameGlobal.Instance().EquipInfo.skillList.skillList[8] = new USER_ITEM_SKILL { seq = 18, iteminfo_skill_ID = 1, grade = 1 };
+		Click(Ui + "PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/btn_game_start", 3);
+		Click(Ui + "PivotUIRoot/CHANNEL_UI_ROOT_new/Anchor/chnnel_list/btn_02", 2);
+		Click(Settings + "step0/step0_map/grid/pivot_left/btn", 2);
+		Click(Settings + "step1/step1_free/pivot_left/btn_single", 2);
+		Click(Settings + "step2/step2_ai/step2/btn_start", 2);
+		Assert.True(Until(() => GameObject.Find("MainMessage")?.GetComponent<ingame_main>()?.IsLoadEnd == true, 30));
+		Assert.Equal("skill_name_3", Label("INGAME_UI_ROOT(Clone)/AnchorBottom/CharacterSkill_btn_point/INGAME_BTN_CHARACTER_SKILL/ani_main/skillcard_pivot/card/COMMON_SKILLCARD/img_SkillCard/txt_name"));
+	}
 }
