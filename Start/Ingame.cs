@@ -25,7 +25,7 @@ public static class Ingame
 		Popup<popup_jail_break>("INGAME_POPUP_JAILBREAK", "money_costs", "text_02", "PRISON_DISCOUNT", "time_count", "btn_ok", "btn_cancel");
 		Popup<popup_loan>("INGAME_POPUP_LOAN", "money_costs", "time_count", "btn_ok", "btn_cancel");
 		Holds("Prefab/INGAME_POPUP_TIME_COUNT", "time_num");
-		Popup<popup_exit>("INGAME_POPUP_EXIT", "btn_lp");
+		Popup<popup_exit>("INGAME_POPUP_EXIT", "btn_lp", "btn_ok", "btn_cancel");
 		Popup<popup_quick_start>("INGAME_POPUP_QUICK_START");
 		Popup<popup_rank_shield>("INGAME_POPUP_GENIUS_SHIELD");
 		// The first-player popup: each player's HUD and card, found by name (a name that another contains comes first).
