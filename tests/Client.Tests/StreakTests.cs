@@ -4,13 +4,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 38 on a phone build: a practice match left for the third loss in a row, and back in the lobby its
+// Job 38 on a phone build: a story match left by clicks for the third loss in a row, and back in the lobby its
 // startup shows the losing-streak reward the server stand-in mailed.
 [Collection("Engine")]
 public class StreakTests : IDisposable
 {
 	const string Ui = "GUIManagerContainer/UIRoot/";
-	const string Settings = Ui + "PivotPopup/Popup1/COMMON_POPUP_SETTING/Anchor/";
 
 	readonly Commands commands = new Commands(TextWriter.Null);
 	readonly Account account = new Account { Seq = 7401, Nickname = "Loser", LoseStreak = 2 };
@@ -59,15 +58,20 @@ public class StreakTests : IDisposable
 	[Fact]
 	public void AThirdLossInARowBringsTheLosingStreakRewardToTheLobby()
 	{
-		Click(Ui + "PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/btn_game_start", 3);
-		Click(Ui + "PivotUIRoot/CHANNEL_UI_ROOT_new/Anchor/chnnel_list/btn_02", 2);
-		Click(Settings + "step0/step0_map/grid/pivot_left/btn", 2);
-		Click(Settings + "step1/step1_free/pivot_left/btn_single", 2);
-		Click(Settings + "step2/step2_ai/step2/btn_start", 2);
-		Assert.True(MatchTests.Until(() => GameObject.Find("INGAME_UI_ROOT(Clone)") != null, 30));
+		// A story match, left by its exit button and the exit popup's ok: a loss.
+		Click(Ui + "PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/btn_game_start", 2);
+		Click(Ui + "PivotUIRoot/CHANNEL_UI_ROOT_new/Anchor/chnnel_list/btn_01");
+		Click(Ui + "PivotPopup/Popup1/COMMON_POPUP_SINGLE_MODE_SELECT/Anchor/select/grid/event_story/btn", 2);
+		Click(Ui + "PivotUIRoot/STORY_SUB_UI_ROOT/Anchor/story_contents/PI_CUR/_prefab/list_number/btn_2");
+		Click(Ui + "PivotUIRoot/STORY_SUB_UI_ROOT/Anchor/story_contents/PI_CUR/_prefab/story/btn_start", 3);
+		Assert.True(MatchTests.Until(() =>
+		{
+			commands.Run("click " + Ui + "PivotPopup/Popup2/COMMON_POPUP_STORY_SCRIPT/CAM_art_2/Anchor_bottom/bg_panel/btn_next");
+			return GameObject.Find("MainMessage")?.GetComponent<ingame_main>()?.IsLoadEnd == true;
+		}, 60));
 		MatchTests.Run(3);
-		// The player leaves the match: a loss.
-		GameObject.Find("MainMessage").GetComponent<ingame_main>().OnExit();
+		Click("INGAME_UI_ROOT(Clone)/AnchorTop/btn_story_mode_exit", 2);
+		Click("INGAME_UI_ROOT(Clone)/Anchor/Panel/popup_panel/INGAME_POPUP_EXIT(Clone)/btn_ok");
 		Assert.True(MatchTests.Until(() => GameGlobal.Instance().continuosLoseCountForReward == 3, 20));
 		Assert.Equal(1, account.Record.totalLose);
 		Assert.Equal(0, account.LoseStreak);
