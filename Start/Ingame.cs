@@ -25,7 +25,7 @@ public static class Ingame
 		Popup<popup_jail_break>("INGAME_POPUP_JAILBREAK", "money_costs", "text_02", "PRISON_DISCOUNT", "time_count", "btn_ok", "btn_cancel");
 		Popup<popup_loan>("INGAME_POPUP_LOAN", "money_costs", "time_count", "btn_ok", "btn_cancel");
 		Holds("Prefab/INGAME_POPUP_TIME_COUNT", "time_num");
-		Popup<popup_exit>("INGAME_POPUP_EXIT", "btn_lp");
+		Popup<popup_exit>("INGAME_POPUP_EXIT", "btn_lp", "btn_ok", "btn_cancel");
 		Popup<popup_quick_start>("INGAME_POPUP_QUICK_START");
 		Popup<popup_rank_shield>("INGAME_POPUP_GENIUS_SHIELD");
 		// The first-player popup: each player's HUD and card, found by name (a name that another contains comes first).
@@ -51,6 +51,10 @@ public static class Ingame
 		Holds("Prefab/INGAME_OBJECT_BUILDING", "building1", "building2", "building3", "building4");
 		// The takeover effect: the sprites it tints in the old and the new owner's colours.
 		Holds("Prefab/INGAME_EFFECT_CHANGE_OWNERSHIP", "possession_02_01", "possession_05_01", "possession_06_01", "possession_07_01");
+		// Fields that a script fills itself on first use, which the prefab holds empty: a skill card's
+		// description tooltip, and the character-skill button's card.
+		Engine.RegisterPrefab("Prefab/COMMON_SKILLCARD", card => card.AddComponent<UIMessageSkillCard>()._descTooltip = None<POPUP_skillcard_popup_desc_tooltip>(card));
+		Engine.RegisterPrefab("Prefab/INGAME_BTN_CHARACTER_SKILL", button => button.AddComponent<UIMessageCharSkill>().UIMsgSkillCard = None<UIMessageSkillCard>(button));
 		Engine.RegisterPrefab("Prefab/Map/roll_button_01", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_BTN_ROLL_SECOND", RollButton);
 		Engine.RegisterPrefab("Prefab/INGAME_UI_ROOT", root =>
@@ -140,6 +144,15 @@ public static class Ingame
 	{
 		for (int i = 0; i < 3; i++)
 			Grow(multiplier, Digits("number_position_" + i));
+	}
+
+	// A saved reference to nothing (not null, or the placeholder would fill it with one never set up).
+	static T None<T>(GameObject prefab) where T : Component
+	{
+		GameObject gone = prefab.transform.Find("none").gameObject;
+		T none = gone.AddComponent<T>();
+		Object.DestroyImmediate(gone);
+		return none;
 	}
 
 	static string[] Digits(string parent)
