@@ -143,6 +143,47 @@ public class InventoryJobTests
 	}
 
 	[Fact]
+	public void ASixStarGoodsAtItsLastLevelTranscendsWithTwoMaterials()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+		using (Server.Start(Path.Combine(dir, "state.json")))
+		{
+			// Item_Goods 5: grade 4 (six stars) with a smelt index; 6: a transcend material; 1: three stars.
+			Account account = Boot(dir, a =>
+			{
+				a.Goods.Add(new USER_ITEM_GOODS { seq = 4, iteminfo_ID = 5, grade = 1, exp = 5200 });
+				a.Goods.Add(new USER_ITEM_GOODS { seq = 5, iteminfo_ID = 6, grade = 1, exp = 5200 });
+				a.Goods.Add(new USER_ITEM_GOODS { seq = 6, iteminfo_ID = 6, grade = 1, exp = 5200 });
+				a.Goods.Add(new USER_ITEM_GOODS { seq = 7, iteminfo_ID = 1, grade = 1, exp = 5200 });
+			});
+			Open("btn_goods");
+			const string goods = "PivotUIRoot/GOODS_UI_ROOT/Anchor/", grid = goods + "pivot_right/GOODS_UI_RIGHT(Clone)/inventory/ScrollView/Grid/_grid";
+			// The rows the reuse grid holds (one it let go keeps its last goods, parked aside).
+			Func<List<GameObject>> live = () => Rows(grid).Where(row => row.GetComponent<UIGridReuseItem>()?.IsActive() == true).ToList();
+			Click(goods + "Left/tab/btn_tab_transcend");
+			Assert.Equal(new[] { "goods_name_5" }, live().Select(row => Text(row, "name")));
+			UICamera.Click(live()[0]);
+			Run(() => false, 2);
+			Assert.Equal(new[] { "goods_name_6", "goods_name_6" }, live().Select(row => Text(row, "name")));
+			for (int i = 0; i < 2; i++)
+			{
+				UICamera.Click(live()[0]);
+				Run(() => false, 1);
+			}
+			Click(goods + "Left/pivot_goods_transcend/GOODS_UI_TRANSCEND(Clone)/transcend_processing/btn_transcend", 1);
+			Click("PivotPopup/Popup1/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok", 8);
+			NetworkManager.Instance.Disconnect_All();
+
+			// transcend_info's grade 1 costs 500 gold and asks 100; transcend_cons_rate gives 50 a material.
+			Assert.Equal(4500, account.Wallet.gold_value);
+			Assert.Equal(1, account.Goods.Single(g => g.seq == 4).transcend_grade);
+			Assert.Equal(new long[] { 4, 7 }, account.Goods.Select(g => g.seq).ToArray());
+		}
+	}
+
+	[Fact]
 	public void ACharacterSoldFromTheListPaysItsPriceAndLeavesTheCount()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
