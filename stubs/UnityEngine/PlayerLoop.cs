@@ -52,9 +52,11 @@ namespace UnityEngine
 			foreach (Component c in go.m_Components.ToArray()) FillFields(c);
 		}
 
+		// No prefab carries a component of a nested class (the editor puts on one only a script file's own
+		// class), so a placeholder grows none: the code adds its own, with its references null.
 		internal static bool Growable(Type type)
 		{
-			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters;
+			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters && !type.IsNested;
 		}
 
 		internal static Transform GrowChild(Transform parent, string name)
