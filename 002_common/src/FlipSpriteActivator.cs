@@ -17,7 +17,7 @@ public class FlipSpriteActivator : MonoBehaviour
 
     // Update is called once per frame
     void Update () {
-        // The scene is only walked when the flag changes, not on every frame.
+        // Its sprites are only walked when the flag changes, not on every frame.
         if (Flip_Active != _current_active)
         {
             _current_active = Flip_Active;
