@@ -375,13 +375,16 @@ public class RecommenderTests : IClassFixture<SocialLobby>
 		Assert.True(lobby.Tick(() => done != null));
 		Assert.Equal(new[] { "alice", "bob" }, FriendManager.instance._lstLastWeekRankerAsset.Select(u => u.nickname).ToArray());
 
-		// A week on, the standings that the week ended with (bob's joy above alice's) are last week's.
+		// A week on, the standings that the week ended with (bob's joy above alice's) are last week's
+		// (a match that another test played moved alice's joy).
+		Server.State.Accounts[lobby.Alice].Wallet.joy_value = 1000;
 		Server.ClockOffset += 7 * 86400;
 		try
 		{
-			FriendManager.instance.SendGetLastWeekRanker(null);
-			FriendManager.instance.SendGetMyRankAssetInfo(null);
-			Assert.True(lobby.Tick(() => FriendManager.instance._RankInfoAsset.lastWeekMyInfo.rank > 0 && FriendManager.instance._lstLastWeekRankerAsset.Count == 2));
+			bool? ranker = null, mine = null;
+			FriendManager.instance.SendGetLastWeekRanker(ok => ranker = ok);
+			FriendManager.instance.SendGetMyRankAssetInfo(ok => mine = ok);
+			Assert.True(lobby.Tick(() => ranker != null && mine != null));
 			Assert.Equal(new[] { "bob", "alice" }, FriendManager.instance._lstLastWeekRankerAsset.Select(u => u.nickname).ToArray());
 			Assert.Equal(2, FriendManager.instance._RankInfoAsset.lastWeekMyInfo.rank);
 			Assert.Equal(1000, FriendManager.instance._RankInfoAsset.lastWeekMyInfo.rankpoint);
