@@ -99,15 +99,11 @@ public static class Lobby
 	/// <summary>
 	/// A grade match played to its end on today's map counts for the player's day.
 	/// </summary>
-	static void OnDayMapPlayed(GameSession session, bool win)
+	static void OnDayMapPlayed(GameSession session, bool win, ROOM_INFO room)
 	{
 		Account account = session?.Account;
 		Dictionary<string, object> row = TodayMap(out long day);
-		if (account == null || row == null)
-			return;
-		(long played, long start) = Match.LastPlayed(account.Seq);
-		ROOM_INFO room = (Match.Replay(played, start)?.FirstOrDefault() as P_GC_AUTO_MATCH)?.roomInfo;
-		if (room == null || room.mapID != Tables.Int(row, "mapID") || !PlayTypeHelper.Instance().IsPlayTypeGrade((Define.PLAY_TYPE)room.playType))
+		if (account == null || row == null || room.mapID != Tables.Int(row, "mapID") || !PlayTypeHelper.Instance().IsPlayTypeGrade((Define.PLAY_TYPE)room.playType))
 			return;
 		account.DayMapPlays = account.DayMapDay == day ? account.DayMapPlays + 1 : 1;
 		account.DayMapDay = day;

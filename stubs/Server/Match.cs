@@ -16,8 +16,8 @@ using SimpleJSON;
 
 public static class Match
 {
-	// Each player's end of a match (won or not), after his record is kept.
-	public static event Action<GameSession, bool> Ended;
+	// Each player's end of a match (won or not) and the match's room, after his record is kept.
+	public static event Action<GameSession, bool, ROOM_INFO> Ended;
 	class Seat
 	{
 		public long Id;
@@ -836,7 +836,7 @@ public static class Match
 			record.lastRoomStartTime = room.Info.roomStartTime;
 			Server.Log("match " + room.Id + ": " + account.Seq + (win ? " wins" : " loses") + ", joy " + change + ", exp " + result._exp);
 			room.StoryEnd?.Invoke(seat.Session, win);
-			Ended?.Invoke(seat.Session, win);
+			Ended?.Invoke(seat.Session, win, room.Info);
 			if (seat == leaver)
 				seat.Session.Send(new P_GC_EXIT_PLAY { playerID = seat.Id, userId = seat.Id, playResult = result });
 		}

@@ -68,7 +68,7 @@ public static class Rewards
 	/// tells the player; one drop is counted, and the dropreward_repeat step it reaches in its cycle (the
 	/// last row's limit) and the dropreward_accrue total it reaches mail their rewards.
 	/// </summary>
-	static void OnMatchEnded(GameSession session, bool win)
+	static void OnMatchEnded(GameSession session, bool win, ROOM_INFO room)
 	{
 		Account account = session.Account;
 		Dictionary<string, object> lose = Tables.Rows("continuouslose").LastOrDefault();
