@@ -18,13 +18,15 @@ public class GuildTests
 {
 	const string Ui = "GUIManagerContainer/UIRoot/";
 
+	// A frame sleeps its own length, so the game's clock (its web time-out, the wait for the server's
+	// ping) keeps to the server stand-in's.
 	static void Run(Func<bool> until)
 	{
 		var clock = Stopwatch.StartNew();
 		while (!until() && clock.Elapsed.TotalSeconds < 30)
 		{
 			Engine.Tick(1f / 30f);
-			Thread.Sleep(5);
+			Thread.Sleep(33);
 		}
 		for (int i = 0; i < 10; i++) Engine.Tick(1f / 30f);
 	}
@@ -34,7 +36,7 @@ public class GuildTests
 		for (int i = 0; i < 30; i++)
 		{
 			Engine.Tick(1f / 30f);
-			Thread.Sleep(5);
+			Thread.Sleep(33);
 		}
 	}
 
@@ -187,6 +189,8 @@ public class GuildTests
 			NewAccount(7103, "Member");
 			GuildRecord guild = Guild(7102, (7103, Define.GUILD_USER_GRADE.GUILD_USER_USER));
 			Boot(7102);
+			// The lobby asks for the guild's info on entry; a click before it is in only shows a toast.
+			Run(() => GuildManager.instance._ownerGuildInfo != null);
 			Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_guild");
 			Run(() => GameGlobal.Instance().currentSceneMsg is GuildAgitSceneMessage);
 			Run(() => GameObject.Find(Ui + "PivotUIRoot/GUILD_AGIT_UI_ROOT").GetComponentsInChildren<UILabel>().Any(l => l.text == "Founder"));
