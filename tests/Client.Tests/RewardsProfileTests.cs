@@ -67,15 +67,26 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 		}
 	}
 
+	// A frame runs the real time since the last (as the start's loop does): the game counts the server's time on by it.
+	static readonly Stopwatch frame = Stopwatch.StartNew();
+
 	static bool TickUntil(Func<bool> done, double seconds = 30)
 	{
 		var clock = Stopwatch.StartNew();
 		while (!done() && clock.Elapsed.TotalSeconds < seconds)
 		{
-			Engine.Tick(1f / 30f);
+			Engine.Tick((float)frame.Elapsed.TotalSeconds);
+			frame.Restart();
 			Thread.Sleep(5);
 		}
 		return done();
+	}
+
+	// Until the game's clock has reached the server's time now (it counts on from the server's time at login).
+	static bool CatchUp()
+	{
+		long now = Server.Now();
+		return TickUntil(() => TimeManager.GetCurrntUTCTime() >= now);
 	}
 
 	static void Settle() => TickUntil(() => false, 1);
@@ -125,7 +136,7 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 	{
 		Assert.Equal(1, GameGlobal.Instance().GetFreeChargeCount());
 		NetworkProcess.Instance().Send_CG_FREE_CHARGE();
-		Assert.True(TickUntil(() => GameGlobal.Instance().WalletInfo.joy_value == 301000));
+		Assert.True(TickUntil(() => GameGlobal.Instance().WalletInfo.joy_value == 301000) && CatchUp());
 		Assert.Equal(0, GameGlobal.Instance().GetFreeChargeCount());
 		Assert.InRange(GameGlobal.Instance().GetFreeChargeRemainTime(), 3500, 3600);
 
@@ -139,7 +150,7 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 	{
 		long cash = GameGlobal.Instance().WalletInfo.cash_value;
 		NetworkProcess.Instance().Send_CG_USE_DAILY_REWARD();
-		Assert.True(TickUntil(() => GameGlobal.Instance().privileageInfo.vip_exp == 100));
+		Assert.True(TickUntil(() => GameGlobal.Instance().privileageInfo.vip_exp == 100) && CatchUp());
 		Assert.Equal(cash + 5, GameGlobal.Instance().WalletInfo.cash_value);
 		Assert.InRange(GameGlobal.Instance().userChargeInfo.limitchargetime_daily - TimeManager.GetCurrntUTCTime(), 14300, 14400);
 
