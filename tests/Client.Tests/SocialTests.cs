@@ -335,8 +335,11 @@ public class RecommenderTests : IClassFixture<SocialLobby>
 		int cycle = main.GameStatus.RemainedCycle;
 
 		// No dice thrown here: the turns go on (well within the 20 s turn limit) only as the stand-in rolls.
+		// The limit runs on the game's clock, which a busy machine slows against the wall's: 18 s of the game's.
 		main.OnAutoPlay(true);
-		Assert.True(lobby.Tick(() => main.GameStatus.RemainedCycle <= cycle - 2, 18));
+		float on = Time.realtimeSinceStartup;
+		lobby.Tick(() => main.GameStatus.RemainedCycle <= cycle - 2 || Time.realtimeSinceStartup - on > 18, 120);
+		Assert.True(main.GameStatus.RemainedCycle <= cycle - 2);
 		main.OnAutoPlay(false);
 		Assert.True(lobby.Tick(() => !main.IsAutoPlay));
 		main.OnExit();
