@@ -335,10 +335,12 @@ public class RecommenderTests : IClassFixture<SocialLobby>
 		int cycle = main.GameStatus.RemainedCycle;
 
 		// No dice thrown here: the turns go on (well within the 20 s turn limit) only as the stand-in rolls.
-		// The limit runs on the game's clock, which a busy machine slows against the wall's: 18 s of the game's.
+		// Their pace is the game's clock (its moves, its turn limit) and the stand-in's (the wall's); a frame of 1/30 s
+		// runs the game's faster or slower than the wall's as the machine is idle or busy: 18 s of both.
 		main.OnAutoPlay(true);
 		float on = Time.realtimeSinceStartup;
-		lobby.Tick(() => main.GameStatus.RemainedCycle <= cycle - 2 || Time.realtimeSinceStartup - on > 18, 120);
+		var wall = Stopwatch.StartNew();
+		lobby.Tick(() => main.GameStatus.RemainedCycle <= cycle - 2 || Time.realtimeSinceStartup - on > 18 && wall.Elapsed.TotalSeconds > 18, 120);
 		Assert.True(main.GameStatus.RemainedCycle <= cycle - 2);
 		main.OnAutoPlay(false);
 		Assert.True(lobby.Tick(() => !main.IsAutoPlay));
