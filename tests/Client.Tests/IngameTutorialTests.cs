@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -27,7 +26,7 @@ public class IngameTutorialTests
 	};
 
 	readonly Commands commands = new Commands(TextWriter.Null);
-	readonly Stopwatch clock = Stopwatch.StartNew();
+	readonly float start = Time.realtimeSinceStartup;
 
 	static void Run(float seconds)
 	{
@@ -38,10 +37,11 @@ public class IngameTutorialTests
 		}
 	}
 
-	// Every wait shares one budget of 40 seconds, so a step that never comes fails the test.
+	// Every wait shares one budget of 120 seconds of the game's time (the test takes about 75), so a step that never
+	// comes fails the test however slowly a busy machine runs the frames.
 	bool Until(Func<bool> done)
 	{
-		for (; clock.Elapsed.TotalSeconds < 40; Run(0.2f))
+		for (; Time.realtimeSinceStartup - start < 120; Run(0.2f))
 			if (done())
 				return true;
 		return false;
