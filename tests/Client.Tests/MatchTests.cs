@@ -49,12 +49,14 @@ public class MatchTests : IDisposable
 		Server.Stop();
 	}
 
+	// Runs the player loop for that many seconds of the game's time, at most about twice as fast as the clock's:
+	// the client's ping watchdog (50 s of its time) then outlasts the server's pings (every 15 s).
 	internal static void Run(float seconds)
 	{
 		for (float t = 0; t < seconds; t += 1f / 30f)
 		{
 			Engine.Tick(1f / 30f);
-			Thread.Sleep(2);
+			Thread.Sleep(15);
 		}
 	}
 
