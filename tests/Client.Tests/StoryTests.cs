@@ -155,14 +155,16 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 		ingame_main main = GameObject.Find("MainMessage").GetComponent<ingame_main>();
 		string Deals() => "story_quest_3,1 (" + main.GetBlockCount(b => b.BlockType() == ingame_main.Block.Type.BT_DEAL && b.Owner == main.CurrentMyPlayerID) + "/1)";
 		int played = account.Record.playCount;
-		bool counted = false;
+		bool held = false, counted = false;
 		Assert.True(Until(() =>
 		{
 			commands.Run("click INGAME_UI_ROOT(Clone)/AnchorBottom/roll_button_01/double/btn_roll");
-			counted |= Deals() != "story_quest_3,1 (0/1)" && Label("INGAME_UI_ROOT(Clone)/AnchorTop/btn_story_mode_quest/quest/main/txt_03/txt") == Deals();
+			held |= Deals() != "story_quest_3,1 (0/1)";
+			counted |= held && Label("INGAME_UI_ROOT(Clone)/AnchorTop/btn_story_mode_quest/quest/main/txt_03/txt") == Deals();
 			return account.Record.playCount > played;
 		}, 600));
-		Assert.True(counted);
+		// By the dice the player may hold no deal block before the match ends: then only its result counts it (0/1).
+		Assert.Equal(held, counted);
 		string result = "INGAME_UI_ROOT(Clone)/Anchor/Panel/popup_panel/INGAME_RESULT_STORY_" + (account.Record.lastWin == 1 ? "WIN" : "LOSE") + "/sub_03/txt";
 		Assert.True(Until(() => Label(result) != null, 30));
 		Assert.Equal(Deals(), Label(result));
