@@ -305,6 +305,8 @@ public class ShopTests
 				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
 				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_tiemcapsule");
 				Click("PivotUIRoot/TIMEBOX_UI_ROOT/Anchor/left/gp_gauge/btn_get");
+				// Under an hour left (59 min): the popup shows the time left after one or two minutes off.
+				Assert.EndsWith("59 min,57 min ~ 58 min", Label("PivotPopup/Popup?/POPUP_TIMEBOX_GP/timebox/before_time/label"));
 				Click("PivotPopup/Popup?/POPUP_TIMEBOX_GP/btn_ok");
 				// The later box is one or two minutes (TimeBox_GiftPointProb) sooner, paid 10 gift points (TimeBox_GiftPointInfo).
 				Assert.Contains(now + 3600 - account.TimeBoxes.timeBoxOpenSlot[1].openTime, new long[] { 60, 120 });
