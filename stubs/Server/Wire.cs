@@ -76,6 +76,20 @@ public static class Wire
 		[typeof(P_GC_TOURNAMENT_WINNER)] = new[] { "accountSeq", "nickName", "mcc", "guildSeq", "guildName", "equiped_char_ID" },
 		[typeof(P_GC_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP)] = new[] { "rankLadderGroup", "rankLadderGroupIndex", "group", "players", "playernumInGroup", "beginStage" },
 		[typeof(P_GC_LEAGUE_TOURNAMENT_RANK_LADDER_INFO)] = new[] { "rankLadderGroup" },
+		[typeof(P_GC_TOURNAMENT_NOTICE_WINNER)] = new[] { "accountSeq", "nickName", "guildSeq", "guildName" },
+		[typeof(P_GC_LEAGUE_TOURNAMENT_NOTICE_WINNER)] = new[] { "accountSeq", "nickName", "guildSeq", "guildName" },
+		// A room's join writes its start items before the guild coin and level, and the ticket last.
+		[typeof(P_CG_JOIN_HOST)] = new[] { "pt", "mapID", "hostGS", "hostID", "slot", "itemInfoID", "userItemSeq_instance", "guildCoinSeq", "guildLevel",
+			"guildItemBuyID", "guildItemUseSeq", "userItemSeq_ticket" },
+		[typeof(P_CG_EQUIP_CHARACTER_TITLE)] = new[] { "titleID:4" },
+		[typeof(P_GC_MINI_BATTLE_RESULT)] = new[] { "resultList", "selectResult" },
+		[typeof(P_GC_MOVE_MONEY_SIMULTANEOUSLY)] = new[] { "fromIdList", "toIdList", "amountList", "causeType" },
+		[typeof(P_GC_SELECT_BLOCK)] = new[] { "_ownerType", "_selectType", "_blockType", "_excludeBlockList", "_causeId" },
+		[typeof(P_GC_SHARED_STATUS)] = new[] { "status", "loopType" },
+		[typeof(P_GC_USE_ADVERTISING)] = new[] { "advertisingType", "minRateGoodsId", "lowestGoodsId", "userAdvertisingInfo", "userItemInfo_character",
+			"userItemInfo_skill", "userItemInfo_goods" },
+		[typeof(P_GC_USE_VIP_PRIVILEGE)] = new[] { "vipPrivilegeType", "minRateGoodsId", "lowestGoodsId", "privilegeInfo", "userItemInfo_Character",
+			"userItemInfo_Skill", "userItemInfo_goods" },
 	};
 
 	/// <summary>

@@ -140,7 +140,7 @@ public class RoomTests : IDisposable
 		Click(row + "frame_on/btn_invite");
 		var invite = friend.Receive<P_GC_SUGGEST_GUEST>(Packet_GC.PACKET_GC.GC_SUGGEST_GUEST);
 		Assert.Equal((7L, 1, (int)Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4), (invite.hostID, invite.slot, invite.pt));
-		friend.Send(new P_CG_JOIN_HOST { hostID = invite.hostID, slot = invite.slot, pt = invite.pt, mapID = invite.mapID });
+		friend.Send(new P_CG_JOIN_HOST { hostID = invite.hostID, slot = invite.slot, pt = invite.pt, mapID = invite.mapID, itemInfoID = new[] { 1, -1, -1, -1 } });
 		Assert.True(Tick(() => Shows(Room + "LEVEL/User2/_prefab/invited/lv_name/name", "friend"), 10));
 
 		// With both in, the host's start (play type 272) seats the pair (red) against two opponents (blue);
@@ -149,6 +149,7 @@ public class RoomTests : IDisposable
 		var game = friend.Receive<P_GC_GAME_START>(Packet_GC.PACKET_GC.GC_GAME_START);
 		Assert.Equal(new[] { 1, 1, 2, 2 }, game.playInfo.Select(p => p._teamType));
 		Assert.Equal(500, Server.State.Accounts[7].Wallet.gold_value);
+		Assert.Equal(500, Server.State.Accounts[Friend].Wallet.gold_value);
 		friend.Send(new P_CG_LOADING_SUCCESS());
 		Assert.True(Tick(() => Shows("INGAME_UI_ROOT(Clone)/AnchorBottom/HUD_01/INGAME_START_ITEM_START_MONEY_BONUS/text_02", "item_alert002"), 40));
 	}
