@@ -125,7 +125,7 @@ public static class Rewards
 			return;
 		int grade = VipRow(account) is byte[] vip ? BitConverter.ToInt32(vip, 0) : 0;
 		List<byte[]> rows = Tables.Records("dailyreward", DailyWidth);
-		byte[] row = rows.Count > 0 ? rows[Math.Min(Math.Max(0, grade - 1), rows.Count - 1)] : null;
+		byte[] row = rows.Count > 0 ? rows[Math.Max(0, grade - 1)] : null;
 		USER_CHARGE_INFO charge = account.Charge;
 		if (row == null || charge.limitchargetime_daily > Server.Now())
 		{
@@ -137,6 +137,7 @@ public static class Rewards
 		account.VipExp += BitConverter.ToInt64(row, 168);
 		charge.limitchargetime_daily = Server.Now() + BitConverter.ToInt64(row, 0);
 		Server.State.Save();
+		Server.Log("daily: " + account.Seq + " takes the grade " + grade + " row, VIP exp now " + account.VipExp);
 		session.Send(new P_GC_UPDATE_WALLET_INFO { walletInfo = account.Wallet });
 		session.Send(new P_GC_USE_DAILY_REWARD { chargeInfo = charge, privilegeInfo = Privilege(account) });
 	}

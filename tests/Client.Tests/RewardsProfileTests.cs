@@ -149,14 +149,19 @@ public class RewardsProfileTests : IClassFixture<RewardsProfileTests.Lobby>
 	public void TheDailyRewardPaysItsRowAndVipExpThenCountsDown()
 	{
 		long cash = GameGlobal.Instance().WalletInfo.cash_value;
+		// Grade 3 (5,000 VIP exp) takes its own dailyreward row; the grade (and its grade-up popup) is put back for the other tests.
+		account.VipExp = 5000;
 		NetworkProcess.Instance().Send_CG_USE_DAILY_REWARD();
-		Assert.True(TickUntil(() => GameGlobal.Instance().privileageInfo.vip_exp == 100) && CatchUp());
-		Assert.Equal(cash + 5, GameGlobal.Instance().WalletInfo.cash_value);
+		Assert.True(TickUntil(() => GameGlobal.Instance().privileageInfo.vip_exp == 5300) && CatchUp());
+		Assert.Equal(cash + 15, GameGlobal.Instance().WalletInfo.cash_value);
 		Assert.InRange(GameGlobal.Instance().userChargeInfo.limitchargetime_daily - TimeManager.GetCurrntUTCTime(), 14300, 14400);
 
 		NetworkProcess.Instance().Send_CG_USE_DAILY_REWARD();
 		Settle();
-		Assert.Equal(cash + 5, GameGlobal.Instance().WalletInfo.cash_value);
+		Assert.Equal(cash + 15, GameGlobal.Instance().WalletInfo.cash_value);
+		account.VipExp = 0;
+		GameGlobal.Instance().curUserVipInfo = DataManager.instance.ExpToVipInfo(0);
+		GUIManager.Instance.ClearAllPopup();
 	}
 
 	[Fact]
