@@ -26,7 +26,9 @@ public static class Middleware
 		Web.On("middle_interleague_user_ranking", r => JsonConvert.SerializeObject(UserRanking((int)r.Json["league_id"], (long)r.Json["account_seq"], (int)r.Json["nation_code"])));
 		Game.On<P_CG_INTERLEAGUE_NATION_SELECT>(OnNationSelect);
 		Web.On("siege_info", r => JsonConvert.SerializeObject(new sg2c.rep_siege_info { offices = Offices().ToDictionary(o => o.office_id),
-			time_table = TimeTable(), my_siege_auction_bid_info = new List<siege_auction_bid>() }));
+			time_table = TimeTable(), my_siege_auction_bid_info = Bids.Where(b => b.user_seq == (long)r.Json["user_seq"]).GroupBy(b => (b.office_id, b.season_id))
+				.Select(g => new siege_auction_bid { office_id = g.Key.office_id, season_id = g.Key.season_id, user_seq = g.Last().user_seq, guild_seq = g.Last().guild_seq,
+					point = g.Sum(b => b.point), bid_time = g.Last().bid_time, bid_count = g.Count() }).ToList() }));
 		Web.On("siege_time_table", r => JsonConvert.SerializeObject(new sg2c.rep_seige_time_table { time_table = TimeTable() }));
 		Web.On("siege_get_reward_info", r => JsonConvert.SerializeObject(new sg2c.rep_seige_reward_info { rewards_info = Tables.Rows("Server/siege_reward",
 			b => (office: b.ReadInt32(), reward: new siege_reward_info { index = b.ReadInt32(), reward_type = (siege_reward_type)b.ReadInt32(), item_type = b.ReadInt32(),
@@ -40,7 +42,7 @@ public static class Middleware
 			siege_result = Records.Where(m => (int)m.office_id == (int)r.Json["office_id"]).GroupBy(m => m.user_seq).Select(g => new siege_result { office_id = g.First().office_id,
 				season_id = g.First().season_id, user_seq = g.Key, guild_seq = g.First().guild_seq, game_point = SuccessPoint() * g.Sum(m => m.win) }).ToList() }));
 		Web.On("siege_office_bid_info", r => JsonConvert.SerializeObject(new sg2c.rep_siege_office_bid_info { office_name = (branch_office_name)(int)r.Json["office_id"],
-			season_id = (int)r.Json["season_id"], office_bid_info = new siege_auction_office_guild_bid() }));
+			season_id = (int)r.Json["season_id"], office_bid_info = OfficeBid((int)r.Json["office_id"], (int)r.Json["season_id"], (long)r.Json["guild_seq"]) }));
 		Game.LoggedIn += session =>
 		{
 			if (session.Account.Interleague != null)
@@ -210,6 +212,16 @@ public static class Middleware
 			Game.SessionOf(user)?.Send(new P_GC_UPDATE_WALLET_INFO { walletInfo = account.Wallet });
 		}
 		return reply;
+	}
+
+	/// <summary>
+	/// The guild's bids' total on the office in the season, beside all guilds' total and how many guilds bid.
+	/// </summary>
+	static siege_auction_office_guild_bid OfficeBid(int office, int season, long guild)
+	{
+		var bids = Bids.Where(b => (int)b.office_id == office && b.season_id == season).ToList();
+		return new siege_auction_office_guild_bid { guild_point = bids.Where(b => b.guild_seq == guild).Sum(b => b.point), total_point = bids.Sum(b => b.point),
+			guild_cnt = bids.Select(b => b.guild_seq).Distinct().Count() };
 	}
 
 	/// <summary>

@@ -156,6 +156,12 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 		// The HUD's wallet: the charged one comes on the game socket.
 		Tick(() => GameGlobal.Instance().WalletInfo.gold_value == 5000);
 		Assert.Equal(5000, GameGlobal.Instance().WalletInfo.gold_value);
+		// The bid popup's counts: the player's bids and his guild's on the office.
+		done = false;
+		siege.SendSiegeInfo(() => siege.SendOfficeBidInfo(success => done = success, siege._curOfficeID));
+		Tick(() => done);
+		Assert.Equal(1, siege._curOfficeData._myBidInfo.bid_count);
+		Assert.Equal(5000, siege._curOfficeData._guildBidInfo.guild_point);
 
 		// The siege's main stage (data/Server/siege.txt): the auction's winner enters its members.
 		long shift = Middleware.Anchor + 181 - Server.Now();
