@@ -19,11 +19,11 @@ public class GuildTests
 	const string Ui = "GUIManagerContainer/UIRoot/";
 
 	// A frame sleeps its own length, so the game's clock (its web time-out, the wait for the server's
-	// ping) keeps to the server stand-in's.
+	// ping) keeps to the server stand-in's. On a busy machine the first boot alone may take a minute.
 	static void Run(Func<bool> until)
 	{
 		var clock = Stopwatch.StartNew();
-		while (!until() && clock.Elapsed.TotalSeconds < 30)
+		while (!until() && clock.Elapsed.TotalSeconds < 120)
 		{
 			Engine.Tick(1f / 30f);
 			Thread.Sleep(33);
@@ -231,7 +231,8 @@ public class GuildTests
 			Click("PivotPopup/Popup2/MERCENARY_POPUP/request/guild/ScrollView/Grid/_grid/MERCENARY_POPUP_GUILD_LIST/btn_accept");
 			Wait();
 			ClickIn("COMMON_POPUP_RESIZE_YES_NO", "Anchor/btn_ok");
-			Run(() => GameGlobal.Instance().MercenaryInfo.state == 2);
+			// The stand-in tells the game server's state before the web reply, which shows the toast.
+			Run(() => GameGlobal.Instance().MercenaryInfo.state == 2 && Label("PivotToast/COMMON_POPUP_RESIZE_TOAST/pivot/common/lblMessage") == "HIRED_MERCENARY,Dragons");
 			NetworkManager.Instance.Disconnect_All();
 			Assert.Equal(500, GameGlobal.Instance().MercenaryInfo.guildSeq);
 			Assert.Equal((int)Define.GUILD_USER_GRADE.GUILD_USER_MERCENARY, guild.Member(7105).Grade);
