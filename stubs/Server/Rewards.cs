@@ -123,7 +123,7 @@ public static class Rewards
 		Account account = session.Account;
 		if (account == null)
 			return;
-		int grade = VipRow(account) is byte[] vip ? BitConverter.ToInt32(vip, 0) : 0;
+		int grade = VipGrade(account);
 		List<byte[]> rows = Tables.Records("dailyreward", DailyWidth);
 		byte[] row = rows.Count > 0 ? rows[Math.Max(0, grade - 1)] : null;
 		USER_CHARGE_INFO charge = account.Charge;
@@ -160,6 +160,11 @@ public static class Rewards
 	{
 		return Tables.Records("vip_info", VipWidth).Where(r => BitConverter.ToInt64(r, 4) <= account.VipExp).LastOrDefault();
 	}
+
+	/// <summary>
+	/// The account's VIP grade, its vip_info row's (the highest whose VIP exp it has reached, as the client reads it); 1 below the first.
+	/// </summary>
+	internal static int VipGrade(Account account) => VipRow(account) is byte[] vip ? BitConverter.ToInt32(vip, 0) : 1;
 
 	internal static bool SameDay(long time) => time > 0 && DateTimeOffset.FromUnixTimeSeconds(time).UtcDateTime.Date == DateTime.UtcNow.Date;
 

@@ -356,7 +356,8 @@ public static class Shop
 	{
 		Account account = session.Account;
 		Dictionary<string, object> info = Tables.Rows("GiftPointMallinfo").FirstOrDefault();
-		List<Dictionary<string, object>> rewards = Tables.Rows("GiftPointMall_" + VipGrade(account));
+		int grade = account == null ? 1 : Rewards.VipGrade(account);
+		List<Dictionary<string, object>> rewards = Tables.Rows("GiftPointMall_" + grade);
 		long now = Server.Now();
 		if (account != null && account.Charge.limitchargetime_gift <= now)
 		{
@@ -372,15 +373,10 @@ public static class Shop
 		Dictionary<string, object> reward = rewards.First(r => (roll -= Int(r, "probability")) < 0);
 		account.Charge.usecount_gift++;
 		USER_MAIL_INFO mail = TimeBoxes.Mail(account, Int(reward, "reward_ItemType"), Int(reward, "reward_iteminfoID"), Int(reward, "reward_iteminfo_value"), "giftmall");
-		Server.Log("giftmall: " + account.Seq + " draws product " + Int(reward, "productID") + " of GiftPointMall_" + VipGrade(account));
+		Server.Log("giftmall: " + account.Seq + " draws product " + Int(reward, "productID") + " of GiftPointMall_" + grade);
 		Server.State.Save();
-		session.Send(new P_GC_BUY_GIFT_MALL { resetTime = account.Charge.limitchargetime_gift, vipGrade = VipGrade(account), productID = (int)Int(reward, "productID"), walletInfo = account.Wallet, userChargeInfo = account.Charge, userMailInfo = mail });
+		session.Send(new P_GC_BUY_GIFT_MALL { resetTime = account.Charge.limitchargetime_gift, vipGrade = grade, productID = (int)Int(reward, "productID"), walletInfo = account.Wallet, userChargeInfo = account.Charge, userMailInfo = mail });
 	}
-
-	/// <summary>
-	/// The account's VIP grade, its vip_info row's (the highest whose VIP exp it has reached, as the client reads it).
-	/// </summary>
-	static int VipGrade(Account account) => account != null && Rewards.VipRow(account) is byte[] vip ? BitConverter.ToInt32(vip, 0) : 1;
 
 	/// <summary>
 	/// Fills the powder mall's slots (PowderMallSlotInfo, numbered from 1 as the client sends them) with an item each, drawn by weight from the
