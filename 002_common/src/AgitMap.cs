@@ -394,7 +394,8 @@ public class AgitMap : MonoBehaviour
                 continue;
             }
             // This pass ignores the loaded-player cap.
-            if (_owner.GetRank(player._guildUserInfo) >= 3)
+            int rank = _owner.GetRank(player._guildUserInfo);
+            if (rank >= 1 && rank <= MAX_RANK)
             {
                 player.LoadPrefab();
                 // Loading one prefab per frame spreads the instantiate cost.
