@@ -43,13 +43,13 @@ public class AgitMapScroll : MonoBehaviour
             return;
         }
 
-        if (Input.GetMouseButtonDown(0))
+        if (Input.touchCount == 0 && Input.GetMouseButtonDown(0))
         {
             _prevMousePos = Input.mousePosition;
             Ray cameraRay = _cam.ScreenPointToRay(Input.mousePosition);
             CalcTouched(cameraRay);
         }
-        else if (Input.GetMouseButton(0) && _touched)
+        else if (Input.touchCount == 0 && Input.GetMouseButton(0) && _touched)
         {
             if (_prevMousePos != Input.mousePosition && _touched)
             {
