@@ -42,7 +42,7 @@ public class Block {
     {
         _tolls = new long[4];
 
-        _id             = 0;
+        _id             = -1;
         _nextId         = -1;
         _prevId         = -1;
         _byId           = -1;
