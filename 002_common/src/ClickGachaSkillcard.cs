@@ -72,7 +72,7 @@ public class ClickGachaSkillcard : MonoBehaviour
 	{
 	}
 
-	void DragEnd()
+	void OnDragEnd()
 	{
 		_spinDrag.OnDragEnd ();
 	}
