@@ -1158,8 +1158,8 @@ public class AI_INFO
 		}
 
         /// <summary>
-        /// Copy constructor duplicating every field except additionalData, which stays 0.0 on the
-        /// copy; a field added to BUFF_INFO must be added here too or copies will silently drop it.
+        /// Copy constructor duplicating every field; a field added to BUFF_INFO must be added here
+        /// too or copies will silently drop it.
         /// </summary>
         public BUFF_INFO(BUFF_INFO info)
         {
@@ -1173,6 +1173,7 @@ public class AI_INFO
             triggerPlayerId = info.triggerPlayerId;
             remainTurnCount = info.remainTurnCount;
             isImmortal = info.isImmortal;
+            additionalData = info.additionalData;
         }
     }
     #endregion
