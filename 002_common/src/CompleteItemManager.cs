@@ -1118,12 +1118,15 @@ public class CompleteItemManager
 	public void RefreshMakeItemCount()
 	{
 		MLog.Log("RefreshMakeItemCount");
-		// Only the limited groups are refreshed here; the no-limit groups are never passed to
-		// UpdateMakeItemCount.
+		// Both the limited and the no-limit groups are refreshed here.
 		int count = _makeItemLimitList.Count;
 		for(int i = 0; i < count; i++)
 		{
 			UpdateMakeItemCount( _makeItemLimitList[i] );
+		}
+		for(int i = 0; i < _makeItemNoLimitList.Count; i++)
+		{
+			UpdateMakeItemCount( _makeItemNoLimitList[i] );
 		}
 	}
 
