@@ -405,14 +405,15 @@ public partial class DataManager : UnityEngine.MonoBehaviour {
         outAbilityValue = _diceAbilityMap[abilityIndex].abilityInfo[rowIndex].abilityValue[grade];
     }
     public int GetDiceAbilityCount(int itemInfoId, long grade) {
-        // The map is keyed by itemInfoId here but by abilityIndex in GetDiceAbility, so the two
-        // counts agree only where those ids coincide.
-        if (!_diceAbilityMap.ContainsKey(itemInfoId)) {
+        // The map is keyed by abilityIndex, as in GetDiceAbility, so the dice's ability index is
+        // looked up from its item info first.
+        ITEM_DICE itemDice;
+        if (!GetItemInfo(itemInfoId, out itemDice) || !_diceAbilityMap.ContainsKey(itemDice.abilityIndex)) {
             return 0;
         }
         int count = 0;
-        for (int i = 0; i < _diceAbilityMap[itemInfoId].abilityInfo.Length; i++) {
-            DICE_ABILITY diceAbility = _diceAbilityMap[itemInfoId].abilityInfo[i];
+        for (int i = 0; i < _diceAbilityMap[itemDice.abilityIndex].abilityInfo.Length; i++) {
+            DICE_ABILITY diceAbility = _diceAbilityMap[itemDice.abilityIndex].abilityInfo[i];
             // A row counts only if its type is 0 or more and its value at this grade is positive.
             if (diceAbility.abilityType < 0) {
                 continue;
