@@ -293,13 +293,14 @@ public class DirectionTutorialOutGame : MonoBehaviour
             if (phase._argList[0] == "CG_USE_TUTORIAL")
             {
                 // The wait lock stays up until OnRecvPacket sees the awaited reply; the return
-                // false paths below leave it shown.
+                // false paths below hide it again.
                 PopupManager.ShowWaitLockPacket();
                 
                 TUTORIAL_INFO info = DataManager.instance.GetTutorial(phase._argList[1]);
                 if (info == null)
                 {
                     MLog.LogError("NULL TutorialInfo at " + phase._argList[1]);
+                    PopupManager.HideWaitLockPacket();
                     return false;
                 }
 
@@ -319,6 +320,7 @@ public class DirectionTutorialOutGame : MonoBehaviour
                     if (dust == null)
                     {
                         MLog.LogError("Null DiceDust");
+                        PopupManager.HideWaitLockPacket();
                         return false;
                     }
                     itemSeq = dust.seq;
@@ -525,16 +527,16 @@ public class DirectionTutorialOutGame : MonoBehaviour
                     if (phase._endTriggerList[i]._argListEx.Count > 0 && phase._endTriggerList[i]._argListEx[0].Equals("GRID_REUSE_INDEX"))
                     {
                         int nReuseIndex;
-                        if (!int.TryParse(phase._argListEx[1], out nReuseIndex))
+                        if (!int.TryParse(phase._endTriggerList[i]._argListEx[1], out nReuseIndex))
                         {
                             MLog.LogError(string.Format("Invalid TargetUI_Click - Invalid argsEx at :{0}:{1}", _tutorialManager._filePath, phase.lineCount));
                             return false;
                         }
 
                         GameObject goUIGridReuse = util.Find(goTargetRootUI, strTargetPath);
-                        if (phase._argListEx.Count == 3)
+                        if (phase._endTriggerList[i]._argListEx.Count == 3)
                         {
-                            goTarget = util.Find(goUIGridReuse.GetComponent<UIGridReuse>().GetGameObjectByIndex(nReuseIndex), phase._argListEx[2]);
+                            goTarget = util.Find(goUIGridReuse.GetComponent<UIGridReuse>().GetGameObjectByIndex(nReuseIndex), phase._endTriggerList[i]._argListEx[2]);
                         }
                         else
                         {
@@ -546,6 +548,11 @@ public class DirectionTutorialOutGame : MonoBehaviour
                         goTarget = util.Find(goTargetRootUI, strTargetPath);
                     }
 
+                    if (goTarget == null)
+                    {
+                        MLog.LogError("Invalid TargetUI_Click NULL Target at " + strTargetPath + ", fileLine:" + phase.lineCount);
+                        continue;
+                    }
                     // The target must have a UIButton or a UIEventListener; a button is preferred
                     // when both exist.
                     UIButton btn = goTarget.GetComponent<UIButton>();
