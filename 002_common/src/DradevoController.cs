@@ -379,8 +379,8 @@ public class DradevoController : MonoBehaviour
                             if (error.Contains("READ_PHONE_STATE"))
                             {
                                 DradevoPermissionManager.ShowDetailPermissionView("READ_PHONE_STATE", false, permissionCallback);
+                                return;
                             }
-                            return;
                         }
                         else if (exception.getErrorCode() == -104)  //대량구매 차단(IP주소우회)
                         {
@@ -530,8 +530,8 @@ public class DradevoController : MonoBehaviour
                                         if (error.Contains("READ_PHONE_STATE"))
                                         {
                                             DradevoPermissionManager.ShowDetailPermissionView("READ_PHONE_STATE", false, permissionCallback);
+                                            return;
                                         }
-                                        return;
                                     }
                                     else if (exception.getErrorCode() == -104)
                                     {
@@ -540,14 +540,15 @@ public class DradevoController : MonoBehaviour
                                         return;
                                     }
 
-                                    // Here, unlike the other branches, dradevoLoginConnecting is
-                                    // cleared only when an exception exists. A NOT_LOGIN result
-                                    // with no exception records error 14 and leaves the flag true.
+                                    // dradevoLoginConnecting is cleared here, and also for a
+                                    // NOT_LOGIN result with no exception after error 14 is
+                                    // recorded.
                                     dradevoLoginConnecting = false;
                                 }
                                 else
                                 {
                                     util.SetLastError(14);
+                                    dradevoLoginConnecting = false;
                                 }
                             }
                             else
