@@ -67,9 +67,10 @@ public class DragEventReceiver : MonoBehaviour {
 	void OnDragEnd(Vector3 touchPos)
 	{
 		// Flag resets even without a callback so the next swipe starts fresh.
+		bool wasDragging = _isDragging;
 		_isDragging = false;
 
-		if(_cbDrag == null)
+		if(!wasDragging || _cbDrag == null)
 			return;
 
 		float newX = touchPos.x / Screen.width;
