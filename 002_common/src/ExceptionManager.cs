@@ -214,8 +214,11 @@ public class ExceptionManager : MonoBehaviour
         if (type != LogType.Exception)
             return;
 
-        // Colons are replaced so the message can be used in a file name.
+        // Colons and other characters not allowed in file names are replaced so the message can
+        // be used in a file name.
         var exceptionString = log.Replace(':', '.');
+        foreach (var c in System.IO.Path.GetInvalidFileNameChars())
+            exceptionString = exceptionString.Replace(c, '.');
         // Keeps the stack trace up to its first space, so the key names the throwing frame. A
         // trace with no space gives an empty string, and nothing is written.
         var fileString = stackTrace.Substring(0, Mathf.Max(0, stackTrace.IndexOf(' ')));
@@ -285,6 +288,10 @@ public class ExceptionManager : MonoBehaviour
         if (!System.IO.Directory.Exists(path))
         {
             _isWork = false;
+            if (_sendFinishCb != null)
+            {
+                _sendFinishCb(_sbSendResult.ToString());
+            }
             yield break;
         }
 
