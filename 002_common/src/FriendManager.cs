@@ -71,7 +71,7 @@ public class UserInfo
     /// </summary>
     public virtual void ParseJson(JSONNode node)
     {
-        userkey = node["userkey"].AsInt;
+        userkey = node["userkey"].AsLong;
         nickname = node["nickname"].Value;
         exp = node["exp"].AsLong;
         picture_reject_flag = node["picture_reject_flag"].AsBool;
