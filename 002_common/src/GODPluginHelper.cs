@@ -52,7 +52,7 @@ public static class GODPluginHelper
     {
         Dictionary<string, string> eventValue = new Dictionary<string, string>();
         eventValue.Add("orderID", orderID);
-        eventValue.Add("af_revenue", dollar.ToString());
+        eventValue.Add("af_revenue", dollar.ToString(System.Globalization.CultureInfo.InvariantCulture));
         eventValue.Add("af_quantity", "1");
         eventValue.Add("af_content_id", productID);
 		// Currency follows the build region, not the store, so dollar must already be in that
