@@ -7,6 +7,7 @@ public class GUIAgit : UIRootEx
 {
 	private bool _initComponent;
 	public bool _isSkinState;
+	private Coroutine _coCheckMercenaryExpire;
 
 	public class Comp
 	{
@@ -166,8 +167,9 @@ public class GUIAgit : UIRootEx
 		// State 2 is the only state this screen watches for expiry. Stopping first keeps a single
 		// watcher across re-initializations.
 		if ( GameGlobal.Instance().MercenaryInfo.state == 2 ) {
-			StopCoroutine( Co_CheckMercenaryExpireTime() );
-			StartCoroutine( Co_CheckMercenaryExpireTime() );
+			if ( _coCheckMercenaryExpire != null )
+				StopCoroutine( _coCheckMercenaryExpire );
+			_coCheckMercenaryExpire = StartCoroutine( Co_CheckMercenaryExpireTime() );
 		}
 
 		BackButtonController.instance.AddComponentEvent( this, "OnButton_btn_back", 0 );
