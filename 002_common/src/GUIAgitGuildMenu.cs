@@ -227,7 +227,7 @@ public class GUIAgitGuildMenu : MonoBehaviour
 			}
 			ownerGuildUserInfo = GuildManager.instance._ownerInfo;
 			// Removed mercenaries are told and sent to the lobby; a null info without mercenary
-			// state 2 reaches the next check and would throw.
+			// state 2 stops here.
 			if (ownerGuildUserInfo == null && GameGlobal.Instance().MercenaryInfo.state == 2)
 			{
 				PopupManager.ShowPopupEx(new PopupInfo
@@ -239,6 +239,10 @@ public class GUIAgitGuildMenu : MonoBehaviour
 						GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
 					}
 				});
+			}
+			else if (ownerGuildUserInfo == null)
+			{
+				return;
 			}
 			else if (!ownerGuildUserInfo.participate_guild_game)
 			{
