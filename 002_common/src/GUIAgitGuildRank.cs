@@ -138,9 +138,11 @@ public class GUIAgitGuildRank : MonoBehaviour
     {
         SiegeManager sm = SiegeManager.instance;
         siege_guild_history guildHistory = null;
+        bool historyDone = false;
         WebNetworkMgr.instance.SendSiegeGetGuildHistory(
             (pw) =>
             {
+                historyDone = true;
                 if (pw._Success == false) return;
 
                 ObveVik.Packet.PacketReceiveSiegeGetGuildHistory packet =
@@ -153,15 +155,18 @@ public class GUIAgitGuildRank : MonoBehaviour
             },
             GameGlobal.Instance().OwnerInfo.guildSeq);
 
-        while (guildHistory == null) yield return null;
+        while (!historyDone) yield return null;
+        if (guildHistory == null) yield break;
 
         // The office id from history is kept in a field because RefreshSiegeRank reads it later to
         // find the office name.
         _officeID = (branch_office_name)guildHistory.office_id;
 
         rep_siege_match_entry rep = null;
+        bool entryDone = false;
         WebNetworkMgr.instance.SendSiegeMatchEntry((pw) =>
         {
+            entryDone = true;
             if (pw._Success == false) return;
 
             ObveVik.Packet.PacketReceiveSiegeMatchEntry packet = pw._ReceivePacket as ObveVik.Packet.PacketReceiveSiegeMatchEntry;
@@ -170,7 +175,8 @@ public class GUIAgitGuildRank : MonoBehaviour
             rep = packet.rep;
         }, _officeID, guildHistory.season_id);
 
-        while (rep == null) yield return null;
+        while (!entryDone) yield return null;
+        if (rep == null) yield break;
 
         siege_state state = siege_state.na;
         SiegeManager.DATA curOfficeData = sm._curOfficeData;
