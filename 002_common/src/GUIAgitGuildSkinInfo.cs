@@ -195,10 +195,10 @@ public class GUIAgitGuildSkinInfo : MonoBehaviour {
 
 		_c._goMission.SetActive(missionInfo != null);
 		_c._goMissionEmpty.SetActive(missionInfo == null);
-		_c._goEmptyBuff.SetActive(missionInfo == null);
+		_c._goEmptyBuff.SetActive(missionInfo == null && _info.skinAbilityInfoList.Count == 0);
 
-		// A look without a mission shows the empty panels and hides all arrows, including the
-		// disabled ones, then stops before the bonus text and arrows are built.
+		// A look without a mission shows the empty panels and skips the mission details; the
+		// bonus text and arrows are still built below.
 		if (missionInfo == null)
 		{
 			_c._goBtnLeft.SetActive(false);
@@ -206,8 +206,6 @@ public class GUIAgitGuildSkinInfo : MonoBehaviour {
 			_c._goBtnLeftDisable.SetActive(false);
 			_c._goBtnRightDisable.SetActive(false);
 			_c._lblBuff.text = string.Empty;
-
-			return;
 		}
 
 		string strBuff = string.Empty;
@@ -223,13 +221,16 @@ public class GUIAgitGuildSkinInfo : MonoBehaviour {
 		}
 		_c._lblBuff.text = strBuff;
 
-		_c._alltype.Initialize(missionInfo.reward);
-		_c._lblMission.text = MissionInfoHelper.Description(missionInfo);
-		_c._lblMissionReward.text = StringManager.Instance().GetItemCountString(missionInfo.reward, true);
+		if (missionInfo != null)
+		{
+			_c._alltype.Initialize(missionInfo.reward);
+			_c._lblMission.text = MissionInfoHelper.Description(missionInfo);
+			_c._lblMissionReward.text = StringManager.Instance().GetItemCountString(missionInfo.reward, true);
 
-		long current, complete2;
-		MissionInfoHelper.GetCompleteValue(missionInfo, out current, out complete2);
-		_c._mllMissionCount.Set(current, complete2);
+			long current, complete2;
+			MissionInfoHelper.GetCompleteValue(missionInfo, out current, out complete2);
+			_c._mllMissionCount.Set(current, complete2);
+		}
 
 		SetArrow();
 	}
