@@ -354,8 +354,14 @@ public class GUICharacterMix : MonoBehaviour
 					}
 
 					var mixItem = originItem as ITEM_character_small_list;
+					var prevSlotItem = targetItem._SlotIndex == 0 ? _leftItem : _rightItem;
+					var prevCharacter = prevSlotItem.GetActive() ? prevSlotItem._Character : null;
 					SetMixSlot(targetItem._SlotIndex, mixItem._Character);
 					_guiCharacter._GuiCharacterList.RemoveCharacter(originItem._SlotIndex);
+					if (prevCharacter != null)
+					{
+						_guiCharacter._GuiCharacterList.AddCharacter(prevCharacter);
+					}
 					Refresh();
 				}
 			}
