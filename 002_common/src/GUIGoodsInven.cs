@@ -40,6 +40,7 @@ public class GUIGoodsInven : UIRootEx
 	UnityEngine.GameObject _goLockMessage;
 
 	Goods _equipOrUnequipGoods;
+	bool _pendingEquip;
 
 	public static GUIGoodsInven Create(UnityEngine.Transform trParent)
 	{
@@ -467,6 +468,7 @@ public class GUIGoodsInven : UIRootEx
 		}
 
 		temp[slotIndex] = seq;
+		_pendingEquip = seq != 0;
 		NetworkProcess.Instance().Send_CG_EQUIP_USER_GOODS(temp);
 	}
 
@@ -486,6 +488,7 @@ public class GUIGoodsInven : UIRootEx
 				return;
 			}
 
+			_equipOrUnequipGoods = _rightClickGoods;
 			SendEquip(left._slotIndex, _rightClickGoods._seq);
 		}
 		else
@@ -506,12 +509,12 @@ public class GUIGoodsInven : UIRootEx
 	public void OnReceive_GC_EQUIP_USER_ITEM_GOODS()
 	{
 		string msg = null;
-		// The state tells the reply apart: RIGHT_CLICK means an equip finished, anything else an
-		// unequip.
-		if (_state == STATE.RIGHT_CLICK)
+		// The last request tells the reply apart: a nonzero seq sent means an equip finished,
+		// otherwise an unequip.
+		if (_pendingEquip)
 		{
-			long seq = _rightClickGoods._seq;
-			msg = StringManager.Instance().GetSpecialString("CHANGE_GOODS", _rightClickGoods._star, _rightClickGoods._name);
+			long seq = _equipOrUnequipGoods._seq;
+			msg = StringManager.Instance().GetSpecialString("CHANGE_GOODS", _equipOrUnequipGoods._star, _equipOrUnequipGoods._name);
 
 			PopupManager.ShowToast(msg, POPUP_common_popup_resize_toast.TYPE.COMMON);
 			ShowFrameEquip(false);
