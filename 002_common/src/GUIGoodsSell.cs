@@ -335,14 +335,15 @@ public class GUIGoodsSell : UIRootEx
 	}
 
 	/// <summary>
-	/// Each positive returned seq is taken out of both lists. If any items are left, the next batch
-	/// of 10 is sent. For example, 23 items take three requests: 10, 10 and 3.
+	/// Each positive returned seq is taken out of both lists. If any items are left and the batch
+	/// sold some, the next batch of 10 is sent. For example, 23 items take three requests: 10, 10 and 3.
 	/// </summary>
 	public void OnFinishSell(long[] seq)
 	{
 		// The currency is read before removal, because the list may be empty by the time the toast
 		// is shown.
 		Define.ITEM_TYPE sellType = (this._lstSellList.Count <= 0) ? Define.ITEM_TYPE.ITEM_TYPE_GOLD : this._lstSellList[0]._sellPriceType;
+		int countBefore = this._lstSellList.Count;
 		for (int i = 0; i < seq.Length; i++)
 		{
 			if (seq[i] > 0L)
@@ -359,7 +360,7 @@ public class GUIGoodsSell : UIRootEx
 				}
 			}
 		}
-		if (this._lstSellList.Count > 0)
+		if (this._lstSellList.Count > 0 && this._lstSellList.Count < countBefore)
 		{
 			this.SellGoods();
 		}
