@@ -209,7 +209,10 @@ public class GUILeagueTournamentLobby : UIRootEx
 			if (remainTime < 0)
 			{
 				_lblLimitTime.text = StringManager.Instance().TimeToStr(0, true);
-				_isOver = true;
+				if (type != BUTTON_TYPE.NONE)
+				{
+					_isOver = true;
+				}
 				if (type == BUTTON_TYPE.APPLY)
 				{
 					Initialize();
