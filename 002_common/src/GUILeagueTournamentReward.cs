@@ -111,9 +111,12 @@ public class GUILeagueTournamentReward : UIRootEx
     private void OnGridItemActive(int index, GameObject go)
     {      
         var listItem = util.GetOrAddComponent<LEAGUE_TOURNAMENT_REWARD_LIST>(go);
-        // Throws if the web reply left out any winner, because every listed seq must be a key in
-        // _userMap. Row number index + 1 is shown as the group number.
-        listItem.Initialized(_userMap[_winnerList[index]], index + 1);
+        // Rows whose seq is not a key in _userMap, or lie past the current list, are skipped.
+        // Row number index + 1 is shown as the group number.
+        UserInfo userInfo;
+        if (index >= _winnerList.Count || _userMap.TryGetValue(_winnerList[index], out userInfo) == false)
+            return;
+        listItem.Initialized(userInfo, index + 1);
     }
     #region Button CallBack
     private void OnFinishSendGetUsersInfo(ObveVik.PacketWrapper packetWrapper)
