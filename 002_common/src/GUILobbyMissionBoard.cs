@@ -139,6 +139,7 @@ public class GUILobbyMissionBoard : MonoBehaviour {
 			// Records which mission occupies the slot, so GetIdx can route later updates back to
 			// it.
 			_iid[i] = info.iid;
+			_goItem[i].SetActive(true);
 			SetBaseUI_Name(i, info);
 			SetBaseUI_Count(i, info);
 			SetBaseUI_Complete(i, info);
