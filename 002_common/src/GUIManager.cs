@@ -342,6 +342,14 @@ public class GUIManager : MonoBehaviour
 	{
 		if (!(_goCurrentRootUI == null))
 		{
+			foreach (KeyValuePair<GameGlobal.SCENE, GameObject> item in _dicGoUiRoot)
+			{
+				if (item.Value == _goCurrentRootUI)
+				{
+					_dicGoUiRoot.Remove(item.Key);
+					break;
+				}
+			}
 			UnityEngine.Object.Destroy(_goCurrentRootUI);
 		}
 	}
