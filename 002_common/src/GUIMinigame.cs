@@ -1298,6 +1298,7 @@ public class GUIminigame : UIRootEx
 		{
 			PlayAnimation(Index, ANIMATION.LOSE);
 			_isGameOver = true;
+			IsFever = false;
 
 			_popup.IsGameStop = false;
 			_goStopPopup.SetActive(_popup.IsGameStop);
