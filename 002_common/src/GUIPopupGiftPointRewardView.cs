@@ -13,6 +13,8 @@ public class GUIPopupGiftPointRewardView : MonoBehaviour
 
 	private UIScrollView _scrollView;
 
+	private int _gridGrade = -1;
+
 	private void InitComponent()
 	{
 		this._grid = util.GetComponent<UIGrid>(base.gameObject, "GiftList/grid", false);
@@ -36,10 +38,17 @@ public class GUIPopupGiftPointRewardView : MonoBehaviour
 		UtilForNGUI.SetTexture2(this._texVip, StringManager.Instance().GetTextureNameVIP(-1));
 		int grade = GameGlobal.Instance().curUserVipInfo.grade;
 		List<GIFT_POINT_REWARD_INFO> giftPointRewardList = DataManager.instance.GetGiftPointRewardList(grade);
-		// Rows are built only while the grid is empty. Later calls reuse them, even if the VIP
+		// Rows are built only while the grid is empty. Later calls reuse them, unless the VIP
 		// grade has changed since.
-		if (this._grid.transform.childCount == 0)
+		if (this._grid.transform.childCount == 0 || this._gridGrade != grade)
 		{
+			for (int j = this._grid.transform.childCount - 1; j >= 0; j--)
+			{
+				Transform child = this._grid.transform.GetChild(j);
+				child.parent = null;
+				UnityEngine.Object.Destroy(child.gameObject);
+			}
+			this._gridGrade = grade;
 			GameObject original = ResourceManager.Load("Prefab/GUI/Lobby/ITEM_COMMON_POPUP_GIFT_POINT_REWARD_LIST") as GameObject;
 			for (int i = 0; i < giftPointRewardList.Count; i++)
 			{
