@@ -280,7 +280,7 @@ public class GUIPopupSettingStep2 : MonoBehaviour
 		Dictionary<int, SINGLE_NPC>.Enumerator e = DataManager.instance._singleNpcMap.GetEnumerator();
 		while (e.MoveNext())
 		{
-			if (e.Current.Value.character_index > npcNumMax)
+			if (e.Current.Value.index > npcNumMax)
 				npcNumMax = e.Current.Value.index;
 		}
 		return npcNumMax;
