@@ -79,15 +79,15 @@ public class GUIRoomTeamVsOther : MonoBehaviour
     bool CanStart() {
         for (int i = 0; i < _lstItem.Count; ++i) {
             // For a guest, a slot with no user or no user info yet counts as ready and the
-            // countdown starts. For the host, the same case reaches the dereference.
-            if(_lstItem[i]._GameUser == null && GameGlobal.Instance().isHost == false) {
+            // countdown starts. For the host, the same case counts as not ready.
+            if(_lstItem[i]._GameUser == null) {
                 MLog.Log("GameUser is NULL");
-                return true;
+                return GameGlobal.Instance().isHost == false;
             }
 
-            if (_lstItem[i]._GameUser._userInfo == null && GameGlobal.Instance().isHost == false) {
+            if (_lstItem[i]._GameUser._userInfo == null) {
                 MLog.Log("GameUser.userInfo is NULL");
-                return true;
+                return GameGlobal.Instance().isHost == false;
             }
 
             if (_lstItem[i]._GameUser._userInfo.gameDBNo == -1) {
