@@ -243,13 +243,18 @@ public class GUISkillEditionMix : MonoBehaviour
             _mix_slot_list[i].Active(false);
         }
 
-        // Slot i is bound to partsInfo[i], not to the part whose itemValue was summed. So a recipe
-        // of one part with itemValue 3 fills slots 0 to 2 from partsInfo[0], [1] and [2]. This
-        // needs partsInfo to be at least as long as _use_item_count.
-        for (int i = 0; i < _use_item_count; ++i)
+        // Each part fills as many consecutive slots as its itemValue, in part order. So a recipe
+        // of one part with itemValue 3 fills slots 0 to 2 from partsInfo[0].
+        int slot = 0;
+        for (int i = 0; i < _complete_item_info.partsInfo.Length; ++i)
         {
-            if (i >= _mix_slot_list.Count) break;
-            _mix_slot_list[i].Active(true, _complete_item_info.partsInfo[i]);
+            if (_complete_item_info.partsInfo[i].itemValue == -1) continue;
+
+            for (long n = 0; n < _complete_item_info.partsInfo[i].itemValue; ++n)
+            {
+                if (slot >= _use_item_count || slot >= _mix_slot_list.Count) break;
+                _mix_slot_list[slot++].Active(true, _complete_item_info.partsInfo[i]);
+            }
         }
 
         _mix_slot_grid.Reposition();
