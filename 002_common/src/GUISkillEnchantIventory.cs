@@ -144,6 +144,7 @@ public class GUISkillEnchantIventory : MonoBehaviour {
 	private void CreateMaterialInfo()
 	{
 		ReleaseMaterialInfo ();
+		_lessLimitTime = 0;
 
 		List<USER_ITEM_OTHER> list = GameGlobal.Instance().Inventory.GetOtherItemList ( Define.ITEM_TYPE.ITEM_TYPE_SKILLENCHANT_MATERIAL );
 
