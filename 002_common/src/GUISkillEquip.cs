@@ -156,18 +156,17 @@ public class GUISkillEquip : MonoBehaviour
 
     public void RefreshEquiplSkill()
     {
-        // Slot i follows entry i of the equip list. The loop stops at the first entry whose seq is
-        // not in the inventory, leaving later slots as they were.
+        // Slot i follows entry i of the equip list. An entry whose seq is not in the inventory is
+        // shown as an empty slot.
         for (int i = 0; i < GameGlobal.Instance().EquipInfo.skillList.skillList.Length; ++i)
         {
             long cardSeq = GameGlobal.Instance().EquipInfo.skillList.skillList[i].seq;
             SkillCard sc = GameGlobal.Instance().Inventory.GetSkillCard(cardSeq);
-            if (sc == null) break;
 
-            USER_ITEM_SKILL uis = sc.UserItemSkill;
+            USER_ITEM_SKILL uis = sc != null ? sc.UserItemSkill : null;
 
             // A seq of 0 or less marks an empty slot, shown with a null card.
-            if (uis.seq > 0)
+            if (uis != null && uis.seq > 0)
             {
                 SkillCard skillCard = SkillCard.Create(uis);
                 _arrItemSkillCardSmallListEquip[i].Initialize(GUIGodDragDropItem.Type.SKILL_SMALL_EQUIP, skillCard, i);
