@@ -103,7 +103,7 @@ public class GUITimeBoxRight : MonoBehaviour
 			USER_ITEM_OTHER userItemOther = lstUserItemOther[i];
 			// Expired boxes are skipped here; a limittime exactly equal to the current time also
 			// counts as expired.
-			if(userItemOther.limittime <= current)
+			if(userItemOther.limittime != -1 && userItemOther.limittime <= current)
 				continue;
 
 			TimeBox timeBox = TimeBox.Create(userItemOther);
