@@ -204,9 +204,9 @@ public class GUIchannel_NEW : UIRootEx
         PlayerPrefs.SetInt("JOY_GRADE", currentGrade);
 
         string inAnimationName = "user_grade_in";
-        // "user_grade_up_in" plays when the stored grade is above the current one, for example 3
-        // stored and 4 current plays the normal intro.
-        if (beforeGrade > currentGrade)
+        // "user_grade_up_in" plays when the current grade is above the stored one, for example 3
+        // stored and 4 current plays the grade-up intro.
+        if (beforeGrade < currentGrade)
         {
             inAnimationName = "user_grade_up_in";
         }
