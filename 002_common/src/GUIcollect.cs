@@ -606,9 +606,9 @@ public class ITEM_collect_item_list : MonoBehaviour
         {
             InitRewardData(collect_info._complete_item_info);
 
-            // InitItemList returns void, so starting it by name as a coroutine does not run it as
-            // one.
-            StartCoroutine("InitItemList", collect_info);
+            // InitComponent hides the pooled grid children so that InitItemList can reuse them.
+            InitComponent();
+            InitItemList(collect_info);
         }
     }
 }
