@@ -413,7 +413,7 @@ public class GUIcomplete : UIRootEx
 			{
 				CompleteInfo info = _sortedCompleteList[i];
 
-				if (info != null)
+				if (info != null && info._complete_item_info.startEnd > 0)
 				{
 					long remainTime = info._complete_item_info.startEnd - TimeManager.GetCurrntUTCTime();
 
