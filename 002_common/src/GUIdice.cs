@@ -37,6 +37,9 @@ public class GUIdice : UIRootEx {
 
 	private WaitForSeconds waitForSecondsOnPop = new WaitForSeconds(0.5f);
 
+	/** @brief 보상 응답 대기 최대 시간(초) */
+	private const float REWARD_REPLY_WAIT_LIMIT = 10.0f;
+
 	/** @brief 리스트 스크롤 사용 여부 설정 */
 	public void SetScrollEnable(bool flag)
 	{
@@ -540,9 +543,10 @@ public class GUIdice : UIRootEx {
 			NetworkProcess.Instance().Send_CG_REWARD_DICE(userItemDice.seq);
 
 			// Polls every 0.5 s until the server reply changes this dice's reward state away from
-			// ON, then sends the next request. If the state never changes, the loop keeps waiting
-			// and input stays disabled.
-			while(GetTimeRewardType(itemDice) == ITEM_dice_item.TIME_REWARD_UI_TYPE.ON)
+			// ON, then sends the next request. If the state does not change within the wait limit,
+			// the loop moves on to the next dice.
+			float waitEndTime = Time.realtimeSinceStartup + REWARD_REPLY_WAIT_LIMIT;
+			while(GetTimeRewardType(itemDice) == ITEM_dice_item.TIME_REWARD_UI_TYPE.ON && Time.realtimeSinceStartup < waitEndTime)
 			{
 				yield return waitForSecondsOnPop;
 			}
