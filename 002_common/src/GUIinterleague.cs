@@ -31,7 +31,7 @@ public class GUIinterleague : UIRootEx
     private List<interleague_user_ranking> _lstMyNationUserRank { get { return _im._dicUserRanking[_curLeagueID].users_ranking; } }
     private interleague_user_ranking _myRank { get { return _im._dicUserRanking[_curLeagueID].my_ranking; } }
 
-    private bool _isFirstLeague { get { return _curInfoIndex == 0; } }
+    private bool _isFirstLeague { get { return _curInfoIndex <= 0; } }
     /// <summary>
     /// An empty season list counts as the last season, so the right arrow hides.
     /// </summary>
@@ -212,7 +212,8 @@ public class GUIinterleague : UIRootEx
     }
     /// <summary>
     /// Two requests are sent, and Refresh runs once after both have answered, whichever comes
-    /// first. Both callbacks run on completion even when success is false.
+    /// first, provided the rankings for that id are held. Both callbacks run on completion even
+    /// when success is false.
     /// </summary>
     void SendWebPacket(int leagueID)
     {
@@ -220,7 +221,7 @@ public class GUIinterleague : UIRootEx
         InterleagueManager.instance.SendInterleagueNationRanking((bool success) =>
         {
             nationReceived = true;
-            if (nationReceived && userReceived)
+            if (nationReceived && userReceived && _im._dicNationRanking.ContainsKey(leagueID) && _im._dicUserRanking.ContainsKey(leagueID))
             {
                 Refresh();
             }
@@ -228,7 +229,7 @@ public class GUIinterleague : UIRootEx
         InterleagueManager.instance.SendInterleagueUsersRanking((bool success) =>
         {
             userReceived = true;
-            if (nationReceived && userReceived)
+            if (nationReceived && userReceived && _im._dicNationRanking.ContainsKey(leagueID) && _im._dicUserRanking.ContainsKey(leagueID))
             {
                 Refresh();
             }
