@@ -277,10 +277,10 @@ public class GUIsiegematch : UIRootEx
 
         public long GetStartTime()
         {
-            _userDefense?.GetStartTime();
-            _userOffense?.GetStartTime();
+            long time1 = _userDefense?.GetStartTime() ?? 0;
+            long time2 = _userOffense?.GetStartTime() ?? 0;
 
-            return 0;
+            return Math.Max(time1, time2);
         }
     }
     List<UI_DATA>       _lstUiData = new List<UI_DATA>();
