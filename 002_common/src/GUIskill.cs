@@ -1180,7 +1180,7 @@ public class GUIskill : UIRootEx
 	
 	/// <summary>
 	/// UI input is blocked while the fusion animation plays and is turned back on before the result
-	/// popup. If the fused card is missing, the coroutine stops early and input stays off.
+	/// popup. If the fused card is missing, input is turned back on and the coroutine stops early.
 	/// </summary>
 	IEnumerator CoPlayMixEffect(long mixedCardSeq)
 	{
@@ -1201,6 +1201,7 @@ public class GUIskill : UIRootEx
 		if ( skillCard == null )
 		{
 			MLog.Log("Invalid mixedCardSeq : " + mixedCardSeq);
+			GameGlobal.Instance().SetActiveUICameraInput(true);
 			yield break;
 		}
 
@@ -1999,7 +2000,7 @@ public class GUIskill : UIRootEx
 			PopupManager.ShowToastID("s_skill_lock_error");
 			return;
 		}
-		else if ( _State == SKILL_STATE.MIX || _State == SKILL_STATE.MIX_LIST )
+		else if ( _State == SKILL_STATE.MIX || _State == SKILL_STATE.MIX_LIST || _State == SKILL_STATE.MIX_MILEAGE )
 		{
 			SetState(SKILL_STATE.INVEN_LOCK);
 			BackButtonController.instance.SetComponentEvent(this, "OnButton_btn_lock_message");
