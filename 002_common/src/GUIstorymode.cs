@@ -211,11 +211,10 @@ public class GUIstorymode : UIRootEx
 		_c._storySetCur._go.SetActive(value: true);
 		_c._storySetUp._go.SetActive(value: false);
 		_c._storySetDown._go.SetActive(value: false);
-		// A main phase of 1 in the unlock key marks a pending unlock animation. The coroutine runs
-		// up to its first yield before the next line executes.
+		// A main phase of 1 in the unlock key marks a pending unlock animation. The coroutine is
+		// started after the index below is set, and it runs up to its first yield at once.
 		if (GameGlobal.Instance()._storymodeInfo._unlockDirectionStorymodeKey.mainPhase == 1)
 		{
-			StartCoroutine(Co_DirectionUnlock());
 			int selectedMainPhase = GameGlobal.Instance()._storymodeInfo._selectedMainPhase;
 			int completedStoryModePhase = GameGlobal.Instance()._storymodeInfo.GetCompletedStoryModePhase(selectedMainPhase);
 			if (completedStoryModePhase == 0)
@@ -236,6 +235,7 @@ public class GUIstorymode : UIRootEx
 			{
 				_c._gridReuse.MoveToLineImmediately(_selectedIndex, UIGridReuse.LINE_PIVOT.CENTER);
 			}
+			StartCoroutine(Co_DirectionUnlock());
 		}
 		else
 		{
@@ -505,6 +505,16 @@ public class GUIstorymode : UIRootEx
 
 	private void OnButton_btn_replay(GameObject go)
 	{
+		int mainPhase = GameGlobal.Instance()._storymodeInfo._selectedMainPhase;
+		if (mainPhase > 1)
+		{
+			int subPhase = GameGlobal.Instance()._storymodeInfo._selectedSubPhase;
+			if (StorymodeManager.Instance.IsCompleted(mainPhase, subPhase))
+			{
+				StorymodeManager.Instance.Start(mainPhase, subPhase, isReplay: true);
+			}
+			return;
+		}
 		STORYMODE_INFO info = _lstInfo[_selectedIndex];
 		if (StorymodeManager.Instance.IsCompleted(info.mainPhase, info.subPhase))
 		{
