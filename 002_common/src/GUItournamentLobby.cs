@@ -136,9 +136,8 @@ public class GUItournamentLobby : UIRootEx
 		BUTTON_TYPE type = BUTTON_TYPE.NONE;
 		long time = 0;
 
-		// Picks the target time from the current phase. Before registration begins neither branch
-		// matches, so type stays NONE and time stays 0, making remainTime negative at once and
-		// ending the loop without any scene action.
+		// Picks the target time from the current phase. Before registration begins type stays NONE
+		// and the countdown targets the registration start, after which the phase is picked again.
 		if (tournamentInfo.info.timestampForRegistrationBegin <= currentTime && currentTime < tournamentInfo.info.timestampForRegistrationEnd) 
 		{
 			if (_wasApply == false) {
@@ -156,6 +155,10 @@ public class GUItournamentLobby : UIRootEx
             time = tournamentInfo.info.timestampForDoingMatchBegin;
             type = BUTTON_TYPE.NEXT;
 		}
+		else
+		{
+			time = tournamentInfo.info.timestampForRegistrationBegin;
+		}
 
         while (true) 
 		{
@@ -167,6 +170,11 @@ public class GUItournamentLobby : UIRootEx
 			{
 				// Remaining time is clamped to zero for display once it goes negative.
 				_lblLimitTime.text = StringManager.Instance().TimeToStr(0, true);
+				if (type == BUTTON_TYPE.NONE)
+				{
+					StartCoroutine("CheckRemainTime");
+					break;
+				}
 				// Once set, this flag is never cleared here, so ApplyTournament keeps refusing
 				// registration until the component is recreated.
 				_isOver = true;
