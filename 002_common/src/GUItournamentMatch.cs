@@ -1147,6 +1147,8 @@ public class GUItournamentMatch : UIRootEx
 				{
 					redOrBlue[count] = i;
 					count++;
+					if(count >= redOrBlue.Length)
+						break;
 				}
 			}
 			
