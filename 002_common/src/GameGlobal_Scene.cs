@@ -453,7 +453,7 @@ public partial class GameGlobal
         }
 
         SCENE prevScene = (SCENE)_prevScene[_prevScene.Count - 1];
-        _prevScene.Remove(prevScene);
+        _prevScene.RemoveAt(_prevScene.Count - 1);
 
         if (prevScene == SCENE.SCENE_GAME || prevScene == SCENE.SCENE_NONE || prevScene == SCENE.SCENE_LOGIN)
         {
@@ -1002,8 +1002,10 @@ public partial class GameGlobal
     public bool CheckCanVipLevelUp(int gainExp)
     {
         // Reads the next grade's required experience; at the top grade there is no next entry, so
-        // lastVipInfo is null and the next line throws.
+        // lastVipInfo is null and no level-up is possible.
         VIP_INFO	lastVipInfo = DataManager.instance._vipInfoList.FirstOrDefault(x => x.grade == GameGlobal.Instance().curUserVipInfo.grade + 1);
+        if (lastVipInfo == null)
+            return false;
 
         if (GameGlobal.Instance().privileageInfo.vip_exp + gainExp >= lastVipInfo.limitVipExp)
         {
