@@ -595,13 +595,13 @@ public class GamePlayer : MonoBehaviour
 		IsBlockEmoticon = false;
 
 		// Each map-ability ID enables its own HUD extra: 2 shows toll bonus, 3 shows mystery info
-		// and 9 or 10 shows the charm toll count. The second charm_tolls_num call runs last, so on
-		// map ability 9 it turns the object off again.
+		// and 9 or 10 shows the charm toll count. The second charm_tolls_num call runs last and
+		// decides the final state for both IDs.
 		util.FindChildRecursive(_hud.transform, "TollBonusInfo").gameObject.SetActive(_main.MapLogicInfo.mapAbilityID == 2);
 		util.FindChildRecursive(_hud.transform, "mystery_info").gameObject.SetActive(_main.MapLogicInfo.mapAbilityID == 3);
 		util.FindChildRecursive(_hud.transform, "charm_tolls_num").gameObject.SetActive(_main.MapLogicInfo.mapAbilityID == 9);
 
-		util.FindChildRecursive(_hud.transform, "charm_tolls_num").gameObject.SetActive(_main.MapLogicInfo.mapAbilityID == 10);
+		util.FindChildRecursive(_hud.transform, "charm_tolls_num").gameObject.SetActive(_main.MapLogicInfo.mapAbilityID == 9 || _main.MapLogicInfo.mapAbilityID == 10);
 		
 		if (_equipInfo.character != null)
 		{
