@@ -66,9 +66,8 @@ public class GetPositionMono : MonoBehaviour
         {
             Camera targetCamera = NGUITools.FindCameraForLayer(_trnTarget.gameObject.layer);
             Camera thisCamera = NGUITools.FindCameraForLayer(gameObject.layer);
-            // In this branch a world point is stored in vecViewPort and then scaled as if it were
-            // a viewport value.
-            vecViewPort = thisCamera.ViewportToWorldPoint(targetCamera.WorldToViewportPoint(_trnTarget.position));
+            // In this branch the target's screen point is turned into a viewport value of this camera.
+            vecViewPort = thisCamera.ScreenToViewportPoint(targetCamera.WorldToScreenPoint(_trnTarget.position));
         }
 
         // 찾았다 변환 부분 !! 정석적으로 화면이 변하면 바로네 적용되는 계산방식
