@@ -40,17 +40,20 @@ public class GoodsSceneMessage : SceneMessageEx
 
         // Each tutorial is tried in order, gacha then enchant then smelt, and at most one is
         // started.
-        if (util.CanGuideMissionTutorial("tutorial_goods_gacha") && !ProcessTutorial("tutorial_goods_gacha"))
+        if (util.CanGuideMissionTutorial("tutorial_goods_gacha"))
         {
-            PlayActionPhase();
+            if (!ProcessTutorial("tutorial_goods_gacha"))
+                PlayActionPhase();
         }
-        else if (util.CanGuideMissionTutorial("tutorial_goods_enchant") && !ProcessTutorial("tutorial_goods_enchant"))
+        else if (util.CanGuideMissionTutorial("tutorial_goods_enchant"))
         {
-            PlayActionPhase();
+            if (!ProcessTutorial("tutorial_goods_enchant"))
+                PlayActionPhase();
         }
-        else if (util.CanGuideMissionTutorial("tutorial_goods_smelt") && !ProcessTutorial("tutorial_goods_smelt"))
+        else if (util.CanGuideMissionTutorial("tutorial_goods_smelt"))
         {
-            PlayActionPhase();
+            if (!ProcessTutorial("tutorial_goods_smelt"))
+                PlayActionPhase();
         }
         else
         {
