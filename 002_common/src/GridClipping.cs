@@ -13,8 +13,7 @@ using UnityEngine;
 public class GridClipping : MonoBehaviour
 {
     /// <summary>
-    /// Called whenever a pooled view is bound to a list position; isOut is passed as true only from
-    /// Delete_Item.
+    /// Called whenever a pooled view is bound to a list position; isOut is left false.
     /// </summary>
     public delegate void Set_Info(GameObject itmobj, int indexer, bool isOut = false);
     
@@ -220,8 +219,6 @@ public class GridClipping : MonoBehaviour
         _Dic_Itm_List.Clear();
         
         _ListMaxIndex = listcount - 1;
-        // This reads the dictionary just after Clear, so the key must be in it again by then.
-        Set_CallBack(_Dic_Itm_List[listcount].gameObject, listcount, true);
 
         if (listcount <= _Screen_Count)
         {
