@@ -460,7 +460,7 @@ public class GuildChatManager : MonoBehaviour
         case PACKET_ERROR_CODE.ERROR_SERVER_DISCONNECT:
             if (_state != State.NONE)
             {
-                NetworkManager.Instance.Disconnect_Chat();
+                NetworkManager.Instance.Disconnect_GuildChat();
                 OnDisconnect();
             }
             break;
@@ -468,7 +468,7 @@ public class GuildChatManager : MonoBehaviour
         case PACKET_ERROR_CODE.ERROR_CHAT_JOIN_ROOM:
             PopupManager.ShowToastID("r_chat_error5");
             _joined = false;
-            NetworkManager.Instance.Disconnect_Chat();
+            NetworkManager.Instance.Disconnect_GuildChat();
             break;
 
         case PACKET_ERROR_CODE.ERROR_CHAT_LEAVE_ROOM:
@@ -481,10 +481,12 @@ public class GuildChatManager : MonoBehaviour
             break;
         case PACKET_ERROR_CODE.ERROR_OVER_MAX_USERS:
         case PACKET_ERROR_CODE.ERROR_LOGIN_ERROR:
-            // Login refused or server full: ConnectServer tries again, but it reuses the same
-            // index, so the same server is asked.
+            // Login refused or server full: ConnectServer tries the next listed server, and stops
+            // once the list is used up.
             if (_state == State.CONNECT_SERVER)
             {
+                _curConnectServerIndex++;
+                NetworkManager.Instance.Disconnect_GuildChat();
                 ConnectServer();
             }
             break;
