@@ -429,10 +429,9 @@ public class GuildManager : MonoBehaviour {
 					long startTime = weekStartTime + _guildSchedule.matchableSeconds[i,0];
 					long endTime = weekStartTime + _guildSchedule.matchableSeconds[i,1];
 
-					// startTime already has weekStartTime added, so a -1 offset makes startTime
-					// equal weekStartTime - 1, not -1. Unless the week start is 0 this check never
-					// ends the loop early, and every one of the four rows is added.
-					if(startTime == -1) {
+					// The -1 check uses the raw offset, not startTime, so a row marked -1 ends
+					// the loop before its bogus times are added.
+					if(_guildSchedule.matchableSeconds[i,0] == -1) {
 						break;
 					} else  {
 						lstTime.Add(startTime);
@@ -1815,9 +1814,9 @@ public class GuildManager : MonoBehaviour {
 				}				
 
 				if(finishCb != null) {
-					// Reports false even on success. The skin is still recorded in
+					// Reports true on success. The skin is recorded in
 					// _lstShownDirectionSkin.
-					finishCb(false);
+					finishCb(true);
 				}	
 			}, skinID, true
 		);
@@ -1840,7 +1839,7 @@ public class GuildManager : MonoBehaviour {
 				_lstShownDirectionSkin = receivePacket.lstSkinID;
 				
 				if(finishCb != null) {
-					finishCb(false);
+					finishCb(true);
 				}	
 			}, false
 		);
