@@ -50,6 +50,7 @@ public class ITEM_GoodsHud : MonoBehaviour
             string icoName = StringManager.Instance().GetTextureNameFromItemType(Define.ITEM_TYPE.ITEM_TYPE_GOODS, goodsId);
             UtilForNGUI.SetTexture2(_texIco, icoName);
             _goActiveUnlimited.SetActive(activeCount == -1);
+            _goActiveCountZero.SetActive(activeCount == 0);
             _lblCount.gameObject.SetActive(activeCount != -1);
             _lblCount.text = activeCount.ToString();
         }
