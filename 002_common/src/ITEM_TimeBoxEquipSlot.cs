@@ -447,6 +447,9 @@ public class ITEM_TimeBoxEquipSlot : MonoBehaviour
     /// </summary>
     bool Is3DigitHour()
     {
+        if(_slotInfo == null) {
+            return false;
+        }
         int minute = DataManager.instance.GetTimeBoxOpenMinute(_slotInfo.itemInfoID, _slotInfo.grade);
         return (minute >= (100 * 60));
     }
