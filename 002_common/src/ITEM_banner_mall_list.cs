@@ -35,6 +35,7 @@ public class ITEM_banner_mall_list : MonoBehaviour
         this._mallIndex = mallIndex;
         this._itemInfo = itemInfo;
         this._cbClick = clickCb;
+        base.StopAllCoroutines();
         // Clear text and textures first so a reused row never shows the previous entry's data,
         // even when Refresh is skipped below.
         this.SetEmpty();
@@ -99,8 +100,8 @@ public class ITEM_banner_mall_list : MonoBehaviour
         string spriteName = "Sprite" + iconTitle;
         UtilForNGUI.SetTexture2(this._c._texIco, spriteName);
         UtilForNGUI.SetTexture2(this._c._texVip, StringManager.Instance().GetTextureNameVIP(vipId));
-        // Each Refresh starts another countdown coroutine and none is stopped here, so a reused
-        // row can run several at once.
+        // Each Refresh starts a countdown coroutine; Initialize stops the previous one first, so a
+        // reused row runs only one at a time.
         base.StartCoroutine(this.CoSetRemainTime());
     }
 
