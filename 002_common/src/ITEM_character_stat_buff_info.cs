@@ -123,7 +123,9 @@ public class ITEM_character_stat_buff_info : MonoBehaviour
     private void Show(bool show)
     {
     	// Skips the work when the visibility is already as requested.
-    	if (_go_bg.activeInHierarchy == show)
+    	if (_go_bg.activeSelf == show
+    	    && _ui_label_stat.gameObject.activeSelf == show
+    	    && _ui_label_time.gameObject.activeSelf == (show && _show_remain_time))
     	{
     		return;
     	}
