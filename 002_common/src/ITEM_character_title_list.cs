@@ -98,7 +98,7 @@ public class ITEM_character_title_list : MonoBehaviour
 
             var p = ResourceManager.Load("Prefab/CHARACTER_SMALL_LIST") as GameObject;
             // Ten pooled slots is the upper bound on required characters per title;
-            // MakeCharacterList reads a child per characterInfo index, so a title with more
+            // MakeCharacterList reads a child per shown character, so a title with more
             // entries would run past the pool.
             for (int i = 0; i < 10; i++)
             {
@@ -128,8 +128,8 @@ public class ITEM_character_title_list : MonoBehaviour
         for (int i = 0; i < info.characterInfo.Length; i++)
         {
             var itemInfo = info.characterInfo[i];
-            // Entries with an id of zero or less are empty slots and are skipped, but the slot
-            // child is still chosen by i, so a skipped entry leaves its own child untouched.
+            // Entries with an id of zero or less are empty slots and are skipped; the slot
+            // child is chosen by the count of shown characters, so filled slots stay contiguous.
             if (itemInfo.itemInfoID <= 0)
                 continue;
 
@@ -142,7 +142,7 @@ public class ITEM_character_title_list : MonoBehaviour
 
             var ch = Character.Create(userChar, false);
 
-            var tr = _c._grid.transform.GetChild(i);
+            var tr = _c._grid.transform.GetChild(_lstHasInfo.Count);
             var c = util.GetOrAddComponent<ITEM_character_small_list>(tr.gameObject);
             c.gameObject.SetActive(true);
             c._ShowEffect = false;
