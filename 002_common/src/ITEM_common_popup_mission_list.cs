@@ -215,9 +215,9 @@ public class ITEM_common_popup_mission_list : MonoBehaviour
 	void SetRewardBtn()
 	{
 		bool hasBtnOn = false;
-		// This check is the same as _canReceiveReward. A claimable mission shows btn_on even when
-		// it has a shortcut.
-		if (_missionInfo.cval >= _missionInfo.complete.value && _missionInfo.rval == false)
+		// This check is the same as _canReceiveReward, plus a null check on complete. A claimable
+		// mission shows btn_on even when it has a shortcut.
+		if (_missionInfo.complete != null && _missionInfo.cval >= _missionInfo.complete.value && _missionInfo.rval == false)
 		{
 			hasBtnOn = true;
 		}
