@@ -141,6 +141,7 @@ public class ITEM_dice_stat_buff_info : MonoBehaviour
 
         _go_bg.SetActive(show);
         _ui_label_stat.gameObject.SetActive(show);
+        _ui_label_grade.gameObject.SetActive(show);
         
         if (_show_remain_time)
             _ui_label_time.gameObject.SetActive(show);
