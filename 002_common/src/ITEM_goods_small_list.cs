@@ -247,11 +247,11 @@ public class ITEM_goods_small_list : MonoBehaviour
     }
 
     /// <summary>
-    /// Always hides the lock icon whatever the argument.
+    /// Shows or hides the lock icon according to the argument.
     /// </summary>
     public void SetLock(bool isLock)
     {
-        _goLockIcon.SetActive(false);
+        _goLockIcon.SetActive(isLock);
     }
 
     IEnumerator CheckHologramTime()
