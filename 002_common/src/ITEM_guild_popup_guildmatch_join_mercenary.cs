@@ -50,13 +50,13 @@ public class ITEM_guild_popup_guildmatch_join_mercenary : MonoBehaviour
 		// 버튼처리
 		GameObject btnCacell = util.Find(gameObject, "btn_cancel", false);
 		// The cancel button is shown on the viewer's own row, or when the viewer's grade is
-		// mercenary or admin. Everyone else gets no button.
+		// master or admin. Everyone else gets no button.
 		if (isMyInfo == true)
 		{
 			btnCacell.SetActive(true);
 			UIEventListener.Get(btnCacell).onClick = OnButton_btn_cancel;
 		}
-		else if (GuildManager.instance._ownerInfo.grade == Define.GUILD_USER_GRADE.GUILD_USER_MERCENARY ||
+		else if (GuildManager.instance._ownerInfo.grade == Define.GUILD_USER_GRADE.GUILD_USER_MASTER ||
 			GuildManager.instance._ownerInfo.grade == Define.GUILD_USER_GRADE.GUILD_USER_ADMIN)
 		{
 			btnCacell.SetActive(true);
