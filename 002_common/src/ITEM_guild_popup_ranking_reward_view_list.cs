@@ -27,8 +27,8 @@ public class ITEM_guild_popup_ranking_reward_view_list : MonoBehaviour
 		_texRewardIco[0] = util.GetComponent<UITexture>(gameObject, "item");
 		_lblRewardName[0] = util.GetComponent<UILabel>(gameObject, "mvp_reward/label");
 		// Slot 0 is always the MVP reward. A total count of 4 uses the three-item layout, and 3
-		// uses the two-item layout. Any other count wires no guild reward slots and leaves both
-		// layout objects untouched.
+		// or 2 use the two-item layout, with its second item hidden for 2. Any other count wires
+		// no guild reward slots and leaves both layout objects untouched.
 		if(_rewardCount == 4)
 		{
 			util.Find(gameObject, "guild_reward").SetActive(true);
@@ -40,10 +40,11 @@ public class ITEM_guild_popup_ranking_reward_view_list : MonoBehaviour
 				_lblRewardName[itemType] = util.GetComponent<UILabel>(gameObject, string.Format("guild_reward/item_{0}/Label", itemType));
 			}
 		}
-		else if(_rewardCount == 3)
+		else if(_rewardCount == 3 || _rewardCount == 2)
 		{
 			util.Find(gameObject, "guild_reward").SetActive(false);
 			util.Find(gameObject, "guild_reward_2set").SetActive(true);
+			util.Find(gameObject, "guild_reward_2set/item_2").SetActive(_rewardCount == 3);
 
 			for(int itemType = 1; itemType < _rewardCount; itemType++)
 			{
