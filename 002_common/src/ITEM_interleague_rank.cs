@@ -146,7 +146,7 @@ public class ITEM_interleague_rank : MonoBehaviour
 				}
 				// When _ignoreMyIcon is set, the up, down and no-change markers and the numbers
 				// keep whatever they showed before.
-				if (!_ignoreMyIcon)
+				if (!_ignoreMyIcon && _item._goFluctuation != null)
 				{
 					// Positive is up, negative is down, zero shows no change; the raw value goes
 					// to both labels, so a drop of 3 shows "-3".
