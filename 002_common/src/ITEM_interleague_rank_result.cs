@@ -84,9 +84,11 @@ public class ITEM_interleague_rank_result : MonoBehaviour
 			_c._itemUserPic.Refresh(_userInfo.userkey, _userInfo.mcc);
 		}
 
-		// Score and rank are read even when the user is null, so callers must pass a non-null
-		// user.
-		_c._lblScore.text = StringManager.Instance().GetSpecialString("Tournament_39", _userInfo.total_win);
-		util.SetRank(_c._goRank, _userInfo.rank);
+		// Score and rank are read only when a user is given.
+		if (_userInfo != null)
+		{
+			_c._lblScore.text = StringManager.Instance().GetSpecialString("Tournament_39", _userInfo.total_win);
+			util.SetRank(_c._goRank, _userInfo.rank);
+		}
 	}
 }
