@@ -72,8 +72,7 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
         this._joymallInfo = joymallInfo;
         // Components are looked up on every Initialize, so it is meant to run once per instance.
         util.Unused(this._owner);
-        // May return null; Update and the price and LP getters handle that, but SetItem and
-        // RefreshCount dereference it directly.
+        // May return null; Update, SetItem, RefreshCount and the price and LP getters handle that.
         this._mallInfo = GameGlobal.Instance().AllMall.GetMallInfo(Define.MALL_TYPE.MALL_TYPE_JOYMALL, mallIndex, this._joymallInfo.productID);
         this.InitComponent();
         this.SetItem();
@@ -177,6 +176,11 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
 
     private void RefreshCount()
     {
+        if (this._mallInfo == null)
+        {
+            this._goLimit.SetActive(false);
+            return;
+        }
         this._goLimit.SetActive(0 < this._mallInfo.buyLimit);
         this.SetCount(this.GetLimitedProductBuyCount(), this._mallInfo.buyLimit);
     }
@@ -233,7 +237,7 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
         this.RefreshLock();
         this.RefreshCount();
         this._goBonus.SetActive(false);
-        if (this._mallInfo.endDate < 0L)
+        if (this._mallInfo == null || this._mallInfo.endDate < 0L)
         {
             this._goRemainTime.SetActive(false);
         }
