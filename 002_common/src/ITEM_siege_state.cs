@@ -55,9 +55,9 @@ public class ITEM_siege_state : MonoBehaviour
 	void Refresh()
 	{
 		// Guild info is shown only for a real guild, meaning guild_seq is greater than zero. The
-		// in-siege label is driven by the office's own guild_seq.
+		// in-siege label is driven by the office's siege state.
 		_c._goInfo.SetActive(_data._guildInfo != null && _data._guildInfo.guild_seq > 0);
-		_c._goInSiege.SetActive(_data._siegeOffice.guild_seq > 0);
+		_c._goInSiege.SetActive(_data.IsInSiege());
 
 		_c._goIconSiege.SetActive(_data.IsInSiege());
 		_c._goIconNormal.SetActive(!_data.IsInSiege());
