@@ -317,7 +317,7 @@ public static class IapPopupStoreHelper
 			popupInfo.arg = arg;
 			PopupManager.ShowPopupEx(popupInfo);
 		}
-		else if (0 < storeInfo.shop_package_productID && DataManager.instance.iapPackageMap.ContainsKey(storeInfo.shop_package_productID))
+		else if (0 < storeInfo.shop_package_productID && DataManager.instance._shopPackageInfoMap.ContainsKey(storeInfo.shop_package_productID))
 		{
 			// goods_popup
 			SHOP_PACKAGE_INFO packageInfo = DataManager.instance._shopPackageInfoMap[storeInfo.shop_package_productID];
