@@ -375,7 +375,7 @@ public class InterleagueManager : MonoBehaviour
 
             ObveVik.Packet.PacketReceiveInterleagueInfo packet = pw._ReceivePacket as ObveVik.Packet.PacketReceiveInterleagueInfo;
             // An empty reply keeps the existing list instead of clearing it.
-            if (packet.rep.info.Count > 0)
+            if (packet.rep.info != null && packet.rep.info.Count > 0)
             {
                 _lstInfo = packet.rep.info;
                 if (_lstInfo == null) _lstInfo = new List<interleague_info>(); // 크리티컬 방지를 위한 Null 체크
