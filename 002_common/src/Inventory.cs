@@ -1822,6 +1822,11 @@ public class Inventory
                             // Craft info is read from the data table for every matching craft
                             // item.
                             ITEM_CRAFT craft = DataManager.instance.GetItemCraftInfo(item_info_id);
+                            if (craft == null)
+                            {
+                                Debug.LogCritical("Invalid ITEM_CRAFT. item_info_id:" + item_info_id);
+                                continue;
+                            }
                             if (craft.endTime > -1 && TimeManager.GetCurrntUTCTime() >= craft.endTime)
                             {
                                 continue;
@@ -2277,6 +2282,11 @@ public class Inventory
                         if (item_type == (int)Define.ITEM_TYPE.ITEM_TYPE_CRAFT)
                         {
                             ITEM_CRAFT craft = DataManager.instance.GetItemCraftInfo(item_info_id);
+                            if (craft == null)
+                            {
+                                Debug.LogCritical("Invalid ITEM_CRAFT. item_info_id:" + item_info_id);
+                                continue;
+                            }
                             if (craft.endTime > -1 && TimeManager.GetCurrntUTCTime() >= craft.endTime)
                             {
                                 continue;
