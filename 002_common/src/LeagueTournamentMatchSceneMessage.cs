@@ -60,9 +60,9 @@ public class LeagueTournamentMatchSceneMessage : SceneMessageEx
                 break;
 
             case Packet_GC.PACKET_GC.GC_LEAGUE_TOURNAMENT_MATCHTABLE_INFO:
-                // Stays 0 unless some later group has players; the search stops early when the
+                // Stays -1 unless some group has players; the search stops early when the
                 // player's own ladder grade has entries.
-                int rankLadderGroup = 0;
+                int rankLadderGroup = -1;
                 for (int i = 0; i < GameGlobal.Instance()._leagueTournamentInfo._rankLadderInfo.rankLadderGroup.Length; i++)
                 {
                     // If the player's own ladder grade has entries, their own group is requested
@@ -70,6 +70,7 @@ public class LeagueTournamentMatchSceneMessage : SceneMessageEx
                     if (i == GameGlobal.Instance().gameRecordInfo.ladder_grade && GameGlobal.Instance()._leagueTournamentInfo._rankLadderInfo.rankLadderGroup[i] > 0)
                     {
                         NetworkProcess.Instance().Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP_MY_PLAYER();
+                        rankLadderGroup = -1;
                         break;
                     }
                     else if (GameGlobal.Instance()._leagueTournamentInfo._rankLadderInfo.rankLadderGroup[i] > 0)
@@ -77,9 +78,8 @@ public class LeagueTournamentMatchSceneMessage : SceneMessageEx
                         rankLadderGroup = i;
                     }
                 }
-                // Otherwise the highest-index group with entries is requested; index 0 is never
-                // requested this way, e.g. counts {3,0,0} send nothing.
-                if (rankLadderGroup > 0)
+                // Otherwise the highest-index group with entries is requested, index 0 included.
+                if (rankLadderGroup >= 0)
                 {
                     NetworkProcess.Instance().Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP(GameGlobal.Instance()._leagueTournamentInfo.stage, 1, rankLadderGroup, 0);
                 }
