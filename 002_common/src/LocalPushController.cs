@@ -514,6 +514,13 @@ class LocalPushController : MonoBehaviour {
 
 		CancelLocalPushAnd(TOURNAMENT_PUSH_INDEX);
 		CancelLocalPushAnd((int)STAMP_PUSH_INDEX);
+		// The stamp pushes are not set again below, so only turning the common pushes off cancels them.
+		if(type == TYPE.COMMON)
+		{
+			CancelLocalPushAnd(STAMP_PUSH_INDEX + (int)TYPE.TIME_NEWBIE_STAMP);
+			CancelLocalPushAnd(STAMP_PUSH_INDEX + (int)TYPE.TIME_COMBACK_STAMP);
+			CancelLocalPushAnd(STAMP_PUSH_INDEX + (int)TYPE.TIME_NORMAL_STAMP);
+		}
 		CancelLocalPushAnd(SIEGE_PUSH_INDEX);
 
 		if(type != TYPE.COMMON)
