@@ -517,8 +517,8 @@ public class LoginSceneMessage : SceneMessageEx
 				}
 				// 조인트 미성년 계정
 				else if(resFromDradevo["result"].AsInt == -4){
-					// Restarts only the server request. The platform login is not redone.
-					StartCoroutine("LoginProcessData");
+					// Ends this attempt. The player may retry from the login button.
+					LoginFailed();
 					yield break;
 				}
 				else if(resFromDradevo["result"].AsInt == -1000 || resFromDradevo["result"].AsInt == -1011){
