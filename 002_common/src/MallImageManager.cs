@@ -11,9 +11,10 @@ public class MallImageManager : MonoBehaviour
 {
     /// <summary>
     /// Bumped on every SetDownLoadImage call; a download only assigns its texture if no newer
-    /// request started after it.
+    /// request started after it for the same texture.
     /// </summary>
     static long _downloadIndex = 0;
+    static Dictionary<UITexture, long> _latestDownloadIndex = new Dictionary<UITexture, long>();
     public const string _dir = "DownloadMallTextures";
     public string s3Address = string.Empty;
 
@@ -174,6 +175,10 @@ public class MallImageManager : MonoBehaviour
     public void SetDownLoadImage(MISC_DISPLAY_IMAGE_INFO info, UITexture downloadTexture, GameObject goDefualtTexture)
     {
         ++_downloadIndex;
+        if (downloadTexture != null)
+        {
+            _latestDownloadIndex[downloadTexture] = _downloadIndex;
+        }
         if (_imageInfoList.ContainsKey(info.infoType))
         {
             // PlayerPrefs keeps the bannerUpdateTime of the last saved file under the same key
@@ -323,7 +328,8 @@ public class MallImageManager : MonoBehaviour
         else
         {
             Texture2D tex = www.texture;
-            if (index == _downloadIndex)
+            long latestIndex;
+            if (downloadTexture != null && _latestDownloadIndex.TryGetValue(downloadTexture, out latestIndex) && index == latestIndex)
             {
                 downloadTexture.mainTexture = tex;
             }
