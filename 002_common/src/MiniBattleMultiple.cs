@@ -58,7 +58,8 @@ public class MiniBattleMultiple : MonoBehaviour
 		
 		// On first show, all three digits are set directly, since no change animation has called
 		// the digit event yet.
-		if (gameObject.activeSelf == false)
+		bool firstShow = gameObject.activeSelf == false;
+		if (firstShow)
 		{
 			for (int i = 1; i < 4; i++)
 				Event_ChangeMultiplyValue(i);
@@ -69,10 +70,10 @@ public class MiniBattleMultiple : MonoBehaviour
 		
 		int newCipherCount = GetCipherCount(CurMultiplyValue);
 		int prevCipherCount = GetCipherCount(_prevMultiplyValue);
-		if (newCipherCount == prevCipherCount){
+		if (!firstShow && newCipherCount == prevCipherCount){
 			gameObject.GetComponent<Animation>().Play(string.Format("ingame_minibattle_multiple_number_change_{0}", newCipherCount));
 		}
-		else if(prevCipherCount < newCipherCount)
+		else if(!firstShow && prevCipherCount < newCipherCount)
 		{
 			// A shrink in digit count plays no animation.
 			gameObject.GetComponent<Animation>().Play(string.Format("ingame_minibattle_multiple_number_grow_{0}to{1}", prevCipherCount, newCipherCount));
