@@ -202,6 +202,7 @@ public class MovieTextureEx : MonoBehaviour {
 		if (movie_names.Count > 0 ) {		
 			m_movieTexture.UnLoad();
 
+			m_movieTexture.OnReady = OnReady;
 			PlayMovieList();
 			
 			return;
@@ -261,8 +262,8 @@ public class MovieTextureEx : MonoBehaviour {
 	//	シーンロード時に強制的に動画再生を停止する
 	public void ForceStop()
 	{
-		// Runs the finish path: the current movie is dequeued, and if more remain, the next one
-		// starts.
+		// Empties the queue, then runs the finish path so that no further movie starts.
+		movie_names.Clear();
 		OnFinished();
 	}
 	
