@@ -3159,7 +3159,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					// The donation gained is the new point total minus the old one, so it is
 					// computed before donate_point is overwritten.
-					long donateCount = recvPacket.donate_Point - GuildManager.instance._ownerInfo.donate_point;
+					long donateCount = recvPacket.donate_Point - (GuildManager.instance._ownerInfo != null ? GuildManager.instance._ownerInfo.donate_point : 0);
 					
 					if(GuildManager.instance._ownerInfo != null)
 					{
@@ -3612,12 +3612,17 @@ public bool Receiver (int packetType , byte[] packet)
 						PopupManager.ShowPopupEx(popup);
 					}
 					
+					if(GameGlobal.Instance()._leagueTournamentInfo == null)
+					{
+						GameGlobal.Instance()._leagueTournamentInfo = new LEAGUE_TOURNAMENT_INFO();
+					}
+					
+					// The info is stored before the stage update and the match table request, so
+					// those run against the received info.
+					GameGlobal.Instance()._leagueTournamentInfo.info = recvPacket;
+					
 					GameGlobal.Instance().CheckLeagueTournamentStageUpdate();
 					Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO((int)GameGlobal.Instance()._leagueTournamentInfo.stage);
-					
-					// The info is stored after the stage update and the match table request, so
-					// those run against the previous info.
-					GameGlobal.Instance()._leagueTournamentInfo.info = recvPacket;
 					
 					if(GameGlobal.Instance()._leagueTournamentInfo.state == Define.TOURNAMENT_STATE.TST_DOING_TOURNAMENT)
 					{
