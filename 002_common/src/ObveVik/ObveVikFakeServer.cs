@@ -126,10 +126,10 @@ namespace ObveVik
             ReceiveGetAllFriendListPacket recvPacket = new ReceiveGetAllFriendListPacket();
             SendGetAllFriendListPacket sendPacket = packetWrapper._SendPacket as SendGetAllFriendListPacket;
 
-            // strListPhoneBookUserKey must be a comma-separated list of integers. long.Parse
-            // throws on an empty string or any non-numeric entry, and that throw aborts the
+            // strListPhoneBookUserKey must be a comma-separated list of integers. Empty entries
+            // are skipped. long.Parse throws on any non-numeric entry, and that throw aborts the
             // coroutine with input still locked.
-            string[] userKeyArr = sendPacket.strListPhoneBookUserKey.Split(',');
+            string[] userKeyArr = sendPacket.strListPhoneBookUserKey.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < userKeyArr.Length; i++)
             {
                 UserInfo u = new UserInfo();
