@@ -92,9 +92,11 @@ public class POPUP_goods_gacha_result_new : POPUP_Base
 				StartCoroutine(util.WaitAnimation(_aniCubeComp, "anim_goods_gacha_cube_normal"));
 				yield return StartCoroutine(util.WaitAnimation(_aniComp, "anim_goods_gacha_normal"));
 			}
+			BackButtonController.instance.Wait = false;
 		}
 		else
 		{
+			BackButtonController.instance.Wait = false;
 			yield break;
 		}
 	}
@@ -138,6 +140,7 @@ public class POPUP_goods_gacha_result_new : POPUP_Base
 	private void Close()
 	{
 		PopupManager.ClosePopupEx(_PopupInfo, gameObject);
+		BackButtonController.instance.Wait = false;
 
 		// Reset only after closing, then the bundle-change popup that was held back is shown.
 		ChatManager.Instance._isIgnoreChangedBundle = false;
