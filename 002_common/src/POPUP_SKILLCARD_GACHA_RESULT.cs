@@ -195,8 +195,8 @@ public class POPUP_skillcard_gacha_result : POPUP_Base
         _texOneMoreIco = util.GetComponent<UITexture>(gameObject, "art_cam_3/Anchor_Bottom/btn/btn_one_more/upgrade/ico_flour");
 
         _goBtnShowEventBallon.SetActive(GachaPopupBase.IsCounting((int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET, _arg._productID));
-        // The draw-again event description is shown only when no gacha info was passed in.
-        _goOneMoreDesc.SetActive(_arg._gachaInfo == null);
+        // The draw-again event description is shown only when gacha info was passed in.
+        _goOneMoreDesc.SetActive(_arg._gachaInfo != null);
         // Stopping first keeps a second SetInfo from running two reveals at once.
         StopCoroutine("CoPlay");
         StartCoroutine("CoPlay");
@@ -376,6 +376,9 @@ public class POPUP_skillcard_gacha_result : POPUP_Base
     /// </summary>
     private void ProcessCardClick(int clickIndex, bool playSound)
     {
+        if (_overturnCard[clickIndex])
+            return;
+
         int level = 0;
 
         var dicSlotList = _dicSlotNums[_arg._LstSkillCard.Count];
@@ -404,7 +407,7 @@ public class POPUP_skillcard_gacha_result : POPUP_Base
         _overturnCard[clickIndex] = true;
 
         // Each click re-runs this check; the result actions fire when the last card is turned.
-        // Flipping a card again sets the flag again, and the check can fire again too.
+        // A card that is already turned is ignored, so the check does not fire again.
         if (IsOverturnAll())
         {
             ShowToastBuyProductWithReward(_arg._gachaInfo);
