@@ -104,7 +104,7 @@ public class POPUP_character_compare : POPUP_Base
         {
             // At most six normal stats are shown; further ones are passed over, while the quest
             // reward bonus is still checked.
-            if (curStatIndex >= 6)
+            if (curStatIndex >= 6 && curList[i].abilityType != (int)Define.CHARACTER_ABILITY.QUEST_REWARD_BUFF)
                 continue;
 
             int curStat = 0;
@@ -119,7 +119,7 @@ public class POPUP_character_compare : POPUP_Base
                     // abilityValue is indexed by level minus one, so a level below 1 or above the
                     // array length is out of range.
                     curStat = curList[i].abilityValue[curChar._character._level - 1];
-                    compareStat = compareList.Find(x => x.abilityType == curList[i].abilityType).abilityValue[compareChar._character._level - 1];
+                    compareStat = compareAbility.abilityValue[compareChar._character._level - 1];
                     curChar._lblStatMapCompare.gameObject.SetActive(true);
                     SetStatValue(curChar._lblStatMapCompare, curStat, compareStat);
                 }
