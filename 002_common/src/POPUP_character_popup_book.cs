@@ -82,8 +82,8 @@ public class POPUP_character_popup_book : POPUP_Base
         this._goBlindHiddenCard = util.Find(gameObject, "hidden card/lock_card");
         this._goBlindHiddenCard.SetActive(false);
 
-        // The figure pivot is only built when none exists in the scene, so the pivot and camera
-        // fields stay null otherwise.
+        // The figure pivot is only built when none exists in the scene; otherwise the existing
+        // pivot is used and the camera field stays null.
         if (GameObject.Find("SDCharacterPivot") == null)
         {
             UnityEngine.Object objP = ResourceManager.Load("Prefab/GUI/SDCharacterPivot");
@@ -98,6 +98,10 @@ public class POPUP_character_popup_book : POPUP_Base
             float currentRate = ((float)Screen.width / (float)Screen.height);
             float mod = originalRate / currentRate;
             this._camSDCharacter.orthographicSize = this._camSDCharacterDefaultSize * mod;
+        }
+        else
+        {
+            this._goPivotSD = util.Find(GameObject.Find("SDCharacterPivot"), "CharacterPivot");
         }
 
         for (int i = 0; i < 6; i++)
