@@ -57,6 +57,7 @@ public class POPUP_common_beginner_nicknameinputpopup : POPUP_Base
             if (i == enable_sex)
             {
                 _tgSelectSex[i].value = true;
+                select_sex = i;
             }
         }
     }
@@ -295,8 +296,7 @@ public class POPUP_common_beginner_nicknameinputpopup : POPUP_Base
                     SetState(STATE.CONFIRM);
                 }
                 break;
-            // Sends the name still held in the input field together with the last gender button
-            // clicked.
+            // Sends the name still held in the input field together with the selected gender.
             case STATE.CONFIRM:
                 {
                     var charcreate = GUIManager.Instance._goCurrentRootUI.GetComponent<GUIcharcreate>();
@@ -321,8 +321,8 @@ public class POPUP_common_beginner_nicknameinputpopup : POPUP_Base
     }
 
     /// <summary>
-    /// Starts at 0 and changes only when a gender button is clicked, not from the preselected
-    /// toggle.
+    /// Starts at 0, takes the preselected toggle's code on init, and changes when a gender button
+    /// is clicked.
     /// </summary>
     private int select_sex;
 
