@@ -135,7 +135,7 @@ public class POPUP_common_gacha_result : POPUP_Base
 	private void PlayMovie()
 	{
 		// UI input stays off until OnFinishMovie turns it back on. If no movie texture exists, the
-		// movie path never calls OnFinishMovie, so the popup stays hidden and input stays off.
+		// movie is not played and OnFinishMovie is called straight away.
 		GameGlobal.Instance().SetActiveUICameraInput(false);
 		int uiDefineValue = DataManager.instance.GetUiDefineValue(UIDefine.TYPE.SKIP_GACHA_MOVIE);
 		// A UI define value of 1 skips every gacha movie by clearing the name, which sends control
@@ -160,6 +160,10 @@ public class POPUP_common_gacha_result : POPUP_Base
 			SoundManager.instance.SetVolume(0.2f, true);
 			movieTexture._isModal = true;
 			movieTexture.PlayMovieList();
+		}
+		else
+		{
+			this.OnFinishMovie();
 		}
 	}
 
