@@ -805,7 +805,11 @@ public class POPUP_common_popup_community : POPUP_Base
             {
                 UserInfo info = this._tabAdmin._LstItem[i]._info;
                 UserInfo friend = FriendManager.instance.GetFriend(info.userkey);
-                info = friend;
+                if (friend != null)
+                {
+                    this._tabAdmin._LstItem[i].InitItem(friend);
+                    this._tabAdmin._LstItem[i].SetState(ITEM_common_popup_community_list.State.FRIEND);
+                }
             }
             this._gpState = POPUP_common_popup_community.GP_STATE.ALL_SEND;
             // Must be reset before the chain starts; each step clears it on its first success.
