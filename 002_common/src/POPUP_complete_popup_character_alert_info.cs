@@ -93,7 +93,7 @@ public class POPUP_complete_popup_character_alert_info : POPUP_Base
         _map_stat_info.InitComponent();
 
         _goBtnMove = util.Find(gameObject, "btn_move", false);
-        // Hidden at setup; no code here turns it back on.
+        // Hidden at setup; Refresh shows it when the arg asks for it.
         _goBtnMove.SetActive(false);
 
         _goCharSpecialAbilityRoot = util.Find(gameObject, "Card_back/img_character/new_char_event_skill", false);
@@ -130,6 +130,7 @@ public class POPUP_complete_popup_character_alert_info : POPUP_Base
 
         // A missing or wrong-typed arg makes this null, and the next line then throws.
         CharacterArgData _charArgData = _PopupInfo.arg as CharacterArgData;
+        _goBtnMove.SetActive(_charArgData._showChangeSceneBtn);
 
         if (_charArgData._showCharacterTitle)
         {
