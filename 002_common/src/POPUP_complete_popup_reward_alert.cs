@@ -68,7 +68,7 @@ public class POPUP_complete_popup_reward_alert : POPUP_Base
 		// SetRewardCount uses its default text.
 		if (item_type_data.Count > 2)
 		{
-			count_string_index = item_type_data[2] as string;
+			count_string_index = item_type_data[2] as string ?? string.Empty;
 		}
 
 		// 21.03.11 - 본품 리워드 타이틀 체크.
@@ -154,7 +154,7 @@ public class POPUP_complete_popup_reward_alert : POPUP_Base
 	/// </summary>
 	private void SetRewardCount(Define.ITEM_TYPE item_type, object arg, REWARD_ITEM_INFO reward_item_info, string count_string_index)
 	{
-		// Throws if count_string_index is null, which happens when arg[2] is not a string.
+		// Throws if count_string_index is null; OnInitialized passes an empty string when arg[2] is not a string.
 		if (count_string_index.Length > 0)
 		{
 			if (item_type == Define.ITEM_TYPE.ITEM_TYPE_CHARACTER || item_type == Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD)
