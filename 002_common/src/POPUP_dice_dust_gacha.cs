@@ -195,9 +195,9 @@ public class POPUP_dice_dust_gacha : POPUP_Base {
 			// maps to slot 3 (the VIP event button).
 			int disp_order = it.Value.displayOrder - 1;
 			GACHA_MALL_INFO gacha_info = DataManager.instance.GetGachaMallInfo((int)GACHA_MALL_INDEX.GACHA_MALL_INDEX_DICEDUST, it.Key);
-			// Offers with no gacha table entry are left out entirely. They add no slot and no end
-			// date.
-			if(gacha_info == null) {
+			// Offers with no gacha table entry, or with a display order that has no slot, are left
+			// out entirely. They add no slot and no end date.
+			if(gacha_info == null || disp_order < 0 || disp_order >= MAX_TICKET_TYPE) {
 				continue;
 			}
 
@@ -245,7 +245,7 @@ public class POPUP_dice_dust_gacha : POPUP_Base {
 
 		int ticketCount = disp_mall_info.Count;
 		// Two offers select layout 0, three select layout 1, and four select layout 2.
-		int index = ticketCount - 2;
+		int index = Mathf.Clamp(ticketCount - 2, 0, _dice_gacha_data.Length - 1);
 
 		for (int i = 0; i < _dice_gacha_data.Length; i++ ) {
 			if (_dice_gacha_data[i] == null) continue;
@@ -625,7 +625,7 @@ public class POPUP_dice_dust_gacha : POPUP_Base {
 	}
 
 	/// <summary>
-	/// Checks the first offer whose slot matches the ticket type. A negative end date always counts
+	/// Checks the first offer whose slot matches the ticket type. An end date of 0 or less always counts
 	/// as on sale. Otherwise the end date must still be in the future.
 	/// </summary>
 	private bool CheckEnableTime(int ticketType) {
@@ -635,7 +635,7 @@ public class POPUP_dice_dust_gacha : POPUP_Base {
 			int disp_order = it.Value.displayOrder - 1;
 			if(disp_order == ticketType) {
 				MALL_INFO info = it.Value;
-				if(info.endDate < 0) {
+				if(info.endDate <= 0) {
 					return true;
 				}
 
