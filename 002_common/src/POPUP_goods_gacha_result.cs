@@ -330,9 +330,8 @@ public class POPUP_goods_gacha_result : POPUP_Base
     /// <summary>결과물 등급에 따른 연출 object</summary>
     private GameObject GetEffectGameObject()
     {
-        // Only _Grade 0 uses the normal effect. Any other value, 1 included, gets the event
-        // effect.
-        if (_arg._Grade == 0)
+        // _Grade 1 or below uses the normal effect. Higher grades get the event effect.
+        if (_arg._Grade <= 1)
         {
             return _goEffectNormal;
         }
@@ -344,7 +343,7 @@ public class POPUP_goods_gacha_result : POPUP_Base
     private string GetSoundName()
     {
         // A single item plays the same sound at every grade.
-        if (_arg._Grade == 0)
+        if (_arg._Grade <= 1)
         {
             if (_arg._goods_list.Count == 1)
             {
