@@ -192,9 +192,9 @@ public class POPUP_goods_popup_book : POPUP_Base
             if (itemGoods == null)
             {
                 MLog.LogError(string.Format("Goods book refresh failed. Invalid goods type:{0}, grade:{1}", info.type, info.max_grade));
+                continue;
             }
-            // Reads itemGoods even when the lookup above logged a failure, so a missing entry
-            // throws here.
+            // Only reached when the lookup above found the item.
             Goods goods = Goods.Create(new USER_ITEM_GOODS() { iteminfo_ID = itemGoods.itemInfoID });
             _lstItem[itemIndex].Set(goods);
             ++itemIndex;
@@ -219,12 +219,16 @@ public class POPUP_goods_popup_book : POPUP_Base
 
     /// <summary>
     /// Covers every cell, including hidden ones, which still hold the item of an earlier page; a
-    /// cell that never got an item would throw on _Goods.
+    /// cell that never got an item is skipped.
     /// </summary>
     public void RefreshRatingIcon()
     {
         for (int i = 0; i < _lstItem.Count; ++i)
         {
+            if (_lstItem[i]._Goods == null)
+            {
+                continue;
+            }
             float rating = GetOwnerRating(_lstItem[i]._Goods._type);
             bool hasItem = GameGlobal.Instance().Inventory.HasGoodsType(_lstItem[i]._Goods._type);
             // Hidden behind the cover when neither rated nor owned. Marked new when owned but not
