@@ -61,6 +61,7 @@ public class POPUP_goods_popup_book_rating : MonoBehaviour
         BackButtonController.instance.AddComponentEvent(this, "OnButton_btn_close", 0);
         _goodsType = goodsType;
         _re = re;
+        _isClosing = false;
         gameObject.SetActive(true);
         // Starts from the player's current rating, zero if none.
         _curRating = _owner.GetOwnerRating(goodsType);
