@@ -97,7 +97,8 @@ public class POPUP_goods_popup_smelt_fix : POPUP_Base
 
             // Owning a kit is not enough: at least one unlocked copy must exist, or the smelt is
             // refused with the lock toast.
-            if (0 > GameGlobal.Instance().Inventory.GetUnlockGoodsItemInfoID(_selectGoods.fixedSmeltKitID))
+            goodsSeq = GameGlobal.Instance().Inventory.GetUnlockGoodsItemInfoID(_selectGoods.fixedSmeltKitID);
+            if (0 > goodsSeq)
             {
                 PopupManager.ShowToastID("Item_Lock04");
                 return;
