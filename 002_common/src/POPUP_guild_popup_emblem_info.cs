@@ -82,6 +82,10 @@ public class POPUP_guild_popup_emblem_info : POPUP_Base
         // A row is added only when the value changes from the previous kept level. Consecutive
         // levels with an equal value collapse into the first of them. A value of 0 is never
         // listed, because lastValue starts at 0.
+        for (int j = this._grid.transform.childCount - 1; j >= 0; j--)
+        {
+            UnityEngine.Object.Destroy(this._grid.transform.GetChild(j).gameObject);
+        }
         int lastValue = 0;
         for (int i = 0; i < DataManager.instance._guildEmblemBuffMap[this.info.emblemID].Count; i++)
         {
