@@ -140,7 +140,7 @@ public class POPUP_guild_popup_stamp_reward : POPUP_Base
 				continue;
 
 			_c._lblNextReward.text = StringManager.Instance().GetItemCountString(nextInfo.rewardItem, false);
-			_c._lblNextRewardDesc.text = StringManager.Instance().GetString(" s_guild_stamp_next_reward", nextInfo.level);
+			_c._lblNextRewardDesc.text = StringManager.Instance().GetString("s_guild_stamp_next_reward", nextInfo.level);
 			_c._iconNextReward.Initialize(nextInfo.rewardItem);
 
 			break;
