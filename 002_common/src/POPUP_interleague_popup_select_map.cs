@@ -298,7 +298,18 @@ public class POPUP_interleague_popup_select_map : POPUP_Base
     //--------------------------------------
     private void OnButton_btn_close(GameObject go)
 	{
+		if (_c._popupConfirm._go.activeSelf)
+		{
+			StartCoroutine(Co_CloseConfirm());
+			return;
+		}
 		PopupManager.ClosePopupEx(_PopupInfo, gameObject);
+	}
+
+	private IEnumerator Co_CloseConfirm()
+	{
+		yield return util.WaitAnimation(_c._popupConfirm._go.GetComponent<Animation>(), "common_popup_out");
+		_c._popupConfirm._go.SetActive(false);
 	}
 
 	private void OnButton_btn_select(GameObject go)
