@@ -83,9 +83,17 @@ public class POPUP_lobby_popup_hall_of_fame : POPUP_Base
     {
         util.GetOrAddComponent<UIDragScrollView>(go);
 
-        // The map entry is overwritten with the component currently showing this index, so a
-        // recycled GameObject may be referenced under the old id as well.
-        this._HallofFameItemDataMap[DataManager.instance._hallofFameList[index].id] = util.GetOrAddComponent<lobby_popup_hall_of_fame_item>(go);
+        // The map entry is overwritten with the component currently showing this index, and any
+        // other id still pointing at this recycled GameObject is cleared.
+        lobby_popup_hall_of_fame_item item = util.GetOrAddComponent<lobby_popup_hall_of_fame_item>(go);
+        foreach (int key in new List<int>(this._HallofFameItemDataMap.Keys))
+        {
+            if (this._HallofFameItemDataMap[key] == item)
+            {
+                this._HallofFameItemDataMap[key] = null;
+            }
+        }
+        this._HallofFameItemDataMap[DataManager.instance._hallofFameList[index].id] = item;
         this._HallofFameItemDataMap[DataManager.instance._hallofFameList[index].id].Initialize(DataManager.instance._hallofFameList[index]);
 
         // The profile is filled here only if user info already arrived; otherwise the web callback
@@ -121,9 +129,9 @@ public class POPUP_lobby_popup_hall_of_fame : POPUP_Base
             for (int cnt = 0; cnt < rp.lstUserInfo.Count; cnt++)
             {
                 UserInfo userInfo = FriendManager.instance.UpdateUserPic(rp.lstUserInfo[cnt]);
-                // Find returns null when no hall-of-fame entry has this user key, and data.id
-                // below would then throw.
-                HALL_OF_FAME_DATA data = DataManager.instance._hallofFameList.Find(x => x.winnerSeq == rp.lstUserInfo[cnt].userkey);
+                // Every hall-of-fame entry won by this user key is collected; the list is empty
+                // when there is none.
+                List<HALL_OF_FAME_DATA> dataList = DataManager.instance._hallofFameList.FindAll(x => x.winnerSeq == rp.lstUserInfo[cnt].userkey);
                 userInfo.picture_reject_flag = rp.lstUserInfo[cnt].picture_reject_flag;
                 userInfo.picture_url = rp.lstUserInfo[cnt].picture_url;
 
@@ -134,9 +142,12 @@ public class POPUP_lobby_popup_hall_of_fame : POPUP_Base
 
                 // Rows not yet created by the grid are still null here and are filled later from
                 // _userInfoMap in OnGridItemActive.
-                if (null != this._HallofFameItemDataMap[data.id])
+                foreach (HALL_OF_FAME_DATA data in dataList)
                 {
-                    this._HallofFameItemDataMap[data.id].SetInfo(userInfo);
+                    if (null != this._HallofFameItemDataMap[data.id])
+                    {
+                        this._HallofFameItemDataMap[data.id].SetInfo(userInfo);
+                    }
                 }
 
                 // Add throws if the same user key comes back twice, which stops the loop for the
@@ -197,6 +208,7 @@ public class POPUP_lobby_popup_hall_of_fame : POPUP_Base
         {
             this._data = data;
             this.InitComponent();
+            this._lbTournamentName.text = StringManager.Instance().GetString(this._data.tournamentName);
 
             // The profile starts empty so a recycled row does not keep the previous winner's
             // picture until new info arrives.
