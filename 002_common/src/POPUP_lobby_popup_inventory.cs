@@ -129,12 +129,12 @@ public class POPUP_lobby_popup_inventory : POPUP_Base
             long tempStartTime = 0L;
             long tempEndTime = 0L;
 
-            // Finds the earliest future end time among hot-time entries and shows the banner if
-            // the current entry has started and that end time is still ahead.
+            // Finds the earliest future end time among hot-time entries that have started and shows
+            // the banner if the current entry has started and that end time is still ahead.
             for (int i = 0; i < WebDataManager.instance._lstSkillMixHottime.Count; ++i)
             {
                 tempStartTime = WebDataManager.instance._lstSkillMixHottime[i].startDate;
-                if (WebDataManager.instance._lstSkillMixHottime[i].endDate > TimeManager.GetCurrntUTCTime())
+                if (-1 != tempStartTime && tempStartTime < TimeManager.GetCurrntUTCTime() && WebDataManager.instance._lstSkillMixHottime[i].endDate > TimeManager.GetCurrntUTCTime())
                 {
                     // A tempEndTime of 0 means no end time yet, so the first future endDate always
                     // replaces it.
