@@ -659,6 +659,7 @@ public class POPUP_lobby_popup_newbie_stamp : POPUP_Base
                 countDown = 0;
                 _item[itemIndex].SetTime(false);
                 _item[itemIndex].SetTouch(true);
+                _goCheckCollider.SetActive(true);
 
                 yield break;
             }
