@@ -46,6 +46,7 @@ public class POPUP_mercenary_popup : POPUP_Base
 	List<GuildMercenaryUserInfo> _sortMercenaryList = new List<GuildMercenaryUserInfo>();
 
 	int _reqMercenaryListPageIndex = -1;
+	int _mercenaryLoadId = 0;
 
 	const int REQ_MERCENARY_COUNT = 500;
 	const int REQ_REQUESTED_GUILD_COUNT = 20;
@@ -362,9 +363,9 @@ public class POPUP_mercenary_popup : POPUP_Base
 			}
 		}
 
-		if(_requestedGuildInfoList.Count <= 0 && goEmpty != null)
+		if(goEmpty != null)
 		{
-			goEmpty.SetActive(true);
+			goEmpty.SetActive(_requestedGuildInfoList.Count <= 0);
 		}
 
 		_uiGridGuildListGrid.ResetPosition(_requestedGuildInfoList.Count);
@@ -594,6 +595,7 @@ public class POPUP_mercenary_popup : POPUP_Base
 			_goMercenaryListEmpty.SetActive(true);
 		}
 
+		int loadId = ++_mercenaryLoadId;
 		_mercenaryList.Clear();
 		_reqMercenaryListPageIndex = 0;
 
@@ -608,6 +610,11 @@ public class POPUP_mercenary_popup : POPUP_Base
 			while (waitMercenaryList)
 			{
 				yield return null;
+			}
+
+			if (loadId != _mercenaryLoadId)
+			{
+				yield break;
 			}
 
 			if (isGetAllMercenaryList == true)
@@ -625,6 +632,11 @@ public class POPUP_mercenary_popup : POPUP_Base
 				}
 				
 				waitMercenaryList = false;
+
+				if (loadId != _mercenaryLoadId)
+				{
+					return;
+				}
 
 				if (mercenaryUserList != null)
 				{
@@ -710,6 +722,11 @@ public class POPUP_mercenary_popup : POPUP_Base
 		while (waitMercenaryList)
 		{
 			yield return null;
+		}
+
+		if (loadId != _mercenaryLoadId)
+		{
+			yield break;
 		}
 
 		if (_mercenaryList.Count <= 0)
