@@ -20,6 +20,7 @@ public class POPUP_mercenary_popup_master : POPUP_Base
 	List<GuildMercenaryUserInfo>		_sortMercenaryList = new List<GuildMercenaryUserInfo>();	// 정렬 리스트 (이때는 서버에서 안옴)
 	List<GuildMercenaryUserInfo>		_reqMercenaryList = new List<GuildMercenaryUserInfo>();	// 신청한 용병 리스트
 	int									_reqMercenaryListPageIndex = -1;
+	bool								_isLoadingMercenaryList = false;
 
 	List<NationalFlagInfo>				_nationalFlagInfoList;
 	int									_nationalFlagSortMcc = 0;
@@ -117,6 +118,7 @@ public class POPUP_mercenary_popup_master : POPUP_Base
 		// Sort and search state is reset before loading so the first list drawn is the unsorted,
 		// unfiltered view.
 		ResetMercenarySort();
+		_isLoadingMercenaryList = true;
 		_reqMercenaryList.Clear();
 
 		long userKey = GameGlobal.Instance().OwnerInfo.accountSeq;
@@ -268,6 +270,7 @@ public class POPUP_mercenary_popup_master : POPUP_Base
 
 		// The offers tab is drawn only after both lists and the user details are in, because
 		// filtering needs the pending list to leave out players already requested.
+		_isLoadingMercenaryList = false;
 		ShowMercenaryList();
 	}
 
@@ -657,6 +660,10 @@ public class POPUP_mercenary_popup_master : POPUP_Base
 	/// </summary>
 	IEnumerator	Refresh()
 	{
+		while (_isLoadingMercenaryList)
+			yield return null;
+		_isLoadingMercenaryList = true;
+
 		_reqMercenaryList.Clear();
 
 		long userkey = GameGlobal.Instance().OwnerInfo.accountSeq;
@@ -783,6 +790,7 @@ public class POPUP_mercenary_popup_master : POPUP_Base
 			yield return null;
 
 
+		_isLoadingMercenaryList = false;
 		if (_tabType == TabType.MERCENARY)
 			ShowMercenaryList();
 		else
