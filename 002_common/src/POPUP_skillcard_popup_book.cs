@@ -375,6 +375,9 @@ public class POPUP_skillcard_popup_book : POPUP_Base {
         }
 
         for (int i = 0; i < itemCount; i++) {
+            if (_lstItem[i]._SkillCard == null) {
+                continue;
+            }
             
             // rating
             float rating = GetOwnerRating(_lstItem[i]._SkillCard.skillCardInfo.type, _lstItem[i]._SkillCard.skillCardInfo.season);
@@ -493,7 +496,7 @@ public class POPUP_skillcard_popup_book : POPUP_Base {
     private void OnButton_btn_left(GameObject goBtn) {
         _curPage--;
         if (_curPage <= 0) {
-            _curPage = _maxPage;
+            _curPage = Mathf.Max(1, _maxPage);
         }
 
         Refresh(_arg._CurrentSeason);
