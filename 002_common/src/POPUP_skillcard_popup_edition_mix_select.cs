@@ -28,6 +28,8 @@ public class POPUP_skillcard_popup_edition_mix_select : POPUP_Base
 
 		bool 									_selected			= false;
 
+		static ItemInfo							_current_selected	= null;
+
 		// 아이템 아이콘
 		public void Refresh( GameObject self, COMPLETE_complete_item item, OnSelectedItem callback )
 		{
@@ -70,9 +72,10 @@ public class POPUP_skillcard_popup_edition_mix_select : POPUP_Base
 		{
 			MLog.Log( "[ItemInfo::OnButton_btn_Select] btn : " + btn.name );
 
-			// The selection flag belongs to this ItemInfo, not to the row object, and flips on
-			// each click.
-			_selected = !_selected;
+			// The selection flag belongs to this ItemInfo, not to the row object, and is set unless
+			// this entry is the one currently selected.
+			_selected = _current_selected != this;
+			_current_selected = _selected ? this : null;
 
 			_select_object.SetActive( _selected );
 
