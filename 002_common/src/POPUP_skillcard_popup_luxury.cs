@@ -171,9 +171,8 @@ public class POPUP_skillcard_popup_luxury : POPUP_Base
         {
             long expiredTime = mallInfo.endDate;
 
-            // The indexer throws if the product is missing from the map, rather than returning
-            // null.
-            ALL_MALL_INFO refOldmallInfo = DataManager.instance._mileageOldMallMap[index][mallInfo.productID];
+            // A product missing from the map yields null and is skipped.
+            DataManager.instance._mileageOldMallMap[index].TryGetValue(mallInfo.productID, out ALL_MALL_INFO refOldmallInfo);
             if (refOldmallInfo == null)
                 continue;
 
