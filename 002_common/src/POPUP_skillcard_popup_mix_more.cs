@@ -51,9 +51,9 @@ public class POPUP_skillcard_popup_mix_more : POPUP_Base
 	void OnGridItemActive(int index, GameObject go)
 	{
 		util.GetOrAddComponent<UIDragScrollView>(go);
-		// AddComponent runs each time a row is filled. If the grid recycles row objects, a reused
-		// row gets another component.
-		ITEM_skillcard_large_list item = go.AddComponent<ITEM_skillcard_large_list>();
+		// The card component is added once per row object. If the grid recycles row objects, a reused
+		// row keeps its component and is filled again.
+		ITEM_skillcard_large_list item = util.GetOrAddComponent<ITEM_skillcard_large_list>(go);
 
 		USER_ITEM_SKILL temp = new USER_ITEM_SKILL
 		{
