@@ -370,8 +370,8 @@ public class P_CG_AUTO_MATCH : PACKET_BASE
         guildLevel = BitConverter.ToInt32(buffer, offset);
         offset += 4;
 
-        // Decoding stops after guildItemUseSeq. The fields written after it in Encoding are not
-        // read here.
+        // The guild item arrays come next, then the fields written after them in Encoding, read in
+        // the same order.
         for (int i = 0; i < 5; i++)
         {
             guildItemBuyID[i] = BitConverter.ToInt32(buffer, offset);
@@ -382,6 +382,18 @@ public class P_CG_AUTO_MATCH : PACKET_BASE
             guildItemUseSeq[i] = BitConverter.ToInt64(buffer, offset);
             offset += 8;
         }
+        userItemSeq_ticket = BitConverter.ToInt64(buffer, offset);
+        offset += 8;
+        dayMapState = BitConverter.ToInt32(buffer, offset);
+        offset += 4;
+        rankLadderGroup = BitConverter.ToInt32(buffer, offset);
+        offset += 4;
+        rankLadderGroupIndex = BitConverter.ToInt32(buffer, offset);
+        offset += 4;
+        siege_office_id = BitConverter.ToInt32(buffer, offset);
+        offset += 4;
+        siege_season_id = BitConverter.ToInt32(buffer, offset);
+        offset += 4;
         
 
         // The caller gets the offset after the last byte consumed here.
