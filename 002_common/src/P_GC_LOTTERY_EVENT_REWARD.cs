@@ -24,9 +24,12 @@ public class P_GC_LOTTERY_EVENT_REWARD : PACKET_BASE
 		memoryStream.Write(numArray, 0, (int)numArray.Length);
 		memoryStream.Write(this.strIndexTitle, 0, 32);
 		memoryStream.Write(this.strIndexContents, 0, 32);
-		// size is set after the body is written, but the header bytes already in the stream are
-		// not rewritten here.
+		// size is set after the body is written, and the header bytes already in the stream are
+		// rewritten with it.
 		this.size = (int)memoryStream.Length;
+		array = base.Encoding();
+		memoryStream.Position = 0;
+		memoryStream.Write(array, 0, (int)array.Length);
 		return memoryStream.ToArray();
 	}
 
