@@ -139,7 +139,7 @@ public class PlayTypeHelper
         _mapPlayTypeCategory.Add(Define.PLAY_TYPE.PLAY_TYPE_PROXY, new PlayTypeCategory { isNone = true, maxUserCount = -1});
 
         //---- Universe ----
-        _mapPlayTypeCategory.Add(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_UNIVERSE, new PlayTypeCategory { isTeam = false, maxUserCount = 3, dropType = PlayTypeCategory.DropType.Universe });
+        _mapPlayTypeCategory.Add(Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_UNIVERSE, new PlayTypeCategory { isTeam = false, maxUserCount = 3, _isGrade = true, dropType = PlayTypeCategory.DropType.Universe });
 
         // Solo guild league entries follow the team ones: Minor maps to Pro and Major to Master,
         // with _isGrade left false.
