@@ -695,7 +695,7 @@ public class PopupManager : UnityEngine.MonoBehaviour
                 return new CrateInfo("Prefab/GUI/Siege/SIEGE_POPUP_GUIDE");
 
             default:
-                return new CrateInfo("DEPTH1", "Prefab/COMMON_POPUP_RESIZE_OK");
+                return new CrateInfo("Prefab/COMMON_POPUP_RESIZE_OK");
         }
     }
 
