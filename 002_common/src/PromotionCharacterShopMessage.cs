@@ -55,8 +55,11 @@ public class PromotionCharacterShopMessage : SceneMessageEx
 			// cleared so later list packets leave the UI alone.
 			if (GameGlobal.Instance().Inventory._IsPromotionCharacterBuyState == true)
 			{
-				_guiRoot.SetBuyItemState(ITEM_promotion_character_unit.STATE.REBUY);
-				_guiRoot.RefreshBuyButton();
+				if (_guiRoot != null)
+				{
+					_guiRoot.SetBuyItemState(ITEM_promotion_character_unit.STATE.REBUY);
+					_guiRoot.RefreshBuyButton();
+				}
 				
 				GameGlobal.Instance().Inventory._IsPromotionCharacterBuyState = false;
 			}
