@@ -376,6 +376,8 @@ public class P_CG_EQUIP_USER_DICE : PACKET_BASE
 
     	userItemSeq = BitConverter.ToInt64(buffer, offset);
     	offset += 8;
+    	equipSlot = BitConverter.ToInt32(buffer, offset);
+    	offset += 4;
 
         return offset;
     }
