@@ -106,6 +106,7 @@ public static class ResourceManager
 
     static string _assetBundleDirPath = "";
     static int _curDownloadBundleCount = 0;
+    static bool _downloadBundleError = false;
 
     public static LANGUAGE_TYPE LangType
     {
@@ -1149,13 +1150,14 @@ public static class ResourceManager
     {
         if (e.Error == null)
         {
-			// Decremented only on success. After an error the counter stays above zero, and
-			// DownloadBundle keeps waiting.
+			// Decremented on success and on error, so DownloadBundle always stops waiting.
 			_curDownloadBundleCount--;
         }
         else
         {
             Debug.Log("DownloadFileCompleted Error : " + e.Error.Message);
+            _downloadBundleError = true;
+            _curDownloadBundleCount--;
         }
 	}
 
@@ -1190,6 +1192,7 @@ public static class ResourceManager
 				string path = string.Format("{0}{1}/{2}", WebDefineURL.BundlePath, GameGlobal.Instance().patch_Version, pResult.bundleName);
 
 				using (WebClient a = new WebClient()) {
+					_downloadBundleError = false;
 					a.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler (DownloadFileCompleted);
 					a.DownloadFileAsync (new Uri (path), localPath);
 					_curDownloadBundleCount++;
@@ -1198,6 +1201,11 @@ public static class ResourceManager
 				// Waits for this one file, so downloads run one at a time here.
 				while (0 < _curDownloadBundleCount) {
 					yield return null;
+				}
+
+				if (_downloadBundleError) {
+					DownloadState = DOWNLOAD_STATE.FAILED;
+					yield break;
 				}
 			}
 
