@@ -407,9 +407,9 @@ public abstract class SceneMessageEx : MonoBehaviour
                 }
             }
             else {
-                // A non-applicant who has a match table counts down to the end of the stage, or to
+                // A non-applicant who is playing a game counts down to the end of the stage, or to
                 // the end of the match when stageIndex is 0.
-                if (league_tnmInfo.matchTableInfo != null) {
+                if (league_tnmInfo.matchTableInfo != null && league_tnmInfo.matchTableInfo.isPlayingGame) {
                     if (league_tnmInfo.stageIndex > 0) {
                         time = league_tnmInfo.timeInfo.stageEndTime[league_tnmInfo.stageIndex] + 10;
                     }
