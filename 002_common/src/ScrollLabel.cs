@@ -135,6 +135,7 @@ public class ScrollLabel : MonoBehaviour
 		}
 		else
 		{
+			originText = _lblOrigin.text;
 			if( _goScrollText != null )
 				_scrollText.SetText( string.Empty );
 		}
