@@ -39,6 +39,7 @@ public class SelectRegion : MonoBehaviour
 	Packet_GC.PACKET_GC	_selectGCType = Packet_GC.PACKET_GC.GC_PING; // 어떤 패킷으로 {block group|block} 전송할 것인지?
 	
 	List<ingame_main.Block>	_darkBlockList = new List<ingame_main.Block>();
+	bool _darkShown = false;
 	
 	int _pivotBlock = -1;
 	
@@ -347,6 +348,23 @@ public class SelectRegion : MonoBehaviour
 				}
 			}
 		}
+		
+		// Any dimming and line effects set up by ShowSelectDealResort or ShowSelectBlock are
+		// undone here, whatever the map ability.
+		if ( _darkShown )
+		{
+			_darkShown = false;
+			_main.VisibleBlockLineWithEffect(ingame_main.Block.Type.BT_NONE, -1, -1, false, null);
+			foreach(var block in _darkBlockList)
+			{
+				if(block.IsDark == true)
+				{
+					_main.ChangeObjectDark(_main.GetRegion(block.Id()), false);
+					block.IsDark = false;
+				}
+			}
+			_darkBlockList.Clear();
+		}
 	}
 	
 	void ShowSelectRegion()
@@ -463,6 +481,7 @@ public class SelectRegion : MonoBehaviour
 	{
 		_darkBlockList.Clear();
 	
+		_darkShown = true;
 		_main.VisibleBlockLineWithEffectWithDark(ingame_main.Block.Type.BT_NONE, ownerType, -1, true, excludeBlockList, _darkBlockList);
 		
 		
@@ -515,6 +534,7 @@ public class SelectRegion : MonoBehaviour
 		}
 		
 		_darkBlockList.Clear();
+		_darkShown = true;
 		_main.VisibleBlockLineWithEffectWithDark(show_block_type, ownerType, -1, true, excludeBlockList, _darkBlockList);
 		
 		Block_Pick blockPick = _main.gameObject.GetComponent<Block_Pick>();
