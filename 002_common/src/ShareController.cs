@@ -209,7 +209,7 @@ public class ShareController : MonoBehaviour
             iObject.Call<AndroidJavaObject>("setAction", i.GetStatic<string>("ACTION_SEND"));
 
             AndroidJavaClass uClass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject uObject = uClass.CallStatic<AndroidJavaObject>("parse", "content://" + filePath);
+            AndroidJavaObject uObject = uClass.CallStatic<AndroidJavaObject>("parse", "file://" + filePath);
             iObject.Call<AndroidJavaObject>("putExtra", i.GetStatic<string>("EXTRA_STREAM"), uObject);
 
             iObject.Call<AndroidJavaObject>("setType", "image/jpeg");
