@@ -81,7 +81,9 @@ public class ShareReward : MonoBehaviour
     public void SetOnOff(bool on)
     {
         NGUITools.SetActive(_uiSpriteBG.gameObject, on);
-        NGUITools.SetActive(_uiTexture.gameObject, on);
-        NGUITools.SetActive(_uiLabel.gameObject, on);
+        if (_uiTexture != null)
+            NGUITools.SetActive(_uiTexture.gameObject, on);
+        if (_uiLabel != null)
+            NGUITools.SetActive(_uiLabel.gameObject, on);
     }
 }
