@@ -137,9 +137,12 @@ public class ShopSceneMessage : SceneMessageEx
 					nameIndex = packageInfo.nameIndex;
 				}
 
-				// packageInfo is dereferenced here even when the lookup failed, so an unknown
-				// product ID throws.
-				string productName = StringManager.GetDisplayString(nameIndex, packageInfo.rewardItemInfo);
+				// With no package info the product name is left empty.
+				string productName = string.Empty;
+				if (packageInfo != null)
+				{
+					productName = StringManager.GetDisplayString(nameIndex, packageInfo.rewardItemInfo);
+				}
 				string msg = StringManager.Instance().GetString("s1174"); // 구매가 완료되었습니다.
 				string finalMsg = string.Format("{0}\n{1}", productName, msg);
 
