@@ -486,6 +486,7 @@ public class SiegeManager : MonoBehaviour {
 			{
 				SendMatchEntry((bool success) => { }, _curOfficeID);
 			}
+			if (cb != null) cb.Invoke();
 		});
 	}
 
@@ -831,6 +832,7 @@ public class SiegeManager : MonoBehaviour {
 			var packet = pw._ReceivePacket as ReceiveGetUsersInfoPacket;
 			// Users are cached even when the request reports failure; the callback still receives
 			// the failure flag.
+			if (packet != null && packet.lstUserInfo != null)
 			foreach (UserInfo info in packet.lstUserInfo)
 			{
 				_dicUserInfo[info.userkey] = info;
