@@ -1679,7 +1679,7 @@ public class SkillCardHud : MonoBehaviour
                                 SkillPickPhase = SKILL_PICK_PHASE.CHAR_PICK;
                                 SoundManager.instance.Play(new SoundInfo() { soundName = "Sound/Voice_Ingame_SkillCharacterSelect", isBGM = false });
 
-                                while (_skillTargetPlayerId == -1L)
+                                while (_skillTargetPlayerId == -1L && IsUseQuestScroll)
                                 {
                                     if (SkillPickPhase == SKILL_PICK_PHASE.NONE_PICK)
                                     {
@@ -1687,6 +1687,13 @@ public class SkillCardHud : MonoBehaviour
                                     }
 
                                     yield return null;
+                                }
+
+                                if (IsUseQuestScroll == false)
+                                {
+                                    VisibleUIPlayerSelect(false);
+                                    SkillPickPhase = SKILL_PICK_PHASE.NONE_PICK;
+                                    break;
                                 }
                             }
                         }
@@ -1782,7 +1789,7 @@ public class SkillCardHud : MonoBehaviour
                                 SkillPickPhase = SKILL_PICK_PHASE.CHAR_PICK;
                                 SoundManager.instance.Play(new SoundInfo() { soundName = "Sound/Voice_Ingame_SkillCharacterSelect", isBGM = false });
 
-                                while (_skillTargetPlayerId == -1L)
+                                while (_skillTargetPlayerId == -1L && IsUseQuestScroll)
                                 {
                                     if (SkillPickPhase == SKILL_PICK_PHASE.NONE_PICK)
                                     {
@@ -1790,6 +1797,13 @@ public class SkillCardHud : MonoBehaviour
                                     }
 
                                     yield return null;
+                                }
+
+                                if (IsUseQuestScroll == false)
+                                {
+                                    VisibleUIPlayerSelect(false);
+                                    SkillPickPhase = SKILL_PICK_PHASE.NONE_PICK;
+                                    break;
                                 }
                             }
                         }
