@@ -98,6 +98,9 @@ public class SkillHistoryTargetBlockMaker : MonoBehaviour
 
             foreach(var selected_sprite in selected_sprites)
             {
+                if (selected_sprite == null)
+                    continue;
+
                 GameObject sprite_go = NGUITools.AddChild(target_go);
                 sprite_go.name = selected_sprite.name;
                         
