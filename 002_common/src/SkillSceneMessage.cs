@@ -34,13 +34,15 @@ public class SkillSceneMessage : SceneMessageEx
 
         // Each branch runs PlayActionPhase only when its tutorial can be guided but
         // ProcessTutorial returns false; the final else covers the case where no tutorial applies.
-        if (util.CanGuideMissionTutorial("tutorial_skillcard_gacha") && ProcessTutorial("tutorial_skillcard_gacha") == false)
+        if (util.CanGuideMissionTutorial("tutorial_skillcard_gacha"))
         {
-            PlayActionPhase();
+            if (ProcessTutorial("tutorial_skillcard_gacha") == false)
+                PlayActionPhase();
         }
-        else if (util.CanGuideMissionTutorial("tutorial_skillcard_equip") && ProcessTutorial("tutorial_skillcard_equip") == false)
+        else if (util.CanGuideMissionTutorial("tutorial_skillcard_equip"))
         {
-            PlayActionPhase();
+            if (ProcessTutorial("tutorial_skillcard_equip") == false)
+                PlayActionPhase();
         }
         else
             PlayActionPhase();
