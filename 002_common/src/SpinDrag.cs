@@ -192,6 +192,8 @@ public class SpinDrag : MonoBehaviour
         SoundManager.instance.StopEffectLoopSound("FX_SkillGacha_Roll");
         // The tween turns only the target, so this transform is synced to it afterwards.
         _selfTransform.localRotation = _targetTransform.localRotation;
+        _currentAngle = Mathf.Round(_targetTransform.localEulerAngles.y);
+        _targetAngle = _currentAngle;
     }
 
     public void OnPress(bool press)
