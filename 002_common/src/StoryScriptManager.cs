@@ -888,7 +888,7 @@ public class StoryScriptManager : MonoBehaviour
         if (!_isFinishText)
         {
             _isFinishText = true;
-            for (int i = 0; i < _useTextAreaCount; i++)
+            for (int i = 0; i < _useTextAreaCount && i < _lbTextArea.Length; i++)
             {
                 _typeWriterEff[i].Finish();
                 _lbTextArea[i].gameObject.SetActive(true);
@@ -903,6 +903,9 @@ public class StoryScriptManager : MonoBehaviour
 
     public void OnButton_Skip(GameObject go)
     {
+        StopCoroutine("CoStoryFlow");
+        _goBtnSkip.SetActive(false);
+
         if (SoundManager.instance != null)
         {
             // SoundManager 복구
