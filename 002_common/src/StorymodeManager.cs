@@ -537,9 +537,10 @@ public class StorymodeManager : MonoBehaviour
 
     public void ForceExitInGame()
     {
-        // Stopping by name only affects coroutines started by name. CoStoryIngameScript is started
-        // with an IEnumerator.
+        // CoStoryIngameScript is started with an IEnumerator, so stopping by name does not reach
+        // it; clearing the script ends its chain after the balloon being shown.
         StopCoroutine("CoStoryIngameScript");
+        _storyIngameScriptData = null;
     }
     #endregion
 }
