@@ -29,6 +29,11 @@ public class StringFilter
     public void LoadBanList(string filterPath, bool isChat = true)
     {
         _maxWord = 0;
+        foreach (string word in (isChat ? _NickbanList : _ChatbanList))
+        {
+            if (_maxWord < word.Length)
+                _maxWord = word.Length;
+        }
 
         HashSet<string> banList;
         if (isChat)
