@@ -72,8 +72,9 @@ public class TournamentLobbySceneMessage : SceneMessageEx
 		{
 			GUItournamentLobby _guiApplicantInfo = _CurrentRoot as GUItournamentLobby;
 
-			// Assumes the root is a GUItournamentLobby; a null cast throws here.
-			_guiApplicantInfo.SetLobbyUI();
+			// Skips the update when the root is not a GUItournamentLobby.
+			if (_guiApplicantInfo != null)
+				_guiApplicantInfo.SetLobbyUI();
 		}
 		break;
 		
