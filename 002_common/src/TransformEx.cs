@@ -86,7 +86,7 @@ public static class TransformEx
 
 	public static void ActivateChildren(this Transform t)
 	{
-		foreach (var child in t.GetComponentsInChildren<Transform>().Except(new Transform[] { t }))
+		foreach (var child in t.GetComponentsInChildren<Transform>(true).Except(new Transform[] { t }))
 		{
 			child.gameObject.SetActive(true);
 		}
