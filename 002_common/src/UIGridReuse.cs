@@ -292,11 +292,11 @@ public class UIGridReuse : MonoBehaviour
         {
             // Subtracting the two spare lines leaves the number of lines that fully fit. If the
             // whole list fits, it is pulled back to the top.
-            if (_TotalListCount <= _maxLinesInClippingRange - 2)    // clipping 범위가 전체를 덮는 경우
+            if (_MaxLineIndex + 1 <= _maxLinesInClippingRange - 2)    // clipping 범위가 전체를 덮는 경우
             {
                 MoveToLine(0, LINE_PIVOT.TOP);
             }
-            else if (_diffPos + _cellLength > _TotalListCount * _cellLength) // 마지막 줄까지 올라온 경우, 하나만 움직인 경우 스크롤 하지 않음
+            else if (_diffPos + _cellLength > (_MaxLineIndex + 1) * _cellLength) // 마지막 줄까지 올라온 경우, 하나만 움직인 경우 스크롤 하지 않음
             {
                 MoveToLine(_MaxLineIndex, LINE_PIVOT.BOTTOM);
             }
@@ -653,8 +653,8 @@ public class UIGridReuse : MonoBehaviour
         if ( !_IgnoreClipRegion )
         {
             // The furthest allowed scroll is the list length minus the visible length, never below
-            // zero. This uses the item count times the cell length.
-            float maxAmount = _TotalListCount * _cellLength - _clippingLength;
+            // zero. This uses the line count times the cell length.
+            float maxAmount = (_MaxLineIndex + 1) * _cellLength - _clippingLength;
             maxAmount = Mathf.Max( 0, maxAmount );
 
             amount = Mathf.Min( maxAmount, amount );
