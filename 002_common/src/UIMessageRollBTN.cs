@@ -259,9 +259,9 @@ public class UIMessageRollBTN : MonoBehaviour
         // When the mouse drags off the roll button the hold is cancelled and the charm and scroll
         // are re-enabled. Keyboard holds skip this check, and in the in-game tutorial a pointer
         // over a "Blocker" object does not cancel.
-        if (_pressKey == false && UICamera.lastHit.collider.gameObject != _btnRoll)
+        if (_pressKey == false && (UICamera.lastHit.collider == null || UICamera.lastHit.collider.gameObject != _btnRoll))
         {
-            if (GameGlobal.Instance().isIngameTutorial == false || UICamera.lastHit.collider.gameObject.name.Contains("Blocker") == false)
+            if (GameGlobal.Instance().isIngameTutorial == false || UICamera.lastHit.collider == null || UICamera.lastHit.collider.gameObject.name.Contains("Blocker") == false)
             {
                 Cancel();
 
