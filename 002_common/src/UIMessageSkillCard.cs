@@ -309,9 +309,8 @@ public class UIMessageSkillCard : MonoBehaviour
         if (_descTooltip != null)
         {
             _descTooltip.Close();
-            // The reference is cleared along with the field, so the next ShowDescTooltip builds a
+            // The field is cleared, so the next ShowDescTooltip builds a
             // new tooltip instead of reusing a closed one.
-            _descTooltip.gameObject = null;
             _descTooltip = null;
         }        
     }
@@ -425,7 +424,7 @@ public class UIMessageSkillCard : MonoBehaviour
             type = SKILL_USE_RESTRICTIONS_TYPE.SUT_MY_TURN;
 		//캐릭터 스킬/일반 스킬 구분하여 사용 여부 체크
 		else if ((!IsCharSkill && InGameScript.CurTurnPhase != ingame_main.TURN_PHASE.SKILL_PHASE)
-			|| (IsCharSkill && InGameScript.CurTurnPhase == ingame_main.TURN_PHASE.DICE_PHASE)
+			|| (IsCharSkill && (InGameScript.CurTurnPhase == ingame_main.TURN_PHASE.SKILL_PHASE || InGameScript.CurTurnPhase == ingame_main.TURN_PHASE.DICE_PHASE))
 			|| (!IsCharSkill && InGameScript.UIMsgCharm != null && InGameScript.UIMsgCharm.UseCharm)
 			)
             type = SKILL_USE_RESTRICTIONS_TYPE.SUT_ALEADY_USE_SKILL;
