@@ -34,6 +34,7 @@ public class UpdateLogic : MonoBehaviour
     private GameObject _goBtnSkip;
 
     private bool _movieStarted;
+    private bool _patchResized = false;
 
     private int _patchErrorCount = 0;
 
@@ -788,11 +789,21 @@ public class UpdateLogic : MonoBehaviour
             }
         }
 
+        bool bVersionSet = false;
         if (null == www.error && false == bWaitCheckTime)
         {
-            SetVersionInfo(www.text);
+            try
+            {
+                SetVersionInfo(www.text);
+            }
+            catch (Exception e)
+            {
+                MLog.Log("SetVersionInfo : " + e.Message);
+            }
+            bVersionSet = _waitVersion;
         }
-        else
+
+        if (!bVersionSet)
         {
             // The counter starts at 0, so there are up to 5 retries, or 6 requests in total,
             // before the urgent notice path is taken.
@@ -874,8 +885,8 @@ public class UpdateLogic : MonoBehaviour
             _tmpStr = GameGlobal.Instance().decode_data(str);
         
         SimpleJSON.JSONNode _jsonNode = SimpleJSON.JSONNode.Parse(_tmpStr);
-        // An empty or unparsable response leaves _waitVersion false. CheckUpdate then keeps
-        // waiting, because no retry is triggered from here.
+        // An empty or unparsable response leaves _waitVersion false. ApplicationVersionCheck then
+        // retries, because no retry is triggered from here.
         if (_jsonNode.Count > 0)
         {
             string[] newVersion = _jsonNode["client_version"].Value.Split('.');
@@ -893,7 +904,15 @@ public class UpdateLogic : MonoBehaviour
             // server 3.5, build 3.5, forced gives 3.4, which is less than 3.5, so review.
             bool isForceReview = GameGlobal.Instance().CheckForceReview(_jsonNode["download_360_url"].Value.Split('.'));
             if (isForceReview)
-                --uiMinorV;
+            {
+                if (uiMinorV > 0)
+                    --uiMinorV;
+                else if (uiMajorV > 0)
+                {
+                    --uiMajorV;
+                    uiMinorV = ulong.MaxValue;
+                }
+            }
 
             // If the server version equals the build version, the "live" block is used. If the
             // server is lower, the build is ahead of live and gets the "review" block. If the
@@ -1190,8 +1209,12 @@ public class UpdateLogic : MonoBehaviour
             if(curRatio > standardRatio)
             {
                 UISprite sp = _goPatch.GetComponent<UISprite>();
-                sp.width = (int)(sp.width*0.9);
-                sp.height = 495;
+                if (!_patchResized)
+                {
+                    sp.width = (int)(sp.width*0.9);
+                    sp.height = 495;
+                    _patchResized = true;
+                }
 
                 mx.PlayMovieList(bg.width * 0.9f, 495);
             }
