@@ -174,7 +174,11 @@ public class UrgentLockHelper
     {
         if(_dicMakedLockUI.ContainsKey(key))
         {
-            return;
+            if(_dicMakedLockUI[key] != null)
+            {
+                return;
+            }
+            _dicMakedLockUI.Remove(key);
         }
         
         BoxCollider parentCollider = parent.GetComponent<BoxCollider>();
