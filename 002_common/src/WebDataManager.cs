@@ -128,7 +128,7 @@ public class WebDataManager : MonoBehaviour
         if (!force && _isLoadStarted)
             return;
 
-        _isLoadStarted = false;
+        _isLoadStarted = true;
         _IsLoadFinished = false;
         _inWorking = false;
 
