@@ -3108,7 +3108,7 @@ public class WebNetworkMgr : MonoBehaviour
 		gameLogInfoMap.Add("logid", 67);
 		gameLogInfoMap.Add("subid", 10000);
 		// Local time is used here, while nTimestamp below is taken from UTC.
-		gameLogInfoMap.Add("partition_time", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"));
+		gameLogInfoMap.Add("partition_time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 
 		long nAccount = GameGlobal.Instance().OwnerInfo.accountSeq;
 		int nLevel = DataManager.instance.ExpToUserLevel(GameGlobal.Instance().OwnerInfo.exp);
