@@ -263,6 +263,7 @@ namespace Welmeza.Tracker
                 {
                     SendPlayLog();
                     minus_play_second = (int)Time.realtimeSinceStartup;
+                    current_play_second = minus_play_second;
                 }
                 yield return new WaitForSeconds(1);
             }
