@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using System.Text;
 using System.Collections;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -242,13 +243,29 @@ namespace Welmeza.Tracker
 		}
 		
 		/// <summary>
-		/// Wraps the text in double quotes as is; quotes, backslashes and control characters inside
-		/// it are not escaped.
+		/// Wraps the text in double quotes; quotes, backslashes and control characters inside
+		/// it are escaped.
 		/// </summary>
 		private void SerializeString(StringBuilder builder, string str){
 			builder.Append('\"');
 			
-			builder.Append (str);
+			foreach (char c in str) {
+				switch (c) {
+				case '"': builder.Append ("\\\""); break;
+				case '\\': builder.Append ("\\\\"); break;
+				case '\b': builder.Append ("\\b"); break;
+				case '\f': builder.Append ("\\f"); break;
+				case '\n': builder.Append ("\\n"); break;
+				case '\r': builder.Append ("\\r"); break;
+				case '\t': builder.Append ("\\t"); break;
+				default:
+					if (c < ' ')
+						builder.Append ("\\u").Append (((int)c).ToString ("x4", CultureInfo.InvariantCulture));
+					else
+						builder.Append (c);
+					break;
+				}
+			}
 			
 			builder.Append ('\"');
 		}
@@ -276,7 +293,7 @@ namespace Welmeza.Tracker
 		}
 		
 		/// <summary>
-		/// Numbers are written unquoted using ToString, which follows the current culture; anything
+		/// Numbers are written unquoted using the invariant culture; NaN and Infinity are quoted; anything
 		/// else, including nested dictionaries and lists, is written as its quoted ToString text.
 		/// </summary>
 		private void SerializeOther(StringBuilder builder, object value){
@@ -291,9 +308,13 @@ namespace Welmeza.Tracker
 				  || value is ushort
 				  || value is ulong
 				  || value is decimal) {
-				// Float and double values can print as NaN or Infinity, or with a decimal comma
-				// under some cultures.
-				builder.Append(value.ToString());
+				// Float and double values that are NaN or Infinity are written as quoted text.
+				string num = ((System.IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
+				if ((value is float || value is double)
+				    && (double.IsNaN(System.Convert.ToDouble(value)) || double.IsInfinity(System.Convert.ToDouble(value))))
+					SerializeString(builder, num);
+				else
+					builder.Append(num);
 			} else {
 				SerializeString(builder, value.ToString());
 			}
