@@ -309,7 +309,7 @@ public class block_control : MonoBehaviour
 
             string strCharBuilding = "INGAME_OBJECT_BUILDING4_CHAR_01";
             // An empty LandMarkPrefab falls back to the default character landmark.
-            if (player.LandMarkPrefab.Length > 0)
+            if (player != null && player.LandMarkPrefab.Length > 0)
             {
                 strCharBuilding = player.LandMarkPrefab;
             }
@@ -908,6 +908,7 @@ public class block_control : MonoBehaviour
 	{
 		if (!_control.GetPlayers().ContainsKey(pId))
 		{
+			sync.SetFinish();
 			yield break;
 		}
 
@@ -917,6 +918,7 @@ public class block_control : MonoBehaviour
 		if (block.BlockType() != ingame_main.Block.Type.BT_PRISON)
 		{
 			GodLib.MLog.LogCritical("[DirectionPrison] BlockType is not prision : " + block.BlockType());
+			sync.SetFinish();
 			yield break;
 		}
 
