@@ -324,6 +324,7 @@ public class buffEffect_control : MonoBehaviour
             else
             {
                 goSubEffect = NGUITools.AddChild(this.gameObject, ResourceManager.Load<GameObject>(effectPath));
+                goSubEffect.name = effectPath;
                 subEffecList.Add(goSubEffect);
             }
 
