@@ -383,12 +383,12 @@ public class dummy_server : MonoBehaviour {
 		if (IsByBlock () || IsGoodOrBadBlock ())
 			diceCount = 1;
 
-		// Random.Range(int, int) excludes the upper bound, so each die here lands on 1 to 5.
-		packet.dice1 = UnityEngine.Random.Range (1, 6);
+		// Random.Range(int, int) excludes the upper bound, so each die here lands on 1 to 6.
+		packet.dice1 = UnityEngine.Random.Range (1, 7);
 		if (1 < diceCount) {
-			packet.dice2 = UnityEngine.Random.Range (1, 6);
+			packet.dice2 = UnityEngine.Random.Range (1, 7);
 			if (2 < diceCount)
-				packet.dice3 = UnityEngine.Random.Range (1, 6);
+				packet.dice3 = UnityEngine.Random.Range (1, 7);
 		}
 
 		if (diceNum1 > 0)
@@ -885,7 +885,7 @@ public class dummy_server : MonoBehaviour {
 		
 		// Every group held as a monopoly by the old owner is cleared. This includes groups this
 		// block does not belong to.
-		foreach (int k in _monopolies.Keys)
+		foreach (int k in new List<int> (_monopolies.Keys))
 			if (_monopolies[k] == beforeOwner)
 				_monopolies [k] = -1;
 	}
@@ -1021,14 +1021,14 @@ public class dummy_server : MonoBehaviour {
 
 			BroadcastGiveTurn( p_id_before , p_id, diceCount );
 
-			// A prisoner who still has money is asked how to break out. The pause is then lifted
-			// straight away on the next line, in any case.
+			// A prisoner who still has money is asked how to break out. Otherwise the pause is
+			// lifted straight away.
 			if (GameGlobal.Instance ().Users [_currentTurnSlot]._playInfo._prisonRemainedCount > 0 && 0 < GameGlobal.Instance ().Users [_currentTurnSlot]._playInfo._playMoney) {
 				SendSelectPrisonBreakWay (p_id);
 				BroadcastPauseTurn (p_id, true);
+			} else {
+				BroadcastPauseTurn ( p_id , false );
 			}
-
-			BroadcastPauseTurn ( p_id , false );
 		}
 	}
 
@@ -1114,6 +1114,8 @@ public class dummy_server : MonoBehaviour {
 		int grade = 0;
 		if (block.GetBlockType () == Block.Type.BT_DEAL) {
 			grade = block.GetGrade();
+			if (_monopolies [block.GetGroup ()] == block.GetOwner ())
+				_monopolies [block.GetGroup ()] = -1;
 			block.SetOwner (playerID);
 		}
 		else if (block.GetBlockType () == Block.Type.BT_RESORT) {
@@ -1135,9 +1137,8 @@ public class dummy_server : MonoBehaviour {
 		p3.grade = grade;
 		_inGame.Receiver (p3.type, p3);
 		
-		// The monopoly check is run for the current-turn player, not for newOwnerID. For a donated
-		// block this is the giver.
-		MonopolyProcess (p3.playerID, block);
+		// The monopoly check is run for newOwnerID. For a donated block this is the receiver.
+		MonopolyProcess (playerID, block);
 	}
 
 	//--------------------------------------------------------------------------
