@@ -117,7 +117,8 @@ public class ingame_character : MonoBehaviour
         // Time is cut down to hundredths, e.g. 0.456 becomes 0.45; any time below 0.01 becomes
         // zero and the speed becomes infinite.
         time = (int)(time * 100f) * 0.01f;
-        _moveSpeed      = Vector3.Distance( dst, gameObject.transform.position ) / time;
+        float distance  = Vector3.Distance( dst, gameObject.transform.position );
+        _moveSpeed      = (distance > 0f) ? distance / time : 0f;
     }
 
     public void FlipSprite(bool flip)
