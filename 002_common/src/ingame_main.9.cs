@@ -328,15 +328,17 @@ using UnityEngine;
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_target_block", 0, true, false, 0f, false));
 				ingame_character victim = this.GetIngameCharacter(info.triggerPlayerId);
-				// Assumes the trigger player has a character; unlike the other branches, this one
-				// has no null fallback.
-				GameObject victimRegion = this.GetRegion(victim.CurrentBlock);
-				Vector3 startPos2 = victimRegion.transform.position;
-				Vector3 endPos2 = regionGO.transform.position;
-				ingame_main ingame = this;
-				int index = ingame._rouletteEffctCount;
-				ingame._rouletteEffctCount = index + 1;
-				yield return base.StartCoroutine(this.StartTrailEffect(startPos2, endPos2, index));
+				// The trail plays only when the trigger player has a character on the board.
+				if (victim != null)
+				{
+					GameObject victimRegion = this.GetRegion(victim.CurrentBlock);
+					Vector3 startPos2 = victimRegion.transform.position;
+					Vector3 endPos2 = regionGO.transform.position;
+					ingame_main ingame = this;
+					int index = ingame._rouletteEffctCount;
+					ingame._rouletteEffctCount = index + 1;
+					yield return base.StartCoroutine(this.StartTrailEffect(startPos2, endPos2, index));
+				}
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_summer_festival", 0, true, false, 0f, false));
 			}
 			else if (causeType == 4016)
