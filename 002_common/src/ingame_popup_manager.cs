@@ -168,8 +168,12 @@ public class ingame_popup_manager
 			{
                 if(_curPopupType != INGAME_POPUP_TYPE.NONE)
                 {
-				    popup_base popupBase = GetPopup(_curPopupType).GetComponent<popup_base>();
-				    popupBase.SimpleCancel();
+				    GameObject curPopupObj = GetPopup(_curPopupType);
+				    if (curPopupObj == null)
+				        curPopupObj = _curPopupObject;
+				    popup_base popupBase = curPopupObj != null ? curPopupObj.GetComponent<popup_base>() : null;
+				    if (popupBase != null)
+				        popupBase.SimpleCancel();
                 }
 			}
 			
@@ -358,13 +362,15 @@ public class popup_acquiring : popup_base
         text_buyoutCount.GetComponent<UILabel>().text = StringManager.Instance().Format("i_acquiring", buyoutCount);
 
         // Btn_ok
-        UIEventTrigger eventTrigger_btn_ok = util.Find(gameObject, "ingame_button_takeover").AddComponent<UIEventTrigger>();
+        UIEventTrigger eventTrigger_btn_ok = util.GetOrAddComponent<UIEventTrigger>(util.Find(gameObject, "ingame_button_takeover"));
+        eventTrigger_btn_ok.onClick.Clear();
         EventDelegate del_btn_Ok = new EventDelegate();
         del_btn_Ok.Set(this, "Ok");
         eventTrigger_btn_ok.onClick.Add(del_btn_Ok);
 
         // Btn_cancel
-        UIEventTrigger eventTrigger_btn_close = util.Find(gameObject, "ingame_button_takeover_cancel").AddComponent<UIEventTrigger>();
+        UIEventTrigger eventTrigger_btn_close = util.GetOrAddComponent<UIEventTrigger>(util.Find(gameObject, "ingame_button_takeover_cancel"));
+        eventTrigger_btn_close.onClick.Clear();
         EventDelegate del_btn_close = new EventDelegate();
         del_btn_close.Set(this, "Cancel");
         eventTrigger_btn_close.onClick.Add(del_btn_close);
