@@ -783,6 +783,11 @@ public class money_control : MonoBehaviour
 		// A player without a HUD gets only the alert and no flight.
 		if (this._control.GetHUDIndex(from.AccountId()) == -1 || this._control.GetHUDIndex(to.AccountId()) == -1)
 		{
+			if (alert != null)
+			{
+				this._control.GetCharAlert(from.AccountId()).Off("INGAME_STATUS_ALERT_PAY_TOLL");
+			}
+			sync.SetFinish();
 			yield break;
 		}
 		yield return base.StartCoroutine(this.PlayMoveMoney(this._control.GetHUDIndex(from.AccountId()), this._control.GetHUDIndex(to.AccountId()), fBefore, fAfter, tBefore, tAfter));
