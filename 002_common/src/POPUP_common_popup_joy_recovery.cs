@@ -146,10 +146,9 @@ public class POPUP_common_popup_joy_recovery : POPUP_Base
 
     public void RefreshTime()
     {
-        // StopCoroutine is given a new enumerator instance, so it does not stop a loop started
-        // earlier.
-        StopCoroutine(CoTime());
-        StartCoroutine(CoTime());
+        // Stopped by name, so a loop started earlier ends before the new one starts.
+        StopCoroutine("CoTime");
+        StartCoroutine("CoTime");
     }
 
     private bool CanUseRecovery()
