@@ -182,10 +182,10 @@ public class POPUP_dice_treasure_popup : POPUP_Base
 					if (TimeManager.GetCurrntUTCTime() - _userItemDice.reward_limittime + (_itemDice.rewardChargeTime - GameGlobal.Instance().curUserVipInfo.discountChargeTime_dice) > 0)
 					{
 						SetUI_ClaimButton(false);
-						// This StopCoroutine gets a new enumerator rather than the running one, so
-						// it does not stop a timer that is already running.
-						StopCoroutine(TimeReward_Timer());	// 로직용이라 계속 돌려두는게 안좋을 수 있음
-						StartCoroutine(TimeReward_Timer());
+						// Stopped by name, so a timer that is already running ends before the new one
+						// starts.
+						StopCoroutine("TimeReward_Timer");	// 로직용이라 계속 돌려두는게 안좋을 수 있음
+						StartCoroutine("TimeReward_Timer");
 					}
 					else
 					{
