@@ -214,18 +214,19 @@ public class GUICharacterSell : MonoBehaviour
 
     /// <summary>
     /// The server returns the seqs it sold. Entries of zero or less are unused slots and are
-    /// skipped. Anything still listed is sent again in the next batch, so the result toast appears
-    /// only once the list is empty.
+    /// skipped. Anything still listed is sent again in the next batch while a batch sells
+    /// something, so the result toast appears once the list is empty or a batch sold nothing.
     /// </summary>
     public void OnFinishSell(long[] seq)
     {
+        int countBefore = _lstSellCharacter.Count;
         for (int ii = 0; ii < seq.Length; ++ii)
         {
             if (seq[ii] <= 0) continue;
             RemoveSellItem(seq[ii]);
         }
 
-        if (_lstSellCharacter.Count > 0)
+        if (_lstSellCharacter.Count > 0 && _lstSellCharacter.Count < countBefore)
         {
             SendResellList();
         }
