@@ -36,16 +36,16 @@ public class CharacterSceneMessage : SceneMessageEx
 
         PlayActionInit();
 
-        // Every branch ends in PlayActionPhase, so the checks matter only for the ProcessTutorial
-        // calls they make. If the gacha tutorial starts (returns true), the enchant tutorial is
-        // still tried.
-        if (util.CanGuideMissionTutorial("tutorial_character_gacha") && !ProcessTutorial("tutorial_character_gacha"))
+        // Each tutorial is tried in order, gacha then enchant, and at most one is started.
+        if (util.CanGuideMissionTutorial("tutorial_character_gacha"))
         {
-            PlayActionPhase();
+            if (!ProcessTutorial("tutorial_character_gacha"))
+                PlayActionPhase();
         }
-        else if (util.CanGuideMissionTutorial("tutorial_character_enchant") && !ProcessTutorial("tutorial_character_enchant"))
+        else if (util.CanGuideMissionTutorial("tutorial_character_enchant"))
         {
-            PlayActionPhase();
+            if (!ProcessTutorial("tutorial_character_enchant"))
+                PlayActionPhase();
         }
         else
             PlayActionPhase();
