@@ -99,6 +99,7 @@ public class ITEM_common_popup_mailbox_list : MonoBehaviour
 		
 		_icon.Initialize(mailInfo);
 
+		StopAllCoroutines();
 		StartCoroutine(CoSetRemainTime());
 	}
 
