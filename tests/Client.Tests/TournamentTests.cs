@@ -109,6 +109,32 @@ public class TournamentTests : IClassFixture<TournamentTests.Lobby>
 	}
 
 	[Fact]
+	public void TheTournamentLobbyOpenedBeforeTheRegistrationOffersTheApplyOnceItOpens()
+	{
+		// The lobby opened two seconds before the registration: its countdown runs to the registration's
+		// begin, and then the apply button is offered (or shows the apply taken).
+		TOURNAMENT_INFO tournament = GameGlobal.Instance().tournamentInfo;
+		long begin = tournament.info.timestampForRegistrationBegin, end = tournament.info.timestampForRegistrationEnd;
+		tournament.info.timestampForRegistrationBegin = TimeManager.GetCurrntUTCTime() + 2;
+		tournament.info.timestampForRegistrationEnd = TimeManager.GetCurrntUTCTime() + 60;
+		try
+		{
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_TOURNAMENT_LOBBY);
+			Tick(() => UnityEngine.Object.FindObjectOfType<GUItournamentLobby>() != null);
+			Tick(() => false, 4);
+			UILabel button = GameObject.Find("GUIManagerContainer/UIRoot/PivotUIRoot/TOURNAMENT_LOBBY_RECEIPT/AnchorBottomRight/Receipt_Button/Label").GetComponent<UILabel>();
+			Assert.Equal(tournament._tournamentPlayInfo.isApplyed ? "Tournament_08" : "Tournament_45", button.text);
+		}
+		finally
+		{
+			tournament.info.timestampForRegistrationBegin = begin;
+			tournament.info.timestampForRegistrationEnd = end;
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, true);
+			Tick(() => GameGlobal.Instance().currentSceneMsg is LobbySceneMessage);
+		}
+	}
+
+	[Fact]
 	public void ALeagueEntrantPaysHisGradesFeeOnceAndMeetsTheEarlierEntrantInTheFirstStage()
 	{
 		// The stand-in's clock half a minute into a registration (league_tnm_time_info: every half hour).
