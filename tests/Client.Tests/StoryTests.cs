@@ -172,6 +172,34 @@ public class StoryTests : IClassFixture<StoryTests.SignOut>
 	}
 
 	[Fact]
+	public void AClearedStoryPhaseIsReplayedFromItsOwnCard()
+	{
+		Lobby();
+		// Both phases of chapter 2 cleared: its card shows the last, 2-2, with the replay button.
+		var story = GameGlobal.Instance()._storymodeInfo;
+		bool had = story._dicCompletedStoryModePhase.TryGetValue(2, out int completed);
+		story._dicCompletedStoryModePhase[2] = 2;
+		try
+		{
+			story._selectedMainPhase = DataManager.instance.GetLastStoryMainPhase();
+			GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_STORYMODE_SUB);
+			string card = Ui + "PivotUIRoot/STORY_SUB_UI_ROOT/Anchor/story_contents/PI_CUR/_prefab/";
+			Assert.True(Until(() => Label(card + "story/lb_title") == "story_title_2_2", 10));
+			Click(card + "story/btn_replay", 2);
+			Assert.Equal(2, StorymodeManager.Instance._mainPhase);
+			Assert.Equal(2, StorymodeManager.Instance._subPhase);
+		}
+		finally
+		{
+			if (had)
+				story._dicCompletedStoryModePhase[2] = completed;
+			else
+				story._dicCompletedStoryModePhase.Remove(2);
+			StorymodeManager.Instance.Clear();
+		}
+	}
+
+	[Fact]
 	public void TheMinigameIsPlayedToItsEndAndItsScoreAndRewardsAreKept()
 	{
 		Account account = Lobby();
