@@ -37,6 +37,8 @@ public class POPUP_common_popup_craft : POPUP_Base
         for (int i = 0; i < lstData.Count; i++)
         {
             ITEM_CRAFT itemCraft = DataManager.instance.GetItemCraftInfo(lstData[i].iteminfo_ID);
+            if (itemCraft == null)
+                continue;
             // An endTime of -1 means the item never expires; otherwise an item whose endTime is
             // earlier than now is left out of the list.
             if (itemCraft.endTime != -1 && itemCraft.endTime < curTime)
