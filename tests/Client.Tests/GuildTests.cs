@@ -208,6 +208,38 @@ public class GuildTests
 		}
 	}
 
+	// The master ends a hired mercenary's contract from the guild match list's mercenary tab.
+	[Fact]
+	public void AMasterDismissesTheGuildsHiredMercenary()
+	{
+		using (Server.Start(Path.Combine(Start(7106), "state.json")))
+		{
+			NewAccount(7106, "Founder");
+			NewAccount(7107, "Hired");
+			GuildRecord guild = Guild(7106, (7107, Define.GUILD_USER_GRADE.GUILD_USER_MERCENARY));
+			Server.State.Mercenaries.Add(new Mercenary { Account = 7107, Guild = 500, Expire = 1900000000 });
+			Boot(7106);
+			Run(() => GuildManager.instance._ownerGuildInfo != null);
+			Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_guild");
+			Run(() => GameGlobal.Instance().currentSceneMsg is GuildAgitSceneMessage);
+			Pause(3);
+			Click("PivotUIRoot/GUILD_AGIT_UI_ROOT/AnchorBottomLeft/menu/widget_menu/menu/menu_grid/btn_guild_guild_wars");
+			Wait();
+			ClickIn("GUILD_POPUP_WIDGET", "AnchorLeft/Panel/menu_02/menu/btn_guild_settings");
+			Pause(3);
+			ClickIn("GUILD_POPUP_GUILDMATCH_JOIN", "tab/tab_mercenary");
+			GameObject cancel = Row("GUILD_POPUP_GUILDMATCH_JOIN", "Hired").Find("btn_cancel").gameObject;
+			Assert.True(cancel.activeInHierarchy);
+			UICamera.Click(cancel);
+			Wait();
+			ClickIn("COMMON_POPUP_RESIZE_YES_NO", "Anchor/btn_ok");
+			Run(() => Server.State.Mercenaries.Count == 0);
+			NetworkManager.Instance.Disconnect_All();
+			Assert.Empty(Server.State.Mercenaries);
+			Assert.Null(guild.Member(7107));
+		}
+	}
+
 	// Job 31: a player on the mercenary market accepts the guild that asked for him and plays for it.
 	[Fact]
 	public void AMercenaryAcceptsAGuildsRequestAndIsHired()
