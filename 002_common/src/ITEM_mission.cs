@@ -101,7 +101,7 @@ public class ITEM_mission : MonoBehaviour
 		_goRewardAbleEffect.SetActive(false);
 		
 		// Claimable only when progress reaches the target and the reward is not yet taken.
-		if(_missionInfo.cval >= _missionInfo.complete.value && _missionInfo.rval == false)
+		if(_missionInfo.complete != null && _missionInfo.cval >= _missionInfo.complete.value && _missionInfo.rval == false)
 		{
 			_goRewardAble.SetActive(true);
 			_goRewardAbleEffect.SetActive(true);
