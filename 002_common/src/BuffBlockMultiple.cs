@@ -57,7 +57,8 @@ public class BuffBlockMultiple : MonoBehaviour {
     public void UpdateMultiplyValue()
     {
         // On first display every digit row is set before the appear animation plays.
-        if(!gameObject.activeSelf)
+        bool firstShow = !gameObject.activeSelf;
+        if(firstShow)
         {
             for(int i = 1; i < 4; i++)
                 Event_ChangeMultiplyValue(i);
@@ -71,11 +72,11 @@ public class BuffBlockMultiple : MonoBehaviour {
         int preCipherCount = GetCipherCount(_prevMultiplyValue);
 
         // A shrinking digit count plays no animation.
-        if(curCipherCount == preCipherCount)
+        if(!firstShow && curCipherCount == preCipherCount)
         {
             gameObject.GetComponent<Animation>().Play(string.Format("ingame_minibattle_multiple_number_change_{0}", curCipherCount));
         }
-        else if(preCipherCount < curCipherCount)
+        else if(!firstShow && preCipherCount < curCipherCount)
         {
             gameObject.GetComponent<Animation>().Play(string.Format("ingame_minibattle_multiple_number_grow_{0}to{1}", preCipherCount, curCipherCount));
         }
