@@ -476,7 +476,10 @@ public class POPUP_goods_gacha_result : POPUP_Base
     private void ProcessCardClick(int clickIndex, bool playSound, bool show_desc = true)
     {
         // Plays the open animation and marks the slot open. Once every used slot is open, it shows
-        // bonus toasts and swaps the buttons.
+        // bonus toasts and swaps the buttons. A card that is already open is left as it is.
+        if (_overturnCard[clickIndex])
+            return;
+
         int grade = 0;
         List<int> notpretty_slots = _dicSlotNums[_arg._goods_list.Count];
 
