@@ -67,7 +67,7 @@ public class POPUP_common_popup_video_top : POPUP_Base
 
     /// <summary>
     /// Waits one frame before loading and another before playing; if no movie texture exists,
-    /// nothing plays and OnFinishMovie is never called.
+    /// nothing plays and OnFinishMovie is called straight away.
     /// </summary>
     IEnumerator MovieStart()
     {
@@ -92,6 +92,10 @@ public class POPUP_common_popup_video_top : POPUP_Base
             UICamera.isEnableInput = true;
             // 무한 볼륨 조정 되는 버그 수정을 위해 MUTE를 풀어준다
             SoundManager.instance._MuteBGM = false;
+        }
+        else
+        {
+            OnFinishMovie();
         }
     }
 
