@@ -117,9 +117,8 @@ public class POPUP_character_popup_hiddencard : POPUP_Base
 
 	void OnGridItemActive(int index, GameObject go)
 	{
-		// AddComponent each time: if the grid reuses a row, a second CharacterSkillCard is added
-		// on the same object.
-		CharacterSkillCard charSkillCard = go.AddComponent<CharacterSkillCard>();
+		// The component is added once per row object; a row the grid reuses is filled again.
+		CharacterSkillCard charSkillCard = util.GetOrAddComponent<CharacterSkillCard>(go);
 
 		charSkillCard.Initialize(_charList[index].hiddenCardID);
 	}
@@ -130,13 +129,12 @@ public class POPUP_character_popup_hiddencard : POPUP_Base
 
         private GameObject _goBtnChange;
         private GameObject _goBtnEquip;
-        private bool _isInitialIze;
 
         private int _skillCardID;
 
         /// <summary>
-        /// isEquip is recomputed on every call, but the buttons and card are only set in the first
-        /// InitComponent, so later calls leave them unchanged.
+        /// isEquip, the buttons and the card are set again on every call, so a reused row shows its
+        /// new card.
         /// </summary>
         public void Initialize(int skillCardID)
         {
@@ -153,11 +151,7 @@ public class POPUP_character_popup_hiddencard : POPUP_Base
                 this.isEquip = this._skillCardID == Character.GetCharacterSkillID(userItemCharacter.iteminfo_char_ID, userItemCharacter.grade);
             }
 
-            if(_isInitialIze == false)
-            {
-                InitComponent();
-                _isInitialIze = true;
-            }
+            InitComponent();
         }
 
         private void InitComponent()
