@@ -1121,6 +1121,7 @@ public class POPUP_lobby_popup_banner_guide : POPUP_Base
 					countDown = 0;
 					_item[itemIndex].SetTime(false);
 					_item[itemIndex].SetTouch(true);
+					_goCheckCollider.SetActive(true);
 					yield break;
 				}
 
