@@ -196,6 +196,24 @@ public class SocialTests : IClassFixture<SocialLobby>
 	}
 
 	[Fact]
+	public void AWinnerOfTwoCupsIsNamedOnBothHallOfFameRows()
+	{
+		HALL_OF_FAME_DATA cup = new HALL_OF_FAME_DATA { id = 3, tournamentName = "hof_cup_autumn", winnerSeq = lobby.Alice };
+		DataManager.instance._hallofFameList.Add(cup);
+		try
+		{
+			GameObject fame = PopupManager.ShowPopupEx(new PopupInfo { popupType = PopupManager.POPUPTYPE.HALL_OF_FAME });
+			Assert.True(lobby.Tick(() => fame.GetComponentsInChildren<UILabel>().Count(l => l.name == "lb_id" && l.text == "alice") == 2));
+			UICamera.Click(fame.transform.Find("Panel/btn_close").gameObject);
+			lobby.Tick(() => fame == null, 5);
+		}
+		finally
+		{
+			DataManager.instance._hallofFameList.Remove(cup);
+		}
+	}
+
+	[Fact]
 	public void WatchingARoomThatPlayedNoMatchEndsWithTheRoomGone()
 	{
 		ObserverHelper.JoinForObserver(ObserverHelper.TYPE.SIEGE, 1, 1790000000, 999);
