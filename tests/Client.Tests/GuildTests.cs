@@ -260,6 +260,8 @@ public class GuildTests
 			// The guild's skin alert (Popup1) opens first.
 			Click("PivotPopup/Popup2/MERCENARY_POPUP/request/tab/tab_guild");
 			Pause(3);
+			// The guild that asked is listed, so the tab's empty mark is off.
+			Assert.False(Shown(GameObject.Find(Ui + "PivotPopup").transform, "MERCENARY_POPUP").Find("request/empty").gameObject.activeSelf);
 			Click("PivotPopup/Popup2/MERCENARY_POPUP/request/guild/ScrollView/Grid/_grid/MERCENARY_POPUP_GUILD_LIST/btn_accept");
 			Wait();
 			ClickIn("COMMON_POPUP_RESIZE_YES_NO", "Anchor/btn_ok");
