@@ -51,7 +51,8 @@ public class LeagueTournamentLobbySceneMessage : SceneMessageEx
             case Packet_GC.PACKET_GC.GC_LEAGUE_TOURNAMENT_PLAYER_INFO:
                 {
                     GUILeagueTournamentLobby gui = _CurrentRoot as GUILeagueTournamentLobby;
-                    gui.SetLobbyUI();
+                    if (gui != null)
+                        gui.SetLobbyUI();
                 }
                 break;
             case Packet_GC.PACKET_GC.GC_LEAGUE_TOURNAMENT_CANCEL:
