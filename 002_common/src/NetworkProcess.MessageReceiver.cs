@@ -1995,8 +1995,11 @@ public bool Receiver (int packetType , byte[] packet)
 					var _shopui = GUIManager.Instance._goCurrentRootUI.GetComponent<GUIshop>();
 					if(_shopui == null)
 					{
-						var _shopinfo = DataManager.instance._shopPackageInfoMap[recvPacket.productID];
-						var productName = StringManager.GetDisplayString(_shopinfo.nameIndex, _shopinfo.rewardItemInfo);
+						// With no package info the product name is left empty.
+						SHOP_PACKAGE_INFO _shopinfo;
+						var productName = string.Empty;
+						if(DataManager.instance._shopPackageInfoMap.TryGetValue(recvPacket.productID, out _shopinfo))
+							productName = StringManager.GetDisplayString(_shopinfo.nameIndex, _shopinfo.rewardItemInfo);
 						var toastString = StringManager.Instance().GetString("s1174");
 						var message = string.Format("{0}\n{1}", productName, toastString);
 						PopupManager.ShowPopupEx(new PopupInfo{popupType = PopupManager.POPUPTYPE.OK, message = message});
