@@ -294,17 +294,7 @@ public class SelectRegion : MonoBehaviour
 		{
 			_main.VisibleBlockLineWithEffect(ingame_main.Block.Type.BT_NONE, -1, -1, false, null);
 			
-			// Only blocks still marked dark are restored. The list is then emptied so the next
-			// Show starts from no dimmed blocks.
-			foreach(var block in _darkBlockList)
-			{
-				if(block.IsDark == true)
-				{
-					_main.ChangeObjectDark(_main.GetRegion(block.Id()), false);
-					block.IsDark = false;
-				}
-			}
-			_darkBlockList.Clear();
+			RestoreDarkBlocks();
 			
 			if ( -1 != _pivotBlock )
 				_main.VisibleBlockLineWithEffect(ingame_main.Block.Type.BT_DEAL, -1, -1, false, null);
@@ -326,15 +316,7 @@ public class SelectRegion : MonoBehaviour
 			
 			// These branches undo the dimming done by VisibleBlockLineWithEffectWithDark in
 			// ShowSelectDealResort or ShowSelectBlock.
-			foreach(var block in _darkBlockList)
-			{
-				if(block.IsDark == true)
-				{
-					_main.ChangeObjectDark(_main.GetRegion(block.Id()), false);
-					block.IsDark = false;
-				}
-			}
-			_darkBlockList.Clear();
+			RestoreDarkBlocks();
 			
 			// A start-of-game charm popup left open by ShowSelectDealResort is cancelled here
 			// together with the selection.
@@ -355,16 +337,23 @@ public class SelectRegion : MonoBehaviour
 		{
 			_darkShown = false;
 			_main.VisibleBlockLineWithEffect(ingame_main.Block.Type.BT_NONE, -1, -1, false, null);
-			foreach(var block in _darkBlockList)
-			{
-				if(block.IsDark == true)
-				{
-					_main.ChangeObjectDark(_main.GetRegion(block.Id()), false);
-					block.IsDark = false;
-				}
-			}
-			_darkBlockList.Clear();
+			RestoreDarkBlocks();
 		}
+	}
+	
+	// Only blocks still marked dark are restored. The list is then emptied so the next Show starts
+	// from no dimmed blocks.
+	void RestoreDarkBlocks()
+	{
+		foreach(var block in _darkBlockList)
+		{
+			if(block.IsDark == true)
+			{
+				_main.ChangeObjectDark(_main.GetRegion(block.Id()), false);
+				block.IsDark = false;
+			}
+		}
+		_darkBlockList.Clear();
 	}
 	
 	void ShowSelectRegion()
