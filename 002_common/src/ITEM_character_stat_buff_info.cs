@@ -122,13 +122,6 @@ public class ITEM_character_stat_buff_info : MonoBehaviour
 		    
     private void Show(bool show)
     {
-    	// Skips the work when the visibility is already as requested.
-    	if (_go_bg.activeSelf == show
-    	    && _ui_label_stat.gameObject.activeSelf == show
-    	    && _ui_label_time.gameObject.activeSelf == (show && _show_remain_time))
-    	{
-    		return;
-    	}
     	_go_bg.SetActive(show);
         //기존에 _uiStat을 Active 처리했던 거 view_character_info_list 관련 wrapper list 처리 하다가 안됨.
         _ui_label_stat.gameObject.SetActive(show);

@@ -135,12 +135,6 @@ public class ITEM_dice_stat_buff_info : MonoBehaviour
 
     void Show(bool show)
     {
-        // Skips the work when the visibility is already as requested.
-        if (_go_bg.activeSelf == show
-            && _ui_label_stat.gameObject.activeSelf == show
-            && _ui_label_grade.gameObject.activeSelf == show
-            && _ui_label_time.gameObject.activeSelf == (show && _show_remain_time)) return;
-
         _go_bg.SetActive(show);
         _ui_label_stat.gameObject.SetActive(show);
         _ui_label_grade.gameObject.SetActive(show);
