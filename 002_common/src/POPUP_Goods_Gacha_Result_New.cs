@@ -92,13 +92,8 @@ public class POPUP_goods_gacha_result_new : POPUP_Base
 				StartCoroutine(util.WaitAnimation(_aniCubeComp, "anim_goods_gacha_cube_normal"));
 				yield return StartCoroutine(util.WaitAnimation(_aniComp, "anim_goods_gacha_normal"));
 			}
-			BackButtonController.instance.Wait = false;
 		}
-		else
-		{
-			BackButtonController.instance.Wait = false;
-			yield break;
-		}
+		BackButtonController.instance.Wait = false;
 	}
 	
 	private void SetInfo()
