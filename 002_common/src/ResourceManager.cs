@@ -1148,17 +1148,13 @@ public static class ResourceManager
 
     public static void DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
     {
-        if (e.Error == null)
-        {
-			// Decremented on success and on error, so DownloadBundle always stops waiting.
-			_curDownloadBundleCount--;
-        }
-        else
+        if (e.Error != null)
         {
             Debug.Log("DownloadFileCompleted Error : " + e.Error.Message);
             _downloadBundleError = true;
-            _curDownloadBundleCount--;
         }
+        // Decremented on success and on error, so DownloadBundle always stops waiting.
+        _curDownloadBundleCount--;
 	}
 
     public static IEnumerator DownloadBundle()
