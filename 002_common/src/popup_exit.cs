@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class popup_exit : popup_base
 {
+    UIEventTrigger _lptrigger;
+
     public override void Show()
     {
         base.Show();
@@ -22,12 +24,14 @@ public class popup_exit : popup_base
             if (btn_lp != null)
             {
                 btn_lp.gameObject.SetActive(true);
-                // A new trigger is added each time the popup opens, so repeated opens stack more
-                // than one click handler on the button.
-                UIEventTrigger lptrigger = btn_lp.gameObject.AddComponent<UIEventTrigger>();
-                EventDelegate lpeventDel = new EventDelegate();
-                lpeventDel.Set(this, "RankShield");
-                lptrigger.onClick.Add(lpeventDel);
+                // The trigger and its click handler are added only the first time the popup opens.
+                if (_lptrigger == null)
+                {
+                    _lptrigger = btn_lp.gameObject.AddComponent<UIEventTrigger>();
+                    EventDelegate lpeventDel = new EventDelegate();
+                    lpeventDel.Set(this, "RankShield");
+                    _lptrigger.onClick.Add(lpeventDel);
+                }
             }
         }
     }
