@@ -129,7 +129,8 @@ public class popup_mini_battle : MonoBehaviour {
             // The label is set before the decrement, so a limit of N shows N down to 0 and waits N
             // seconds; a limit of 0 shows 0 and selects at once. timeLable stays null when no
             // "time_count" child exists.
-            timeLable.text = limitTime.ToString();
+            if( timeLable != null )
+                timeLable.text = limitTime.ToString();
             if( --limitTime < 0 )
                 break;
             yield return new WaitForSeconds( 1 );
