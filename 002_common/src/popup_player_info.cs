@@ -444,7 +444,11 @@ public class popup_player_info : popup_base
 
             USER_ITEM_GOODS tmpGoods = gPlayer.EquipInfo.goodsList.goodsList[i];
             if (tmpGoods == null)
+            {
+                _goGoodsSlot[i].SetActive(false);
+                _goGoodsActiveCount[i].SetActive(false);
                 continue;
+            }
 
             // A slot is shown only when its item ID is positive and its item data is found. Every
             // other case hides both the slot and its counter.
@@ -513,6 +517,8 @@ public class popup_player_info : popup_base
                         // moved down when there is none. Both branches set the position because
                         // the slot is reused every time Show runs.
                         lblTransValue.transform.localPosition = new Vector3(0, -54, 0);
+                        lblTransValue.gameObject.SetActive(true);
+                        lblTransName.gameObject.SetActive(true);
                         lblTransName.text = StringManager.Instance().GetString(info.ability_Name);
                         
                         lblTransValue.text = StringManager.Instance().GetGoodsTranscendAbilityDesc(info.ability_id);
