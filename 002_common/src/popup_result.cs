@@ -76,9 +76,9 @@ public class popup_result : MonoBehaviour
 				}
 				else
 				{
-					// Ladder points arrive unsigned for a loss. The loss shown is capped at the
-					// points held before the game. For example, _ladderpoint 30 with
-					// PreRankpointLadder 12 shows "-12".
+					// The server sends the ladder change as a negative value for a loss, as in
+					// the bankrupt packet. The loss shown is capped at the points held before the
+					// game. For example, _ladderpoint -30 with PreRankpointLadder 12 shows "-12".
 					_main.LoseRankpointLadder = -1*_resultInfoList[_myIdx]._ladderpoint;
 					if( _main.PreRankpointLadder < _main.LoseRankpointLadder )
 					{
