@@ -45,7 +45,7 @@ public partial class ingame_main : MonoBehaviour
         InGamePopupManager.ResetCurPopup();
         
         popup_result_story resultStory = result.GetComponent<popup_result_story>();
-        resultStory.Init(this, storymodeInfo);
+        resultStory.Init(this, storymodeInfo, isWin);
     }
 
     public IEnumerator TarotSelectProcess(int tarotID)

@@ -20,16 +20,15 @@ public class popup_result_story : MonoBehaviour
     }
 
     /// <summary>
-    /// Refresh runs before the quest rows are filled, so _completeStory is still false when Refresh
-    /// checks it and the stamp coroutine does not start from here.
+    /// Refresh runs last, so _completeStory (the win, on a normal stage) is already set when Refresh
+    /// checks it for the stamp coroutine.
     /// </summary>
-    public void Init(ingame_main main, STORYMODE_INFO storymodeInfo)
+    public void Init(ingame_main main, STORYMODE_INFO storymodeInfo, bool isWin)
     {
         _main = main;
         _main.ActiveBaseUI(false);
         _storyInfo = storymodeInfo;
         UIEventListener.Get(gameObject).onClick = Close;
-        Refresh();
 
         // Stage id 0 takes the tutorial path, where every shown quest is drawn as cleared with its
         // target value as progress.
@@ -39,8 +38,10 @@ public class popup_result_story : MonoBehaviour
         }
         else
         {
+            _completeStory = isWin;
             RefreshQuest();
         }
+        Refresh();
     }
 
     private void RefreshQuestTutorial()
@@ -81,22 +82,22 @@ public class popup_result_story : MonoBehaviour
             // whatever text and colour it already had.
             STORYMODE_QUEST_ITEM_INFO storymodeQuestInfo = StorymodeManager.Instance._lstQuestInfoProgress.Find(x => x.id == _storyInfo.questItemInfo[i].id);
             if (storymodeQuestInfo == null) continue;
-            // _completeStory is overwritten for each row, so after the loop it holds only the last
-            // evaluated row's result, and the reward object follows each row in turn.
-            _completeStory = (storymodeQuestInfo.value >= _storyInfo.questItemInfo[i].value);
+            // The reward object follows _completeStory, the match's win, which clears the stage
+            // and earns its reward.
+            bool completeQuest = (storymodeQuestInfo.value >= _storyInfo.questItemInfo[i].value);
             // Quest id 7 counts as done when progress stays below the target rather than reaching
             // it.
             if(storymodeQuestInfo.id == 7)
             {
-                _completeStory = (storymodeQuestInfo.value < _storyInfo.questItemInfo[i].value);
+                completeQuest = (storymodeQuestInfo.value < _storyInfo.questItemInfo[i].value);
             }
             UILabel lbQuest = util.GetComponent<UILabel>(item, "txt");
-            lbQuest.color = _completeStory ? util.GetColorFromHexStr("FED841FF") : util.GetColorFromHexStr("F50A40FF");
+            lbQuest.color = completeQuest ? util.GetColorFromHexStr("FED841FF") : util.GetColorFromHexStr("F50A40FF");
             lbQuest.text = StorymodeManager.Instance.GetQuestString(_storyInfo.questItemInfo[i].id, _storyInfo.questItemInfo[i].value, storymodeQuestInfo.value);
-            util.Find(item, "clear").SetActive(_completeStory);
+            util.Find(item, "clear").SetActive(completeQuest);
             util.Find(gameObject, "reward").SetActive(_completeStory);
             GameObject failed = util.Find(item, "failed", true);
-            if (failed != null) failed.SetActive(!_completeStory);
+            if (failed != null) failed.SetActive(!completeQuest);
         }
     }
 
