@@ -108,9 +108,8 @@ public class popup_select_tarot : MonoBehaviour
         }
 
         {
-            // A missing tarot record shows "-" on the label. The card lookup below reads
-            // displayResource from the same record without a check, so both ids still need valid
-            // data.
+            // A missing tarot record shows "-" on the label. The card lookup below skips a
+            // missing record as well, so no card is shown for that side.
             TAROT_DATA data = DataManager.instance.GetTarotData(selectTarot[0]);
             if (data != null)
                 _uiLabelDesc[0].text = StringManager.Instance().GetString(data.descIndex);
@@ -127,14 +126,18 @@ public class popup_select_tarot : MonoBehaviour
 
         {
             GameObject goCard = null;
-            _mapLeftTarot.TryGetValue(DataManager.instance.GetTarotData(selectTarot[0]).displayResource, out goCard);
+            TAROT_DATA data = DataManager.instance.GetTarotData(selectTarot[0]);
+            if (data != null)
+                _mapLeftTarot.TryGetValue(data.displayResource, out goCard);
             if (goCard != null)
                 goCard.SetActive(true);
         }
 
         {
             GameObject goCard = null;
-            _mapRightTarot.TryGetValue(DataManager.instance.GetTarotData(selectTarot[1]).displayResource, out goCard);
+            TAROT_DATA data = DataManager.instance.GetTarotData(selectTarot[1]);
+            if (data != null)
+                _mapRightTarot.TryGetValue(data.displayResource, out goCard);
             if (goCard != null)
                 goCard.SetActive(true);
         }
