@@ -1382,7 +1382,7 @@ public class SkillCardHud : MonoBehaviour
         SkillPickPhase = SKILL_PICK_PHASE.NONE_PICK;
         _inGame.IsEnablePopupBlockInfo = false;
 
-        List<SKILL_SCRIPT> scriptList = tarotData.tarotScript;
+        List<SKILL_SCRIPT> scriptList = tarotData != null ? tarotData.tarotScript : new List<SKILL_SCRIPT>();
         foreach (SKILL_SCRIPT sScript in scriptList)
         {
             if (sScript.args.Length > 2)
