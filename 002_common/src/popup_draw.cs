@@ -108,7 +108,8 @@ public class popup_draw : MonoBehaviour
         {
             // The count runs from normalPopupTime down to 0 inclusive before the timeout fires, so
             // it lasts about normalPopupTime seconds.
-            timeLable.text = limitTime.ToString();
+            if (timeLable != null)
+                timeLable.text = limitTime.ToString();
             --limitTime;
 
             if (limitTime < 0)
