@@ -82,8 +82,6 @@ public class popup_result_story : MonoBehaviour
             // whatever text and colour it already had.
             STORYMODE_QUEST_ITEM_INFO storymodeQuestInfo = StorymodeManager.Instance._lstQuestInfoProgress.Find(x => x.id == _storyInfo.questItemInfo[i].id);
             if (storymodeQuestInfo == null) continue;
-            // The reward object follows _completeStory, the match's win, which clears the stage
-            // and earns its reward.
             bool completeQuest = (storymodeQuestInfo.value >= _storyInfo.questItemInfo[i].value);
             // Quest id 7 counts as done when progress stays below the target rather than reaching
             // it.
@@ -95,6 +93,8 @@ public class popup_result_story : MonoBehaviour
             lbQuest.color = completeQuest ? util.GetColorFromHexStr("FED841FF") : util.GetColorFromHexStr("F50A40FF");
             lbQuest.text = StorymodeManager.Instance.GetQuestString(_storyInfo.questItemInfo[i].id, _storyInfo.questItemInfo[i].value, storymodeQuestInfo.value);
             util.Find(item, "clear").SetActive(completeQuest);
+            // The reward object follows _completeStory, the match's win, which clears the stage
+            // and earns its reward.
             util.Find(gameObject, "reward").SetActive(_completeStory);
             GameObject failed = util.Find(item, "failed", true);
             if (failed != null) failed.SetActive(!completeQuest);
