@@ -16,16 +16,16 @@ public class P_GC_BUY_ITEM_CHANGE_NICKNAME : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.productID = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.productID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		// The nickname is a raw 61-byte field, so the offset advances by 61 and any following data
 		// is not aligned.
-		Buffer.BlockCopy(buffer, num, this.nickName, 0, (int)this.nickName.Length);
-		num += (int)this.nickName.Length;
-		num = this.walletInfo.Decoding(buffer, num);
-		num = this.otherItemInfo.Decoding(buffer, num);
-		return num;
+		Buffer.BlockCopy(buffer, offset, this.nickName, 0, this.nickName.Length);
+		offset += this.nickName.Length;
+		offset = this.walletInfo.Decoding(buffer, offset);
+		offset = this.otherItemInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }

@@ -16,14 +16,14 @@ public class P_GC_BUY_ITEM_WALLET : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The product id is followed by the wallet, charge and mail records in this order.
-		this.productID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		num = this.walletInfo.Decoding(buffer, num);
-		num = this.userChargeInfo.Decoding(buffer, num);
-		num = this.userMailInfo.Decoding(buffer, num);
-		return num;
+		this.productID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		offset = this.walletInfo.Decoding(buffer, offset);
+		offset = this.userChargeInfo.Decoding(buffer, offset);
+		offset = this.userMailInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }
