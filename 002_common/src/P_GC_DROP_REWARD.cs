@@ -14,15 +14,15 @@ public class P_GC_DROP_REWARD : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// Three 4-byte ints follow the header in this order, for 12 bytes in all.
-		this.dropreward_repeat_value = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.dropreward_accrue_value = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.gainDropReward = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		this.dropreward_repeat_value = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.dropreward_accrue_value = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.gainDropReward = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }

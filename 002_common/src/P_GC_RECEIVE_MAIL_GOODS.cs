@@ -18,23 +18,23 @@ public class P_GC_RECEIVE_MAIL_GOODS : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The two 4-byte ids sit between the flag and the 10 goods records, so 17 bytes follow the
 		// header before the records.
-		this.mailSeq = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.isInventory = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.minRateGoodsId = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.lowestGoodsId = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.mailSeq = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.minRateGoodsId = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.lowestGoodsId = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		for (int i = 0; i < 10; i++)
 		{
 			this.userItemInfo[i] = new USER_ITEM_GOODS();
-			num = this.userItemInfo[i].Decoding(buffer, num);
+			offset = this.userItemInfo[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }
