@@ -14,15 +14,15 @@ public class P_GC_RECEIVE_MAIL_SPOINT : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// This follows the same layout as the wallet packet: sequence, flag, then the wallet
 		// record.
-		this.mailSeq = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.isInventory = BitConverter.ToBoolean(buffer, num);
-		num++;
-		num = this.walletInfo.Decoding(buffer, num);
-		return num;
+		this.mailSeq = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		offset = this.walletInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }

@@ -14,14 +14,14 @@ public class P_GC_RECEIVE_MAIL_WALLET : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// An 8-byte sequence, then a 1-byte flag, then the wallet record.
-		this.mailSeq = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.isInventory = BitConverter.ToBoolean(buffer, num);
-		num++;
-		num = this.walletInfo.Decoding(buffer, num);
-		return num;
+		this.mailSeq = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		offset = this.walletInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }

@@ -8,9 +8,9 @@ public class P_GC_USER_GAME_RECORD : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		num = this.usergamerecord.Decoding(buffer, num);
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		offset = this.usergamerecord.Decoding(buffer, offset);
+		return offset;
 	}
 }
