@@ -8,10 +8,10 @@ public class P_GC_USER_MISSION_GUIDE_EXTRA_REWARD_REP : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
+		int offset = base.Decoding(buffer, startOffset);
 		// A fresh instance replaces the field, so no state from an earlier packet survives.
 		this.rewardInfo = new USER_MISSION_GUIDE_EXTRA_REWARD();
-		num = this.rewardInfo.Decoding(buffer, num);
-		return num;
+		offset = this.rewardInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }

@@ -11,16 +11,16 @@ public class P_GC_USER_TITLE_LIST : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The count is stored only; 20 title records are always decoded after it.
-		this.maxCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.maxCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		for (int i = 0; i < 20; i++)
 		{
 			this.itemList[i] = new USER_TITLE();
-			num = this.itemList[i].Decoding(buffer, num);
+			offset = this.itemList[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }
