@@ -17,22 +17,22 @@ public class P_GC_USER_LEVEL_UP : PACKET_BASE
 	{
 		MemoryStream memoryStream = new MemoryStream();
 		byte[] array = base.Encoding();
-		memoryStream.Write(array, 0, (int)array.Length);
+		memoryStream.Write(array, 0, array.Length);
 		memoryStream.Write(BitConverter.GetBytes(this.level), 0, 4);
 		// The second base.Encoding call must come after size is set, or the rewritten header
 		// carries the old size.
 		this.size = (int)memoryStream.Length;
 		array = base.Encoding();
 		memoryStream.Seek((long)0, SeekOrigin.Begin);
-		memoryStream.Write(array, 0, (int)array.Length);
+		memoryStream.Write(array, 0, array.Length);
 		return memoryStream.ToArray();
 	}
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
-		this.level = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = base.Decoding(buffer, startOffset);
+		this.level = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
