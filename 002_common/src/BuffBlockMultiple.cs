@@ -18,8 +18,8 @@ public class BuffBlockMultiple : MonoBehaviour {
 			GameObject container = util.FindChildRecursive(gameObject.transform, pos, true).gameObject;
 			for(int j = 0; j < 10; j++)
 			{
-				string num = string.Format("number_{0}", j);
-				_digitNums[2-i, j] = util.FindChildRecursive(container.transform, num, false).gameObject;
+				string digitName = string.Format("number_{0}", j);
+				_digitNums[2-i, j] = util.FindChildRecursive(container.transform, digitName, false).gameObject;
 				_digitNums[2-i, j].SetActive(false);
 			}
 		}

@@ -177,8 +177,8 @@ public class ITEM_GoodsHexa : MonoBehaviour
     {
         foreach (var pair in _dicGoStar)
         {
-            bool flag = (pair.Key == star);
-            pair.Value.SetActive(flag);
+            bool show = (pair.Key == star);
+            pair.Value.SetActive(show);
         }
     }
 
