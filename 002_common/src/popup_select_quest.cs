@@ -115,8 +115,8 @@ public class popup_select_quest : popup_base
 		StopCoroutine("CheckSelectTime");
 		_questList[0] = selectPacket._selectQuestIndex[0];
 		_questList[1] = selectPacket._selectQuestIndex[1];
-		_questStateList[0] = (int)selectPacket._selectQuestState[0];
-		_questStateList[1] = (int)selectPacket._selectQuestState[1];
+		_questStateList[0] = selectPacket._selectQuestState[0];
+		_questStateList[1] = selectPacket._selectQuestState[1];
 		_isShowWait = false;
 		// Default choice, so a timeout or a plain select submits the first quest.
 		_selectId = _questList[0];
@@ -171,9 +171,9 @@ public class popup_select_quest : popup_base
 			_questSelectQuest._uiLebelDescClear.text = descString;
 			// Colour type is 1 when the quest's group level is at or above its group maximum,
 			// otherwise 2. With a max of 3, level 3 gives 1 (red) and level 2 gives 2 (blue).
-			int num = (DataManager.instance.GetMapQuestGroupMaxLevelData(mapQuestData._group) <= mapQuestData._groupLevel) ? 1 : 2;
-			SetScrollColor(0, num);
-			if (num == 1)
+			int scrollType = (DataManager.instance.GetMapQuestGroupMaxLevelData(mapQuestData._group) <= mapQuestData._groupLevel) ? 1 : 2;
+			SetScrollColor(0, scrollType);
+			if (scrollType == 1)
 			{
 				_leftScrollEffect.SetActiveRareRed();
 			}
@@ -183,8 +183,8 @@ public class popup_select_quest : popup_base
 			}
 			// Only the swap scroll's colour is set here. Its rare effect is set in RefreshScroll.
 			mapQuestData = DataManager.instance.GetMapQuestData(_questList[1]);
-			num = ((DataManager.instance.GetMapQuestGroupMaxLevelData(mapQuestData._group) <= mapQuestData._groupLevel) ? 1 : 2);
-			SetScrollColor(1, num);
+			scrollType = ((DataManager.instance.GetMapQuestGroupMaxLevelData(mapQuestData._group) <= mapQuestData._groupLevel) ? 1 : 2);
+			SetScrollColor(1, scrollType);
 			// Any nonzero scroll state picks the _mine start animation.
 			if (_main.UIMsgScroll != null && _main.UIMsgScroll.ScrollState != 0)
 			{
