@@ -778,8 +778,8 @@ public partial class DataManager : MonoBehaviour {
 
             for (int i = 0; i < lst.Length; ++i)
             {
-                int num = int.Parse(lst[i]);
-                info.lstTicketContainsID.Add(num);
+                int containedId = int.Parse(lst[i]);
+                info.lstTicketContainsID.Add(containedId);
             }
 
 			_mapTicketDetail_SkillCard.Add(info.index, info);
@@ -807,8 +807,8 @@ public partial class DataManager : MonoBehaviour {
 
                 for (int i = 0; i < lst.Length; ++i)
                 {
-                    int num = int.Parse(lst[i]);
-                    info.lstSeasonBanList.Add(num);
+                    int bannedId = int.Parse(lst[i]);
+                    info.lstSeasonBanList.Add(bannedId);
                 }
             }
 
@@ -832,8 +832,8 @@ public partial class DataManager : MonoBehaviour {
 			string[] lst = temp.Split(';');
 
 			for(int i = 0 ; i < lst.Length ; ++i) {
-                int num = int.Parse(lst[i]);
-                info.lstTicketContainsID.Add(num);
+                int containedId = int.Parse(lst[i]);
+                info.lstTicketContainsID.Add(containedId);
             }
 
 			_mapTicketDetail_Goods.Add(info.index, info);
