@@ -298,7 +298,7 @@ public class GUIskill : UIRootEx
     public POPUP_skill_ui_gacha _popupGacha;
     private void LoadPopupGacha()
     {
-        GameObject go = ResourceManager.Instantiate(ResourceManager.Load("Prefab/SKILL_UI_GACHA") as GameObject, this.transform) as GameObject;
+        GameObject go = ResourceManager.Instantiate(ResourceManager.Load("Prefab/SKILL_UI_GACHA") as GameObject, this.transform);
         NGUITools.SetLayer(go, this.gameObject.layer);
         go.transform.localScale = new Vector3(1f, 1f, 1f);
 
@@ -663,10 +663,10 @@ public class GUIskill : UIRootEx
 
 	void TabEnable()
 	{
-		bool flag = _State == SKILL_STATE.INVEN;
+		bool isInven = _State == SKILL_STATE.INVEN;
 
-		_tabBtnEquip.SetEnable(flag);
-		_tabBtnMix.SetEnable(!flag);
+		_tabBtnEquip.SetEnable(isInven);
+		_tabBtnMix.SetEnable(!isInven);
 	}
 	
 	public void OnGridItemActive(int index, GameObject go) // cardload large
@@ -1544,14 +1544,14 @@ public class GUIskill : UIRootEx
 
 	public void RefreshEnchantInfo()
 	{
-		bool flag = _State == SKILL_STATE.ENCHANT ? true : false;
+		bool isEnchant = _State == SKILL_STATE.ENCHANT ? true : false;
 		var gridObjs = _guiSkillRight._c._gridReuse._LstItem;
 		for (int i = 0; i < gridObjs.Count; ++i)
 		{
 			ITEM_skillcard_large_list card = gridObjs[i].GetComponent<ITEM_skillcard_large_list>();
 			if (card == null) continue;
 
-			card.ShowEnchantGuage(flag);
+			card.ShowEnchantGuage(isEnchant);
 		}
 	}
 
