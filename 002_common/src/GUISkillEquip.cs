@@ -229,7 +229,7 @@ public class GUISkillEquip : MonoBehaviour
 
             for (int j = 0; j < GameGlobal.Instance().SkillDeckInfo.seq_list[i].Length; ++j)
             {
-                if (cardSeq == (long)GameGlobal.Instance().SkillDeckInfo.seq_list[i][j])
+                if (cardSeq == GameGlobal.Instance().SkillDeckInfo.seq_list[i][j])
                 {
                     return true;
                 }

@@ -163,7 +163,7 @@ public class POPUP_complete_popup_reward_alert : POPUP_Base
 			}
 			else if (item_type == Define.ITEM_TYPE.ITEM_TYPE_JOY)
 			{
-				this._lblItemCount.text = string.Format(StringManager.Instance().GetString(count_string_index), StringManager.Instance().GetStringFromMoney((long)reward_item_info.reward_iteminfo_value, false));
+				this._lblItemCount.text = string.Format(StringManager.Instance().GetString(count_string_index), StringManager.Instance().GetStringFromMoney(reward_item_info.reward_iteminfo_value, false));
 			}
 			else
 			{

@@ -77,7 +77,7 @@ public class POPUP_lobby_popup_stamp : POPUP_Base
 	//-----------------------------------------------------------------------
 	private void MakeItemStampDay(int dayIndex)
 	{
-        GameObject go = GameObject.Instantiate(_prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(_prefab);
 		go.transform.parent = _grid.transform;
 
 		var item = go.AddComponent<ITEM_month_stamp>();
