@@ -213,7 +213,7 @@ public class StringManager
 		for(int i=1; i<=6; i++) {
 			string path = string.Format("Data_String/String_dev_{0}_{1}", i, strLanguageID);
 			if( ResourceManager.Has(path) ) {
-				TextAsset pAsset = ResourceManager.Load<TextAsset>(path) as TextAsset;
+				TextAsset pAsset = ResourceManager.Load<TextAsset>(path);
 				Stream pStream = new MemoryStream(pAsset.bytes);		
 				BinaryReader pReader = new BinaryReader(pStream);		
 				BinaryReaderToStringInfo(pReader);	
@@ -230,7 +230,7 @@ public class StringManager
 			path2 = ExcludeAssetBundlePath + "/Update_Patch/Data/String_" + strLanguageID;
 		}
 
-		TextAsset pAsset2 = ResourceManager.Load<TextAsset>(path2) as TextAsset;
+		TextAsset pAsset2 = ResourceManager.Load<TextAsset>(path2);
 		Stream pStream2 = new MemoryStream(pAsset2.bytes);		
 		BinaryReader pReader2 = new BinaryReader(pStream2);		
 		BinaryReaderToStringInfo(pReader2);	
