@@ -179,10 +179,10 @@ public class observer_chat : MonoBehaviour
 			remain = System.Math.Max(0, remain);
 
 			// 글자 처리
-			var text2 = StringManager.Instance().GetSpecialString("s_chat_message4", remain);
+			var limitMessage = StringManager.Instance().GetSpecialString("s_chat_message4", remain);
 
 			// 리스트에 추가하고 이동시킴(기본형)
-			_c._tlContents.Add(text2);
+			_c._tlContents.Add(limitMessage);
 
 			return false;
 		}
@@ -418,10 +418,10 @@ public class observer_chat : MonoBehaviour
 			remain = System.Math.Max(0, remain);
 
 			// 글자 처리
-			var text2 = StringManager.Instance().GetSpecialString("s_chat_message4", (int)remain);
+			var limitMessage = StringManager.Instance().GetSpecialString("s_chat_message4", (int)remain);
 
 			// 리스트에 추가하고 이동시킴(기본형)
-			_c._tlContents.Add(text2);
+			_c._tlContents.Add(limitMessage);
 
 			return;
 		}
