@@ -17,15 +17,15 @@ public class P_GC_MOVE_TO_BLOCK : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// Four bytes for each int, eight for each long or double and one for each bool. The offset
 		// must advance by exactly these widths, or every later field will be misread.
-		this.blockID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		this.blockID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -43,13 +43,13 @@ public class P_GC_GET_BLOCK : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.grade = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.grade = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -71,17 +71,17 @@ public class P_GC_CHANGE_BLOCK_OWNER : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.newOwnerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.blockID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.grade = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.newOwnerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.blockID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.grade = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -99,15 +99,15 @@ public class P_GC_CHANGE_BLOCK_GRADE : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.grade = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.grade = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -136,29 +136,29 @@ public class P_GC_MOVE_MONEY : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.fromId = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.toId = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.fromBeforeMoney = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.toBeforeMoney = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.amount = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.causeValue = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.fromId = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.toId = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.fromBeforeMoney = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.toBeforeMoney = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.amount = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.causeValue = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		// ToBoolean reads a single byte, and any nonzero byte is true. That is why the offset
 		// moves by one and not by four.
-		this.fromJoy = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.toJoy = BitConverter.ToBoolean(buffer, num);
-		num++;
-		return num;
+		this.fromJoy = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.toJoy = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		return offset;
 	}
 }
 
@@ -182,28 +182,28 @@ public class P_GC_MOVE_MONEY_SIMULTANEOUSLY : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The count of 3 must match the arrays allocated above. A larger count would overrun the
 		// arrays, and a different count would misplace causeType.
 		for (int i = 0; i < 3; i++)
 		{
-			this.fromIdList[i] = (BitConverter.ToInt64(buffer, num));
-			num += 8;
+			this.fromIdList[i] = (BitConverter.ToInt64(buffer, offset));
+			offset += 8;
 		}
 		for (int j = 0; j < 3; j++)
 		{
-			this.toIdList[j] = (BitConverter.ToInt64(buffer, num));
-			num += 8;
+			this.toIdList[j] = (BitConverter.ToInt64(buffer, offset));
+			offset += 8;
 		}
 		for (int k = 0; k < 3; k++)
 		{
-			this.amountList[k] = (BitConverter.ToInt64(buffer, num));
-			num += 8;
+			this.amountList[k] = (BitConverter.ToInt64(buffer, offset));
+			offset += 8;
 		}
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -226,19 +226,19 @@ public class P_GC_PAY_TOLL : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.toId = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.fromBeforeMoney = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.toBeforeMoney = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.amount = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.discountValue = BitConverter.ToDouble(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.toId = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.fromBeforeMoney = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.toBeforeMoney = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.amount = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.discountValue = BitConverter.ToDouble(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -263,17 +263,17 @@ public class P_GC_TAKE_SKILLCARD : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.skillID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.enchatAbilityID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.useSkillWhenDraw = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.isInfinitySkill = BitConverter.ToBoolean(buffer, num);
-		num++;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.skillID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.enchatAbilityID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.useSkillWhenDraw = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.isInfinitySkill = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		return offset;
 	}
 }
 
@@ -287,11 +287,11 @@ public class P_GC_REMOVE_SKILLCARD : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.skillIdx = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.skillIdx = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -325,25 +325,25 @@ public class P_GC_USE_SKILLCARD : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.result = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.skillIndex = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.skillId = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.enchantAbilityId = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.targetPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.targetBlockID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.isCharSkill = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.isActiveInfinity = BitConverter.ToBoolean(buffer, num);
-		num++;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.result = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.skillIndex = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.skillId = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.enchantAbilityId = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.targetPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.targetBlockID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.isCharSkill = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.isActiveInfinity = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		return offset;
 	}
 }
 
@@ -358,13 +358,13 @@ public class P_GC_LOTTO : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.toBeforeMoney = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.lottoMoney = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.toBeforeMoney = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.lottoMoney = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -378,13 +378,13 @@ public class P_GC_CHANGE_BUYOUT_COUNT : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.buyoutCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.buyoutCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -402,13 +402,13 @@ public class P_GC_PASS_START : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockId = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.increaseGrade = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockId = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.increaseGrade = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -424,13 +424,13 @@ public class P_GC_ON_PRISON : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockId = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.remainedCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockId = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.remainedCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -446,14 +446,14 @@ public class P_GC_SELECT_PRISON_BREAK_WAY : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.breakCharge = BitConverter.ToInt64(buffer, num);
-		num += 8;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.breakCharge = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
 		// This discountValue is a 4-byte int, unlike the double in P_GC_PAY_TOLL.
-		this.discountValue = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		this.discountValue = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -468,17 +468,17 @@ public class P_GC_ON_CROSS_BLOCK : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockType = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		// enable takes one byte, so value starts at header + 5 and is not aligned to a 4-byte
 		// boundary. BitConverter reads it anyway.
-		this.enable = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.value = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		return num;
+		this.enable = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.value = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -501,23 +501,23 @@ public class P_GC_ON_MINI_BATTLE : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.curMiniBattleMultiplyValue = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.curMiniBattlePlayerCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.curMiniBattleSuccessReward = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.curMiniBattleFailReward = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.multiplyValueByDice = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.multiplyValueBySKill = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.targetMiniBattlePlayer = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.curMiniBattleMultiplyValue = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.curMiniBattlePlayerCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.curMiniBattleSuccessReward = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.curMiniBattleFailReward = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.multiplyValueByDice = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.multiplyValueBySKill = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.targetMiniBattlePlayer = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -531,11 +531,11 @@ public class P_GC_MINI_BATTLE_SELECT : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.select = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.select = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -554,8 +554,8 @@ public class P_GC_MINI_BATTLE_RESULT : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// Exactly four player entries are read, each decoding itself and passing on the offset.
 		// selectResult comes after all four entries, so its position depends on the size of each
 		// entry.
@@ -564,11 +564,11 @@ public class P_GC_MINI_BATTLE_RESULT : PACKET_GAME_BASE
 			// A fresh instance is made for each entry on every decode, so entries from a previous
 			// decode are not reused.
 			this.resultList[i] = new MINI_BATTLE_RESULT_PLAYER_INFO();
-			num = this.resultList[i].Decoding(buffer, num);
+			offset = this.resultList[i].Decoding(buffer, offset);
 		}
-		this.selectResult = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		this.selectResult = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -582,11 +582,11 @@ public class P_GC_ON_GOLD_COW : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.goldCowStep = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.goldCowStep = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -604,15 +604,15 @@ public class P_GC_SKILL_ENCHANT_BLOCK : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.multipleValue = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.limitCycle = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.multipleValue = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.limitCycle = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -636,23 +636,23 @@ public class P_GC_PAY_TAX : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.fromBeforeMoney = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.baseTax = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.buildingCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.discountValue = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.originalAmount = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.curAmount = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.fromBeforeMoney = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.baseTax = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.buildingCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.discountValue = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.originalAmount = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.curAmount = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -667,13 +667,13 @@ public class P_GC_PAY_PRISON_BREAK_CHARGE : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.fromBeforeMoney = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.charge = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.fromBeforeMoney = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.charge = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -688,13 +688,13 @@ public class P_GC_GET_REWARD : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.toBeforeMoney = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.amount = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.toBeforeMoney = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.amount = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -713,17 +713,17 @@ public class P_GC_BANKRUPT : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.exp = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.ladderpoint = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.causeID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.exp = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.ladderpoint = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.causeID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -736,11 +736,11 @@ public class P_GC_BUYOUT : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockId = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockId = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -756,9 +756,9 @@ public class P_GC_USE_BUYOUT : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		return offset;
 	}
 }
 
@@ -773,16 +773,16 @@ public class P_GC_BETTING : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The bool comes first here, so blockId sits at header + 1 and stackCount at header + 5.
-		this.enable = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.blockId = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.stackCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		this.enable = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.blockId = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.stackCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -795,11 +795,11 @@ public class P_GC_LOAN : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.amount = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.amount = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -813,11 +813,11 @@ public class P_GC_LOAN_RESULT : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.amount = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.amount = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -841,25 +841,25 @@ public class P_GC_ADD_BUFF_TO_BLOCK : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.buffType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.buffValue = BitConverter.ToDouble(buffer, num);
-		num += 8;
-		this.triggerPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.turnCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.isImmortal = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.additionalData = BitConverter.ToDouble(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.buffType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.buffValue = BitConverter.ToDouble(buffer, offset);
+		offset += 8;
+		this.triggerPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.turnCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.isImmortal = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.additionalData = BitConverter.ToDouble(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -883,25 +883,25 @@ public class P_GC_MODIFY_BUFF_FROM_BLOCK : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.buffType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.buffValue = BitConverter.ToDouble(buffer, num);
-		num += 8;
-		this.triggerPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.turnCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.isImmortal = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.additional = BitConverter.ToDouble(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.buffType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.buffValue = BitConverter.ToDouble(buffer, offset);
+		offset += 8;
+		this.triggerPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.turnCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.isImmortal = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.additional = BitConverter.ToDouble(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -916,15 +916,15 @@ public class P_GC_REMOVE_BUFF_FROM_BLOCK : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.blockID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.buffType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.refreshMultipleValue = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.blockID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.buffType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.refreshMultipleValue = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -949,27 +949,27 @@ public class P_GC_ADD_BUFF_TO_CHAR : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.targetPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.buffType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.buffValue = BitConverter.ToDouble(buffer, num);
-		num += 8;
-		this.triggerPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.turnCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.causeId = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.additionalData = BitConverter.ToDouble(buffer, num);
-		num += 8;
-		this.enableSecondDice = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.targetPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.buffType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.buffValue = BitConverter.ToDouble(buffer, offset);
+		offset += 8;
+		this.triggerPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.turnCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.causeId = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.additionalData = BitConverter.ToDouble(buffer, offset);
+		offset += 8;
+		this.enableSecondDice = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -985,17 +985,17 @@ public class P_GC_REMOVE_BUFF_FROM_CHAR : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.targetPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.buffType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.buffSlotNum = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.enableSecondDice = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.targetPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.buffType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.buffSlotNum = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.enableSecondDice = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -1012,19 +1012,19 @@ public class P_GC_ADD_ABILITY_BUFF_TO_CHAR : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.targetPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.abilityType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.abilityValue = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.abilityTurnCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.causeType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.targetPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.abilityType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.abilityValue = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.abilityTurnCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.causeType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -1037,11 +1037,11 @@ public class P_GC_REMOVE_ABILITY_BUFF_FROM_CHAR : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.targetPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.targetPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
 
@@ -1055,13 +1055,13 @@ public class P_GC_SET_MAP_ABILITY_GRADE : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.targetPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.grade = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.targetPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.grade = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -1077,17 +1077,17 @@ public class P_GC_SHOW_POPUP : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.popupType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.arg1 = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.arg2 = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.arg3 = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.popupType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.arg1 = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.arg2 = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.arg3 = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -1100,11 +1100,11 @@ public class P_GC_MOON_INFO : PACKET_GAME_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.remainedCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.remainedCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
 
@@ -1123,17 +1123,17 @@ public class P_GC_INVOKE_ABILITY : PACKET_GAME_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		this.targetPlayerID = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.abilityType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.arg = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.isCharAbility = BitConverter.ToBoolean(buffer, num);
-		num++;
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		this.targetPlayerID = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.abilityType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.arg = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.isCharAbility = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		return offset;
 	}
 }
 
