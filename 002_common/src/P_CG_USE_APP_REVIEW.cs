@@ -26,7 +26,7 @@ public class P_CG_USE_APP_REVIEW : PACKET_BASE
 	{
 		// Nothing follows the header, so the offset the base class returns is the end of this
 		// message.
-		int num = base.Decoding(buffer, startOffset);
-		return num;
+		int offset = base.Decoding(buffer, startOffset);
+		return offset;
 	}
 }

@@ -10,11 +10,11 @@ public class P_GC_ACCOUNT_WITHDRAWAL : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// A one-byte flag follows the header, where any nonzero value reads as true.
-		this.success = BitConverter.ToBoolean(buffer, num);
-		num++;
-		return num;
+		this.success = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		return offset;
 	}
 }

@@ -8,9 +8,9 @@ public class P_GC_CUSTOM_EVENT_REWARD : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
+		int offset = base.Decoding(buffer, startOffset);
 		// Only the nested record follows the header; its decoder sets the final offset.
-		num = this.customEventInfo.Decoding(buffer, num);
-		return num;
+		offset = this.customEventInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }
