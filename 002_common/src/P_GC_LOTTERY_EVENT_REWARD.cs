@@ -35,13 +35,13 @@ public class P_GC_LOTTERY_EVENT_REWARD : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
-		num = this.userMailInfo.Decoding(buffer, num);
+		int offset = base.Decoding(buffer, startOffset);
+		offset = this.userMailInfo.Decoding(buffer, offset);
 		// Two raw 32-byte fields follow the mail record, for 64 bytes after it.
-		Buffer.BlockCopy(buffer, num, this.strIndexTitle, 0, (int)this.strIndexTitle.Length);
-		num += (int)this.strIndexTitle.Length;
-		Buffer.BlockCopy(buffer, num, this.strIndexContents, 0, (int)this.strIndexContents.Length);
-		num += (int)this.strIndexContents.Length;
-		return num;
+		Buffer.BlockCopy(buffer, offset, this.strIndexTitle, 0, (int)this.strIndexTitle.Length);
+		offset += (int)this.strIndexTitle.Length;
+		Buffer.BlockCopy(buffer, offset, this.strIndexContents, 0, (int)this.strIndexContents.Length);
+		offset += (int)this.strIndexContents.Length;
+		return offset;
 	}
 }
