@@ -16,20 +16,20 @@ public class P_GC_RECEIVE_MAIL_TIMEBOX : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// An 8-byte sequence, a 1-byte flag and a 4-byte result are followed by 10 item records.
-		this.mailSeq = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.isInventory = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.createResult = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.mailSeq = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.createResult = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		for (int i = 0; i < 10; i++)
 		{
 			this.userItemInfo[i] = new USER_ITEM_OTHER();
-			num = this.userItemInfo[i].Decoding(buffer, num);
+			offset = this.userItemInfo[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }
