@@ -12,13 +12,13 @@ public class P_GC_UPDATE_USER_MISSION : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
-		num = this.userMissionInfo.Decoding(buffer, num);
-		this.optionValue = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		int offset = base.Decoding(buffer, startOffset);
+		offset = this.userMissionInfo.Decoding(buffer, offset);
+		this.optionValue = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		// The copy must follow userMissionInfo.Decoding, or that call could overwrite
 		// option_value.
 		this.userMissionInfo.option_value = this.optionValue;
-		return num;
+		return offset;
 	}
 }
