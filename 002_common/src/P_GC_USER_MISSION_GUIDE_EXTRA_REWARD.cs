@@ -8,13 +8,13 @@ public class P_GC_USER_MISSION_GUIDE_EXTRA_REWARD : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
+		int offset = base.Decoding(buffer, startOffset);
 		// No count precedes the records; always 20 are decoded.
 		for (int i = 0; i < 20; i++)
 		{
 			this.rewardInfo[i] = new USER_MISSION_GUIDE_EXTRA_REWARD();
-			num = this.rewardInfo[i].Decoding(buffer, num);
+			offset = this.rewardInfo[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }

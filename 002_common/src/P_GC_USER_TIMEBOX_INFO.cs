@@ -8,10 +8,10 @@ public class P_GC_USER_TIMEBOX_INFO : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The nested record's decoder sets the end offset.
-		num = this.userEquipTimeBox.Decoding(buffer, num);
-		return num;
+		offset = this.userEquipTimeBox.Decoding(buffer, offset);
+		return offset;
 	}
 }
