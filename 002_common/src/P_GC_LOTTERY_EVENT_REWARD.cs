@@ -17,11 +17,11 @@ public class P_GC_LOTTERY_EVENT_REWARD : PACKET_BASE
 	{
 		MemoryStream memoryStream = new MemoryStream();
 		byte[] array = base.Encoding();
-		memoryStream.Write(array, 0, (int)array.Length);
+		memoryStream.Write(array, 0, array.Length);
 		// Encoding writes the mail record and two 32-byte strings in the same order Decoding reads
 		// them.
 		byte[] numArray = this.userMailInfo.Encoding();
-		memoryStream.Write(numArray, 0, (int)numArray.Length);
+		memoryStream.Write(numArray, 0, numArray.Length);
 		memoryStream.Write(this.strIndexTitle, 0, 32);
 		memoryStream.Write(this.strIndexContents, 0, 32);
 		// size is set after the body is written, and the header bytes already in the stream are
@@ -29,7 +29,7 @@ public class P_GC_LOTTERY_EVENT_REWARD : PACKET_BASE
 		this.size = (int)memoryStream.Length;
 		array = base.Encoding();
 		memoryStream.Position = 0;
-		memoryStream.Write(array, 0, (int)array.Length);
+		memoryStream.Write(array, 0, array.Length);
 		return memoryStream.ToArray();
 	}
 
@@ -38,10 +38,10 @@ public class P_GC_LOTTERY_EVENT_REWARD : PACKET_BASE
 		int offset = base.Decoding(buffer, startOffset);
 		offset = this.userMailInfo.Decoding(buffer, offset);
 		// Two raw 32-byte fields follow the mail record, for 64 bytes after it.
-		Buffer.BlockCopy(buffer, offset, this.strIndexTitle, 0, (int)this.strIndexTitle.Length);
-		offset += (int)this.strIndexTitle.Length;
-		Buffer.BlockCopy(buffer, offset, this.strIndexContents, 0, (int)this.strIndexContents.Length);
-		offset += (int)this.strIndexContents.Length;
+		Buffer.BlockCopy(buffer, offset, this.strIndexTitle, 0, this.strIndexTitle.Length);
+		offset += this.strIndexTitle.Length;
+		Buffer.BlockCopy(buffer, offset, this.strIndexContents, 0, this.strIndexContents.Length);
+		offset += this.strIndexContents.Length;
 		return offset;
 	}
 }
