@@ -34,10 +34,10 @@ public class CircularBuffer
 		long longLength = oldArray.LongLength;
 		Type elementType = oldArray.GetType().GetElementType();
 		Array array = Array.CreateInstance(elementType, newSize);
-		long num = Math.Min(longLength, newSize);
-		if (num > 0L)
+		long copyLength = Math.Min(longLength, newSize);
+		if (copyLength > 0L)
 		{
-			Array.Copy(oldArray, array, num);
+			Array.Copy(oldArray, array, copyLength);
 		}
 		return array;
 	}
