@@ -235,7 +235,7 @@ public class GUIGoodsEquip : MonoBehaviour
 	public void Refresh()
 	{
 		this.RefreshFreeGachaNew();
-		int num = 0;
+		int filledCount = 0;
 		for (int i = 0; i < 4; i++)
 		{
 			USER_ITEM_GOODS equipItem = GameGlobal.Instance().EquipInfo.goodsList.goodsList[i];
@@ -247,7 +247,7 @@ public class GUIGoodsEquip : MonoBehaviour
 					if (goods != null)
 					{
 						this._goodsEquipSlot[i].SetGoods(goods);
-						num++;
+						filledCount++;
 					}
 					else
 					{
@@ -260,8 +260,8 @@ public class GUIGoodsEquip : MonoBehaviour
 				}
 				this._goodsEquipSlot[i].SetSelectState(GUIGoodsEquip.GoodsEquipSlot.SELECT_STATE.NONE);
 				// The full-set effect is shown only when all four slots are filled.
-				this._goEquipFx.SetActive(num == 4);
-				if (num == 4)
+				this._goEquipFx.SetActive(filledCount == 4);
+				if (filledCount == 4)
 				{
 					base.StartCoroutine("CoFxEquip");
 				}
@@ -297,14 +297,14 @@ public class GUIGoodsEquip : MonoBehaviour
 	public void SetEquipFrame(bool isOn, Goods equipGoods)
 	{
 		this._goEquipFrame.SetActive(isOn);
-		bool flag = this.HasSameGroupInEquipSlot(equipGoods);
+		bool hasSameGroup = this.HasSameGroupInEquipSlot(equipGoods);
 		for (int i = 0; i < 4; i++)
 		{
 			if (this._goodsEquipSlot[i]._goods != null && this._goodsEquipSlot[i]._goods._group == equipGoods._group && this._goodsEquipSlot[i]._goods._type == equipGoods._type)
 			{
 				this._goodsEquipSlot[i].SetSelectState(GUIGoodsEquip.GoodsEquipSlot.SELECT_STATE.POSSIBLE);
 			}
-			else if (flag)
+			else if (hasSameGroup)
 			{
 				this._goodsEquipSlot[i].SetSelectState(GUIGoodsEquip.GoodsEquipSlot.SELECT_STATE.IMPOSSIBLE);
 			}
