@@ -42,7 +42,7 @@ public class GUIGuildShop : MonoBehaviour
         this.InitShopList();
         // Ensures the update request is sent at most once per call, however many slots had a stale
         // level.
-        bool flag = false;
+        bool updateSent = false;
         for (int i = 0; i < GameGlobal.Instance().EquipInfo.userGuildShop.Length; i++)
         {
             // A slot is rewritten only when it is non-null and its level differs from the current
@@ -50,10 +50,10 @@ public class GUIGuildShop : MonoBehaviour
             // while slot 0 holds product 0.
             if (GameGlobal.Instance().EquipInfo.userGuildShop[i] != null && GameGlobal.Instance().EquipInfo.userGuildShop[i].level != GuildManager.instance.GetGuildShopLevel() && GameGlobal.Instance().EquipInfo.userGuildShop[0].productID != 0)
             {
-                if (!flag)
+                if (!updateSent)
                 {
                     NetworkProcess.Instance().Send_CG_UPDATE_USER_GUILD_INFO();
-                    flag = true;
+                    updateSent = true;
                 }
                 GameGlobal.Instance().EquipInfo.userGuildShop[i].level = GuildManager.instance.GetGuildShopLevel();
             }
@@ -155,16 +155,16 @@ public class GUIGuildShop : MonoBehaviour
     /// </summary>
     private int CompareItem(GUILD_SHOP_INFO lhs, GUILD_SHOP_INFO rhs)
     {
-        bool flag = this.IsEquiped(lhs.productID);
-        bool flag2 = this.IsEquiped(rhs.productID);
-        bool flag3 = flag == flag2;
-        if (!flag3)
+        bool lhsEquipped = this.IsEquiped(lhs.productID);
+        bool rhsEquipped = this.IsEquiped(rhs.productID);
+        bool sameEquipped = lhsEquipped == rhsEquipped;
+        if (!sameEquipped)
         {
             // Reached only when exactly one side is equipped: lhs goes first (-1) when it is the
             // equipped one.
-            return (!flag2) ? -1 : 1;
+            return (!rhsEquipped) ? -1 : 1;
         }
-        int num = lhs.displayOrder.CompareTo(rhs.displayOrder);
-        return num;
+        int orderCompare = lhs.displayOrder.CompareTo(rhs.displayOrder);
+        return orderCompare;
     }
 }
