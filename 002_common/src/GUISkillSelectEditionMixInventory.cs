@@ -164,7 +164,7 @@ public class GUISkillSelectEditionMixInventory : MonoBehaviour
 	/// </summary>
 	bool CheckMakeAble(COMPLETE_ITEM_INFO info)
 	{
-		bool flag = false;
+		bool canMake = false;
 		
 		var dic = new Dictionary<int, int> ();
 		for (int j=0; j<info.partsInfo.Length; ++j) {
@@ -237,14 +237,14 @@ public class GUISkillSelectEditionMixInventory : MonoBehaviour
 			// A shortfall on any part id stops the check and returns false. An event with no parts
 			// returns false.
 			if(motherCard_cnt >= pair.Value) {
-				flag = true;
+				canMake = true;
 			} else {
-				flag = false;
+				canMake = false;
 				break;
 			}
 		}
 		
-		return flag;
+		return canMake;
 	}
 
 	/// <summary>
