@@ -122,12 +122,12 @@ public class GUIguild_popup_write : MonoBehaviour
             return;
         }
         // A non-empty result from the filter is shown in the toast and blocks sending.
-        string text2 = StringManager.Instance().FilterChatting(text, false);
-        if (!text2.Equals(string.Empty))
+        string bannedWord = StringManager.Instance().FilterChatting(text, false);
+        if (!bannedWord.Equals(string.Empty))
         {
             PopupManager.ShowToastID("ERROR_FILTER_STRING", new object[]
             {
-                text2
+                bannedWord
             });
             return;
         }
