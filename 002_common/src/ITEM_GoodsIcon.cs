@@ -101,8 +101,8 @@ public class ITEM_GoodsIcon : MonoBehaviour
     {
         foreach (var pair in _dicGoStar)
         {
-            bool flag = (pair.Key == star);
-            pair.Value.SetActive(flag);
+            bool isCurrentStar = (pair.Key == star);
+            pair.Value.SetActive(isCurrentStar);
         }
     }
 
