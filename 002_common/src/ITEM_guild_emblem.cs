@@ -134,12 +134,12 @@ public class ITEM_guild_emblem : MonoBehaviour
         }
         else
         {
-            float num = GuildManager.instance._guildEmblemInfo.DicEmblemInfo[info.emblemID].charge;
+            float currentCharge = GuildManager.instance._guildEmblemInfo.DicEmblemInfo[info.emblemID].charge;
             float limitCharge = levelInfo.limitCharge;
             // For example, a charge of 250 with limitCharge 1000 gives 0.25, shown as "25%".
-            float num2 = num / limitCharge;
-            this.SetProgress(num2);
-            this._c._lblChargePercent.text = string.Format("{0}%", Math.Truncate((double)(num2 * 100f)));
+            float chargeRate = currentCharge / limitCharge;
+            this.SetProgress(chargeRate);
+            this._c._lblChargePercent.text = string.Format("{0}%", Math.Truncate((double)(chargeRate * 100f)));
             this._c._goEffActive.SetActive(false);
             if (isAniPlay)
             {
