@@ -791,22 +791,22 @@ public class StoryScriptManager : MonoBehaviour
     private void SetFade(object[] value)
     {
         // Fade In - 1초
-        int num = Convert.ToInt32(value[0].ToString());
+        int fadeMode = Convert.ToInt32(value[0].ToString());
         // 1 fades from black over 1 s, 0 fades to black over 1 s, and 2 fades to black over 2 s.
         // Other values do nothing.
-        if (num == 1)
+        if (fadeMode == 1)
         {
             StopCoroutine("CoFadeIn");
             StartCoroutine("CoFadeIn");
         }
         // 매우느린 Fade Out - 2초
-        else if (num == 2)
+        else if (fadeMode == 2)
         {
             StopCoroutine("CoFadeOutLong");
             StartCoroutine("CoFadeOutLong");
         }
         // 최초 Fade Out - 1초
-        else if (num == 0)
+        else if (fadeMode == 0)
         {
             StopCoroutine("CoFadeOut");
             StartCoroutine("CoFadeOut");
