@@ -309,12 +309,12 @@ namespace Welmeza.Tracker
 				  || value is ulong
 				  || value is decimal) {
 				// Float and double values that are NaN or Infinity are written as quoted text.
-				string num = ((System.IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
+				string numberText = ((System.IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
 				if ((value is float || value is double)
 				    && (double.IsNaN(System.Convert.ToDouble(value)) || double.IsInfinity(System.Convert.ToDouble(value))))
-					SerializeString(builder, num);
+					SerializeString(builder, numberText);
 				else
-					builder.Append(num);
+					builder.Append(numberText);
 			} else {
 				SerializeString(builder, value.ToString());
 			}
