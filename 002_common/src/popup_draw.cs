@@ -189,19 +189,19 @@ public class popup_draw : MonoBehaviour
         int maxNum = 0;
         for (int i = 0; i < MaxCnt; ++i)
         {
-            int num = pDrawResult.drawCardNumList[i];
-            if (num != -1)
+            int cardNum = pDrawResult.drawCardNumList[i];
+            if (cardNum != -1)
             {
                 int cardIdx = _selectIdxDic[pDrawResult.drawPlayerIDList[i]];
                 GameObject obj = util.Find(selectCard[cardIdx], "card/img_card_front/text_num");
                 obj.SetActive(true);
-                obj.GetComponent<UILabel>().text = num.ToString();
+                obj.GetComponent<UILabel>().text = cardNum.ToString();
                 selectCard[cardIdx].GetComponent<Animation>().Play("ingame_popup_draw_card_result");
                 // Strictly greater, so on a tie the first card found keeps the win; if all numbers
                 // are 0 card 0 plays the win animation.
-                if (maxNum < num)
+                if (maxNum < cardNum)
                 {
-                    maxNum = num;
+                    maxNum = cardNum;
                     maxNumCardIdx = cardIdx;
                 }
             }
