@@ -677,20 +677,20 @@ public class POPUP_common_popup_community : POPUP_Base
         PopupInfo popupInfo = new PopupInfo();
         popupInfo.popupType = PopupManager.POPUPTYPE.OK;
         string s = this._lblUserKey.text;
-        long num;
-        if (!long.TryParse(s, out num))
+        long userKey;
+        if (!long.TryParse(s, out userKey))
         {
             popupInfo.message = StringManager.Instance().GetString("r_account_error_1");
             PopupManager.ShowPopupEx(popupInfo);
         }
-        else if (num == GameGlobal.Instance()._account_Seq)
+        else if (userKey == GameGlobal.Instance()._account_Seq)
         {
             popupInfo.message = StringManager.Instance().GetString("r_account_error_2");
             PopupManager.ShowPopupEx(popupInfo);
         }
         else
         {
-            WebNetworkMgr.instance.SendGetUsersInfo(new Action<PacketWrapper>(this.OnFinishSendGetUsersInfo), num.ToString(), true);
+            WebNetworkMgr.instance.SendGetUsersInfo(new Action<PacketWrapper>(this.OnFinishSendGetUsersInfo), userKey.ToString(), true);
         }
         this.RefreshSearch();
     }
