@@ -231,8 +231,8 @@ public class ITEM_shop_list : UIRootEx
 				// The extension window is remainDayCount days in seconds. With 3 days that is 3 *
 				// DAY_SEC, and the extension effect runs only while the pass time left is above 0
 				// and below that window.
-				long num = DataManager.instance._itemDayPassExtend.remainDayCount * TimeManager.DAY_SEC;
-				if (0L < dayPassRemainTime && dayPassRemainTime < num)
+				long extendWindowTime = DataManager.instance._itemDayPassExtend.remainDayCount * TimeManager.DAY_SEC;
+				if (0L < dayPassRemainTime && dayPassRemainTime < extendWindowTime)
 				{
 					this._rollingDayPassExtend.Begin();
 				}
@@ -310,7 +310,7 @@ public class ITEM_shop_list : UIRootEx
 		{
 			this._lblBonus.text = StringManager.Instance().GetSpecialString("MALL_MONTH_BONUS", reward_iteminfo_value.ToString("N0", ResourceManager.GetCultureInfo()), null, null, null);
 			long dayPassRemainTime = GameGlobal.Instance().GetDayPassRemainTime();
-			long num = DataManager.instance._itemDayPassExtend.remainDayCount * TimeManager.DAY_SEC;
+			long extendWindowTime = DataManager.instance._itemDayPassExtend.remainDayCount * TimeManager.DAY_SEC;
 			// A remaining time of 0 means no active pass, so the buyable text is shown instead of
 			// the time left.
 			if (dayPassRemainTime == 0L)
@@ -323,7 +323,7 @@ public class ITEM_shop_list : UIRootEx
 				this._lblDaypass.text = StringManager.Instance().GetSpecialString("SHOP_DAYPASS_BUY_IMPOSSIBLE2", arg, null, null, null);
 				// Extension rewards are listed only inside the extension window. A slot whose
 				// reward type is 0 or less is hidden.
-				if (dayPassRemainTime < num)
+				if (dayPassRemainTime < extendWindowTime)
 				{
 					for (int i = 0; i < 3; i++)
 					{
@@ -655,7 +655,7 @@ public class ITEM_shop_list : UIRootEx
 	/// </summary>
 	private void ShowBuyProductWithReward(Define.PRODUCT_TYPE eType, int productID)
 	{
-		bool flag = false;
+		bool isLimitBonus = false;
 		PRODUCT_BONUS_INFO productBonusItem = null;
 		for (int i = 0; i < 3; i++)
 		{
@@ -666,13 +666,13 @@ public class ITEM_shop_list : UIRootEx
 		{
 			this._goDaypassExtend[j].SetActive(false);
 		}
-		// The flag chooses between the limited-event slots and the regular event slots.
-		GameGlobal.Instance().AllMall.GetBonusInfo(eType, productID, ref productBonusItem, ref flag);
+		// isLimitBonus chooses between the limited-event slots and the regular event slots.
+		GameGlobal.Instance().AllMall.GetBonusInfo(eType, productID, ref productBonusItem, ref isLimitBonus);
 		if (productBonusItem == null)
 		{
 			return;
 		}
-		if (flag)
+		if (isLimitBonus)
 		{
 			for (int k = 0; k < 3; k++)
 			{
