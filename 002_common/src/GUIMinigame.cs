@@ -4102,7 +4102,7 @@ public class GUIminigame : UIRootEx
 		public void CheckPlayCount()
 		{
 			long Cur_Time = TimeManager.GetCurrntUTCTime();
-			long future_Time = (long)GameGlobal.Instance().miniGameInfo.chargePlayTime;
+			long future_Time = GameGlobal.Instance().miniGameInfo.chargePlayTime;
 			long remainTime = future_Time - Cur_Time;
 			int count = 0;
 			if (remainTime <= 0)
