@@ -495,40 +495,40 @@ public class GUICharacterEquip : MonoBehaviour
 	/// </summary>
 	private void SetStatForecast(long exp)
 	{
-		int num = Character.ExpToLevel(_Character.iteminfo_char_ID, _Character.grade, exp);
-		int num2 = 0;
+		int forecastLevel = Character.ExpToLevel(_Character.iteminfo_char_ID, _Character.grade, exp);
+		int slotIndex = 0;
 		List<CHARACTER_ABILITY> characterAbilityList = DataManager.instance.GetCharacterAbilityList(_Character.iteminfo_char_ID, (int)_Character.grade, _Character._level);
-		bool flag = false;
+		bool hasMapStat = false;
 		for (int i = 0; i < characterAbilityList.Count; i++)
 		{
 			// abilityValue is indexed by level minus one, e.g. level 5 reads index 4. The table
 			// must cover every level ExpToLevel can return.
-			int num3 = characterAbilityList[i].abilityValue[num - 1];
-			if (num3 <= 0 || num2 >= 6)
+			int statValue = characterAbilityList[i].abilityValue[forecastLevel - 1];
+			if (statValue <= 0 || slotIndex >= 6)
 			{
 				continue;
 			}
-			bool isUpgraded = num > _curLevelForStatForecast;
+			bool isUpgraded = forecastLevel > _curLevelForStatForecast;
 			if (characterAbilityList[i].abilityType == 38)
 			{
 				_statUpgradeInfos[5]._go.SetActive(value: false);
 				_statUpgradeInfoMap._go.SetActive(value: true);
-				_statUpgradeInfoMap.SetValForecast(num3, DataManager.instance.GetUiDefineValue(UIDefine.TYPE.CHARACTER_STAT_MAX), _goEnchantPlusStatMap, isUpgraded);
-				flag = true;
+				_statUpgradeInfoMap.SetValForecast(statValue, DataManager.instance.GetUiDefineValue(UIDefine.TYPE.CHARACTER_STAT_MAX), _goEnchantPlusStatMap, isUpgraded);
+				hasMapStat = true;
 				continue;
 			}
-			_statUpgradeInfos[num2].transform.gameObject.SetActive(value: true);
-			_statUpgradeInfos[num2].SetValForecast(num3, DataManager.instance.GetUiDefineValue(UIDefine.TYPE.CHARACTER_STAT_MAX), _goEnchantPlusStats[num2], isUpgraded);
-			num2++;
+			_statUpgradeInfos[slotIndex].transform.gameObject.SetActive(value: true);
+			_statUpgradeInfos[slotIndex].SetValForecast(statValue, DataManager.instance.GetUiDefineValue(UIDefine.TYPE.CHARACTER_STAT_MAX), _goEnchantPlusStats[slotIndex], isUpgraded);
+			slotIndex++;
 		}
-		_curLevelForStatForecast = num;
+		_curLevelForStatForecast = forecastLevel;
 		// Hide the unused slots past the last filled one, so a shorter stat list leaves no stale
 		// rows.
-		for (int j = num2; j < _statUpgradeInfos.Length; j++)
+		for (int j = slotIndex; j < _statUpgradeInfos.Length; j++)
 		{
 			_statUpgradeInfos[j].transform.gameObject.SetActive(value: false);
 		}
-		if (flag)
+		if (hasMapStat)
 		{
 			_statUpgradeInfos[5]._go.SetActive(value: false);
 		}
@@ -665,24 +665,24 @@ public class GUICharacterEquip : MonoBehaviour
 				PopupManager.ShowToastID("GOODS_SMELT_ERROR2");
 				return;
 			}
-			bool flag = item._Character._level >= Character.MaxLevel(item._Character.grade);
+			bool isMaxLevel = item._Character._level >= Character.MaxLevel(item._Character.grade);
 			// Also rejected: a character at max level whose grade has reached its own enchant cap,
 			// since it can neither level up nor evolve.
-			if (item._Character.charaterInfo.max_enchant <= (int)item._Character.grade && flag)
+			if (item._Character.charaterInfo.max_enchant <= (int)item._Character.grade && isMaxLevel)
 			{
 				PopupManager.ShowToastID("GOODS_SMELT_ERROR2");
 				return;
 			}
 			SetCharacter(item._Character, isEnchantResult: false);
 			// The chosen target leaves the list so it cannot also be picked as feed.
-			int num = _guiCharacter._GuiCharacterList._LstCharacter.FindIndex((Character x) => x.seq == item._Character.seq);
-			if (num != -1)
+			int listIndex = _guiCharacter._GuiCharacterList._LstCharacter.FindIndex((Character x) => x.seq == item._Character.seq);
+			if (listIndex != -1)
 			{
-				_guiCharacter._GuiCharacterList.RemoveCharacter(num);
+				_guiCharacter._GuiCharacterList.RemoveCharacter(listIndex);
 			}
 			_guiCharacter.SetState(GUIcharacter.State.ENCHANT_SELECT_FEED);
 			// At max level only evolve applies, so the feed-select hint is hidden.
-			if (flag)
+			if (isMaxLevel)
 			{
 				_guiCharacter._goEnchantFeedSelectMessage.SetActive(value: false);
 			}
@@ -728,7 +728,7 @@ public class GUICharacterEquip : MonoBehaviour
 	/// </summary>
 	private long GetEnchantFeedExpSum()
 	{
-		long num = 0L;
+		long expSum = 0L;
 		Dictionary<long, Character>.Enumerator enumerator = _dicEnchantFeed.GetEnumerator();
 		CHARACTER_EXP_LIMIT charLimitExpInfo = DataManager.instance.GetCharLimitExpInfo((int)_Character.grade);
 		while (enumerator.MoveNext())
@@ -737,28 +737,28 @@ public class GUICharacterEquip : MonoBehaviour
 			{
 				if ((int)enumerator.Current.Value.grade <= charLimitExpInfo.materialGrade)
 				{
-					num += enumerator.Current.Value._enchantExp * charLimitExpInfo.expRate / 100;
+					expSum += enumerator.Current.Value._enchantExp * charLimitExpInfo.expRate / 100;
 					continue;
 				}
-				num += enumerator.Current.Value._enchantExp;
+				expSum += enumerator.Current.Value._enchantExp;
 			}
 			else
 			{
-				num += enumerator.Current.Value._enchantExp;
+				expSum += enumerator.Current.Value._enchantExp;
 			}
 		}
-		return num;
+		return expSum;
 	}
 
 	private long GetEnchantFeedPriceSum()
 	{
-		long num = 0L;
+		long priceSum = 0L;
 		Dictionary<long, Character>.Enumerator enumerator = _dicEnchantFeed.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
-			num += enumerator.Current.Value._enchantPrice;
+			priceSum += enumerator.Current.Value._enchantPrice;
 		}
-		return num;
+		return priceSum;
 	}
 
 	/// <summary>
@@ -767,9 +767,9 @@ public class GUICharacterEquip : MonoBehaviour
 	/// </summary>
 	private bool IsEnchantFeedFull()
 	{
-		long num = _Character._exp + GetEnchantFeedExpSum();
-		long num2 = Character.MaxExp(_Character.iteminfo_char_ID, _Character.grade);
-		return num >= num2;
+		long totalExp = _Character._exp + GetEnchantFeedExpSum();
+		long maxExp = Character.MaxExp(_Character.iteminfo_char_ID, _Character.grade);
+		return totalExp >= maxExp;
 	}
 
 	public void AddOrRemoveEnchantFeed(Character character)
@@ -811,13 +811,13 @@ public class GUICharacterEquip : MonoBehaviour
 
 	private void RefreshBtns()
 	{
-		bool flag = _Character._level >= Character.MaxLevel(_Character.grade);
+		bool isMaxLevel = _Character._level >= Character.MaxLevel(_Character.grade);
         _goBtnGacha.SetActive(_guiCharacter.GetStateFamily() == GUIcharacter.State.EQUIP);
-        _goBtnEvolve.SetActive(flag);
-		_goBtnEnchantConfirm.SetActive(_guiCharacter.GetState() == GUIcharacter.State.ENCHANT_SELECT_FEED_CONFIRM && !flag);
+        _goBtnEvolve.SetActive(isMaxLevel);
+		_goBtnEnchantConfirm.SetActive(_guiCharacter.GetState() == GUIcharacter.State.ENCHANT_SELECT_FEED_CONFIRM && !isMaxLevel);
 		// Feed-select and confirm take turns by state, and both hide at max level, where only
 		// evolve shows.
-		SetActiveBtnEnchatFeedSelect(_guiCharacter.GetState() != GUIcharacter.State.ENCHANT_SELECT_FEED_CONFIRM && !flag);
+		SetActiveBtnEnchatFeedSelect(_guiCharacter.GetState() != GUIcharacter.State.ENCHANT_SELECT_FEED_CONFIRM && !isMaxLevel);
 		if (_guiCharacter.GetState() == GUIcharacter.State.ENCHANT_SELECT_FEED)
 		{
 			if (_dicEnchantFeed.Count > 0)
@@ -834,9 +834,9 @@ public class GUICharacterEquip : MonoBehaviour
 	private void RefreshEnchantPrice()
 	{
 		// At max level the price area shows a max-level text in place of a cost.
-		bool num = _Character._level >= Character.MaxLevel(_Character.grade);
-		bool flag = _guiCharacter.GetState() == GUIcharacter.State.ENCHANT_SELECT_FEED || _guiCharacter.GetState() == GUIcharacter.State.ENCHANT_SELECT_FEED_CONFIRM;
-		if (num)
+		bool isMaxLevel = _Character._level >= Character.MaxLevel(_Character.grade);
+		bool isSelectingFeed = _guiCharacter.GetState() == GUIcharacter.State.ENCHANT_SELECT_FEED || _guiCharacter.GetState() == GUIcharacter.State.ENCHANT_SELECT_FEED_CONFIRM;
+		if (isMaxLevel)
 		{
 			_lblEnchantPrice.text = StringManager.Instance().GetString("s1657");
 			_lblEnchantFeedSelectPrice.text = _lblEnchantPrice.text;
@@ -852,13 +852,13 @@ public class GUICharacterEquip : MonoBehaviour
 			int sysBuffValue = GameGlobal.Instance().GetSystemBuffValue(Define.SYS_BUFF_EVENT.SYS_BUFF_CHARACTER_ENCHANT);
 			// Discounts add together, e.g. VIP 10 and event 20 give 70% of the feed price sum. The
 			// original sum is shown next to the event discount.
-			double num2 = (double)(100 - discountEnchant_character - sysBuffValue);
-			_lblEnchantPrice.text = (((double)GetEnchantFeedPriceSum() * num2 * 0.01).ToString("N0", ResourceManager.GetCultureInfo()));
+			double pricePercent = (double)(100 - discountEnchant_character - sysBuffValue);
+			_lblEnchantPrice.text = (((double)GetEnchantFeedPriceSum() * pricePercent * 0.01).ToString("N0", ResourceManager.GetCultureInfo()));
 			_lblEnchantFeedSelectPrice.text = _lblEnchantPrice.text;
 		    UtilForNGUI.SetTexture2(_texDiscountVipGrade, StringManager.Instance().GetTextureNameVIP(-1));
-            _goDiscountVip.SetActive(flag && discountEnchant_character > 0);
+            _goDiscountVip.SetActive(isSelectingFeed && discountEnchant_character > 0);
 			_lblEnchantDiscountVipPercent.text = $"{discountEnchant_character}%";
-			_goDiscountHottime.SetActive(flag && sysBuffValue > 0);
+			_goDiscountHottime.SetActive(isSelectingFeed && sysBuffValue > 0);
 			_lblEnchantDiscountHottimePercent.text = $"{sysBuffValue}%";
 			_lblEnchantOriginalPrice.text = GetEnchantFeedPriceSum().ToString();
 			util.Find(_goCharacterEnchantStat, "progress/btn_character_auto_select").SetActive(value: true);
@@ -888,38 +888,38 @@ public class GUICharacterEquip : MonoBehaviour
 		if (_Character != null)
 		{
 			long exp = _Character._exp;
-			int num = _Character._level;
-			long num2 = exp + GetEnchantFeedExpSum();
-			// num3 is the level reached from base feed exp. num6 adds the bonus rate from
+			int curLevel = _Character._level;
+			long totalExp = exp + GetEnchantFeedExpSum();
+			// nextLevel is the level reached from base feed exp. bonusNextLevel adds the bonus rate from
 			// enchantRate[2] to the feed exp, and when it differs the label shows a range of both
 			// levels.
-			int num3 = Character.ExpToLevel(_Character.iteminfo_char_ID, _Character.grade, num2);
+			int nextLevel = Character.ExpToLevel(_Character.iteminfo_char_ID, _Character.grade, totalExp);
 			int value = DataManager.instance._characterdataInfo.enchantRate[2].value;
-			double num4 = (double)value * 0.01;
-			long num5 = exp + GetEnchantFeedExpSum() + (long)((double)GetEnchantFeedExpSum() * num4);
-			int num6 = Character.ExpToLevel(_Character.iteminfo_char_ID, _Character.grade, num5);
-			if (num6 == num3)
+			double bonusRate = (double)value * 0.01;
+			long bonusTotalExp = exp + GetEnchantFeedExpSum() + (long)((double)GetEnchantFeedExpSum() * bonusRate);
+			int bonusNextLevel = Character.ExpToLevel(_Character.iteminfo_char_ID, _Character.grade, bonusTotalExp);
+			if (bonusNextLevel == nextLevel)
 			{
-				_lblEnchantNextLevel.text = StringManager.Instance().GetSpecialString("GOODS_ENCHANT_LEVEL_NEXT", num3);
+				_lblEnchantNextLevel.text = StringManager.Instance().GetSpecialString("GOODS_ENCHANT_LEVEL_NEXT", nextLevel);
 			}
 			else
 			{
-				_lblEnchantNextLevel.text = StringManager.Instance().GetSpecialString("GOODS_ENCHANT_LEVEL_NEXT2", num3, num6);
+				_lblEnchantNextLevel.text = StringManager.Instance().GetSpecialString("GOODS_ENCHANT_LEVEL_NEXT2", nextLevel, bonusNextLevel);
 			}
-			long num7 = Character.LevelToExpMin(_Character.iteminfo_char_ID, _Character.grade, num);
-			long num8 = Character.LevelToExpMax(_Character.iteminfo_char_ID, _Character.grade, num);
-			long num9 = num8 - num7;
+			long levelMinExp = Character.LevelToExpMin(_Character.iteminfo_char_ID, _Character.grade, curLevel);
+			long levelMaxExp = Character.LevelToExpMax(_Character.iteminfo_char_ID, _Character.grade, curLevel);
+			long levelExpRange = levelMaxExp - levelMinExp;
 			// The current bar shows progress inside the current level only when the feeds don't
 			// raise the level. Otherwise, and at max level, it is empty.
-			if (num == num3)
+			if (curLevel == nextLevel)
 			{
-				if (num == Character.MaxLevel(_Character.grade))
+				if (curLevel == Character.MaxLevel(_Character.grade))
 				{
 					_prgEnchantCur.value = 0f;
 				}
 				else
 				{
-					_prgEnchantCur.value = (float)((double)(exp - num7) / (double)num9);
+					_prgEnchantCur.value = (float)((double)(exp - levelMinExp) / (double)levelExpRange);
 				}
 			}
 			else
@@ -928,16 +928,16 @@ public class GUICharacterEquip : MonoBehaviour
 			}
 			// The spring keeps its current value between refreshes so the bar glides from where it
 			// was. Zero means no value yet, so it starts from the character's exp.
-			float num10 = _springVal._CurVal;
-			if (num10 == 0f)
+			float startExp = _springVal._CurVal;
+			if (startExp == 0f)
 			{
-				num10 = _Character._exp;
+				startExp = _Character._exp;
 			}
-			float num11 = _Character._exp + GetEnchantFeedExpSum();
+			float targetExp = _Character._exp + GetEnchantFeedExpSum();
 			StopCoroutine("CoForecastExp");
-			StartCoroutine("CoForecastExp", new KeyValuePair<float, float>(num10, num11));
+			StartCoroutine("CoForecastExp", new KeyValuePair<float, float>(startExp, targetExp));
 			_isEnchantDirectionProgressState = false;
-			SetStatForecast(num2);
+			SetStatForecast(totalExp);
 		}
 	}
 
@@ -1095,10 +1095,10 @@ public class GUICharacterEquip : MonoBehaviour
 			_curLevelForStatForecast = character._level;
 			SetCharacter(character, isEnchantResult: true);
 			_guiCharacter._GuiCharacterList.LoadCharacterList();
-			int num = _guiCharacter._GuiCharacterList._LstCharacter.FindIndex((Character x) => x.seq == character.seq);
-			if (num != -1)
+			int listIndex = _guiCharacter._GuiCharacterList._LstCharacter.FindIndex((Character x) => x.seq == character.seq);
+			if (listIndex != -1)
 			{
-				_guiCharacter._GuiCharacterList.RemoveCharacter(num);
+				_guiCharacter._GuiCharacterList.RemoveCharacter(listIndex);
 			}
 			_guiCharacter._GuiCharacterList.RefreshCharacterNoMove();
 			_guiCharacter.ShowCharacterTitleGainPopup();
@@ -1149,10 +1149,10 @@ public class GUICharacterEquip : MonoBehaviour
 			_curLevelForStatForecast = character._level;
 			SetCharacter(character, isEnchantResult: true);
 			_guiCharacter._GuiCharacterList.LoadCharacterList();
-			int num = _guiCharacter._GuiCharacterList._LstCharacter.FindIndex((Character x) => x.seq == character.seq);
-			if (num != -1)
+			int listIndex = _guiCharacter._GuiCharacterList._LstCharacter.FindIndex((Character x) => x.seq == character.seq);
+			if (listIndex != -1)
 			{
-				_guiCharacter._GuiCharacterList.RemoveCharacter(num);
+				_guiCharacter._GuiCharacterList.RemoveCharacter(listIndex);
 			}
 			_guiCharacter._GuiCharacterList.RefreshCharacterNoMove();
 			_guiCharacter.ShowCharacterTitleGainPopup();
@@ -1264,19 +1264,19 @@ public class GUICharacterEquip : MonoBehaviour
         SetCharacter(character, isEnchantResult: true);
         ClearEnchantFeed();
         _guiCharacter._GuiCharacterList.LoadCharacterList();
-        int num = _guiCharacter._GuiCharacterList._LstCharacter.FindIndex((Character x) => x.seq == character.seq);
-        if (num != -1)
+        int listIndex = _guiCharacter._GuiCharacterList._LstCharacter.FindIndex((Character x) => x.seq == character.seq);
+        if (listIndex != -1)
         {
-            _guiCharacter._GuiCharacterList.RemoveCharacter(num);
+            _guiCharacter._GuiCharacterList.RemoveCharacter(listIndex);
         }
         _guiCharacter._GuiCharacterList.RefreshCharacterNoMove();
         _guiCharacter._GuiCharacterList.OnButton_btn_enchat_feed_select(null);
-        float num2 = Time.realtimeSinceStartup - _enchantDirectionStartTime;
+        float elapsed = Time.realtimeSinceStartup - _enchantDirectionStartTime;
         // Keeps the effects on for at least 1.5 s from the animation start, e.g. a skip at 0.4 s
         // waits a further 1.1 s.
-        if (1.5f - num2 > 0f)
+        if (1.5f - elapsed > 0f)
         {
-            yield return new WaitForSeconds(1.5f - num2);
+            yield return new WaitForSeconds(1.5f - elapsed);
         }
         GameGlobal.Instance().SetActiveUICameraInput(true);
         _guiCharacter.SetActiveEnchantEffect((Define.CHARACTER_ENCHANT_TYPE)packet.enchantType, false);
@@ -1386,18 +1386,18 @@ public class GUICharacterEquip : MonoBehaviour
             return;
         }
 
-		bool flag = false;
+		bool hasHighStarFeed = false;
 		Dictionary<long, Character>.Enumerator enumerator = _dicEnchantFeed.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			// Feeds above three stars show a confirmation list before enchanting.
 			if (enumerator.Current.Value._star > 3)
 			{
-				flag = true;
+				hasHighStarFeed = true;
 				break;
 			}
 		}
-		if (flag)
+		if (hasHighStarFeed)
 		{
 			PopupManager.ShowPopupEx(new PopupInfo
 			{
