@@ -229,7 +229,7 @@ public class GUICharacterEquip : MonoBehaviour
 		_prgEnchantNext = util.GetComponent<UISlider>(_goCharacterEnchantStat, "progress/ProgressBarNext");
 		// The spring moves the "next" bar value toward the forecast exp in steps. It is set not to
 		// jump when the target drops, so removing a feed animates downward.
-		_springVal = util.GetOrAddComponent<SpringVal>(((Component)_prgEnchantNext).gameObject);
+		_springVal = util.GetOrAddComponent<SpringVal>(_prgEnchantNext.gameObject);
 		_springVal._ImmediatelyMoveIfTargetValLessThanCurVal = false;
 		_springVal._MinDiff = 0.05f;
 		_lblSliderVal = util.GetComponent<UILabel>(_goCharacterEnchantStat, "progress/ProgressBarCur/Label");
@@ -1062,7 +1062,7 @@ public class GUICharacterEquip : MonoBehaviour
 	{
 		GameGlobal.Instance().SetActiveUICameraInput(false);
 
-		POPUP_character_evolve_confirm popupEvolveConfirm = GUIManager.Instance.GetPopupRoot<POPUP_character_evolve_confirm>() as POPUP_character_evolve_confirm;
+		POPUP_character_evolve_confirm popupEvolveConfirm = GUIManager.Instance.GetPopupRoot<POPUP_character_evolve_confirm>();
 		if(popupEvolveConfirm != null)
 		{
 			popupEvolveConfirm.ShowDirection();
@@ -1117,7 +1117,7 @@ public class GUICharacterEquip : MonoBehaviour
 	{
 		GameGlobal.Instance().SetActiveUICameraInput(false);
 
-		POPUP_character_evolve_confirm popupEvolveConfirm = GUIManager.Instance.GetPopupRoot<POPUP_character_evolve_confirm>() as POPUP_character_evolve_confirm;
+		POPUP_character_evolve_confirm popupEvolveConfirm = GUIManager.Instance.GetPopupRoot<POPUP_character_evolve_confirm>();
 		if(popupEvolveConfirm != null)
 		{
 			popupEvolveConfirm.ShowDirection();
@@ -1188,9 +1188,9 @@ public class GUICharacterEquip : MonoBehaviour
 		_canSkipEnchanDirection = true;
 		_enchantDirectionStartTime = Time.realtimeSinceStartup;
 		_guiCharacter.SetActiveEnchantEffect((Define.CHARACTER_ENCHANT_TYPE)packet.enchantType, true);
-		((Component)_prgEnchantCur).gameObject.SetActive(value: true);
-		GameObject goPrgEnchantCurForeground = util.Find(((Component)_prgEnchantCur).gameObject, "Foreground");
-		GameObject goPrgEnchantNextForeground = util.Find(((Component)_prgEnchantNext).gameObject, "Foreground");
+		_prgEnchantCur.gameObject.SetActive(value: true);
+		GameObject goPrgEnchantCurForeground = util.Find(_prgEnchantCur.gameObject, "Foreground");
+		GameObject goPrgEnchantNextForeground = util.Find(_prgEnchantNext.gameObject, "Foreground");
 		goPrgEnchantCurForeground.GetComponent<UISprite>().alpha = 0f;
 		TweenAlpha twCur = util.GetOrAddComponent<TweenAlpha>(goPrgEnchantCurForeground);
 		twCur.duration = 0.5f;
@@ -1239,8 +1239,8 @@ public class GUICharacterEquip : MonoBehaviour
         P_GC_ENCHANT_CHARACTER packet = _packetEnchantCharacter;
         if (bySkip)
         {
-            GameObject gameObject = util.Find(((Component)_prgEnchantCur).gameObject, "Foreground");
-            GameObject gameObject2 = util.Find(((Component)_prgEnchantNext).gameObject, "Foreground");
+            GameObject gameObject = util.Find(_prgEnchantCur.gameObject, "Foreground");
+            GameObject gameObject2 = util.Find(_prgEnchantNext.gameObject, "Foreground");
             TweenAlpha orAddComponent = util.GetOrAddComponent<TweenAlpha>(gameObject);
             TweenAlpha orAddComponent2 = util.GetOrAddComponent<TweenAlpha>(gameObject2);
             orAddComponent.enabled = false;
