@@ -316,7 +316,7 @@ public class GUICharacterList : MonoBehaviour
             return false;
         }
 
-        bool bMax = (int)character._level >= Character.MaxLevel(character.grade);
+        bool bMax = character._level >= Character.MaxLevel(character.grade);
         if(bMax == false)
         {
             return false;
@@ -532,7 +532,7 @@ public class GUICharacterList : MonoBehaviour
 
             if (bLeftEquip != bRightEquip)
             {
-                return bRightEquip ? (int)1 : (int)-1;
+                return bRightEquip ? 1 : -1;
             }
             
             if (state == GUIcharacter.State.ENCHANT_SELECT_FEED)
@@ -542,7 +542,7 @@ public class GUICharacterList : MonoBehaviour
 
                 if (bLeftSelect != bRightSelect)
                 {
-                    return bRightSelect ? (int)-1 : (int)1;
+                    return bRightSelect ? -1 : 1;
                 }
             }
 
@@ -577,7 +577,7 @@ public class GUICharacterList : MonoBehaviour
 
             if (bLeftEquip != bRightEquip)
             {
-                return bRightEquip ? (int)1 : (int)-1;
+                return bRightEquip ? 1 : -1;
             }
 
             // The state is read once before sorting, so the comparer sees the same value for every
@@ -589,7 +589,7 @@ public class GUICharacterList : MonoBehaviour
 
                 if (bLeftSelect != bRightSelect)
                 {
-                    return bRightSelect ? (int)-1 : (int)1;
+                    return bRightSelect ? -1 : 1;
                 }
             }
 
@@ -611,8 +611,8 @@ public class GUICharacterList : MonoBehaviour
                 if (bLeftPlus != bRightPlus)
                 {
                     if (_sortState == SORT_STATE.GRADE_DEC)
-                        return bRightPlus ? (int)1 : (int)-1;
-                    return bRightPlus ? (int)-1 : (int)1;
+                        return bRightPlus ? 1 : -1;
+                    return bRightPlus ? -1 : 1;
                 }
             }
 
