@@ -20,17 +20,17 @@ public class P_GC_BUY_ITEM_OTHER : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The two ints precede the four nested records, which must be decoded in this order.
-		this.productID = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		this.createResult = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		num = this.userItemInfo.Decoding(buffer, num);
-		num = this.walletInfo.Decoding(buffer, num);
-		num = this.userChargeInfo.Decoding(buffer, num);
-		num = this.userMailInfo.Decoding(buffer, num);
-		return num;
+		this.productID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		this.createResult = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		offset = this.userItemInfo.Decoding(buffer, offset);
+		offset = this.walletInfo.Decoding(buffer, offset);
+		offset = this.userChargeInfo.Decoding(buffer, offset);
+		offset = this.userMailInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }

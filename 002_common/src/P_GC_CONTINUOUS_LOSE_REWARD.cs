@@ -9,8 +9,8 @@ public class P_GC_CONTINUOUS_LOSE_REWARD : PACKET_BASE
 	/// </summary>
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
-		return num;
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
+		return offset;
 	}
 }

@@ -11,15 +11,15 @@ public class P_GC_LOCALLOGIN : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
+		int offset = base.Decoding(buffer, startOffset);
 		// Twenty missions are decoded whatever this count is.
-		this.missionCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.missionCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		for (int i = 0; i < 20; i++)
 		{
 			this.missions[i] = new USER_MISSION_LOCALLOGIN_INFO();
-			num = this.missions[i].Decoding(buffer, num);
+			offset = this.missions[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }
