@@ -14,21 +14,21 @@ public class P_GC_RECEIVE_MAIL_RANDOMBOX : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// Fifty records are read row by row, 10 rows of 5, so j varies fastest on the wire.
-		this.mailSeq = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.isInventory = BitConverter.ToBoolean(buffer, num);
-		num++;
+		this.mailSeq = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, offset);
+		offset++;
 		for (int i = 0; i < 10; i++)
 		{
 			for (int j = 0; j < 5; j++)
 			{
 				this.userMailInfo[i, j] = new USER_MAIL_INFO();
-				num = this.userMailInfo[i, j].Decoding(buffer, num);
+				offset = this.userMailInfo[i, j].Decoding(buffer, offset);
 			}
 		}
-		return num;
+		return offset;
 	}
 }

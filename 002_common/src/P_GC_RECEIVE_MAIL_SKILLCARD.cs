@@ -14,18 +14,18 @@ public class P_GC_RECEIVE_MAIL_SKILLCARD : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// An 8-byte sequence, then a 1-byte flag, then exactly 10 skill records.
-		this.mailSeq = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.isInventory = BitConverter.ToBoolean(buffer, num);
-		num++;
+		this.mailSeq = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, offset);
+		offset++;
 		for (int i = 0; i < 10; i++)
 		{
 			this.userItemInfo[i] = new USER_ITEM_SKILL();
-			num = this.userItemInfo[i].Decoding(buffer, num);
+			offset = this.userItemInfo[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }

@@ -8,9 +8,9 @@ public class P_GC_UPDATE_USER_GUILD_INFO : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
+		int offset = base.Decoding(buffer, startOffset);
 		// The offset returned by the nested decoder becomes the packet's end.
-		num = this.guildInfo.Decoding(buffer, num);
-		return num;
+		offset = this.guildInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }
