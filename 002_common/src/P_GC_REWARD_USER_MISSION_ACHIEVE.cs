@@ -14,15 +14,15 @@ public class P_GC_REWARD_USER_MISSION_ACHIEVE : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
+		int offset = base.Decoding(buffer, startOffset);
 		// Three fixed 32-byte fields are copied raw, with no terminator handling, for 96 bytes in
 		// all.
-		Buffer.BlockCopy(buffer, num, this.msg, 0, (int)this.msg.Length);
-		num += (int)this.msg.Length;
-		Buffer.BlockCopy(buffer, num, this.google, 0, (int)this.google.Length);
-		num += (int)this.google.Length;
-		Buffer.BlockCopy(buffer, num, this.apple, 0, (int)this.apple.Length);
-		num += (int)this.apple.Length;
-		return num;
+		Buffer.BlockCopy(buffer, offset, this.msg, 0, this.msg.Length);
+		offset += this.msg.Length;
+		Buffer.BlockCopy(buffer, offset, this.google, 0, this.google.Length);
+		offset += this.google.Length;
+		Buffer.BlockCopy(buffer, offset, this.apple, 0, this.apple.Length);
+		offset += this.apple.Length;
+		return offset;
 	}
 }
