@@ -11,16 +11,16 @@ public class P_GC_USER_ITEM_OTHER_LIST : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The loop is fixed at 20 records, so this count does not limit how many bytes are read.
-		this.maxCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.maxCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		for (int i = 0; i < 20; i++)
 		{
 			this.itemlList[i] = new USER_ITEM_OTHER();
-			num = this.itemlList[i].Decoding(buffer, num);
+			offset = this.itemlList[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }
