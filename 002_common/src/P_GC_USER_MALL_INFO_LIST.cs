@@ -11,19 +11,19 @@ public class P_GC_USER_MALL_INFO_LIST : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The count is read but the loop below always decodes all 20 slots, so unused slots still
 		// occupy wire bytes.
-		this.maxCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.maxCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		// Each element's Decoding returns the next offset, so elements must be read in array
 		// order.
 		for (int i = 0; i < 20; i++)
 		{
 			this.mallInfoList[i] = new USER_MALL_INFO();
-			num = this.mallInfoList[i].Decoding(buffer, num);
+			offset = this.mallInfoList[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }
