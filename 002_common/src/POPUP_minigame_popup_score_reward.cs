@@ -120,9 +120,9 @@ public class POPUP_minigame_popup_score_reward : POPUP_Base
 
 	private void OnButton_btn_week(GameObject go)
 	{
-		int num = Convert.ToInt32(go.name.Replace("0", string.Empty)) - 1;
-		SelectWeek(num);
-		SetScoreRewardList(num);
+		int weekIndex = Convert.ToInt32(go.name.Replace("0", string.Empty)) - 1;
+		SelectWeek(weekIndex);
+		SetScoreRewardList(weekIndex);
 	}
 
 	private void SelectWeek(int selectWeek)
