@@ -420,15 +420,15 @@ public class ITEM_TimeBoxEquipSlot : MonoBehaviour
 
         for(int i = 0; i < timerTexts.Length; ++i) {
             if(i >= offset) {
-                int num;
-                // A character that does not parse leaves num at 0.
-                int.TryParse(timeStrHMS[i - offset].ToString(), out num);
+                int digit;
+                // A character that does not parse leaves digit at 0.
+                int.TryParse(timeStrHMS[i - offset].ToString(), out digit);
                 if(isImmediately) {
-                    timerTexts[i].Reset(num);
+                    timerTexts[i].Reset(digit);
                 } else if(isOnlyTexture) {
-                    timerTexts[i].SetTextureOnly(num);
+                    timerTexts[i].SetTextureOnly(digit);
                 } else {
-                    timerTexts[i].Set(num);
+                    timerTexts[i].Set(digit);
                 }
 
             } else if(isImmediately) {
