@@ -386,7 +386,7 @@ public class ITEM_skillcard_large_list : ITEM_large_list
         this._lblDesc.text = StringManager.Instance().GetSkillCardDesc(_skillCard.skillCardInfo, _skillCard.enchant_ability_id);
         this._lblDesc.effectColor = util.GetColorFromHexStr(_skillCard.skillCardInfo.descEffectColor);
 
-        int level = (int)this._skillCard.skillCardInfo.level;
+        int level = this._skillCard.skillCardInfo.level;
         foreach (KeyValuePair<int, GameObject> kv in this._dicGoStar)
         {
             kv.Value.SetActive(false);
@@ -683,8 +683,8 @@ public class ITEM_skillcard_large_list : ITEM_large_list
 
     private void SetWaterMark()
     {
-        int pivot = (int)_skillCard.skillCardInfo.water_mark_pivot;
-        string texName = (string)_skillCard.skillCardInfo.water_mark_display;
+        int pivot = _skillCard.skillCardInfo.water_mark_pivot;
+        string texName = _skillCard.skillCardInfo.water_mark_display;
         if (pivot > 0)
         {
             _skill_water_mark_root.SetActive(true);
