@@ -18,7 +18,7 @@ public static class util
 {
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = GameObject.Instantiate(prefab) as GameObject;
+		GameObject go = GameObject.Instantiate(prefab);
 		if (go != null && parent != null)
 		{
 			Transform t = go.transform;
@@ -1544,10 +1544,10 @@ public static class util
 		{
 			// Random.Range with int arguments excludes the upper bound, so max+1 makes max itself
 			// reachable. Example: min 1, max 3 draws from 1, 2 or 3.
-			int num = UnityEngine.Random.Range(min, max+1);
-			if (num != restrictNum)
+			int drawn = UnityEngine.Random.Range(min, max+1);
+			if (drawn != restrictNum)
 			{
-				return num;
+				return drawn;
 			}
 		}
 
@@ -1861,7 +1861,7 @@ public static class util
 				if (charater_buff_info_prefab == null)
 				{
 					GameObject charater_buff_prefab = ResourceManager.Load("Prefab/CHARACTER_STAT_INFO") as GameObject;
-					charater_buff_info_prefab = ResourceManager.Instantiate(charater_buff_prefab, go_buff_stat.transform) as GameObject;
+					charater_buff_info_prefab = ResourceManager.Instantiate(charater_buff_prefab, go_buff_stat.transform);
 					charater_buff_info_prefab.name = "CHARACTER_STAT_INFO";
 				}
 				
