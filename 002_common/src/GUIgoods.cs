@@ -919,7 +919,7 @@ public class GUIgoods : UIRootEx
 	{
 		// Load prefab
 		GameObject prefab = ResourceManager.Load("Prefab/GOODS_UI_GACHA") as GameObject;
-		GameObject go = ResourceManager.Instantiate(prefab, transform) as GameObject;
+		GameObject go = ResourceManager.Instantiate(prefab, transform);
 		NGUITools.SetLayer(go, gameObject.layer);
 		go.transform.localScale = new Vector3(1, 1, 1);
 		go.transform.localPosition = new Vector3(0, 0, 0);
@@ -1142,7 +1142,7 @@ public class GUIgoods : UIRootEx
 		if (_goDirectionSmelt == null)
 		{
 			GameObject prefab = ResourceManager.Load("Prefab/GUI/Goods/DIRECTION_GOODS_SMELT") as GameObject;
-			_goDirectionSmelt = ResourceManager.Instantiate(prefab, transform) as GameObject;
+			_goDirectionSmelt = ResourceManager.Instantiate(prefab, transform);
 			util.AddLockBack(_goDirectionSmelt);
 		}
 
