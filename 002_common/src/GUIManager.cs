@@ -405,8 +405,8 @@ public class GUIManager : MonoBehaviour
 	{
 		// layer is a Unity layer index, such as the value of NameToLayer("DEPTH3"), not a slot
 		// index.
-		int num = Array.FindIndex(_arrPopupInfo, (PopupInfo x) => x._Layer == layer);
-		if (num == -1)
+		int slotIndex = Array.FindIndex(_arrPopupInfo, (PopupInfo x) => x._Layer == layer);
+		if (slotIndex == -1)
 		{
 			return null;
 		}
@@ -417,8 +417,8 @@ public class GUIManager : MonoBehaviour
 				_arrPopupInfo[i]._Pivot.gameObject.SetActive(false);
 			}
 		}
-		_arrPopupInfo[num]._Pivot.gameObject.SetActive(true);
-		return _arrPopupInfo[num];
+		_arrPopupInfo[slotIndex]._Pivot.gameObject.SetActive(true);
+		return _arrPopupInfo[slotIndex];
 	}
 
 	public PopupInfo GetEmptyPopupInfo()
@@ -432,35 +432,35 @@ public class GUIManager : MonoBehaviour
 				_arrPopupInfo[i]._Pivot.gameObject.SetActive(false);
 			}
 		}
-		int num = -1;
+		int slotIndex = -1;
 		// Scans from the top slot downward and stops at the first popup that is open and not
 		// closing, so the result is the lowest free slot above every live popup. A gap below a
 		// live popup is never reused; with slots 0 and 2 filled and 1 empty, the result is 3.
-		for (int num2 = _arrPopupInfo.Length - 1; num2 >= 0; num2--)
+		for (int i = _arrPopupInfo.Length - 1; i >= 0; i--)
 		{
-			if (!(_arrPopupInfo[num2]._GoPopup != null))
+			if (!(_arrPopupInfo[i]._GoPopup != null))
 			{
-				num = num2;
+				slotIndex = i;
 				continue;
 			}
 			// A popup whose _isClosing flag is set counts as free, so a new popup can take its
 			// slot while the old one is still animating out.
-			bool flag = _arrPopupInfo[num2]._PopupBase != null && _arrPopupInfo[num2]._PopupBase._PopupInfo != null && _arrPopupInfo[num2]._PopupBase._PopupInfo._isClosing;
-			if (flag)
+			bool isClosing = _arrPopupInfo[i]._PopupBase != null && _arrPopupInfo[i]._PopupBase._PopupInfo != null && _arrPopupInfo[i]._PopupBase._PopupInfo._isClosing;
+			if (isClosing)
 			{
-				num = num2;
+				slotIndex = i;
 				continue;
 			}
 			break;
 		}
 		// Returns null only when the top slot holds a live popup; SetPopup then destroys the new
 		// popup and shows the "error_popup_full" toast.
-		if (num == -1)
+		if (slotIndex == -1)
 		{
 			return null;
 		}
-		_arrPopupInfo[num]._Pivot.gameObject.SetActive(true);
-		return _arrPopupInfo[num];
+		_arrPopupInfo[slotIndex]._Pivot.gameObject.SetActive(true);
+		return _arrPopupInfo[slotIndex];
 	}
 
 	public void ChangePanelDepth(GameObject go, int layer, int addDepth = 0)
@@ -488,17 +488,17 @@ public class GUIManager : MonoBehaviour
 			// Panels are renumbered densely in ascending order of their old depth. Panels that
 			// shared a depth keep sharing one, so relative order survives. With root depth 70 and
 			// old depths 3, 3, 8, the new depths are 71, 71, 72.
-			int num = -10000;
-			int num2 = 0;
+			int prevDepth = -10000;
+			int rank = 0;
 			for (int j = 0; j < _lstCachePanel.Count; j++)
 			{
 				UIPanel uIPanel = _lstCachePanel[j];
-				if (uIPanel.depth != num)
+				if (uIPanel.depth != prevDepth)
 				{
-					num2++;
+					rank++;
 				}
-				num = uIPanel.depth;
-				uIPanel.depth = popupRootPanelLayer + num2 + addDepth;
+				prevDepth = uIPanel.depth;
+				uIPanel.depth = popupRootPanelLayer + rank + addDepth;
 			}
 			_lstCachePanel.Clear();
 		}
@@ -512,17 +512,17 @@ public class GUIManager : MonoBehaviour
 		_lstCacheCamera.Sort((Camera lhs, Camera rhs) => lhs.depth.CompareTo(rhs.depth));
 		// Child cameras are renumbered in the same way, starting one above the slot camera's
 		// depth. With a slot camera at 34 and child depths 0, 0, 5, the result is 35, 35, 36.
-		float num = -10000f;
-		float num2 = 0f;
+		float prevDepth = -10000f;
+		float rank = 0f;
 		for (int i = 0; i < _lstCacheCamera.Count; i++)
 		{
 			Camera camera = _lstCacheCamera[i];
-			if (camera.depth != num)
+			if (camera.depth != prevDepth)
 			{
-				num2 += 1f;
+				rank += 1f;
 			}
-			num = camera.depth;
-			camera.depth = depth + num2;
+			prevDepth = camera.depth;
+			camera.depth = depth + rank;
 		}
 		_lstCacheCamera.Clear();
 		// NGUI's UICamera keeps its own camera order, so it must be told to re-sort after the
@@ -592,15 +592,15 @@ public class GUIManager : MonoBehaviour
 
 	public int GetPopupCount()
 	{
-		int num = 0;
+		int popupCount = 0;
 		for (int i = 0; i < _arrPopupInfo.Length; i++)
 		{
 			if (!(_arrPopupInfo[i]._GoPopup == null))
 			{
-				num++;
+				popupCount++;
 			}
 		}
-		return num;
+		return popupCount;
 	}
 
 	public void DestroyCommonPopup()
@@ -664,7 +664,7 @@ public class GUIManager : MonoBehaviour
 		{
 			return componentInChildren;
 		}
-		return (T)null;
+		return null;
 	}
 
 	public UIRootEx GetPopupRoot(PopupManager.POPUPTYPE type)
@@ -685,26 +685,26 @@ public class GUIManager : MonoBehaviour
 
 	public GameObject GetPoup(string layerName)
 	{
-		int num = 0;
+		int slotIndex = 0;
 		if (layerName.Equals("DEPTH1"))
 		{
-			num = 0;
+			slotIndex = 0;
 		}
 		else if (layerName.Equals("DEPTH2"))
 		{
-			num = 1;
+			slotIndex = 1;
 		}
 		else if (layerName.Equals("DEPTH3"))
 		{
-			num = 2;
+			slotIndex = 2;
 		}
 		else if (layerName.Equals("DEPTH4"))
 		{
-			num = 3;
+			slotIndex = 3;
 		}
 		else if (layerName.Equals("DEPTH5"))
 		{
-			num = 4;
+			slotIndex = 4;
 		}
 		else
 		{
@@ -714,22 +714,22 @@ public class GUIManager : MonoBehaviour
 			}
 			// "LAST_DEPTH" selects the highest occupied slot, and returns null when no slot is
 			// occupied.
-			num = GetLastPopupDepth();
-			if (num < 0)
+			slotIndex = GetLastPopupDepth();
+			if (slotIndex < 0)
 			{
 				return null;
 			}
 		}
-		return _arrPopupInfo[num]._GoPopup;
+		return _arrPopupInfo[slotIndex]._GoPopup;
 	}
 
 	private int GetLastPopupDepth()
 	{
-		for (int num = _arrPopupInfo.Length - 1; num >= 0; num--)
+		for (int i = _arrPopupInfo.Length - 1; i >= 0; i--)
 		{
-			if (_arrPopupInfo[num]._GoPopup != null)
+			if (_arrPopupInfo[i]._GoPopup != null)
 			{
-				return num;
+				return i;
 			}
 		}
 		return -1;
@@ -923,26 +923,26 @@ public class GUIManager : MonoBehaviour
 
 	public Camera GetPopupCamera(string layerName)
 	{
-		int num = 0;
+		int slotIndex = 0;
 		if (layerName.Equals("DEPTH1"))
 		{
-			num = 0;
+			slotIndex = 0;
 		}
 		else if (layerName.Equals("DEPTH2"))
 		{
-			num = 1;
+			slotIndex = 1;
 		}
 		else if (layerName.Equals("DEPTH3"))
 		{
-			num = 2;
+			slotIndex = 2;
 		}
 		else if (layerName.Equals("DEPTH4"))
 		{
-			num = 3;
+			slotIndex = 3;
 		}
 		else if (layerName.Equals("DEPTH5"))
 		{
-			num = 4;
+			slotIndex = 4;
 		}
 		else
 		{
@@ -950,13 +950,13 @@ public class GUIManager : MonoBehaviour
 			{
 				return null;
 			}
-			num = GetLastPopupDepth();
-			if (num < 0)
+			slotIndex = GetLastPopupDepth();
+			if (slotIndex < 0)
 			{
 				return null;
 			}
 		}
-		return _arrPopupInfo[num]._Camera;
+		return _arrPopupInfo[slotIndex]._Camera;
 	}
 
 	public Transform GetPopupPivot(int depth)
@@ -967,26 +967,26 @@ public class GUIManager : MonoBehaviour
 
 	public Transform GetPopupPivot(string layerName)
 	{
-		int num = 0;
+		int slotIndex = 0;
 		if (layerName.Equals("DEPTH1"))
 		{
-			num = 0;
+			slotIndex = 0;
 		}
 		else if (layerName.Equals("DEPTH2"))
 		{
-			num = 1;
+			slotIndex = 1;
 		}
 		else if (layerName.Equals("DEPTH3"))
 		{
-			num = 2;
+			slotIndex = 2;
 		}
 		else if (layerName.Equals("DEPTH4"))
 		{
-			num = 3;
+			slotIndex = 3;
 		}
 		else if (layerName.Equals("DEPTH5"))
 		{
-			num = 4;
+			slotIndex = 4;
 		}
 		else
 		{
@@ -994,19 +994,19 @@ public class GUIManager : MonoBehaviour
 			{
 				return null;
 			}
-			num = GetLastPopupDepth();
-			if (num < 0)
+			slotIndex = GetLastPopupDepth();
+			if (slotIndex < 0)
 			{
 				return null;
 			}
 		}
-		return _arrPopupInfo[num]._Pivot;
+		return _arrPopupInfo[slotIndex]._Pivot;
 	}
 
 	public bool HasPopupInLayer(string layerName)
 	{
-		int num = LayerMask.NameToLayer(layerName);
-		PopupInfo popupInfo = GetPopupInfo(num);
+		int layer = LayerMask.NameToLayer(layerName);
+		PopupInfo popupInfo = GetPopupInfo(layer);
 		if (popupInfo == null)
 		{
 			// An unknown layer name reports true, as if the layer were occupied.
