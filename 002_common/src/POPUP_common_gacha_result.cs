@@ -339,18 +339,18 @@ public class POPUP_common_gacha_result : POPUP_Base
 		}
 		// Screens at or narrower than 3:2 use the 3x2 portrait pivot. For example, 4:3 gives 1.33
 		// and picks 3x2, while 16:9 gives 1.78 and picks the wide pivot.
-		float num = 1.5f;
-		float num2 = (float)Screen.width / (float)Screen.height;
-		bool flag = num >= num2;
-		this._goPivotImg3x2.gameObject.SetActive(flag);
-		this._goPivotImg.gameObject.SetActive(!flag);
+		float ratio3x2 = 1.5f;
+		float deviceRatio = (float)Screen.width / (float)Screen.height;
+		bool is3x2 = ratio3x2 >= deviceRatio;
+		this._goPivotImg3x2.gameObject.SetActive(is3x2);
+		this._goPivotImg.gameObject.SetActive(!is3x2);
 		// A portrait goes on both pivots so either layout works, but stat depth is read from the
 		// visible one only.
 		GUICharacterLargePrefab gUICharacterLargePrefab = GUICharacterLargePrefab.Create(character.iteminfo_char_ID, this._goPivotImg.transform, -1);
 		GUICharacterLargePrefab gUICharacterLargePrefab2 = GUICharacterLargePrefab.Create(character.iteminfo_char_ID, this._goPivotImg3x2.transform, -1);
 		POPUP_common_gacha_result.ShowBuffStatInfo showBuffStatInfo = new POPUP_common_gacha_result.ShowBuffStatInfo();
 		showBuffStatInfo._char_id = character.iteminfo_char_ID;
-		if (flag)
+		if (is3x2)
 		{
 			showBuffStatInfo._depth = gUICharacterLargePrefab2.GetCharacterTextureDepth();
 		}
