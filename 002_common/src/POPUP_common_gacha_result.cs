@@ -626,7 +626,7 @@ public class POPUP_common_gacha_result : POPUP_Base
 		for (int i = 0; i < 3; i++)
 		{
 			REWARD_ITEM_INFO rEWARD_ITEM_INFO = product_BONUS_INFO.bonusReward[i];
-			if ((int)rEWARD_ITEM_INFO.reward_ItemType == 0)
+			if (rEWARD_ITEM_INFO.reward_ItemType == 0)
 			{
 				break;
 			}
