@@ -3184,8 +3184,8 @@ public class WebNetworkMgr : MonoBehaviour
 		string dradevoTrackerGameLogURL = WebDefineURL.DradevoTracker_GameLogURL;
 		UnityWebRequest request = new UnityWebRequest(dradevoTrackerGameLogURL, UnityWebRequest.kHttpVerbPOST);
 		byte[] httpBody = System.Text.Encoding.UTF8.GetBytes(json);
-		request.uploadHandler = (UploadHandler)new UploadHandlerRaw(httpBody);
-		request.downloadHandler = (DownloadHandler)new DownloadHandlerBuffer();
+		request.uploadHandler = new UploadHandlerRaw(httpBody);
+		request.downloadHandler = new DownloadHandlerBuffer();
 		request.SetRequestHeader("Content-Type", "application/json");
 
 		yield return request.Send();
