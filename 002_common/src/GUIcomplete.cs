@@ -326,7 +326,7 @@ public class GUIcomplete : UIRootEx
 
 		if (GameGlobal.Instance()._completeItemManager.IsDirty() == true)
 		{
-			bool flag = false;
+			bool hasTabToShow = false;
 
 			if (_current_complete_tab == UIDefine.CompleteTab.CONTINUE)
 			{
@@ -334,7 +334,7 @@ public class GUIcomplete : UIRootEx
 				{
 					UpdateData(_current_complete_tab);
 
-					flag = true;
+					hasTabToShow = true;
 				}
 				else
 				{
@@ -344,7 +344,7 @@ public class GUIcomplete : UIRootEx
 					{
 						if (GameGlobal.Instance()._completeItemManager.IsExistComplete(node.Key))
 						{
-							flag = true;
+							hasTabToShow = true;
 
 							SetTab(node.Key);
 
@@ -360,7 +360,7 @@ public class GUIcomplete : UIRootEx
 					UpdateData(_current_complete_tab);
 					MoveScroll();
 
-					flag = true;
+					hasTabToShow = true;
 				}
 				else
 				{
@@ -370,7 +370,7 @@ public class GUIcomplete : UIRootEx
 						{
 							SetTab(node.Key);
 
-							flag = true;
+							hasTabToShow = true;
 
 							break;
 						}
@@ -378,7 +378,7 @@ public class GUIcomplete : UIRootEx
 				}
 			}
 
-			if (flag == false)
+			if (hasTabToShow == false)
 			{
 				GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);
 			}
