@@ -252,18 +252,18 @@ public class SpinDrag : MonoBehaviour
             }
 
             /// 드래그를 통해서 변경처리된 현재 각도값이 고정각으로 나누어 떨어지지 않는경우 떨어지게 만든다.
-            int num1 = (int)(_targetAngle % _fixAngle);
+            int snapAngle = (int)(_targetAngle % _fixAngle);
 
-            if (num1 < 0)
+            if (snapAngle < 0)
             {
-                num1 = _fixAngle + num1;
-                _targetAngle = _targetAngle + -num1;
+                snapAngle = _fixAngle + snapAngle;
+                _targetAngle = _targetAngle + -snapAngle;
                 _isInterpolate = true;
             }
-            else if (num1 > 0)
+            else if (snapAngle > 0)
             {
-                num1 = _fixAngle - num1;
-                _targetAngle = _targetAngle + num1;
+                snapAngle = _fixAngle - snapAngle;
+                _targetAngle = _targetAngle + snapAngle;
                 _isInterpolate = true;
             }
         }
@@ -279,11 +279,11 @@ public class SpinDrag : MonoBehaviour
                 float remaindAngle = _currentAngle % _fixAngle;
 
                 /// 마이너스 일때 1, 플러스 일때 -1
-                int num2 = remaindAngle < 0 ? 1 : -1;
+                int direction = remaindAngle < 0 ? 1 : -1;
 
                 /// 조각각도를 고정각도값에 플러스 하여 다음각도값을 얻은 다음 그것을 Target값으로 하여 
                 ///갖가지 계산을 하여 유지되는 Target값을 만들어주고 타겟값의 최종 결과는 OnPress(false) 일 때 OnDrag를 통해서 연산이 된다.
-                _targetAngle = _currentAngle + ((_fixAngle * num2) + remaindAngle) * -1;
+                _targetAngle = _currentAngle + ((_fixAngle * direction) + remaindAngle) * -1;
 
                 /// 드래그 처리 종료시킴
                 _isDrag = false;
