@@ -24,8 +24,8 @@ public class BlockMultipleToll : MonoBehaviour {
             GameObject container = util.FindChildRecursive(gameObject.transform, pos, true).gameObject;
 			for(int j = 0; j < 10; j++)
 			{
-				string num = string.Format("number_{0}", j);
-				_digitNums[4-i, j] = util.FindChildRecursive(container.transform, num, false).gameObject;
+				string childName = string.Format("number_{0}", j);
+				_digitNums[4-i, j] = util.FindChildRecursive(container.transform, childName, false).gameObject;
 				_digitNums[4-i, j].SetActive(false);
 			}
 		}
@@ -156,33 +156,33 @@ public class BlockMultipleToll : MonoBehaviour {
 		// Covers rows 0 to the digit count; for 12.5 that is row 0 = 5, row 1 = 2, row 2 = 1.
 		for(int i = 0; i <= curCipherCount; i++)
 		{
-			int num = 0;
+			int digit = 0;
 			if(i == 0)
 			{
 				// 3.7 * 10 = 37, and 37 % 10 gives the tenths digit 7; a zero tenths digit is left
 				// hidden.
-				num = (int)(_curMultiplyValue * 10) % 10;
-				if(num != 0)
+				digit = (int)(_curMultiplyValue * 10) % 10;
+				if(digit != 0)
 				{
-                    if(i > curCipherCount || num >= 10)
+                    if(i > curCipherCount || digit >= 10)
                     {
-                        GodLib.MLog.LogCritical("OnChangeMultiplyBlockToll"+i+" : "+num+" : "+_curMultiplyValue);
+                        GodLib.MLog.LogCritical("OnChangeMultiplyBlockToll"+i+" : "+digit+" : "+_curMultiplyValue);
                     }
 
-					_digitNums[i, num].SetActive(true);
+					_digitNums[i, digit].SetActive(true);
 				}
 			}
 			else
 			{
 				// Row i shows the integer digit at 10^(i-1); 345 at row 2 gives 345 / 10 % 10 = 4.
-				num = (int)_curMultiplyValue / (int)(System.Math.Pow(10, i-1)) % 10;
+				digit = (int)_curMultiplyValue / (int)(System.Math.Pow(10, i-1)) % 10;
 
-                if(i > curCipherCount || num >= 10)
+                if(i > curCipherCount || digit >= 10)
                 {
-                    GodLib.MLog.LogCritical("OnChangeMultiplyBlockToll"+i+" : "+num+" : "+_curMultiplyValue);
+                    GodLib.MLog.LogCritical("OnChangeMultiplyBlockToll"+i+" : "+digit+" : "+_curMultiplyValue);
                 }
 
-				_digitNums[i, num].SetActive(true);
+				_digitNums[i, digit].SetActive(true);
 			}
 		}
 	}
