@@ -281,15 +281,15 @@ public class ClientScoket
 	}
 
 	/// <summary>
-	/// Each receive uses a fresh 1024-byte buffer; only the first num bytes are valid.
+	/// Each receive uses a fresh 1024-byte buffer; only the first bytesRead bytes are valid.
 	/// </summary>
 	private void ReceiveCallBack(IAsyncResult ar)
 	{
 		byte[] array = (byte[])ar.AsyncState;
-		int num = 0;
+		int bytesRead = 0;
 		try
 		{
-			num = this._socket.EndReceive(ar);
+			bytesRead = this._socket.EndReceive(ar);
 		}
 		catch
 		{
@@ -297,14 +297,14 @@ public class ClientScoket
 			return;
 		}
 		// Zero bytes means the peer closed the connection.
-		if (num <= 0)
+		if (bytesRead <= 0)
 		{
 			this.ClosePacket();
 			return;
 		}
 		lock (this._thisLock)
 		{
-			this._circularBuffer.WriteBytes(array, num);
+			this._circularBuffer.WriteBytes(array, bytesRead);
 		}
 		this.BeginReceive();
 	}
