@@ -211,13 +211,13 @@ public class GUIMyCardPackCreate : MonoBehaviour
 		long	usePrice		= _mycardPack.use_itemValue;
 		_c._lblPrice.text		= StringManager.Instance().GetStringThousandMarking(usePrice);
 		
-		int		num		= 0;
+		int		filledSlotCount		= 0;
 		for(int i = 0; i < _c._slot.Length; ++i)
 		{
 			if (_c._slot[i]._SkillCard != null)
-				++num;
+				++filledSlotCount;
 		}
-		_c._lblSlotNum.text		= string.Format("{0}/{1}", num, SLOT_NUM);
+		_c._lblSlotNum.text		= string.Format("{0}/{1}", filledSlotCount, SLOT_NUM);
 		
 		_c._gridReuse_Large.gameObject.SetActive(_isSimple == false);
 		_c._gridReuse_Simple.gameObject.SetActive(_isSimple == true);
