@@ -112,8 +112,8 @@ public class GUISkillRight : MonoBehaviour
 	/// </summary>
 	public void RefreshSkillBookNew()
 	{
-		bool flag = GameGlobal.Instance().Inventory.HasNoneRatedSkillCard();
-		_c._goBookNew.SetActive(flag);
+		bool hasUnrated = GameGlobal.Instance().Inventory.HasNoneRatedSkillCard();
+		_c._goBookNew.SetActive(hasUnrated);
 	}
 
 	/// <summary>
