@@ -125,7 +125,7 @@ public class GUISkillPreset : MonoBehaviour
         // toast, refreshes and closes.
         if (deckIndex != GameGlobal.Instance().SkillDeckInfo.index)
         {
-            NetworkProcess.Instance().Send_CG_EQUIP_USER_SKILLCARD((int)deckIndex);
+            NetworkProcess.Instance().Send_CG_EQUIP_USER_SKILLCARD(deckIndex);
         }
         else
         {
