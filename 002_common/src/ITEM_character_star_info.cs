@@ -41,8 +41,8 @@ public class ITEM_character_star_info : MonoBehaviour
         var iter = _dicGoStar.GetEnumerator();
         while (iter.MoveNext())
         {
-            bool flag = iter.Current.Key == grade;
-            iter.Current.Value.SetActive(flag);
+            bool isCurrentGrade = iter.Current.Key == grade;
+            iter.Current.Value.SetActive(isCurrentGrade);
         }
 
         // Grades 6 to 8 use the special 5-star variants. Any other grade leaves all of them
