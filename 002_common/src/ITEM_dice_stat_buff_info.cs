@@ -50,12 +50,12 @@ public class ITEM_dice_stat_buff_info : MonoBehaviour
         string stat_key_1 = dice_stat_buff_info.stat_string_key_1;
         string stat_key_2 = dice_stat_buff_info.stat_string_key_2;
 
-        string string_1 = string.Format(StringManager.Instance().GetString(stat_key_1), grade);
-        this._ui_label_grade.text = string_1;
+        string gradeText = string.Format(StringManager.Instance().GetString(stat_key_1), grade);
+        this._ui_label_grade.text = gradeText;
         this._ui_label_grade.depth = depth + 2;
 
-        string string_2 = string.Format(StringManager.Instance().GetString(stat_key_2), stat_value);
-        this._ui_label_stat.text = string_2;
+        string statText = string.Format(StringManager.Instance().GetString(stat_key_2), stat_value);
+        this._ui_label_stat.text = statText;
         this._ui_label_stat.depth = depth + 2;
 
         this._ui_label_time.depth = depth + 3;
