@@ -244,10 +244,10 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
         else
         {
             long currntUTCTime = TimeManager.GetCurrntUTCTime();
-            long num = this._mallInfo.endDate - currntUTCTime;
+            long remainTime = this._mallInfo.endDate - currntUTCTime;
             // The timer shows only when the remaining time, divided by a 365-day year in seconds,
             // is 10 or less. Very distant end dates count as no deadline.
-            this._goRemainTime.SetActive(10L >= num / 31536000L);
+            this._goRemainTime.SetActive(10L >= remainTime / 31536000L);
         }
         this.SetDisplayData();
         int rewardCount = this.GetRewardCount();
@@ -279,9 +279,9 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
         this.SetName();
         if (this._joymallInfo.rewardItemInfo.reward_ItemType == 3)
         {
-            int num2 = 0;
-            this._goBonus.SetActive(num2 > 0);
-            this._lblBonus.text = StringManager.Instance().GetSpecialString("MALL_GOLD_BONUS", num2.ToString("N0", ResourceManager.GetCultureInfo()), null, null, null);
+            int bonusGold = 0;
+            this._goBonus.SetActive(bonusGold > 0);
+            this._lblBonus.text = StringManager.Instance().GetSpecialString("MALL_GOLD_BONUS", bonusGold.ToString("N0", ResourceManager.GetCultureInfo()), null, null, null);
         }
         string text = StringManager.Instance().GetStringFromMoney(this.GetSellValue(), false);
         this._lblPrice.text = text;
@@ -313,12 +313,12 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
 
     private long GetRewardItemValue()
     {
-        long num = 0L;
+        long rewardValue = 0L;
         if (this._joymallInfo.rewardItemInfo.reward_ItemType != 0)
         {
-            num += this._joymallInfo.rewardItemInfo.reward_iteminfo_value;
+            rewardValue += this._joymallInfo.rewardItemInfo.reward_iteminfo_value;
         }
-        return num;
+        return rewardValue;
     }
 
     /// <summary>
@@ -357,12 +357,12 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
 
     private int GetRewardCount()
     {
-        int num = 0;
+        int count = 0;
         if (this._joymallInfo.rewardItemInfo.reward_ItemType > -1)
         {
-            num++;
+            count++;
         }
-        return num;
+        return count;
     }
 
     private void OnButton_btn_buy(GameObject btnobj)
