@@ -204,8 +204,8 @@ public class ITEM_skillcard_simple_list : GUIGodDragDropItem
     }
     private void SetWaterMark()
     {
-        int pivot = (int)_skillCard.skillCardInfo.water_mark_pivot;
-        string texName = (string)_skillCard.skillCardInfo.water_mark_display;
+        int pivot = _skillCard.skillCardInfo.water_mark_pivot;
+        string texName = _skillCard.skillCardInfo.water_mark_display;
         if (pivot > 0)
         {
             // Single watermark image; any positive pivot just shows it, with no slot choice.
