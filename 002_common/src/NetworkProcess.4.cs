@@ -37,7 +37,7 @@ public partial class NetworkProcess
 		// assigned before this line.
 		p_CG_JOIN_HOST.userItemSeq_ticket = util.GetUserItemChannelTicketSeq((PLAY_TYPE)p_CG_JOIN_HOST.pt);
 		// The privilege is read once, before the loop, and applies to every slot except slot 3.
-		bool flag = GameGlobal.Instance().privileageInfo.freeInstanceItemIAP;
+		bool hasFreeInstancePrivilege = GameGlobal.Instance().privileageInfo.freeInstanceItemIAP;
 		// Fills the four instance-item slots, indices 0 to 3. Each slot starts as -1 in both
 		// arrays, so a slot with no entry in _curInstanceDic is sent as empty. Only one of the two
 		// arrays is ever set per slot.
@@ -50,8 +50,8 @@ public partial class NetworkProcess
 				KeyValuePair<bool, long> keyValuePair = GameGlobal.Instance()._curInstanceDic[i];
 				// Slot 3 ignores the free-instance privilege. An owned item (Key true) is sent by
 				// its userItemSeq, otherwise the Value is sent as an item info ID.
-				int num = 3;
-				if (num == i)
+				int lastSlot = 3;
+				if (lastSlot == i)
 				{
 					if (keyValuePair.Key)
 					{
@@ -64,7 +64,7 @@ public partial class NetworkProcess
 						p_CG_JOIN_HOST.itemInfoID[i] = (int)keyValuePair.Value;
 					}
 				}
-				else if (!flag && keyValuePair.Key)
+				else if (!hasFreeInstancePrivilege && keyValuePair.Key)
 				{
 					p_CG_JOIN_HOST.userItemSeq_instance[i] = keyValuePair.Value;
 				}
@@ -874,28 +874,28 @@ public partial class NetworkProcess
 
 	public bool Send_CG_USE_SNS_REWARD(SNS_REWARD_TYPE type)
 	{
-		long num = 0L;
-		// A type with no case leaves num at 0, which means "no cooldown", and the request is
+		long limitTime = 0L;
+		// A type with no case leaves limitTime at 0, which means "no cooldown", and the request is
 		// always sent.
 		switch (type)
 		{
 		case SNS_REWARD_TYPE.SNS_REWARD_SKILL:
-			num = GameGlobal.Instance().userChargeInfo.limitchargetime_sns_skill;
+			limitTime = GameGlobal.Instance().userChargeInfo.limitchargetime_sns_skill;
 			break;
 		case SNS_REWARD_TYPE.SNS_REWARD_BATTLE_RESULT:
-			num = GameGlobal.Instance().userChargeInfo.limitchargetime_sns_result;
+			limitTime = GameGlobal.Instance().userChargeInfo.limitchargetime_sns_result;
 			break;
 		case SNS_REWARD_TYPE.SNS_REWARD_RANK:
-			num = GameGlobal.Instance().userChargeInfo.limitchargetime_sns_rank;
+			limitTime = GameGlobal.Instance().userChargeInfo.limitchargetime_sns_rank;
 			break;
 		case SNS_REWARD_TYPE.SNS_REWARD_GOODS:
-			num = GameGlobal.Instance().userChargeInfo.limitchargetime_sns_goods;
+			limitTime = GameGlobal.Instance().userChargeInfo.limitchargetime_sns_goods;
 			break;
 		}
 		// Stored limit times are compared against the current UTC time. For example, a limit of
 		// 1000 with a current time of 900 suppresses the send and returns false. A limit of 0
 		// means no limit is recorded.
-		if (num != 0L && TimeManager.GetCurrntUTCTime() < num)
+		if (limitTime != 0L && TimeManager.GetCurrntUTCTime() < limitTime)
 		{
 			return false;
 		}
