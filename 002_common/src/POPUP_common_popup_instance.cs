@@ -132,8 +132,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 		{
 			VIP_ITEM_INSTANCE_INFO instanceItem = GameGlobal.Instance().curUserVipInfo.instanceItem[num];
 			_ItemInfoID = instanceItem.iteminfoID_instance;
-			int num2 = _ItemInfoID;
-			int num3 = 0;
+			int displayItemInfoID = _ItemInfoID;
+			int unlockGrade = 0;
 
 			// The user's VIP grade has no item in this slot, so the first VIP grade in the list
 			// that does is found. That grade's item is shown, but _ItemInfoID is only adopted when
@@ -144,14 +144,14 @@ public class POPUP_common_popup_instance : POPUP_Base
 				{
 					if (DataManager.instance._vipInfoList[i].instanceItem[num].iteminfoID_instance != -1)
 					{
-						// num3 keeps the grade needed to unlock the slot, for the lock text below.
+						// unlockGrade keeps the grade needed to unlock the slot, for the lock text below.
 						// It stays 0 when no grade offers the slot.
-						num3 = DataManager.instance._vipInfoList[i].grade;
-						num2 = DataManager.instance._vipInfoList[i].instanceItem[num].iteminfoID_instance;
+						unlockGrade = DataManager.instance._vipInfoList[i].grade;
+						displayItemInfoID = DataManager.instance._vipInfoList[i].instanceItem[num].iteminfoID_instance;
 
-						if (GameGlobal.Instance().Inventory.GetOtherItemCount(Define.ITEM_TYPE.ITEM_TYPE_INSTANCE, num2, false) > 0)
+						if (GameGlobal.Instance().Inventory.GetOtherItemCount(Define.ITEM_TYPE.ITEM_TYPE_INSTANCE, displayItemInfoID, false) > 0)
 						{
-							_ItemInfoID = num2;
+							_ItemInfoID = displayItemInfoID;
 						}
 
 						break;
@@ -159,26 +159,26 @@ public class POPUP_common_popup_instance : POPUP_Base
 				}
 			}
 
-			if (num2 == -1)
+			if (displayItemInfoID == -1)
 			{
 				MLog.LogError("get displayItemInfoID failed. slot num : " + num);
 			}
 			else
 			{
-				bool flag = GameGlobal.Instance().privileageInfo.freeInstanceItemIAP;
+				bool isFree = GameGlobal.Instance().privileageInfo.freeInstanceItemIAP;
 
 				// Item 5 is never free, even when the free-booster privilege is active.
 				if (_ItemInfoID == 5)
 				{
-					flag = false;
+					isFree = false;
 				}
 
 				// A slot locks only when it is not free and neither the VIP grade nor owned stock
 				// supplied an item id.
-				if (!flag && _ItemInfoID == -1)
+				if (!isFree && _ItemInfoID == -1)
 				{
 					string @string = StringManager.Instance().GetString("s_viplevel4");
-					_lblLockDesc.text = string.Format(@string, num3);
+					_lblLockDesc.text = string.Format(@string, unlockGrade);
 					_goLock.SetActive(true);
 				}
 				else
@@ -186,9 +186,9 @@ public class POPUP_common_popup_instance : POPUP_Base
 					_goLock.SetActive(false);
 				}
 
-				// num2 is used here rather than _ItemInfoID, so a locked slot still shows the
+				// displayItemInfoID is used here rather than _ItemInfoID, so a locked slot still shows the
 				// picture and name of the item that unlocks it.
-				ITEM_INSTANCE iTEM_INSTANCE = DataManager.instance._itemInstanceMap[num2];
+				ITEM_INSTANCE iTEM_INSTANCE = DataManager.instance._itemInstanceMap[displayItemInfoID];
 				string fullTextureName = StringManager.Instance().GetFullTextureName(UITEXTURE_PATH_TYPE.SHOP, iTEM_INSTANCE.displayResource);
 				UtilForNGUI.SetTexture2(_texImg, fullTextureName);
 				_lblName.text = StringManager.Instance().GetString(iTEM_INSTANCE.nameIndex);
@@ -212,9 +212,9 @@ public class POPUP_common_popup_instance : POPUP_Base
 
 				// Exactly one of free, count or price is shown. Free wins, then a stock above zero
 				// shows the count, and otherwise the price is shown.
-				_goFree.SetActive(flag);
-				_goCount.SetActive(!flag && _Count > 0);
-				_goPrice.SetActive(!flag && _Count <= 0);
+				_goFree.SetActive(isFree);
+				_goCount.SetActive(!isFree && _Count > 0);
+				_goPrice.SetActive(!isFree && _Count <= 0);
 				_lblCount.text = string.Format("x{0}", _Count);
 			}
 		}
@@ -290,8 +290,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 
 		private void SetNormalFrame()
 		{
-			bool flag = Character.IsHighGrade(_character.grade);
-			_goFrameNormal.SetActive(!flag);
+			bool isHighGrade = Character.IsHighGrade(_character.grade);
+			_goFrameNormal.SetActive(!isHighGrade);
 			CharacterHighGradeFrame.ARG aRG = default(CharacterHighGradeFrame.ARG);
 			aRG.characterID = _character.iteminfo_char_ID;
 			aRG.grade = _character.grade;
@@ -582,8 +582,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 				public bool IsLock()
 				{
 					int deckOpenVipGrade = GetDeckOpenVipGrade(_index);
-					bool flag = GameGlobal.Instance().curUserVipInfo.grade >= deckOpenVipGrade;
-					return !flag;
+					bool isUnlocked = GameGlobal.Instance().curUserVipInfo.grade >= deckOpenVipGrade;
+					return !isUnlocked;
 				}
 
 				private void SetLock()
@@ -914,10 +914,10 @@ public class POPUP_common_popup_instance : POPUP_Base
 
 		if (gameObject2 != null)
 		{
-			int num = 3;
-			_slotItems[num] = new SlotItem();
-			_slotItems[num].Init(gameObject2);
-			_slotItems[num].SetSlot(num);
+			int specialSlot = 3;
+			_slotItems[specialSlot] = new SlotItem();
+			_slotItems[specialSlot].Init(gameObject2);
+			_slotItems[specialSlot].SetSlot(specialSlot);
 		}
 
 		_goGuildShop = util.Find(base.gameObject, "guild_item", false);
@@ -1044,8 +1044,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 						else
 						{
 							// A slot with no saved preference defaults to selected.
-							bool flag = PlayerPrefs.GetInt(PlayerPrefsKey.USE_INSTANCE(l), 1) == 1;
-							slotItem.SetSelected(flag);
+							bool useInstance = PlayerPrefs.GetInt(PlayerPrefsKey.USE_INSTANCE(l), 1) == 1;
+							slotItem.SetSelected(useInstance);
 						}
 					}
 				}
@@ -1081,8 +1081,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 			{
 				for (int n = 0; n < _guildShopItem.Length; n++)
 				{
-					bool flag2 = PlayerPrefs.GetInt(PlayerPrefsKey.USE_GUILD_ITEM(n), 1) == 1;
-					_guildShopItem[n].SetInfo(flag2);
+					bool useGuildItem = PlayerPrefs.GetInt(PlayerPrefsKey.USE_GUILD_ITEM(n), 1) == 1;
+					_guildShopItem[n].SetInfo(useGuildItem);
 					UIEventListener.Get(_guildShopItem[n].gameObject).onClick = OnButton_btn_guildItem;
 				}
 			}
@@ -1258,11 +1258,11 @@ public class POPUP_common_popup_instance : POPUP_Base
 	{
 		RegistInstanceItem();
 		RegistGuildItem();
-		bool flag = NetworkProcess.Instance().Send_CG_AUTO_MATCH(_playType, GameGlobal.Instance().curMapID, -1, -1);
+		bool sent = NetworkProcess.Instance().Send_CG_AUTO_MATCH(_playType, GameGlobal.Instance().curMapID, -1, -1);
 
-		if (!flag)
+		if (!sent)
 		{
-			return flag;
+			return sent;
 		}
 		else
 		{
@@ -1562,9 +1562,9 @@ public class POPUP_common_popup_instance : POPUP_Base
 			else
 			{
 				// The popup stays open if the auto-match request could not be sent.
-				bool flag = RequestAutoMatch();
+				bool sent = RequestAutoMatch();
 
-				if (flag)
+				if (sent)
 				{
 					Close();
 				}
