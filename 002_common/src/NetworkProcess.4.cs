@@ -50,8 +50,8 @@ public partial class NetworkProcess
 				KeyValuePair<bool, long> keyValuePair = GameGlobal.Instance()._curInstanceDic[i];
 				// Slot 3 ignores the free-instance privilege. An owned item (Key true) is sent by
 				// its userItemSeq, otherwise the Value is sent as an item info ID.
-				int lastSlot = 3;
-				if (lastSlot == i)
+				int specialSlot = 3;
+				if (specialSlot == i)
 				{
 					if (keyValuePair.Key)
 					{
