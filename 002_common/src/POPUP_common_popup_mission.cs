@@ -182,9 +182,9 @@ public class POPUP_common_popup_mission : POPUP_Base
 			periodTab.Initialize(gameObject2);
 			// Day tabs are numbered from 1 in child order, matching week_day and the day number of
 			// the period.
-			int num = i + 1;
-			_c._dicPeriodTab.Add(num, periodTab);
-			UIEventListener.Get(gameObject2).parameter = num;
+			int dayNum = i + 1;
+			_c._dicPeriodTab.Add(dayNum, periodTab);
+			UIEventListener.Get(gameObject2).parameter = dayNum;
 			UIEventListener.Get(gameObject2).onClick = OnButton_btn_period_tab;
 		}
 		UIEventListener.Get(util.Find(base.gameObject, "list_box_buy_mission/banner/btn_purchase_iap")).onClick = OnButton_btn_buy_mission;
@@ -222,15 +222,15 @@ public class POPUP_common_popup_mission : POPUP_Base
 		{
 		case TAB_TYPE.COMMON:
 		{
-			bool flag = GameGlobal.Instance()._verifyEmail.verified == 1;
-			if (!flag && index == 0)
+			bool isVerified = GameGlobal.Instance()._verifyEmail.verified == 1;
+			if (!isVerified && index == 0)
 			{
 				itemRoot.InitializeVerifyEmail();
 				break;
 			}
 			// With the email unverified, row 0 is the verify-email row, so mission rows shift down
 			// by one: grid index 3 reads _lstCommonInfo[2].
-			int index2 = ((!flag) ? (index - 1) : index);
+			int index2 = ((!isVerified) ? (index - 1) : index);
 			MissionInfo mi = _lstCommonInfo[index2];
 			itemRoot.Initialize(mi, false);
 			break;
@@ -366,16 +366,16 @@ public class POPUP_common_popup_mission : POPUP_Base
 		{
 			_item._mllEmpty.Set(_periodDayNum);
 		}
-		bool flag = GameGlobal.Instance()._missionManager.IsProgressingPurchaseMission();
-		bool flag2 = GameGlobal.Instance()._missionManager.CanBuyPurchaseMission();
-		util.Find(_c._dicTab[TAB_TYPE.PURCHASE]._Go, "grade_effect").SetActive(!flag && flag2);
+		bool isProgressing = GameGlobal.Instance()._missionManager.IsProgressingPurchaseMission();
+		bool canBuy = GameGlobal.Instance()._missionManager.CanBuyPurchaseMission();
+		util.Find(_c._dicTab[TAB_TYPE.PURCHASE]._Go, "grade_effect").SetActive(!isProgressing && canBuy);
 		if (_tabType == TAB_TYPE.PURCHASE)
 		{
 			// On the purchase tab the empty message is hidden whenever a pack can still be bought,
 			// because the banner takes its place.
-			_item._goEmpty.SetActive(!flag2 && GetListCount() == 0);
-			util.Find(_item._go, "banner").SetActive(!flag && flag2);
-			util.Find(_item._go, "reward").SetActive(flag);
+			_item._goEmpty.SetActive(!canBuy && GetListCount() == 0);
+			util.Find(_item._go, "banner").SetActive(!isProgressing && canBuy);
+			util.Find(_item._go, "reward").SetActive(isProgressing);
 			SHOP_PACKAGE_INFO shopPackageInfo = GetShopPackageInfo();
 			if (shopPackageInfo != null)
 			{
@@ -453,19 +453,19 @@ public class POPUP_common_popup_mission : POPUP_Base
 			PeriodTab value = item.Value;
 			// A day tab has missions if any entry in the full period list falls on that day; days
 			// without missions show the permanently closed sprite.
-			bool flag = _lstAllPeriodSubInfo.FindIndex((MissionInfo y) => y.week_day == tabNum) != -1;
-			bool flag2 = tabNum == _periodDayNum;
+			bool hasMissions = _lstAllPeriodSubInfo.FindIndex((MissionInfo y) => y.week_day == tabNum) != -1;
+			bool isSelected = tabNum == _periodDayNum;
 			// Days up to and including today are open; later days stay closed even if they have
 			// missions.
-			bool flag3 = todaysDayNumOfPeriod >= tabNum;
+			bool isOpen = todaysDayNumOfPeriod >= tabNum;
 			int rewardPossiblePeriodMissionCount = GameGlobal.Instance()._missionManager.GetRewardPossiblePeriodMissionCount(tabNum);
-			value._goOn.SetActive(flag2);
-			value._goOff.SetActive((!flag2 && flag3 && flag) ? true : false);
+			value._goOn.SetActive(isSelected);
+			value._goOff.SetActive((!isSelected && isOpen && hasMissions) ? true : false);
 			// Closed is derived from the two states just set, so it must follow them.
 			value._goClosed.SetActive((!value._goOn.activeSelf && !value._goOff.activeSelf) ? true : false);
-			value._goClosedYet.SetActive(flag);
-			value._goClosedForever.SetActive(!flag);
-			value._goNew.SetActive((flag3 && rewardPossiblePeriodMissionCount > 0) ? true : false);
+			value._goClosedYet.SetActive(hasMissions);
+			value._goClosedForever.SetActive(!hasMissions);
+			value._goNew.SetActive((isOpen && rewardPossiblePeriodMissionCount > 0) ? true : false);
 		}
 	}
 
@@ -489,18 +489,18 @@ public class POPUP_common_popup_mission : POPUP_Base
 		StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)mainMissionInfo.reward.reward_ItemType, mainMissionInfo.reward.reward_iteminfoID);
 		string itemCountString = StringManager.Instance().GetItemCountString(mainMissionInfo.reward);
 		_item._mllRewardDesc.Set(itemCountString);
-		int num = ((_tabType == TAB_TYPE.PERIOD) ? _lstAllPeriodSubInfo.Count : _lstAllPurchaseSubInfo.Count);
+		int subMissionCount = ((_tabType == TAB_TYPE.PERIOD) ? _lstAllPeriodSubInfo.Count : _lstAllPurchaseSubInfo.Count);
 		int completedSubMissionCount = GetCompletedSubMissionCount();
 		// Fraction of all sub missions claimed, across every day or pack entry, not just the
 		// selected day. Example: 7 of 20 gives 0.35 and a label of 35. With an empty list this is
 		// 0/0, which gives NaN, not zero.
-		float num2 = (float)completedSubMissionCount / (float)num;
+		float progress = (float)completedSubMissionCount / (float)subMissionCount;
 		// Truncates rather than rounds, so 19 of 20 shows 95 and only a full set shows 100.
-		int value = (int)(num2 * 100f);
-		_item._sldPercent.value = num2;
+		int value = (int)(progress * 100f);
+		_item._sldPercent.value = progress;
 		_item._mllRewardPercent.Set(value);
 		_item._goRewardComplete.SetActive(mainMissionInfo.rval);
-		_item._goEffectProgressBar.SetActive(!mainMissionInfo.rval && num2 > 0f);
+		_item._goEffectProgressBar.SetActive(!mainMissionInfo.rval && progress > 0f);
 		_item._goEffectFinalReward.SetActive(!mainMissionInfo.rval);
 		_item._iconReward.Initialize(mainMissionInfo.reward);
 		// Starts only one countdown at a time, so repeated refreshes don't stack timers.
@@ -703,20 +703,20 @@ public class POPUP_common_popup_mission : POPUP_Base
 		{
 			return 0;
 		}
-		int num = 0;
-		num = util.BoolCompare(lhs, rhs, (MissionInfo x) => x.complete != null && x.cval == x.complete.value);
-		if (num != 0)
+		int result = 0;
+		result = util.BoolCompare(lhs, rhs, (MissionInfo x) => x.complete != null && x.cval == x.complete.value);
+		if (result != 0)
 		{
-			return num;
+			return result;
 		}
 		// Group and sequence packed into one key: group 3, seq 12 gives 30012. This orders
 		// correctly only while mission_groupseq stays below 10000.
-		int num2 = 10000 * lhs.mission_group + lhs.mission_groupseq;
-		int num3 = 10000 * rhs.mission_group + rhs.mission_groupseq;
-		num = num2.CompareTo(num3);
-		if (num != 0)
+		int lhsKey = 10000 * lhs.mission_group + lhs.mission_groupseq;
+		int rhsKey = 10000 * rhs.mission_group + rhs.mission_groupseq;
+		result = lhsKey.CompareTo(rhsKey);
+		if (result != 0)
 		{
-			return num;
+			return result;
 		}
 		return 0;
 	}
@@ -727,36 +727,36 @@ public class POPUP_common_popup_mission : POPUP_Base
 		{
 			return 0;
 		}
-		int num = 0;
+		int result = 0;
 		// Completed-state comparison comes first, then display_order descending, then earlier
 		// end_time, then key, then group and sequence.
-		num = util.BoolCompare(lhs, rhs, (MissionInfo x) => x.complete != null && x.cval == x.complete.value);
-		if (num != 0)
+		result = util.BoolCompare(lhs, rhs, (MissionInfo x) => x.complete != null && x.cval == x.complete.value);
+		if (result != 0)
 		{
-			return num;
+			return result;
 		}
-		num = lhs.display_order.CompareTo(rhs.display_order);
-		if (num != 0)
+		result = lhs.display_order.CompareTo(rhs.display_order);
+		if (result != 0)
 		{
 			// Negated so higher display_order sorts first.
-			return -num;
+			return -result;
 		}
-		num = lhs.end_time.CompareTo(rhs.end_time);
-		if (num != 0)
+		result = lhs.end_time.CompareTo(rhs.end_time);
+		if (result != 0)
 		{
-			return num;
+			return result;
 		}
-		num = lhs.key.CompareTo(rhs.key);
-		if (num != 0)
+		result = lhs.key.CompareTo(rhs.key);
+		if (result != 0)
 		{
-			return num;
+			return result;
 		}
-		int num2 = 10000 * lhs.mission_group + lhs.mission_groupseq;
-		int num3 = 10000 * rhs.mission_group + rhs.mission_groupseq;
-		num = num2.CompareTo(num3);
-		if (num != 0)
+		int lhsKey = 10000 * lhs.mission_group + lhs.mission_groupseq;
+		int rhsKey = 10000 * rhs.mission_group + rhs.mission_groupseq;
+		result = lhsKey.CompareTo(rhsKey);
+		if (result != 0)
 		{
-			return num;
+			return result;
 		}
 		return 0;
 	}
@@ -828,12 +828,12 @@ public class POPUP_common_popup_mission : POPUP_Base
 
 	private void OnButton_btn_period_tab(GameObject go)
 	{
-		int num = (int)UIEventListener.Get(go).parameter;
+		int dayNum = (int)UIEventListener.Get(go).parameter;
 		// Clicks on closed day tabs are ignored; the day key runs from 1 to the child count of the
 		// tab container.
-		if (!_c._dicPeriodTab[num]._goClosed.activeSelf)
+		if (!_c._dicPeriodTab[dayNum]._goClosed.activeSelf)
 		{
-			_periodDayNum = num;
+			_periodDayNum = dayNum;
 			Refresh();
 		}
 	}
