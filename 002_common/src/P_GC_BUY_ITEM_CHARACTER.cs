@@ -18,20 +18,20 @@ public class P_GC_BUY_ITEM_CHARACTER : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The product id comes first, then 10 characters, then wallet, ticket and mail records, in
 		// that fixed order.
-		this.productID = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.productID = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		for (int i = 0; i < 10; i++)
 		{
 			this.userItemInfo[i] = new USER_ITEM_CHARACTER();
-			num = this.userItemInfo[i].Decoding(buffer, num);
+			offset = this.userItemInfo[i].Decoding(buffer, offset);
 		}
-		num = this.walletInfo.Decoding(buffer, num);
-		num = this.ticketInfo.Decoding(buffer, num);
-		num = this.userMailInfo.Decoding(buffer, num);
-		return num;
+		offset = this.walletInfo.Decoding(buffer, offset);
+		offset = this.ticketInfo.Decoding(buffer, offset);
+		offset = this.userMailInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }

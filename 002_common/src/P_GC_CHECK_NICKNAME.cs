@@ -10,11 +10,11 @@ public class P_GC_CHECK_NICKNAME : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// One byte, where any nonzero value reads as true, so the offset advances by 1.
-		this.overlap = BitConverter.ToBoolean(buffer, num);
-		num++;
-		return num;
+		this.overlap = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		return offset;
 	}
 }

@@ -12,13 +12,13 @@ public class P_GC_INSERT_USER_MISSION : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
-		num = this.userMissionInfo.Decoding(buffer, num);
+		int offset = base.Decoding(buffer, startOffset);
+		offset = this.userMissionInfo.Decoding(buffer, offset);
 		// optionValue sits after the mission record and is also copied into it, so callers reading
 		// either see the same value.
-		this.optionValue = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.optionValue = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		this.userMissionInfo.option_value = this.optionValue;
-		return num;
+		return offset;
 	}
 }
