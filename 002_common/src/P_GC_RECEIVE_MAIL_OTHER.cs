@@ -16,17 +16,17 @@ public class P_GC_RECEIVE_MAIL_OTHER : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// createResult comes between the flag and the item record, so the fields must be read in
 		// this order.
-		this.mailSeq = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.isInventory = BitConverter.ToBoolean(buffer, num);
-		num++;
-		this.createResult = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		num = this.userItemInfo.Decoding(buffer, num);
-		return num;
+		this.mailSeq = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, offset);
+		offset++;
+		this.createResult = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		offset = this.userItemInfo.Decoding(buffer, offset);
+		return offset;
 	}
 }

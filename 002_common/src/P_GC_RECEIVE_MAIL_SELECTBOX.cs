@@ -14,18 +14,18 @@ public class P_GC_RECEIVE_MAIL_SELECTBOX : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// An 8-byte sequence, a 1-byte flag, then 5 mail records.
-		this.mailSeq = BitConverter.ToInt64(buffer, num);
-		num += 8;
-		this.isInventory = BitConverter.ToBoolean(buffer, num);
-		num++;
+		this.mailSeq = BitConverter.ToInt64(buffer, offset);
+		offset += 8;
+		this.isInventory = BitConverter.ToBoolean(buffer, offset);
+		offset++;
 		for (int i = 0; i < 5; i++)
 		{
 			this.userMailInfo[i] = new USER_MAIL_INFO();
-			num = this.userMailInfo[i].Decoding(buffer, num);
+			offset = this.userMailInfo[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }

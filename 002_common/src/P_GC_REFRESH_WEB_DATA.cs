@@ -10,11 +10,11 @@ public class P_GC_REFRESH_WEB_DATA : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// A single 4-byte int follows the header.
-		this.webRefreshType = BitConverter.ToInt32(buffer, num);
-		num += 4;
-		return num;
+		this.webRefreshType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
+		return offset;
 	}
 }
