@@ -10,15 +10,15 @@ public class P_GC_UI_LOCK_INFO : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// Thirty-eight flags at one byte each; BitConverter.ToBoolean reads any nonzero byte as
 		// true.
 		for (int i = 0; i < 38; i++)
 		{
-			this.isLock[i] = BitConverter.ToBoolean(buffer, num);
-			num++;
+			this.isLock[i] = BitConverter.ToBoolean(buffer, offset);
+			offset++;
 		}
-		return num;
+		return offset;
 	}
 }

@@ -11,17 +11,17 @@ public class P_GC_USER_GUILD_EVENT_LIST : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// The loop reads 20 guild event records whatever this count holds, each one advancing the
 		// offset.
-		this.maxCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.maxCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		for (int i = 0; i < 20; i++)
 		{
 			this.itemlList[i] = new USER_GUILD_EVENT_INFO();
-			num = this.itemlList[i].Decoding(buffer, num);
+			offset = this.itemlList[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }
