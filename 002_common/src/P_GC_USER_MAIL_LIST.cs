@@ -11,17 +11,17 @@ public class P_GC_USER_MAIL_LIST : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = startOffset;
-		num = base.Decoding(buffer, num);
+		int offset = startOffset;
+		offset = base.Decoding(buffer, offset);
 		// Twenty records always follow this count, whatever its value, so the record size fixes
 		// the packet length.
-		this.maxCount = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.maxCount = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		for (int i = 0; i < 20; i++)
 		{
 			this.mailList[i] = new USER_MAIL_INFO();
-			num = this.mailList[i].Decoding(buffer, num);
+			offset = this.mailList[i].Decoding(buffer, offset);
 		}
-		return num;
+		return offset;
 	}
 }

@@ -14,18 +14,18 @@ public class P_GC_USER_MISSION_LIST : PACKET_BASE
 
 	public override int Decoding(byte[] buffer, int startOffset)
 	{
-		int num = base.Decoding(buffer, startOffset);
+		int offset = base.Decoding(buffer, startOffset);
 		// Twenty mission records come before the trailing type and sequence fields.
 		for (int i = 0; i < 20; i++)
 		{
 			this.missionInfo[i] = new USER_MISSION_INFO();
-			num = this.missionInfo[i].Decoding(buffer, num);
+			offset = this.missionInfo[i].Decoding(buffer, offset);
 		}
-		this.nextMissionType = BitConverter.ToInt32(buffer, num);
-		num += 4;
+		this.nextMissionType = BitConverter.ToInt32(buffer, offset);
+		offset += 4;
 		// Only 4 bytes are read into nextMissionSeq, yet the offset skips the full 8-byte field.
-		this.nextMissionSeq = (long)BitConverter.ToInt32(buffer, num);
-		num += 8;
-		return num;
+		this.nextMissionSeq = (long)BitConverter.ToInt32(buffer, offset);
+		offset += 8;
+		return offset;
 	}
 }
