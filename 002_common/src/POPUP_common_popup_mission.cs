@@ -655,9 +655,9 @@ public class POPUP_common_popup_mission : POPUP_Base
 		{
 			_lstCommonInfo.Clear();
 			AddList(missionManager.GetMissionList(Define.MISSION_CATEGORY.MC_SPECIAL_MEGAPHONE, Define.MISSION_CATEGORY.MC_SPECIAL_EVENT, Define.MISSION_CATEGORY.MC_DAILY, Define.MISSION_CATEGORY.MC_EVENT));
-			List<MissionInfo> list2 = missionManager.GetMissionList(Define.MISSION_CATEGORY.MC_SPECIAL_LINK, Define.MISSION_CATEGORY.MC_LINK);
-			list2.Sort(SortLinkMission);
-			AddList(list2);
+			List<MissionInfo> linkMissions = missionManager.GetMissionList(Define.MISSION_CATEGORY.MC_SPECIAL_LINK, Define.MISSION_CATEGORY.MC_LINK);
+			linkMissions.Sort(SortLinkMission);
+			AddList(linkMissions);
 			_lstCommonInfo.Sort(SortMission);
 			break;
 		}
