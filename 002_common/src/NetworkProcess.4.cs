@@ -37,7 +37,7 @@ public partial class NetworkProcess
 		// assigned before this line.
 		p_CG_JOIN_HOST.userItemSeq_ticket = util.GetUserItemChannelTicketSeq((PLAY_TYPE)p_CG_JOIN_HOST.pt);
 		// The privilege is read once, before the loop, and applies to every slot except slot 3.
-		bool hasFreeInstancePrivilege = GameGlobal.Instance().privileageInfo.freeInstanceItemIAP;
+		bool flag = GameGlobal.Instance().privileageInfo.freeInstanceItemIAP;
 		// Fills the four instance-item slots, indices 0 to 3. Each slot starts as -1 in both
 		// arrays, so a slot with no entry in _curInstanceDic is sent as empty. Only one of the two
 		// arrays is ever set per slot.
@@ -50,8 +50,8 @@ public partial class NetworkProcess
 				KeyValuePair<bool, long> keyValuePair = GameGlobal.Instance()._curInstanceDic[i];
 				// Slot 3 ignores the free-instance privilege. An owned item (Key true) is sent by
 				// its userItemSeq, otherwise the Value is sent as an item info ID.
-				int specialSlot = 3;
-				if (specialSlot == i)
+				int num = 3;
+				if (num == i)
 				{
 					if (keyValuePair.Key)
 					{
@@ -64,7 +64,7 @@ public partial class NetworkProcess
 						p_CG_JOIN_HOST.itemInfoID[i] = (int)keyValuePair.Value;
 					}
 				}
-				else if (!hasFreeInstancePrivilege && keyValuePair.Key)
+				else if (!flag && keyValuePair.Key)
 				{
 					p_CG_JOIN_HOST.userItemSeq_instance[i] = keyValuePair.Value;
 				}

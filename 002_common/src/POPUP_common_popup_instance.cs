@@ -132,8 +132,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 		{
 			VIP_ITEM_INSTANCE_INFO instanceItem = GameGlobal.Instance().curUserVipInfo.instanceItem[num];
 			_ItemInfoID = instanceItem.iteminfoID_instance;
-			int displayItemInfoID = _ItemInfoID;
-			int unlockGrade = 0;
+			int num2 = _ItemInfoID;
+			int num3 = 0;
 
 			// The user's VIP grade has no item in this slot, so the first VIP grade in the list
 			// that does is found. That grade's item is shown, but _ItemInfoID is only adopted when
@@ -144,14 +144,14 @@ public class POPUP_common_popup_instance : POPUP_Base
 				{
 					if (DataManager.instance._vipInfoList[i].instanceItem[num].iteminfoID_instance != -1)
 					{
-						// unlockGrade keeps the grade needed to unlock the slot, for the lock text below.
+						// num3 keeps the grade needed to unlock the slot, for the lock text below.
 						// It stays 0 when no grade offers the slot.
-						unlockGrade = DataManager.instance._vipInfoList[i].grade;
-						displayItemInfoID = DataManager.instance._vipInfoList[i].instanceItem[num].iteminfoID_instance;
+						num3 = DataManager.instance._vipInfoList[i].grade;
+						num2 = DataManager.instance._vipInfoList[i].instanceItem[num].iteminfoID_instance;
 
-						if (GameGlobal.Instance().Inventory.GetOtherItemCount(Define.ITEM_TYPE.ITEM_TYPE_INSTANCE, displayItemInfoID, false) > 0)
+						if (GameGlobal.Instance().Inventory.GetOtherItemCount(Define.ITEM_TYPE.ITEM_TYPE_INSTANCE, num2, false) > 0)
 						{
-							_ItemInfoID = displayItemInfoID;
+							_ItemInfoID = num2;
 						}
 
 						break;
@@ -159,26 +159,26 @@ public class POPUP_common_popup_instance : POPUP_Base
 				}
 			}
 
-			if (displayItemInfoID == -1)
+			if (num2 == -1)
 			{
 				MLog.LogError("get displayItemInfoID failed. slot num : " + num);
 			}
 			else
 			{
-				bool isFree = GameGlobal.Instance().privileageInfo.freeInstanceItemIAP;
+				bool flag = GameGlobal.Instance().privileageInfo.freeInstanceItemIAP;
 
 				// Item 5 is never free, even when the free-booster privilege is active.
 				if (_ItemInfoID == 5)
 				{
-					isFree = false;
+					flag = false;
 				}
 
 				// A slot locks only when it is not free and neither the VIP grade nor owned stock
 				// supplied an item id.
-				if (!isFree && _ItemInfoID == -1)
+				if (!flag && _ItemInfoID == -1)
 				{
 					string @string = StringManager.Instance().GetString("s_viplevel4");
-					_lblLockDesc.text = string.Format(@string, unlockGrade);
+					_lblLockDesc.text = string.Format(@string, num3);
 					_goLock.SetActive(true);
 				}
 				else
@@ -186,9 +186,9 @@ public class POPUP_common_popup_instance : POPUP_Base
 					_goLock.SetActive(false);
 				}
 
-				// displayItemInfoID is used here rather than _ItemInfoID, so a locked slot still shows the
+				// num2 is used here rather than _ItemInfoID, so a locked slot still shows the
 				// picture and name of the item that unlocks it.
-				ITEM_INSTANCE iTEM_INSTANCE = DataManager.instance._itemInstanceMap[displayItemInfoID];
+				ITEM_INSTANCE iTEM_INSTANCE = DataManager.instance._itemInstanceMap[num2];
 				string fullTextureName = StringManager.Instance().GetFullTextureName(UITEXTURE_PATH_TYPE.SHOP, iTEM_INSTANCE.displayResource);
 				UtilForNGUI.SetTexture2(_texImg, fullTextureName);
 				_lblName.text = StringManager.Instance().GetString(iTEM_INSTANCE.nameIndex);
@@ -212,9 +212,9 @@ public class POPUP_common_popup_instance : POPUP_Base
 
 				// Exactly one of free, count or price is shown. Free wins, then a stock above zero
 				// shows the count, and otherwise the price is shown.
-				_goFree.SetActive(isFree);
-				_goCount.SetActive(!isFree && _Count > 0);
-				_goPrice.SetActive(!isFree && _Count <= 0);
+				_goFree.SetActive(flag);
+				_goCount.SetActive(!flag && _Count > 0);
+				_goPrice.SetActive(!flag && _Count <= 0);
 				_lblCount.text = string.Format("x{0}", _Count);
 			}
 		}
@@ -582,8 +582,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 				public bool IsLock()
 				{
 					int deckOpenVipGrade = GetDeckOpenVipGrade(_index);
-					bool isUnlocked = GameGlobal.Instance().curUserVipInfo.grade >= deckOpenVipGrade;
-					return !isUnlocked;
+					bool flag = GameGlobal.Instance().curUserVipInfo.grade >= deckOpenVipGrade;
+					return !flag;
 				}
 
 				private void SetLock()

@@ -366,16 +366,16 @@ public class POPUP_common_popup_mission : POPUP_Base
 		{
 			_item._mllEmpty.Set(_periodDayNum);
 		}
-		bool isProgressing = GameGlobal.Instance()._missionManager.IsProgressingPurchaseMission();
-		bool canBuy = GameGlobal.Instance()._missionManager.CanBuyPurchaseMission();
-		util.Find(_c._dicTab[TAB_TYPE.PURCHASE]._Go, "grade_effect").SetActive(!isProgressing && canBuy);
+		bool flag = GameGlobal.Instance()._missionManager.IsProgressingPurchaseMission();
+		bool flag2 = GameGlobal.Instance()._missionManager.CanBuyPurchaseMission();
+		util.Find(_c._dicTab[TAB_TYPE.PURCHASE]._Go, "grade_effect").SetActive(!flag && flag2);
 		if (_tabType == TAB_TYPE.PURCHASE)
 		{
 			// On the purchase tab the empty message is hidden whenever a pack can still be bought,
 			// because the banner takes its place.
-			_item._goEmpty.SetActive(!canBuy && GetListCount() == 0);
-			util.Find(_item._go, "banner").SetActive(!isProgressing && canBuy);
-			util.Find(_item._go, "reward").SetActive(isProgressing);
+			_item._goEmpty.SetActive(!flag2 && GetListCount() == 0);
+			util.Find(_item._go, "banner").SetActive(!flag && flag2);
+			util.Find(_item._go, "reward").SetActive(flag);
 			SHOP_PACKAGE_INFO shopPackageInfo = GetShopPackageInfo();
 			if (shopPackageInfo != null)
 			{
