@@ -433,7 +433,7 @@ public class AllMall {
 			for(int i = 0; i < receive.bonusList.Count; i++)
 			{
 				PRODUCT_BONUS_INFO mall = new PRODUCT_BONUS_INFO();
-				mall = receive.bonusList[i] as PRODUCT_BONUS_INFO;
+				mall = receive.bonusList[i];
 				allMall.AddBonusItem(mall);
 			}
 		});
@@ -454,7 +454,7 @@ public class AllMall {
 			for(int i = 0; i < receive.bonusList.Count; i++)
 			{
 				USER_BONUS_INFO mall = new USER_BONUS_INFO();
-				mall = receive.bonusList[i] as USER_BONUS_INFO;
+				mall = receive.bonusList[i];
 				allMall.AddUserBonusInfo(mall);
 			}
 		});
@@ -478,7 +478,7 @@ public class AllMall {
 			for(int i = 0; i < receive.mallList.Count; i++)
 			{
 				MALL_INFO mall = new MALL_INFO();
-				mall = receive.mallList[i] as MALL_INFO;
+				mall = receive.mallList[i];
 				allMall.AddMallItem(mall);
 
 				// Listings with mallType 1 also trigger a per-mallIndex list load in DataManager,
@@ -491,7 +491,7 @@ public class AllMall {
 			// Lobby entries are appended, not keyed, and rely on the MallClear above to avoid
 			// doubling on a repeat call.
 			for (int i = 0; i < receive.lobbyMallInfoList.Count; i++) {
-				allMall._lstLobbyMallInfo.Add ((LOBBY_MALL_INFO)receive.lobbyMallInfoList [i]);
+				allMall._lstLobbyMallInfo.Add (receive.lobbyMallInfoList [i]);
 			}
 		});
 	}
