@@ -268,7 +268,7 @@ public class Character
             CHARACTER_LEVEL charLevel = null;
             try
             {
-                charLevel = DataManager.instance._characterLevelMap[charaterInfo.levelIndex][_level - 1].levelInfo[(int)userItemCharacter.grade];
+                charLevel = DataManager.instance._characterLevelMap[charaterInfo.levelIndex][_level - 1].levelInfo[userItemCharacter.grade];
             }
             catch (Exception e) 
             {

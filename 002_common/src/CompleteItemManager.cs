@@ -619,8 +619,8 @@ public class CompleteItemManager
 	{	
 		for( int count = collectItemInfoList.Count, i = 0; i < count; i++ )
 		{
-			// The cast is a no-op; the null check only catches null entries in the list.
-			CollectInfo keyData = collectItemInfoList[i] as CollectInfo;
+			// The null check only catches null entries in the list.
+			CollectInfo keyData = collectItemInfoList[i];
 
 			if( keyData != null )
 			{
