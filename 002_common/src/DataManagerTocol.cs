@@ -133,7 +133,7 @@ public partial class DataManager : MonoBehaviour
 
                 for (int i = 0; i < stringArray.Count(); ++i)
                 {
-                    info.blockList.Add(int.Parse((string)stringArray[i]));
+                    info.blockList.Add(int.Parse(stringArray[i]));
                 }
             }
 
@@ -290,7 +290,7 @@ public partial class DataManager : MonoBehaviour
         // be one of the keys 0 to 6 loaded by LoadMinigameFinalReward.
         for (int i = _minigameFinalRewardMap[index].Count - 1; i >= 0; --i)
         {
-            if ((int)_minigameFinalRewardMap[index][i].limitFinalStep <= step)
+            if (_minigameFinalRewardMap[index][i].limitFinalStep <= step)
             {
                 final = _minigameFinalRewardMap[index][i];
                 break;
@@ -312,7 +312,7 @@ public partial class DataManager : MonoBehaviour
         {
             CHARM_DATA charm = new CHARM_DATA();
 
-            charm.charmID = (int)br.ReadInt32();
+            charm.charmID = br.ReadInt32();
 
             string scriptString = Utility.ByteToString(br.ReadBytes(128));
             parseScriptString(scriptString, ref charm.charmScript);
@@ -323,9 +323,9 @@ public partial class DataManager : MonoBehaviour
 
             charm.stringDescIndex = Utility.ByteToString(br.ReadBytes(32));
 
-            charm.groupID = (int)br.ReadInt32();
+            charm.groupID = br.ReadInt32();
 
-            _charmDataMap.Add((int)charm.charmID, charm);
+            _charmDataMap.Add(charm.charmID, charm);
         }
 
         br = null;
@@ -808,7 +808,7 @@ public partial class DataManager : MonoBehaviour
         {
             TAROT_DATA tarot = new TAROT_DATA();
 
-            tarot.tarotID = (int)br.ReadInt32();
+            tarot.tarotID = br.ReadInt32();
 
             string scriptString = Utility.ByteToString(br.ReadBytes(128));
             parseScriptString(scriptString, ref tarot.tarotScript);
@@ -819,11 +819,11 @@ public partial class DataManager : MonoBehaviour
 
             tarot.descIndex = Utility.ByteToString(br.ReadBytes(32));
 
-            tarot.tarotGroup = (int)br.ReadInt32();
+            tarot.tarotGroup = br.ReadInt32();
 
-            tarot.defaultIndex = (int)br.ReadInt32();
+            tarot.defaultIndex = br.ReadInt32();
 
-            _tarotDataMap.Add((int)tarot.tarotID, tarot);
+            _tarotDataMap.Add(tarot.tarotID, tarot);
         }
 
         br = null;
@@ -920,13 +920,13 @@ public partial class DataManager : MonoBehaviour
         {
             MAP_QUEST_DATA questData = new MAP_QUEST_DATA();
 
-            questData._id = (int)br.ReadInt32();
-            questData._group = (int)br.ReadInt32();
-            questData._groupLevel = (int)br.ReadInt32();
-            questData._condition = (int)br.ReadInt32();
-            questData._conditionValue = (int)br.ReadInt32();
-            questData._activeCondition = (int)br.ReadInt32();
-            questData._activeConditionValue = (int)br.ReadInt32();
+            questData._id = br.ReadInt32();
+            questData._group = br.ReadInt32();
+            questData._groupLevel = br.ReadInt32();
+            questData._condition = br.ReadInt32();
+            questData._conditionValue = br.ReadInt32();
+            questData._activeCondition = br.ReadInt32();
+            questData._activeConditionValue = br.ReadInt32();
 
             string scriptString = Utility.ByteToString(br.ReadBytes(128));
             parseScriptString(scriptString, ref questData._questScript);
