@@ -49,7 +49,7 @@ public class DirectionTutorialOutGame : MonoBehaviour
     // 가이드튜토리얼은 프리팹을 불러와서 인스턴스화
     void MakeGuideTutorial()
     {
-        GameObject prefab_GUIDE_TUTORIAL = (GameObject)ResourceManager.Load<GameObject>("Prefab/GUIDE_TUTORIAL");
+        GameObject prefab_GUIDE_TUTORIAL = ResourceManager.Load<GameObject>("Prefab/GUIDE_TUTORIAL");
         // The guide is created hidden on the always-on-top pivot and only shown by GUIDE_TUTORIAL
         // phases.
         GameObject goGuideTutorial = ResourceManager.Instantiate(prefab_GUIDE_TUTORIAL, GUIManager.Instance._PivotAlwaysOnTop, LayerMask.NameToLayer("ALWAYSONTOP"), false);
@@ -60,7 +60,7 @@ public class DirectionTutorialOutGame : MonoBehaviour
     //스포트라이트: spotLight
     void MakeSpotLight()
     {
-        GameObject goSpotLight = NGUITools.AddChild(GUIManager.Instance._PivotAlwaysOnTop.gameObject, (GameObject)ResourceManager.Load<GameObject>("Prefab/SpotLight"));
+        GameObject goSpotLight = NGUITools.AddChild(GUIManager.Instance._PivotAlwaysOnTop.gameObject, ResourceManager.Load<GameObject>("Prefab/SpotLight"));
         NGUITools.SetLayer(goSpotLight, LayerMask.NameToLayer("ALWAYSONTOP"));
         goSpotLight.name = "SpotLight";
         _spotLight = goSpotLight.GetComponent<GUISpotLight>();
@@ -76,7 +76,7 @@ public class DirectionTutorialOutGame : MonoBehaviour
     // 다이어로그: dialog
     void MakeDialogue()
     {
-        _goDialogue = NGUITools.AddChild(GUIManager.Instance._PivotAlwaysOnTopAnchorBottom.gameObject, (GameObject)ResourceManager.Load<GameObject>("Prefab/TUTORIAL_DIALOGUE"));
+        _goDialogue = NGUITools.AddChild(GUIManager.Instance._PivotAlwaysOnTopAnchorBottom.gameObject, ResourceManager.Load<GameObject>("Prefab/TUTORIAL_DIALOGUE"));
         NGUITools.SetLayer(_goDialogue, LayerMask.NameToLayer("ALWAYSONTOP"));
         _goDialogue.name = "TUTORIAL_DIALOGUE";
         _lblDialogue = util.GetComponent<UILabel>(_goDialogue, "main/img_back/text");
@@ -92,7 +92,7 @@ public class DirectionTutorialOutGame : MonoBehaviour
     // 깜빡이는다이어로그:
     void MakeDialogue_Flip()
     {
-        _goDialogueFlip = NGUITools.AddChild(GUIManager.Instance._PivotAlwaysOnTopAnchorBottom.gameObject, (GameObject)ResourceManager.Load<GameObject>("Prefab/TUTORIAL_DIALOGUE_FLIP"));
+        _goDialogueFlip = NGUITools.AddChild(GUIManager.Instance._PivotAlwaysOnTopAnchorBottom.gameObject, ResourceManager.Load<GameObject>("Prefab/TUTORIAL_DIALOGUE_FLIP"));
         NGUITools.SetLayer(_goDialogueFlip, LayerMask.NameToLayer("ALWAYSONTOP"));
         _goDialogueFlip.name = "TUTORIAL_DIALOGUE_FLIP";
         _lblDialogueFlip = util.GetComponent<UILabel>(_goDialogueFlip, "main/img_back/text");
@@ -106,7 +106,7 @@ public class DirectionTutorialOutGame : MonoBehaviour
     // 튜토리얼 계속 팝업
     void MakePopupTutorialContinue()
     {
-        _goPopupTutorialContinue = NGUITools.AddChild(GUIManager.Instance._PivotAlwaysOnTop.gameObject, (GameObject)ResourceManager.Load<GameObject>("Prefab/TUTORIAL_POPUP_CONTINUE"));
+        _goPopupTutorialContinue = NGUITools.AddChild(GUIManager.Instance._PivotAlwaysOnTop.gameObject, ResourceManager.Load<GameObject>("Prefab/TUTORIAL_POPUP_CONTINUE"));
         NGUITools.SetLayer(_goPopupTutorialContinue, LayerMask.NameToLayer("ALWAYSONTOP"));
         _goPopupTutorialContinue.name = "TUTORIAL_POPUP_CONTINUE";
         UIButton button = util.GetComponent<UIButton>(_goPopupTutorialContinue, "Anchor/btn_continue");
