@@ -1014,7 +1014,7 @@ public class DradevoController : MonoBehaviour
         {
             // Status 1 means a duplicate was found. dup_type 1 is a Dradevo account clash, and 2
             // opens the Facebook merge popup. Any other status shows the error code as a toast.
-            int result = (int)json["result"]["status"].AsInt;
+            int result = json["result"]["status"].AsInt;
 
             if (result == 1)
             {

@@ -33,8 +33,8 @@ public class EnchantMaterialInfo: MonoBehaviour
 		_limit_time = util.Find(this.gameObject, "img/Label_limit_time").GetComponent<UILabel>();
 		_icon = util.Find(this.gameObject, "img/img_item").GetComponent<UITexture>();
 		_sub_icon = util.Find(this.gameObject, "img/img_ecraft").GetComponent<UITexture>();
-		_toggle = gameObject.GetComponent<UIToggle>() as UIToggle;
-		_toggleObjects = gameObject.GetComponent<UIToggledObjects>() as UIToggledObjects;
+		_toggle = gameObject.GetComponent<UIToggle>();
+		_toggleObjects = gameObject.GetComponent<UIToggledObjects>();
 		_title = util.Find(this.gameObject, "img/title").GetComponent<UILabel>();
 
 		ITEM_SKILL_ENCHANT_MATERIAL mat_item = DataManager.instance.GetSkillEnchantMaterial(Item_Info.iteminfo_ID);
@@ -47,7 +47,7 @@ public class EnchantMaterialInfo: MonoBehaviour
 		long remain_time = Item_Info.limittime - TimeManager.GetCurrntUTCTime();
 		_limit_time.text = StringManager.Instance().TimeToStrDayOrHourMin(remain_time);
 
-		string name = (string)StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)Item_Info.itemtype, Item_Info.iteminfo_ID);
+		string name = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)Item_Info.itemtype, Item_Info.iteminfo_ID);
 		UtilForNGUI.SetTexture2(_icon, name);
 
 		ITEM_SKILL_ENCHANT_MATERIAL item_info = DataManager.instance.GetSkillEnchantMaterial(Item_Info.iteminfo_ID);
