@@ -282,9 +282,9 @@ public class GUIGuildEmblem :  MonoBehaviour
 
         lblPercent.text = string.Format(StringManager.Instance().GetString("charge_percent_display"), Math.Truncate((double)(percent * 100)));
 
-        lblCost.text = StringManager.Instance().GetCountStringFromItemType((Define.ITEM_TYPE)chargeInfo.chargeItemInfo.itemType, chargeInfo.chargeItemInfo.itemValue);
+        lblCost.text = StringManager.Instance().GetCountStringFromItemType(chargeInfo.chargeItemInfo.itemType, chargeInfo.chargeItemInfo.itemValue);
 
-        string texName = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)chargeInfo.chargeItemInfo.itemType, chargeInfo.chargeItemInfo.itemInfoID);
+        string texName = StringManager.Instance().GetTextureNameFromItemType(chargeInfo.chargeItemInfo.itemType, chargeInfo.chargeItemInfo.itemInfoID);
         UtilForNGUI.SetTexture2(texItemIcon, texName);
     }
 

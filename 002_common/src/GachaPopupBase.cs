@@ -306,7 +306,7 @@ public class GachaPopupBase : MonoBehaviour
                     ScrollButton scrollButton = null;
                     if (isExistButton == false)
                     {
-                        GameObject buttonGo = ResourceManager.Instantiate(scrollButtonPrefab, _grid.transform) as GameObject;
+                        GameObject buttonGo = ResourceManager.Instantiate(scrollButtonPrefab, _grid.transform);
                         buttonGo.name = string.Format("ITEM_BUTTON_GACHA_{0}", gachaMallInfo.group);
                         NGUITools.SetLayer(buttonGo, _grid.gameObject.layer);
                         scrollButton = buttonGo.AddComponent<ScrollButton>();
@@ -547,7 +547,7 @@ public class GachaPopupBase : MonoBehaviour
         if (gachaInfo != null)
         {
             MALL_INFO mallInfo = null;
-            mallInfo = GameGlobal.Instance().AllMall.GetMallInfo(Define.MALL_TYPE.MALL_TYPE_GACHA, (int)scrollButton._iMallIndex, gachaInfo.productID);
+            mallInfo = GameGlobal.Instance().AllMall.GetMallInfo(Define.MALL_TYPE.MALL_TYPE_GACHA, scrollButton._iMallIndex, gachaInfo.productID);
 
             if (mallInfo != null)
             {
