@@ -121,7 +121,7 @@ public class GUILeagueTournamentLobby : UIRootEx
 		// leaves every badge hidden.
 		for (int rankIndex = 0; rankIndex < 7; ++rankIndex)
 		{
-			if ((int)GameGlobal.Instance().gameRecordInfo.ladder_grade == rankIndex + 1)
+			if (GameGlobal.Instance().gameRecordInfo.ladder_grade == rankIndex + 1)
 			{
 				_goRank[rankIndex].SetActive(true);
 				Animation rankAni = util.GetComponent<Animation>(_goRank[rankIndex]);

@@ -868,7 +868,7 @@ public partial class GUILeagueTournamentMatch : UIRootEx
         {
             if (group - 1 <= 0)
             {
-                group = (int)tournamentInfo.matchTableInfo.groupCount;
+                group = tournamentInfo.matchTableInfo.groupCount;
             }
             else
             {
@@ -877,7 +877,7 @@ public partial class GUILeagueTournamentMatch : UIRootEx
         }
         else if (go == _goGroupMoveBtnRight)
         {
-            if ((group + 1) > (int)tournamentInfo.matchTableInfo.groupCount)
+            if ((group + 1) > tournamentInfo.matchTableInfo.groupCount)
             {
                 group = 1;
             }
