@@ -65,7 +65,7 @@ public class GUIpromotion_character_shop : UIRootEx {
     {
         aniController = GetComponent<PromotionAnimationController>();
         GameObject prefab = ResourceManager.Load<GameObject>(_scrollview_prefab_name);
-        scrollView = (GameObject.Instantiate(prefab) as GameObject).GetComponent<GUIPromotionCharacterScrollView>();
+        scrollView = GameObject.Instantiate(prefab).GetComponent<GUIPromotionCharacterScrollView>();
         scrollView.sourceCamera = NGUITools.FindCameraForLayer(gameObject.layer);
         scrollView.viewport_TopPostion = util.Find(gameObject, "AnchorBottom/select_character/viewport_top");
         scrollView.viewport_BottomPostion = util.Find(gameObject, "AnchorBottom/select_character/viewport_bottom");

@@ -8,7 +8,7 @@ public partial class GameGlobal
     {
         get
         {
-            return PlayerPrefs.GetInt("NOT_TODAY_SHOW_IAP_TARGET_AD", (int)0);
+            return PlayerPrefs.GetInt("NOT_TODAY_SHOW_IAP_TARGET_AD", 0);
         }
         set
         {

@@ -56,7 +56,7 @@ public class MallImageManager : MonoBehaviour
 
     public void AddInfo(int imageType, MISC_DISPLAY_IMAGE_INFO info)
     {
-        int infoType = (int)imageType;
+        int infoType = imageType;
         if (_imageInfoList.ContainsKey(infoType) == false)
         {
             Dictionary<int, MISC_DISPLAY_IMAGE_INFO> newDic = new Dictionary<int, MISC_DISPLAY_IMAGE_INFO>();
