@@ -316,16 +316,16 @@ public class GamePlayer : MonoBehaviour
 	/// </summary>
 	public void SetupPlayerHUD()
 	{
-		GameObject hudName = (GameObject)util.FindChildRecursive(_hud.transform, "bg_name").gameObject;
-		_hudBG = (GameObject)util.FindChildRecursive(_hud.transform, "bg_moneyinfo").gameObject;
-		_hudPortrait = (GameObject)util.FindChildRecursive(_hud.transform, "img_portrait").gameObject;
-		_nickName = (GameObject)util.FindChildRecursive(_hud.transform, "txt_name").gameObject;
-		_chatacterBG = (GameObject)util.FindChildRecursive(_hud.transform, "bg_character").gameObject;
+		GameObject hudName = util.FindChildRecursive(_hud.transform, "bg_name").gameObject;
+		_hudBG = util.FindChildRecursive(_hud.transform, "bg_moneyinfo").gameObject;
+		_hudPortrait = util.FindChildRecursive(_hud.transform, "img_portrait").gameObject;
+		_nickName = util.FindChildRecursive(_hud.transform, "txt_name").gameObject;
+		_chatacterBG = util.FindChildRecursive(_hud.transform, "bg_character").gameObject;
 
-		_spGradeBox = util.GetComponent<UISprite>((GameObject)util.FindChildRecursive(_hud.transform, "box_grade").gameObject);
+		_spGradeBox = util.GetComponent<UISprite>(util.FindChildRecursive(_hud.transform, "box_grade").gameObject);
 		
-		_limitTimeProgressBar = (GameObject)util.FindChildRecursive(_hud.transform, "Progress Bar", true).gameObject;
-		_limitTimeProgressBarWhite = (GameObject)util.FindChildRecursive(_hud.transform, "Progress Bar_white", true).gameObject;
+		_limitTimeProgressBar = util.FindChildRecursive(_hud.transform, "Progress Bar", true).gameObject;
+		_limitTimeProgressBarWhite = util.FindChildRecursive(_hud.transform, "Progress Bar_white", true).gameObject;
 		// The white bar only appears once BlinkProgressBar starts. Its active state is the signal
 		// ProcessLimitTime checks so it does not start a second blink.
 		_limitTimeProgressBarWhite.SetActive(false);
@@ -429,16 +429,16 @@ public class GamePlayer : MonoBehaviour
             util.FindChildRecursive(_hud.transform, "img_blue_team").gameObject.SetActive(true);
         }
 
-		GameObject bankruptcyIcon = (GameObject)util.FindChildRecursive(_hud.transform, "bankruptcy").gameObject;
+		GameObject bankruptcyIcon = util.FindChildRecursive(_hud.transform, "bankruptcy").gameObject;
 		bankruptcyIcon.SetActive(false);
 
-		_buffInfo = (GameObject)util.FindChildRecursive(_hud.transform, "skill_status_infomation").gameObject;
-		_buffIcon = (GameObject)util.FindChildRecursive(_buffInfo.transform, "img_buff_icon").gameObject;
-		_debuffIcon = (GameObject)util.FindChildRecursive(_buffInfo.transform, "img_debuff_icon").gameObject;
-		_buffScrollText = (ScrollText)((GameObject)util.FindChildRecursive(_buffInfo.transform, "buff_text").gameObject).GetComponent<ScrollText>();
+		_buffInfo = util.FindChildRecursive(_hud.transform, "skill_status_infomation").gameObject;
+		_buffIcon = util.FindChildRecursive(_buffInfo.transform, "img_buff_icon").gameObject;
+		_debuffIcon = util.FindChildRecursive(_buffInfo.transform, "img_debuff_icon").gameObject;
+		_buffScrollText = util.FindChildRecursive(_buffInfo.transform, "buff_text").gameObject.GetComponent<ScrollText>();
 
-		_abilityBuffInfo = (GameObject)util.FindChildRecursive(_hud.transform, "ability_status_infomation").gameObject;
-		_abilityBuffScrollText = (ScrollText)((GameObject)util.FindChildRecursive(_abilityBuffInfo.transform, "buff_text").gameObject).GetComponent<ScrollText>();
+		_abilityBuffInfo = util.FindChildRecursive(_hud.transform, "ability_status_infomation").gameObject;
+		_abilityBuffScrollText = util.FindChildRecursive(_abilityBuffInfo.transform, "buff_text").gameObject.GetComponent<ScrollText>();
 		// The ability panel's original height is saved so it can return there after it is moved
 		// into the buff panel's place while no buff is shown.
 		_abilityBuffInfoPosY = _abilityBuffInfo.transform.position.y;
@@ -463,7 +463,7 @@ public class GamePlayer : MonoBehaviour
 		SetAlertDepth(_buffDestroyAlert);
 		SetAlertDepth(_debuffDestroyAlert);
 
-		_goodsAlert = (GameObject)util.FindChildRecursive(_hud.transform, "goods_ani").gameObject;
+		_goodsAlert = util.FindChildRecursive(_hud.transform, "goods_ani").gameObject;
 		_goodsAlert.SetActive(false);
 
 		GameObject goods = util.Find(_goodsAlert, "Hexa/Hexa_instance");
@@ -482,15 +482,15 @@ public class GamePlayer : MonoBehaviour
 		if (colorKeeperMaker != null)
 			colorKeeperMaker.MakeColorKeeper();
 
-		_titleAlert = (GameObject)util.FindChildRecursive(_hud.transform, "character_title_bonus").gameObject;
+		_titleAlert = util.FindChildRecursive(_hud.transform, "character_title_bonus").gameObject;
 		_titleAlert.SetActive(false);
 
-        _goCharSpecialAbilityAlert = (GameObject)util.FindChildRecursive(_hud.transform, "character_event_skill").gameObject;
+        _goCharSpecialAbilityAlert = util.FindChildRecursive(_hud.transform, "character_event_skill").gameObject;
         UITexture CharSpecialAbilityCharTexture = util.Find(_goCharSpecialAbilityAlert, "char_eventskill_ani/character/img_portrait").GetComponent<UITexture>();
         CharSpecialAbilityCharTexture.mainTexture = ResourceManager.Load(string.Format("Sprite{0}", itemInfo.portraitName)) as Texture;
         _goCharSpecialAbilityAlert.SetActive(false);
 
-		_goHiddenCardIcon = (GameObject)util.FindChildRecursive(_hud.transform, "icon_hiddencard").gameObject;
+		_goHiddenCardIcon = util.FindChildRecursive(_hud.transform, "icon_hiddencard").gameObject;
 		_goHiddenCardIcon.SetActive(EquipInfo.character.hidden_card > 0);
 
 		// Clicking the money panel either picks this player as a skill target or opens the info
@@ -507,7 +507,7 @@ public class GamePlayer : MonoBehaviour
 		// MovePlayerHUD has moved it.
 		_hudOriginPos = _hud.transform.position;
 
-		GameObject finalOwnBuilding = (GameObject)util.FindChildRecursive(HUD.transform, "own_building", true).gameObject;
+		GameObject finalOwnBuilding = util.FindChildRecursive(HUD.transform, "own_building", true).gameObject;
 		util.Find(finalOwnBuilding, "label").GetComponent<UILabel>().text = "0";
 
 		if (IsExitPlayer == false)
@@ -1188,8 +1188,8 @@ public class GamePlayer : MonoBehaviour
 			_curAlert.GetComponent<Animation>().Play("ingame_alert_in");
 
 			GameObject alert = _curAlert;
-			UILabel skillNameLabel = ((GameObject)util.FindChildRecursive(alert.transform, "skill_name").gameObject).GetComponent<UILabel>();
-			UILabel skillTurnLabel = ((GameObject)util.FindChildRecursive(alert.transform, "skill_turn").gameObject).GetComponent<UILabel>();
+			UILabel skillNameLabel = util.FindChildRecursive(alert.transform, "skill_name").gameObject.GetComponent<UILabel>();
+			UILabel skillTurnLabel = util.FindChildRecursive(alert.transform, "skill_turn").gameObject.GetComponent<UILabel>();
 
 			StringManager.Instance().FillUILabel(skillNameLabel, plBuffInfo.buffName);
 
@@ -1795,7 +1795,7 @@ public class GamePlayer : MonoBehaviour
 	/// </summary>
 	public void RefreshOwnedBlockCount()
 	{
-		GameObject finalOwnBuilding = (GameObject)util.FindChildRecursive(HUD.transform, "own_building", true).gameObject;
+		GameObject finalOwnBuilding = util.FindChildRecursive(HUD.transform, "own_building", true).gameObject;
 		util.Find(finalOwnBuilding, "label").GetComponent<UILabel>().text = _main.GetOwnedBlockCount(PlayerID).ToString();
 	}
 
@@ -2032,7 +2032,7 @@ public class GamePlayer : MonoBehaviour
 
 	public void IncreseTollByCharmBlockCount()
 	{
-		GameObject finalOwnBuilding = (GameObject)util.FindChildRecursive(HUD.transform, "own_building", true).gameObject;
+		GameObject finalOwnBuilding = util.FindChildRecursive(HUD.transform, "own_building", true).gameObject;
 		ingame_main.Player player = _main.GetPlayers()[_playerID];
 		util.Find(finalOwnBuilding, "charm_tolls_num/label").GetComponent<UILabel>().text = player.IncreseTollByCharmBlockCount.ToString();
 	}
