@@ -18,7 +18,7 @@ class LocalPushController : MonoBehaviour {
 	{
 		get
 		{
-			return 5 * (int)HOTTIME_PUSH_COUNT;
+			return 5 * HOTTIME_PUSH_COUNT;
 		}
 	}
 	public const int HOTTIME_DAY_COUNT = 5;
@@ -127,7 +127,7 @@ class LocalPushController : MonoBehaviour {
 			return;
 #endif
 		// 설정에서 통제
-		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_STATE) == (int)UIDefine.VALUE_ON)
+		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_STATE) == UIDefine.VALUE_ON)
 			return;
 
 		// 공용 설정 확인
@@ -233,7 +233,7 @@ class LocalPushController : MonoBehaviour {
 		}
 
 		// 설정에서 통제
-		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_TIMEBOX) == (int)UIDefine.VALUE_ON)
+		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_TIMEBOX) == UIDefine.VALUE_ON)
 			return;
 
 		try
@@ -271,7 +271,7 @@ class LocalPushController : MonoBehaviour {
 			return;
 #endif
 		// 설정에서 통제
-		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_HOTTIME) == (int)UIDefine.VALUE_ON)
+		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_HOTTIME) == UIDefine.VALUE_ON)
 			return;
 
 		try
@@ -282,7 +282,7 @@ class LocalPushController : MonoBehaviour {
 			int pushIndex = 0;
 			for(int i = 0 ; i < hottimeList.Count; i++)
 			{
-				int slotIndex = i % (int)HOTTIME_PUSH_COUNT;
+				int slotIndex = i % HOTTIME_PUSH_COUNT;
 
 				// 핫타임의 슬롯별 On/Off 검사
 				bool isOn = IsUseHotTimePush(slotIndex);
@@ -297,7 +297,7 @@ class LocalPushController : MonoBehaviour {
 					continue;
 				}
 
-				int dateIndex = i / (int)HOTTIME_PUSH_COUNT;
+				int dateIndex = i / HOTTIME_PUSH_COUNT;
 				long startDate = todayStart + dateIndex * TimeManager.DAY_SEC;
 				long startTime = startDate + hottimeList[i].startHour * TimeManager.HOUR_SEC;
 
@@ -356,7 +356,7 @@ class LocalPushController : MonoBehaviour {
 			return;
 #endif
 		// 설정에서 통제
-		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_TOURNAMENT) == (int)UIDefine.VALUE_ON)
+		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_TOURNAMENT) == UIDefine.VALUE_ON)
 			return;
 
 		try
@@ -408,7 +408,7 @@ class LocalPushController : MonoBehaviour {
 			return;
 		#endif					
 		// 설정에서 통제
-		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_TIMESTAMP) == (int)UIDefine.VALUE_ON)
+		if(DataManager.instance.GetUiDefineValue(UIDefine.TYPE.LOCAL_PUSH_TIMESTAMP) == UIDefine.VALUE_ON)
 			return;
 					
 		try
@@ -513,7 +513,7 @@ class LocalPushController : MonoBehaviour {
 		}
 
 		CancelLocalPushAnd(TOURNAMENT_PUSH_INDEX);
-		CancelLocalPushAnd((int)STAMP_PUSH_INDEX);
+		CancelLocalPushAnd(STAMP_PUSH_INDEX);
 		// The stamp pushes are not set again below, so only turning the common pushes off cancels them.
 		if(type == TYPE.COMMON)
 		{
@@ -612,17 +612,17 @@ class LocalPushController : MonoBehaviour {
 	// slotIndex  0 ~ HOTTIME_PUSH_COUNT - 1
 	public static bool IsUseHotTimePush(int slotIndex)
 	{
-		return PlayerPrefs.GetInt(PlayerPrefsKey.HOTTIME(slotIndex) , 0) == (int)UIDefine.VALUE_ON;
+		return PlayerPrefs.GetInt(PlayerPrefsKey.HOTTIME(slotIndex) , 0) == UIDefine.VALUE_ON;
 	}
 		
 	public static bool IsUseTimeBoxPush()
 	{		
-		return PlayerPrefs.GetInt("PushSetTimeBox", 1) == (int)UIDefine.VALUE_ON;
+		return PlayerPrefs.GetInt("PushSetTimeBox", 1) == UIDefine.VALUE_ON;
 	}
 	
 	public static bool IsUsePushCommon()
 	{
-		return PlayerPrefs.GetInt("PushSet", 1) == (int)UIDefine.VALUE_ON;
+		return PlayerPrefs.GetInt("PushSet", 1) == UIDefine.VALUE_ON;
 	}
 
 	// 핫타임 시간 리스트
