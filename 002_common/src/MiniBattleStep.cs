@@ -125,8 +125,8 @@ public class MiniBattleStep : MonoBehaviour
         digitNum--;
 
         // 자릿수를 구한다.
-        int prevDigitVal    = ((int)(_prevMultiplyValue / (int)System.Math.Pow(10, digitNum))) % 10;
-        int curDigitVal     = ((int)(_curMultiplyValue / (int)System.Math.Pow(10, digitNum))) % 10;
+        int prevDigitVal    = (_prevMultiplyValue / (int)System.Math.Pow(10, digitNum)) % 10;
+        int curDigitVal     = (_curMultiplyValue / (int)System.Math.Pow(10, digitNum)) % 10;
             
         // 이전을 off하고 현재를 on
         _digitNums[digitNum, prevDigitVal].SetActive(false);

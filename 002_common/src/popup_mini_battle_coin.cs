@@ -780,11 +780,11 @@ public class popup_mini_battle_coin : popup_mini_battle
             }
             else if (obj == _goCoinFront)
             {
-                StartCoroutine(SelectIndex((int)0));
+                StartCoroutine(SelectIndex(0));
             }
             else
             {
-                StartCoroutine(SelectIndex((int)1));
+                StartCoroutine(SelectIndex(1));
             }
         }
     }

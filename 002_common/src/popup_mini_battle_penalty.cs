@@ -29,7 +29,7 @@ public class popup_mini_battle_penalty : popup_mini_battle
 		ingame_main.Player player = _main.GetPlayer( _main.CurrentMyPlayerID );
 		util.Unused( player );
 
-		_ani = util.GetComponent<Animation>(gameObject) as Animation;
+		_ani = util.GetComponent<Animation>(gameObject);
 		util.Unused( _ani );
 
 
