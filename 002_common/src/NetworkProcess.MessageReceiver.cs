@@ -1190,7 +1190,7 @@ public bool Receiver (int packetType , byte[] packet)
 					
 					if(arg.mission_seq > 0)
 					{
-						GameGlobal.Instance()._missionManager.AddOrUpdateUserMissionInfo(arg, (Int32)arg.option_value);
+						GameGlobal.Instance()._missionManager.AddOrUpdateUserMissionInfo(arg, arg.option_value);
 						
 						// "배틀로얄" 추가 수정
 						GameGlobal.Instance()._missionManager.RefreshUserMission();
@@ -1302,7 +1302,7 @@ public bool Receiver (int packetType , byte[] packet)
 					// set here.
 					if (recvPacket.nextMissionSeq != -1) {
 						//미션 정보 얻어오기
-						Send_CG_USER_GUILD_MISSION_LIST ((Int64)recvPacket.nextMissionSeq);
+						Send_CG_USER_GUILD_MISSION_LIST (recvPacket.nextMissionSeq);
 					}
 					
 					break;
@@ -3339,7 +3339,7 @@ public bool Receiver (int packetType , byte[] packet)
 						
 						// The match table is requested for the stage that CheckStageUpdate has
 						// just set.
-						Send_CG_TOURNAMENT_MATCHTABLE_INFO((int)GameGlobal.Instance().tournamentInfo.stage);
+						Send_CG_TOURNAMENT_MATCHTABLE_INFO(GameGlobal.Instance().tournamentInfo.stage);
 					}
 					break;
 				}
@@ -3548,7 +3548,7 @@ public bool Receiver (int packetType , byte[] packet)
 					if(GameGlobal.Instance()._leagueTournamentInfo != null && GameGlobal.Instance()._leagueTournamentInfo.timeInfo != null)
 					{
 						Send_CG_LEAGUE_TOURNAMENT_PLAYER_INFO();
-						Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO((int)recvPacket.stage);
+						Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO(recvPacket.stage);
 		
 						if(GameGlobal.Instance()._leagueTournamentInfo.state == Define.TOURNAMENT_STATE.TST_DOING_TOURNAMENT)
 						{
@@ -3625,7 +3625,7 @@ public bool Receiver (int packetType , byte[] packet)
 					GameGlobal.Instance()._leagueTournamentInfo.info = recvPacket;
 					
 					GameGlobal.Instance().CheckLeagueTournamentStageUpdate();
-					Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO((int)GameGlobal.Instance()._leagueTournamentInfo.stage);
+					Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO(GameGlobal.Instance()._leagueTournamentInfo.stage);
 					
 					if(GameGlobal.Instance()._leagueTournamentInfo.state == Define.TOURNAMENT_STATE.TST_DOING_TOURNAMENT)
 					{
@@ -3925,7 +3925,7 @@ public bool Receiver (int packetType , byte[] packet)
 	if ( decodingMessage != null )
 	{
 		if(GUIManager.IsValidScene())
-			((GUIManager)GUIManager.Instance).OnReceiveGCPacket(packetType, decodingMessage);
+			GUIManager.Instance.OnReceiveGCPacket(packetType, decodingMessage);
 	}
 	
 	// True means the packet was handled and forwarded. False is returned for unknown packet types,
