@@ -803,7 +803,7 @@ public class PopupManager : UnityEngine.MonoBehaviour
         string path = info._path;
         Object obj = ResourceManager.Load(path);
         GameObject pb = obj as GameObject;
-        GameObject newObj = GameObject.Instantiate(pb) as GameObject;
+        GameObject newObj = GameObject.Instantiate(pb);
         // Resets the instance name, which drops Unity's "(Clone)" suffix. The component name is
         // built from it: prefab COMMON_POPUP_RESIZE_OK gives POPUP_common_popup_resize_ok.
         newObj.name = pb.name;
@@ -1289,7 +1289,7 @@ public class PopupManager : UnityEngine.MonoBehaviour
         string path = info._path;
         Object obj = ResourceManager.Load(path);
         GameObject pb = obj as GameObject;
-        _goToast = GameObject.Instantiate(pb) as GameObject;
+        _goToast = GameObject.Instantiate(pb);
         _goToast.name = pb.name;
         _toastPopup = _goToast.AddComponentByName(string.Format("POPUP_{0}", pb.name.ToLower())) as POPUP_common_popup_resize_toast;
         _goToast.SetActive(false);
@@ -1330,7 +1330,7 @@ public class PopupManager : UnityEngine.MonoBehaviour
         string path = info._path;
         Object obj = ResourceManager.Load(path);
         GameObject pb = obj as GameObject;
-        _goWaitLockPacketPopup = GameObject.Instantiate(pb) as GameObject;
+        _goWaitLockPacketPopup = GameObject.Instantiate(pb);
         _goWaitLockPacketPopup.name = pb.name;
         GUIManager.Instance.SetWaitLockPacket(_goWaitLockPacketPopup);
         _goWaitLockPacketPopup.SetActive(true);

@@ -18,7 +18,7 @@ namespace OBDAVIA
 					if( _instance == null ) {
 						GameObject obj = new GameObject("MobileMovieManager");
 
-                        _instance = obj.AddComponent<MobileMovieManager>() as MobileMovieManager;
+                        _instance = obj.AddComponent<MobileMovieManager>();
 
                         // InitMovie parents the prefab to _instance.gameObject, so _instance must
                         // be assigned before this call.
@@ -97,7 +97,7 @@ namespace OBDAVIA
 
 			GameObject prefabs = ResourceManager.Load(string.Format("{0}/{1}",StringManager.Instance().ExcludeAssetBundlePath,"MovieManager")) as GameObject;
 
-			GameObject info = (GameObject)Instantiate(prefabs);		
+			GameObject info = Instantiate(prefabs);		
 			info.name = prefabs.name;
 			info.transform.parent = _instance.gameObject.transform;
 
