@@ -204,9 +204,9 @@ namespace ObveVik
             ReceiveGetRankListPacket recvPacket = new ReceiveGetRankListPacket();
             SendGetRankListPacket sendPacket = packetWrapper._SendPacket as SendGetRankListPacket;
 
-            // The (int) casts truncate the rank bounds before the subtraction. Example: minRank 1
+            // Both rank bounds are inclusive. Example: minRank 1
             // and maxRank 50 give 50 entries.
-            int loopnum = (int)sendPacket.maxRank - (int)sendPacket.minRank + 1;
+            int loopnum = sendPacket.maxRank - sendPacket.minRank + 1;
             for (int i = 0; i < loopnum; i++)
             {
                 UserInfo u = new UserInfo();
