@@ -21,7 +21,7 @@ namespace ObveVik.Packet
 
 			foreach (JSONNode node in array)
 			{
-				JSONNode obj = node as JSONNode;
+				JSONNode obj = node;
 				{
 
 				}

@@ -30,7 +30,7 @@ namespace ObveVik.Packet
 
 			foreach (JSONNode node in array)
 			{
-				JSONNode obj = node as JSONNode;
+				JSONNode obj = node;
 				{
 					GuildMercenaryUserInfo info = new GuildMercenaryUserInfo();
 					info.ParseJson(obj);
