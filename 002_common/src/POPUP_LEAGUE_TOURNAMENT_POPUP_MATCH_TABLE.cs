@@ -52,7 +52,7 @@ public class POPUP_league_tournament_popup_match_table : POPUP_Base
         for( int i = 0; i < info._rankLadderInfo.rankLadderGroup[(int)ladderGroupGrade]; ++i )
         {
             GameObject prefab = ResourceManager.Load("Prefab/GUI/Tournament/LEAGUE_TOURNAMENT_POPUP_MATCH_TABLE_LIST") as GameObject;
-            GameObject rankGroup = ResourceManager.Instantiate(prefab, _grid.transform, _grid.gameObject.layer) as GameObject;
+            GameObject rankGroup = ResourceManager.Instantiate(prefab, _grid.transform, _grid.gameObject.layer);
             // The row's name is its zero-based group index, which OnButton_btn_matchtable parses
             // back into a number, so it must stay a plain integer.
             rankGroup.name = i.ToString();            

@@ -73,7 +73,7 @@ public class POPUP_lobby_popup_continuos_win_mission : POPUP_Base
 
     private void MakeMission( MissionInfo info )
     {
-        GameObject go = Instantiate( _prefab ) as GameObject;
+        GameObject go = Instantiate( _prefab );
         ITEM_lobby_continuos_win_mission item = go.AddComponent<ITEM_lobby_continuos_win_mission>();
 
         item.Initialize( info );

@@ -82,7 +82,7 @@ public class POPUP_lobby_popup_stamp_comeback : POPUP_Base
 
 	private void MakeItemStampDay(int dayIndex)
 	{
-		GameObject obj = (GameObject)GameObject.Instantiate(_prefab);
+		GameObject obj = GameObject.Instantiate(_prefab);
 		obj.transform.parent = _grid.transform;
 
 		ITEM_month_stamp_comeback itemComebackStamp = obj.AddComponent<ITEM_month_stamp_comeback>();
