@@ -180,7 +180,7 @@ public class POPUP_common_beginner_nicknameinputpopup : POPUP_Base
         }
         // A non-empty result from the word filter is the offending text and is shown in the error
         // toast.
-        string tempDumpString = (string)StringManager.Instance().FilterNickName(inputNick);
+        string tempDumpString = StringManager.Instance().FilterNickName(inputNick);
         if (tempDumpString.Equals(string.Empty) == false)
         {
             PopupManager.ShowToastID("ERROR_FILTER_STRING", tempDumpString);

@@ -152,7 +152,7 @@ public class POPUP_complete_character_info : POPUP_Base
             int key = gradeList.Key;
             for (int n = 0; n < gradeList.Value.Count; ++n)
             {
-                int val = (int)gradeList.Value[n];
+                int val = gradeList.Value[n];
                 // Characters unknown to local data show a toast and are skipped instead of
                 // stopping the whole list.
                 if (!DataManager.instance._itemCharacterMap.ContainsKey(val))
