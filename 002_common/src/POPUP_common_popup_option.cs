@@ -372,17 +372,17 @@ public class POPUP_common_popup_option : POPUP_Base
         _tgSound.value = !SoundManager.instance._MuteEffectSound;
         // The push, time box, guild chat, photo and vibration prefs default to 1 (on) when unset.
         // IOS_RECORD defaults to 0.
-        _tgPush.value = (PlayerPrefs.GetInt("PushSet", (int)1) == 1);
-        _tgPushTimeBox.value = (PlayerPrefs.GetInt("PushSetTimeBox", (int)1) == 1);
-        _tgGuildChatAlram.value = (PlayerPrefs.GetInt("GuildChatAlram", (int)1) == 1);
-        _tgProfilePhoto.value = (PlayerPrefs.GetInt("ShowProfilePhoto", (int)1) == 1);
+        _tgPush.value = (PlayerPrefs.GetInt("PushSet", 1) == 1);
+        _tgPushTimeBox.value = (PlayerPrefs.GetInt("PushSetTimeBox", 1) == 1);
+        _tgGuildChatAlram.value = (PlayerPrefs.GetInt("GuildChatAlram", 1) == 1);
+        _tgProfilePhoto.value = (PlayerPrefs.GetInt("ShowProfilePhoto", 1) == 1);
 		// GRAPHIC_HIGH holds -1 for low, 0 for normal and 1 for high, and defaults to normal. Any
 		// other stored value leaves all three radios unchecked.
-		_tgGraphicLow.value = (PlayerPrefs.GetInt("GRAPHIC_HIGH", (int)0) == -1);
-		_tgGraphicNormal.value = (PlayerPrefs.GetInt("GRAPHIC_HIGH", (int)0) == 0);
-		_tgGraphicHigh.value = (PlayerPrefs.GetInt("GRAPHIC_HIGH", (int)0) == 1);
-        _tgVibration.value = (PlayerPrefs.GetInt("Vibration", (int)1) == 1);
-		_tgIOSRecord.value = (PlayerPrefs.GetInt("IOS_RECORD", (int)0) == 1);
+		_tgGraphicLow.value = (PlayerPrefs.GetInt("GRAPHIC_HIGH", 0) == -1);
+		_tgGraphicNormal.value = (PlayerPrefs.GetInt("GRAPHIC_HIGH", 0) == 0);
+		_tgGraphicHigh.value = (PlayerPrefs.GetInt("GRAPHIC_HIGH", 0) == 1);
+        _tgVibration.value = (PlayerPrefs.GetInt("Vibration", 1) == 1);
+		_tgIOSRecord.value = (PlayerPrefs.GetInt("IOS_RECORD", 0) == 1);
         _tgPermissionSearch.value = GameGlobal.Instance().OwnerInfo.friend_search_flag;
 
         // The knob positions are not tied to the toggle values, so they must be set after the
@@ -709,7 +709,7 @@ public class POPUP_common_popup_option : POPUP_Base
     {
 		// After the negation, bIsMute holds the new on state. The same pattern is used in the
 		// push, guild chat and vibration handlers.
-		bool bIsMute = PlayerPrefs.GetInt("ShowProfilePhoto", (int)1) == 1 ? true : false;
+		bool bIsMute = PlayerPrefs.GetInt("ShowProfilePhoto", 1) == 1 ? true : false;
 		bIsMute = !bIsMute;
 		_tgProfilePhoto.value = bIsMute;
 		SettingToggleBtn(_tgProfilePhoto);
@@ -739,21 +739,21 @@ public class POPUP_common_popup_option : POPUP_Base
 	void OnButton_btn_graphic_low(GameObject btnobj)
 	{
 		// The level is saved before SetFrameRate runs, so the new frame rate uses the new level.
-		PlayerPrefs.SetInt ("GRAPHIC_HIGH", (int)(-1));
+		PlayerPrefs.SetInt ("GRAPHIC_HIGH", -1);
 		GameGlobal.Instance ().SetFrameRate ();
 		AdjustAgitGraphic();
 	}
 
 	void OnButton_btn_graphic_normal(GameObject btnobj)
 	{
-		PlayerPrefs.SetInt ("GRAPHIC_HIGH", (int)(0));
+		PlayerPrefs.SetInt ("GRAPHIC_HIGH", 0);
 		GameGlobal.Instance ().SetFrameRate ();
 		AdjustAgitGraphic();
 	}
 
 	void OnButton_btn_graphic_high(GameObject btnobj)
 	{
-		PlayerPrefs.SetInt ("GRAPHIC_HIGH", (int)(1));
+		PlayerPrefs.SetInt ("GRAPHIC_HIGH", 1);
 		GameGlobal.Instance ().SetFrameRate ();
 		AdjustAgitGraphic();
 	}
@@ -770,7 +770,7 @@ public class POPUP_common_popup_option : POPUP_Base
 
     void OnButton_btn_push(GameObject btnobj)
     {
-        bool bIsMute = PlayerPrefs.GetInt("PushSet", (int)1) == 1 ? true : false;
+        bool bIsMute = PlayerPrefs.GetInt("PushSet", 1) == 1 ? true : false;
         bIsMute = !bIsMute;
         _tgPush.value = bIsMute;
         SettingToggleBtn(_tgPush);
@@ -801,7 +801,7 @@ public class POPUP_common_popup_option : POPUP_Base
 
 	void OnButton_btn_push_timebox(GameObject btnobj)
 	{
-        bool bIsMute = PlayerPrefs.GetInt("PushSetTimeBox", (int)1) == 1 ? true : false;
+        bool bIsMute = PlayerPrefs.GetInt("PushSetTimeBox", 1) == 1 ? true : false;
         bIsMute = !bIsMute;
         _tgPushTimeBox.value = bIsMute;
         SettingToggleBtn(_tgPushTimeBox);
@@ -818,7 +818,7 @@ public class POPUP_common_popup_option : POPUP_Base
 
     void OnButton_btn_guild_chat_alram(GameObject btnobj)
     {
-        bool bIsMute = PlayerPrefs.GetInt("GuildChatAlram", (int)1) == 1 ? true : false;
+        bool bIsMute = PlayerPrefs.GetInt("GuildChatAlram", 1) == 1 ? true : false;
         bIsMute = !bIsMute;
         _tgGuildChatAlram.value = bIsMute;
         SettingToggleBtn(_tgGuildChatAlram);
@@ -827,7 +827,7 @@ public class POPUP_common_popup_option : POPUP_Base
 
 	void Onbutton_btn_vibration(GameObject btnobj)
 	{
-		bool bIsMute = PlayerPrefs.GetInt("Vibration", (int)1) == 1 ? true : false;
+		bool bIsMute = PlayerPrefs.GetInt("Vibration", 1) == 1 ? true : false;
 		bIsMute = !bIsMute;
 		_tgVibration.value = bIsMute;
 		SettingToggleBtn(_tgVibration);
@@ -958,7 +958,7 @@ public class POPUP_common_popup_option : POPUP_Base
 
     void OnButton_btn_video_ios(GameObject go)
     {
-        bool bIsActiveRecord = PlayerPrefs.GetInt("IOS_RECORD", (int)0) == 1 ? true : false;
+        bool bIsActiveRecord = PlayerPrefs.GetInt("IOS_RECORD", 0) == 1 ? true : false;
 
         // When ReplayKit is unavailable, recording is forced off, and that off value is also saved
         // to IOS_RECORD.
