@@ -31,10 +31,10 @@ public class POPUP_common_popup_randombox : POPUP_Base
 			prefabInstance.Initialize();
 			ITEM_alltype_icon icon = util.GetOrAddComponent<ITEM_alltype_icon>(prefabInstance.Instance);
 			if(mailInfo.itemType == 7) {
-				icon.Initialize((int)mailInfo.itemType, mailInfo.iteminfo_ID, (int)mailInfo.itemValue);
+				icon.Initialize(mailInfo.itemType, mailInfo.iteminfo_ID, (int)mailInfo.itemValue);
 			}
 			else {
-				icon.Initialize((int)mailInfo.itemType, mailInfo.iteminfo_ID, -1);
+				icon.Initialize(mailInfo.itemType, mailInfo.iteminfo_ID, -1);
 			}
 
 			_stName.SetText(StringManager.Instance().GetItemCountString((Define.ITEM_TYPE)mailInfo.itemType, mailInfo.itemValue, mailInfo.iteminfo_ID, true));

@@ -412,7 +412,7 @@ public class POPUP_dice_dust_compose : POPUP_Base
         // update ui - dust icon, slider, label, button
         {
             ITEM_DICE_DUST chkItemTable;
-            if (DataManager.instance.GetItemInfo((int)_itemInfoID_Dice, out chkItemTable))
+            if (DataManager.instance.GetItemInfo(_itemInfoID_Dice, out chkItemTable))
             {
                 string strIcon = StringManager.Instance().GetFullTextureName(UITEXTURE_PATH_TYPE.DICE_DUST, chkItemTable.prefabName);
                 UtilForNGUI.SetTexture2(_txtrDiceDust, strIcon);

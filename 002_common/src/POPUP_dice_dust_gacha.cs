@@ -385,7 +385,7 @@ public class POPUP_dice_dust_gacha : POPUP_Base {
 		_beforeDiceDustCount = 0;
 		USER_ITEM_OTHER userDiceDust = GameGlobal.Instance().Inventory.GetOtherItem(seq);
 		if( userDiceDust != null ) {
-			_beforeDiceDustCount = (long)userDiceDust.value;
+			_beforeDiceDustCount = userDiceDust.value;
 		}
 
 	}
