@@ -66,7 +66,7 @@ public class POPUP_goods_popup_transcend : POPUP_Base
 
         _popupArg = (PopupArg)_PopupInfo.arg;
 
-        ((BoxCollider)util.GetComponent<BoxCollider>(_goBtnBackGround)).enabled = false;
+        util.GetComponent<BoxCollider>(_goBtnBackGround).enabled = false;
         _isRill = false;
         // Marks the transcend tooltip as seen once this popup has been shown.
         PlayerPrefs.SetInt("GOODS_TRANSCEND_TOOL_TIP", 1);
@@ -220,7 +220,7 @@ public class POPUP_goods_popup_transcend : POPUP_Base
             }
         }
 
-        ((BoxCollider)util.GetComponent<BoxCollider>(_goBtnBackGround)).enabled = true;
+        util.GetComponent<BoxCollider>(_goBtnBackGround).enabled = true;
     }
 
     /// <summary>
@@ -253,7 +253,7 @@ public class POPUP_goods_popup_transcend : POPUP_Base
     /// </summary>
     IEnumerator RillGoodsOption(USER_ITEM_GOODS userItemInfo)
     {
-        ((BoxCollider)util.GetComponent<BoxCollider>(_goBtnBackGround)).enabled = false;
+        util.GetComponent<BoxCollider>(_goBtnBackGround).enabled = false;
 
         util.Find(gameObject, "star").SetActive(false);
         util.Find(gameObject, "goods_info").SetActive(false);
@@ -292,12 +292,12 @@ public class POPUP_goods_popup_transcend : POPUP_Base
         if (transcendAbility.ability_rare_grade == 1)    //rare Goods
         {
             yield return StartCoroutine(util.WaitAnimation(_rillAnimation, "transcend_option_rotation", null));
-            ((BoxCollider)util.GetComponent<BoxCollider>(_goBtnBackGround)).enabled = true;
+            util.GetComponent<BoxCollider>(_goBtnBackGround).enabled = true;
         }
         else
         {
             yield return StartCoroutine(util.WaitAnimation(_rillAnimation, "transcend_option_rotation_normal", null));
-            ((BoxCollider)util.GetComponent<BoxCollider>(_goBtnBackGround)).enabled = true;
+            util.GetComponent<BoxCollider>(_goBtnBackGround).enabled = true;
         }
     }
 
