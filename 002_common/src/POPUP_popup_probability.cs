@@ -150,7 +150,7 @@ public class POPUP_popup_probability : POPUP_Base
         }
 
         //티켓별 확률 목록 파싱
-        JSONClass lstItemProbablityInfoNode = (JSONClass)root["lstItemProbablityInfo"].AsObject;
+        JSONClass lstItemProbablityInfoNode = root["lstItemProbablityInfo"].AsObject;
         if (lstItemProbablityInfoNode != null)
         {
             var itor = lstItemProbablityInfoNode.GetEnumerator();
@@ -176,7 +176,7 @@ public class POPUP_popup_probability : POPUP_Base
                         //아이템 확률
                         else if (nodeInfo.Key == "probArray")
                         {
-                            JSONArray probArray = (JSONArray)nodeInfo.Value.AsArray;
+                            JSONArray probArray = nodeInfo.Value.AsArray;
                             for (int j = 0; j < probArray.Count; ++j)
                             {
                                 _probInfo.probList[j] = int.Parse(probArray[j].Value);
@@ -314,7 +314,7 @@ public class POPUP_popup_probability : POPUP_Base
         }
 
         //티켓별 확률 목록 파싱
-        JSONClass lstItemProbablityInfoNode = (JSONClass)root["lstItemProbablityInfo"].AsObject;
+        JSONClass lstItemProbablityInfoNode = root["lstItemProbablityInfo"].AsObject;
         if (lstItemProbablityInfoNode != null)
         {
             var itor = lstItemProbablityInfoNode.GetEnumerator();
@@ -597,7 +597,7 @@ public class POPUP_popup_probability : POPUP_Base
         }
 
         //티켓별 확률 목록 파싱
-        JSONClass lstItemProbablityInfoNode = (JSONClass)root["lstItemProbablityInfo"].AsObject;
+        JSONClass lstItemProbablityInfoNode = root["lstItemProbablityInfo"].AsObject;
         if (lstItemProbablityInfoNode != null)
         {
             var itor = lstItemProbablityInfoNode.GetEnumerator();
