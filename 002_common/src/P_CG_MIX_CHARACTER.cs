@@ -5,7 +5,7 @@ public class P_CG_MIX_CHARACTER : PACKET_BASE
 {
     public long[] userItemSeq = new long[2];                              // 유저 보유 시퀀스
     
-    public P_CG_MIX_CHARACTER()     {      type = (int) PROTOCOL.CG_MIX_CHARACTER;     }
+    public P_CG_MIX_CHARACTER()     {      type = PROTOCOL.CG_MIX_CHARACTER;     }
 	
 	/// <summary>
 	/// The header is written once to reserve its space. size is then set to the full length and the

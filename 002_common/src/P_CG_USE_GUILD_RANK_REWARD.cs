@@ -5,7 +5,7 @@ public class P_CG_USE_GUILD_RANK_REWARD : PACKET_BASE
 {
     public byte[] week_rankname = new byte[51];			// (주간길드랭킹)랭킹보상 원하는 요일 (요일+\0)
     
-    public P_CG_USE_GUILD_RANK_REWARD()     {      type = (int) PROTOCOL.CG_USE_GUILD_RANK_REWARD;     }
+    public P_CG_USE_GUILD_RANK_REWARD()     {      type = PROTOCOL.CG_USE_GUILD_RANK_REWARD;     }
 	
 	/// <summary>
 	/// The full 51-byte array is always sent, so the text must be null-terminated within it.

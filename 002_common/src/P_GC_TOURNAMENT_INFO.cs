@@ -65,13 +65,13 @@ public class P_GC_TOURNAMENT_INFO : PACKET_BASE {
 		// The three text blocks come right after the map ID and before any timestamp; each is 32
 		// raw bytes.
 		Buffer.BlockCopy(buffer, offset, sName, 0, sName.Length);
-		offset += (int)sName.Length;
+		offset += sName.Length;
 
 		Buffer.BlockCopy(buffer, offset, sDescription, 0, sDescription.Length);
-		offset += (int)sDescription.Length;
+		offset += sDescription.Length;
 
 		Buffer.BlockCopy(buffer, offset, sRule, 0, sRule.Length);
-		offset += (int)sRule.Length;
+		offset += sRule.Length;
 
 		// Six 8-byte phase times, 48 bytes.
 		timestampForRegistrationBegin = BitConverter.ToInt64(buffer, offset);
