@@ -64,7 +64,7 @@ public class blockBuff_control
 	{
 		for(int i = 0; i < _attachedBuffInfoList.Count; ++i)
 		{
-			BUFF_INFO info = _attachedBuffInfoList[i] as BUFF_INFO;
+			BUFF_INFO info = _attachedBuffInfoList[i];
 			if(info.buffType == buffType)
 			{
 				_attachedBuffInfoList.RemoveAt(i);
@@ -92,7 +92,7 @@ public class blockBuff_control
 	{
 		for (int i = 0; i < _attachedBuffInfoList.Count ; ++i)
 		{
-			BUFF_INFO info = _attachedBuffInfoList[i] as BUFF_INFO;
+			BUFF_INFO info = _attachedBuffInfoList[i];
 			if(info.buffType == buffType)
 			{
 				return _attachedBuffInfoList[i];
@@ -111,7 +111,7 @@ public class blockBuff_control
 		// next one.
 		for(int i = 0; i < _attachedBuffInfoList.Count; )
 		{
-			BUFF_INFO info = _attachedBuffInfoList[i] as BUFF_INFO;
+			BUFF_INFO info = _attachedBuffInfoList[i];
 			// A negative count never expires and is never decremented.
 			if(info.remainTurnCount < 0) // InfiniteTurnCount
 			{
@@ -194,7 +194,7 @@ public class blockBuff_control
 		
 		for(int i = 0; i < _attachedBuffInfoList.Count; )
 		{
-			BUFF_INFO info = _attachedBuffInfoList[i] as BUFF_INFO;
+			BUFF_INFO info = _attachedBuffInfoList[i];
 			if(info.isImmortal)
 			{
 				++i;
@@ -239,7 +239,7 @@ public class blockBuff_control
 	{
 		for(int i = 0; i < _attachedBuffInfoList.Count;)
 		{
-			BUFF_INFO info = _attachedBuffInfoList[i] as BUFF_INFO;
+			BUFF_INFO info = _attachedBuffInfoList[i];
 			if(info.isImmortal)
 			{
 				++i;
@@ -289,7 +289,7 @@ public class blockBuff_control
 		// because of <=. A later break type still overrides the toll choice.
 		for(int i = 0; i < _attachedBuffInfoList.Count; ++i)
 		{
-			BUFF_INFO info = _attachedBuffInfoList[i] as BUFF_INFO;
+			BUFF_INFO info = _attachedBuffInfoList[i];
 
 			if(info.buffType == BUFF_TYPE.BFT_RESERVED_GET)
 			{

@@ -305,7 +305,7 @@ public class block_control : MonoBehaviour
 		else
 		{
 			//	이 블록에 건물이 최초로 생성되면..
-			building = (GameObject)Instantiate(_buildingPrefab, building_mount.position, Quaternion.identity);
+			building = Instantiate(_buildingPrefab, building_mount.position, Quaternion.identity);
 
             string strCharBuilding = "INGAME_OBJECT_BUILDING4_CHAR_01";
             // An empty LandMarkPrefab falls back to the default character landmark.
@@ -571,7 +571,7 @@ public class block_control : MonoBehaviour
 		Transform resort_transform = util.FindChildRecursive(resort_mount, _resortPrefab.name);
 		if (resort_transform == null)
 		{
-			resort = (GameObject)Instantiate(_resortPrefab, resort_mount.position, Quaternion.identity);
+			resort = Instantiate(_resortPrefab, resort_mount.position, Quaternion.identity);
 			resort.transform.parent = resort_mount;
 		}
 		else
@@ -668,7 +668,7 @@ public class block_control : MonoBehaviour
 
 		if (resort_transform == null)
 		{
-			resort = (GameObject)Instantiate(_resortPrefab, resort_mount.position, Quaternion.identity);
+			resort = Instantiate(_resortPrefab, resort_mount.position, Quaternion.identity);
 			resort.transform.parent = resort_mount;
 
 			_control.ApplyTeamColor(goRegion, player.ColorIndex);
