@@ -91,7 +91,7 @@ public class direction_tutorial : MonoBehaviour
 			}
 		}
 
-		_charTurnCursor = (GameObject)GameObject.Instantiate(ResourceManager.Load<GameObject>("Prefab/TUTORIAL_INGAME_CURSOR_TURN"));
+		_charTurnCursor = GameObject.Instantiate(ResourceManager.Load<GameObject>("Prefab/TUTORIAL_INGAME_CURSOR_TURN"));
 
 
 		// The tutorial UI is placed under the in-game UI root, and its anchors are pointed at that
@@ -515,7 +515,7 @@ public class direction_tutorial : MonoBehaviour
 					block.SetOwner(packet.playerID);
 					block.SetGrade(packet.grade);
 
-					_main.Receiver((int)PROTOCOL.GC_CHANGE_BLOCK_OWNER, packet);
+					_main.Receiver(PROTOCOL.GC_CHANGE_BLOCK_OWNER, packet);
 				}
 				else
 				{
@@ -543,7 +543,7 @@ public class direction_tutorial : MonoBehaviour
 				packet.grade = -1;
 				packet.causeType = -1;
 
-				_main.Receiver((int)PROTOCOL.GC_CHANGE_BLOCK_OWNER, packet);
+				_main.Receiver(PROTOCOL.GC_CHANGE_BLOCK_OWNER, packet);
 			}
 			else if (phase._argList[0] == "MoveMoney")
 			{
@@ -561,7 +561,7 @@ public class direction_tutorial : MonoBehaviour
 				packet.amount = Convert.ToInt64(phase._argList[4]);
 				packet.causeType = -1;
 
-				_main.Receiver((int)PROTOCOL.GC_MOVE_MONEY, packet);
+				_main.Receiver(PROTOCOL.GC_MOVE_MONEY, packet);
 			}
 			else if (phase._argList[0] == "MoveToBlock")
 			{
@@ -589,7 +589,7 @@ public class direction_tutorial : MonoBehaviour
 					packet.causeType = -1;
 				}
 
-				_main.Receiver((int)PROTOCOL.GC_MOVE_TO_BLOCK, packet);
+				_main.Receiver(PROTOCOL.GC_MOVE_TO_BLOCK, packet);
 			}
 			else if (phase._argList[0] == "MoveForward")
 			{
@@ -606,7 +606,7 @@ public class direction_tutorial : MonoBehaviour
 					packet.enable = true;
 					packet.value = 0;
 
-					_main.Receiver((int)PROTOCOL.GC_ON_CROSS_BLOCK, packet);
+					_main.Receiver(PROTOCOL.GC_ON_CROSS_BLOCK, packet);
 				}
 
 				// Landing on the prison always sets the buyout count to 2, even in the silent
@@ -619,7 +619,7 @@ public class direction_tutorial : MonoBehaviour
 					packet.buyoutCount = 2;
 					packet.causeType = -1;
 
-					_main.Receiver((int)PROTOCOL.GC_CHANGE_BUYOUT_COUNT, packet);
+					_main.Receiver(PROTOCOL.GC_CHANGE_BUYOUT_COUNT, packet);
 				}
 			}
 			else if (phase._argList[0] == "OnGoldCow")
@@ -629,7 +629,7 @@ public class direction_tutorial : MonoBehaviour
 				packet.playerID = _main._turnControl.CurrentTurnUserId();
 				packet.goldCowStep = Convert.ToInt32(phase._argList[1]);
 
-				_main.Receiver((int)PROTOCOL.GC_ON_GOLD_COW, packet);
+				_main.Receiver(PROTOCOL.GC_ON_GOLD_COW, packet);
 			}
 			else if (phase._argList[0] == "ClearGoldCow")
 			{
@@ -638,7 +638,7 @@ public class direction_tutorial : MonoBehaviour
 				packet.playerID = -1;
 				packet.goldCowStep = 0;
 
-				_main.Receiver((int)PROTOCOL.GC_ON_GOLD_COW, packet);
+				_main.Receiver(PROTOCOL.GC_ON_GOLD_COW, packet);
 			}
 			else if (phase._argList[0] == "TakeSkillCard")
 			{
@@ -653,7 +653,7 @@ public class direction_tutorial : MonoBehaviour
 						packet.playerID = _main._turnControl.CurrentTurnUserId();
 						packet.skillID = Convert.ToInt32(phase._argList[1]);
 
-						_main.Receiver((int)PROTOCOL.GC_TAKE_SKILLCARD, packet);
+						_main.Receiver(PROTOCOL.GC_TAKE_SKILLCARD, packet);
 					}
 					else
 					{
@@ -686,7 +686,7 @@ public class direction_tutorial : MonoBehaviour
 					packet.turnCount = 0;
 					packet.causeType = -1;
 
-					_main.Receiver((int)PROTOCOL.GC_ADD_BUFF_TO_CHAR, packet);
+					_main.Receiver(PROTOCOL.GC_ADD_BUFF_TO_CHAR, packet);
 				}
 			}
 			else if (phase._argList[0] == "RemoveBuffFromChar")
@@ -705,7 +705,7 @@ public class direction_tutorial : MonoBehaviour
 						packet.targetPlayerID = GameGlobal.Instance().OwnerInfo.accountSeq;
 					}
 
-					_main.Receiver((int)PROTOCOL.GC_REMOVE_BUFF_FROM_CHAR, packet);
+					_main.Receiver(PROTOCOL.GC_REMOVE_BUFF_FROM_CHAR, packet);
 				}
 			}
 			else if (phase._argList[0] == "Bankrupt")
@@ -721,7 +721,7 @@ public class direction_tutorial : MonoBehaviour
 					packet.playerID = GameGlobal.Instance().OwnerInfo.accountSeq;
 				}
 
-				_main.Receiver((int)PROTOCOL.GC_BANKRUPT, packet);
+				_main.Receiver(PROTOCOL.GC_BANKRUPT, packet);
 			}
 			else if (phase._argList[0] == "Betting")
 			{
@@ -731,7 +731,7 @@ public class direction_tutorial : MonoBehaviour
 				packet.blockId = Convert.ToInt32(phase._argList[1]);
 				packet.enable = true;
 
-				_main.Receiver((int)PROTOCOL.GC_BETTING, packet);
+				_main.Receiver(PROTOCOL.GC_BETTING, packet);
 			}
 			else if (phase._argList[0] == "BuyOut")
 			{

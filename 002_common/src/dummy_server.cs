@@ -601,9 +601,9 @@ public class dummy_server : MonoBehaviour {
 		long p_id = GameGlobal.Instance().Users[_currentTurnSlot]._userInfo.accountSeq;
 
 		if (bettingType != 0) {
-			BUFF_TYPE bf_type = (BUFF_TYPE)BUFF_TYPE.BFT_BETTING_TYPE_1;
+			BUFF_TYPE bf_type = BUFF_TYPE.BFT_BETTING_TYPE_1;
 			if (bettingType == 2)
-				bf_type = (BUFF_TYPE)BUFF_TYPE.BFT_BETTING_TYPE_2;
+				bf_type = BUFF_TYPE.BFT_BETTING_TYPE_2;
 			
 			BUFF_INFO buffInfo = DataManager.instance.GetBuffInfo(bf_type);
 			if (buffInfo != null) {
