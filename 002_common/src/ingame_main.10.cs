@@ -78,7 +78,7 @@ public partial class ingame_main : MonoBehaviour
         {
             if (_goColorfulBrush_R_down == null)
             {
-                _goColorfulBrush_R_down = Instantiate(ResourceManager.Load<GameObject>("Effect/Prefab/map/3rd_Brush_R_down")) as GameObject;
+                _goColorfulBrush_R_down = Instantiate(ResourceManager.Load<GameObject>("Effect/Prefab/map/3rd_Brush_R_down"));
             }
 
             go = _goColorfulBrush_R_down;
@@ -91,7 +91,7 @@ public partial class ingame_main : MonoBehaviour
         {
             if (_goColorfulBrush_L_down == null)
             {
-                _goColorfulBrush_L_down = Instantiate(ResourceManager.Load<GameObject>("Effect/Prefab/map/3rd_Brush_L_down")) as GameObject;
+                _goColorfulBrush_L_down = Instantiate(ResourceManager.Load<GameObject>("Effect/Prefab/map/3rd_Brush_L_down"));
             }
             go = _goColorfulBrush_L_down;
             changePlayColor = util.GetComponent<ChangeParticleStartColor>(go);
@@ -103,7 +103,7 @@ public partial class ingame_main : MonoBehaviour
         {
             if (_goColorfulBrush_L_up == null)
             {
-                _goColorfulBrush_L_up = Instantiate(ResourceManager.Load<GameObject>("Effect/Prefab/map/3rd_Brush_L_up")) as GameObject;
+                _goColorfulBrush_L_up = Instantiate(ResourceManager.Load<GameObject>("Effect/Prefab/map/3rd_Brush_L_up"));
             }
 
             go = _goColorfulBrush_L_up;
@@ -116,7 +116,7 @@ public partial class ingame_main : MonoBehaviour
         {
             if (_goColorfulBrush_R_up == null)
             {
-                _goColorfulBrush_R_up = Instantiate(ResourceManager.Load<GameObject>("Effect/Prefab/map/3rd_Brush_R_up")) as GameObject;
+                _goColorfulBrush_R_up = Instantiate(ResourceManager.Load<GameObject>("Effect/Prefab/map/3rd_Brush_R_up"));
             }
             go = _goColorfulBrush_R_up;
             changePlayColor = util.GetComponent<ChangeParticleStartColor>(go);
@@ -342,7 +342,7 @@ public partial class ingame_main : MonoBehaviour
 
     direction_player CreateDirectionPlayerObject(GameUser user)
     {
-        GameObject temp = Instantiate(ResourceManager.Load<GameObject>("Prefab/INGAME_DIRECTION_PLAYER")) as GameObject;
+        GameObject temp = Instantiate(ResourceManager.Load<GameObject>("Prefab/INGAME_DIRECTION_PLAYER"));
         direction_player dirPlayer = temp.GetComponent<direction_player>();
         dirPlayer.Init(user._userInfo.accountSeq, this);
         temp.transform.parent = _directionPlayerRoot.transform;
@@ -355,7 +355,7 @@ public partial class ingame_main : MonoBehaviour
 
     direction_skillcard CreateDirectionSkillcardObject(GameUser user)
     {
-        GameObject temp = Instantiate(ResourceManager.Load<GameObject>("Prefab/INGAME_DIRECTION_SKILLCARD")) as GameObject;
+        GameObject temp = Instantiate(ResourceManager.Load<GameObject>("Prefab/INGAME_DIRECTION_SKILLCARD"));
         direction_skillcard dirSkillcard = temp.GetComponent<direction_skillcard>();
         dirSkillcard.Init(user._userInfo.accountSeq, this);
         temp.transform.parent = _directionSkillcardRoot.transform;
