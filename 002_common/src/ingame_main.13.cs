@@ -406,7 +406,7 @@ public partial class ingame_main : MonoBehaviour {
 			}
 			else if (2000 <= p.causeType && p.causeType < 3000)
 			{
-				int abilityType = (int)p.causeType - 2000;
+				int abilityType = p.causeType - 2000;
 
 				GameObject goAlert = null;
 

@@ -41,7 +41,7 @@ public partial class ingame_main : MonoBehaviour
 
 		// Passing false makes AddBuffToBlock add a new buff; the modify handler passes true to
 		// replace the one already there.
-		StartCoroutine(AddBuffToBlock((int)p.blockID, buffInfo, (int)p.causeType, false, p.additionalData));
+		StartCoroutine(AddBuffToBlock(p.blockID, buffInfo, p.causeType, false, p.additionalData));
 		
 		if( type == BUFF_TYPE.BFT_INCREASE_TOLL_BY_SUMMER ) {
 			// Only the summer toll buff turns the block info popup on and clears the skill waiting
@@ -68,7 +68,7 @@ public partial class ingame_main : MonoBehaviour
 		buffInfo.additionalData		= mb.additional;
 
 		// True tells AddBuffToBlock to replace the buff already on the block.
-		StartCoroutine(AddBuffToBlock((int)mb.blockID, buffInfo, (int)mb.causeType, true));
+		StartCoroutine(AddBuffToBlock(mb.blockID, buffInfo, mb.causeType, true));
 		
 		if( type == BUFF_TYPE.BFT_INCREASE_TOLL_BY_SUMMER ) {
 			IsEnablePopupBlockInfo = true;	//< 클라에서는 true/false 값만 알고있기 때문에

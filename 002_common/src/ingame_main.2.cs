@@ -502,7 +502,7 @@ public partial class ingame_main : MonoBehaviour
 		}
 
 		// background
-		_goMapBG = (GameObject)GameObject.Instantiate( ResourceManager.Load<GameObject>("Prefab/" + _mapBaseInfo.bgPrefabPath));
+		_goMapBG = GameObject.Instantiate( ResourceManager.Load<GameObject>("Prefab/" + _mapBaseInfo.bgPrefabPath));
 		_goMapBG.transform.position = new Vector3(0f, 0f, 3f);
 
 		// 스킨검색
