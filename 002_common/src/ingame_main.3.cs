@@ -341,7 +341,7 @@ public partial class ingame_main : MonoBehaviour
 			PlayerPrefs.SetString(PlayerPrefsKey.LAST_JOY_RECOVERY_POPUP_OPEN_TIME, "0");
 		}
 
-		_uiRoot = Instantiate( ResourceManager.Load<GameObject>("Prefab/INGAME_UI_ROOT") ) as GameObject;
+		_uiRoot = Instantiate( ResourceManager.Load<GameObject>("Prefab/INGAME_UI_ROOT") );
 		_uiPopupPanel = util.FindChildRecursive( _uiRoot.transform, "popup_panel", false ).gameObject;
 		_uiBlackBox = util.FindChildRecursive( _uiPopupPanel.transform, "img_blackbox", false ).gameObject;
 		GameObject anchorTop = util.Find ( _uiRoot, "AnchorTop", false );
@@ -451,7 +451,7 @@ public partial class ingame_main : MonoBehaviour
 		CreateDirectionRoot();
 		LoadPrefab();
 
-		_changeOwnershipEffect = NGUITools.AddChild ( _uiPopupPanel, ResourceManager.Load<GameObject>("Prefab/INGAME_EFFECT_CHANGE_OWNERSHIP") ) as GameObject;
+		_changeOwnershipEffect = NGUITools.AddChild ( _uiPopupPanel, ResourceManager.Load<GameObject>("Prefab/INGAME_EFFECT_CHANGE_OWNERSHIP") );
 		_changeOwnershipEffect.SetActive ( false );
 
 		if( GameGlobal.Instance().isContinueGame ) {
@@ -578,7 +578,7 @@ public partial class ingame_main : MonoBehaviour
 
 	public BlockMultipleToll GetBlockMultiplyTollAllert( int blockID ) {
 		GameObject go = _regionMap [blockID];
-		Transform tf = util.FindChildRecursive(go.transform, "INGAME_EFFECT_MULTIPLE_PRICE", false ) as Transform;
+		Transform tf = util.FindChildRecursive(go.transform, "INGAME_EFFECT_MULTIPLE_PRICE", false );
 		if( tf ) {
 			return tf.GetComponent<BlockMultipleToll>();
 		}
@@ -587,10 +587,10 @@ public partial class ingame_main : MonoBehaviour
 	
 	void LoadPrefab()
 	{
-		_turnMark = Instantiate( ResourceManager.Load<GameObject>("Prefab/INGAME_CURSOR_TURN") ) as GameObject;
+		_turnMark = Instantiate( ResourceManager.Load<GameObject>("Prefab/INGAME_CURSOR_TURN") );
 		_turnMark.SetActive( false );
 
-		_destMark = Instantiate( ResourceManager.Load<GameObject>("Prefab/INGAME_CURSOR_ARRIVAL") ) as GameObject;
+		_destMark = Instantiate( ResourceManager.Load<GameObject>("Prefab/INGAME_CURSOR_ARRIVAL") );
 		_destMark.SetActive( false );
 
 		_drawedSkillCard = NGUITools.AddChild( _uiRoot, ResourceManager.Load<GameObject>("Prefab/COMMON_SKILLCARD") );

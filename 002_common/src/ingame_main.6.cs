@@ -33,7 +33,7 @@ public partial class ingame_main : MonoBehaviour
             GameObject goDropItemGet = util.Find(goRegion, "drop_item_get_effect", true);
             if (goDropItemGet == null)
             {
-                goDropItemGet = GameObject.Instantiate(_goDropItemGet, new Vector3(dropItem.position.x, dropItem.position.y, -20.0f), Quaternion.identity) as GameObject;
+                goDropItemGet = GameObject.Instantiate(_goDropItemGet, new Vector3(dropItem.position.x, dropItem.position.y, -20.0f), Quaternion.identity);
                 goDropItemGet.transform.parent = goRegion.transform;
                 goDropItemGet.name = "drop_item_get_effect";
             }
@@ -290,7 +290,7 @@ public partial class ingame_main : MonoBehaviour
         SpriteRenderer[] sprs = go.GetComponentsInChildren<SpriteRenderer>(true);
         foreach (SpriteRenderer iter in sprs)
         {
-            SpriteRenderer spr = iter as SpriteRenderer;
+            SpriteRenderer spr = iter;
             Color color = spr.color;
             if (isDark == true)
             {

@@ -148,7 +148,7 @@ public partial class ingame_main : MonoBehaviour
 		Destroy( goMapBlock );
 		// Destroy takes effect at the end of the frame, so the old and new map_block exist
 		// together briefly; the new one is looked up through its own reference, not by name.
-		goMapBlock	=	Instantiate(ResourceManager.Load<GameObject>("Prefab/" + _mapBaseInfo.blockPrefabPath)) as GameObject;
+		goMapBlock	=	Instantiate(ResourceManager.Load<GameObject>("Prefab/" + _mapBaseInfo.blockPrefabPath));
 		goMapBlock.name	= "map_block";
 		goMapBlock.transform.position = new Vector3(0.0f, 0.0f, -200);
 		_startBlock	=	util.Find(goMapBlock, "START", false);
