@@ -36,7 +36,7 @@ public class popup_betting_stack : popup_base
         _goBtnLowBetting = util.FindChildRecursive(base.gameObject.transform, "betting_button_icon_x2").gameObject;
         _goSelectLowBetting = util.FindChildRecursive(_goBtnLowBetting.transform, "img_select").gameObject;
 
-        UIEventTrigger trigger = _goBtnLowBetting.AddComponent<UIEventTrigger>() as UIEventTrigger;
+        UIEventTrigger trigger = _goBtnLowBetting.AddComponent<UIEventTrigger>();
         EventDelegate eventDelegate = new EventDelegate();
         eventDelegate.Set(this, "SelectLowBetting");
         trigger.onClick.Add(eventDelegate);
@@ -44,7 +44,7 @@ public class popup_betting_stack : popup_base
         _goBtnHighBetting = util.FindChildRecursive(base.gameObject.transform, "betting_button_icon_x4").gameObject;
         _goSelectHighBetting = util.FindChildRecursive(_goBtnHighBetting.transform, "img_select").gameObject;
 
-        trigger = _goBtnHighBetting.AddComponent<UIEventTrigger>() as UIEventTrigger;
+        trigger = _goBtnHighBetting.AddComponent<UIEventTrigger>();
         eventDelegate = new EventDelegate();
         eventDelegate.Set(this, "SelectHighBetting");
         trigger.onClick.Add(eventDelegate);
@@ -55,10 +55,10 @@ public class popup_betting_stack : popup_base
 
         _goBtnBettingOff = util.FindChildRecursive(base.gameObject.transform, "betting_button_off").gameObject;
         _goBtnBettingOn = util.FindChildRecursive(base.gameObject.transform, "betting_button_on").gameObject;
-        trigger = _goBtnBettingOn.AddComponent<UIEventTrigger>() as UIEventTrigger;
+        trigger = _goBtnBettingOn.AddComponent<UIEventTrigger>();
         trigger.onClick.Add(eventDelegate);
         _goBtnBettingNone = util.FindChildRecursive(base.gameObject.transform, "betting_button_none").gameObject;
-        trigger = _goBtnBettingNone.AddComponent<UIEventTrigger>() as UIEventTrigger;
+        trigger = _goBtnBettingNone.AddComponent<UIEventTrigger>();
         trigger.onClick.Add(eventDelegate);
 
         _nowTollLabel = util.FindChildRecursive(base.gameObject.transform, "text_now_toll").gameObject.GetComponent<UILabel>();

@@ -452,7 +452,7 @@ public class popup_player_info : popup_base
 
             // A slot is shown only when its item ID is positive and its item data is found. Every
             // other case hides both the slot and its counter.
-            if (0 < (int)tmpGoods.iteminfo_ID)
+            if (0 < tmpGoods.iteminfo_ID)
             {
                 ITEM_GOODS goodsInfo;
                 if (DataManager.instance.GetItemInfo(tmpGoods.iteminfo_ID, out goodsInfo))
@@ -482,7 +482,7 @@ public class popup_player_info : popup_base
                     // 굿즈 이벤트는 자신의 레벨 기준으로 (액티브 굿즈도 레벨은 자신의 레벨임)
                     int nValue = 0;
                     // 지금은 MapID에 계산을 안쓰임.
-                    var result = DataManager.instance.GetGoodsEventStatBuff(goodsInfo.itemInfoID, (int)(goodsInfo.grade + (int)Define.DBCOL.GRADE_PASSIVE), TimeManager.GetCurrntUTCTime());
+                    var result = DataManager.instance.GetGoodsEventStatBuff(goodsInfo.itemInfoID, goodsInfo.grade + (int)Define.DBCOL.GRADE_PASSIVE, TimeManager.GetCurrntUTCTime());
                     if (result != null)
                     {
                         nValue = result.stat_value;
@@ -845,7 +845,7 @@ public class popup_player_info : popup_base
 
         // 기본 수치 정보..
         ITEM_DICE DiceInfo = null;        
-        if (DataManager.instance.GetItemInfo((int)userItemDice.iteminfo_dice_ID, out DiceInfo) == true)
+        if (DataManager.instance.GetItemInfo(userItemDice.iteminfo_dice_ID, out DiceInfo) == true)
         {
             // The main dice is marked selected when isSecondDice is false, and the second dice
             // otherwise. Both highlights are set on every call so exactly one stays selected.

@@ -52,7 +52,7 @@ public class popup_quick_start : popup_base
 
                 // The target scene follows from the stored play type, so it is read after
                 // _PlayType is set above.
-                GameGlobal.SCENE	changeScene = util.GetQuickMatchScene((Define.PLAY_TYPE)GameGlobal.Instance()._QuickMatch._PlayType);
+                GameGlobal.SCENE	changeScene = util.GetQuickMatchScene(GameGlobal.Instance()._QuickMatch._PlayType);
 
 
                 GameGlobal.Instance().ChangeScene(
