@@ -18,7 +18,7 @@ public static class NGUITools
 	/// <summary>Instantiates prefab under parent with a local identity placement, on the parent's layer.</summary>
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = Object.Instantiate(prefab) as GameObject;
+		GameObject go = Object.Instantiate(prefab);
 		if (go != null && prefab != null) go.name = prefab.name;
 		Attach(parent, go);
 		return go;
