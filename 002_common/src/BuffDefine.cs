@@ -199,7 +199,7 @@ public enum BUFF_TYPE
     BFT_MOVE_TOP_TOLL_IN_GROUP,
     BFT_INCREASE_TOLL_UNLIMIT_COLOR_FUL,
 
-	// cause types that ingame_main_cs.cs tests when a buff arrives; values apart from every other buff
+	// cause types that ingame_main.BlockOwnerAndCharBuffs.cs tests when a buff arrives; values apart from every other buff
 	BFT_SHIELD_AUTO_FROM_OTHER = 9001,
 	BFT_BLOCK_THEFT_HERO,
 	BFT_UNDERATTACK_HERO,

@@ -446,7 +446,7 @@ public class Define
 	/// </summary>
 	PLAY_TYPE_TERMINATE = 501,
 
-	PT_DEATH_NOTE = 901,	// modes the ingame quick-start button is hidden for (ingame_main.3.cs); above every group
+	PT_DEATH_NOTE = 901,	// modes the ingame quick-start button is hidden for (ingame_main.LoadPlayData.cs); above every group
 	PT_RESTRICTION = 902,
 	PT_ONLY_ONE = 903,
   };
@@ -1465,7 +1465,7 @@ public class Define
     CAUSE_NEXT_START = 35,
   }
 
-  // The GC_MATCHING_NOTICE cause for a player an operator removed (ingame_main.4.cs); a value no other cause uses.
+  // The GC_MATCHING_NOTICE cause for a player an operator removed (ingame_main.Events.cs); a value no other cause uses.
   public enum RESULT_CODE
   {
     EC_USER_EXIT_BY_ADMIN = 36,

@@ -30,7 +30,7 @@ public enum EMOTION_TYPE
 	ET_BUYOUT,
 	ET_STARTBLOCK,
 	ET_LOAN,
-	ET_WIN,		// shown on the match result (ingame_main.16.cs)
+	ET_WIN,		// shown on the match result (ingame_main.NetworkLoop.cs)
 	ET_LOSE,
 
 	ET_MINI_BATTLE_START = 100,

@@ -1,5 +1,5 @@
-// Map ability ids (MapLogicInfo.mapAbilityID) as ingame_main.7.cs names them on reconnect; the values are
-// the ones ingame_main.2.cs tests by number when it builds the same map objects.
+// Map ability ids (MapLogicInfo.mapAbilityID) as ingame_main.Reconnect.cs names them on reconnect; the values are
+// the ones ingame_main.StateAndLoadMap.cs tests by number when it builds the same map objects.
 public class Map
 {
 	public enum MapAbility

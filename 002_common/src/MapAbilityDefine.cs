@@ -20,7 +20,7 @@ public enum MAP_ABILITY_TYPE
 	MAT_COLORFUL,
 	MAT_MAX,
 
-	// maps that the block info popup and the map info test by id (popup_block_info.cs, ingame_main.10.cs). The HUD shows
+	// maps that the block info popup and the map info test by id (popup_block_info.cs, ingame_main.ColorMonopolyAndBuffRemoval.cs). The HUD shows
 	// TollBonusInfo for 2, mystery_info for 3 and the charm tolls for 10 (GamePlayer.cs); the others are ids apart from the rest.
 	TOLL_BONUS = 2,
 	MAT_MYSTERY = 3,

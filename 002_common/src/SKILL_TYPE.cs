@@ -208,7 +208,7 @@ public enum SKILL_TYPE
 	ST_REMOTE_SUPPORT = 207,	// 원격지원
 	ST_TIME_REVERSE = 208, //타임리버스
 
-	// direction skills that push another player's piece: the causes NetworkLoop plays the push for (ingame_main.16.cs)
+	// direction skills that push another player's piece: the causes NetworkLoop plays the push for (ingame_main.NetworkLoop.cs)
 	SKT_DIRECTION_6 = 1054,
 	SKT_DIRECTION_NARGJANG = 1071,
 	SKT_DIRECTION_SWAN = 1117,

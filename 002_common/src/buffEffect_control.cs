@@ -17,7 +17,7 @@ public class buffEffect_control : MonoBehaviour
     GameObject[] _curBuffEffect = new GameObject[4];
     public GameObject[] CurBuffEffect { get { return _curBuffEffect; } }
 
-    // Slots of _curBuffEffect: the charm and grave special effects run in slot 2 (ingame_main.16.cs).
+    // Slots of _curBuffEffect: the charm and grave special effects run in slot 2 (ingame_main.NetworkLoop.cs).
     public enum EFFECT_TYPE
     {
         ACTIVE_ANIMATION = 2,
