@@ -3,9 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-// DeferredRun, moved unchanged from ingame_main.4.cs: the packet loop of another version of the program
+// DeferredRun, moved unchanged from ingame_main.Events.cs: the packet loop of another version of the program
 // (its packet types and classes are not in this version's protocol). This version plays packets in
-// NetworkLoop (ingame_main.16.cs). The file stays out of the build (see README).
+// NetworkLoop (ingame_main.NetworkLoop.cs). The file stays out of the build (see README).
 public partial class ingame_main : MonoBehaviour
 {
 	public IEnumerator DeferredRun(Queue<PACKET_GAME_BASE> queue)

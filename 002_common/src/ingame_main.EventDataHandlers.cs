@@ -9,9 +9,9 @@ using Newtonsoft.Json;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.GZip;
 
-// Packet handlers of another version of the program, moved unchanged from ingame_main.17.cs. They take
-// GodLib.EventReceiveMap.EventData, a packet dispatch this version does not have (NetworkLoop in ingame_main.16.cs
-// plays these packets; the handlers that fit its block actions stay joined in ingame_main.17.cs), and use names that
+// Packet handlers of another version of the program, moved unchanged from ingame_main.BlockActions.cs. They take
+// GodLib.EventReceiveMap.EventData, a packet dispatch this version does not have (NetworkLoop in ingame_main.NetworkLoop.cs
+// plays these packets; the handlers that fit its block actions stay joined in ingame_main.BlockActions.cs), and use names that
 // exist nowhere (Define.GAME_CAUSE, FXDefine, NPC_KIND, MAP_ABILITY, Define.MAP_CONDITION, coShowAlert, findNpc, ...).
 // Nothing calls them. The file stays out of the build.
 public partial class ingame_main : MonoBehaviour
