@@ -6,7 +6,6 @@ using GodLib;
 
 /// <summary>
 /// One guild as the guild server sends it (own guild, recommendations, search results, rankings).
-/// Its file is GuildInfo.2.cs because GuildInfo.cs holds the other guild records.
 /// </summary>
 public class GuildInfo
 {
