@@ -14,7 +14,7 @@ public class Quest
 	}
 }
 
-// Story mode quest limits: a stage has 3 quest items (STORYMODE_INFO.questItemInfo, DataManagerTocol reads 3).
+// Story mode quest limits: a stage has 3 quest items (STORYMODE_INFO.questItemInfo, DataManager.MinigameAndStoryTables.cs reads 3).
 public enum QUEST
 {
 	MAX_QUEST_ITEM_COUNT = 3,
