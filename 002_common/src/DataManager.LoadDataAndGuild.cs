@@ -32,16 +32,16 @@ public partial class DataManager : MonoBehaviour {
     /// </summary>
     void Awake()
     {
-        GameObject obj = GameObject.Find("ControllerBase");
-        if (obj == null)
+        GameObject baseObj = GameObject.Find("ControllerBase");
+        if (baseObj == null)
         {
-            obj = new GameObject("ControllerBase");
-            DontDestroyOnLoad(obj);
+            baseObj = new GameObject("ControllerBase");
+            DontDestroyOnLoad(baseObj);
         }
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localScale = Vector3.one;
-        obj.transform.localRotation = Quaternion.identity;
-        transform.parent = obj.transform;
+        baseObj.transform.localPosition = Vector3.zero;
+        baseObj.transform.localScale = Vector3.one;
+        baseObj.transform.localRotation = Quaternion.identity;
+        transform.parent = baseObj.transform;
     }
 
     /// <summary>
