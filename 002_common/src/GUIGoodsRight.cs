@@ -39,8 +39,8 @@ public class GUIGoodsRight : MonoBehaviour
 	public static GUIGoodsRight Create(Transform trParent)
 	{
 		GameObject gameObject = ResourceManager.Load("Prefab/GUI/Goods/GOODS_UI_RIGHT") as GameObject;
-		GameObject gameObject2 = ResourceManager.Instantiate(gameObject, trParent, -1, false);
-		return gameObject2.AddComponent<GUIGoodsRight>();
+		GameObject goGoodsRight = ResourceManager.Instantiate(gameObject, trParent, -1, false);
+		return goGoodsRight.AddComponent<GUIGoodsRight>();
 	}
 
 	public void Show()
@@ -85,9 +85,9 @@ public class GUIGoodsRight : MonoBehaviour
 			this._c._gridReuse.ResetPosition(0);
 			this._initialized = true;
 		}
-		UIViewport component = util.GetComponent<UIViewport>(base.gameObject, "inventory/CameraClipping", false);
+		UIViewport viewport = util.GetComponent<UIViewport>(base.gameObject, "inventory/CameraClipping", false);
 		// The clipping viewport is pointed at the UI root camera again on each Initialize.
-		component.sourceCamera = GUIManager.Instance._CameraUIRoot;
+		viewport.sourceCamera = GUIManager.Instance._CameraUIRoot;
 		this.Refresh();
 	}
 
