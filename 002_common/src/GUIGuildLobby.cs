@@ -102,8 +102,8 @@ public class GUIGuildLobby : MonoBehaviour
     /// </summary>
     public static GUIGuildLobby Create(Transform trParent)
     {
-        GameObject obj = ResourceManager.Load("Prefab/GUI/Guild/GUILD_UI_LOBBY") as GameObject;
-        GameObject go = ResourceManager.Instantiate(obj, trParent);
+        GameObject prefab = ResourceManager.Load("Prefab/GUI/Guild/GUILD_UI_LOBBY") as GameObject;
+        GameObject go = ResourceManager.Instantiate(prefab, trParent);
 	    return go.AddComponent<GUIGuildLobby>();
     }
 
@@ -935,10 +935,10 @@ public class GUIGuildLobby : MonoBehaviour
         PopupInfo info = new PopupInfo();
         info.popupType = PopupManager.POPUPTYPE.NATIONAL_FLAG_SETTING;
         GameObject popup = PopupManager.ShowPopupEx(info);
-        POPUP_lobby_popup_national_flag_setting component = popup.GetComponent<POPUP_lobby_popup_national_flag_setting>();
-        if (component != null)
+        POPUP_lobby_popup_national_flag_setting flagSettingPopup = popup.GetComponent<POPUP_lobby_popup_national_flag_setting>();
+        if (flagSettingPopup != null)
         {
-            component.SetGuildType(delegate(int mcc)
+            flagSettingPopup.SetGuildType(delegate(int mcc)
             {
                 if (util.Disconnected(this))
                     return;
