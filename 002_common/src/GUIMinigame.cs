@@ -105,10 +105,10 @@ public class GUIminigame : UIRootEx
 		{
 			// An empty blockList would never advance BlockIndex, and this loop would then never
 			// end.
-			List<int> list = GetPreset(BlockIndex);
-			BlockIndex += list.Count();
+			List<int> preset = GetPreset(BlockIndex);
+			BlockIndex += preset.Count();
 
-			foreach (var value in list)
+			foreach (var value in preset)
 			{
 				BlockTree.Add(value);
 			}
@@ -1490,9 +1490,9 @@ public class GUIminigame : UIRootEx
 
 				// The start is reported to the server only for the first character, after any
 				// tutorial has finished.
-				long[] list = new long[] { _popup._selectedSeq[0], _popup._selectedSeq[1], _popup._selectedSeq[2] };
+				long[] selectedSeqs = new long[] { _popup._selectedSeq[0], _popup._selectedSeq[1], _popup._selectedSeq[2] };
 
-				NetworkProcess.Instance().Send_CG_MINIGAME_START(list);
+				NetworkProcess.Instance().Send_CG_MINIGAME_START(selectedSeqs);
 			}
 
 			SetActiveButton(true);
@@ -4028,21 +4028,21 @@ public class GUIminigame : UIRootEx
 				}
 			}
 
-			List< Character > list = new List< Character >();
-			list.Clear();
+			List< Character > sortedCharacters = new List< Character >();
+			sortedCharacters.Clear();
 
 			foreach( var iter in dic )
 			{
-				list.Add( iter.Value );
+				sortedCharacters.Add( iter.Value );
 			}
 
-			list.Sort( bmg );
+			sortedCharacters.Sort( bmg );
 
 
 			// 다시 만든다.
 			_itemList.Clear();
 
-			foreach( Character character in list )
+			foreach( Character character in sortedCharacters )
 			{
 				_itemList.Add( new SelectList(this, character) );
 			}
