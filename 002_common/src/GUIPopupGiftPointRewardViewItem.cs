@@ -18,20 +18,20 @@ public class GUIPopupGiftPointRewardViewItem : MonoBehaviour
 	public void Initialize(GIFT_POINT_REWARD_INFO info)
 	{
 		this.InitComponent();
-		string text = string.Empty;
+		string rewardAmount = string.Empty;
 		// Formatting follows the draw popup: type 4 as money, everything else as a culture-aware
 		// "N0" number.
 		if (info.rewardItemInfo.reward_ItemType == 4)
 		{
-			text = StringManager.Instance().GetStringFromMoney(info.rewardItemInfo.reward_iteminfo_value, false);
+			rewardAmount = StringManager.Instance().GetStringFromMoney(info.rewardItemInfo.reward_iteminfo_value, false);
 		}
 		else
 		{
-			text = info.rewardItemInfo.reward_iteminfo_value.ToString("N0", ResourceManager.GetCultureInfo());
+			rewardAmount = info.rewardItemInfo.reward_iteminfo_value.ToString("N0", ResourceManager.GetCultureInfo());
 		}
 		// The amount is put into the name through GetSpecialString, whereas the draw popup uses
 		// string.Format.
-		this._lblName.text = StringManager.Instance().GetSpecialString(info.nameIndex, text, null, null, null);
+		this._lblName.text = StringManager.Instance().GetSpecialString(info.nameIndex, rewardAmount, null, null, null);
 		string fullTextureName = StringManager.Instance().GetFullTextureName(UITEXTURE_PATH_TYPE.MONEY, info.displayResource);
 		UtilForNGUI.SetTexture2(this._texIcon, fullTextureName);
 	}

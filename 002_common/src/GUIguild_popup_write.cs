@@ -115,14 +115,14 @@ public class GUIguild_popup_write : MonoBehaviour
     private void OnSubmit()
     {
         // Trimmed, so whitespace-only input counts as empty.
-        string text = this._ipPopupComment.value.Trim();
-        if (text.Length <= 0)
+        string comment = this._ipPopupComment.value.Trim();
+        if (comment.Length <= 0)
         {
             PopupManager.ShowToastID("GUILD_WRITE_EMPTY", new object[0]);
             return;
         }
         // A non-empty result from the filter is shown in the toast and blocks sending.
-        string bannedWord = StringManager.Instance().FilterChatting(text, false);
+        string bannedWord = StringManager.Instance().FilterChatting(comment, false);
         if (!bannedWord.Equals(string.Empty))
         {
             PopupManager.ShowToastID("ERROR_FILTER_STRING", new object[]
@@ -133,15 +133,15 @@ public class GUIguild_popup_write : MonoBehaviour
         }
         if (this._type == GUIguild_popup_write.TYPE.BOARD)
         {
-            GuildManager.instance.SendGuildBoardWrite(new Action(this.OnFinishWrite), text, true);
+            GuildManager.instance.SendGuildBoardWrite(new Action(this.OnFinishWrite), comment, true);
         }
         else if (this._type == GUIguild_popup_write.TYPE.ABOUT)
         {
-            GuildManager.instance.SendGuildAboutWrite(new Action(this.OnFinishWrite), text, true);
+            GuildManager.instance.SendGuildAboutWrite(new Action(this.OnFinishWrite), comment, true);
         }
         else if (this._type == GUIguild_popup_write.TYPE.NOTICE)
         {
-            GuildManager.instance.SendGuildNoticeWrite(new Action(this.OnFinishWrite), text, true);
+            GuildManager.instance.SendGuildNoticeWrite(new Action(this.OnFinishWrite), comment, true);
         }
         else
         {
