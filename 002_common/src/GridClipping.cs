@@ -616,10 +616,10 @@ public class GridClipping : MonoBehaviour
     public void RemoveAll()
     {
         var keyList = new List<int>();
-        var enumerator = _Dic_Itm_List.GetEnumerator();
-        while (enumerator.MoveNext())
+        var itemEnumerator = _Dic_Itm_List.GetEnumerator();
+        while (itemEnumerator.MoveNext())
         {
-            keyList.Add(enumerator.Current.Key);
+            keyList.Add(itemEnumerator.Current.Key);
         }
 
         for (var i = 0; i < keyList.Count; i++)

@@ -20,14 +20,14 @@ public class ITEM_alltype_icon_star : MonoBehaviour
 		GameObject gameObject = util.Find(base.gameObject, "stars");
 		for (int i = 0; i < gameObject.transform.childCount; i++)
 		{
-			GameObject gameObject2 = gameObject.transform.GetChild(i).gameObject;
+			GameObject goStar = gameObject.transform.GetChild(i).gameObject;
 			int result;
-			if (!int.TryParse(gameObject2.name, out result))
+			if (!int.TryParse(goStar.name, out result))
 			{
-				MLog.LogError("Invalid star num:" + gameObject2.name);
+				MLog.LogError("Invalid star num:" + goStar.name);
 				continue;
 			}
-			_dicGoStar.Add(result, gameObject2);
+			_dicGoStar.Add(result, goStar);
 		}
 		_goCustomStar = util.Find(base.gameObject, "custom_star");
 	}
