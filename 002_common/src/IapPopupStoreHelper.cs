@@ -382,9 +382,9 @@ public static class IapPopupStoreHelper
 		string data = UnityEngine.PlayerPrefs.GetString(PlayerPrefsKey.POPUP_STORE_SHOWN_ID, string.Empty);
 		if (string.IsNullOrEmpty(data))
 		{
-			var obj = new POPUP_STORE_SHOWN_ID();
-			obj._lstID = new List<int>();
-			return obj;
+			var emptyShownId = new POPUP_STORE_SHOWN_ID();
+			emptyShownId._lstID = new List<int>();
+			return emptyShownId;
 		}
 
 		POPUP_STORE_SHOWN_ID saveId = null;

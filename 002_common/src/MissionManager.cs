@@ -1162,10 +1162,10 @@ public class MissionManager
 	/// </summary>
 	public void GetMissionList(Define.USER_MISSION_TYPE missionType, ref List<USER_MISSION_INFO> missionList)
 	{
-		var enumerator = _dicUserMissionInfo.Values.GetEnumerator();
-		while (enumerator.MoveNext())
+		var missionEnumerator = _dicUserMissionInfo.Values.GetEnumerator();
+		while (missionEnumerator.MoveNext())
 		{
-			var item = enumerator.Current;
+			var item = missionEnumerator.Current;
 
 			if (item.mission_type == (int)missionType)
 			{
