@@ -251,8 +251,8 @@ public partial class NetworkProcess
 		P_CG_CHANGE_GUILDNAME p_CG_CHANGE_GUILDNAME = new P_CG_CHANGE_GUILDNAME();
 		// As with the nickname, BlockCopy throws if the encoded guild name is longer than the
 		// packet's guildName buffer.
-		byte[] array = Utility.StringToByte(guildName, -1, -1);
-		Buffer.BlockCopy(array, 0, p_CG_CHANGE_GUILDNAME.guildName, 0, array.Length);
+		byte[] guildNameBytes = Utility.StringToByte(guildName, -1, -1);
+		Buffer.BlockCopy(guildNameBytes, 0, p_CG_CHANGE_GUILDNAME.guildName, 0, guildNameBytes.Length);
 		NetworkManager.Instance.Post_Send(p_CG_CHANGE_GUILDNAME);
 		return true;
 	}
@@ -614,12 +614,12 @@ public partial class NetworkProcess
 		{
 			// GameObject.Find returns null when no "MainMessage" object exists. In that case
 			// GetComponent would throw, and the null check below would never be reached.
-			ingame_main component = GameObject.Find("MainMessage").GetComponent<ingame_main>();
-			if (component == null)
+			ingame_main ingameMain = GameObject.Find("MainMessage").GetComponent<ingame_main>();
+			if (ingameMain == null)
 			{
 				return false;
 			}
-			GameObject uIRoot = component.GetUIRoot();
+			GameObject uIRoot = ingameMain.GetUIRoot();
 			if (uIRoot == null)
 			{
 				return false;
@@ -629,13 +629,13 @@ public partial class NetworkProcess
 			{
 				return false;
 			}
-			ingame_chat component2 = transform.gameObject.GetComponent<ingame_chat>();
-			if (component2 == null)
+			ingame_chat ingameChat = transform.gameObject.GetComponent<ingame_chat>();
+			if (ingameChat == null)
 			{
 				return false;
 			}
 			string @string = StringManager.Instance().GetString("r_chat_error7", null);
-			component2._guiChat.AddChat(@string);
+			ingameChat._guiChat.AddChat(@string);
 			return false;
 		}
 		p_CG_INGAME_CHAT.isSameTeam = isSameTeam;
