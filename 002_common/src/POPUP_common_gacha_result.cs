@@ -149,12 +149,12 @@ public class POPUP_common_gacha_result : POPUP_Base
 			this.OnFinishMovie();
 			return;
 		}
-		List<string> list = new List<string>();
-		list.Add(this._arg._MovieName);
+		List<string> movieList = new List<string>();
+		movieList.Add(this._arg._MovieName);
 		MovieTextureEx movieTexture = MobileMovieManager.Instance.MovieTexture;
 		if (movieTexture != null)
 		{
-			movieTexture.LoadMovieList(list.AsEnumerable<string>(), new PlayMovieComplete(this.OnFinishMovie));
+			movieTexture.LoadMovieList(movieList.AsEnumerable<string>(), new PlayMovieComplete(this.OnFinishMovie));
 			// Music is turned down while the movie plays; ResultSoundPlay raises it to 0.6 after
 			// the voice lines end.
 			SoundManager.instance.SetVolume(0.2f, true);
@@ -218,24 +218,24 @@ public class POPUP_common_gacha_result : POPUP_Base
 
 	private string GetSkillCardAnim(SkillCard skillCard)
 	{
-		string text = string.Empty;
+		string animSuffix = string.Empty;
 		if (skillCard.skillCardInfo.level <= 3)
 		{
-			text = "blue";
+			animSuffix = "blue";
 		}
 		else if (skillCard.skillCardInfo.level == 4)
 		{
-			text = "purple";
+			animSuffix = "purple";
 		}
 		else if (skillCard.skillCardInfo.level == 5)
 		{
-			text = "gold";
+			animSuffix = "gold";
 		}
 		else
 		{
-			text = "6sung";
+			animSuffix = "6sung";
 		}
-		string result = string.Format("gacha_skillcard_compose_{0}", text);
+		string result = string.Format("gacha_skillcard_compose_{0}", animSuffix);
 		return result;
 	}
 
@@ -269,14 +269,14 @@ public class POPUP_common_gacha_result : POPUP_Base
 		}
 		if (character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_7)
 		{
-			GameObject gameObject2 = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/5star_platinum/img_frame_platinum/img_plus", false);
-			gameObject2.SetActive(character._isPlus);
+			GameObject goPlus = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/5star_platinum/img_frame_platinum/img_plus", false);
+			goPlus.SetActive(character._isPlus);
 			return "gacha_character_gold_level_05_platinum";
 		}
 		if (character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_8)
 		{
-			GameObject gameObject3 = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/5star_diamond/img_frame_diamond/img_plus", false);
-			gameObject3.SetActive(character._isPlus);
+			GameObject goPlus = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/5star_diamond/img_frame_diamond/img_plus", false);
+			goPlus.SetActive(character._isPlus);
 			return "gacha_character_gold_level_05_diamond";
 		}
 		if (character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_9)
@@ -289,14 +289,14 @@ public class POPUP_common_gacha_result : POPUP_Base
 		}
 		else if (character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_10)
 		{
-			GameObject gameObject4 = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/6star_gold/img_frame_gold/img_plus", false);
-			gameObject4.SetActive(character._isPlus);
+			GameObject goPlus = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/6star_gold/img_frame_gold/img_plus", false);
+			goPlus.SetActive(character._isPlus);
 			return "gacha_character_gold_level_06_gold";
 		}
 		else if (character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_11)
 		{
-			GameObject gameObject5 = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/6star_platinum/img_frame_platinum/img_plus", false);
-			gameObject5.SetActive(character._isPlus);
+			GameObject goPlus = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/6star_platinum/img_frame_platinum/img_plus", false);
+			goPlus.SetActive(character._isPlus);
 			return "gacha_character_gold_level_06_platinum";
 		}
 		else
@@ -305,8 +305,8 @@ public class POPUP_common_gacha_result : POPUP_Base
 			{
 				return string.Empty;
 			}
-			GameObject gameObject6 = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/6star_diamond/img_frame_diamond/img_plus", false);
-			gameObject6.SetActive(character._isPlus);
+			GameObject goPlus = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/6star_diamond/img_frame_diamond/img_plus", false);
+			goPlus.SetActive(character._isPlus);
 			return "gacha_character_gold_level_06_diamond";
 		}
 	}
@@ -564,11 +564,11 @@ public class POPUP_common_gacha_result : POPUP_Base
 	{
 		// Request takes a fixed array of 10 sequence numbers; only the first is filled, the rest
 		// stay 0.
-		long[] array = new long[10];
-		array[0] = this._arg._lstCharacter[0].seq;
+		long[] resellSeqs = new long[10];
+		resellSeqs[0] = this._arg._lstCharacter[0].seq;
 		// Clears the stored resell value before the request goes out.
 		GameGlobal.Instance().Inventory.ClearCharacterResellValue();
-		NetworkProcess.Instance().Send_CG_RESELL_CHARACTER(array);
+		NetworkProcess.Instance().Send_CG_RESELL_CHARACTER(resellSeqs);
 		PopupManager.ClosePopupEx(this._PopupInfo, this.gameObject);
 	}
 
