@@ -351,10 +351,10 @@ public class POPUP_common_popup_setting : POPUP_Base
 			return;
 		}
 		//계절 이벤트 표시 여부 설정
-		GameObject obj = util.Find(goTodayBuff, "ico_season");
-		if (obj != null)
+		GameObject goSeasonIcon = util.Find(goTodayBuff, "ico_season");
+		if (goSeasonIcon != null)
 		{
-			obj.SetActive(buffInfo.seasonBuffEvent != 0);
+			goSeasonIcon.SetActive(buffInfo.seasonBuffEvent != 0);
 		}
 		//이벤트 아이콘 설정
 		UITexture texTodayBuff = util.GetComponent<UITexture>(goTodayBuff, "ico_today_buff");
