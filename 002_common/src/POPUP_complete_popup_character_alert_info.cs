@@ -84,8 +84,8 @@ public class POPUP_complete_popup_character_alert_info : POPUP_Base
         // prefab.
         for (int i = 0; i < 6; ++i)
         {
-            GameObject obj = util.Find(gameObject, string.Format("Character_stat/stat{0:00}", (i + 1)), false);
-            _character_stat_info[i] = obj.AddComponent<CharacterStatInfo>();
+            GameObject goStat = util.Find(gameObject, string.Format("Character_stat/stat{0:00}", (i + 1)), false);
+            _character_stat_info[i] = goStat.AddComponent<CharacterStatInfo>();
             _character_stat_info[i].InitComponent();
         }
         GameObject goMapObj = util.Find(gameObject, "Character_stat/stat_map", false);
@@ -163,8 +163,8 @@ public class POPUP_complete_popup_character_alert_info : POPUP_Base
             // Stat rows are filled only for equippable characters.
             if (item.equip_flag == 1)
             {
-                List<CHARACTER_ABILITY> list = DataManager.instance.GetCharacterAbilityList(item.itemInfoID, _charArgData._grade, _charArgData._level);
-                Character.SetStatInfo(list, _character_stat_info, _map_stat_info, _charArgData._level);
+                List<CHARACTER_ABILITY> abilityList = DataManager.instance.GetCharacterAbilityList(item.itemInfoID, _charArgData._grade, _charArgData._level);
+                Character.SetStatInfo(abilityList, _character_stat_info, _map_stat_info, _charArgData._level);
             }
 
             SetStar(_charArgData);
