@@ -80,10 +80,10 @@ public class POPUP_goods_sell_popup : POPUP_Base
 		// new row is instantiated only when no hidden child is left.
 		for( int i=0; i < _grid.transform.childCount; i++)
 		{
-			GameObject obj = _grid.transform.GetChild(i).gameObject;
-			if( obj != null)
+			GameObject goRow = _grid.transform.GetChild(i).gameObject;
+			if( goRow != null)
 			{
-				obj.SetActive(false);
+				goRow.SetActive(false);
 			}
 		}
 
@@ -93,11 +93,11 @@ public class POPUP_goods_sell_popup : POPUP_Base
 
 			for( int i=0; i < _grid.transform.childCount; i++)
 			{
-				GameObject obj = _grid.transform.GetChild(i).gameObject;
-				if( obj != null && !obj.activeSelf)
+				GameObject goRow = _grid.transform.GetChild(i).gameObject;
+				if( goRow != null && !goRow.activeSelf)
 				{
-					obj.SetActive(true);
-					OnItemActive( obj, goods );
+					goRow.SetActive(true);
+					OnItemActive( goRow, goods );
 					find = true;
 					break;
 				}
@@ -105,8 +105,8 @@ public class POPUP_goods_sell_popup : POPUP_Base
 
 			if( !find && _goListPrefab != null )
 			{
-				GameObject obj = ResourceManager.Instantiate(_goListPrefab, _grid.transform, _grid.gameObject.layer, false);
-				OnItemActive( obj, goods );
+				GameObject goRow = ResourceManager.Instantiate(_goListPrefab, _grid.transform, _grid.gameObject.layer, false);
+				OnItemActive( goRow, goods );
 			}
 		}
 	}
