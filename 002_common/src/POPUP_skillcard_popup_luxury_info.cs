@@ -64,18 +64,18 @@ public class POPUP_skillcard_popup_luxury_info : POPUP_Base
             waitData = false;
 
             var json = pw._JsonRoot;
-            var list = json["lstItemProbablityInfo"].AsObject;
-            if (list != null)
+            var probInfo = json["lstItemProbablityInfo"].AsObject;
+            if (probInfo != null)
             {
-                foreach (KeyValuePair<string, JSONNode> kv in list)
+                foreach (KeyValuePair<string, JSONNode> kv in probInfo)
                 {
                     int itemId = -1;
                     int probValue = -1;
 
-                    var array = kv.Value.AsArray;
-                    for (int i = 0; i < array.Count; ++i)
+                    var entries = kv.Value.AsArray;
+                    for (int i = 0; i < entries.Count; ++i)
                     {
-                        JSONClass o = array[i] as JSONClass;
+                        JSONClass o = entries[i] as JSONClass;
                         // If a key is missing from an entry, the value from the previous entry
                         // carries over, because itemId and probValue are only reset per outer key.
                         foreach (KeyValuePair<string, JSONNode> elem in o)
