@@ -23,9 +23,9 @@ public class ResourceLoader : MonoBehaviour
 
                 if (!s_Instance)
                 {
-                    var obj = new GameObject();
-                    obj.name = "ResourceLoader";
-                    s_Instance = obj.AddComponent(typeof(ResourceLoader)) as ResourceLoader;
+                    var loaderObj = new GameObject();
+                    loaderObj.name = "ResourceLoader";
+                    s_Instance = loaderObj.AddComponent(typeof(ResourceLoader)) as ResourceLoader;
                     DontDestroyOnLoad(s_Instance);
                 }
             }

@@ -63,11 +63,11 @@ public class WebDataManager : MonoBehaviour
         {
             if (_instance == null)
             {
-                var obj = new GameObject();
-                obj.name = "WebDataManagerContainer";
+                var containerObj = new GameObject();
+                containerObj.name = "WebDataManagerContainer";
 
-                DontDestroyOnLoad(obj);
-                _instance = obj.AddComponent(typeof(WebDataManager)) as WebDataManager;
+                DontDestroyOnLoad(containerObj);
+                _instance = containerObj.AddComponent(typeof(WebDataManager)) as WebDataManager;
             }
             return _instance;
         }
