@@ -472,9 +472,9 @@ public class SkillCardHud : MonoBehaviour
 
         // Every card is refreshed; the method returns true if at least one card can be used right
         // now.
-        foreach (GameObject obj in _mySkills)
+        foreach (GameObject goSkillCard in _mySkills)
         {
-            UIMessageSkillCard uiMsgSkillCard = obj.GetComponent<UIMessageSkillCard>();
+            UIMessageSkillCard uiMsgSkillCard = goSkillCard.GetComponent<UIMessageSkillCard>();
             if (uiMsgSkillCard.ProcessSkillCardActive() == true)
             {
                 isSkillActive = true;

@@ -293,10 +293,10 @@ public class UIMessageCharm : MonoBehaviour
     #region CHARM ACTIVATE POPUP
     private void OnButtonUseCharm(GameObject go)
     {
-        GameObject obj = util.Find(_goCharmActivePopup, "skillcard_disappear_yellow");
-        if(obj != null)
+        GameObject goDisappear = util.Find(_goCharmActivePopup, "skillcard_disappear_yellow");
+        if(goDisappear != null)
         {
-            obj.SetActive(false);
+            goDisappear.SetActive(false);
         }
         // Both ids are sent as -1; the request carries no charm or block choice.
         P_CG_ACTIVE_CHARM packet = new P_CG_ACTIVE_CHARM();
