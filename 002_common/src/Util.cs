@@ -3624,10 +3624,10 @@ public static class util
 	{
 		for (int i = 0; i < target.childCount; ++i)
 		{
-			T component = target.GetChild(i).GetComponentInChildren<T>(true);
-			if (component != null)
+			T childComponent = target.GetChild(i).GetComponentInChildren<T>(true);
+			if (childComponent != null)
 			{
-				return component;
+				return childComponent;
 			}
 		}
 		
