@@ -401,8 +401,8 @@ public partial class ingame_main : MonoBehaviour
     {
         if (_characters.ContainsKey(id))
         {
-            GameObject obj = _characters[id];
-            obj.transform.parent = t;
+            GameObject goCharacter = _characters[id];
+            goCharacter.transform.parent = t;
         }
     }
 
@@ -410,11 +410,11 @@ public partial class ingame_main : MonoBehaviour
     {
         if (_characters.ContainsKey(id))
         {
-            GameObject obj = _characters[id];
+            GameObject goCharacter = _characters[id];
             // The character is released only while it is still parented to t, so this does not
             // undo a later attach to another transform.
-            if (obj.transform.parent == t)
-                obj.transform.parent = null;
+            if (goCharacter.transform.parent == t)
+                goCharacter.transform.parent = null;
         }
     }
 
