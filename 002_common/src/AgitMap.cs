@@ -30,8 +30,8 @@ public class AgitMap : MonoBehaviour
     public static AgitMap Create(Transform trParent, string path)
     {
         GameObject prefab = ResourceManager.Load(path) as GameObject;
-        GameObject obj = ResourceManager.Instantiate(prefab, trParent, -1, false);
-        AgitMap comp = obj.AddComponent<AgitMap>();
+        GameObject mapObject = ResourceManager.Instantiate(prefab, trParent, -1, false);
+        AgitMap comp = mapObject.AddComponent<AgitMap>();
         return comp;
     }
 

@@ -29,26 +29,26 @@ public class ClearMemory : MonoBehaviour {
 		
 		while(iter.MoveNext())
 		{
-			GameObject obj = (GameObject)iter.Current;
-			if(obj.name == "LogoBI")
+			GameObject sceneObject = (GameObject)iter.Current;
+			if(sceneObject.name == "LogoBI")
 				continue;
 			
-			if(obj.name == "Camera")
+			if(sceneObject.name == "Camera")
 				continue;
 			
-			if(obj.name == "SystemManagerContainer")
+			if(sceneObject.name == "SystemManagerContainer")
 				continue;
 			
-			if(obj.name == "ImmersiveModeEnabler")
+			if(sceneObject.name == "ImmersiveModeEnabler")
 				continue;
 			
-			if(obj.name == "PlatformControllerBase")
+			if(sceneObject.name == "PlatformControllerBase")
 				continue;
 			
-			if(obj.name == "DradevoController")
+			if(sceneObject.name == "DradevoController")
 				continue;
 			
-			Destroy(obj);
+			Destroy(sceneObject);
 		}
 		
 		// Destroy takes effect at the end of the frame, so wait before the full unload.
