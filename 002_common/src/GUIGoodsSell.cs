@@ -44,8 +44,8 @@ public class GUIGoodsSell : UIRootEx
 	public static GUIGoodsSell Create(Transform trParent)
 	{
 		GameObject gameObject = ResourceManager.Load("Prefab/GUI/Goods/GOODS_UI_SELL") as GameObject;
-		GameObject gameObject2 = ResourceManager.Instantiate(gameObject, trParent, -1, false);
-		return gameObject2.AddComponent<GUIGoodsSell>();
+		GameObject sellObject = ResourceManager.Instantiate(gameObject, trParent, -1, false);
+		return sellObject.AddComponent<GUIGoodsSell>();
 	}
 
 	private void InitComponent()
@@ -322,16 +322,16 @@ public class GUIGoodsSell : UIRootEx
 	private void SellGoods()
 	{
 		GameGlobal.Instance().SetActiveUICameraInput(false);
-		long[] array = new long[10];
+		long[] sellSeqs = new long[10];
 		for (int i = 0; i < this._lstSellList.Count; i++)
 		{
 			if (i >= 10)
 			{
 				break;
 			}
-			array[i] = this._lstSellList[i]._seq;
+			sellSeqs[i] = this._lstSellList[i]._seq;
 		}
-		NetworkProcess.Instance().Send_CG_RESELL_GOODS(array);
+		NetworkProcess.Instance().Send_CG_RESELL_GOODS(sellSeqs);
 	}
 
 	/// <summary>

@@ -97,18 +97,18 @@ public class GUIPopupGiftPointRewardDraw : MonoBehaviour
 
 	private void SetResultItem(GUIPopupGiftPointRewardDraw.Item item, GIFT_POINT_REWARD_INFO info)
 	{
-		string text = string.Empty;
+		string countText = string.Empty;
 		// Item type 4 is formatted as money. All other types use a culture-aware "N0" number, for
 		// example 12345 becomes "12,345".
 		if (info.rewardItemInfo.reward_ItemType == 4)
 		{
-			text = StringManager.Instance().GetStringFromMoney(info.rewardItemInfo.reward_iteminfo_value, false);
+			countText = StringManager.Instance().GetStringFromMoney(info.rewardItemInfo.reward_iteminfo_value, false);
 		}
 		else
 		{
-			text = info.rewardItemInfo.reward_iteminfo_value.ToString("N0", ResourceManager.GetCultureInfo());
+			countText = info.rewardItemInfo.reward_iteminfo_value.ToString("N0", ResourceManager.GetCultureInfo());
 		}
-		item._lblName.text = string.Format(StringManager.Instance().GetString(info.nameIndex, null), text);
+		item._lblName.text = string.Format(StringManager.Instance().GetString(info.nameIndex, null), countText);
 		string fullTextureName = StringManager.Instance().GetFullTextureName(UITEXTURE_PATH_TYPE.MONEY, info.displayResource);
 		UtilForNGUI.SetTexture2(item._texIcon, fullTextureName);
 		item._goBox.SetActive(true);
