@@ -258,15 +258,15 @@ public class GUIstorymode : UIRootEx
 		_lstInfo.Clear();
 		// Only entries of the selected main phase are kept, and main phase 0 is excluded. The list
 		// follows the dictionary's enumeration order.
-		Dictionary<STORYMODE_KEY, STORYMODE_INFO>.Enumerator enumerator = DataManager.instance._storymodeInfoMap.GetEnumerator();
-		while (enumerator.MoveNext())
+		Dictionary<STORYMODE_KEY, STORYMODE_INFO>.Enumerator storyEnumerator = DataManager.instance._storymodeInfoMap.GetEnumerator();
+		while (storyEnumerator.MoveNext())
 		{
-			STORYMODE_INFO value = enumerator.Current.Value;
+			STORYMODE_INFO value = storyEnumerator.Current.Value;
 			if (value.mainPhase == 0 || value.mainPhase != selectedMainPhase)
 			{
 				continue;
 			}
-			_lstInfo.Add(enumerator.Current.Value);
+			_lstInfo.Add(storyEnumerator.Current.Value);
 		}
 		List<int> mainPhases = new List<int>();
 		if (selectedMainPhase > 1)
@@ -274,16 +274,16 @@ public class GUIstorymode : UIRootEx
 			// This list is only cleared on this branch. With phase 1, mainPhases stays empty and
 			// the loop below adds nothing.
 			_lstSubStory_MainPhase.Clear();
-			enumerator = DataManager.instance._storymodeInfoMap.GetEnumerator();
-			while (enumerator.MoveNext())
+			storyEnumerator = DataManager.instance._storymodeInfoMap.GetEnumerator();
+			while (storyEnumerator.MoveNext())
 			{
-				if (enumerator.Current.Value.mainPhase <= 1)
+				if (storyEnumerator.Current.Value.mainPhase <= 1)
 				{
 					continue;
 				}
-				if (!mainPhases.Contains(enumerator.Current.Value.mainPhase))
+				if (!mainPhases.Contains(storyEnumerator.Current.Value.mainPhase))
 				{
-					mainPhases.Add(enumerator.Current.Value.mainPhase);
+					mainPhases.Add(storyEnumerator.Current.Value.mainPhase);
 				}
 			}
 		}
@@ -316,8 +316,8 @@ public class GUIstorymode : UIRootEx
 			int selectedMainPhase = GameGlobal.Instance()._storymodeInfo._selectedMainPhase;
 			// A completed value of -1 shows "0". Otherwise the label shows the next chapter, so
 			// with 3 completed it reads "4".
-			string text = ((GameGlobal.Instance()._storymodeInfo.GetCompletedStoryModePhase(selectedMainPhase) != -1) ? (GameGlobal.Instance()._storymodeInfo.GetCompletedStoryModePhase(selectedMainPhase) + 1) : 0).ToString();
-			_c._mllListCount.Set(text, _lstInfo.Count);
+			string chapterText = ((GameGlobal.Instance()._storymodeInfo.GetCompletedStoryModePhase(selectedMainPhase) != -1) ? (GameGlobal.Instance()._storymodeInfo.GetCompletedStoryModePhase(selectedMainPhase) + 1) : 0).ToString();
+			_c._mllListCount.Set(chapterText, _lstInfo.Count);
 			UIScrollView scrollView = _c._gridReuse._ScrollView;
 			// Momentum is stopped and any SpringPanel is disabled, so the scroll view does not
 			// drift while the grid is refilled.
