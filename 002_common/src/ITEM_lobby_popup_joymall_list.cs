@@ -44,9 +44,9 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
         this._lblName = util.GetComponent<UILabel>(base.gameObject, "Pivot/ItemName/lblItemName", false);
         this._lblPrice = util.GetComponent<UILabel>(base.gameObject, "Pivot/btn_Price/label", false);
         this._texPriceIcon = util.GetComponent<UITexture>(base.gameObject, "Pivot/btn_Price/Texture", false);
-        PrefabInstance component = util.GetComponent<PrefabInstance>(base.gameObject, "Pivot/Item/PI_ALLTYPE", false);
-        component.Initialize();
-        this._item = util.GetOrAddComponent<ITEM_alltype_icon>(component.Instance);
+        PrefabInstance iconPrefab = util.GetComponent<PrefabInstance>(base.gameObject, "Pivot/Item/PI_ALLTYPE", false);
+        iconPrefab.Initialize();
+        this._item = util.GetOrAddComponent<ITEM_alltype_icon>(iconPrefab.Instance);
         this._texVipGrade = util.GetComponent<UITexture>(base.gameObject, "Pivot/ico_vip", false);
         this._goPackage = util.Find(base.gameObject, "Pivot/package", false);
         this._goPackageList = util.Find(base.gameObject, "Pivot/btn_view_list", false);
