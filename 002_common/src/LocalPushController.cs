@@ -179,8 +179,8 @@ class LocalPushController : MonoBehaviour {
 							text_tag = string.Format("push_desc_{0}_{1}_2", info._push_month, info._push_day);
 						}
 
-						string text = StringManager.Instance().GetString(text_tag);
-						LocalPush(PUSH_START_INDEX + push_count, title, text
+						string desc = StringManager.Instance().GetString(text_tag);
+						LocalPush(PUSH_START_INDEX + push_count, title, desc
 							, info._push_year, info._push_month, info._push_day, info._push_hour, info._push_minute);
 						push_count++;
 					}
@@ -628,8 +628,8 @@ class LocalPushController : MonoBehaviour {
 	// 핫타임 시간 리스트
 	public static List<HOTTIME_SETTING> MakeHotTimeList()
 	{
-		List<HOTTIME_SETTING> list = DataManager.instance._hottime_Setting_list;
-		return list;
+		List<HOTTIME_SETTING> hottimeList = DataManager.instance._hottime_Setting_list;
+		return hottimeList;
 	}
  
 

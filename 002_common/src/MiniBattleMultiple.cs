@@ -15,13 +15,13 @@ public class MiniBattleMultiple : MonoBehaviour
 		for (int i = 0; i < 3; i++)
 		{
 			string name = string.Format("number_position_{0}", i);
-			GameObject obj = util.FindChildRecursive(this.gameObject.transform, name, true).gameObject;
+			GameObject positionObj = util.FindChildRecursive(this.gameObject.transform, name, true).gameObject;
 			for (int j = 0; j < 10; j++)
 			{
 				string nObjName = string.Format("number_{0}", j);
 				// The positions are stored reversed: number_position_0 is the hundreds digit and
 				// goes into row 2.
-				_digitNums[2-i, j] = util.FindChildRecursive(obj.transform, nObjName).gameObject; 
+				_digitNums[2-i, j] = util.FindChildRecursive(positionObj.transform, nObjName).gameObject; 
 				_digitNums[2-i, j].SetActive(false);
 			}
 		}
