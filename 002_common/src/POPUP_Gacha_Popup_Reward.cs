@@ -82,14 +82,14 @@ public class POPUP_gacha_popup_reward : POPUP_Base
 
 	private void MakeCharacter(int characterId, int grade, Transform parent)
 	{
-		GameObject obj = ResourceManager.Instantiate(_prefabCharacterAlert, parent, parent.gameObject.layer, false);
-		obj.transform.localPosition = new Vector3 (0, 0, 0);
+		GameObject characterObj = ResourceManager.Instantiate(_prefabCharacterAlert, parent, parent.gameObject.layer, false);
+		characterObj.transform.localPosition = new Vector3 (0, 0, 0);
 		UIPanel clonePanel = parent.GetComponentInParent<UIPanel> ();
 		// Matches the clone's panel depth to the scroll view's panel so the character widgets draw
 		// inside the clipped list.
-		GUIManager.Instance.ChangePanelDepth (obj, parent.gameObject.layer, clonePanel.depth);
+		GUIManager.Instance.ChangePanelDepth (characterObj, parent.gameObject.layer, clonePanel.depth);
         
-		POPUP_complete_popup_character_alert_info characterAlert = obj.AddComponent<POPUP_complete_popup_character_alert_info>();
+		POPUP_complete_popup_character_alert_info characterAlert = characterObj.AddComponent<POPUP_complete_popup_character_alert_info>();
 		POPUP_complete_popup_character_alert_info.CharacterArgData characterArg = new POPUP_complete_popup_character_alert_info.CharacterArgData();
 		characterArg._char_item_info_id = characterId;
         characterArg._grade = grade;
@@ -108,12 +108,12 @@ public class POPUP_gacha_popup_reward : POPUP_Base
 
 	private void MakeSkillCard(int skillCardId, Transform parent)
 	{
-		GameObject obj = ResourceManager.Instantiate(_prefabSkillCardLarge, parent, parent.gameObject.layer, false);
-		obj.transform.localPosition = new Vector3 (0, 0, 0);
+		GameObject skillCardObj = ResourceManager.Instantiate(_prefabSkillCardLarge, parent, parent.gameObject.layer, false);
+		skillCardObj.transform.localPosition = new Vector3 (0, 0, 0);
 
-		NGUITools.SetLayer (obj, parent.gameObject.layer);
+		NGUITools.SetLayer (skillCardObj, parent.gameObject.layer);
 		
-		ITEM_skillcard_large_list item_skillcard_large_list = obj.AddComponent<ITEM_skillcard_large_list>();
+		ITEM_skillcard_large_list item_skillcard_large_list = skillCardObj.AddComponent<ITEM_skillcard_large_list>();
         // seq -1 and limittime -1 build a display-only card that is not owned by the user.
         SkillCard card = SkillCard.Create(new USER_ITEM_SKILL { seq = -1, iteminfo_skill_ID = skillCardId, limittime = -1 });
 
@@ -123,12 +123,12 @@ public class POPUP_gacha_popup_reward : POPUP_Base
 
 	private void MakeGoods(int goodsId, Transform parent)
 	{
-		GameObject obj = ResourceManager.Instantiate(_prefabItemGoodsBasic, parent, parent.gameObject.layer, false);
-		obj.transform.localPosition = new Vector3 (0, 0, 0);
+		GameObject goodsObj = ResourceManager.Instantiate(_prefabItemGoodsBasic, parent, parent.gameObject.layer, false);
+		goodsObj.transform.localPosition = new Vector3 (0, 0, 0);
 		
-		NGUITools.SetLayer (obj, parent.gameObject.layer);
+		NGUITools.SetLayer (goodsObj, parent.gameObject.layer);
 		
-		ITEM_GoodsBasic goodsBasic = util.GetOrAddComponent<ITEM_GoodsBasic>(obj);
+		ITEM_GoodsBasic goodsBasic = util.GetOrAddComponent<ITEM_GoodsBasic>(goodsObj);
 
         // seq -1 marks a display-only goods entry that is not in the inventory.
         Goods data = Goods.Create(new USER_ITEM_GOODS { seq = -1, iteminfo_ID = goodsId, exp = 0 });
