@@ -96,16 +96,16 @@ public class POPUP_common_popup_community : POPUP_Base
             List<Transform> childList = this._Grid.GetChildList();
             for (int i = 0; i < childList.Count; i++)
             {
-                ITEM_common_popup_community_list component = childList[i].GetComponent<ITEM_common_popup_community_list>();
-                if (!(component == null))
+                ITEM_common_popup_community_list listItem = childList[i].GetComponent<ITEM_common_popup_community_list>();
+                if (!(listItem == null))
                 {
-                    if (component._info.userkey == seq)
+                    if (listItem._info.userkey == seq)
                     {
                         // Detach from the grid before Destroy, because Destroy takes effect at the
                         // end of the frame and the child would otherwise still be laid out.
                         this._Grid.RemoveChild(childList[i]);
-                        this._LstItem.Remove(component);
-                        UnityEngine.Object.Destroy(component.gameObject);
+                        this._LstItem.Remove(listItem);
+                        UnityEngine.Object.Destroy(listItem.gameObject);
                         break;
                     }
                 }
@@ -119,10 +119,10 @@ public class POPUP_common_popup_community : POPUP_Base
         public void Reposition()
         {
             this._Grid.repositionNow = true;
-            UIScrollView component = this._Grid.transform.parent.GetComponent<UIScrollView>();
-            if (component != null)
+            UIScrollView scrollView = this._Grid.transform.parent.GetComponent<UIScrollView>();
+            if (scrollView != null)
             {
-                component.ResetPosition();
+                scrollView.ResetPosition();
             }
         }
 
@@ -226,8 +226,8 @@ public class POPUP_common_popup_community : POPUP_Base
         this._goBtnAllSend = util.Find(base.gameObject, "btn_allsend", false);
         this._viewPort = util.GetComponent<UIViewport>(base.gameObject, "menu/admin/ClippingCamera", false);
 
-        GameObject obj = util.Find(base.gameObject, "menu/search/invite_friend/search/btn_search", false);
-        UIEventListener.Get(obj).onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_search);
+        GameObject goBtnSearch = util.Find(base.gameObject, "menu/search/invite_friend/search/btn_search", false);
+        UIEventListener.Get(goBtnSearch).onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_search);
 
         _goRecommendInfo = util.Find(base.gameObject, "menu/recommender", false);
         _ui_recommendee_count = util.GetComponent<UILabel>(base.gameObject, "menu/recommender/info/txt1/tit", false);
@@ -732,14 +732,14 @@ public class POPUP_common_popup_community : POPUP_Base
     {
         PopupInfo popupInfo = new PopupInfo();
         popupInfo.popupType = PopupManager.POPUPTYPE.OK;
-        string text = this._lblUserKey.text.Trim().ToLower();
+        string searchName = this._lblUserKey.text.Trim().ToLower();
         FriendManager.instance._searchResultItemInfo = null;
-        if (text.Length < 2)
+        if (searchName.Length < 2)
         {
             popupInfo.message = StringManager.Instance().GetString("r_account_error_1");
             PopupManager.ShowPopupEx(popupInfo);
         }
-        else if (text == Utility.ByteToString(GameGlobal.Instance().OwnerInfo.nickName, -1).ToLower())
+        else if (searchName == Utility.ByteToString(GameGlobal.Instance().OwnerInfo.nickName, -1).ToLower())
         {
             popupInfo.message = StringManager.Instance().GetString("r_account_error_2");
             PopupManager.ShowPopupEx(popupInfo);
