@@ -56,9 +56,9 @@ public class POPUP_common_popup_mission : POPUP_Base
 			if (hasFinalReward)
 			{
 				_goRewardComplete = util.Find(go, "reward/complete");
-				PrefabInstance component = util.GetComponent<PrefabInstance>(go, "reward/item/PI_ICON");
-				component.Initialize();
-				_iconReward = util.GetOrAddComponent<ITEM_alltype_icon>(component.Instance);
+				PrefabInstance iconPrefab = util.GetComponent<PrefabInstance>(go, "reward/item/PI_ICON");
+				iconPrefab.Initialize();
+				_iconReward = util.GetOrAddComponent<ITEM_alltype_icon>(iconPrefab.Instance);
 				_mllRewardDate = util.GetComponent<MojitoLocalize>(go, "reward/lbl_date");
 				_mllRewardDesc = util.GetComponent<MojitoLocalize>(go, "reward/lbl_desc");
 				_mllRewardPercent = util.GetComponent<MojitoLocalize>(go, "reward/graph/label");
@@ -177,15 +177,15 @@ public class POPUP_common_popup_mission : POPUP_Base
 		GameObject gameObject = util.Find(_c._dicItem[TAB_TYPE.PERIOD]._go, "tab");
 		for (int i = 0; i < gameObject.transform.childCount; i++)
 		{
-			GameObject gameObject2 = gameObject.transform.GetChild(i).gameObject;
+			GameObject tabObject = gameObject.transform.GetChild(i).gameObject;
 			PeriodTab periodTab = new PeriodTab();
-			periodTab.Initialize(gameObject2);
+			periodTab.Initialize(tabObject);
 			// Day tabs are numbered from 1 in child order, matching week_day and the day number of
 			// the period.
 			int dayNum = i + 1;
 			_c._dicPeriodTab.Add(dayNum, periodTab);
-			UIEventListener.Get(gameObject2).parameter = dayNum;
-			UIEventListener.Get(gameObject2).onClick = OnButton_btn_period_tab;
+			UIEventListener.Get(tabObject).parameter = dayNum;
+			UIEventListener.Get(tabObject).onClick = OnButton_btn_period_tab;
 		}
 		UIEventListener.Get(util.Find(base.gameObject, "list_box_buy_mission/banner/btn_purchase_iap")).onClick = OnButton_btn_buy_mission;
 		UtilForNGUI.ButtonEventSet(this, "btn_close", OnButton_btn_close);
