@@ -131,8 +131,8 @@ public class POPUP_common_popup_vip : POPUP_Base
         if (go.activeSelf == false)
             go.SetActive(true);
 
-        var component = util.GetOrAddComponent<POPUP_common_popup_vip_Item>(go);
-        component.Initialize(_vipRewardsList[index], _curVipGrade);
+        var vipItem = util.GetOrAddComponent<POPUP_common_popup_vip_Item>(go);
+        vipItem.Initialize(_vipRewardsList[index], _curVipGrade);
     }
 
     public void Refresh()

@@ -162,8 +162,8 @@ public class POPUP_complete_character_info : POPUP_Base
                     continue;
                 }
 
-                GameObject obj = ResourceManager.Instantiate(prefab_character_small, _grid.transform, _grid.gameObject.layer, false);
-                ITEM_character_small_list smallList = obj.AddComponent<ITEM_character_small_list>();
+                GameObject characterObj = ResourceManager.Instantiate(prefab_character_small, _grid.transform, _grid.gameObject.layer, false);
+                ITEM_character_small_list smallList = characterObj.AddComponent<ITEM_character_small_list>();
 
                 // Display-only character built from the grade key, at zero exp.
                 Character character = Character.Create(new USER_ITEM_CHARACTER() { iteminfo_char_ID = val, grade = key, exp = 0 }, false);
