@@ -82,10 +82,10 @@ public class POPUP_lobby_popup_stamp_comeback : POPUP_Base
 
 	private void MakeItemStampDay(int dayIndex)
 	{
-		GameObject obj = GameObject.Instantiate(_prefab);
-		obj.transform.parent = _grid.transform;
+		GameObject stampObj = GameObject.Instantiate(_prefab);
+		stampObj.transform.parent = _grid.transform;
 
-		ITEM_month_stamp_comeback itemComebackStamp = obj.AddComponent<ITEM_month_stamp_comeback>();
+		ITEM_month_stamp_comeback itemComebackStamp = stampObj.AddComponent<ITEM_month_stamp_comeback>();
 		itemComebackStamp.Initialize(dayIndex);
 		// Keys are 0-based day indexes; a repeat key makes Add throw, so MakeItemList must run
 		// only once.

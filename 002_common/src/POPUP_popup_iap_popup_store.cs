@@ -136,7 +136,7 @@ public class POPUP_popup_iap_popup_store : POPUP_Base
         var loadPrefab = ResourceManager.Load(path) as GameObject;
 
         var parentNode = util.Find(gameObject, "PackageCustom/pivot_custom_package");
-        var obj = ResourceManager.Instantiate(loadPrefab, parentNode.transform, parentNode.layer);
+        var customPackageObj = ResourceManager.Instantiate(loadPrefab, parentNode.transform, parentNode.layer);
 
         // The custom prefab supplies its own contents, so only the price button is set up.
         SetUI_Price();
