@@ -119,19 +119,19 @@ public partial class ingame_main : MonoBehaviour
     /// </summary>
     private void StartDropItemSpawnEffect(GameObject targetRegion, int effectCount, int dropItemGrade, int dropItemType)
     {
-        GameObject obj = null;
+        GameObject spawnEffect = null;
         if (effectCount < _dropItemSpawnEffectList.Count)
         {
-            obj = _dropItemSpawnEffectList[effectCount];
+            spawnEffect = _dropItemSpawnEffectList[effectCount];
         }
         else
         {
-            obj = NGUITools.AddChild(_particleEffectRoot, ResourceManager.Load<GameObject>(_spawnDropItemEffectName));
-            _dropItemSpawnEffectList.Add(obj);
+            spawnEffect = NGUITools.AddChild(_particleEffectRoot, ResourceManager.Load<GameObject>(_spawnDropItemEffectName));
+            _dropItemSpawnEffectList.Add(spawnEffect);
         }
 
-        obj.transform.position = new Vector3(targetRegion.transform.position.x, targetRegion.transform.position.y, -50.0f);
-        StartCoroutine(util.DelayDeactiveByEffectAlive(obj, true));
+        spawnEffect.transform.position = new Vector3(targetRegion.transform.position.x, targetRegion.transform.position.y, -50.0f);
+        StartCoroutine(util.DelayDeactiveByEffectAlive(spawnEffect, true));
 
         // A region holds at most one gift box: any existing one is removed before the new one is
         // attached.

@@ -42,8 +42,8 @@ public partial class ingame_main : MonoBehaviour
 			{
 				
 				// 버프 멀티플라이 
-				GameObject obj = util.AddChild(parent.gameObject, ResourceManager.Load<GameObject>("Prefab/INGAME_EFFECT_MULTIPLE_PRICE"));
-				BlockMultipleToll blockBuff = obj.GetComponent<BlockMultipleToll>();
+				GameObject fxMultipleToll = util.AddChild(parent.gameObject, ResourceManager.Load<GameObject>("Prefab/INGAME_EFFECT_MULTIPLE_PRICE"));
+				BlockMultipleToll blockBuff = fxMultipleToll.GetComponent<BlockMultipleToll>();
 				// The owner lookup uses the region key, so every key in _regionMap must also be a
 				// key in _blocks, or the indexer throws.
 				blockBuff.Owner = _blocks[region.Key];
