@@ -70,8 +70,8 @@ public class popup_choose_first_player : MonoBehaviour {
 		{
 			foreach( KeyValuePair<long, UnityEngine.GameObject> gameObj in _main.Characters )
 			{
-				UnityEngine.GameObject obj = gameObj.Value;
-				GamePlayer p = obj.GetComponent<GamePlayer>();
+				UnityEngine.GameObject characterObj = gameObj.Value;
+				GamePlayer p = characterObj.GetComponent<GamePlayer>();
 				// Outside team guild matches, a player belongs to the slot whose HUD object name
 				// contains the slot digit.
 				if( p.HUD.name.Contains( idx.ToString() ) )

@@ -193,9 +193,9 @@ public class popup_draw : MonoBehaviour
             if (cardNum != -1)
             {
                 int cardIdx = _selectIdxDic[pDrawResult.drawPlayerIDList[i]];
-                GameObject obj = util.Find(selectCard[cardIdx], "card/img_card_front/text_num");
-                obj.SetActive(true);
-                obj.GetComponent<UILabel>().text = cardNum.ToString();
+                GameObject cardNumObj = util.Find(selectCard[cardIdx], "card/img_card_front/text_num");
+                cardNumObj.SetActive(true);
+                cardNumObj.GetComponent<UILabel>().text = cardNum.ToString();
                 selectCard[cardIdx].GetComponent<Animation>().Play("ingame_popup_draw_card_result");
                 // Strictly greater, so on a tie the first card found keeps the win; if all numbers
                 // are 0 card 0 plays the win animation.

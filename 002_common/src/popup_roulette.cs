@@ -58,17 +58,17 @@ public class popup_roulette : popup_base
 
         wheel.SetActive(true);
 
-        List<MAP_ABILITY_INFO> list = DataManager.instance.GetMapAbilityInfoList(_main.MapLogicInfo.mapAbilityID);
+        List<MAP_ABILITY_INFO> abilityList = DataManager.instance.GetMapAbilityInfoList(_main.MapLogicInfo.mapAbilityID);
         int maxCount = wheel.transform.childCount;
 
         for (int count = 0; count < maxCount; count++)
         {
             // Slot children are named 01_p/01, 02_p/02 and so on.
-            GameObject num = util.Find(wheel, string.Format("{0:D2}_p/{1:D2}", count + 1, count + 1));
-            num.GetComponent<UILabel>().text = string.Format("+{0}%", list[selectIdx].scriptList[0].args[1]); 
+            GameObject slotObj = util.Find(wheel, string.Format("{0:D2}_p/{1:D2}", count + 1, count + 1));
+            slotObj.GetComponent<UILabel>().text = string.Format("+{0}%", abilityList[selectIdx].scriptList[0].args[1]); 
 
             ++selectIdx;
-            // Wraps only once selectIdx goes past maxCount, so list needs at least maxCount + 1
+            // Wraps only once selectIdx goes past maxCount, so abilityList needs at least maxCount + 1
             // entries.
             if (maxCount < selectIdx) selectIdx -= maxCount;
         }
