@@ -113,7 +113,7 @@ public class popup_select_hidden_track : popup_base
 		string key = $"concert_select_title_{hiddenTrackID[0] + 1:00}";
 		string key2 = $"concert_select_desc_{hiddenTrackID[0] + 1:00}";
 		GameObject gameObject = util.Find(base.gameObject, "select_01");
-		GameObject gameObject2 = util.Find(base.gameObject, "select_01_disable");
+		GameObject goSelectDisable = util.Find(base.gameObject, "select_01_disable");
 		if (gameObject != null)
 		{
 			UILabel uILabel = util.GetComponent<UILabel>(gameObject, "cd_title_01/cd01_title");
@@ -129,10 +129,10 @@ public class popup_select_hidden_track : popup_base
 			// Cleared here and reassigned in ShowSelectConcert once the intro animation is done.
 			UIEventListener.Get(gameObject).onClick = null;
 		}
-		if (gameObject2 != null)
+		if (goSelectDisable != null)
 		{
-			UILabel uILabel3 = util.GetComponent<UILabel>(gameObject2, "cd_title_01/cd01_title");
-			UILabel uILabel4 = util.GetComponent<UILabel>(gameObject2, "select_01_info/laon_text_title");
+			UILabel uILabel3 = util.GetComponent<UILabel>(goSelectDisable, "cd_title_01/cd01_title");
+			UILabel uILabel4 = util.GetComponent<UILabel>(goSelectDisable, "select_01_info/laon_text_title");
 			if (uILabel3 != null)
 			{
 				uILabel3.text = StringManager.Instance().GetString(key);
@@ -141,10 +141,10 @@ public class popup_select_hidden_track : popup_base
 			{
 				uILabel4.text = StringManager.Instance().GetString(key2);
 			}
-			UIEventListener.Get(gameObject2).onClick = null;
+			UIEventListener.Get(goSelectDisable).onClick = null;
 		}
 		gameObject = util.Find(base.gameObject, "select_02");
-		gameObject2 = util.Find(base.gameObject, "select_02_disable");
+		goSelectDisable = util.Find(base.gameObject, "select_02_disable");
 		key = $"concert_select_title_{hiddenTrackID[1] + 1:00}";
 		key2 = $"concert_select_desc_{hiddenTrackID[1] + 1:00}";
 		if (gameObject != null)
@@ -161,10 +161,10 @@ public class popup_select_hidden_track : popup_base
 			}
 			UIEventListener.Get(gameObject).onClick = null;
 		}
-		if (gameObject2 != null)
+		if (goSelectDisable != null)
 		{
-			UILabel uILabel7 = util.GetComponent<UILabel>(gameObject2, "cd_title_02/cd02_title");
-			UILabel uILabel8 = util.GetComponent<UILabel>(gameObject2, "select_02_info/laon_text_title");
+			UILabel uILabel7 = util.GetComponent<UILabel>(goSelectDisable, "cd_title_02/cd02_title");
+			UILabel uILabel8 = util.GetComponent<UILabel>(goSelectDisable, "select_02_info/laon_text_title");
 			if (uILabel7 != null)
 			{
 				uILabel7.text = StringManager.Instance().GetString(key);
@@ -173,7 +173,7 @@ public class popup_select_hidden_track : popup_base
 			{
 				uILabel8.text = StringManager.Instance().GetString(key2);
 			}
-			UIEventListener.Get(gameObject2).onClick = null;
+			UIEventListener.Get(goSelectDisable).onClick = null;
 		}
 		// Both particle effects show the large portrait of the player named in the packet.
 		ingame_main.Player player = _main.GetPlayer(playerID);
@@ -185,22 +185,22 @@ public class popup_select_hidden_track : popup_base
 			if (iTEM_CHARACTER != null)
 			{
 				Texture tex = ResourceManager.Load($"Sprite/icon_group/icon_character/{iTEM_CHARACTER.largeportraitName}") as Texture;
-				GameObject gameObject3 = util.Find(base.gameObject, "eff_select_01");
-				if (gameObject3 != null)
+				GameObject goEffSelect1 = util.Find(base.gameObject, "eff_select_01");
+				if (goEffSelect1 != null)
 				{
-					ParticleSystemRenderer component = util.GetComponent<ParticleSystemRenderer>(gameObject3, "char_153");
-					if (component != null)
+					ParticleSystemRenderer effRenderer1 = util.GetComponent<ParticleSystemRenderer>(goEffSelect1, "char_153");
+					if (effRenderer1 != null)
 					{
-						component.material.mainTexture = tex;
+						effRenderer1.material.mainTexture = tex;
 					}
 				}
-				GameObject gameObject4 = util.Find(base.gameObject, "eff_select_02");
-				if (gameObject4 != null)
+				GameObject goEffSelect2 = util.Find(base.gameObject, "eff_select_02");
+				if (goEffSelect2 != null)
 				{
-					ParticleSystemRenderer component2 = util.GetComponent<ParticleSystemRenderer>(gameObject4, "char_154");
-					if (component2 != null)
+					ParticleSystemRenderer effRenderer2 = util.GetComponent<ParticleSystemRenderer>(goEffSelect2, "char_154");
+					if (effRenderer2 != null)
 					{
-						component2.material.mainTexture = tex;
+						effRenderer2.material.mainTexture = tex;
 					}
 				}
 			}
