@@ -82,43 +82,43 @@ public class BuffBlockMultiple : MonoBehaviour {
         }
 
         ingame_main ingameMain = GameObject.Find("MainMessage").GetComponent<ingame_main>();
-        GameObject obj = ingameMain.GetRegion(ingame_main.Block.Type.BT_BUFF_BLOCK);
+        GameObject buffTile = ingameMain.GetRegion(ingame_main.Block.Type.BT_BUFF_BLOCK);
         // Above 8 the buff tile gets effect 1; above 16 effect 2 takes its place and effect 1 is
         // hidden.
-        if(CurMultiplyValue > 8 && null != obj)
+        if(CurMultiplyValue > 8 && null != buffTile)
         {
             if(CurMultiplyValue > 16)
             {
-                GameObject tmpObj = util.Find(obj, "block_ani/eff_minigame_burf_2");
+                GameObject tmpObj = util.Find(buffTile, "block_ani/eff_minigame_burf_2");
                 if(null != tmpObj && false == tmpObj.activeSelf)
                 {            
-                    GameObject bak_tmpObj = util.Find(obj, "block_ani/eff_minigame_burf_1");
+                    GameObject bak_tmpObj = util.Find(buffTile, "block_ani/eff_minigame_burf_1");
                     if(null != bak_tmpObj)
                     {
-                        util.Find(obj, "block_ani/eff_minigame_burf_1").SetActive(false);
+                        util.Find(buffTile, "block_ani/eff_minigame_burf_1").SetActive(false);
                     }
                     tmpObj.SetActive(true);
                 }
             }
             else
             {
-                GameObject tmpObj = util.Find(obj, "block_ani/eff_minigame_burf_1");
+                GameObject tmpObj = util.Find(buffTile, "block_ani/eff_minigame_burf_1");
                 if(null != tmpObj)
                 {
-                    util.Find(obj, "block_ani/eff_minigame_burf_1").SetActive(true);
+                    util.Find(buffTile, "block_ani/eff_minigame_burf_1").SetActive(true);
                 }
             }
         }
 
-        if(null != obj)
+        if(null != buffTile)
         {            
             // The charge effect is created once under the buff tile's block_ani and reused.
             if(null == _goMultipleEffect)
             {
-                _goMultipleEffect = util.AddChild(util.Find(obj, "block_ani", false), ResourceManager.Load<GameObject>("Effect/Prefab/ingame/eff_lostcity_burf_charge"));
+                _goMultipleEffect = util.AddChild(util.Find(buffTile, "block_ani", false), ResourceManager.Load<GameObject>("Effect/Prefab/ingame/eff_lostcity_burf_charge"));
 				_goMultipleEffect.SetActive(false);
             }
-            obj.GetComponent<Animation>().Play("ingame_blocks_bounce_lostcity_multyple");
+            buffTile.GetComponent<Animation>().Play("ingame_blocks_bounce_lostcity_multyple");
         }
 				
 		if(_goMultipleEffect != null)
