@@ -76,11 +76,11 @@ public class GUI3DDice : MonoBehaviour
 
         //주사위 모델과 각종 이펙트와의 교류를위해 직접 컨트롤
         GameObject prefab = ResourceManager.Load("Dice/" + modelName.ToUpper()) as GameObject;
-        GameObject obj = ResourceManager.Instantiate(prefab, _trnPivotDice3D_Left, _trnPivotDice3D_Left.gameObject.layer);
+        GameObject diceModel = ResourceManager.Instantiate(prefab, _trnPivotDice3D_Left, _trnPivotDice3D_Left.gameObject.layer);
         // Dice with a NoneRotateDice component keep their authored orientation; all others land on
         // a random face.
-        if (obj.GetComponent<NoneRotateDice>() == null)
-            obj.transform.localEulerAngles = GetRandomDice3DModelRotation();
+        if (diceModel.GetComponent<NoneRotateDice>() == null)
+            diceModel.transform.localEulerAngles = GetRandomDice3DModelRotation();
         
         ////////////////////////////////////////////////////////        
         if (d != null && d.prefabName[1].Length > 0)
@@ -89,9 +89,9 @@ public class GUI3DDice : MonoBehaviour
         }
 
         prefab = ResourceManager.Load("Dice/" + modelName.ToUpper()) as GameObject;
-        obj = ResourceManager.Instantiate(prefab, _trnPivotDice3D_Right, _trnPivotDice3D_Right.gameObject.layer);
-        if (obj.GetComponent<NoneRotateDice>() == null)
-            obj.transform.localEulerAngles = GetRandomDice3DModelRotation();
+        diceModel = ResourceManager.Instantiate(prefab, _trnPivotDice3D_Right, _trnPivotDice3D_Right.gameObject.layer);
+        if (diceModel.GetComponent<NoneRotateDice>() == null)
+            diceModel.transform.localEulerAngles = GetRandomDice3DModelRotation();
 
         DICE_EFFECT diceEffect = DataManager.instance.GetDiceEffect(baseItemDice.itemInfoID);
 

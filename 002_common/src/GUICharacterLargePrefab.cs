@@ -44,13 +44,13 @@ public class GUICharacterLargePrefab : MonoBehaviour {
         // Throws if charID is not in the character map; there is no fallback portrait.
         string strLargePortraitName = DataManager.instance._itemCharacterMap[charID].largeportraitName;
         string path = string.Format("Prefab/CharacterLarge/{0}", strLargePortraitName);
-        GameObject obj = ResourceManager.Load(path) as GameObject;
+        GameObject prefab = ResourceManager.Load(path) as GameObject;
 
         // Clears the parent first, so each parent holds at most one portrait and a new Create
         // replaces the old one.
         parent.DestroyChildren();
 
-        GameObject inst = ResourceManager.Instantiate(obj,parent,parent.gameObject.layer,false);
+        GameObject inst = ResourceManager.Instantiate(prefab,parent,parent.gameObject.layer,false);
 
         // The component is added at runtime rather than baked into the prefab, so Initialize must
         // run here before any other call.
