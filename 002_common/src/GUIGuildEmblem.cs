@@ -34,8 +34,8 @@ public class GUIGuildEmblem :  MonoBehaviour
     public static GUIGuildEmblem Create(Transform trParent)
     {
         var prefab = ResourceManager.Load("Prefab/GUI/Guild/GUILD_UI_EMBLEM") as GameObject;
-        var obj = ResourceManager.Instantiate(prefab, trParent);
-        return obj.AddComponent<GUIGuildEmblem>();
+        var goEmblemUi = ResourceManager.Instantiate(prefab, trParent);
+        return goEmblemUi.AddComponent<GUIGuildEmblem>();
     }
 
     public void Initialize(GUIguild guiGuild)
@@ -103,9 +103,9 @@ public class GUIGuildEmblem :  MonoBehaviour
         for (int i = 0; i < DataManager.instance._guildEmblemList.Count; ++i)
         {
             var prefab = ResourceManager.Load("Prefab/GUI/Guild/ITEM_GUILD_EMBLEM_LIST") as GameObject;
-            var obj = ResourceManager.Instantiate(prefab, _emblemListGrid.transform, _emblemListGrid.gameObject.layer);
+            var goItem = ResourceManager.Instantiate(prefab, _emblemListGrid.transform, _emblemListGrid.gameObject.layer);
 
-            ITEM_guild_emblem_list itemGuildEmblemList = util.GetOrAddComponent<ITEM_guild_emblem_list>(obj);
+            ITEM_guild_emblem_list itemGuildEmblemList = util.GetOrAddComponent<ITEM_guild_emblem_list>(goItem);
             itemGuildEmblemList.SetClickCb(OnClickItem);
 
             itemGuildEmblemList._guildEmblemInfo = DataManager.instance._guildEmblemList[i];
