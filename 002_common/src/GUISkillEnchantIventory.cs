@@ -33,9 +33,9 @@ public class GUISkillEnchantIventory : MonoBehaviour {
     public static GUISkillEnchantIventory Create ( Transform trParent )
     {
         UnityEngine.GameObject resource = ResourceManager.Load ("Prefab/GUI/Skill/SKILL_UI_ENCHANT_MATERAIL_INVENTORY") as UnityEngine.GameObject;
-        UnityEngine.GameObject obj		= ResourceManager.Instantiate(resource, trParent);
+        UnityEngine.GameObject inventory_obj		= ResourceManager.Instantiate(resource, trParent);
 
-		return obj.AddComponent < GUISkillEnchantIventory >();
+		return inventory_obj.AddComponent < GUISkillEnchantIventory >();
     }
 
 	public void Initialize ( GUIskill gui_skill ) {
