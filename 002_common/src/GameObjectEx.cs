@@ -62,8 +62,8 @@ public static class GameObjectEx
 		if (go == null)
 			return;
 
-		Component component = go.GetComponent(type);
-		if (component != null)
-			UnityEngine.Object.Destroy(component);
+		Component found = go.GetComponent(type);
+		if (found != null)
+			UnityEngine.Object.Destroy(found);
 	}
 }

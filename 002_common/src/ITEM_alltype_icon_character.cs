@@ -27,8 +27,8 @@ public class ITEM_alltype_icon_character : MonoBehaviour
 			InitComponent();
 			_initialized = true;
 		}
-		string text = $"Sprite{character.charaterInfo.portraitName}";
-		UtilForNGUI.SetTexture2(_texIcon, text);
+		string textureName = $"Sprite{character.charaterInfo.portraitName}";
+		UtilForNGUI.SetTexture2(_texIcon, textureName);
 		// A positive skill ID marks the character as having a skill on its stars.
 		bool skill = character._skillID > 0;
 		_itemStar.Initialize(Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, (int)character.grade, skill, character._isPlus);
