@@ -109,8 +109,8 @@ public class ITEM_character_stat_buff_info : MonoBehaviour
 	        }
 	        else
 	        {
-	            string text = string.Format(StringManager.Instance().GetString("SKILL_EVENT_TIME_HOUR"), StringManager.Instance().TimeToStrHMS(disappear_time));
-	            end_date_text = string.Format("[{0}]{1}[-]", time_str_key, text);
+	            string hour_text = string.Format(StringManager.Instance().GetString("SKILL_EVENT_TIME_HOUR"), StringManager.Instance().TimeToStrHMS(disappear_time));
+	            end_date_text = string.Format("[{0}]{1}[-]", time_str_key, hour_text);
 	        }
 	        _ui_label_time.text = end_date_text;
 	    }

@@ -64,8 +64,8 @@ public class ITEM_goods_popup_luxury : ITEM_large_list
 		SetInfo();
 		SetStar();
 		{
-		    GameObject obj = util.Find(goIcon, "bg_eff/shadow");
-			obj.SetActive(false);
+		    GameObject goShadow = util.Find(goIcon, "bg_eff/shadow");
+			goShadow.SetActive(false);
 		}
 	}
 	
