@@ -136,10 +136,10 @@ public class ITEM_promotion_character_unit : MonoBehaviour
                     clipName.Add("ingame_character_build");
                 }
 
-                GameObject obj = ResourceManager.Load<GameObject>(prefab_name);
-                if (obj != null)
+                GameObject character_prefab = ResourceManager.Load<GameObject>(prefab_name);
+                if (character_prefab != null)
                 {
-                    ingame_character = NGUITools.AddChild(characterPivot, obj);
+                    ingame_character = NGUITools.AddChild(characterPivot, character_prefab);
                     var particleObjs = ingame_character.GetComponentsInChildren<ParticleSystem>(true);
                     for (int i = 0; i < particleObjs.Length; ++i)
                     {

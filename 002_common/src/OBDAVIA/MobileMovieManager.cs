@@ -16,9 +16,9 @@ namespace OBDAVIA
 				if( _instance == null )			{
 					_instance = FindObjectOfType(typeof(MobileMovieManager)) as MobileMovieManager;
 					if( _instance == null ) {
-						GameObject obj = new GameObject("MobileMovieManager");
+						GameObject managerObject = new GameObject("MobileMovieManager");
 
-                        _instance = obj.AddComponent<MobileMovieManager>();
+                        _instance = managerObject.AddComponent<MobileMovieManager>();
 
                         // InitMovie parents the prefab to _instance.gameObject, so _instance must
                         // be assigned before this call.
