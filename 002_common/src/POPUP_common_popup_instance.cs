@@ -377,19 +377,19 @@ public class POPUP_common_popup_instance : POPUP_Base
 
 			if (gameObject != null)
 			{
-				PrefabInstance component = gameObject.GetComponent<PrefabInstance>();
-				component.Initialize();
-				_itemDiceSmall = util.GetOrAddComponent<ITEM_dice_small>(component.Instance);
+				PrefabInstance piMainDice = gameObject.GetComponent<PrefabInstance>();
+				piMainDice.Initialize();
+				_itemDiceSmall = util.GetOrAddComponent<ITEM_dice_small>(piMainDice.Instance);
 			}
 
 			_uiLabelMainDice = util.GetComponent<UILabel>(base.gameObject, "dice_main/lb_name", false);
-			GameObject gameObject2 = util.Find(base.gameObject, "dice_second/PI_DICE", false);
+			GameObject goSecondDice = util.Find(base.gameObject, "dice_second/PI_DICE", false);
 
-			if (gameObject2 != null)
+			if (goSecondDice != null)
 			{
-				PrefabInstance component2 = gameObject2.GetComponent<PrefabInstance>();
-				component2.Initialize();
-				_itemSecondDiceSmall = util.GetOrAddComponent<ITEM_dice_small>(component2.Instance);
+				PrefabInstance piSecondDice = goSecondDice.GetComponent<PrefabInstance>();
+				piSecondDice.Initialize();
+				_itemSecondDiceSmall = util.GetOrAddComponent<ITEM_dice_small>(piSecondDice.Instance);
 			}
 
 			_uiLabelSecondDice = util.GetComponent<UILabel>(base.gameObject, "dice_second/lb_name", false);
@@ -434,12 +434,12 @@ public class POPUP_common_popup_instance : POPUP_Base
 
 		private void SetStar(int enchantValue)
 		{
-			Dictionary<int, GameObject>.Enumerator enumerator = _dicGoStar.GetEnumerator();
+			Dictionary<int, GameObject>.Enumerator starIter = _dicGoStar.GetEnumerator();
 
-			while (enumerator.MoveNext())
+			while (starIter.MoveNext())
 			{
-				bool active = enumerator.Current.Key == enchantValue;
-				enumerator.Current.Value.SetActive(active);
+				bool active = starIter.Current.Key == enchantValue;
+				starIter.Current.Value.SetActive(active);
 			}
 		}
 
@@ -482,9 +482,9 @@ public class POPUP_common_popup_instance : POPUP_Base
 		{
 			for (int i = 0; i < 4; i++)
 			{
-				PrefabInstance component = util.GetComponent<PrefabInstance>(base.gameObject, string.Format("PI_GOODS_0{0}", i + 1), false);
-				component.Initialize();
-				_arrItemGoodsSmall[i] = util.GetOrAddComponent<ITEM_goods_small_list>(component.Instance);
+				PrefabInstance piGoods = util.GetComponent<PrefabInstance>(base.gameObject, string.Format("PI_GOODS_0{0}", i + 1), false);
+				piGoods.Initialize();
+				_arrItemGoodsSmall[i] = util.GetOrAddComponent<ITEM_goods_small_list>(piGoods.Instance);
 				_arrItemGoodsSmall[i]._clickCb = OnClickItem;
 			}
 		}
@@ -698,8 +698,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 			
 			for (int i = 0; i < 9; i++)
 			{
-				GameObject gameObject2 = ResourceManager.Instantiate(gameObject, _grid.transform, _grid.gameObject.layer);
-				ITEM_skillcard_small_list iTEM_skillcard_small_list = gameObject2.AddComponent<ITEM_skillcard_small_list>();
+				GameObject goSkillCard = ResourceManager.Instantiate(gameObject, _grid.transform, _grid.gameObject.layer);
+				ITEM_skillcard_small_list iTEM_skillcard_small_list = goSkillCard.AddComponent<ITEM_skillcard_small_list>();
 				iTEM_skillcard_small_list.Initialize(null, i, null, string.Empty);
 				iTEM_skillcard_small_list.gameObject.AddComponent<UIDragScrollView>();
 				_lstItem.Add(iTEM_skillcard_small_list);
@@ -732,11 +732,11 @@ public class POPUP_common_popup_instance : POPUP_Base
 				{
 					popupType = PopupManager.POPUPTYPE.SKILL_LARGE
 				});
-				POPUP_common_popup_skill_large component = gameObject.GetComponent<POPUP_common_popup_skill_large>();
+				POPUP_common_popup_skill_large popupSkillLarge = gameObject.GetComponent<POPUP_common_popup_skill_large>();
 
-				if (component != null)
+				if (popupSkillLarge != null)
 				{
-					component.Set(_goPivotLarge, item._SkillCard, true);
+					popupSkillLarge.Set(_goPivotLarge, item._SkillCard, true);
 				}
 			}
 		}
