@@ -813,8 +813,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 			else if (_userGuildShop.count > 0)
 			{
 				_goPrice.SetActive(false);
-				UILabel component = util.GetComponent<UILabel>(_goCount, "Label", false);
-				component.text = "x" + _userGuildShop.count;
+				UILabel lblCount = util.GetComponent<UILabel>(_goCount, "Label", false);
+				lblCount.text = "x" + _userGuildShop.count;
 				_goCount.SetActive(true);
 			}
 		}
@@ -910,13 +910,13 @@ public class POPUP_common_popup_instance : POPUP_Base
 			}
 		}
 
-		GameObject gameObject2 = util.Find(base.gameObject, "start_item/special_item/item", false);
+		GameObject goSpecialItem = util.Find(base.gameObject, "start_item/special_item/item", false);
 
-		if (gameObject2 != null)
+		if (goSpecialItem != null)
 		{
 			int specialSlot = 3;
 			_slotItems[specialSlot] = new SlotItem();
-			_slotItems[specialSlot].Init(gameObject2);
+			_slotItems[specialSlot].Init(goSpecialItem);
 			_slotItems[specialSlot].SetSlot(specialSlot);
 		}
 
@@ -946,8 +946,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 		BackButtonController.instance.AddComponentEvent(this, "OnButton_btn_close");
 		_cbClickBackBoard = OnButton_btn_close;
 
-		GameObject gameObject3 = util.Find(base.gameObject, "Button_AutoSettiing", false);
-		UIEventListener.Get(gameObject3).onClick = OnButton_btn_auto_game_setting;
+		GameObject goAutoSetting = util.Find(base.gameObject, "Button_AutoSettiing", false);
+		UIEventListener.Get(goAutoSetting).onClick = OnButton_btn_auto_game_setting;
 		_goTitle = util.Find(base.gameObject, "user_detail_info/user_character/PI_TITLE", false);
 		_pi_Title = util.GetComponent<PrefabInstance>(_goTitle);
 		_pi_Title.Initialize();
@@ -994,16 +994,16 @@ public class POPUP_common_popup_instance : POPUP_Base
 		_guiCharacterInfo.Show(GameGlobal.Instance().EquipInfo.character, this);
 		_guiDiceInfo.Show(GameGlobal.Instance().EquipInfo.dice, GameGlobal.Instance().EquipInfo.secondDice, this);
 		_guiGoodsInfo.Show(GameGlobal.Instance().EquipInfo.goodsList, this);
-		ITEM_character_title component = util.GetOrAddComponent<ITEM_character_title>(_pi_Title.Instance);
+		ITEM_character_title itemCharacterTitle = util.GetOrAddComponent<ITEM_character_title>(_pi_Title.Instance);
 		CHARACTER_TITLE_DETAIL_INFO characterTitleInfo = DataManager.instance.GetCharacterTitleInfo(GameGlobal.Instance().EquipInfo.titleID);
 
 		if (characterTitleInfo != null)
 		{
-			component.Initialize(characterTitleInfo, false, false);
+			itemCharacterTitle.Initialize(characterTitleInfo, false, false);
 		}
 		else
 		{
-			component.Initialize(null, true, false);
+			itemCharacterTitle.Initialize(null, true, false);
 		}
 
 		for (int k = 0; k < _slotItems.Length; k++)
@@ -1650,29 +1650,29 @@ public class POPUP_common_popup_instance : POPUP_Base
 
 			if (gUILD_SHOP_BUFF_INDEX.sys_Buff_ID == -1)
 			{
-				string text = string.Empty;
+				string abilityText = string.Empty;
 
 				// Before display, the raw ability value is scaled by ability type: type 0 by 0.5,
 				// type 3 by 0.2 and type 5 by 0.1. Worked example: type 0 with value 10 shows
 				// "5%".
 				if (gUILD_SHOP_BUFF_INDEX.ability_Type == 0)
 				{
-					text = gUILD_SHOP_BUFF_INDEX.ability_Value * 0.5f + "%";
+					abilityText = gUILD_SHOP_BUFF_INDEX.ability_Value * 0.5f + "%";
 				}
 				else if (gUILD_SHOP_BUFF_INDEX.ability_Type == 3)
 				{
-					text = gUILD_SHOP_BUFF_INDEX.ability_Value * 0.2f + "%";
+					abilityText = gUILD_SHOP_BUFF_INDEX.ability_Value * 0.2f + "%";
 				}
 				else if (gUILD_SHOP_BUFF_INDEX.ability_Type == 5)
 				{
-					text = gUILD_SHOP_BUFF_INDEX.ability_Value * 0.1f + "%";
+					abilityText = gUILD_SHOP_BUFF_INDEX.ability_Value * 0.1f + "%";
 				}
 				else
 				{
-					text = gUILD_SHOP_BUFF_INDEX.ability_Value.ToString();
+					abilityText = gUILD_SHOP_BUFF_INDEX.ability_Value.ToString();
 				}
 
-				_lblDesc_GuildItem.text = StringManager.Instance().Format(gUILD_SHOP_INFO_BUFF.descStringIndex, text);
+				_lblDesc_GuildItem.text = StringManager.Instance().Format(gUILD_SHOP_INFO_BUFF.descStringIndex, abilityText);
 			}
 			else
 			{
