@@ -189,8 +189,8 @@ public class POPUP_common_popup_weekly_mission : POPUP_Base
         }
 
         StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)info.reward.reward_ItemType, info.reward.reward_iteminfoID);
-        string text = StringManager.Instance().GetItemCountString(info.reward);
-        _c._mllRewardDesc.Set(text);
+        string rewardDesc = StringManager.Instance().GetItemCountString(info.reward);
+        _c._mllRewardDesc.Set(rewardDesc);
 
         int allCount = _lstAllSubInfo.Count;
         int completeCount = GetCompletedSubMissionCount();

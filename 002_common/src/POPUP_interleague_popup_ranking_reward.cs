@@ -87,32 +87,32 @@ public class POPUP_interleague_popup_ranking_reward : POPUP_Base
 	{
 		foreach (var row in DataManager.instance._lstInterleagueWorldRankRewardInfo)
 		{
-			var obj = _lstWorld.Find(y => y._minRank == row.minRank);
-			if (obj == null)
+			var band = _lstWorld.Find(y => y._minRank == row.minRank);
+			if (band == null)
 			{
-				obj = new REWARD_DATA()
+				band = new REWARD_DATA()
 				{
 					_minRank = row.minRank,
 					_maxRank = row.maxRank,
 				};
-				_lstWorld.Add(obj);
+				_lstWorld.Add(band);
 			}
-			obj._lst.Add(row);
+			band._lst.Add(row);
 		}
 
 		foreach (var row in DataManager.instance._lstInterleaguePerosonRewardInfo)
 		{
-			var obj = _lstPerson.Find(y => y._minRank == row.minRank);
-			if (obj == null)
+			var band = _lstPerson.Find(y => y._minRank == row.minRank);
+			if (band == null)
 			{
-				obj = new REWARD_DATA()
+				band = new REWARD_DATA()
 				{
 					_minRank = row.minRank,
 					_maxRank = row.maxRank,
 				};
-				_lstPerson.Add(obj);
+				_lstPerson.Add(band);
 			}
-			obj._lst.Add(row);
+			band._lst.Add(row);
 		}
 	}
 
@@ -168,10 +168,10 @@ public class POPUP_interleague_popup_ranking_reward : POPUP_Base
 	/// </summary>
 	REWARD_DATA GetRewardData(int rank)
 	{
-		var obj = _lstData.Find(x => x._minRank <= rank && rank <= x._maxRank);
-		if (obj == null)
-			obj = LinqEx.LastOrDefault(_lstData);
-		return obj;
+		var band = _lstData.Find(x => x._minRank <= rank && rank <= x._maxRank);
+		if (band == null)
+			band = LinqEx.LastOrDefault(_lstData);
+		return band;
 	}
 
 
