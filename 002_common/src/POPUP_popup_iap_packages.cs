@@ -76,12 +76,12 @@ public class POPUP_popup_iap_packages : POPUP_Base
 			// item_vip4_package is shown.
 			int setVIP = _arg._packageCondition.vipLevel + 1;
 			util.GetComponent<UILabel>(base.gameObject, "VIP_Package/title_vip/lblDesc").text = StringManager.Instance().GetSpecialString("IAP_PACKAGE_POPUP_VIP_TITLE", setVIP);
-			string text = "VIP_Package/item_vip{0}_package";
+			string itemPathFormat = "VIP_Package/item_vip{0}_package";
 			// Only levels 3 through 6 have item nodes; a setVIP outside that range leaves them all
 			// hidden.
 			for (int i = 3; i <= 6; i++)
 			{
-				GameObject gameObject = util.Find(base.gameObject, string.Format(text, i));
+				GameObject gameObject = util.Find(base.gameObject, string.Format(itemPathFormat, i));
 				gameObject.SetActive(false);
 				if (i == setVIP)
 				{
