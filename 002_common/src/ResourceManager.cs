@@ -214,7 +214,7 @@ public static class ResourceManager
     {
         var LastPatchVersion = PlayerPrefs.GetInt("LAST_VERSION", 0);
 
-        List<PatchResult> list = new List<PatchResult>();
+        List<PatchResult> patchResults = new List<PatchResult>();
         {
             JSONNode node = JSONNode.Parse(strJson);
 
@@ -278,13 +278,13 @@ public static class ResourceManager
                             }
                         }
 
-                        list.Add(patch);
+                        patchResults.Add(patch);
                     }
                 }
             }
         }
 
-        return list;
+        return patchResults;
     }
 
     public static void LoadBundleNameDic(string strJson)
@@ -827,23 +827,23 @@ public static class ResourceManager
                     }
                     else
                     {
-                        UnityEngine.Object obj = bundle.LoadAsset(allAssetNames[i]);
-                        if (obj == null)
+                        UnityEngine.Object loaded = bundle.LoadAsset(allAssetNames[i]);
+                        if (loaded == null)
                             return null;
 
-                        if (obj.GetType() == type)
-                            return obj;
+                        if (loaded.GetType() == type)
+                            return loaded;
 
                         // A texture asked for as a Sprite is wrapped as a full-rect sprite with a
                         // centred pivot at 100 pixels per unit.
-                        if (obj.GetType() == typeof(Texture2D) && type == typeof(Sprite))
+                        if (loaded.GetType() == typeof(Texture2D) && type == typeof(Sprite))
                         {
-                            Texture2D texture2D = obj as Texture2D;
+                            Texture2D texture2D = loaded as Texture2D;
                             Rect rect = new Rect(0, 0, texture2D.width, texture2D.height);
                             return Sprite.Create(texture2D, rect, new Vector2(0.5f, 0.5f), 100f);
                         }
 
-                        MLog.LogWarning("[GetAssetBundleObjByPath] Equal Asset Filename but FindType(" + obj.GetType() + ") Arg Type = " + type + " Path = " + path);
+                        MLog.LogWarning("[GetAssetBundleObjByPath] Equal Asset Filename but FindType(" + loaded.GetType() + ") Arg Type = " + type + " Path = " + path);
                     }
                 }
             }
@@ -938,8 +938,8 @@ public static class ResourceManager
     {
         if (BuildSetting._useResources || path.Contains("ExcludeAssetBundle"))
         {
-            T obj = UnityEngine.Resources.Load<T>(path);
-            return obj;
+            T loaded = UnityEngine.Resources.Load<T>(path);
+            return loaded;
         }
 
         UnityEngine.Object pref = GetAssetBundleObjByPath(path, typeof(T));
@@ -964,8 +964,8 @@ public static class ResourceManager
     {
         if (BuildSetting._useResources || path.Contains("ExcludeAssetBundle"))
         {
-            UnityEngine.Object obj = UnityEngine.Resources.Load(path, type);
-            return obj;
+            UnityEngine.Object loaded = UnityEngine.Resources.Load(path, type);
+            return loaded;
         }
         return GetAssetBundleObjByPath(path, type);
     }
@@ -1026,18 +1026,18 @@ public static class ResourceManager
             return null;
         }
 
-        GameObject obj = GameObject.Instantiate(prefab);
+        GameObject clone = GameObject.Instantiate(prefab);
 
         if (layer != -1)
-            NGUITools.SetLayer(obj, layer);
+            NGUITools.SetLayer(clone, layer);
 
-        obj.transform.parent = parent;
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localEulerAngles = Vector3.zero;
+        clone.transform.parent = parent;
+        clone.transform.localPosition = Vector3.zero;
+        clone.transform.localEulerAngles = Vector3.zero;
         if (!applySrcScale)
-            obj.transform.localScale = Vector3.one;
+            clone.transform.localScale = Vector3.one;
 
-        return obj;
+        return clone;
     }
 
     public static void AddBundleToTable(string bundleName, AssetBundle bundle)
