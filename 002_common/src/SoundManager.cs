@@ -175,18 +175,18 @@ public class SoundManager : MonoBehaviour
                 _effectSound.UnMute();
             }
 
-            var enumerator = _effectLoopSoundMap.GetEnumerator();
-            while (enumerator.MoveNext())
+            var loopSoundIter = _effectLoopSoundMap.GetEnumerator();
+            while (loopSoundIter.MoveNext())
             {
                 if (_MuteEffectSound)
                 {
-                    enumerator.Current.Value.volume = 0;
+                    loopSoundIter.Current.Value.volume = 0;
                 }
                 else
                 {
                     // Unmuting resets looped effects to volume 1 and discards any volume set
                     // earlier.
-                    enumerator.Current.Value.volume = 1;
+                    loopSoundIter.Current.Value.volume = 1;
                 }
             }
         }

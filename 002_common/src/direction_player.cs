@@ -658,28 +658,28 @@ public class direction_player : MonoBehaviour {
 	void ShowCharSlidingEffect(bool isShow, bool isUse3D)
 	{
 		GameObject charObject = _main.Characters[_id];
-		GameObject obj = null;
+		GameObject effectParent = null;
 		if (isUse3D)
 		{
-			obj = util.Find(charObject, "render_object", false);
+			effectParent = util.Find(charObject, "render_object", false);
 		}
 		else
 		{
 			Transform tr = util.FindChildRecursive(this.gameObject.transform, "main");
 			if (tr != null)
 			{
-				obj = tr.gameObject;
+				effectParent = tr.gameObject;
 			}
 		}
 
-		if (obj != null)
+		if (effectParent != null)
 		{
-			GameObject eff = util.Find(obj, "eff_char_sliding", true);
+			GameObject eff = util.Find(effectParent, "eff_char_sliding", true);
 			if (eff == null)
 			{
 				// Creates the effect the first time and renames it so that later lookups find it
 				// instead of adding another copy.
-				eff = util.AddChild(obj, ResourceManager.Load<GameObject>("Effect/Prefab/skill/eff_char_sliding"));
+				eff = util.AddChild(effectParent, ResourceManager.Load<GameObject>("Effect/Prefab/skill/eff_char_sliding"));
 				eff.name = "eff_char_sliding";
 			}
 
