@@ -192,22 +192,22 @@ public class observer_chat : MonoBehaviour
 
 	private void OnSubmit()
 	{
-		string text = _c._uiInput.value;
+		string inputText = _c._uiInput.value;
 
 		// Empty input is dropped before the rate check, so pressing enter with nothing typed
 		// neither uses a slot nor prints the wait message.
-		if (text.Length <= 0)
+		if (inputText.Length <= 0)
 		{
 			return;
 		}
 
-		if(ProcessCanSendChat(text) == false)
+		if(ProcessCanSendChat(inputText) == false)
 		{
 			return;
 		}
 		
 		// 사인라인 치환
-		string sigline = StringManager.Instance().FilterChatting(text);
+		string sigline = StringManager.Instance().FilterChatting(inputText);
 		string stripped = NGUIText.StripSymbols(sigline);
 		// 서버로 전송
 		NetworkProcess.Instance().Send_CO_CHAT(stripped);
