@@ -139,10 +139,10 @@ public class popup_cross_block : popup_base
 
                     textSubLabel.text = StringManager.Instance().GetString("Mistery_LuckyRoad_desc_1");
 
-                    GameObject obj = _main.GetRegion(ingame_main.Block.Type.BT_GUN_SALUTE);
+                    GameObject blockRegion = _main.GetRegion(ingame_main.Block.Type.BT_GUN_SALUTE);
                     // The square's own effect object is switched off only after its effect stops
                     // being alive, so the burst is not cut short.
-                    StartCoroutine(util.DelayDeactiveByEffectAlive(util.Find(obj, "block_ani/eff_gun_salute"), false));
+                    StartCoroutine(util.DelayDeactiveByEffectAlive(util.Find(blockRegion, "block_ani/eff_gun_salute"), false));
 
                     SoundManager.instance.Play(new SoundInfo { soundName = "Sound/Voice_Ingame_Salut", isBGM = false });
                 }
@@ -162,8 +162,8 @@ public class popup_cross_block : popup_base
                     textSubLabel.text = StringManager.Instance().GetString("Mistery_CurseRoead_desc_1");
 
 
-                    GameObject obj = _main.GetRegion(ingame_main.Block.Type.BT_PANDORA_BOX);
-                    StartCoroutine(util.DelayDeactiveByEffectAlive(util.Find(obj, "block_ani/eff_pandora_box"), false));
+                    GameObject blockRegion = _main.GetRegion(ingame_main.Block.Type.BT_PANDORA_BOX);
+                    StartCoroutine(util.DelayDeactiveByEffectAlive(util.Find(blockRegion, "block_ani/eff_pandora_box"), false));
 
                     SoundManager.instance.Play(new SoundInfo { soundName = "Sound/Voice_Ingame_Pandora", isBGM = false });
                 }

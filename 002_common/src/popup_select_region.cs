@@ -11,33 +11,33 @@ public class popup_select_region : popup_base
 		GameObject gameObject = util.Find(base.gameObject, "popup/Label");
 		if (gameObject != null)
 		{
-			UILabel component = gameObject.GetComponent<UILabel>();
-			if (component != null)
+			UILabel promptLabel = gameObject.GetComponent<UILabel>();
+			if (promptLabel != null)
 			{
 				// IDs 9 and 10 hide the whole prompt panel. Other IDs keep the label text as
 				// authored.
 				if (_main.MapLogicInfo.mapAbilityID == 5)
 				{
-					component.text = StringManager.Instance().GetString("summer_map_region_select");
+					promptLabel.text = StringManager.Instance().GetString("summer_map_region_select");
 				}
 				else if (_main.MapLogicInfo.mapAbilityID == 6)
 				{
-					component.text = StringManager.Instance().GetString("champion_map_ability_desc_2");
+					promptLabel.text = StringManager.Instance().GetString("champion_map_ability_desc_2");
 				}
 				else if (_main.MapLogicInfo.mapAbilityID == 9)
 				{
-					GameObject gameObject2 = util.Find(base.gameObject, "popup");
-					if (gameObject2 != null)
+					GameObject promptPanel = util.Find(base.gameObject, "popup");
+					if (promptPanel != null)
 					{
-						gameObject2.SetActive(false);
+						promptPanel.SetActive(false);
 					}
 				}
 				else if (_main.MapLogicInfo.mapAbilityID == 10)
 				{
-					GameObject gameObject3 = util.Find(base.gameObject, "popup");
-					if (gameObject3 != null)
+					GameObject promptPanel = util.Find(base.gameObject, "popup");
+					if (promptPanel != null)
 					{
-						gameObject3.SetActive(false);
+						promptPanel.SetActive(false);
 					}
 				}
 			}
