@@ -425,13 +425,13 @@ public class Character
         if ((int)grade < 0) return 0;
         if (MaxExp(itemInfoID, grade) <= exp) return MaxLevel(grade);
 
-        var list = DataManager.instance.GetCharacterLevelInfoList(itemInfoID);
+        var levelInfoList = DataManager.instance.GetCharacterLevelInfoList(itemInfoID);
         // Row i-1 holds the threshold for level i, so exp in [row i-1, row i) is level i. Exp
         // below row 0 falls through to the logged 0.
-        for (int i = 1; i < list.Count; ++i)
+        for (int i = 1; i < levelInfoList.Count; ++i)
         {
-            long exp_cur = list[i - 1].levelInfo[(int)grade].exp;
-            long exp_next = list[i].levelInfo[(int)grade].exp;
+            long exp_cur = levelInfoList[i - 1].levelInfo[(int)grade].exp;
+            long exp_next = levelInfoList[i].levelInfo[(int)grade].exp;
             if (exp_cur <= exp && exp < exp_next)
                 return i;
         }
@@ -459,9 +459,9 @@ public class Character
     public static long MaxExp(int itemInfoID, Define.CHARACTER_GRADE_TYPE grade)
     {
         int maxLevel = MaxLevel(grade);
-        var list = DataManager.instance.GetCharacterLevelInfoList(itemInfoID);
+        var levelInfoList = DataManager.instance.GetCharacterLevelInfoList(itemInfoID);
         // Row maxLevel - 1 holds the cap threshold, so the level list must have at least
         // limitLevel rows for this grade.
-        return list[maxLevel - 1].levelInfo[(int)grade].exp;
+        return levelInfoList[maxLevel - 1].levelInfo[(int)grade].exp;
     }
 }
