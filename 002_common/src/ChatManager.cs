@@ -828,13 +828,13 @@ public class ChatManager : MonoBehaviour
 		if (p == null)
 			return;
 
-		string text = Utility.ByteToString(p.chatData, -1);
+		string message = Utility.ByteToString(p.chatData, -1);
 
 		int typeValue;
-		int sepIndex = text.IndexOf(MEGAPHONE_SEPARATOR);
-		if (sepIndex > 0 && int.TryParse(text.Substring(0, sepIndex), out typeValue) && Enum.IsDefined(typeof(MEGAPHONE_TYPE), typeValue))
+		int sepIndex = message.IndexOf(MEGAPHONE_SEPARATOR);
+		if (sepIndex > 0 && int.TryParse(message.Substring(0, sepIndex), out typeValue) && Enum.IsDefined(typeof(MEGAPHONE_TYPE), typeValue))
 		{
-			string payload = text.Substring(sepIndex + MEGAPHONE_SEPARATOR.Length);
+			string payload = message.Substring(sepIndex + MEGAPHONE_SEPARATOR.Length);
 
 			switch ((MEGAPHONE_TYPE)typeValue)
 			{
@@ -855,15 +855,15 @@ public class ChatManager : MonoBehaviour
 				return;
 
 			default:
-				text = payload;
+				message = payload;
 				break;
 			}
 		}
 
 		if (GetChatUI() != null)
-			GetChatUI().AddMegaPhone(text);
+			GetChatUI().AddMegaPhone(message);
 
-		UpdateHudChat(text);
+		UpdateHudChat(message);
 	}
 
 	#endregion
