@@ -180,17 +180,17 @@ public class GUICharacterEquip : MonoBehaviour
 			GameObject gameObject = util.Find(base.gameObject, $"Card_back/panel/Character_stat/stat{i + 1:00}");
 			_statInfos[i] = gameObject.AddComponent<CharacterStatInfo>();
 			_statInfos[i].InitComponent();
-			GameObject gameObject2 = util.Find(base.gameObject, $"Card_back/panel/Character_Upgrade/grid/stat{i + 1:00}");
-			_statUpgradeInfos[i] = gameObject2.AddComponent<CharacterStatInfo>();
+			GameObject goUpgradeStat = util.Find(base.gameObject, $"Card_back/panel/Character_Upgrade/grid/stat{i + 1:00}");
+			_statUpgradeInfos[i] = goUpgradeStat.AddComponent<CharacterStatInfo>();
 			_statUpgradeInfos[i].InitComponent();
 			_goEnchantPlusStats[i] = util.Find(base.gameObject, $"Card_back/upgrade_txt/upgrade_txt_{i + 1:00}");
 			_goEnchantPlusStats[i].SetActive(false);
 		}
-		GameObject gameObject3 = util.Find(base.gameObject, "Card_back/panel/Character_stat/stat_map");
-		_statInfoMap = gameObject3.AddComponent<CharacterStatInfo>();
+		GameObject goStatMap = util.Find(base.gameObject, "Card_back/panel/Character_stat/stat_map");
+		_statInfoMap = goStatMap.AddComponent<CharacterStatInfo>();
 		_statInfoMap.InitComponent();
-		gameObject3 = util.Find(base.gameObject, "Card_back/panel/Character_Upgrade/grid/stat_map");
-		_statUpgradeInfoMap = gameObject3.AddComponent<CharacterStatInfo>();
+		goStatMap = util.Find(base.gameObject, "Card_back/panel/Character_Upgrade/grid/stat_map");
+		_statUpgradeInfoMap = goStatMap.AddComponent<CharacterStatInfo>();
 		_statUpgradeInfoMap.InitComponent();
 		_goEnchantPlusStatMap = util.Find(base.gameObject, "Card_back/upgrade_txt/upgrade_txt_map");
 
@@ -423,24 +423,24 @@ public class GUICharacterEquip : MonoBehaviour
 				if (DataManager.instance.GetItemInfo(charSpecialAbilityData.goodsID, out ITEM_GOODS item))
 				{
 					_goCharSpecialAbilityRoot.SetActive(value: true);
-					UILabel component = util.GetComponent<UILabel>(_goCharSpecialAbilityRoot, "skill/title", false);
-					if (component != null)
+					UILabel uiLabelTitle = util.GetComponent<UILabel>(_goCharSpecialAbilityRoot, "skill/title", false);
+					if (uiLabelTitle != null)
 					{
-						component.text = StringManager.Instance().GetString(item.name);
+						uiLabelTitle.text = StringManager.Instance().GetString(item.name);
 					}
-					UILabel component2 = util.GetComponent<UILabel>(_goCharSpecialAbilityRoot, "skill/sub", false);
-					if (component2 != null)
+					UILabel uiLabelDesc = util.GetComponent<UILabel>(_goCharSpecialAbilityRoot, "skill/sub", false);
+					if (uiLabelDesc != null)
 					{
 						// The description takes one or two format arguments from the first
 						// comma-separated rate entry. Any other count leaves the text unchanged.
-						string[] array = item.rate[0].Split(',');
-						if (array.Length == 1)
+						string[] rateValues = item.rate[0].Split(',');
+						if (rateValues.Length == 1)
 						{
-							component2.text = string.Format(StringManager.Instance().GetString(item.desc), array[0]);
+							uiLabelDesc.text = string.Format(StringManager.Instance().GetString(item.desc), rateValues[0]);
 						}
-						else if (array.Length == 2)
+						else if (rateValues.Length == 2)
 						{
-							component2.text = string.Format(StringManager.Instance().GetString(item.desc), array[0], array[1]);
+							uiLabelDesc.text = string.Format(StringManager.Instance().GetString(item.desc), rateValues[0], rateValues[1]);
 						}
 					}
 					// Stop by name first so only one countdown runs per panel.
@@ -561,13 +561,13 @@ public class GUICharacterEquip : MonoBehaviour
 	private void SetHiddenCard()
 	{
 		GameObject gameObject = util.Find(_goBtnSkill, "no_hidden_card");
-		GameObject gameObject2 = util.Find(_goBtnSkill, "hidden_card");
-		UITexture component = util.GetComponent<UITexture>(util.Find(gameObject2, "skillcard_BG"));
+		GameObject goHiddenCard = util.Find(_goBtnSkill, "hidden_card");
+		UITexture texSkillcardBg = util.GetComponent<UITexture>(util.Find(goHiddenCard, "skillcard_BG"));
 		if (_Character.userItemCharacter.hidden_card > 0)
 		{
 			_goChangeHidden.SetActive(value: true);
 			gameObject.SetActive(value: false);
-			gameObject2.SetActive(value: true);
+			goHiddenCard.SetActive(value: true);
 			SkillCard skillCard = SkillCard.Create(new USER_ITEM_SKILL
 			{
 				iteminfo_skill_ID = _Character.userItemCharacter.hidden_card,
@@ -575,7 +575,7 @@ public class GUICharacterEquip : MonoBehaviour
 				limittime = -1L
 			});
 			string fullTextureName = StringManager.Instance().GetFullTextureName(Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD, skillCard.skillCardInfo.spriteName);
-			UtilForNGUI.SetTexture2(component, fullTextureName);
+			UtilForNGUI.SetTexture2(texSkillcardBg, fullTextureName);
 		}
 		else
 		{
@@ -583,7 +583,7 @@ public class GUICharacterEquip : MonoBehaviour
 			if (_Character._canUseSkill)
 			{
 				gameObject.SetActive(value: false);
-				gameObject2.SetActive(value: true);
+				goHiddenCard.SetActive(value: true);
 				SkillCard skillCard2 = SkillCard.Create(new USER_ITEM_SKILL
 				{
 					iteminfo_skill_ID = _Character._skillID,
@@ -591,12 +591,12 @@ public class GUICharacterEquip : MonoBehaviour
 					limittime = -1L
 				});
 				string fullTextureName2 = StringManager.Instance().GetFullTextureName(Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD, skillCard2.skillCardInfo.spriteName);
-				UtilForNGUI.SetTexture2(component, fullTextureName2);
+				UtilForNGUI.SetTexture2(texSkillcardBg, fullTextureName2);
 			}
 			else
 			{
 				gameObject.SetActive(value: true);
-				gameObject2.SetActive(value: false);
+				goHiddenCard.SetActive(value: false);
 			}
 		}
 	}
@@ -729,22 +729,22 @@ public class GUICharacterEquip : MonoBehaviour
 	private long GetEnchantFeedExpSum()
 	{
 		long expSum = 0L;
-		Dictionary<long, Character>.Enumerator enumerator = _dicEnchantFeed.GetEnumerator();
+		Dictionary<long, Character>.Enumerator feedEnumerator = _dicEnchantFeed.GetEnumerator();
 		CHARACTER_EXP_LIMIT charLimitExpInfo = DataManager.instance.GetCharLimitExpInfo((int)_Character.grade);
-		while (enumerator.MoveNext())
+		while (feedEnumerator.MoveNext())
 		{
 			if (charLimitExpInfo != null)
 			{
-				if ((int)enumerator.Current.Value.grade <= charLimitExpInfo.materialGrade)
+				if ((int)feedEnumerator.Current.Value.grade <= charLimitExpInfo.materialGrade)
 				{
-					expSum += enumerator.Current.Value._enchantExp * charLimitExpInfo.expRate / 100;
+					expSum += feedEnumerator.Current.Value._enchantExp * charLimitExpInfo.expRate / 100;
 					continue;
 				}
-				expSum += enumerator.Current.Value._enchantExp;
+				expSum += feedEnumerator.Current.Value._enchantExp;
 			}
 			else
 			{
-				expSum += enumerator.Current.Value._enchantExp;
+				expSum += feedEnumerator.Current.Value._enchantExp;
 			}
 		}
 		return expSum;
@@ -753,10 +753,10 @@ public class GUICharacterEquip : MonoBehaviour
 	private long GetEnchantFeedPriceSum()
 	{
 		long priceSum = 0L;
-		Dictionary<long, Character>.Enumerator enumerator = _dicEnchantFeed.GetEnumerator();
-		while (enumerator.MoveNext())
+		Dictionary<long, Character>.Enumerator feedEnumerator = _dicEnchantFeed.GetEnumerator();
+		while (feedEnumerator.MoveNext())
 		{
-			priceSum += enumerator.Current.Value._enchantPrice;
+			priceSum += feedEnumerator.Current.Value._enchantPrice;
 		}
 		return priceSum;
 	}
@@ -1079,12 +1079,12 @@ public class GUICharacterEquip : MonoBehaviour
 		}
 		else
 		{
-			List<Character> list = new List<Character>();
-			list.Add(character);
+			List<Character> resultCharacters = new List<Character>();
+			resultCharacters.Add(character);
 			arg._Type = POPUP_common_gacha_result.TYPE.CHARACTER_ONE;
 			arg._isEvolve = true;
 			arg._MovieName = string.Empty;
-			arg._lstCharacter = list;
+			arg._lstCharacter = resultCharacters;
 			PopupInfo popupInfo = new PopupInfo();
 			popupInfo.popupType = PopupManager.POPUPTYPE.COMMON_GACHA_RESULT;
 			popupInfo.arg = arg;
@@ -1134,11 +1134,11 @@ public class GUICharacterEquip : MonoBehaviour
 		}
 		else
 		{
-			List<Character> list = new List<Character>();
-			list.Add(character);
+			List<Character> resultCharacters = new List<Character>();
+			resultCharacters.Add(character);
 			arg._Type = POPUP_common_gacha_result.TYPE.CHARACTER_ONE;
 			arg._MovieName = string.Empty;
-			arg._lstCharacter = list;
+			arg._lstCharacter = resultCharacters;
 			PopupInfo popupInfo = new PopupInfo();
 			popupInfo.popupType = PopupManager.POPUPTYPE.COMMON_GACHA_RESULT;
 			popupInfo.arg = arg;
@@ -1240,9 +1240,9 @@ public class GUICharacterEquip : MonoBehaviour
         if (bySkip)
         {
             GameObject gameObject = util.Find(_prgEnchantCur.gameObject, "Foreground");
-            GameObject gameObject2 = util.Find(_prgEnchantNext.gameObject, "Foreground");
+            GameObject goPrgEnchantNextForeground = util.Find(_prgEnchantNext.gameObject, "Foreground");
             TweenAlpha orAddComponent = util.GetOrAddComponent<TweenAlpha>(gameObject);
-            TweenAlpha orAddComponent2 = util.GetOrAddComponent<TweenAlpha>(gameObject2);
+            TweenAlpha orAddComponent2 = util.GetOrAddComponent<TweenAlpha>(goPrgEnchantNextForeground);
             orAddComponent.enabled = false;
             orAddComponent2.enabled = false;
             orAddComponent.value = 1f;
@@ -1387,11 +1387,11 @@ public class GUICharacterEquip : MonoBehaviour
         }
 
 		bool hasHighStarFeed = false;
-		Dictionary<long, Character>.Enumerator enumerator = _dicEnchantFeed.GetEnumerator();
-		while (enumerator.MoveNext())
+		Dictionary<long, Character>.Enumerator feedEnumerator = _dicEnchantFeed.GetEnumerator();
+		while (feedEnumerator.MoveNext())
 		{
 			// Feeds above three stars show a confirmation list before enchanting.
-			if (enumerator.Current.Value._star > 3)
+			if (feedEnumerator.Current.Value._star > 3)
 			{
 				hasHighStarFeed = true;
 				break;
@@ -1416,11 +1416,11 @@ public class GUICharacterEquip : MonoBehaviour
 	{
 		if (ProcessCanEnchant())
 		{
-			long[] array = new long[_dicEnchantFeed.Count];
-			_dicEnchantFeed.Keys.CopyTo(array, 0);
+			long[] feedSeqs = new long[_dicEnchantFeed.Count];
+			_dicEnchantFeed.Keys.CopyTo(feedSeqs, 0);
 			// Save the exp before sending, because the reply's exp replaces it.
 			_prevEnchantExp = _Character.userItemCharacter.exp;
-			NetworkProcess.Instance().Send_CG_ENCHANT_CHARACTER(_Character.seq, array);
+			NetworkProcess.Instance().Send_CG_ENCHANT_CHARACTER(_Character.seq, feedSeqs);
 		}
 	}
 
