@@ -55,9 +55,9 @@ public class GUIGoodsEquip : MonoBehaviour
 			this._goEquip = util.Find(base.gameObject, "equip", false);
 			this._goLock = util.Find(base.gameObject, "lock", false);
 			this._goSelect = util.Find(base.gameObject, "select", false);
-			PrefabInstance component = util.GetComponent<PrefabInstance>(base.gameObject, "equip/equip_goods", false);
-			component.Initialize();
-			this._itemSmallList = util.GetOrAddComponent<ITEM_goods_small_list>(component.Instance);
+			PrefabInstance equipGoodsPrefab = util.GetComponent<PrefabInstance>(base.gameObject, "equip/equip_goods", false);
+			equipGoodsPrefab.Initialize();
+			this._itemSmallList = util.GetOrAddComponent<ITEM_goods_small_list>(equipGoodsPrefab.Instance);
 			// The nested item view's collider is turned off so that taps reach the slot's own
 			// click listener and not the item.
 			util.GetComponent<BoxCollider>(this._itemSmallList.gameObject).enabled = false;
@@ -175,8 +175,8 @@ public class GUIGoodsEquip : MonoBehaviour
 	public static GUIGoodsEquip Create(Transform trParent)
 	{
 		GameObject gameObject = ResourceManager.Load("Prefab/GUI/Goods/GOODS_UI_EQUIP") as GameObject;
-		GameObject gameObject2 = ResourceManager.Instantiate(gameObject, trParent, -1, false);
-		return gameObject2.AddComponent<GUIGoodsEquip>();
+		GameObject goInstance = ResourceManager.Instantiate(gameObject, trParent, -1, false);
+		return goInstance.AddComponent<GUIGoodsEquip>();
 	}
 
 	/// <summary>
@@ -408,16 +408,16 @@ public class GUIGoodsEquip : MonoBehaviour
 		{
 			this._State = GUIGoodsEquip.EQUIP_STATE.UNEQUIP;
 		}
-		long[] array = new long[4];
-		for (int i = 0; i < array.Length; i++)
+		long[] equipSeqs = new long[4];
+		for (int i = 0; i < equipSeqs.Length; i++)
 		{
 			if (GameGlobal.Instance().EquipInfo.goodsList.goodsList[i] != null)
 			{
-				array[i] = GameGlobal.Instance().EquipInfo.goodsList.goodsList[i].seq;
+				equipSeqs[i] = GameGlobal.Instance().EquipInfo.goodsList.goodsList[i].seq;
 			}
 		}
-		array[slotIndex] = seq;
-		NetworkProcess.Instance().Send_CG_EQUIP_USER_GOODS(array);
+		equipSeqs[slotIndex] = seq;
+		NetworkProcess.Instance().Send_CG_EQUIP_USER_GOODS(equipSeqs);
 	}
 
 	private void SendUnEquip()
@@ -431,11 +431,11 @@ public class GUIGoodsEquip : MonoBehaviour
 	/// </summary>
 	public void OnReceive_GC_EQUIP_USER_ITEM_GOODS()
 	{
-		string text = null;
+		string toastText = null;
 		if (this._State == GUIGoodsEquip.EQUIP_STATE.EQUIP)
 		{
-			text = StringManager.Instance().GetSpecialString("CHANGE_GOODS", this._owner._selectGoods._star, this._owner._selectGoods._name, null, null);
-			PopupManager.ShowToast(text, POPUP_common_popup_resize_toast.TYPE.COMMON);
+			toastText = StringManager.Instance().GetSpecialString("CHANGE_GOODS", this._owner._selectGoods._star, this._owner._selectGoods._name, null, null);
+			PopupManager.ShowToast(toastText, POPUP_common_popup_resize_toast.TYPE.COMMON);
 			this._goEquipFrame.SetActive(false);
 		}
 		else if (this._State == GUIGoodsEquip.EQUIP_STATE.UNEQUIP)
@@ -443,8 +443,8 @@ public class GUIGoodsEquip : MonoBehaviour
 			// After an unequip the set is no longer full, so the next full set plays the start
 			// animation again.
 			this._isEquipFull = false;
-			text = StringManager.Instance().GetSpecialString("UNEQUIP_GOODS", this._unequipGoods._star, this._unequipGoods._name, null, null);
-			PopupManager.ShowToast(text, POPUP_common_popup_resize_toast.TYPE.COMMON);
+			toastText = StringManager.Instance().GetSpecialString("UNEQUIP_GOODS", this._unequipGoods._star, this._unequipGoods._name, null, null);
+			PopupManager.ShowToast(toastText, POPUP_common_popup_resize_toast.TYPE.COMMON);
 		}
 		this.Refresh();
 		this._owner.Sort();
