@@ -26,8 +26,8 @@ public class GUIGuildCommunity : MonoBehaviour
     public static GUIGuildCommunity Create(Transform trParent)
     {
         var prefab = ResourceManager.Load("Prefab/GUI/Guild/GUILD_UI_COMMUNITY") as GameObject;
-        var obj = ResourceManager.Instantiate(prefab, trParent);
-        return obj.AddComponent<GUIGuildCommunity>();
+        var goInstance = ResourceManager.Instantiate(prefab, trParent);
+        return goInstance.AddComponent<GUIGuildCommunity>();
     }
 
 
