@@ -206,13 +206,13 @@ public class GUIManager : MonoBehaviour
 			GameObject gameObject = ResourceManager.Load("Prefab/COMMON_CHAT") as GameObject;
 			if (gameObject != null)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-				gameObject2.name = gameObject2.name.Replace("(Clone)", string.Empty);
-				_guiChat = gameObject2.AddComponent<GUIChat>();
+				GameObject goChat = UnityEngine.Object.Instantiate(gameObject);
+				goChat.name = goChat.name.Replace("(Clone)", string.Empty);
+				_guiChat = goChat.AddComponent<GUIChat>();
 				_guiChat.Initialize();
-				gameObject2.transform.parent = _pivotUIRoot;
-				gameObject2.transform.localPosition = Vector3.zero;
-				gameObject2.transform.localScale = Vector3.one;
+				goChat.transform.parent = _pivotUIRoot;
+				goChat.transform.localPosition = Vector3.zero;
+				goChat.transform.localScale = Vector3.one;
 			}
 		}
 		return _guiChat;
@@ -272,17 +272,17 @@ public class GUIManager : MonoBehaviour
 
 	public UIRootEx CreateCurrentRootUI(GameGlobal.SCENE sceneType)
 	{
-		Dictionary<GameGlobal.SCENE, GameObject>.Enumerator enumerator = _dicGoUiRoot.GetEnumerator();
-		List<GameGlobal.SCENE> list = new List<GameGlobal.SCENE>();
+		Dictionary<GameGlobal.SCENE, GameObject>.Enumerator rootEnumerator = _dicGoUiRoot.GetEnumerator();
+		List<GameGlobal.SCENE> removedScenes = new List<GameGlobal.SCENE>();
 		// Entering the login scene destroys every cached scene root, along with the HUD, the
 		// record button and the chat. Any other scene drops only the login, character-creation and
 		// room roots, so the other roots are cached and reused.
 		if (sceneType == GameGlobal.SCENE.SCENE_LOGIN)
 		{
-			while (enumerator.MoveNext())
+			while (rootEnumerator.MoveNext())
 			{
-				list.Add(enumerator.Current.Key);
-				UnityEngine.Object.Destroy(enumerator.Current.Value);
+				removedScenes.Add(rootEnumerator.Current.Key);
+				UnityEngine.Object.Destroy(rootEnumerator.Current.Value);
 				// These calls repeat on every loop pass; they are safe to repeat because each one
 				// checks for null first.
 				Instance.DestroyBaseHud();
@@ -291,20 +291,20 @@ public class GUIManager : MonoBehaviour
 		}
 		else
 		{
-			while (enumerator.MoveNext())
+			while (rootEnumerator.MoveNext())
 			{
-				if (enumerator.Current.Key == GameGlobal.SCENE.SCENE_LOGIN || enumerator.Current.Key == GameGlobal.SCENE.SCENE_CHARCREATE || enumerator.Current.Key == GameGlobal.SCENE.SCENE_ROOM)
+				if (rootEnumerator.Current.Key == GameGlobal.SCENE.SCENE_LOGIN || rootEnumerator.Current.Key == GameGlobal.SCENE.SCENE_CHARCREATE || rootEnumerator.Current.Key == GameGlobal.SCENE.SCENE_ROOM)
 				{
-					list.Add(enumerator.Current.Key);
-					UnityEngine.Object.Destroy(enumerator.Current.Value);
+					removedScenes.Add(rootEnumerator.Current.Key);
+					UnityEngine.Object.Destroy(rootEnumerator.Current.Value);
 				}
 			}
 		}
 		// Keys are removed after the loop finishes, because removing them while enumerating the
 		// dictionary would throw.
-		for (int i = 0; i < list.Count; i++)
+		for (int i = 0; i < removedScenes.Count; i++)
 		{
-			_dicGoUiRoot.Remove(list[i]);
+			_dicGoUiRoot.Remove(removedScenes[i]);
 		}
 		if (_goCurrentRootUI != null)
 		{
@@ -321,18 +321,18 @@ public class GUIManager : MonoBehaviour
 		}
 		string prefabName = GameGlobal.Instance().currentSceneMsg._PrefabName;
 		GameObject gameObject = ResourceManager.Load(prefabName) as GameObject;
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-		gameObject2.name = gameObject.name;
+		GameObject goRoot = UnityEngine.Object.Instantiate(gameObject);
+		goRoot.name = gameObject.name;
 		// Instantiate has already run at this point; if the prefab fails to load, the call above
 		// throws before this check is reached.
-		if (gameObject2 != null)
+		if (goRoot != null)
 		{
-			_dicGoUiRoot.Add(sceneType, gameObject2);
-			UIRootEx result = gameObject2.AddComponentByName(componentName) as UIRootEx;
-			_goCurrentRootUI = gameObject2;
-			gameObject2.transform.parent = _pivotUIRoot;
-			gameObject2.transform.localScale = Vector3.one;
-			gameObject2.transform.localPosition = Vector3.zero;
+			_dicGoUiRoot.Add(sceneType, goRoot);
+			UIRootEx result = goRoot.AddComponentByName(componentName) as UIRootEx;
+			_goCurrentRootUI = goRoot;
+			goRoot.transform.parent = _pivotUIRoot;
+			goRoot.transform.localScale = Vector3.one;
+			goRoot.transform.localPosition = Vector3.zero;
 			return result;
 		}
 		return null;
@@ -361,10 +361,10 @@ public class GUIManager : MonoBehaviour
 		{
 			if (!(_arrPopupInfo[i]._GoPopup == null))
 			{
-				POPUP_Base component = _arrPopupInfo[i]._GoPopup.GetComponent<POPUP_Base>();
-				if (component != null)
+				POPUP_Base popup = _arrPopupInfo[i]._GoPopup.GetComponent<POPUP_Base>();
+				if (popup != null)
 				{
-					component.OnReceiveGCPacket(packetType2, packetObj);
+					popup.OnReceiveGCPacket(packetType2, packetObj);
 				}
 			}
 		}
@@ -377,10 +377,10 @@ public class GUIManager : MonoBehaviour
 		{
 			if (!(_arrPopupInfo[i]._GoPopup == null))
 			{
-				POPUP_Base component = _arrPopupInfo[i]._GoPopup.GetComponent<POPUP_Base>();
-				if (component != null)
+				POPUP_Base popup = _arrPopupInfo[i]._GoPopup.GetComponent<POPUP_Base>();
+				if (popup != null)
 				{
-					component.OnReceiveOCPacket(packetType2, packetObj);
+					popup.OnReceiveOCPacket(packetType2, packetObj);
 				}
 			}
 		}
@@ -609,14 +609,14 @@ public class GUIManager : MonoBehaviour
 		{
 			if (!(_arrPopupInfo[i]._GoPopup == null))
 			{
-				POPUP_Base component = _arrPopupInfo[i]._GoPopup.GetComponent<POPUP_Base>();
+				POPUP_Base popup = _arrPopupInfo[i]._GoPopup.GetComponent<POPUP_Base>();
 				// This destroys only popups whose type value is from 2 to 8. _GoPopup is not
 				// cleared, but a destroyed object compares equal to null in Unity.
-				if (!(component == null) && 1 < (int)component._PopupInfo.popupType && (int)component._PopupInfo.popupType < 9)
+				if (!(popup == null) && 1 < (int)popup._PopupInfo.popupType && (int)popup._PopupInfo.popupType < 9)
 				{
 					// DestroyImmediate removes the popup within this frame, so later lookups in
 					// the same frame no longer find it.
-					UnityEngine.Object.DestroyImmediate(component.gameObject);
+					UnityEngine.Object.DestroyImmediate(popup.gameObject);
 				}
 			}
 		}
@@ -640,10 +640,10 @@ public class GUIManager : MonoBehaviour
 		{
 			if (!(_arrPopupInfo[i]._GoPopup == null))
 			{
-				T component = _arrPopupInfo[i]._GoPopup.GetComponent<T>();
-				if (!(component == null))
+				T popup = _arrPopupInfo[i]._GoPopup.GetComponent<T>();
+				if (!(popup == null))
 				{
-					return component;
+					return popup;
 				}
 			}
 		}
@@ -673,10 +673,10 @@ public class GUIManager : MonoBehaviour
 		{
 			if (!(_arrPopupInfo[i]._GoPopup == null))
 			{
-				POPUP_Base component = _arrPopupInfo[i]._GoPopup.GetComponent<POPUP_Base>();
-				if (!(component == null) && component._PopupInfo.popupType == type)
+				POPUP_Base popup = _arrPopupInfo[i]._GoPopup.GetComponent<POPUP_Base>();
+				if (!(popup == null) && popup._PopupInfo.popupType == type)
 				{
-					return component;
+					return popup;
 				}
 			}
 		}
@@ -805,12 +805,12 @@ public class GUIManager : MonoBehaviour
 			GameObject gameObject = ResourceManager.Load("Prefab/COMMON_HUD") as GameObject;
 			if (gameObject != null)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-				gameObject2.name = gameObject2.name.Replace("(Clone)", string.Empty);
-				_guiHud = gameObject2.AddComponent<GUIhud>();
-				gameObject2.transform.parent = _pivotUIRoot;
-				gameObject2.transform.localPosition = Vector3.zero;
-				gameObject2.transform.localScale = Vector3.one;
+				GameObject goHud = UnityEngine.Object.Instantiate(gameObject);
+				goHud.name = goHud.name.Replace("(Clone)", string.Empty);
+				_guiHud = goHud.AddComponent<GUIhud>();
+				goHud.transform.parent = _pivotUIRoot;
+				goHud.transform.localPosition = Vector3.zero;
+				goHud.transform.localScale = Vector3.one;
 			}
 		}
 	}
@@ -890,11 +890,11 @@ public class GUIManager : MonoBehaviour
 			return;
 		}
 		IEnumerable<Transform> childAll = _PivotAlwaysOnTopAnchorBottom.GetChildAll();
-		using (IEnumerator<Transform> enumerator = childAll.GetEnumerator())
+		using (IEnumerator<Transform> anchorBottomEnumerator = childAll.GetEnumerator())
 		{
-			while (enumerator.MoveNext())
+			while (anchorBottomEnumerator.MoveNext())
 			{
-				Transform current = enumerator.Current;
+				Transform current = anchorBottomEnumerator.Current;
 				// This pivot is walked before its parent pivot below, so bottom-anchored items are
 				// removed first.
 				if (current.name.Equals("AnchorBottom"))
@@ -905,11 +905,11 @@ public class GUIManager : MonoBehaviour
 			}
 		}
 		IEnumerable<Transform> childAll2 = _PivotAlwaysOnTop.GetChildAll();
-		using (IEnumerator<Transform> enumerator2 = childAll2.GetEnumerator())
+		using (IEnumerator<Transform> alwaysOnTopEnumerator = childAll2.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (alwaysOnTopEnumerator.MoveNext())
 			{
-				Transform current2 = enumerator2.Current;
+				Transform current2 = alwaysOnTopEnumerator.Current;
 				// The pivot's own camera and the bottom anchor must survive, because later
 				// placements reuse them.
 				if (current2.name.Equals("PivotAlwaysOnTop") || current2.name.Equals("Camera") || current2.name.Equals("AnchorBottom"))
@@ -1043,12 +1043,12 @@ public class GUIManager : MonoBehaviour
 			GameObject gameObject = ResourceManager.Load("Prefab/GUI/IOS_RECORD_BUTTON") as GameObject;
 			if (gameObject != null)
 			{
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject);
-				gameObject2.name = gameObject2.name.Replace("(Clone)", string.Empty);
-				_guiIOSRecord = util.GetOrAddComponent<GUIIOSRecordComp>(gameObject2);
-				gameObject2.transform.parent = _PivotAlwaysOnTop;
-				gameObject2.transform.localPosition = Vector3.zero;
-				gameObject2.transform.localScale = Vector3.one;
+				GameObject goRecord = UnityEngine.Object.Instantiate(gameObject);
+				goRecord.name = goRecord.name.Replace("(Clone)", string.Empty);
+				_guiIOSRecord = util.GetOrAddComponent<GUIIOSRecordComp>(goRecord);
+				goRecord.transform.parent = _PivotAlwaysOnTop;
+				goRecord.transform.localPosition = Vector3.zero;
+				goRecord.transform.localScale = Vector3.one;
 				_guiIOSRecord.ShowUI(show);
 			}
 		}
