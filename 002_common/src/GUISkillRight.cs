@@ -169,7 +169,7 @@ public class GUISkillRight : MonoBehaviour
 	/// </summary>
 	public void GridSimpleView(bool isButton)
 	{
-		var flag = true;
+		var simpleViewOn = true;
 		if(isButton)
 		{
 			if(_owner._State == GUIskill.SKILL_STATE.ENCHANT || _owner._State == GUIskill.SKILL_STATE.EDITION_MIX)
@@ -183,15 +183,15 @@ public class GUISkillRight : MonoBehaviour
 		_owner._clickLargeItem = null;
 		_owner._clickSimpleItem = null;
 
-		// flag is always true, so these compare against the view state before it flips: leaving
+		// simpleViewOn is always true, so these compare against the view state before it flips: leaving
 		// compact view shows the large grid, and the reverse.
-		_c._gridReuse.gameObject.SetActive(_isSimpleView == flag);
-		_c._gridReuse_Simple.gameObject.SetActive(_isSimpleView != flag);
+		_c._gridReuse.gameObject.SetActive(_isSimpleView == simpleViewOn);
+		_c._gridReuse_Simple.gameObject.SetActive(_isSimpleView != simpleViewOn);
 
 		var gui = util.Find(gameObject, "tab/btn_view_option/small");
-		gui.SetActive(_isSimpleView == flag);
+		gui.SetActive(_isSimpleView == simpleViewOn);
 		gui = util.Find(gameObject, "tab/btn_view_option/original");
-		gui.SetActive(_isSimpleView != flag);
+		gui.SetActive(_isSimpleView != simpleViewOn);
 
 		// Flipped only after the grids are switched, so RefreshSkillCard below sees the new mode.
 		_isSimpleView = !_isSimpleView;
