@@ -184,20 +184,20 @@ public class GUISkillSelectEditionMixInventory : MonoBehaviour
 			var itemdata = new ITEM_SKILLCARD ();
 			var bHasItemInfo = DataManager.instance.GetItemInfo ( pair.Key, out itemdata );
 			if(bHasItemInfo) {
-				var list = GameGlobal.Instance().Inventory._skillCardList;
-				for(int i = 0; i < list.Count; ++i) {
+				var ownedCards = GameGlobal.Instance().Inventory._skillCardList;
+				for(int i = 0; i < ownedCards.Count; ++i) {
 					
 					// Excluded: copies of the reward card itself, cards placed in a deck, and
 					// locked cards.
-					if( list[i].iteminfo_skill_ID == info.rewardInfo.reward_iteminfoID ) {
+					if( ownedCards[i].iteminfo_skill_ID == info.rewardInfo.reward_iteminfoID ) {
 						continue;
 					}
 					
-					if(GameGlobal.Instance().Inventory.HasSkillCardInDeck(list[i].seq)) {
+					if(GameGlobal.Instance().Inventory.HasSkillCardInDeck(ownedCards[i].seq)) {
 						continue;
 					}
 					
-					if(list[i].isLock){
+					if(ownedCards[i].isLock){
 						continue;
 					}
 					
@@ -214,7 +214,7 @@ public class GUISkillSelectEditionMixInventory : MonoBehaviour
 							// Non-numeric entries make Convert throw.
 							var _seasons = info.season.Split( new char[]{ ';' } );
 							for( int jj = 0; jj < _seasons.Length; ++jj ) {
-								if( string.IsNullOrEmpty( _seasons[jj] ) == false && Convert.ToInt32( _seasons[jj] ) == list[i].skillCardInfo.season ) {
+								if( string.IsNullOrEmpty( _seasons[jj] ) == false && Convert.ToInt32( _seasons[jj] ) == ownedCards[i].skillCardInfo.season ) {
 									__IsDecideSkillCard = true;				
 								}
 							}
@@ -222,11 +222,11 @@ public class GUISkillSelectEditionMixInventory : MonoBehaviour
 								__IsDecideSkillCard = true;
 							}
 
-							if(__IsDecideSkillCard && itemdata.type == list[i].skillCardInfo.type &&  mItemPartsInfo.grade == list[i].skillCardInfo.level ) {
+							if(__IsDecideSkillCard && itemdata.type == ownedCards[i].skillCardInfo.type &&  mItemPartsInfo.grade == ownedCards[i].skillCardInfo.level ) {
 								motherCard_cnt++;
 							} 
 						} else {
-							if(itemdata.id == list[i].skillCardInfo.id) {
+							if(itemdata.id == ownedCards[i].skillCardInfo.id) {
 								motherCard_cnt++;
 							}
 						}
@@ -269,8 +269,8 @@ public class GUISkillSelectEditionMixInventory : MonoBehaviour
 			_item = item;
 			_item.SetInfo (_item_parts_info);
 			
-			var text = StringManager.Instance ().GetItemTypeString ((Define.ITEM_TYPE)_item_parts_info.itemType, _item_parts_info.itemInfoID);
-			_item.SetName (text);
+			var itemName = StringManager.Instance ().GetItemTypeString ((Define.ITEM_TYPE)_item_parts_info.itemType, _item_parts_info.itemInfoID);
+			_item.SetName (itemName);
 			
 			_selfObject = self;
 			_select_object = util.Find (_selfObject, "select");
