@@ -124,8 +124,8 @@ public class GUIroom : UIRootEx
                 bool isRoomUser = GameGlobal.Instance().IsRoomUser(agitData._guestAcountSeq);
 				if( isRoomUser == false )
                 {
-					string text = StringManager.Instance().GetString( "ROOM_INVITE", info.nickname );
-					PopupManager.ShowToast( text, POPUP_common_popup_resize_toast.TYPE.COMMON );
+					string toastText = StringManager.Instance().GetString( "ROOM_INVITE", info.nickname );
+					PopupManager.ShowToast( toastText, POPUP_common_popup_resize_toast.TYPE.COMMON );
 					GameGlobal.Instance().roomInviteIndex = 1;
 					NetworkProcess.Instance().Send_CG_INVITE_GUEST( agitData._guestAcountSeq );
 				}
