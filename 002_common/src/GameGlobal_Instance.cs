@@ -216,14 +216,14 @@ public partial class GameGlobal
     {
         if (Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_GAME)
         {
-            GameObject obj = GameObject.Find("MainMessage");
+            GameObject goMainMessage = GameObject.Find("MainMessage");
 
-            if (obj == null)
+            if (goMainMessage == null)
             {
                 return;
             }
 
-            ingame_main main = obj.GetComponent<ingame_main>();
+            ingame_main main = goMainMessage.GetComponent<ingame_main>();
             if (main == null)
             {
                 return;
