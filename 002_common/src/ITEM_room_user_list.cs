@@ -53,8 +53,8 @@ public class ITEM_room_user_list : MonoBehaviour
 		_goFriendInvite = util.Find(gameObject, "invite/label");
 		_goGuildInvite = util.Find(gameObject, "invite/label_guild");
 
-		var obj = util.Find(gameObject, "invite/btn_friend");
-		UIEventListener.Get(obj).onClick = OnButton_btn_invite;
+		var goBtnFriend = util.Find(gameObject, "invite/btn_friend");
+		UIEventListener.Get(goBtnFriend).onClick = OnButton_btn_invite;
 
 		_go_buff_stat_object = util.Find(gameObject, "invited/background/stat_info");
 		_goHiddenCardIcon = util.Find(_goInvited, "background/ico_change_hidden");
