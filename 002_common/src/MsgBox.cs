@@ -112,46 +112,46 @@ public class MsgBox : MonoBehaviour
 		string msgName = this.GetMsgName(popup, popupSize);
 		GameObject gameObject = GameObject.Find("UI Root").transform.Find("Camera").gameObject;
 		GameObject original = ResourceManager.Load(msgName) as GameObject;
-		GameObject gameObject2 = NGUITools.AddChild(gameObject, original);
-		NGUITools.AddWidgetCollider(gameObject2);
+		GameObject goMsgBox = NGUITools.AddChild(gameObject, original);
+		NGUITools.AddWidgetCollider(goMsgBox);
 		// A locked popup stretches its collider and a dimmed sprite to 10000 units so clicks
 		// behind it are swallowed.
 		if (isLock)
 		{
-			BoxCollider component = gameObject2.GetComponent<BoxCollider>();
-			component.center = new Vector3(0f, 0f, 0f);
-			component.size = new Vector3(10000f, 10000f, 0f);
+			BoxCollider boxCollider = goMsgBox.GetComponent<BoxCollider>();
+			boxCollider.center = new Vector3(0f, 0f, 0f);
+			boxCollider.size = new Vector3(10000f, 10000f, 0f);
 			UIAtlas atlas = ResourceManager.Load("UI/Atlas/CommonAtlas", typeof(UIAtlas)) as UIAtlas;
-			UISprite uISprite = NGUITools.AddSprite(gameObject2, atlas, "frame_blackBox_alpha", 2147483647);
+			UISprite uISprite = NGUITools.AddSprite(goMsgBox, atlas, "frame_blackBox_alpha", 2147483647);
 			uISprite.width = 10000;
 			uISprite.height = 10000;
 			uISprite.depth = 0;
 			uISprite.alpha = 0.6f;
 		}
 		// A panel depth of 100000 keeps the popup drawn above ordinary UI panels.
-		gameObject2.GetComponent<UIPanel>().depth = 100000;
-		UIButton[] componentsInChildren = gameObject2.GetComponentsInChildren<UIButton>(true);
-		IEnumerator enumerator = componentsInChildren.GetEnumerator();
-		while (enumerator.MoveNext())
+		goMsgBox.GetComponent<UIPanel>().depth = 100000;
+		UIButton[] componentsInChildren = goMsgBox.GetComponentsInChildren<UIButton>(true);
+		IEnumerator buttonEnumerator = componentsInChildren.GetEnumerator();
+		while (buttonEnumerator.MoveNext())
 		{
-			UIButton o = enumerator.Current as UIButton;
+			UIButton o = buttonEnumerator.Current as UIButton;
 			EventDelegate eventDelegate = new EventDelegate();
 			// Every button, including inactive ones, is routed to OnClickBtn with the popup and
 			// the button as arguments.
 			eventDelegate.Set(this, "OnClickBtn");
-			eventDelegate.parameters[0] = util.MakeParameter(gameObject2, typeof(GameObject));
+			eventDelegate.parameters[0] = util.MakeParameter(goMsgBox, typeof(GameObject));
 			eventDelegate.parameters[1] = util.MakeParameter(o, typeof(UIButton));
 			o.onClick.Add(eventDelegate);
 		}
-		gameObject2.GetComponent<Animation>().Play("popup_in");
+		goMsgBox.GetComponent<Animation>().Play("popup_in");
 		// The first callback registered for a popup object is kept; a duplicate key is ignored.
-		if (!this._delegateList.ContainsKey(gameObject2))
+		if (!this._delegateList.ContainsKey(goMsgBox))
 		{
-			this._delegateList.Add(gameObject2, callBack);
+			this._delegateList.Add(goMsgBox, callBack);
 		}
-		this.SetTitle(gameObject2, title);
-		this.SetMsg(gameObject2, msg);
-		return gameObject2;
+		this.SetTitle(goMsgBox, title);
+		this.SetMsg(goMsgBox, msg);
+		return goMsgBox;
 	}
 
 	private void SetTitle(GameObject obj, string title)
