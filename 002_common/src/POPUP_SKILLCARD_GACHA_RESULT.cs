@@ -181,8 +181,8 @@ public class POPUP_skillcard_gacha_result : POPUP_Base
             // on the same mapping to convert between the two.
             var slotnum = _dicSlotNums[_arg._LstSkillCard.Count][i];
 
-            var obj = ResourceManager.Instantiate(prefab, _pivotAnis[slotnum].transform, _pivotAnis[slotnum].gameObject.layer, false);
-            var item = obj.AddComponent<ITEM_skillcard_large_list>();
+            var goCard = ResourceManager.Instantiate(prefab, _pivotAnis[slotnum].transform, _pivotAnis[slotnum].gameObject.layer, false);
+            var item = goCard.AddComponent<ITEM_skillcard_large_list>();
             item.Initialize(_arg._LstSkillCard[i], slotnum);
             item.SetActiveIcon(false);
             // The colliders are turned off so that clicks reach the card back behind them, which
