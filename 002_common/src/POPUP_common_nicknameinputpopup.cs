@@ -158,15 +158,15 @@ public class POPUP_common_nicknameinputpopup : POPUP_Base
 
 	private bool ProcessCheckNick()
 	{
-		string text = _input.value;
+		string nickname = _input.value;
 		// NGUI's placeholder text counts as empty input.
-		if (text == _input.defaultText)
+		if (nickname == _input.defaultText)
 		{
-			text = string.Empty;
+			nickname = string.Empty;
 		}
 		// Accepted length is 2 to 12 characters; for example "ab" passes and a 13-character name
 		// fails.
-		if (text.Length < 2 || text.Length > 12)
+		if (nickname.Length < 2 || nickname.Length > 12)
 		{
 			PopupManager.ShowToastID("s1947");
 			return false;
@@ -185,7 +185,7 @@ public class POPUP_common_nicknameinputpopup : POPUP_Base
 				return false;
 			}
 		}
-		string filteredWord = StringManager.Instance().FilterNickName(text);
+		string filteredWord = StringManager.Instance().FilterNickName(nickname);
 		// FilterNickName returns the offending word, or an empty string when the name passes.
 		if (!filteredWord.Equals(string.Empty))
 		{
