@@ -45,10 +45,10 @@ public class POPUP_dice_dust_inven : POPUP_Base
 
 		// Every dust kind from the data table is considered, owned or not; only VIP kinds are
 		// hidden, and only when the player holds none of them.
-		var enumerator = DataManager.instance._itemDiceDustMap.Values.GetEnumerator();
-		while (enumerator.MoveNext())
+		var dustEnumerator = DataManager.instance._itemDiceDustMap.Values.GetEnumerator();
+		while (dustEnumerator.MoveNext())
 		{
-			ITEM_DICE_DUST itemInfo = enumerator.Current;
+			ITEM_DICE_DUST itemInfo = dustEnumerator.Current;
 
 			// 보여줄지 말지 결정
 			USER_ITEM_OTHER userItemOther			= GameGlobal.Instance().Inventory.GetOtherItem(Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST, itemInfo.itemInfoID);
