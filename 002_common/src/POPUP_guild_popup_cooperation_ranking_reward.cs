@@ -160,8 +160,8 @@ public class POPUP_guild_popup_cooperation_ranking_reward : POPUP_Base
 			return;
 		}
 		string hms = StringManager.Instance().TimeToStrHMS(remainTime);
-		string text = string.Format(StringManager.Instance().GetString("SKILL_EVENT_TIME_HOUR"), hms);
-		_ui_label_coop_remain_time.text = string.Format("[ffd75f]{0}[-]", text);
+		string remainText = string.Format(StringManager.Instance().GetString("SKILL_EVENT_TIME_HOUR"), hms);
+		_ui_label_coop_remain_time.text = string.Format("[ffd75f]{0}[-]", remainText);
 	}
 
 	private void SetCoopRewardInfo()
