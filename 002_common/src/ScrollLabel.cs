@@ -69,12 +69,12 @@ public class ScrollLabel : MonoBehaviour
 
 		if( _removeNewLine == true )
 		{
-			string text = _lblOrigin.text.Replace( '\n', ' ' );
+			string singleLineText = _lblOrigin.text.Replace( '\n', ' ' );
 			// Setting the text fires the change callback, which reruns Reset with the cleaned
 			// text, so this pass returns early.
-			if( !text.Equals( _lblOrigin.text ) )
+			if( !singleLineText.Equals( _lblOrigin.text ) )
 			{
-				_lblOrigin.text = text;
+				_lblOrigin.text = singleLineText;
 				return;
 			}
 		}
