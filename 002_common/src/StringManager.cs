@@ -92,10 +92,10 @@ public class StringManager
 			return string.Empty;
 		}
 
-		var text = ResourceManager.Load<TextAsset> (path);
-		if (text.Equals(null))
+		var textAsset = ResourceManager.Load<TextAsset> (path);
+		if (textAsset.Equals(null))
 			return string.Empty;
-		return text.text;
+		return textAsset.text;
 	}
 
 	public string GetChinaCenterUC() {
@@ -104,10 +104,10 @@ public class StringManager
 			return string.Empty;
 		}
 
-		var text = ResourceManager.Load<TextAsset> (path);
-		if (text.Equals(null))
+		var textAsset = ResourceManager.Load<TextAsset> (path);
+		if (textAsset.Equals(null))
 			return string.Empty;
-		return text.text;
+		return textAsset.text;
 	}
 
     void LoadFilter(string strLanguageID)
