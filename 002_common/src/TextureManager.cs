@@ -52,11 +52,11 @@ public class TextureManager : MonoBehaviour
 		{
 			if (_TextureManager == null)
 			{
-				GameObject obj = new GameObject();
-				obj.name = "TextureManagerContainer";
-				DontDestroyOnLoad(obj);
+				GameObject goContainer = new GameObject();
+				goContainer.name = "TextureManagerContainer";
+				DontDestroyOnLoad(goContainer);
 				
-				_TextureManager = obj.AddComponent(typeof(TextureManager)) as TextureManager;
+				_TextureManager = goContainer.AddComponent(typeof(TextureManager)) as TextureManager;
 				// Old files on disk are removed the first time the singleton is created here.
 				_TextureManager.ClearOldPng();
 			}
