@@ -332,7 +332,7 @@ public partial class ingame_main : MonoBehaviour
 
 						// Play type 28 has its own exit button, which is hidden once the game
 						// ends.
-						if(GameGlobal.Instance().RoomInfo.playType == 28)
+						if(GameGlobal.Instance().RoomInfo.playType == (int)Define.PLAY_TYPE.PLAY_TYPE_AI_2)
 						{
 							util.FindChildRecursive(_uiRoot.transform, "ai_mode_btn_exit", false).gameObject.SetActive(false);
 						}
