@@ -1218,7 +1218,7 @@ public partial class ingame_main : MonoBehaviour
 					{
 						P_GC_ON_MINI_BATTLE onMiniBattle = packet as P_GC_ON_MINI_BATTLE;
 						// Mini battle type 3 first names and marks the penalised player.
-						if (MapLogicInfo.miniBattleType == 3)
+						if (MapLogicInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_PENALTY)
 						{
 							GamePlayer target = GetPlayInfo(onMiniBattle.targetMiniBattlePlayer);
 							if (target != null)
@@ -1260,7 +1260,7 @@ public partial class ingame_main : MonoBehaviour
 						// second's select is (first select + 1) mod 3. For example, a first select
 						// of 2 beats a second select of 0. Equal selects move no money and keep
 						// _curMiniBattle.
-						if (_miniBattleSettingInfo.miniBattleType == 1)
+						if (_miniBattleSettingInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_ROCK_SIZER_PAPER)
 						{
 							if (miniBattleResult.resultList[0]._select != miniBattleResult.resultList[1]._select)
 							{
@@ -1285,7 +1285,7 @@ public partial class ingame_main : MonoBehaviour
 								}
 							}
 						}
-						else if (_miniBattleSettingInfo.miniBattleType == 0)
+						else if (_miniBattleSettingInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_GUESS_COIN)
 						{
 							_curMiniBattle = null;
 							IEnumerator pendingMoveWait = null;
@@ -1371,7 +1371,7 @@ public partial class ingame_main : MonoBehaviour
 										// is 1-based; for example, step 2 with day buff 5 gives
 										// goldCowReward[1] + 1.
 										double dayBonus = 0d;
-										if (GameGlobal.Instance().RoomInfo.dayBuffIndex == 5)
+										if (GameGlobal.Instance().RoomInfo.dayBuffIndex == (int)Define.DAY_BUFF_EVENT.DAY_BUFF_GOLD_COW)
 										{
 											dayBonus = 1d;
 										}
@@ -1556,7 +1556,7 @@ public partial class ingame_main : MonoBehaviour
 					{
 						P_GC_BETTING betting = packet as P_GC_BETTING;
 						// Betting type 2 is the stack betting popup, which has no no-money alert.
-						if (MapLogicInfo.blockBettingType == 2)
+						if (MapLogicInfo.blockBettingType == (int)BLOCK_BETTING_TYPE.BBT_STACK)
 						{
 							if (!GameGlobal.Instance().isObserverMode && CurrentMyPlayerID == betting.playerID)
 							{
@@ -1616,7 +1616,7 @@ public partial class ingame_main : MonoBehaviour
 					case Packet_GC.PACKET_GC.GC_LOAN_RESULT:
 					{
 						P_GC_LOAN_RESULT loanResult = packet as P_GC_LOAN_RESULT;
-						if (GameGlobal.Instance().RoomInfo.dayBuffIndex == 9 && _goTodayLoanBuffAlert != null)
+						if (GameGlobal.Instance().RoomInfo.dayBuffIndex == (int)Define.DAY_BUFF_EVENT.DAY_BUFF_LOAN && _goTodayLoanBuffAlert != null)
 						{
 							StartCoroutine(util.DelayDeactiveByAnimation(_goTodayLoanBuffAlert, "ingame_alert_todaybuff"));
 						}
@@ -1713,7 +1713,7 @@ public partial class ingame_main : MonoBehaviour
 						P_GC_MODIFY_BUFF_FROM_BLOCK modifyBuff = packet as P_GC_MODIFY_BUFF_FROM_BLOCK;
 						bool invokeNow = true;
 						// Buff type 21 is applied when its block action fires rather than at once.
-						if (modifyBuff.buffType == 21)
+						if (modifyBuff.buffType == (int)BUFF_TYPE.BFT_GROWTH_PANDA)
 						{
 							AddBlockAction(modifyBuff.blockID, modifyBuff.triggerPlayerID, modifyBuffAction, packet);
 							invokeNow = false;
@@ -1741,7 +1741,7 @@ public partial class ingame_main : MonoBehaviour
 						P_GC_ADD_BUFF_TO_CHAR addBuff = packet as P_GC_ADD_BUFF_TO_CHAR;
 						// Buff 92 starts the blizzard: the character stops sliding and every block
 						// the player owns gets an ice effect, created once and reused.
-						if (addBuff.buffType == 92)
+						if (addBuff.buffType == (int)BUFF_TYPE.BFT_BLIZZARD)
 						{
 							_blizzardCurPlayerID = addBuff.playerID;
 							yield return StartCoroutine(ProcessBlizzardEffect());
@@ -1765,7 +1765,7 @@ public partial class ingame_main : MonoBehaviour
 								}
 							}
 						}
-						else if ((addBuff.buffType == 30 || addBuff.buffType == 122 || addBuff.buffType == 123 || addBuff.buffType == 138) && addBuff.causeType == 100004)
+						else if ((addBuff.buffType == (int)BUFF_TYPE.BFT_APPLY_TOLL_INCREASE || addBuff.buffType == (int)BUFF_TYPE.BFT_CURSE_REAPERCY || addBuff.buffType == (int)BUFF_TYPE.BFT_CURSE_REAPERCY_PLUS || addBuff.buffType == (int)BUFF_TYPE.BFT_APPLY_TOLL_INCREASE_N_SUMMON_ENEMY) && addBuff.causeType == 100004)
 						{
 							System.Action<PACKET_GAME_BASE> addCharBuffAction = OnAddBuffToCharBlockAction;
 							AddBlockAction((int)addBuff.additionalData, addBuff.targetPlayerID, addCharBuffAction, packet);
@@ -1785,7 +1785,7 @@ public partial class ingame_main : MonoBehaviour
 						target.EnableSecondDice = removeBuff.enableSecondDice;
 						// Ending the blizzard hides every ice effect but does not remove it, so it
 						// can be reused.
-						if (removeBuff.buffSlotNum == 1 && removeBuff.buffType == 92)
+						if (removeBuff.buffSlotNum == 1 && removeBuff.buffType == (int)BUFF_TYPE.BFT_BLIZZARD)
 						{
 							_blizzardCurPlayerID = -1L;
 							ingame_character character = GetIngameCharacter(removeBuff.playerID);
@@ -1898,7 +1898,7 @@ public partial class ingame_main : MonoBehaviour
 						UILabel subText = util.Find(toastMain, "text_sub", false).GetComponent<UILabel>();
 						// Conditions 15 and 25 switch the map state: the blank track plays, then
 						// the map's third track is queued.
-						if (abilityInfo.conditionType == 15 || abilityInfo.conditionType == 25)
+						if (abilityInfo.conditionType == (int)MAP_ABILTIY_CONDITION_TYPE.MACT_BANKRUPT || abilityInfo.conditionType == (int)MAP_ABILTIY_CONDITION_TYPE.MACT_BANKRUPT_GET_EMPTY_BLOCK)
 						{
 							string blankBGM;
 							if (_mapLogicInfo.mapAbilityID == 14)
@@ -1921,7 +1921,7 @@ public partial class ingame_main : MonoBehaviour
 							SoundManager.instance.Play(new SoundInfo { isBGM = true, soundName = string.Format("Sound/{0}_3", MapSkinBGMInfo.mapBGMName), isNext = true });
 							subText.text = StringManager.Instance().GetString(abilityInfo.descIndex, null);
 							Animation mapAnimation = _goMapBG.GetComponent<Animation>();
-							if (abilityInfo.conditionType == 15)
+							if (abilityInfo.conditionType == (int)MAP_ABILTIY_CONDITION_TYPE.MACT_BANKRUPT)
 							{
 								if (mapAnimation != null)
 								{
@@ -1982,7 +1982,7 @@ public partial class ingame_main : MonoBehaviour
 								}
 							}
 						}
-						else if (abilityInfo.conditionType == 29)
+						else if (abilityInfo.conditionType == (int)MAP_ABILTIY_CONDITION_TYPE.MACT_SPECIFIC_TURN)
 						{
 							subText.text = StringManager.Instance().GetString(abilityInfo.descIndex, null);
 							if (_mapLogicInfo.mapAbilityID == 16)
@@ -2332,7 +2332,7 @@ public partial class ingame_main : MonoBehaviour
 							break;
 						}
 						// Goods types 66 and 69 are deferred to the start block.
-						if (goodsInfo.type == 66 || goodsInfo.type == 69)
+						if (goodsInfo.type == (int)GOODS_TYPE.GT_NUMBER_ONE_TROPHY || goodsInfo.type == (int)GOODS_TYPE.GT_ATTENDANCE_CHECK)
 						{
 							AddBlockAction(GetBlock(Block.Type.BT_START).Id(), runGoods.playerID, runGoodsAction, packet);
 						}
