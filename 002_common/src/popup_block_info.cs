@@ -96,7 +96,7 @@ public class popup_block_info : popup_base
             // four entries.
             double reward = _main.MapLogicInfo.goldCowReward[i - 1];
             // dayBuffIndex 5 adds one to every step's displayed reward.
-            if(GameGlobal.Instance().RoomInfo.dayBuffIndex == 5)
+            if(GameGlobal.Instance().RoomInfo.dayBuffIndex == (int)Define.DAY_BUFF_EVENT.DAY_BUFF_GOLD_COW)
                 reward += 1;
 
             // This tests only the first decimal digit of the reward. For example, 3.0 and 3.04 (30
@@ -721,12 +721,12 @@ public class popup_block_info : popup_base
         UILabel labelText = util.FindChildRecursive(_miniBattleBlockBoard.transform, "text_explanation").gameObject.GetComponent<UILabel>();
         // Types 1 to 3 each have their own picture and text. Any other type gets only the default
         // text and keeps whatever picture the board already shows.
-        if (_main.MiniBattleSettingInfo.miniBattleType == 1)
+        if (_main.MiniBattleSettingInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_ROCK_SIZER_PAPER)
         {
             imageText.mainTexture = ResourceManager.Load("Sprite/ingame_block_info/ingame_img_special_block_09") as Texture;
             labelText.text = StringManager.Instance().GetString("map_minibattle_8");
         }
-        else if(_main.MiniBattleSettingInfo.miniBattleType == 2)
+        else if(_main.MiniBattleSettingInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_TRICKERY)
         {
             // Types 2 and 3 hide the bet and name labels and replace the title. Nothing in this
             // class switches those labels back on.
@@ -737,7 +737,7 @@ public class popup_block_info : popup_base
             imageText.mainTexture = ResourceManager.Load("Sprite/ingame_block_info/ingame_img_special_block_11") as Texture;
             labelText.text = StringManager.Instance().GetString("blockinfo_Cup_and_Ball");
         }
-        else if(_main.MiniBattleSettingInfo.miniBattleType == 3)
+        else if(_main.MiniBattleSettingInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_PENALTY)
         {
             util.Find(_miniBattleBlockBoard, "text_curt_bet_money").SetActive(false);
             util.Find(_miniBattleBlockBoard, "text_name").SetActive(false);
