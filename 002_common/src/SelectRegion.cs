@@ -379,7 +379,7 @@ public class SelectRegion : MonoBehaviour
 			// conditionValue2 and other play types read conditionValue1.
 			for ( int i=0; i<abilityInfoList.Count; ++i )
 			{
-				if ( abilityInfoList[i].conditionType == 8 )
+				if ( abilityInfoList[i].conditionType == (int)MAP_ABILTIY_CONDITION_TYPE.MACT_ARRIVE_REGION_BUFF_BLOCK )
 				{
 					if(PlayTypeHelper.Instance().IsPlayTypeTeam( (PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType ))
 					{

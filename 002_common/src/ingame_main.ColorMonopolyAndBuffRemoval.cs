@@ -15,7 +15,7 @@ public partial class ingame_main : MonoBehaviour
     void SetColorMonopoly(int blockID, GameObject goRegion, BUFF_INFO info)
     {
         // Day buff index 8 replaces both regular colour monopoly alerts with the buff variant.
-        if (GameGlobal.Instance().RoomInfo.dayBuffIndex == 8)
+        if (GameGlobal.Instance().RoomInfo.dayBuffIndex == (int)Define.DAY_BUFF_EVENT.DAY_BUFF_MONOPOLY)
         {
             GetBlockAlert(blockID).OnShowAlert("INGAME_ALERT_COLOR_MONOPOLY_BUFF");
         }
