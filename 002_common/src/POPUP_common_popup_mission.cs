@@ -266,9 +266,9 @@ public class POPUP_common_popup_mission : POPUP_Base
 			}
 			// Mission type 10 plays the purchase-pack final effect; type 6 plays the same sequence
 			// without it.
-			if (p_GC_REWARD_USER_MISSION.userMissionInfo.mission_type == 6 || p_GC_REWARD_USER_MISSION.userMissionInfo.mission_type == 10)
+			if (p_GC_REWARD_USER_MISSION.userMissionInfo.mission_type == (int)Define.USER_MISSION_TYPE.MT_PERIOD_MAIN || p_GC_REWARD_USER_MISSION.userMissionInfo.mission_type == (int)Define.USER_MISSION_TYPE.MT_PURCHASE_MAIN)
 			{
-				StartCoroutine(Co_DirectionFinalReward(p_GC_REWARD_USER_MISSION.userMissionInfo.mission_type == 10));
+				StartCoroutine(Co_DirectionFinalReward(p_GC_REWARD_USER_MISSION.userMissionInfo.mission_type == (int)Define.USER_MISSION_TYPE.MT_PURCHASE_MAIN));
 			}
 			break;
 		}
