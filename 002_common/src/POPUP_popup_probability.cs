@@ -115,7 +115,7 @@ public class POPUP_popup_probability : POPUP_Base
             {
                 ParseSkillCardTicket(pw._JsonRoot);
             }
-            else if (arg.itemType == 13)
+            else if (arg.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE_DUST_TICKET)
             {
                 ParseDiceTicket(pw._JsonRoot);
             }
