@@ -21,7 +21,7 @@ public class GUIPopupGiftPointRewardViewItem : MonoBehaviour
 		string rewardAmount = string.Empty;
 		// Formatting follows the draw popup: type 4 as money, everything else as a culture-aware
 		// "N0" number.
-		if (info.rewardItemInfo.reward_ItemType == 4)
+		if (info.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 		{
 			rewardAmount = StringManager.Instance().GetStringFromMoney(info.rewardItemInfo.reward_iteminfo_value, false);
 		}

@@ -142,7 +142,7 @@ public class POPUP_dice_treasure_popup : POPUP_Base
 			string itemCountString = rewardItemInfoList[i].rewardItemInfo.reward_iteminfo_value.ToString("N0", ResourceManager.GetCultureInfo());
 			// Reward type 4 uses the short money format; every other type uses culture-formatted
 			// "N0" grouping.
-			if (rewardItemInfoList[i].rewardItemInfo.reward_ItemType == 4)
+			if (rewardItemInfoList[i].rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 				itemCountString = StringManager.Instance().GetSimpleStringFromMoney(rewardItemInfoList[i].rewardItemInfo.reward_iteminfo_value);
 			_lblRewardName[i].text					= itemCountString;
 		}		
