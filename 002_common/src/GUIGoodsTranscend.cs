@@ -372,7 +372,7 @@ public class GUIGoodsTranscend : UIRootEx
 
             // A selected item at grade 6 has no next step. The view switches to the finished state
             // before any star, slot or cost row is built, so no row at grade 7 is looked up.
-            if (_selectedGoods._transcendGrade == 6
+            if (_selectedGoods._transcendGrade == Define.MAX_TRANSCEND_GRADE
                 && _owner._transcendState == TRANSCEND_STATE.TRANSCEND)
             {
                 _owner.SetState(TRANSCEND_STATE.TRANSCEND_FULL, _selectedGoods);

@@ -803,7 +803,7 @@ public class GUIgoods : UIRootEx
 		else if (_State == GOODS_STATE.TRANCEND_SELECT)
 		{
 			// Transcend grade 6 picks the TRANSCEND_FULL flow.
-			if ( item._goods._transcendGrade == 6)
+			if ( item._goods._transcendGrade == Define.MAX_TRANSCEND_GRADE)
 			{
 				_guiGoodsTranscend.SetState(GUIGoodsTranscend.TRANSCEND_STATE.TRANSCEND_FULL, item._goods);
 				SetState(GOODS_STATE.TRANCEND_FULL);
