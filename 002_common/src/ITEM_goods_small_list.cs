@@ -188,7 +188,7 @@ public class ITEM_goods_small_list : MonoBehaviour
                 }
             }
 
-            _goEffTranscend.SetActive(_goods._transcendGrade == 6);
+            _goEffTranscend.SetActive(_goods._transcendGrade == Define.MAX_TRANSCEND_GRADE);
         }
         else
         {

@@ -127,7 +127,7 @@ public class POPUP_goods_popup_transcend : POPUP_Base
             yield return StartCoroutine(util.WaitAnimation(_animation, "transcend_success_result", null));
             // Reaching grade 6 arms the option roll for the next background click instead of
             // closing.
-            if (goods._transcendGrade == 6)
+            if (goods._transcendGrade == Define.MAX_TRANSCEND_GRADE)
                 _isRill = true;
             
         }
