@@ -104,7 +104,7 @@ public class SkillSceneMessage : SceneMessageEx
                 P_GC_USE_ADVERTISING _packetAD = packetObj as P_GC_USE_ADVERTISING;
                 // Only advertising type 2 yields a skill card; the single card is wrapped in an
                 // array to reuse the gacha purchase handler.
-                if (_packetAD.advertisingType == 2)
+                if (_packetAD.advertisingType == (int)ADVERTISING_TYPE.ADVERTISING_TYPE_SKILLCARD)
                 {
                     List<USER_ITEM_SKILL> array = new List<USER_ITEM_SKILL>();
                     array.Add(_packetAD.userItemInfo_skill);
