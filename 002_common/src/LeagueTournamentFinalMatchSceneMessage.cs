@@ -86,7 +86,7 @@ public class LeagueTournamentFinalMatchSceneMessage : SceneMessageEx
                     P_GC_ERROR packet = packetObj as P_GC_ERROR;
                     // Error code 128 makes this scene request the match table for the current
                     // stage again.
-                    if(packet.errorCode == 128)
+                    if(packet.errorCode == (int)PACKET_ERROR_CODE.ERROR_TOURNAMENT_MATCHTABLE_IN_GROUP)
                     {
                         NetworkProcess.Instance().Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO(GameGlobal.Instance()._leagueTournamentInfo.stage);
                     }
