@@ -12,7 +12,7 @@ public class P_CG_BANISH_GUILD : PACKET_BASE
 	public byte[] targetName = new byte[61];
 	public P_CG_BANISH_GUILD()
 	{
-		this.type = 10147;
+		this.type = (int)Packet_CG.PACKET_CG.CG_BANISH_GUILD;
 	}
 	public override byte[] Encoding()
 	{

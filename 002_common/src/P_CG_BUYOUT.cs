@@ -12,7 +12,7 @@ public class P_CG_BUYOUT : PACKET_BASE
 
     public P_CG_BUYOUT()
     {
-        type = 10204;
+        type = (int)Packet_CG.PACKET_CG.CG_BUYOUT;
     }
 
     public override byte[] Encoding()

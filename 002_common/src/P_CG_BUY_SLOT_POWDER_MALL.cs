@@ -9,7 +9,7 @@ public class P_CG_BUY_SLOT_POWDER_MALL : PACKET_BASE
 	public int slotIndex;
 	public P_CG_BUY_SLOT_POWDER_MALL()
 	{
-		this.type = 10152;
+		this.type = (int)Packet_CG.PACKET_CG.CG_BUY_SLOT_POWDER_MALL;
 	}
 	public override byte[] Encoding()
 	{
