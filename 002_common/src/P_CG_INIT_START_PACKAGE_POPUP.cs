@@ -7,7 +7,7 @@ public class P_CG_INIT_START_PACKAGE_POPUP : PACKET_BASE
 {
 	public P_CG_INIT_START_PACKAGE_POPUP()
 	{
-		this.type = 10032;
+		this.type = (int)Packet_CG.PACKET_CG.CG_INIT_START_PACKAGE_POPUP;
 	}
 	public override byte[] Encoding()
 	{

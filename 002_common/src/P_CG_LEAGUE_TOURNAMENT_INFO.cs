@@ -5,7 +5,7 @@ public class P_CG_LEAGUE_TOURNAMENT_INFO : PACKET_BASE
 	public P_CG_LEAGUE_TOURNAMENT_INFO()
 	{
 		// A header-only request with no fields.
-		type = 10069;
+		type = (int)Packet_CG.PACKET_CG.CG_LEAGUE_TOURNAMENT_INFO;
 	}
 
 	public override byte[] Encoding()

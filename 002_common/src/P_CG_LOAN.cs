@@ -11,7 +11,7 @@ public class P_CG_LOAN : PACKET_BASE
 
     public P_CG_LOAN()
     {
-        type = 10207;
+        type = (int)Packet_CG.PACKET_CG.CG_LOAN;
     }
 
     public override byte[] Encoding()
