@@ -10,7 +10,7 @@ public class P_CG_REMOVE_SKILLCARD : PACKET_BASE
 
     public P_CG_REMOVE_SKILLCARD()
     {
-        type = 10197;
+        type = (int)Packet_CG.PACKET_CG.CG_REMOVE_SKILLCARD;
     }
 
     public override byte[] Encoding()

@@ -9,7 +9,7 @@ public class P_CG_SHARED_STATUS : PACKET_BASE
 
     public P_CG_SHARED_STATUS()
     {
-        type = 10199;
+        type = (int)Packet_CG.PACKET_CG.CG_SHARED_STATUS;
     }
 
     public override byte[] Encoding()

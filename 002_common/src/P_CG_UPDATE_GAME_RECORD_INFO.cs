@@ -7,7 +7,7 @@ public class P_CG_UPDATE_GAME_RECORD_INFO : PACKET_BASE
 {
 	public P_CG_UPDATE_GAME_RECORD_INFO()
 	{
-		this.type = 10131;
+		this.type = (int)Packet_CG.PACKET_CG.CG_UPDATE_GAME_RECORD_INFO;
 	}
 	public override byte[] Encoding()
 	{
