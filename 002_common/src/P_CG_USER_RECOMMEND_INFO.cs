@@ -7,7 +7,7 @@ public class P_CG_USER_RECOMMEND_INFO : PACKET_BASE
 {
 	public P_CG_USER_RECOMMEND_INFO()
 	{
-		this.type = 10057;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USER_RECOMMEND_INFO;
 	}
 	public override byte[] Encoding()
 	{

@@ -7,7 +7,7 @@ public class P_CG_USE_APP_REVIEW : PACKET_BASE
 {
 	public P_CG_USE_APP_REVIEW()
 	{
-		this.type = 10126;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USE_APP_REVIEW;
 	}
 	public override byte[] Encoding()
 	{

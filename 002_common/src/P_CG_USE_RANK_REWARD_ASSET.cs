@@ -7,7 +7,7 @@ public class P_CG_USE_RANK_REWARD_ASSET : PACKET_BASE
 {
 	public P_CG_USE_RANK_REWARD_ASSET()
 	{
-		this.type = 10157;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USE_RANK_REWARD_ASSET;
 	}
 	public override byte[] Encoding()
 	{
