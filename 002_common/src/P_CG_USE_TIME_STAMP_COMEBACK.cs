@@ -5,7 +5,7 @@ public class P_CG_USE_TIME_STAMP_COMEBACK : PACKET_BASE
 	public P_CG_USE_TIME_STAMP_COMEBACK()
 	{
 		// Header-only; differs from the other time stamp packets only by type code.
-		type = 10180;
+		type = (int)Packet_CG.PACKET_CG.CG_USE_TIME_STAMP_COMEBACK;
 	}
 
 	public override byte[] Encoding()

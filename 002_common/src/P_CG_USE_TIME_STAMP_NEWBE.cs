@@ -5,7 +5,7 @@ public class P_CG_USE_TIME_STAMP_NEWBE : PACKET_BASE
 	public P_CG_USE_TIME_STAMP_NEWBE()
 	{
 		// Header-only; differs from the other time stamp packets only by type code.
-		type = 10179;
+		type = (int)Packet_CG.PACKET_CG.CG_USE_TIME_STAMP_NEWBE;
 	}
 
 	public override byte[] Encoding()
