@@ -569,7 +569,7 @@ public class POPUP_popup_probability : POPUP_Base
                 continue;
 
             ItemProbabilityData data = new ItemProbabilityData();
-            data.infoType = 18;
+            data.infoType = (int)Define.ItemInfoType.DICE_COUNT_REWARD;
             data.itemProbID = item.itemID;
             data.itemProbGrade = -1;
             data.itemProbValue = ((double)item.probValue / (double)valueSum);
