@@ -134,17 +134,17 @@ public class MallImageManager : MonoBehaviour
     {
         switch (infoType)
         {
-            case 10001:
+            case (int)ImageType.BannerVIP:
                 return ImageType.BannerVIP;
-            case 10002:
+            case (int)ImageType.BannerLimit:
                 return ImageType.BannerLimit;
-            case 10003:
+            case (int)ImageType.BannerIAP:
                 return ImageType.BannerIAP;
-            case 20001:
+            case (int)ImageType.GachaCharacter:
                 return ImageType.GachaCharacter;
-            case 20002:
+            case (int)ImageType.GachaSkill:
                 return ImageType.GachaSkill;
-            case 20003:
+            case (int)ImageType.GachaGoods:
                 return ImageType.GachaGoods;
         }
 
