@@ -129,9 +129,9 @@ public class dummy_server : MonoBehaviour {
 		GameGlobal.Instance().RoomInfo = new ROOM_INFO() {
 			mapID = 1,
 			nowUserCount = 2,
-			playType = 7,
+			playType = (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_2,
 			maxUserCount = 2,
-			state = 2
+			state = (int)Define.ROOM_STATE.ROOM_STATE_PLAY
 		};
 
 		long accountSeq = GameGlobal.Instance().OwnerInfo.accountSeq;
@@ -171,9 +171,9 @@ public class dummy_server : MonoBehaviour {
 		GameGlobal.Instance().RoomInfo = new ROOM_INFO() {
 			mapID = 1,
 			nowUserCount = 2,
-			playType = 7,
+			playType = (int)Define.PLAY_TYPE.PLAY_TYPE_FREE_INDIVIDUAL_2,
 			maxUserCount = 2,
-			state = 2
+			state = (int)Define.ROOM_STATE.ROOM_STATE_PLAY
 		};
 		
 		long accountSeq = GameGlobal.Instance().OwnerInfo.accountSeq;
