@@ -421,7 +421,7 @@ public partial class NetworkProcess
         }
 
         // A result of 1 marks a failed start. RoomInfo and Users are left untouched.
-        if (recvPacket.result == 1) {
+        if (recvPacket.result == (int)P_GC_GAME_START.Result.RC_ERROR) {
             MLog.LogError("(P_GC_GAME_START.Result)recvPacket.result == P_GC_GAME_START.Result.RC_ERROR");
             return true;
         }
@@ -536,7 +536,7 @@ public partial class NetworkProcess
             return true;
         }
 
-        if (recvPacket.result == 1) {
+        if (recvPacket.result == (int)P_GC_STORYMODE_GAME_START.Result.RC_ERROR) {
             MLog.LogError("(P_GC_STORYMODE_GAME_START.Result)recvPacket.result == P_GC_STORYMODE_GAME_START.Result.RC_ERROR");
             return true;
         }
