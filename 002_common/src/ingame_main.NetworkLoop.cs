@@ -995,7 +995,7 @@ public partial class ingame_main : MonoBehaviour
 					case Packet_GC.PACKET_GC.GC_USE_SKILLCARD:
 					{
 						P_GC_USE_SKILLCARD useSkillCard = packet as P_GC_USE_SKILLCARD;
-						if (useSkillCard.result == 1)
+						if (useSkillCard.result == (int)P_GC_USE_SKILLCARD.Result.RC_ERROR)
 						{
 							if (!GameGlobal.Instance().isObserverMode && CurrentMyPlayerID == useSkillCard.playerID)
 							{
@@ -1043,7 +1043,7 @@ public partial class ingame_main : MonoBehaviour
 						ITEM_GOODS skillInfo;
 						// Stops here when the item info cannot be found, so the type checks below
 						// never read unset data.
-						if (useSkillCard.result == 1 || !DataManager.instance.GetItemInfo(useSkillCard.skillId, out skillInfo))
+						if (useSkillCard.result == (int)P_GC_USE_SKILLCARD.Result.RC_ERROR || !DataManager.instance.GetItemInfo(useSkillCard.skillId, out skillInfo))
 						{
 							break;
 						}
