@@ -107,9 +107,9 @@ public class ITEM_UserPic : MonoBehaviour
 		GameObject go_Male				= util.Find( arrow, "arrow_male", false );
 		GameObject go_Female			= util.Find( arrow, "arrow_female", false );
 		// Sex 2 shows the neutral arrow, 1 male, 0 female; any other value hides all three.
-		go_Neutral_icon.SetActive( sex == 2 );
-		go_Male.SetActive( sex == 1 );
-		go_Female.SetActive( sex == 0 );
+		go_Neutral_icon.SetActive( sex == (int)Define.SEX_TYPE.SEX_TYPE_PRIVATE );
+		go_Male.SetActive( sex == (int)Define.SEX_TYPE.SEX_TYPE_MALE );
+		go_Female.SetActive( sex == (int)Define.SEX_TYPE.SEX_TYPE_FEMALE );
 	}
 
 	// 유저정보 팝업 표시 유무
