@@ -238,7 +238,7 @@ public class ShopSceneMessage : SceneMessageEx
 				P_GC_REFRESH_WEB_DATA info = packetObj as P_GC_REFRESH_WEB_DATA;
 				// Only refresh types 0 and 1 force the move to the lobby; other types are ignored
 				// here.
-				if( info.webRefreshType == 0 || info.webRefreshType == 1 )
+				if( info.webRefreshType == (int)Define.WEB_REFRESH_TYPE.PRODUCT_BONUS || info.webRefreshType == (int)Define.WEB_REFRESH_TYPE.ALL_MALL_INFO )
 				{
 					if( util.ProcessIsUserLevelLocked( GameGlobal.SCENE.SCENE_LOBBY ) )  return;
 					// This check never passes here because the method returns early unless the

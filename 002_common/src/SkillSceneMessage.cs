@@ -146,7 +146,7 @@ public class SkillSceneMessage : SceneMessageEx
                     // Refresh types 0 and 1 close every popup and the gacha popup when it is open,
                     // then tell the player with an OK popup; other types change nothing on this
                     // screen.
-                    if (_packet.webRefreshType == 0 || _packet.webRefreshType == 1)
+                    if (_packet.webRefreshType == (int)Define.WEB_REFRESH_TYPE.PRODUCT_BONUS || _packet.webRefreshType == (int)Define.WEB_REFRESH_TYPE.ALL_MALL_INFO)
                     {
                         if (guiSkill.IsEnableGachaPopup() == true)
                         {
