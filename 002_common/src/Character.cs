@@ -90,7 +90,7 @@ public class Character
 
             // Ability type 38 goes to the separate map row, whose name is a format string filled
             // with a map name from abilityTypeValue.
-            if (list[i].abilityType == 38)
+            if (list[i].abilityType == (int)Define.ABILITY_TYPE.ABILITY_LP_POINT_INCREASE_MAP)
             {
                 statInfoMap._go.SetActive(true);
                 // The map row shares screen space with the sixth regular slot, so that slot is
@@ -143,7 +143,7 @@ public class Character
             if (value <= 0) continue;
             if (infoIdx >= 6) continue;
 
-            if (list[i].abilityType == 38)
+            if (list[i].abilityType == (int)Define.ABILITY_TYPE.ABILITY_LP_POINT_INCREASE_MAP)
             {
                 statInfoMap._go.SetActive(true);
                 statInfos[5]._go.SetActive(false);
@@ -353,7 +353,7 @@ public class Character
                 {
                     // 9999 matches every ability type; the first matching title slot wins and the
                     // loop stops.
-                    if ((int)type == titleInfo.titleAbilityInfo[i].abilityType || titleInfo.titleAbilityInfo[i].abilityType == 9999)
+                    if ((int)type == titleInfo.titleAbilityInfo[i].abilityType || titleInfo.titleAbilityInfo[i].abilityType == (int)Define.ABILITY_TYPE.ABILITY_ALL_CHAR_STAT)
                     {
                         totalWithTitle = total + titleInfo.titleAbilityInfo[i].abilityValue;
                         break;
@@ -385,7 +385,7 @@ public class Character
                 var titleInfo = DataManager.instance.GetCharacterTitleInfo(GameGlobal.Instance().EquipInfo.titleID);
                 for (int i = 0; i < 3; ++i)
                 {
-                    if ((int)type == titleInfo.titleAbilityInfo[i].abilityType || titleInfo.titleAbilityInfo[i].abilityType == 9999)
+                    if ((int)type == titleInfo.titleAbilityInfo[i].abilityType || titleInfo.titleAbilityInfo[i].abilityType == (int)Define.ABILITY_TYPE.ABILITY_ALL_CHAR_STAT)
                     {
                         totalWithTitle = total + titleInfo.titleAbilityInfo[i].abilityValue;
                     }
