@@ -509,7 +509,7 @@ public class GUICharacterEquip : MonoBehaviour
 				continue;
 			}
 			bool isUpgraded = forecastLevel > _curLevelForStatForecast;
-			if (characterAbilityList[i].abilityType == 38)
+			if (characterAbilityList[i].abilityType == (int)Define.ABILITY_TYPE.ABILITY_LP_POINT_INCREASE_MAP)
 			{
 				_statUpgradeInfos[5]._go.SetActive(value: false);
 				_statUpgradeInfoMap._go.SetActive(value: true);

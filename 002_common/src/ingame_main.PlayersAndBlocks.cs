@@ -549,7 +549,7 @@ public partial class ingame_main : MonoBehaviour
                 {
                     //타입이 보정하는 타입이고 조건이 맞을 경우	
                     if ((titleInfo.titleAbilityInfo[j].abilityType == (int)aType
-                        || titleInfo.titleAbilityInfo[j].abilityType == 9999)
+                        || titleInfo.titleAbilityInfo[j].abilityType == (int)ABILITY_TYPE.ABILITY_ALL_CHAR_STAT)
                         && (titleInfo.titleAbilityInfo[j].abilityCondition == (int)TITLE_ABILITY_CONDITION.TAC_NORMAL
                             || (titleInfo.titleAbilityInfo[j].abilityCondition ==
                                 (int)TITLE_ABILITY_CONDITION.TAC_GUILD &&
@@ -589,7 +589,7 @@ public partial class ingame_main : MonoBehaviour
                         DataManager.instance.GetGuildEmblemBuffInfo(player.EquipInfo.guildEmblemLevel,
                                                                     player.EquipInfo.guildEmblemID[j]);                    
                     //타입이 보정하는 타입이고 조건이 맞을 경우
-                    if ((emblemBuffInfo.abilityType == (int)aType || emblemBuffInfo.abilityType == 9999) &&
+                    if ((emblemBuffInfo.abilityType == (int)aType || emblemBuffInfo.abilityType == (int)ABILITY_TYPE.ABILITY_ALL_CHAR_STAT) &&
                         (emblemBuffInfo.abilityCondition == (int)GUILD_EMBLEM_BUFF_CONDITION.BASIC
                          || (emblemBuffInfo.abilityCondition == (int)GUILD_EMBLEM_BUFF_CONDITION.RANK_MATCH &&
                              PlayTypeHelper.Instance().IsGuildMatch((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType))
