@@ -166,7 +166,7 @@ public class GUIAgit : UIRootEx
 
 		// State 2 is the only state this screen watches for expiry. Stopping first keeps a single
 		// watcher across re-initializations.
-		if ( GameGlobal.Instance().MercenaryInfo.state == 2 ) {
+		if ( GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED ) {
 			if ( _coCheckMercenaryExpire != null )
 				StopCoroutine( _coCheckMercenaryExpire );
 			_coCheckMercenaryExpire = StartCoroutine( Co_CheckMercenaryExpireTime() );

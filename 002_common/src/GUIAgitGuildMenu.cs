@@ -228,7 +228,7 @@ public class GUIAgitGuildMenu : MonoBehaviour
 			ownerGuildUserInfo = GuildManager.instance._ownerInfo;
 			// Removed mercenaries are told and sent to the lobby; a null info without mercenary
 			// state 2 stops here.
-			if (ownerGuildUserInfo == null && GameGlobal.Instance().MercenaryInfo.state == 2)
+			if (ownerGuildUserInfo == null && GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED)
 			{
 				PopupManager.ShowPopupEx(new PopupInfo
 				{
@@ -343,7 +343,7 @@ public class GUIAgitGuildMenu : MonoBehaviour
 					long tomorrowTime = TimeManager.NowDayTime() + 86400L;
 					long time = tomorrowTime - TimeManager.GetCurrntUTCTime();
 					string remainTimeText = StringManager.Instance().TimeToStrHM(time);
-					long stampExp = DataManager.instance._guildCommonRewardList.Find((GUILD_COMMON_REWARD x) => x.type == 3).exp;
+					long stampExp = DataManager.instance._guildCommonRewardList.Find((GUILD_COMMON_REWARD x) => x.type == (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_STAMP).exp;
 					string message = StringManager.Instance().GetSpecialString("GUILD_STAMP_COMPLETE_RENEWAL", remainTimeText, stampExp, null, null);
 					PopupManager.ShowToast(message, POPUP_common_popup_resize_toast.TYPE.COMMON);
 					this.RefreshStampBtn();

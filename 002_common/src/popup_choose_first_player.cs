@@ -259,7 +259,7 @@ public class popup_choose_first_player : MonoBehaviour {
 					string guildName = Utility.ByteToString(p.UserInfo.guildName);
 					// Mercenary state 2 shows the hiring guild's name instead of the player's own
 					// guild name.
-					if (p.MercenaryInfo.state == 2)
+					if (p.MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED)
 						guildName = Utility.ByteToString(p.MercenaryInfo.guildName);
 					teamLabel.text = guildName;
 					teamLabel.UseArial = StringManager.Instance().IsExistMismatchedLanguage( guildName );
@@ -269,7 +269,7 @@ public class popup_choose_first_player : MonoBehaviour {
 					GameObject guildObject = util.FindChildRecursive(goHUD.transform, "guild_name", false).gameObject;
 
 					string guildName = Utility.ByteToString(p.UserInfo.guildName);
-					if (p.MercenaryInfo.state == 2)
+					if (p.MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED)
 					{
 						guildName = Utility.ByteToString(p.MercenaryInfo.guildName);
 					}
