@@ -361,11 +361,11 @@ public partial class NetworkProcess
 	////////////////////////////////////////////////////////////////
 	private static bool IsGuildReward1(GUILD_COMMON_REWARD x)
 	{
-		return x.type == 1;
+		return x.type == (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_COIN_DONATE;
 	}
 	private static bool IsGuildReward2(GUILD_COMMON_REWARD x)
 	{
-		return x.type == 5;
+		return x.type == (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_EMBLEM_CHARGE;
 	}
 	////////////////////////////////////////////////////////////////
 	////////////////////////////////////////////////////////////////
