@@ -32,7 +32,7 @@ public class POPUP_common_popup_mission_achievements_rewarded : POPUP_Base
 
         string countString = arg.reward.reward_iteminfo_value.ToString();
         // Item type 4 displays its count through the money formatter; the rest use plain ToString.
-        if (arg.reward.reward_ItemType == 4)
+        if (arg.reward.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
         {
             countString = StringManager.Instance().GetStringFromMoney(arg.reward.reward_iteminfo_value);
         }

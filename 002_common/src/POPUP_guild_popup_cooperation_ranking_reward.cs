@@ -260,7 +260,7 @@ public class POPUP_guild_popup_cooperation_ranking_reward : POPUP_Base
 								MLog.LogError("[SetCoopRewardInfo] item_index >= reward_info_index_list.Length: " + itemIndex);
 							}
 							// Type 4 gets the money formatting.
-							if (rewardItem.reward_ItemType == 4)
+							if (rewardItem.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 							{
 								itemText = StringManager.Instance().GetStringFromMoney(rewardItem.reward_iteminfo_value);
 							}
