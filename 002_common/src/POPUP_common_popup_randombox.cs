@@ -30,7 +30,7 @@ public class POPUP_common_popup_randombox : POPUP_Base
 			PrefabInstance prefabInstance = util.GetComponent<PrefabInstance>(gameObject, "PI");
 			prefabInstance.Initialize();
 			ITEM_alltype_icon icon = util.GetOrAddComponent<ITEM_alltype_icon>(prefabInstance.Instance);
-			if(mailInfo.itemType == 7) {
+			if(mailInfo.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER) {
 				icon.Initialize(mailInfo.itemType, mailInfo.iteminfo_ID, (int)mailInfo.itemValue);
 			}
 			else {

@@ -161,8 +161,8 @@ public class POPUP_dice_dust_sell_popup : POPUP_Base
 		_lblGainGold.text					= (_sellCount * _itemDiceDust.resell_value).ToString();
 		// Resell type 24 shows the dust label and any other type shows the gold label, so exactly
 		// one of the two is active.
-		_goGainDust.SetActive(_itemDiceDust.resell_ItemType	== 24	);
-		_goGainGold.SetActive(!(_itemDiceDust.resell_ItemType == 24)	);
+		_goGainDust.SetActive(_itemDiceDust.resell_ItemType	== (int)Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER	);
+		_goGainGold.SetActive(!(_itemDiceDust.resell_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_MYSTIC_POWDER)	);
 	}
 
 	#region EVENTS
