@@ -2997,32 +2997,32 @@ public bool Receiver (int packetType , byte[] packet)
 					P_GC_REFRESH_WEB_DATA recvPacket = Decoding<P_GC_REFRESH_WEB_DATA>(ref decodingMessage, packet);
 					
 					//GC_REFRESH_WEB_DATA recieve
-					if(recvPacket.webRefreshType == 0)
+					if(recvPacket.webRefreshType == (int)Define.WEB_REFRESH_TYPE.PRODUCT_BONUS)
 					{
 						GameGlobal.Instance().AllMall.SendGetWebDataProductBonus();
 						GameGlobal.Instance().AllMall.SendGetUserProductBonusList();
 					}
-					else if(recvPacket.webRefreshType == 1)
+					else if(recvPacket.webRefreshType == (int)Define.WEB_REFRESH_TYPE.ALL_MALL_INFO)
 					{
 						GameGlobal.Instance().AllMall.SendGetAllMallList();
 					}
-					else if(recvPacket.webRefreshType == 2)
+					else if(recvPacket.webRefreshType == (int)Define.WEB_REFRESH_TYPE.DISPLAY_IMAGE_INFO)
 					{
 						WebDataManager.instance.SendMiscPostDisplayImageList();
 					}
-					else if(recvPacket.webRefreshType == 3)
+					else if(recvPacket.webRefreshType == (int)Define.WEB_REFRESH_TYPE.MISSION)
 					{
 						GameGlobal.Instance()._missionManager.WebGetMissionDatas();
 					}
-					else if(recvPacket.webRefreshType == 4)
+					else if(recvPacket.webRefreshType == (int)Define.WEB_REFRESH_TYPE.SKILLMIX_HOTTIME)
 					{
 						WebDataManager.instance.SendGetSkillMixHottime();
 					}
-					else if(recvPacket.webRefreshType == 5)
+					else if(recvPacket.webRefreshType == (int)Define.WEB_REFRESH_TYPE.ITEM_GET_INFO)
 					{
 						WebDataManager.instance.SendItemGetInfo();
 					}
-					else if(recvPacket.webRefreshType == 6)
+					else if(recvPacket.webRefreshType == (int)Define.WEB_REFRESH_TYPE.USER_GUIDE_POPUP)
 					{
 						MLog.Log("유저정보팝업 정보 갱신하그라");
 						WebDataManager.instance.SendUserGuidePopup();
