@@ -419,7 +419,7 @@ public partial class DataManager : MonoBehaviour
             {
                 // The flag is the same for every iteration, so this break either skips the whole
                 // loop or never fires.
-                if (character.equip_flag != 1)
+                if (character.equip_flag != (int)Define.Character.EQUIP_FLAG.ON)
                 {
                     break;
                 }
@@ -433,7 +433,7 @@ public partial class DataManager : MonoBehaviour
             LoadCharacterLevelInfo(character.levelIndex);
 
             // Only equippable characters have an Emotion asset to load.
-            if (character.equip_flag == 1)
+            if (character.equip_flag == (int)Define.Character.EQUIP_FLAG.ON)
             {
                 LoadCharacterEmotionInfo(character.itemInfoID, string.Format(_dir + "character_{0}_Emotion", character.itemInfoID));
             }
