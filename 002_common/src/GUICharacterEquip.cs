@@ -634,9 +634,9 @@ public class GUICharacterEquip : MonoBehaviour
 		if (_guiCharacter.GetState() == GUIcharacter.State.EQUIP)
 		{
 			_guiCharacter._GuiCharacterList._lastClickItem = item;
-			if (item._Character.charaterInfo.equip_flag != 1)
+			if (item._Character.charaterInfo.equip_flag != (int)Define.Character.EQUIP_FLAG.ON)
 			{
-				util.ShowPopupItemGetInfo(7, item._Character.charaterInfo.itemInfoID, (int)item._Character.grade, item._Character._level);
+				util.ShowPopupItemGetInfo((int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, item._Character.charaterInfo.itemInfoID, (int)item._Character.grade, item._Character._level);
 			}
 			else if (item._Character.seq == GameGlobal.Instance().EquipInfo.character.seq)
 			{
