@@ -317,7 +317,7 @@ public class POPUP_common_popup_instance_testmode : POPUP_Base
 			// are skipped.
 			foreach (KeyValuePair<int, ITEM_CHARACTER> keyValuePair in DataManager.instance._itemCharacterMap)
 			{
-				if (keyValuePair.Value.equip_flag != 1)
+				if (keyValuePair.Value.equip_flag != (int)Define.Character.EQUIP_FLAG.ON)
 				{
 					continue;
 				}

@@ -77,7 +77,7 @@ public class POPUP_testmode_popup_setting : POPUP_Base
         foreach (var item in DataManager.instance._itemCharacterMap)
         {
             // Only characters flagged equippable (equip_flag 1) are offered.
-            if (item.Value.equip_flag != 1)
+            if (item.Value.equip_flag != (int)Define.Character.EQUIP_FLAG.ON)
                 continue;
 
             if (DataManager.instance._testModeCharacterBanList.Contains(item.Value.itemInfoID))
