@@ -322,7 +322,7 @@ public class ITEM_TimeBoxEquipSlot : MonoBehaviour
         // Effect grade 3 or 2 selects a stronger effect, and any other value falls back to "good".
         if(p.timeBoxEffectGrade == 3) {
             effectName = "Eff_timeCapsule_fantastic";
-        } else if(p.timeBoxEffectGrade == 2) {
+        } else if(p.timeBoxEffectGrade == (int)Define.GIFTPOINT_TIMEBOX_EFFECT_GRADE.MEDIUM) {
             effectName = "Eff_timeCapsule_great";
         }
 
