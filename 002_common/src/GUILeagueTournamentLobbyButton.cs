@@ -95,7 +95,7 @@ public class GUILeagueTournamentLobbyButton : MonoBehaviour
     {
         // Value 0 (no state) and CLOSE hide the button. Every other state indexes _goButtonlst
         // directly, so a state value of 7 or more would go out of range.
-        if ((int)_tournamentState == 0 ||
+        if (_tournamentState == Define.TOURNAMENT_LOBBY_STATE.TOURNAMENT_NONE ||
             _tournamentState == Define.TOURNAMENT_LOBBY_STATE.TOURNAMENT_CLOSE)
         {
             gameObject.SetActive(false);

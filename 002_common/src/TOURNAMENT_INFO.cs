@@ -122,7 +122,7 @@ public class TOURNAMENT_INFO
 	public bool IsCurrentRoundApplicant()
 	{
 		if(_tournamentPlayInfo != null && _tournamentPlayInfo.tindex > -1
-		   && _tournamentPlayInfo.stage == stage && _tournamentPlayInfo.matchResult != 1)
+		   && _tournamentPlayInfo.stage == stage && _tournamentPlayInfo.matchResult != (int)Define.TOURNAMENT_MATCH_RESULT.TMR_LOSE)
 		{
 			return true;
 		}
