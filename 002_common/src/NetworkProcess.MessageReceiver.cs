@@ -280,7 +280,7 @@ public bool Receiver (int packetType , byte[] packet)
 					GameGlobal.Instance().SendPromoUpdate(1, util.GetUserLevel(GameGlobal.Instance().OwnerInfo.exp));
 					
 					//오신다와일드 보상 판정
-					if(GameGlobal.Instance().gameRecordInfo.lastType != 0)
+					if(GameGlobal.Instance().gameRecordInfo.lastType != (int)Define.GAME_END_TYPE.GET_NORMAL)
 					{
 						GameGlobal.Instance().battleLoseMoney = GameGlobal.Instance().gameRecordInfo.lastJoyValue;
 	
