@@ -88,7 +88,7 @@ public class GUIguild_createRight : MonoBehaviour
 	{
 		// The mercenary "new" mark is only updated while the mercenary state is 1; in other states
 		// it keeps its last value.
-		if (GameGlobal.Instance().MercenaryInfo.state == 1 && null != _goMercenaryReqGuildNew)
+		if (GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_APPLY_MARKET && null != _goMercenaryReqGuildNew)
 		{
 			_goMercenaryReqGuildNew.SetActive(GuildManager.instance._lstMercenaryReqGuildList.Count > 0);
 		}
@@ -172,7 +172,7 @@ public class GUIguild_createRight : MonoBehaviour
 
 		// Any mercenary state other than 0 blocks joining; the player must cancel the sign-up
 		// first.
-		if (GameGlobal.Instance().MercenaryInfo.state != 0)
+		if (GameGlobal.Instance().MercenaryInfo.state != (int)Define.MERCENARY_STATE.MER_NONE)
 		{
 			PopupManager.ShowToastID("NEED_CANCEL_MERCENARY_REGIST");
 			return;
@@ -193,7 +193,7 @@ public class GUIguild_createRight : MonoBehaviour
 	
 	private void OnButton_btn_create(GameObject go)
 	{
-		if (GameGlobal.Instance().MercenaryInfo.state != 0)
+		if (GameGlobal.Instance().MercenaryInfo.state != (int)Define.MERCENARY_STATE.MER_NONE)
 		{
 			PopupManager.ShowToastID("NEED_CANCEL_MERCENARY_REGIST");
 			return;
@@ -287,7 +287,7 @@ public class GUIguild_createRight : MonoBehaviour
 		
 		// State 0 means not signed up: guild members and low-level players get a toast; every
 		// other state opens the sign-up popup.
-		if (0 == GameGlobal.Instance().MercenaryInfo.state)
+		if ((int)Define.MERCENARY_STATE.MER_NONE == GameGlobal.Instance().MercenaryInfo.state)
 		{
 			if (0 < GameGlobal.Instance().OwnerGuildSeq)
 				PopupManager.ShowToastID("ONLY_NONE_GUILD_USER");
@@ -298,7 +298,7 @@ public class GUIguild_createRight : MonoBehaviour
 				PopupManager.ShowPopupEx(new PopupInfo() { popupType = PopupManager.POPUPTYPE.GUILD_MERCENARY_REGIST });
 			}
 		}
-		else if (1 == GameGlobal.Instance().MercenaryInfo.state)
+		else if ((int)Define.MERCENARY_STATE.MER_APPLY_MARKET == GameGlobal.Instance().MercenaryInfo.state)
 		{
 			PopupManager.ShowPopupEx(new PopupInfo() { popupType = PopupManager.POPUPTYPE.GUILD_MERCENARY_REGIST });
 		}

@@ -82,14 +82,14 @@ public class POPUP_mercenary_popup : POPUP_Base
 		// MercenaryInfo.state chooses the panel: 0 is not registered, 1 is registered and waiting
 		// for offers, and anything else is hired, which shows the hiring guild. All three panels
 		// are hidden first so only one remains visible.
-		if (GameGlobal.Instance().MercenaryInfo.state == 0)
+		if (GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_NONE)
 		{
 			goRegister.SetActive(true);
 
 			GameObject goBtnRegister = util.Find(gameObject, "register/btn_register");
 			UIEventListener.Get(goBtnRegister).onClick = OnButton_btn_register;
 		}
-		else if (GameGlobal.Instance().MercenaryInfo.state == 1)
+		else if (GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_APPLY_MARKET)
 		{
 			goRequest.SetActive(true);
 
