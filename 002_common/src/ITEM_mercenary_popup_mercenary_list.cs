@@ -94,12 +94,12 @@ public class ITEM_mercenary_popup_mercenary_list : MonoBehaviour
 				else
 				{
 					// 권한 없음
-					if(result == -2150)
+					if(result == (int)JsonErrorCode.NO_AUTHORITY)
 					{
 						PopupManager.ShowToastID("DO_NOT_HAVE_AUTHORITY");
 					}
 					// 용병 정보가 없는 상태
-					else if (result == -2152)
+					else if (result == (int)JsonErrorCode.GUILD_USER_NOT_EXIST)
 					{
 						PopupManager.ShowToastID("NO_MERCENARY");
 

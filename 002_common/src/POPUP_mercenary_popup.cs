@@ -250,7 +250,7 @@ public class POPUP_mercenary_popup : POPUP_Base
 			{
 				// Server result codes map to specific toasts. Any other code shows the generic
 				// failure toast.
-				if (result == -2103)
+				if (result == (int)ResultType.ERROR_INVALID_GUILDKEY)
 				{
 					PopupManager.ShowToastID("INVALID_GUILD");
 				}
