@@ -30,7 +30,7 @@ public class LeagueTournamentRewardSceneMessage : SceneMessageEx
                 {
                     P_GC_ERROR packet = packetObj as P_GC_ERROR;
                     // Error 134 closes every popup and returns to the lobby.
-                    if (packet.errorCode == 134)//대회 보상 이후 리셋이라 보상을 받을 수 없음. 
+                    if (packet.errorCode == (int)PACKET_ERROR_CODE.ERROR_LEAGUE_TOURNAMENT_WINNER)//대회 보상 이후 리셋이라 보상을 받을 수 없음. 
                     {
                         GUIManager.Instance.ClearAllPopup();
                         GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, false, false);

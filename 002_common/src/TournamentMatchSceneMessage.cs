@@ -95,7 +95,7 @@ public class TournamentMatchSceneMessage : SceneMessageEx
 			P_GC_ERROR info = packetObj as P_GC_ERROR;
 			// Error 128 means no applicants at the requested stage, so the table is requested
 			// again.
-			if (info.errorCode == 128)
+			if (info.errorCode == (int)PACKET_ERROR_CODE.ERROR_TOURNAMENT_MATCHTABLE_IN_GROUP)
 			{
 				//요청 토너먼트 단계의 참가 신청자가 없습니다. : REFRESH
 				NetworkProcess.Instance().Send_CG_TOURNAMENT_MATCHTABLE_INFO(GameGlobal.Instance().tournamentInfo.stage);

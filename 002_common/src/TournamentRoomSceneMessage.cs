@@ -167,7 +167,7 @@ public class TournamentRoomSceneMessage : SceneMessageEx
 			P_GC_ERROR info = packetObj as P_GC_ERROR;
 
 			// Error 2 means no opponent was found; a new table is requested and the match left.
-			if (info.errorCode == 2)
+			if (info.errorCode == (int)PACKET_ERROR_CODE.ERROR_AUTO_MATCH)
 			{
 				//상대를 찾지 못함. 자동 대기 상태닫기 후 새로 Match를 얻어온다
 				// 서버에서는 그런것이 필요하지 않습니다.
