@@ -179,7 +179,7 @@ public class SkillCardHud : MonoBehaviour
         {
             // This only holds when the play type allows exactly two users; all other rooms fall
             // through to the default five-slot layout.
-            if (PlayTypeHelper.Instance().GetPlayTypeCategory((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType, false).maxUserCount == 2)
+            if (PlayTypeHelper.Instance().GetPlayTypeCategory((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType, false).maxUserCount == (int)Define.PlayerCount.TWO)
             {
                 _mySkillRoot.transform.Find("SkillCard_small_left01").gameObject.SetActive(false);
                 _mySkillRoot.transform.Find("SkillCard_small_left02").gameObject.SetActive(false);
