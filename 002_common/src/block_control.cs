@@ -958,7 +958,7 @@ public class block_control : MonoBehaviour
 			// clips.
 			goGhostCityPrision = util.Find(goBlock, "block_ani/INGAME_OBJECT_PRISON_GHOSTCITY");
         }
-        else if (_control.MapLogicInfo.mapAbilityID == 17)	// colorful 시티
+        else if (_control.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_COLORFUL)	// colorful 시티
         {
 			goColorfulPrison = util.Find(goBlock, "block_ani/INGAME_OBJECT_PRISON_COLORFUL/main");
         }
@@ -970,7 +970,7 @@ public class block_control : MonoBehaviour
 		}
 
 		// The summer map adds the FISHING object on top of the default front and back prison.
-		if (_control.MapLogicInfo.mapAbilityID == 5)	// 서머
+		if (_control.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_SUMMER_SPORTS)	// 서머
 		{
 			goSummerPrision = util.Find(goBlock, "block_ani/FISHING");
 		}
@@ -1003,7 +1003,7 @@ public class block_control : MonoBehaviour
 					StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_lock_up", goMysteryPrison.GetComponent<Animation>(), "ingame_object_prison_mystery_lock")));
 					goMysteryPrison.GetComponent<Animation>().PlayQueued("ingame_object_prison_mystery_lock_stand");
 				}
-				else if (_control.MapLogicInfo.mapAbilityID == 5)	// 서머
+				else if (_control.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_SUMMER_SPORTS)	// 서머
 				{
 					if (goSummerPrision != null)
 					{
@@ -1042,7 +1042,7 @@ public class block_control : MonoBehaviour
                     StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_lock_up", goGhostCityPrision.GetComponent<Animation>(), "ingame_object_prison_monster2_lock_up")));
                     goGhostCityPrision.GetComponent<Animation>().PlayQueued("ingame_object_prison_monster2_lock_stand");
                 }
-                else if (_control.MapLogicInfo.mapAbilityID == 17)	// colorful 시티
+                else if (_control.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_COLORFUL)	// colorful 시티
                 {
                     yield return StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_unlock", goColorfulPrison.GetComponent<Animation>(), "ingame_object_prison_unlock")));
                     StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_lock_up", goColorfulPrison.GetComponent<Animation>(), "ingame_object_prison_lock_up")));
@@ -1069,7 +1069,7 @@ public class block_control : MonoBehaviour
 					StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_unlock", goMysteryPrison.GetComponent<Animation>(), "ingame_object_prison_mystery_unlock"))); 
 					goMysteryPrison.GetComponent<Animation>().PlayQueued("ingame_object_prison_mystery_stand");
 				}
-				else if (_control.MapLogicInfo.mapAbilityID == 5)	// 서머
+				else if (_control.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_SUMMER_SPORTS)	// 서머
 				{
 					if (goSummerPrision != null)
 					{
@@ -1109,7 +1109,7 @@ public class block_control : MonoBehaviour
                     StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_unlock", goGhostCityPrision.GetComponent<Animation>(), "ingame_object_prison_monster2_unlock")));
                     goGhostCityPrision.GetComponent<Animation>().PlayQueued("ingame_object_prison_monster2_stand");
                 }
-                else if (_control.MapLogicInfo.mapAbilityID == 17)	// colorful 시티
+                else if (_control.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_COLORFUL)	// colorful 시티
                 {
                     StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_unlock", goColorfulPrison.GetComponent<Animation>(), "ingame_object_prison_unlock")));
                     goColorfulPrison.GetComponent<Animation>().PlayQueued("ingame_object_prison_stand");
@@ -1199,7 +1199,7 @@ public class block_control : MonoBehaviour
 					yield return StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_lock", goMysteryPrison.GetComponent<Animation>(), "ingame_object_prison_mystery_lock_supermoon"))); 
 					goMysteryPrison.GetComponent<Animation>().Play("ingame_object_prison_mystery_lock_stand");
 				}
-				else if (_control.MapLogicInfo.mapAbilityID == 5)	// 서머
+				else if (_control.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_SUMMER_SPORTS)	// 서머
 				{
 					if (goSummerPrision != null)
 					{
@@ -1240,7 +1240,7 @@ public class block_control : MonoBehaviour
                     yield return StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_lock", goGhostCityPrision.GetComponent<Animation>(), "ingame_object_prison_monster2_lock"))); 
                     goGhostCityPrision.GetComponent<Animation>().Play("ingame_object_prison_monster2_lock_stand");
                 }
-                else if (_control.MapLogicInfo.mapAbilityID == 17)	// colorful 시티
+                else if (_control.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_COLORFUL)	// colorful 시티
                 {
                     yield return StartCoroutine((goBlock.GetComponent<Animation>().WaitTwoAnimation("ingame_block_prison_bounce_lock", goColorfulPrison.GetComponent<Animation>(), "ingame_object_prison_lock"))); 
                     goColorfulPrison.GetComponent<Animation>().Play("ingame_object_prison_lock_stand");

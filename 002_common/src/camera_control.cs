@@ -184,7 +184,7 @@ public class camera_control : MonoBehaviour
     {
         if (_control.MapLogicInfo != null)
         {
-            if (_control.MapLogicInfo.mapAbilityID == 17)
+            if (_control.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_COLORFUL)
             {
                 _camOriginSize *= 1.15f;
                 _cam.orthographicSize = _camOriginSize;

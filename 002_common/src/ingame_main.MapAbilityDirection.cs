@@ -91,7 +91,7 @@ public partial class ingame_main : MonoBehaviour
 
 			yield return StartCoroutine( util.DelayDeactiveByEffectAlive( goEffect, false ) );
 		}
-		else if( MapLogicInfo.mapAbilityID == 5 )//여름 이벤트 로비에 물고기
+		else if( MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_SUMMER_SPORTS )//여름 이벤트 로비에 물고기
 		{
 			GameObject goFishingBlock = GetRegion( Block.Type.BT_PRISON );
 			GameObject goFishing = util.Find( goFishingBlock, "block_ani/FISHING" );

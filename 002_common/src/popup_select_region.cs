@@ -16,7 +16,7 @@ public class popup_select_region : popup_base
 			{
 				// IDs 9 and 10 hide the whole prompt panel. Other IDs keep the label text as
 				// authored.
-				if (_main.MapLogicInfo.mapAbilityID == 5)
+				if (_main.MapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_SUMMER_SPORTS)
 				{
 					promptLabel.text = StringManager.Instance().GetString("summer_map_region_select");
 				}
