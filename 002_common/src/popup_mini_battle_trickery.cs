@@ -56,7 +56,7 @@ public class popup_mini_battle_trickery : popup_mini_battle
         // Only the first rule with conditionType 20 is used. Its third script argument multiplies
         // the shown reward, so with CurMultiplyValue 3 and an argument of "2" the label shows 6.
         // int.Parse throws if that argument is not numeric.
-        MAP_ABILITY_INFO mapInfo = ruleInfos.Find(x => { return x.conditionType == 20; });
+        MAP_ABILITY_INFO mapInfo = ruleInfos.Find(x => { return x.conditionType == (int)MAP_ABILTIY_CONDITION_TYPE.MACT_WIN_MINIGAME; });
         if(mapInfo != null)
         {
             reward_multiple = int.Parse(mapInfo.scriptList[0].args[2]);
