@@ -289,7 +289,7 @@ public class SkillHistory : MonoBehaviour
                     util.Find(goInfo, "block/name/text_name").gameObject.GetComponent<UILabel>().text = StringManager.Instance().GetString(countryInfo.blockName);
 
                     // 배경 이미지...
-                    if (countryInfo.blockType == ingame_main.Block.Type.BT_MINI_BATTLE && _main.MiniBattleSettingInfo.miniBattleType == 1)
+                    if (countryInfo.blockType == ingame_main.Block.Type.BT_MINI_BATTLE && _main.MiniBattleSettingInfo.miniBattleType == (int)MINI_BATTLE_TYPE.MBT_ROCK_SIZER_PAPER)
                     {
                         _goPreTargetBlock = util.Find(goInfo, string.Format("block/map/{0}_1", countryInfo.blockName));
                     }
