@@ -57,7 +57,7 @@ public class POPUP_common_match_popup : POPUP_Base
 		_lblElapsedMatchTime = util.GetComponent<UILabel>(gameObject, "match_time/Matchingtime/time", false);
 		_goMatchInfo = util.Find(gameObject, "match_time/match_info", false);
 		// Language type 0 selects the KOR flip objects; every other language uses the ENG ones.
-		if (ResourceManager.LangType == 0)
+		if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)
 		{
 			_goFlip1 = util.Find(gameObject, "flip/KOR_01", false);
 			_goFlip2 = util.Find(gameObject, "flip/KOR_02", false);
@@ -120,7 +120,7 @@ public class POPUP_common_match_popup : POPUP_Base
 		}
 		SoundInfo soundInfo = new SoundInfo();
 		soundInfo.isBGM = true;
-		if (ResourceManager.LangType == 0)
+		if (ResourceManager.LangType == ResourceManager.LANGUAGE_TYPE.LT_KOREAN)
 		{
 			soundInfo.soundName = "Sound_local/SFX_Matching";
 		}
