@@ -12,7 +12,7 @@ public class P_CG_BETTING : PACKET_BASE
 
     public P_CG_BETTING()
     {
-        type = 10205;
+        type = (int)Packet_CG.PACKET_CG.CG_BETTING;
     }
 
     public override byte[] Encoding()

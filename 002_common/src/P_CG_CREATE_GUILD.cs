@@ -11,7 +11,7 @@ public class P_CG_CREATE_GUILD : PACKET_BASE
 	public byte[] guildName = new byte[61];
 	public P_CG_CREATE_GUILD()
 	{
-		this.type = 10143;
+		this.type = (int)Packet_CG.PACKET_CG.CG_CREATE_GUILD;
 	}
 	public override byte[] Encoding()
 	{

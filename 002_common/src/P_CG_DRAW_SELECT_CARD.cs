@@ -11,7 +11,7 @@ public class P_CG_DRAW_SELECT_CARD : PACKET_BASE
 
     public P_CG_DRAW_SELECT_CARD()
     {
-        type = 10210;
+        type = (int)Packet_CG.PACKET_CG.CG_DRAW_SELECT_CARD;
     }
 
     public override byte[] Encoding()
