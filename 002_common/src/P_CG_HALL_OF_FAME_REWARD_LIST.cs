@@ -10,7 +10,7 @@ public class P_CG_HALL_OF_FAME_REWARD_LIST : PACKET_BASE
 
 	public P_CG_HALL_OF_FAME_REWARD_LIST()
 	{
-		type = 10183;
+		type = (int)Packet_CG.PACKET_CG.CG_HALL_OF_FAME_REWARD_LIST;
 	}
 
 	public override byte[] Encoding()

@@ -5,7 +5,7 @@ public class P_CG_LEAGUE_TOURNAMENT_APPLY : PACKET_BASE
 	public P_CG_LEAGUE_TOURNAMENT_APPLY()
 	{
 		// Header-only; no fields follow the type and size.
-		type = 10072;
+		type = (int)Packet_CG.PACKET_CG.CG_LEAGUE_TOURNAMENT_APPLY;
 	}
 
 	public override byte[] Encoding()

@@ -5,7 +5,7 @@ public class P_CG_LEAGUE_TOURNAMENT_PLAYER_INFO : PACKET_BASE
 	public P_CG_LEAGUE_TOURNAMENT_PLAYER_INFO()
 	{
 		// A header-only request; size equals the header length.
-		type = 10070;
+		type = (int)Packet_CG.PACKET_CG.CG_LEAGUE_TOURNAMENT_PLAYER_INFO;
 	}
 
 	public override byte[] Encoding()
