@@ -7,7 +7,7 @@ public class P_CG_MATCH_CHANNEL_STATS : PACKET_BASE
 {
 	public P_CG_MATCH_CHANNEL_STATS()
 	{
-		this.type = 10033;
+		this.type = (int)Packet_CG.PACKET_CG.CG_MATCH_CHANNEL_STATS;
 	}
 	public override byte[] Encoding()
 	{

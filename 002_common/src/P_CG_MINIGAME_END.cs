@@ -10,7 +10,7 @@ public class P_CG_MINIGAME_END : PACKET_BASE
 
 	public P_CG_MINIGAME_END()
 	{
-		type = 10054;
+		type = (int)Packet_CG.PACKET_CG.CG_MINIGAME_END;
 	}
 
 	public override byte[] Encoding()

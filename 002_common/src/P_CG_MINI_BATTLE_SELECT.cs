@@ -11,7 +11,7 @@ public class P_CG_MINI_BATTLE_SELECT : PACKET_BASE
 
     public P_CG_MINI_BATTLE_SELECT()
     {
-        type = 10209;
+        type = (int)Packet_CG.PACKET_CG.CG_MINI_BATTLE_SELECT;
     }
 
     public override byte[] Encoding()
