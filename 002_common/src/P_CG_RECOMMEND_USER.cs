@@ -9,7 +9,7 @@ public class P_CG_RECOMMEND_USER : PACKET_BASE
 	public long recommend_account_Seq;
 	public P_CG_RECOMMEND_USER()
 	{
-		this.type = 10154;
+		this.type = (int)Packet_CG.PACKET_CG.CG_RECOMMEND_USER;
 	}
 	public override byte[] Encoding()
 	{

@@ -9,7 +9,7 @@ public class P_CG_REWARD_RECOMMEND_ACHIEVE : PACKET_BASE
 	public int reward_index;
 	public P_CG_REWARD_RECOMMEND_ACHIEVE()
 	{
-		this.type = 10155;
+		this.type = (int)Packet_CG.PACKET_CG.CG_REWARD_RECOMMEND_ACHIEVE;
 	}
 	public override byte[] Encoding()
 	{
