@@ -10,7 +10,7 @@ public class P_CG_SKILLMIX_MILEAGE_REWARD : PACKET_BASE
 
 	public P_CG_SKILLMIX_MILEAGE_REWARD()
 	{
-		type = 10181;
+		type = (int)Packet_CG.PACKET_CG.CG_SKILLMIX_MILEAGE_REWARD;
 	}
 
 	public override byte[] Encoding()

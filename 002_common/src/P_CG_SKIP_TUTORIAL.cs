@@ -9,7 +9,7 @@ public class P_CG_SKIP_TUTORIAL : PACKET_BASE
 	public int tutorialIndex;
 	public P_CG_SKIP_TUTORIAL()
 	{
-		this.type = 10077;
+		this.type = (int)Packet_CG.PACKET_CG.CG_SKIP_TUTORIAL;
 	}
 	public override byte[] Encoding()
 	{

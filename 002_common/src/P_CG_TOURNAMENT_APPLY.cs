@@ -7,7 +7,7 @@ public class P_CG_TOURNAMENT_APPLY : PACKET_BASE
 {
 	public P_CG_TOURNAMENT_APPLY()
 	{
-		type = 10047;
+		type = (int)Packet_CG.PACKET_CG.CG_TOURNAMENT_APPLY;
 	}
 
 	public override byte[] Encoding()
