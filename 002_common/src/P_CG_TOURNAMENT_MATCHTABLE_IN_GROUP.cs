@@ -11,7 +11,7 @@ public class P_CG_TOURNAMENT_MATCHTABLE_IN_GROUP : PACKET_BASE
 
 	public P_CG_TOURNAMENT_MATCHTABLE_IN_GROUP()
 	{
-		type = 10048;
+		type = (int)Packet_CG.PACKET_CG.CG_TOURNAMENT_MATCHTABLE_IN_GROUP;
 	}
 
 	public override byte[] Encoding()

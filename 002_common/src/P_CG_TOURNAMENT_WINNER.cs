@@ -8,7 +8,7 @@ public class P_CG_TOURNAMENT_WINNER : PACKET_BASE
 	public P_CG_TOURNAMENT_WINNER()
 	{
 		// Sends only the header; size is the header length.
-		type = 10049;
+		type = (int)Packet_CG.PACKET_CG.CG_TOURNAMENT_WINNER;
 	}
 
 	public override byte[] Encoding()

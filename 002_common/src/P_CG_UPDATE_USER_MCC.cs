@@ -9,7 +9,7 @@ public class P_CG_UPDATE_USER_MCC : PACKET_BASE
 	public int mcc;
 	public P_CG_UPDATE_USER_MCC()
 	{
-		this.type = 10132;
+		this.type = (int)Packet_CG.PACKET_CG.CG_UPDATE_USER_MCC;
 	}
 	public override byte[] Encoding()
 	{
