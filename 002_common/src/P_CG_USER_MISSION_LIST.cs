@@ -10,7 +10,7 @@ public class P_CG_USER_MISSION_LIST : PACKET_BASE
 	public long lastMissionSeq;
 	public P_CG_USER_MISSION_LIST()
 	{
-		this.type = 10035;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USER_MISSION_LIST;
 	}
 	public override byte[] Encoding()
 	{

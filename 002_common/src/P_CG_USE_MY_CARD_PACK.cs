@@ -15,7 +15,7 @@ public class P_CG_USE_MY_CARD_PACK : PACKET_BASE
 
     public P_CG_USE_MY_CARD_PACK()
     {
-        type = 10182;
+        type = (int)Packet_CG.PACKET_CG.CG_USE_MY_CARD_PACK;
     }
 
     public override byte[] Encoding()
