@@ -99,8 +99,8 @@ public partial class NetworkProcess
 	/// </summary>
 	bool IsLockedGCPacket(int packetType)
 	{
-		int startIndex = 20096;
-		int endIndex = 20223;
+		int startIndex = (int)Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_BEGIN;
+		int endIndex = (int)Packet_GC.PACKET_GC.GC_PACKET_LOCK_TYPE_END;
 
 		if(startIndex <= packetType && packetType <= endIndex)
 			return true;
