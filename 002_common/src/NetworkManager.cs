@@ -122,7 +122,7 @@ public class NetworkManager : MonoBehaviour
         // The encoded P_GC_ERROR with errorCode 5 is handed to the socket's Connect together with
         // the address.
         P_GC_ERROR error = new P_GC_ERROR();
-        error.errorCode = 5;
+        error.errorCode = (int)PACKET_ERROR_CODE.ERROR_SERVER_DISCONNECT;
         return _clientSocket.Connect(_host, _port, error.Encoding());
     }
 
@@ -141,7 +141,7 @@ public class NetworkManager : MonoBehaviour
         MLog.Log("Connect_Observer... @ " + addr + ":" + port);
 
         P_OC_ERROR error = new P_OC_ERROR();
-        error.errorCode = 5;
+        error.errorCode = (int)PACKET_ERROR_CODE.ERROR_SERVER_DISCONNECT;
         return _clientSocketObserver.Connect(addr, port, error.Encoding());
     }
 
@@ -156,7 +156,7 @@ public class NetworkManager : MonoBehaviour
         MLog.Log("Connect_Chat... @ " + addr + ":" + port);
 
         P_HC_ERROR error = new P_HC_ERROR();
-        error.errorCode = 5;
+        error.errorCode = (int)PACKET_ERROR_CODE.ERROR_SERVER_DISCONNECT;
         return _clientSocketChat.Connect(addr, port, error.Encoding());
     }
 
@@ -172,7 +172,7 @@ public class NetworkManager : MonoBehaviour
 
         // Guild chat uses the same chat-side HC error packet as the plain chat connection.
         P_HC_ERROR error = new P_HC_ERROR();
-        error.errorCode = 5;
+        error.errorCode = (int)PACKET_ERROR_CODE.ERROR_SERVER_DISCONNECT;
         return _clientSocketGuildChat.Connect(addr, port, error.Encoding());
     }
 
