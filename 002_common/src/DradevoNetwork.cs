@@ -129,9 +129,9 @@ public class USER_GAME_RECORD
 		ladder_grade = BitConverter.ToInt32( buffer, idx );	idx += ( sizeof(int) );
 		// A grade of 0 or -1 from the server is stored as 7, so callers never see either value in
 		// ladder_grade.
-		if (ladder_grade == -1 || ladder_grade == 0) // 예외사항 처리
+		if (ladder_grade == -1 || ladder_grade == (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_NONE) // 예외사항 처리
 		{
-			ladder_grade = 7;
+			ladder_grade = (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_BRONZE;
 		}
 		ladder_group = BitConverter.ToInt32( buffer, idx );	idx += ( sizeof(int) );
 		ladder_limittime = BitConverter.ToInt64( buffer, idx ); idx += ( sizeof(long) );

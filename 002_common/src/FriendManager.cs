@@ -578,7 +578,7 @@ public class FriendManager : MonoBehaviour {
         USER_GAME_RECORD gameRecord = GameGlobal.Instance().gameRecordInfo;
 
         //최하위권만 로컬 갱신
-        if (gameRecord.ladder_grade == 8)
+        if (gameRecord.ladder_grade == (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_BATCH)
         {
             _RankInfoLadder.lstUserInfoMy.Clear();
 
