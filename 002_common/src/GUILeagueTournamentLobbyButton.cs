@@ -74,8 +74,8 @@ public class GUILeagueTournamentLobbyButton : MonoBehaviour
             case Define.TOURNAMENT_LOBBY_STATE.TOURNAMENT_WAIT_OPEN:
                 // During registration and waiting, the button shows only for ladder grades 1 to 7,
                 // which are the grades the lobby has badges for.
-                if (GameGlobal.Instance().gameRecordInfo.ladder_grade >= 8 ||
-                    GameGlobal.Instance().gameRecordInfo.ladder_grade == 0)
+                if (GameGlobal.Instance().gameRecordInfo.ladder_grade >= (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_BATCH ||
+                    GameGlobal.Instance().gameRecordInfo.ladder_grade == (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_NONE)
                 {
                     gameObject.SetActive(false);
                 }

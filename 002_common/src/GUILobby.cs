@@ -123,7 +123,7 @@ public class GUIlobby : UIRootEx // 로비
     {
         // The league tournament icon appears only for ladder grades 1 to 7. Grade 0 and grades of
         // 8 or more return early.
-        if (GameGlobal.Instance().gameRecordInfo.ladder_grade >= 8 || GameGlobal.Instance().gameRecordInfo.ladder_grade == 0)
+        if (GameGlobal.Instance().gameRecordInfo.ladder_grade >= (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_BATCH || GameGlobal.Instance().gameRecordInfo.ladder_grade == (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_NONE)
             return;
 
         _leagueTournamentButton.gameObject.SetActive(true);
