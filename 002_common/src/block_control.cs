@@ -389,7 +389,7 @@ public class block_control : MonoBehaviour
         {
 
             // 블럭 최고레벨알림
-            if (_control.GetPlayers()[pId].GameRecord.ladder_grade == 1)
+            if (_control.GetPlayers()[pId].GameRecord.ladder_grade == (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_CHALENGER)
             {
                 GameObject goRankGradeMarkPivot = util.Find(block, "block_ani/building_mount");
 
@@ -493,7 +493,7 @@ public class block_control : MonoBehaviour
 		}
 
 		// 블럭 최고레벨알림
-		if (_control.GetPlayers()[pId].GameRecord.ladder_grade == 1)
+		if (_control.GetPlayers()[pId].GameRecord.ladder_grade == (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_CHALENGER)
 		{
 			GameObject goRankGradeMarkPivot = util.Find(goBlock, "block_ani/building_mount");
 
