@@ -144,7 +144,7 @@ public class CompleteSceneMessage : SceneMessageEx
                         P_GC_ERROR result = packetObj as P_GC_ERROR;
                         // Only error code 77 is handled here; it re-enables UI input, shows the
                         // craft error toast and refreshes the list.
-                        if (result.errorCode == 77)
+                        if (result.errorCode == (int)PACKET_ERROR_CODE.ERROR_USE_MISSION_COMPLETE_ITEM)
                         {
                             GameGlobal.Instance().SetActiveUICameraInput(true);
 
@@ -236,15 +236,15 @@ public class CompleteSceneMessage : SceneMessageEx
                             {
                                 for (int j = 0; j < 30; j++)
                                 {
-                                    if (result.info[i, j].itemType == 7)
+                                    if (result.info[i, j].itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER)
                                     {
                                         GameGlobal.Instance().Inventory.RemoveCharacter(result.info[i, j].seq);
                                     }
-                                    else if (result.info[i, j].itemType == 9)
+                                    else if (result.info[i, j].itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD)
                                     {
                                         GameGlobal.Instance().Inventory.RemoveSkillCard(result.info[i, j].seq);
                                     }
-                                    else if (result.info[i, j].itemType == 22)
+                                    else if (result.info[i, j].itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS)
                                     {
                                         GameGlobal.Instance().Inventory.RemoveGoods(result.info[i, j].seq);
                                     }
@@ -253,7 +253,7 @@ public class CompleteSceneMessage : SceneMessageEx
                                         // Type 8 is skipped; other types overwrite the stored
                                         // item's value with the server's itemValue instead of
                                         // subtracting locally.
-                                        if (result.info[i, j].itemType == 8)
+                                        if (result.info[i, j].itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE)
                                             continue;
 
                                         USER_ITEM_OTHER otheritem = GameGlobal.Instance().Inventory.GetOtherItem(result.info[i, j].seq);
@@ -292,21 +292,21 @@ public class CompleteSceneMessage : SceneMessageEx
                             {
                                 for (int j = 0; j < 30; j++)
                                 {
-                                    if (result.info[i, j].itemType == 7)
+                                    if (result.info[i, j].itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER)
                                     {
                                         GameGlobal.Instance().Inventory.RemoveCharacter(result.info[i, j].seq);
                                     }
-                                    else if (result.info[i, j].itemType == 9)
+                                    else if (result.info[i, j].itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD)
                                     {
                                         GameGlobal.Instance().Inventory.RemoveSkillCard(result.info[i, j].seq);
                                     }
-                                    else if (result.info[i, j].itemType == 22)
+                                    else if (result.info[i, j].itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS)
                                     {
                                         GameGlobal.Instance().Inventory.RemoveGoods(result.info[i, j].seq);
                                     }
                                     else
                                     {
-                                        if (result.info[i, j].itemType == 8)
+                                        if (result.info[i, j].itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE)
                                             continue;
 
                                         USER_ITEM_OTHER otheritem = GameGlobal.Instance().Inventory.GetOtherItem(result.info[i, j].seq);
