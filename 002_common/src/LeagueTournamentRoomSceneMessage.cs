@@ -146,7 +146,7 @@ public class LeagueTournamentRoomSceneMessage : SceneMessageEx
                     P_GC_ERROR packet = packetObj as P_GC_ERROR;
                     // Error 2 marks the match as over, requests the group table and leaves the
                     // match.
-                    if (packet.errorCode == 2)
+                    if (packet.errorCode == (int)PACKET_ERROR_CODE.ERROR_AUTO_MATCH)
                     {
                         guiRoom._isMatch = false;
                         NetworkProcess.Instance().Send_CG_LEAGUE_TOURNAMENT_MATCHTABLE_IN_GROUP(false);
