@@ -138,7 +138,7 @@ public class GamePlayer : MonoBehaviour
 	{
 		get
 		{
-			if (_mercenaryInfo.state == 2)
+			if (_mercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED)
 				return MercenaryInfo.guildSeq;
 			return UserInfo.guildSeq;
 		}
@@ -152,7 +152,7 @@ public class GamePlayer : MonoBehaviour
 	{
 		get
 		{
-			if (_mercenaryInfo.state == 2)
+			if (_mercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED)
 				return MercenaryInfo.guildName;
 			return UserInfo.guildName;
 		}
@@ -1245,14 +1245,14 @@ public class GamePlayer : MonoBehaviour
                         {
                             StartCoroutine(_buffEffectControl.StartBuffEffect("eff_skill_Draw_Curse"));
                         }
-                        else if (causeType == 116) {
+                        else if (causeType == (int)SKILL_TYPE.ST_LEAVE_IT_TO_CHANCE) {
                             StartCoroutine(_buffEffectControl.StartBuffEffect("eff_skill_LeaveItToChance1"));
                         } 
                         else if (causeType == 1101) {
                             yield return StartCoroutine(util.DelayDeactive(util.Find(HUD, "eff_Target_hud"), 3.0f));
                             StartCoroutine(_buffEffectControl.StartBuffEffect("eff_skill_Curse"));
                         }
-                        else if (causeType == 198)
+                        else if (causeType == (int)SKILL_TYPE.ST_ALERADY_DEATH)
                         {
                             StartCoroutine(_buffEffectControl.StartBuffEffect("eff_skill_already_dead_1", 0, false));
                         }
@@ -2062,7 +2062,7 @@ public class GamePlayer : MonoBehaviour
         // triggers reuse one object. Type 2001 uses the shared object held by _main. The effect is
         // switched off once its particles are no longer alive, so it does not stay on until the
         // character moves.
-        if (goods.type == 2000)
+        if (goods.type == (int)GOODS_TYPE.GT_ENJOY_WORLD_TOUR)
         {
             goCharAbilityEffect = util.Find(gameObject, "eff_char_ability_tour", true);
             if (goCharAbilityEffect == null)
@@ -2071,11 +2071,11 @@ public class GamePlayer : MonoBehaviour
                 goCharAbilityEffect.name = "eff_char_ability_tour";
             }
         }
-        else if (goods.type == 2001)
+        else if (goods.type == (int)GOODS_TYPE.GT_INVALIDATE_BUYOUT)
         {
             goCharAbilityEffect = _main._goTakeOverFailEffect;
         }
-        else if (goods.type == 2002)
+        else if (goods.type == (int)GOODS_TYPE.GT_BETTING_SUMMON)
         {
             goCharAbilityEffect = util.Find(gameObject, "eff_char_ability_blackhole", true);
             if (goCharAbilityEffect == null)
