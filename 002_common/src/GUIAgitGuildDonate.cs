@@ -151,7 +151,7 @@ public class GUIAgitGuildDonate : MonoBehaviour
 		this._c._lblGuildDonateCount.text = string.Format("{0}/{1}", this._currentDonateCount, this._maxDonateCount);
 		// Type 1 rows hold the donation cost; without one the icon and price label keep their
 		// previous contents.
-		GUILD_COMMON_REWARD donateReward = DataManager.instance._guildCommonRewardList.Find((GUILD_COMMON_REWARD x) => x.type == 1);
+		GUILD_COMMON_REWARD donateReward = DataManager.instance._guildCommonRewardList.Find((GUILD_COMMON_REWARD x) => x.type == (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_COIN_DONATE);
 		if (donateReward != null)
 		{
 			string textureNameFromItemType = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)donateReward.donate_ItemType, donateReward.donate_ItemID);
@@ -180,7 +180,7 @@ public class GUIAgitGuildDonate : MonoBehaviour
 						// dismissed account is the current player's.
 						if (GameGlobal.Instance().OwnerInfo.accountSeq == GuildManager.instance._ownerInfo.account_seq)
 						{
-							GameGlobal.Instance().MercenaryInfo.state = 0;
+							GameGlobal.Instance().MercenaryInfo.state = (int)Define.MERCENARY_STATE.MER_NONE;
 							GameGlobal.Instance().MercenaryInfo.guildSeq = 0L;
 							GameGlobal.Instance().MercenaryInfo.expireTime = 0L;
 							GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY, false, true, true);
@@ -188,15 +188,15 @@ public class GUIAgitGuildDonate : MonoBehaviour
 						return;
 					}
 					// -2150 and -2152 show the same no-authority toast.
-					if (result == -2150)
+					if (result == (int)JsonErrorCode.NO_AUTHORITY)
 					{
 						PopupManager.ShowToastID("DO_NOT_HAVE_AUTHORITY", new object[0]);
 					}
-					else if (result == -2152)
+					else if (result == (int)JsonErrorCode.GUILD_USER_NOT_EXIST)
 					{
 						PopupManager.ShowToastID("DO_NOT_HAVE_AUTHORITY", new object[0]);
 					}
-					else if (result == -2158)
+					else if (result == (int)JsonErrorCode.NOT_MERCENARY)
 					{
 						PopupManager.ShowToastID("NOT_MERCENARY", new object[0]);
 					}
@@ -219,7 +219,7 @@ public class GUIAgitGuildDonate : MonoBehaviour
 		{
 			return;
 		}
-		if (GameGlobal.Instance().MercenaryInfo.state == 2)
+		if (GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED)
 		{
 			this.ShowGuildMercenaryDismiss();
 			return;
@@ -304,7 +304,7 @@ public class GUIAgitGuildDonate : MonoBehaviour
 		}
 		// Unlike Refresh, this assumes a type 1 row exists and would throw on null if it is
 		// missing.
-		GUILD_COMMON_REWARD donateReward = DataManager.instance._guildCommonRewardList.Find((GUILD_COMMON_REWARD x) => x.type == 1);
+		GUILD_COMMON_REWARD donateReward = DataManager.instance._guildCommonRewardList.Find((GUILD_COMMON_REWARD x) => x.type == (int)Define.GUILD_COMMON_REWARD_INFO.GUILD_COIN_DONATE);
 		// The balance is compared to donate_ItemValue while the popup text uses _donateItemValue;
 		// the two come from different sources.
 		if (GameGlobal.Instance().Inventory.GetGuildCoinCount() < donateReward.donate_ItemValue)
