@@ -141,7 +141,7 @@ public partial class GameGlobal
     /// </summary>
     public bool IsGuildHired()
     {
-        if( _mercenaryInfo.state == 2 )
+        if( _mercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED )
             return true;
 
         return false;

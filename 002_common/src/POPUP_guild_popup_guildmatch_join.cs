@@ -51,7 +51,7 @@ public class POPUP_guild_popup_guildmatch_join : POPUP_Base
     {
         this._guildUserInfoList.Clear();
         this._guildMercenaryUserInfoList.Clear();
-        bool isMercenary = GameGlobal.Instance().MercenaryInfo.state == 2;
+        bool isMercenary = GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED;
         if (!isMercenary)
         {
             this._guildUserInfoList.Add(GuildManager.instance._lstGuildUserInfo.Find((GuildUserInfo x) => x.account_seq == GameGlobal.Instance().OwnerInfo.accountSeq));
