@@ -315,7 +315,7 @@ public class POPUP_common_popup_user_info : POPUP_Base
 
             // A mercenary state of 2 shows the guild the player is serving with instead of their
             // own guild.
-            if (p.mersenaryInfo.state == 2)
+            if (p.mersenaryInfo.state == (int)Define.MERCENARY_STATE.MER_HIRED)
             {
                 this._lblGuild.text = Utility.ByteToString(p.mersenaryInfo.guildName);
             }
@@ -947,7 +947,7 @@ public class POPUP_common_popup_user_info : POPUP_Base
         {
             // The nation block shows only when the interleague state is 2. Otherwise the off block
             // is shown.
-            bool isRank = InterleagueManager.instance._info.state == 2;
+            bool isRank = InterleagueManager.instance._info.state == (int)InterleagueManager.league_state.in_progress;
             this._goNationOn.SetActive(isRank);
             this._goNationOff.SetActive(!isRank);
 
