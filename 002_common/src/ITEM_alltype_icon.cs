@@ -57,7 +57,7 @@ public class ITEM_alltype_icon : MonoBehaviour
 	{
 		// Only type 7 carries a grade in the value field; for other types the value is not passed
 		// as a grade.
-		if (rewardInfo.reward_ItemType == 7)
+		if (rewardInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER)
 		{
 			Initialize(rewardInfo.reward_ItemType, rewardInfo.reward_iteminfoID, (int)rewardInfo.reward_iteminfo_value);
 		}
@@ -69,7 +69,7 @@ public class ITEM_alltype_icon : MonoBehaviour
 
 	public void Initialize(ITEM_BASE rewardInfo)
 	{
-		if (rewardInfo.itemType == 7)
+		if (rewardInfo.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER)
 		{
 			Initialize(rewardInfo.itemType, rewardInfo.itemInfoID, (int)rewardInfo.itemValue);
 		}
@@ -143,12 +143,12 @@ public class ITEM_alltype_icon : MonoBehaviour
 	{
 		// Mirrors the check in Initialize; both must stay in sync or the visibility rules disagree
 		// with what was drawn.
-		return _itemType == 10 && DataManager.instance._itemCharacterTicketMap.ContainsKey(_itemInfoID) && 0 < DataManager.instance._itemCharacterTicketMap[_itemInfoID].itemCharacterID;
+		return _itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET && DataManager.instance._itemCharacterTicketMap.ContainsKey(_itemInfoID) && 0 < DataManager.instance._itemCharacterTicketMap[_itemInfoID].itemCharacterID;
 	}
 
 	private bool IsHotdealSkillTicket()
 	{
-		return _itemType == 11 && DataManager.instance._itemSkillcardTicketMap.ContainsKey(_itemInfoID) && 0 < DataManager.instance._itemSkillcardTicketMap[_itemInfoID].itemSkillcardID;
+		return _itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET && DataManager.instance._itemSkillcardTicketMap.ContainsKey(_itemInfoID) && 0 < DataManager.instance._itemSkillcardTicketMap[_itemInfoID].itemSkillcardID;
 	}
 
 	/// <summary>
@@ -186,25 +186,25 @@ public class ITEM_alltype_icon : MonoBehaviour
 	private void SetActiveChildren()
 	{
 		if (_c._character != null)
-			_c._character.gameObject.SetActive(_itemType == 7 || IsHotdealCharacterTicket());
+			_c._character.gameObject.SetActive(_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER || IsHotdealCharacterTicket());
 		if (_c._goods != null)
-			_c._goods.gameObject.SetActive(_itemType == 22);
+			_c._goods.gameObject.SetActive(_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS);
 		if (_c._skill != null)
-			_c._skill.gameObject.SetActive(_itemType == 9 || IsHotdealSkillTicket());
+			_c._skill.gameObject.SetActive(_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD || IsHotdealSkillTicket());
 		if (_c._dice != null)
-			_c._dice.gameObject.SetActive(_itemType == 8);
+			_c._dice.gameObject.SetActive(_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE);
 		if (_c._timeBox != null)
-			_c._timeBox.gameObject.SetActive(_itemType == 27);
+			_c._timeBox.gameObject.SetActive(_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_TIMEBOX);
 		if (_c._star != null)
-			_c._star.gameObject.SetActive(_itemType == 8 || _itemType == 22 || _itemType == 9 || _itemType == 7 || IsHotdealCharacterTicket() || IsHotdealSkillTicket());
-		_c._texItem.gameObject.SetActive(_itemType != 8 && _itemType != 22 && _itemType != 9 && _itemType != 7 && _itemType != 27 && !IsHotdealCharacterTicket() && !IsHotdealSkillTicket());
+			_c._star.gameObject.SetActive(_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE || _itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS || _itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD || _itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER || IsHotdealCharacterTicket() || IsHotdealSkillTicket());
+		_c._texItem.gameObject.SetActive(_itemType != (int)Define.ITEM_TYPE.ITEM_TYPE_DICE && _itemType != (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS && _itemType != (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD && _itemType != (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER && _itemType != (int)Define.ITEM_TYPE.ITEM_TYPE_TIMEBOX && !IsHotdealCharacterTicket() && !IsHotdealSkillTicket());
 	}
 
 	private void SetStar(string customStar = null)
 	{
 		// Characters draw their own stars inside the character view, so the shared star row is
 		// cleared instead of built.
-		if (_itemType == 7 || IsHotdealCharacterTicket())
+		if (_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER || IsHotdealCharacterTicket())
 		{
 			if (_c._star != null)
 			{
@@ -223,23 +223,23 @@ public class ITEM_alltype_icon : MonoBehaviour
 		// Stars derived from grade per type, e.g. goods grade 1 gives 3 stars, dice grade 1 gives
 		// 2; skill cards use level instead.
 		int star = _grade;
-		if (_itemType == 22)
+		if (_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS)
 		{
 			star = _grade + 2;
 		}
-		else if (_itemType == 9 || IsHotdealSkillTicket())
+		else if (_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD || IsHotdealSkillTicket())
 		{
 			star = _level;
 		}
-		else if (_itemType == 7 || IsHotdealCharacterTicket())
+		else if (_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER || IsHotdealCharacterTicket())
 		{
 			star = _grade + 2;
 		}
-		else if (_itemType == 8)
+		else if (_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DICE)
 		{
 			star = _grade + 1;
 		}
-		if (_itemType != 7 && !IsHotdealCharacterTicket())
+		if (_itemType != (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER && !IsHotdealCharacterTicket())
 		{
 			_c._star.Initialize(star, customStar);
 			return;
@@ -401,7 +401,7 @@ public class ITEM_alltype_icon : MonoBehaviour
 			REWARD_ITEM_INFO rewardInfo = new REWARD_ITEM_INFO();
 			rewardInfo.reward_ItemType = _itemType;
 			rewardInfo.reward_iteminfoID = _itemInfoID;
-			if (_itemType == 7)
+			if (_itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER)
 			{
 				rewardInfo.reward_iteminfo_value = _grade;
 			}
