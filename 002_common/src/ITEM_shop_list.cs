@@ -224,7 +224,7 @@ public class ITEM_shop_list : UIRootEx
 		this.StopDayPassExtendRolling();
 		if (this._inapInfo != null)
 		{
-			if (this._inapInfo.rewardItemInfo.reward_ItemType == 16)
+			if (this._inapInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DAY_PASS)
 			{
 				this._rollingDayPass.Begin();
 				long dayPassRemainTime = GameGlobal.Instance().GetDayPassRemainTime();
@@ -288,7 +288,7 @@ public class ITEM_shop_list : UIRootEx
 		this._txtrBonusVip.gameObject.SetActive(reward_iteminfo_value > 0L);
 		UtilForNGUI.SetTexture2(this._txtrBonusVip, StringManager.Instance().GetTextureNameVIP(-1));
 		// Item type 4 shows its bonus as a money string in the separate bonus_joy badge.
-		if (this._inapInfo.bonusItemInfo.reward_ItemType == 4)
+		if (this._inapInfo.bonusItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 		{
 			this._goBonusJoy.SetActive(true);
 			this._lblBonusJoy.text = StringManager.Instance().GetStringFromMoney(this._inapInfo.bonusItemInfo.reward_iteminfo_value, false);
@@ -306,7 +306,7 @@ public class ITEM_shop_list : UIRootEx
 		this.StopDayPassExtendRolling();
 		// For the monthly pass the bonus label is rewritten with the month text, replacing the gem
 		// text set above.
-		if (this._inapInfo.rewardItemInfo.reward_ItemType == 16)
+		if (this._inapInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_DAY_PASS)
 		{
 			this._lblBonus.text = StringManager.Instance().GetSpecialString("MALL_MONTH_BONUS", reward_iteminfo_value.ToString("N0", ResourceManager.GetCultureInfo()), null, null, null);
 			long dayPassRemainTime = GameGlobal.Instance().GetDayPassRemainTime();
