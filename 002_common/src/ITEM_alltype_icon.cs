@@ -362,7 +362,7 @@ public class ITEM_alltype_icon : MonoBehaviour
 		USER_ITEM_OTHER userItem = new USER_ITEM_OTHER
 		{
 			iteminfo_ID = _itemInfoID,
-			itemtype = 27
+			itemtype = (int)Define.ITEM_TYPE.ITEM_TYPE_TIMEBOX
 		};
 		if (_c._timeBox == null)
 		{
