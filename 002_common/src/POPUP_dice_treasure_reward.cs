@@ -67,7 +67,7 @@ public class POPUP_dice_treasure_reward : POPUP_Base
         _lblItemName.text = StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)_rewardItemInfo.reward_ItemType, _rewardItemInfo.reward_iteminfoID);
 
         // @ Refactor - Item일 경우는 장비도 포함인데... 어떻게 판단하는지는.
-        if (_rewardItemInfo.reward_ItemType == 4)
+        if (_rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
             _lblItemCount.text = StringManager.Instance().GetStringFromMoney(_rewardItemInfo.reward_iteminfo_value);
         else
             _lblItemCount.text = _rewardItemInfo.reward_iteminfo_value.ToString();

@@ -42,7 +42,7 @@ public class POPUP_dice_treasure_reward_all : POPUP_Base
 		_lblItemName.text									= StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)rewardItemInfo.reward_ItemType, rewardItemInfo.reward_iteminfoID);
 		// Type 4 is shown with the money formatter, matching the type 4 case in the treasure
 		// popup.
-		if (rewardItemInfo.reward_ItemType == 4)
+		if (rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 			_lblItemCount.text								= StringManager.Instance().GetStringFromMoney(rewardItemInfo.reward_iteminfo_value);
 		else
 			_lblItemCount.text								= rewardItemInfo.reward_iteminfo_value.ToString();
