@@ -439,7 +439,7 @@ public class POPUP_lobby_popup_banner_mall : POPUP_Base
 			_c._lblPriceIap.text = DataManager.instance.GetPriceTierString(packageInfo);
 			_c._lblPriceBeforeDiscountIap.text = DataManager.instance.GetPriceTierString(packageInfo.beforePrice);
 			ITEM_PACKAGE itemPackage = DataManager.instance._itemPackageMap[packageInfo.rewardItemInfo.reward_iteminfoID];
-			REWARD_ITEM_INFO bonusReward = Array.Find(itemPackage.rewardItemInfo, (REWARD_ITEM_INFO x) => x.reward_ItemType == 2);
+			REWARD_ITEM_INFO bonusReward = Array.Find(itemPackage.rewardItemInfo, (REWARD_ITEM_INFO x) => x.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CASH_P);
 			// The bonus badge is switched off before being set, so a bonus from the previous
 			// selection never stays visible.
 			util.Find(_c._goBtnBuyIap, "bonus").SetActive(value: false);
