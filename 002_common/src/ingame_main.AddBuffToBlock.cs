@@ -46,50 +46,50 @@ using UnityEngine;
 					yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Draw_Tollup", 0, true, false, 0f, false));
 				}
 			}
-			else if (causeType == 1 || causeType == 154 || causeType == 180)
+			else if (causeType == (int)SKILL_TYPE.ST_COUNTER_ATTACK || causeType == (int)SKILL_TYPE.ST_IMPROVE_TOLL || causeType == (int)SKILL_TYPE.ST_CHARM_ENCHANT)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Counterattack", 0, true, false, 0f, false));
 			}
-			else if (causeType == 8 || causeType == 5059)
+			else if (causeType == (int)SKILL_TYPE.ST_CELEBRITY_VISIT || causeType == 5059)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Celebrity_Visit", 0, true, false, 0f, false));
 			}
-			else if (causeType == 23 || causeType == 148)
+			else if (causeType == (int)SKILL_TYPE.ST_SYMBOL_OF_WEALTH || causeType == (int)SKILL_TYPE.ST_BETTING_STRENGTH)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Symbol_of_Wealth", 0, true, false, 0f, false));
 			}
-			else if (causeType == 24 || causeType == 5032)
+			else if (causeType == (int)SKILL_TYPE.ST_INVESTIGATION_SCENE || causeType == 5032)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Investigation_Scene", 0, true, false, 0f, false));
 			}
-			else if (causeType == 141)
+			else if (causeType == (int)SKILL_TYPE.ST_BARRIER)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Barrier", 0, true, false, 0f, false));
 			}
-			else if (causeType == 33)
+			else if (causeType == (int)SKILL_TYPE.ST_VACATION_PLANS)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_VacationPlans", 0, true, false, 0f, false));
 			}
-			else if (causeType == 49)
+			else if (causeType == (int)SKILL_TYPE.ST_RECONSTRUCTION)
 			{
 				if (info.buffType == BUFF_TYPE.BFT_RECONSTRUCTION)
 				{
 					yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Reconstruction", 1, false, false, 0f, false));
 				}
 			}
-			else if (causeType == 34 || causeType == 60 || causeType == 2025)
+			else if (causeType == (int)SKILL_TYPE.ST_LEAVE_IT_TO_FATE || causeType == (int)SKILL_TYPE.ST_BEST_BUFF || causeType == 2025)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Leaveittofate_3", 0, true, false, 0f, false));
 			}
-			else if (causeType == 63)
+			else if (causeType == (int)SKILL_TYPE.ST_RAINBOW_PARTY)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_RainbowParty", 0, true, false, 0f, false));
 			}
-			else if (causeType == 70 || causeType == 152)
+			else if (causeType == (int)SKILL_TYPE.ST_CONTROL_MARKET_PRICE || causeType == (int)SKILL_TYPE.ST_SHADOW_VISIT)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_BlockCountTollUp", 0, true, false, 0f, false));
 			}
-			else if (causeType == 80)
+			else if (causeType == (int)SKILL_TYPE.ST_SET_NEW_STRONG_POINT)
 			{
 				// Started without yield so that CurBuffEffect[1] already exists when the team
 				// colour is applied on the next lines.
@@ -104,43 +104,43 @@ using UnityEngine;
 				}
 				this.ApplyTeamColor(buffEffectControl.CurBuffEffect[1], triggerPlayerColorIndex, false);
 			}
-			else if (causeType == 92)
+			else if (causeType == (int)SKILL_TYPE.ST_NAVAL_BASE)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_NavalBase_1", 1, false, false, 0f, false));
 			}
-			else if (causeType == 93)
+			else if (causeType == (int)SKILL_TYPE.ST_NAVY_ENFORCEMENT)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_NavyEnforcement_1", 1, false, false, 0f, false));
 			}
-			else if (causeType == 106)
+			else if (causeType == (int)SKILL_TYPE.ST_COOKIES_OF_MELODY)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_CookieOfMelody_1", 1, false, false, 0f, false));
 			}
-			else if (causeType == 107)
+			else if (causeType == (int)SKILL_TYPE.ST_COW_GAME_OF_KITTY)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_CowGameOfKitty", 1, false, false, 0f, false));
 			}
-			else if (causeType == 85 && info.buffType == BUFF_TYPE.BFT_INCREASE_BLOCK_TOLL)
+			else if (causeType == (int)SKILL_TYPE.ST_EMERGENCE_PIRATE_KING && info.buffType == BUFF_TYPE.BFT_INCREASE_BLOCK_TOLL)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_EmergencePirateKing_1", 0, true, false, 0f, false));
 			}
-			else if (causeType == 114)
+			else if (causeType == (int)SKILL_TYPE.ST_INCOMPLETE_REMOCON)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_IncompleteRemocon", 0, true, false, 0f, false));
 			}
-			else if (causeType == 116)
+			else if (causeType == (int)SKILL_TYPE.ST_LEAVE_IT_TO_CHANCE)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_LeaveItToChance2", 0, true, false, 0f, false));
 			}
-			else if (causeType == 120 || causeType == 151 || causeType == 5060 || causeType == 5064)
+			else if (causeType == (int)SKILL_TYPE.ST_CRAZY || causeType == (int)SKILL_TYPE.ST_FORCE_WITH_YOU || causeType == 5060 || causeType == 5064)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Crazy", 0, true, false, 0f, false));
 			}
-			else if (causeType == 128)
+			else if (causeType == (int)SKILL_TYPE.ST_WEIRD_SPUIT)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_WeirdSpuit_2", 0, true, false, 0f, false));
 			}
-			else if (causeType == 129)
+			else if (causeType == (int)SKILL_TYPE.ST_MEGA_SPIKE)
 			{
 				// additionalData chooses between the two MegaSpike variants. Only an exact value
 				// of 1.0 selects the first one.
@@ -153,7 +153,7 @@ using UnityEngine;
 					yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_MegaSpike_2", 0, true, false, 0f, false));
 				}
 			}
-			else if (causeType == 130)
+			else if (causeType == (int)SKILL_TYPE.ST_GROWTH_PANDA)
 			{
 				// 130 and 1021, and likewise 131 and 1022, are paired causes. The 10xx cause
 				// replays the loop effect only after the board check further down confirms the
@@ -164,7 +164,7 @@ using UnityEngine;
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_GrowthPanda_2", 0, true, false, 0f, false));
 			}
-			else if (causeType == 131)
+			else if (causeType == (int)SKILL_TYPE.ST_NEATLY_SANDCASTLE)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_NeatlySandcastle_1", 1, false, false, 0f, false));
 			}
@@ -172,19 +172,19 @@ using UnityEngine;
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_NeatlySandcastle_2", 0, true, false, 0f, false));
 			}
-			else if (causeType == 135)
+			else if (causeType == (int)SKILL_TYPE.ST_WAILING_WALL)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_WailingWall", 1, false, false, 0f, false));
 			}
-			else if (causeType == 137)
+			else if (causeType == (int)SKILL_TYPE.ST_TRAVEL_RIP_OFF)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_GoogleVacation", 0, true, false, 0f, false));
 			}
-			else if (causeType == 147)
+			else if (causeType == (int)SKILL_TYPE.ST_ICE_BARRIER)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_IceBarrier_1", 1, false, false, 0f, false));
 			}
-			else if (causeType == 149)
+			else if (causeType == (int)SKILL_TYPE.ST_REMOTELY_CONQUEST)
 			{
 				base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_RemotelyConquest_1", 1, false, false, 0f, false));
 				int triggerPlayerColorIndex2 = 1;
@@ -195,7 +195,7 @@ using UnityEngine;
 				}
 				this.ApplyTeamColor(buffEffectControl.CurBuffEffect[1], triggerPlayerColorIndex2, false);
 			}
-			else if (causeType == 153)
+			else if (causeType == (int)SKILL_TYPE.ST_HOMERUN)
 			{
 				// A zero value plays nothing for this cause.
 				if (info.value != 0.0)
@@ -203,28 +203,28 @@ using UnityEngine;
 					yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_Homerun_2", 0, true, false, 0f, false));
 				}
 			}
-			else if (causeType == 161)
+			else if (causeType == (int)SKILL_TYPE.ST_REVERSE_COUNTER)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_goods_Block_Clean", 0, true, false, 0f, false));
 			}
-			else if (causeType == 164)
+			else if (causeType == (int)SKILL_TYPE.ST_BLOOD_SUCKING)
 			{
 				// The trail starts at the block recorded in _bloodSuckingSkillTargetID. That field
 				// has to be set before this cause arrives.
 				yield return base.StartCoroutine(this.StartTrailEffect(this.GetRegion(this._bloodSuckingSkillTargetID).transform.position, regionGO.transform.position, "Effect/Prefab/skill/eff_skill_BloodSucking_3"));
 			}
-			else if (causeType == 168)
+			else if (causeType == (int)SKILL_TYPE.ST_BERSERK)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_violence_1", 0, true, false, 0f, false));
 			}
-			else if (causeType == 157 && info.buffType == BUFF_TYPE.BFT_MOVE_START_BLOCK_AT_ARRIVE)
+			else if (causeType == (int)SKILL_TYPE.ST_EXIT_OF_PRISON && info.buffType == BUFF_TYPE.BFT_MOVE_START_BLOCK_AT_ARRIVE)
 			{
 				// Cause 157 is split by buff type, so a start block and an arrival block each get
 				// their own effect. Any other buff type under 157 falls through to the ranges
 				// below.
 				base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_ExitOfPrison_1", 1, false, false, 0f, false));
 			}
-			else if (causeType == 157 && info.buffType == BUFF_TYPE.BFT_MOVE_TARGET_BLOCK_AT_ARRIVE)
+			else if (causeType == (int)SKILL_TYPE.ST_EXIT_OF_PRISON && info.buffType == BUFF_TYPE.BFT_MOVE_TARGET_BLOCK_AT_ARRIVE)
 			{
 				base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_ExitOfPrison_2", 1, false, false, 0f, false));
 			}
@@ -236,11 +236,11 @@ using UnityEngine;
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_HorrorSpeeding_2", 0, true, false, 0f, false));
 			}
-			else if (causeType == 167 || causeType == 1099)
+			else if (causeType == (int)SKILL_TYPE.ST_PERSEVERANCE || causeType == 1099)
 			{
 				yield return base.StartCoroutine(buffEffectControl.StartBuffEffect("eff_skill_prison_endure_1", 0, true, false, 0f, false));
 			}
-			else if (causeType == 196)
+			else if (causeType == (int)SKILL_TYPE.ST_CURSE_DOLL)
 			{
 				base.StartCoroutine(this.PlayCharmCurseBlockAnimation(blockID, "idle"));
 			}
