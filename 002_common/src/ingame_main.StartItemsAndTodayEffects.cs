@@ -215,7 +215,7 @@ public partial class ingame_main : MonoBehaviour
       case 3:   // 수도권.
         alertName = "INGAME_START_ITEM_INSTANCES_FACTOR";
         break;
-      case 4:   // 광역시.
+      case (int)GOODS_INFLUENCE_TYPE.GIT_AUTO_BUILDING_UPGRADE:   // 광역시.
         alertName = "INGAME_START_ITEM_INSTANCES_CITY_CONQUERED";
         break;
     }
