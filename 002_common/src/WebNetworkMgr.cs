@@ -3209,7 +3209,7 @@ public class WebNetworkMgr : MonoBehaviour
 		JSONNode jsonRoot = JSON.Parse(received);
 		// This result value makes the client show a restart popup that quits the app. The receive
 		// and finish callbacks are never called, and _Text and _JsonRoot stay unset.
-		if (jsonRoot["result"].AsInt == -123456789)
+		if (jsonRoot["result"].AsInt == (int)ResultType.NEED_TO_CLIENT_TERMINATE)
 		{
 			PopupManager.ShowPopupEx(new PopupInfo
 				{
