@@ -228,7 +228,7 @@ public class GUISkillMixList : MonoBehaviour
             SkillMixItem comp = util.GetOrAddComponent<SkillMixItem>(go);
 
             // Find returns null if recipe 10000 is missing from the data.
-            var Info = DataManager.instance._skillCardMix_ProbInfoList.Find(x => x.skillCardMixID == 10000);
+            var Info = DataManager.instance._skillCardMix_ProbInfoList.Find(x => x.skillCardMixID == Define.SKILL_CARD_MIX_TUTORIAL_ID);
 
             comp.InitItem(Info, _grid, OnSelectItem, this);
             _lstSkillMixItem.Add(comp);
@@ -248,7 +248,7 @@ public class GUISkillMixList : MonoBehaviour
             {
 
                 //HELP 팝업은 목록에서 나오지 않도록 
-                if (DataManager.instance._skillCardMix_ProbInfoList[i].skillCardMixID == 10000)
+                if (DataManager.instance._skillCardMix_ProbInfoList[i].skillCardMixID == Define.SKILL_CARD_MIX_TUTORIAL_ID)
                     continue;
 
                 // "-1" means the recipe has no start time. Otherwise it appears once now reaches
