@@ -227,7 +227,7 @@ public class POPUP_lobby_popup_banner_guide : POPUP_Base
 			BANNER_GUIDE_TENTEN comp = util.GetOrAddComponent<BANNER_GUIDE_TENTEN> (prefabInstance.Instance);
 			comp.OnInitialized ();
 		}
-		else if (_lstUserGuidePopup [index].naviType == 20002)
+		else if (_lstUserGuidePopup [index].naviType == (int)POPUP_lobby_popup.GUIDE_NAVITYPE.TIMESTAMP)
 		{
 			_goStamp.SetActive (true);
 			_goBtnDirectMove.SetActive (false);
