@@ -206,9 +206,9 @@ public class GUItournamentMatch : UIRootEx
 		}
 		
 		/// <summary>
-		/// Entry counts per root: FINAL 2, SEMI_FINAL 6, OTHER 14. These match the LINE_BY_2,
-		/// LINE_BY_4 and LINE_BY_8 counts registered in InitComponent. Adding a line there means
-		/// raising the count here too.
+		/// Entry counts per root: FINAL 2, SEMI_FINAL 6, OTHER 14. These are the LINE_BY_2,
+		/// LINE_BY_4 and LINE_BY_8 counts registered in InitComponent, so adding a line there also
+		/// raises the count here.
 		/// </summary>
 		public void SetDeactive()
 		{
@@ -216,17 +216,17 @@ public class GUItournamentMatch : UIRootEx
 			for (int depth = 0; depth < (int)STATE_TYPE.COUNT; depth++)
 			{
 				int lineByCount = 0;
-				if (depth == 0)
+				if (depth == (int)STATE_TYPE.FINAL)
 				{
-					lineByCount = 2;
+					lineByCount = (int)LINE_BY_2.COUNT;
 				}
-				else if (depth == 1)
+				else if (depth == (int)STATE_TYPE.SEMI_FINAL)
 				{
-					lineByCount = 6;
+					lineByCount = (int)LINE_BY_4.COUNT;
 				}
-				else if (depth == 2)
+				else if (depth == (int)STATE_TYPE.OTHER)
 				{
-					lineByCount = 14;
+					lineByCount = (int)LINE_BY_8.COUNT;
 				}
 				for (int column = 0; column < lineByCount; column++)
 				{
@@ -460,17 +460,17 @@ public class GUItournamentMatch : UIRootEx
 			for (int depth = 0; depth < (int)STATE_TYPE.COUNT; depth++)
 			{
 				int VSCount = 0;
-				if (depth == 0)
+				if (depth == (int)STATE_TYPE.FINAL)
 				{
-					VSCount = 1;
+					VSCount = (int)VS_BY_2.COUNT;
 				}
-				else if (depth == 1)
+				else if (depth == (int)STATE_TYPE.SEMI_FINAL)
 				{
-					VSCount = 3;
+					VSCount = (int)VS_BY_4.COUNT;
 				}
-				else if (depth == 2)
+				else if (depth == (int)STATE_TYPE.OTHER)
 				{
-					VSCount = 7;
+					VSCount = (int)VS_BY_8.COUNT;
 				}
 				for (int column = 0; column < VSCount; column++)
 				{
