@@ -20,7 +20,7 @@ public class POPUP_common_popup_joy_recovery : POPUP_Base
     {
         get
         {
-            return GameGlobal.Instance().gameRecordInfo.lastType == 1;
+            return GameGlobal.Instance().gameRecordInfo.lastType == (int)Define.GAME_END_TYPE.GET_DISCONNECTED;
         }
     }
 
@@ -198,7 +198,7 @@ public class POPUP_common_popup_joy_recovery : POPUP_Base
     private void Close()
     {
         // Clearing the local record keeps the popup from reappearing for the same game.
-        GameGlobal.Instance().gameRecordInfo.lastType = 0;
+        GameGlobal.Instance().gameRecordInfo.lastType = (int)Define.GAME_END_TYPE.GET_NORMAL;
         GameGlobal.Instance().gameRecordInfo.lastWin = -1;
 
         PopupManager.ClosePopupEx(_PopupInfo, gameObject);
