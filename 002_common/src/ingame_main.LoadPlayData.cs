@@ -623,15 +623,15 @@ public partial class ingame_main : MonoBehaviour
 			// players use HUDs 2 and 3, 4 players use HUDs 1 to 3. HUD 0 is always the owner's.
 			// For any other size, and when data is null, all indexes stay 0 and the loop below
 			// does nothing.
-			if( data.maxUserCount == 2 ) {
+			if( data.maxUserCount == (int)Define.PlayerCount.TWO ) {
 				player_index = _ownerSlotIndex+1;
 				hud_index = 2;
 				last_hud_index = 3;
-			}else if( data.maxUserCount == 3 ) {
+			}else if( data.maxUserCount == (int)Define.PlayerCount.THREE ) {
 				player_index = _ownerSlotIndex+1;
 				hud_index = 2;
 				last_hud_index = 4;
-			}else if( data.maxUserCount == 4 ) {
+			}else if( data.maxUserCount == (int)Define.PlayerCount.FOUR ) {
 				if (data.isTeam == false) {
 					player_index = _ownerSlotIndex + 1;
 					hud_index = 1;
