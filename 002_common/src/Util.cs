@@ -1027,16 +1027,16 @@ public static class util
 		int sex = (GameGlobal.Instance()._account_Seq == accountSeq) ? GameGlobal.Instance().OwnerInfo.sex : userInfo.sex;
 		// Sex value 2 shows no icon, 1 shows the male icon and 0 the female icon; any other value
 		// leaves the texture unchanged.
-		if(sex == 2)
+		if(sex == (int)Define.SEX_TYPE.SEX_TYPE_PRIVATE)
 		{
 			texSex.mainTexture = null;
 		}
-		else if(sex == 1)
+		else if(sex == (int)Define.SEX_TYPE.SEX_TYPE_MALE)
 		{
 			string sexIcon = StringManager.Instance().GetFullTextureName(UITEXTURE_PATH_TYPE.VIP_ICON, vipInfo.vip_uiframeicon_male);
 			UtilForNGUI.SetTexture2(texSex, sexIcon);
 		}
-		else if(sex == 0)
+		else if(sex == (int)Define.SEX_TYPE.SEX_TYPE_FEMALE)
 		{
 			string sexIcon = StringManager.Instance().GetFullTextureName(UITEXTURE_PATH_TYPE.VIP_ICON, vipInfo.vip_uiframeicon_female);
 			UtilForNGUI.SetTexture2(texSex, sexIcon);
