@@ -75,7 +75,7 @@ public class popup_mini_battle_penalty : popup_mini_battle
 		List<MAP_ABILITY_INFO> abilityInfoList = DataManager.instance.GetMapAbilityInfoList(main.MapLogicInfo.mapAbilityID);
 		if(abilityInfoList != null)
 		{
-			MAP_ABILITY_INFO miniBattleInfo = abilityInfoList.Find(x=>x.conditionType==20);
+			MAP_ABILITY_INFO miniBattleInfo = abilityInfoList.Find(x=>x.conditionType==(int)MAP_ABILTIY_CONDITION_TYPE.MACT_WIN_MINIGAME);
 			if(miniBattleInfo != null)
 			{
 				selectTypeCount = int.Parse(miniBattleInfo.scriptList[0].args[2]);
