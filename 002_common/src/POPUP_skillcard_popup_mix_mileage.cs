@@ -84,7 +84,7 @@ public class POPUP_skillcard_popup_mix_mileage : POPUP_Base
 				util.Find(_goReward[i], "on").SetActive(false);
 
 			// 자세히보기 버튼에 대한 처리.
-			if (v.rewardInfo.reward_ItemType == 11)
+			if (v.rewardInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET)
 			{
 				// Type 11 rewards only keep the detail button when ticket detail data exists for
 				// the item.
@@ -93,7 +93,7 @@ public class POPUP_skillcard_popup_mix_mileage : POPUP_Base
 					util.Find(_goReward[i], "btn_view_" + (i + 1)).SetActive(false);
 				}
 			}
-			else if (v.rewardInfo.reward_ItemType == 29)
+			else if (v.rewardInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SELECT_BOX)
 			{
 				// Type 29 rewards only keep the detail button when selection-box probabilities
 				// exist for the item.
@@ -191,11 +191,11 @@ public class POPUP_skillcard_popup_mix_mileage : POPUP_Base
 
 		POPUP_skillcard_popup_mix_more.MixMoreArg arg = new POPUP_skillcard_popup_mix_more.MixMoreArg();
 
-		if (v.rewardInfo.reward_ItemType == 11)
+		if (v.rewardInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD_TICKET)
 		{
 			StartCoroutine(ShowMoreInfo(v));
 		}
-		else if (v.rewardInfo.reward_ItemType == 29)
+		else if (v.rewardInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SELECT_BOX)
 		{
 			List<int> lstSkillCardItem = new List<int>();
 
