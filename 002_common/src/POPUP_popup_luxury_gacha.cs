@@ -354,7 +354,7 @@ public class POPUP_popup_luxury_gacha : POPUP_Base
 		var probIter = _arg._mileageProbList.GetEnumerator();
 
 		while (probIter.MoveNext()) {
-			if (probIter.Current.Value.itemType == 9) {
+			if (probIter.Current.Value.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD) {
 				bool isReceived = false;
 				var mileageRewardIter = _arg._mallInfo.mileageRewardedIds.GetEnumerator();
 
@@ -372,7 +372,7 @@ public class POPUP_popup_luxury_gacha : POPUP_Base
 				} 
 				itemList.Add(MakeSkillCardItem(skillId, _c._grid.transform, isReceived));
 			}
-			else if (probIter.Current.Value.itemType == 22) {
+			else if (probIter.Current.Value.itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS) {
 				bool isReceived = false;
 				var mileageRewardIter = _arg._mallInfo.mileageRewardedIds.GetEnumerator();
 
