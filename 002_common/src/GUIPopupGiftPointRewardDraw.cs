@@ -100,7 +100,7 @@ public class GUIPopupGiftPointRewardDraw : MonoBehaviour
 		string countText = string.Empty;
 		// Item type 4 is formatted as money. All other types use a culture-aware "N0" number, for
 		// example 12345 becomes "12,345".
-		if (info.rewardItemInfo.reward_ItemType == 4)
+		if (info.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_JOY)
 		{
 			countText = StringManager.Instance().GetStringFromMoney(info.rewardItemInfo.reward_iteminfo_value, false);
 		}

@@ -118,7 +118,7 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
 
     private bool IsPackage()
     {
-        return this._joymallInfo.rewardItemInfo.reward_ItemType != 3;
+        return this._joymallInfo.rewardItemInfo.reward_ItemType != (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD;
     }
 
     public string GetItemName()
@@ -277,7 +277,7 @@ public class ITEM_lobby_popup_joymall_list : MonoBehaviour
             this._goPackageList.SetActive(true);
         }
         this.SetName();
-        if (this._joymallInfo.rewardItemInfo.reward_ItemType == 3)
+        if (this._joymallInfo.rewardItemInfo.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOLD)
         {
             int bonusGold = 0;
             this._goBonus.SetActive(bonusGold > 0);
