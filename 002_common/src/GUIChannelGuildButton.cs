@@ -213,7 +213,7 @@ public class GUIChannelGuildButton : MonoBehaviour
 		{
 			string strValue = "FIRED_BY_GUILD";
 			// Mercenary state 2 reports being fired; any other state reports an invalid guild.
-			if (GameGlobal.Instance().MercenaryInfo.state != 2)
+			if (GameGlobal.Instance().MercenaryInfo.state != (int)Define.MERCENARY_STATE.MER_HIRED)
 			{
 				strValue = "INVALID_GUILD";
 			}
@@ -227,7 +227,7 @@ public class GUIChannelGuildButton : MonoBehaviour
 			yield break;
 		}
 
-		if (GameGlobal.Instance().MercenaryInfo.state == 0
+		if (GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_NONE
 		   && GuildManager.instance._ownerInfo.participate_guild_game == false)
 		{
 			PopupManager.ShowToastID("CHECK_GUILDMATCH_PARTICITATION");

@@ -87,7 +87,7 @@ public class ITEM_guild_popup_guildmatch_join_mercenary : MonoBehaviour
 							// invoked.
 							if (GameGlobal.Instance().OwnerInfo.accountSeq == _guildMercenaryUserInfo.userInfo.userkey)
 							{
-								GameGlobal.Instance().MercenaryInfo.state = 0;
+								GameGlobal.Instance().MercenaryInfo.state = (int)Define.MERCENARY_STATE.MER_NONE;
 								GameGlobal.Instance().MercenaryInfo.guildSeq = 0;
 								GameGlobal.Instance().MercenaryInfo.expireTime = 0;
 								GameGlobal.Instance().ChangeScene(GameGlobal.SCENE.SCENE_LOBBY);

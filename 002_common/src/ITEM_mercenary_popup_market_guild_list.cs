@@ -38,7 +38,7 @@ public class ITEM_mercenary_popup_market_guild_list : MonoBehaviour
 		// either way, but a hidden button cannot be clicked.
 		backBtn.SetActive(false);
 
-		if (GameGlobal.Instance().MercenaryInfo.state == 1)  // 용병 가능 상태이면
+		if (GameGlobal.Instance().MercenaryInfo.state == (int)Define.MERCENARY_STATE.MER_APPLY_MARKET)  // 용병 가능 상태이면
 		{
 			backBtn.SetActive(true);  // 버튼 표시
 		}
