@@ -364,7 +364,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
     {
         // The guild tab is refused while MercenaryInfo.state is 0 (idle, not registered). The toast
         // tells the player to register first.
-        if (tabType == TabType.GUILD && GameGlobal.Instance().MercenaryInfo.state == 0)
+        if (tabType == TabType.GUILD && GameGlobal.Instance().MercenaryInfo.state == MERCENARY_STATE_IDLE)
         {
             PopupManager.ShowToastID("REGISTER_MERCENARY");
             yield break;
