@@ -181,7 +181,7 @@ public class GuildAgitSceneMessage : SceneMessageEx
                     P_GC_REWARD_USER_MISSION result = packetObj as P_GC_REWARD_USER_MISSION;
                     // Mission type 12 is the guild skin mission; its reward is fetched and the
                     // skin unlocked if not already owned.
-                    if (result.userMissionInfo.mission_type == 12)
+                    if (result.userMissionInfo.mission_type == (int)Define.USER_MISSION_TYPE.MT_GUILD_SKIN)
                     {
                         GuildManager.instance.SendGetGuildSkinMissionReward(success =>
                         {
