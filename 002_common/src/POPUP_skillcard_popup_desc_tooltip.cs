@@ -210,7 +210,7 @@ public class POPUP_skillcard_popup_desc_tooltip : POPUP_Base
                 {
                     for (int i = 0; i < 2; ++i)
                     {
-                        if (enchant.abilityType[i] == 20000)
+                        if (enchant.abilityType[i] == (int)Define.ABILITY_TYPE.ABILITY_SKILL_PROB_INCREASE)
                         {
                             activeProbWhenDraw += enchant.abilityValue[i];
                         }
@@ -242,7 +242,7 @@ public class POPUP_skillcard_popup_desc_tooltip : POPUP_Base
                     // Same two-slot scan as above, with ability type 30000 adding to infinityProb.
                     for (int i = 0; i < 2; ++i)
                     {
-                        if (enchant.abilityType[i] == 30000)
+                        if (enchant.abilityType[i] == (int)Define.ABILITY_TYPE.ABILITY_SKILL_INFINITY)
                         {
                             infinityProb += enchant.abilityValue[i];
                         }
