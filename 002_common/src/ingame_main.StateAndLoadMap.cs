@@ -553,19 +553,19 @@ public partial class ingame_main : MonoBehaviour
 		if (background_ani != null)
 		{
 			// 맵별로 독특한 배경 BG
-			if (_mapLogicInfo.mapAbilityID == 14) 
+			if (_mapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_HONGKONG) 
 			{
 				background_ani.Play("ingame_hongkong_A_idle");
 			}
-			else if (_mapLogicInfo.mapAbilityID == 15) 
+			else if (_mapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_IDOL) 
 			{
 				background_ani.Play("ingame__IdolSoccer_A_idle");
 			}
-			else if (_mapLogicInfo.mapAbilityID == 16) 
+			else if (_mapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_SPA) 
 			{
 				background_ani.Play("ingame_Hot_spring_A_idle");
 			}
-			else if (_mapLogicInfo.mapAbilityID == 17) 
+			else if (_mapLogicInfo.mapAbilityID == (int)MAP_ABILITY_TYPE.MAT_COLORFUL) 
 			{
 				background_ani.Play("ingame_Hot_spring_A_idle");
 			}
@@ -748,7 +748,7 @@ public partial class ingame_main : MonoBehaviour
 			_goCharmSelectEffect.SetActive(false);
 		}
 
-		if (GameGlobal.Instance().RoomInfo.dayBuffIndex == 9)
+		if (GameGlobal.Instance().RoomInfo.dayBuffIndex == (int)Define.DAY_BUFF_EVENT.DAY_BUFF_LOAN)
 		{
 			_goTodayLoanBuffAlert = util.AddChild(GetUIPopupPanel(), ResourceManager.Load<GameObject>("Prefab/INGAME_ALERT_LOAN_BUFF"));
 			_goTodayLoanBuffAlert.SetActive(false);

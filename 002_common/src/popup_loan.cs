@@ -50,7 +50,7 @@ public class popup_loan : popup_base
 		GameObject goOrigAchievementItemIcon = util.Find(gameObject, "laon_button_laon/button_img_left_buff").gameObject;
 		// Only day buff 9 shows the buff message and the buffed button, which repeats the same
 		// loan amount.
-		if (GameGlobal.Instance().RoomInfo.dayBuffIndex == 9)  // 대박대출건이면
+		if (GameGlobal.Instance().RoomInfo.dayBuffIndex == (int)Define.DAY_BUFF_EVENT.DAY_BUFF_LOAN)  // 대박대출건이면
 		{
 			if (goTempAchievementItem != null)
 			{
