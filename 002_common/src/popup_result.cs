@@ -235,9 +235,9 @@ public class popup_result : MonoBehaviour
 				{
 					// Guild common reward entry of type 4. Find returns null if that entry is
 					// missing, and the next lines use it without a check.
-					GUILD_COMMON_REWARD commonReward = DataManager.instance._guildCommonRewardList.Find( x => x.type == 4 );
+					GUILD_COMMON_REWARD commonReward = DataManager.instance._guildCommonRewardList.Find( x => x.type == (int)Define.GUILD_COMMON_REWARD_INFO.GAME_PLAY );
 					GamePlayer myPlayer = _main.GetPlayInfo( _resultInfoList[_myIdx]._playerId );
-					int skinBonus = DataManager.instance.GetGuildSkinAbilityValue( myPlayer.GuildInfo.guildSkinID, 62 );
+					int skinBonus = DataManager.instance.GetGuildSkinAbilityValue( myPlayer.GuildInfo.guildSkinID, (int)Define.ABILITY_TYPE.ABILITY_GUILD_SKIN_INCREASE_EMBLEM );
 					// Emblem points are the base charge plus the guild skin ability bonus. For
 					// example, 10 base plus a bonus of 2 gives 12.
 					long emblemPoint = commonReward.emblemChargePoint + skinBonus;
