@@ -8,7 +8,7 @@ public class P_CG_CHANGE_GUILDNAME : PACKET_BASE
 	public byte[] guildName = new byte[61];
 	public P_CG_CHANGE_GUILDNAME()
 	{
-		this.type = 10149;
+		this.type = (int)Packet_CG.PACKET_CG.CG_CHANGE_GUILDNAME;
 	}
 	public override byte[] Encoding()
 	{

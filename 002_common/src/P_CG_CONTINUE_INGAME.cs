@@ -9,7 +9,7 @@ public class P_CG_CONTINUE_INGAME : PACKET_BASE
     public P_CG_CONTINUE_INGAME()
     {
         // Header-only; sent after the last event's dialog is confirmed.
-        type = 10208;
+        type = (int)Packet_CG.PACKET_CG.CG_CONTINUE_INGAME;
     }
 
     public override byte[] Encoding()

@@ -7,7 +7,7 @@ public class P_CG_DAY_BUFF_EVENT : PACKET_BASE
 {
 	public P_CG_DAY_BUFF_EVENT()
 	{
-		this.type = 10025;
+		this.type = (int)Packet_CG.PACKET_CG.CG_DAY_BUFF_EVENT;
 	}
 	public override byte[] Encoding()
 	{
