@@ -8,7 +8,7 @@ public class P_CG_FINISH_TURN : PACKET_BASE
 {
     public P_CG_FINISH_TURN()
     {
-        type = 10196;
+        type = (int)Packet_CG.PACKET_CG.CG_FINISH_TURN;
     }
 
     public override byte[] Encoding()

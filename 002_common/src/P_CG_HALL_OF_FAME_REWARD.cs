@@ -11,7 +11,7 @@ public class P_CG_HALL_OF_FAME_REWARD : PACKET_BASE
 
 	public P_CG_HALL_OF_FAME_REWARD()
 	{
-		type = 10184;
+		type = (int)Packet_CG.PACKET_CG.CG_HALL_OF_FAME_REWARD;
 	}
 
 	public override byte[] Encoding()

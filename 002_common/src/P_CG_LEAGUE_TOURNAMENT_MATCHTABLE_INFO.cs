@@ -6,7 +6,7 @@ public class P_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO : PACKET_BASE
 
 	public P_CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO()
 	{
-		type = 10071;
+		type = (int)Packet_CG.PACKET_CG.CG_LEAGUE_TOURNAMENT_MATCHTABLE_INFO;
 	}
 
 	public override byte[] Encoding()
