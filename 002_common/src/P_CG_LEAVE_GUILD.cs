@@ -9,7 +9,7 @@ public class P_CG_LEAVE_GUILD : PACKET_BASE
 	public long guildSeq;
 	public P_CG_LEAVE_GUILD()
 	{
-		this.type = 10145;
+		this.type = (int)Packet_CG.PACKET_CG.CG_LEAVE_GUILD;
 	}
 	public override byte[] Encoding()
 	{

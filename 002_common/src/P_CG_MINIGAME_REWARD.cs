@@ -10,7 +10,7 @@ public class P_CG_MINIGAME_REWARD : PACKET_BASE
 
 	public P_CG_MINIGAME_REWARD()
 	{
-		type = 10052;
+		type = (int)Packet_CG.PACKET_CG.CG_MINIGAME_REWARD;
 	}
 
 	public override byte[] Encoding()

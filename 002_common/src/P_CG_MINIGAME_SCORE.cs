@@ -8,7 +8,7 @@ public class P_CG_MINIGAME_SCORE : PACKET_BASE
 	public P_CG_MINIGAME_SCORE()
 	{
 		// Header-only request.
-		type = 10055;
+		type = (int)Packet_CG.PACKET_CG.CG_MINIGAME_SCORE;
 	}
 
 	public override byte[] Encoding()
