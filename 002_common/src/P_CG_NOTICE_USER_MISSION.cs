@@ -7,7 +7,7 @@ public class P_CG_NOTICE_USER_MISSION : PACKET_BASE
 	public long mlSeq;
 	public P_CG_NOTICE_USER_MISSION()
 	{
-		this.type = 10058;
+		this.type = (int)Packet_CG.PACKET_CG.CG_NOTICE_USER_MISSION;
 		// Starts at -1, so a sender that never sets mlSeq transmits -1 rather than 0.
 		this.mlSeq = -1L;
 	}

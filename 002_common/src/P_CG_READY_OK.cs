@@ -8,7 +8,7 @@ public class P_CG_READY_OK : PACKET_BASE
 {
     public P_CG_READY_OK()
     {
-        type = 10194;
+        type = (int)Packet_CG.PACKET_CG.CG_READY_OK;
     }
 
     public override byte[] Encoding()

@@ -9,7 +9,7 @@ public class P_CG_RECEIVE_FRIEND_SPOINT : PACKET_BASE
 	public long friend_accountSeq;
 	public P_CG_RECEIVE_FRIEND_SPOINT()
 	{
-		this.type = 10133;
+		this.type = (int)Packet_CG.PACKET_CG.CG_RECEIVE_FRIEND_SPOINT;
 	}
 	public override byte[] Encoding()
 	{
