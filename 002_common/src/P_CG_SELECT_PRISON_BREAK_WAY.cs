@@ -11,7 +11,7 @@ public class P_CG_SELECT_PRISON_BREAK_WAY : PACKET_BASE
 
     public P_CG_SELECT_PRISON_BREAK_WAY()
     {
-        type = 10206;
+        type = (int)Packet_CG.PACKET_CG.CG_SELECT_PRISON_BREAK_WAY;
     }
 
     public override byte[] Encoding()

@@ -14,7 +14,7 @@ public class P_CG_TOURNAMENT_MATCHTABLE_INFO : PACKET_BASE
 	public P_CG_TOURNAMENT_MATCHTABLE_INFO()
 	{
 		// Empty body, so size equals the header length alone.
-		type = 10046;
+		type = (int)Packet_CG.PACKET_CG.CG_TOURNAMENT_MATCHTABLE_INFO;
 	}
 
 	public override byte[] Encoding()

@@ -10,7 +10,7 @@ public class P_CG_TOURNAMENT_TOP_RECORD : PACKET_BASE
 
 	public P_CG_TOURNAMENT_TOP_RECORD()
 	{
-		type = 10051;
+		type = (int)Packet_CG.PACKET_CG.CG_TOURNAMENT_TOP_RECORD;
 	}
 
 	public override byte[] Encoding()
