@@ -11,7 +11,7 @@ public class P_CG_USER_MISSION_GUIDE_EXTRA_REWARD_REQ : PACKET_BASE
 	public long missionSeq;
 	public P_CG_USER_MISSION_GUIDE_EXTRA_REWARD_REQ()
 	{
-		this.type = 10080;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USER_MISSION_GUIDE_EXTRA_REWARD_REQ;
 	}
 	public override byte[] Encoding()
 	{

@@ -9,7 +9,7 @@ public class P_CG_USE_ADVERTISING : PACKET_BASE
 	public int advertisingType;
 	public P_CG_USE_ADVERTISING()
 	{
-		this.type = 10127;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USE_ADVERTISING;
 	}
 	public override byte[] Encoding()
 	{

@@ -7,7 +7,7 @@ public class P_CG_USE_NEWBE_STAMP : PACKET_BASE
 {
 	public P_CG_USE_NEWBE_STAMP()
 	{
-		this.type = 10137;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USE_NEWBE_STAMP;
 	}
 	public override byte[] Encoding()
 	{
