@@ -9,7 +9,7 @@ public class P_CG_USE_RANK_REWARD_GUILD : PACKET_BASE
 	public byte[] week_rankname = new byte[51];
 	public P_CG_USE_RANK_REWARD_GUILD()
 	{
-		this.type = 10148;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USE_RANK_REWARD_GUILD;
 	}
 	public override byte[] Encoding()
 	{

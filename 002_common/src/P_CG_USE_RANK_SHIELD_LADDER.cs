@@ -7,7 +7,7 @@ public class P_CG_USE_RANK_SHIELD_LADDER : PACKET_BASE
 {
 	public P_CG_USE_RANK_SHIELD_LADDER()
 	{
-		this.type = 10159;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USE_RANK_SHIELD_LADDER;
 	}
 	public override byte[] Encoding()
 	{

@@ -5,7 +5,7 @@ public class P_CG_USE_TIME_STAMP_NORMAL : PACKET_BASE
 	public P_CG_USE_TIME_STAMP_NORMAL()
 	{
 		// Header-only; the type code alone picks the time stamp kind.
-		type = 10178;
+		type = (int)Packet_CG.PACKET_CG.CG_USE_TIME_STAMP_NORMAL;
 	}
 
 	public override byte[] Encoding()
