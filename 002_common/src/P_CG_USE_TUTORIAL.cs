@@ -15,7 +15,7 @@ public class P_CG_USE_TUTORIAL : PACKET_BASE
 	public int iteminfoID_Dice;
 	public P_CG_USE_TUTORIAL()
 	{
-		this.type = 10128;
+		this.type = (int)Packet_CG.PACKET_CG.CG_USE_TUTORIAL;
 	}
 	public override byte[] Encoding()
 	{
