@@ -483,7 +483,7 @@ public class AllMall {
 
 				// Listings with mallType 1 also trigger a per-mallIndex list load in DataManager,
 				// once for each such listing.
-				if (mall.mallType == 1) {
+				if (mall.mallType == (int)Define.MALL_TYPE.MALL_TYPE_JOYMALL) {
 					DataManager.instance.LoadJoymallList (mall.mallIndex);
 				}
 			}
