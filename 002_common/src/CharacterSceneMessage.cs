@@ -180,7 +180,7 @@ public class CharacterSceneMessage : SceneMessageEx
                 // Only advertising type 1 grants a character here. Other types are ignored. The
                 // single character is wrapped in an array to match the batch form of
                 // OnFinishGacha.
-                if(pAdvertising.advertisingType == 1)
+                if(pAdvertising.advertisingType == (int)ADVERTISING_TYPE.ADVERTISING_TYPE_CHARACTER)
                 {
                     {
                         var characters = new List<USER_ITEM_CHARACTER>();
@@ -198,8 +198,8 @@ public class CharacterSceneMessage : SceneMessageEx
                 var pRefreshWebData = packetObj as P_GC_REFRESH_WEB_DATA;
                 // Web refresh types 0 and 1 close an open gacha popup. All popups are destroyed
                 // before the notice is shown, so the notice itself survives.
-                if (pRefreshWebData.webRefreshType == 0 ||
-                    pRefreshWebData.webRefreshType == 1)
+                if (pRefreshWebData.webRefreshType == (int)Define.WEB_REFRESH_TYPE.PRODUCT_BONUS ||
+                    pRefreshWebData.webRefreshType == (int)Define.WEB_REFRESH_TYPE.ALL_MALL_INFO)
                 {
                     if (guiCharacter.IsEnableGachaPopup())
                     {
