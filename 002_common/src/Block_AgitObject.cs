@@ -73,7 +73,7 @@ public class Block_AgitObject : MonoBehaviour
 			}
 
 			var packet = pw._ReceivePacket as ObveVik.Packet.PacketReceiveSiegeCheckDailyReward;
-			if (packet.rep.result != 0)
+			if (packet.rep.result != common.msg.result.code.ok)
 			{
 				return;
 			}
@@ -142,7 +142,7 @@ public class Block_AgitObject : MonoBehaviour
 			}
 
 			var packet0 = pw._ReceivePacket as ObveVik.Packet.PacketReceiveSiegeCheckDailyReward;
-			if (packet0.rep.result != 0)
+			if (packet0.rep.result != common.msg.result.code.ok)
 			{
 				PopupManager.ShowToastID("network_error", packet0.result);
 				return;
