@@ -192,7 +192,7 @@ public class POPUP_interleague_popup_ranking_reward : POPUP_Base
 
 		InterleagueManager im = InterleagueManager.instance;
 		// When state is 0 the label is never written and keeps its prefab text.
-		if(im._info.state == 0)
+		if(im._info.state == (int)InterleagueManager.league_state.not_in_progress)
 			yield break;
 
 		while (true)
