@@ -177,7 +177,7 @@ public partial class ingame_main : MonoBehaviour {
 		float fCharSize = 1f;
 		// The size rate is a percentage, so 120 scales the character to 1.2. It applies only at
 		// ladder grade 1, and only when the rate is above 0.
-		if(user._gameRecordInfo.ladder_grade == 1 && DataManager.instance.GetUiDefineValue(UIDefine.TYPE.CHALENGER_CHAR_SIZE_RATE) > 0){
+		if(user._gameRecordInfo.ladder_grade == (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_CHALENGER && DataManager.instance.GetUiDefineValue(UIDefine.TYPE.CHALENGER_CHAR_SIZE_RATE) > 0){
 			fCharSize = DataManager.instance.GetUiDefineValue(UIDefine.TYPE.CHALENGER_CHAR_SIZE_RATE) * 0.01f;
 		}
 		goChar.transform.localScale = goChar.transform.localScale * fCharSize;
