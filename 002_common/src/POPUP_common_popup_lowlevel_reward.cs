@@ -40,7 +40,7 @@ public class POPUP_common_popup_lowlevel_reward : POPUP_Base
         if (!GameGlobal.Instance()._beginnerReward)
         {
             NetworkProcess.Instance().Send_CG_CLEAR_LAST_GAME_RECORD();
-            GameGlobal.Instance().gameRecordInfo.lastType = 0;
+            GameGlobal.Instance().gameRecordInfo.lastType = (int)Define.GAME_END_TYPE.GET_NORMAL;
         }
 
         GameGlobal.Instance()._beginnerReward = false;
