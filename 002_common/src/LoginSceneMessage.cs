@@ -123,7 +123,7 @@ public class LoginSceneMessage : SceneMessageEx
 
 		if( Application.internetReachability == NetworkReachability.NotReachable ) {
 			// 네트워크 연결 필요
-			util.SetLastError(10);
+			util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_NETWORK_ERROR);
 			PopupManager.ShowPopupEx(new PopupInfo() { 
 				popupType = PopupManager.POPUPTYPE.OK,
 				message = StringManager.Instance().GetErrorString("network_error"),
@@ -222,7 +222,7 @@ public class LoginSceneMessage : SceneMessageEx
 		}
 		yield return new WaitForSeconds(waitTime);
 
-		util.SetLastError(15);
+		util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_WAIT_FOR_TIME_OUT);
 
 		// Stops only the login coroutine. LoginProcessData keeps waiting on _bjoypleLogin until a
 		// later SendLoginProcessData restarts it.
@@ -406,7 +406,7 @@ public class LoginSceneMessage : SceneMessageEx
 			_state = Login_State.CONNECT_SERVER;
 		} else {
 
-			util.SetLastError(17);
+			util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_CONNECT_GAMESERVER_FAIL);
 
 			MLog.Log("Connect Server Failed host:" + NetworkManager.Instance._host + "  Port:" + NetworkManager.Instance._port);
 			LoginFailed();
@@ -481,7 +481,7 @@ public class LoginSceneMessage : SceneMessageEx
 		if(isTimeOut) {
 			MLog.Log("LoginProcessData - Time Out Break; LoginFailed();");
 
-			util.SetLastError(18);
+			util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_CONNECT_LOGINSERVER_TIME_OUT);
 
 			LoginFailed();
 
@@ -491,7 +491,7 @@ public class LoginSceneMessage : SceneMessageEx
 		if(www.error != null) {
 			MLog.LogWarning("LoginProcessData Error:" + www.error);
 
-			util.SetLastError(19);
+			util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_CONNECT_LOGINSERVER_FAIL);
 
 			LoginFailed();
 
@@ -534,7 +534,7 @@ public class LoginSceneMessage : SceneMessageEx
 			}
 			MLog.LogWarning("LoginProcessData Result Fail.");
 
-			util.SetLastError(20);
+			util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_CONNECT_LOGINSERVER_RESULT_DATA_FAIL);
 
 			LoginFailed();
 
@@ -549,7 +549,7 @@ public class LoginSceneMessage : SceneMessageEx
 			|| resFromDradevo["checksum"] == null ) {
 			MLog.LogWarning("LoginProcessData Not Enough Args.");
 
-			util.SetLastError(21);
+			util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_CONNECT_LOGINSERVER_RESULT_DATA_NOT_ENOUGH_ARGS);
 
 			LoginFailed();
 
@@ -600,7 +600,7 @@ public class LoginSceneMessage : SceneMessageEx
 			long timeGap = (DateTime.Now.Ticks - StartTime) / 10000000;
 
 			if( timeGap >= 15 && www.progress < float.Epsilon ) {
-				util.SetLastError(16);
+				util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_CHECK_BUNDLE_VERSION_TIME_OUT);
 				bWaitCheckTime = true;
 				break;
 			}
