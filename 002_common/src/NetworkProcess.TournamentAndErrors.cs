@@ -793,10 +793,10 @@ public partial class NetworkProcess
             isDisconnct = false;
         }
 
-        // SetLastError(24) is recorded before the popup is shown.
+        // SetLastError(CL_GC_ERROR) is recorded before the popup is shown.
         if (isDisconnct)
         {
-        	util.SetLastError(24);
+        	util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_GC_ERROR);
             ShowDisconnectPopup(errPacket.errorCode);
         }
 	}

@@ -139,7 +139,7 @@ public class POPUP_common_popup_guide_mission : POPUP_Base
         // is skipped, because it would index into the list.
         if (_lstGuideMission.Count == 0)
         {
-            util.SetLastError(9);
+            util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_GUID_MISSION_COUNT_ZERO);
             PopupManager.ClosePopupEx(_PopupInfo, gameObject);
             PopupManager.ShowToast(StringManager.Instance().GetErrorString("network_error"));
             return;

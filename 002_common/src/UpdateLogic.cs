@@ -814,7 +814,7 @@ public class UpdateLogic : MonoBehaviour
             }
             else
             {
-                util.SetLastError(8);
+                util.SetLastError((int)UIDefine.CLIENT_ERROR_CODE.CL_GET_VERSION_SERVER_INFO_FAIL);
                 // The counter is reset so that a later CheckUpdate gets a full set of retries
                 // again.
                 _nCountVersion = 0;
