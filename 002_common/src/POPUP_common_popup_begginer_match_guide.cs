@@ -35,7 +35,7 @@ public class POPUP_common_popup_begginer_match_guide : POPUP_Base
 		int mapId = 1;
 		Define.PLAY_TYPE playType = Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_ROOKIE;
 		// Pro is allowed once joy reaches the minimum of channel grade info 4.
-		CHANNEL_GRADE_INFO channelGradeInfo = DataManager.instance.GetChannelGradeInfo(4);
+		CHANNEL_GRADE_INFO channelGradeInfo = DataManager.instance.GetChannelGradeInfo((int)Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_PRO);
 		bool canEnterPro = GameGlobal.Instance().WalletInfo.joy_value >= channelGradeInfo.limitJoyMin;
 		if (PlayTypeHelper.Instance().IsPlayTypeTeam(GameGlobal.Instance().currentGradeType))
 		{
