@@ -447,11 +447,11 @@ public class POPUP_common_popup_community : POPUP_Base
     public void Refresh()
     {
         this._tabRequested.SetNew(FriendManager.instance._lstRequestedFriend.Count > 0);
-        long value = DataManager.instance._globalDataList[9].value;
+        long value = DataManager.instance._globalDataList[(int)Define.GLOBALDATA.SOCIAL_FIREND_MAX_COUNT].value;
         int friendCount = FriendManager.instance.GetFriendCount();
         this._lblCount.text = string.Format("{0}/{1}", friendCount, value);
         long social_value = GameGlobal.Instance().WalletInfo.social_value;
-        long value2 = DataManager.instance._globalDataList[5].value;
+        long value2 = DataManager.instance._globalDataList[(int)Define.GLOBALDATA.SOCIAL_GIFT_CHARGE_MAX_COUNT].value;
         this._lblGp.text = string.Format("[F0CC3E]{0}[-]/{1}", social_value.ToString("N0", ResourceManager.GetCultureInfo()), value2.ToString("N0", ResourceManager.GetCultureInfo()));
         // A cap of zero would divide to infinity or NaN here.
         this._pgbGp.value = (float)social_value / (float)value2;
