@@ -10,7 +10,7 @@ public class POPUP_common_toast_luxury_on_scene : POPUP_Base
     /// <summary>
     /// The cap comes from global data entry 10 and is read when the component is created.
     /// </summary>
-    private long                        _MAX_MILEAGE_VALUE = DataManager.instance._globalDataList[10].value;
+    private long                        _MAX_MILEAGE_VALUE = DataManager.instance._globalDataList[(int)GLOBAL_DATA_TYPE.GACHA_MILEAGE_MAX_VALUE].value;
 
     protected override void Awake()
     {

@@ -297,7 +297,7 @@ public class POPUP_popup_luxury_gacha : POPUP_Base
 	{
 		_c._lblPrice.text = _arg._item.GetPrice().ToString();
 		_c._lblPriceText.text = 0 < _arg._mallInfo.mileageRewardedIds.Count ? StringManager.Instance().GetString("Luxury_Renewal6") : StringManager.Instance().GetString("Luxury_Renewal5");
-		_c._lblMileage.text = string.Format("[ec416d]{0}[-] / {1}", GameGlobal.Instance().WalletInfo.mileage_value, DataManager.instance._globalDataList[10].value);
+		_c._lblMileage.text = string.Format("[ec416d]{0}[-] / {1}", GameGlobal.Instance().WalletInfo.mileage_value, DataManager.instance._globalDataList[(int)GLOBAL_DATA_TYPE.GACHA_MILEAGE_MAX_VALUE].value);
 
 		// A purchase result carries a positive product and reward id and starts the spin; an
 		// initial call with (0, 0) only refreshes the grid.
