@@ -217,7 +217,7 @@ public class POPUP_character_popup_book : POPUP_Base
         }
 
         // Grades from 11 up are rejected and the row is left unbound.
-        if (charInfo.max_grade >= 11)     // should not exceed Max grade 11(4성 최대)
+        if (charInfo.max_grade >= (int)Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_MAX)     // should not exceed Max grade 11(4성 최대)
         {
             MLog.LogError("abilityInfo is null. index : " + charInfo.max_grade);
             return;
