@@ -337,9 +337,9 @@ public class GUICharacterSell : MonoBehaviour
         for (int ii = 0; ii < _lstSellCharacter.Count; ++ii)
         {
             // A등급 이면 팝업 확인
-            if ((int)_lstSellCharacter[ii].grade >= 2)
+            if ((int)_lstSellCharacter[ii].grade >= (int)CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_4)
             {
-                // If any character has grade 2 or higher, the sale waits for OK/Cancel
+                // If any character has CHARACTER_GRADE_TYPE_4 or higher, the sale waits for OK/Cancel
                 // confirmation. Cancel leaves the list as it is.
                 PopupManager.ShowPopupEx(new PopupInfo
                 {
@@ -383,7 +383,7 @@ public class GUICharacterSell : MonoBehaviour
             }
             else
             {
-                if ((int)target_character.grade > 1) continue;
+                if ((int)target_character.grade > (int)CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_3) continue;
             }
 
             _lstSellCharacter.Add(target_character);
