@@ -1,6 +1,6 @@
 /// <summary>
-/// Web (guild) result codes that the mercenary contract screens test by name. The first two are
-/// ObveVik.Packet.ResultType codes; GUIAgitGuildDonate tests the same three as -2150, -2152, -2158.
+/// Web (guild) result codes that the mercenary contract screens and GUIAgitGuildDonate test by
+/// name. The first two are ObveVik.Packet.ResultType codes.
 /// </summary>
 public enum JsonErrorCode
 {
