@@ -107,8 +107,8 @@ public class GUI3DDice : MonoBehaviour
             // The first bounce prefab name comes from the item ID padded to two digits, for
             // example ID 7 gives "dice_effect_bounce_07_0", but it is loaded only when the table
             // names a second bounce effect.
-            string name = string.Format( "dice_effect_bounce_{0:00}_0", baseItemDice.itemInfoID );
-            prefab = ResourceManager.Load( DIR_PATH_PREFAB_EFFECT + "/" + name ) as GameObject;
+            string bouncePrefabName = string.Format( "dice_effect_bounce_{0:00}_0", baseItemDice.itemInfoID );
+            prefab = ResourceManager.Load( DIR_PATH_PREFAB_EFFECT + "/" + bouncePrefabName ) as GameObject;
             ResourceManager.Instantiate( prefab, _trnPivotEffectLeft1 );
             ResourceManager.Instantiate( prefab, _trnPivotEffectRight1 );
 
