@@ -177,8 +177,8 @@ public class GUICharacterEquip : MonoBehaviour
 		// "stat06".
 		for (int i = 0; i < 6; i++)
 		{
-			GameObject gameObject = util.Find(base.gameObject, $"Card_back/panel/Character_stat/stat{i + 1:00}");
-			_statInfos[i] = gameObject.AddComponent<CharacterStatInfo>();
+			GameObject goStat = util.Find(base.gameObject, $"Card_back/panel/Character_stat/stat{i + 1:00}");
+			_statInfos[i] = goStat.AddComponent<CharacterStatInfo>();
 			_statInfos[i].InitComponent();
 			GameObject goUpgradeStat = util.Find(base.gameObject, $"Card_back/panel/Character_Upgrade/grid/stat{i + 1:00}");
 			_statUpgradeInfos[i] = goUpgradeStat.AddComponent<CharacterStatInfo>();
@@ -560,13 +560,13 @@ public class GUICharacterEquip : MonoBehaviour
 
 	private void SetHiddenCard()
 	{
-		GameObject gameObject = util.Find(_goBtnSkill, "no_hidden_card");
+		GameObject goNoHiddenCard = util.Find(_goBtnSkill, "no_hidden_card");
 		GameObject goHiddenCard = util.Find(_goBtnSkill, "hidden_card");
 		UITexture texSkillcardBg = util.GetComponent<UITexture>(util.Find(goHiddenCard, "skillcard_BG"));
 		if (_Character.userItemCharacter.hidden_card > 0)
 		{
 			_goChangeHidden.SetActive(value: true);
-			gameObject.SetActive(value: false);
+			goNoHiddenCard.SetActive(value: false);
 			goHiddenCard.SetActive(value: true);
 			SkillCard skillCard = SkillCard.Create(new USER_ITEM_SKILL
 			{
@@ -582,7 +582,7 @@ public class GUICharacterEquip : MonoBehaviour
 			_goChangeHidden.SetActive(value: false);
 			if (_Character._canUseSkill)
 			{
-				gameObject.SetActive(value: false);
+				goNoHiddenCard.SetActive(value: false);
 				goHiddenCard.SetActive(value: true);
 				SkillCard skillCard2 = SkillCard.Create(new USER_ITEM_SKILL
 				{
@@ -595,7 +595,7 @@ public class GUICharacterEquip : MonoBehaviour
 			}
 			else
 			{
-				gameObject.SetActive(value: true);
+				goNoHiddenCard.SetActive(value: true);
 				goHiddenCard.SetActive(value: false);
 			}
 		}
@@ -1239,9 +1239,9 @@ public class GUICharacterEquip : MonoBehaviour
         P_GC_ENCHANT_CHARACTER packet = _packetEnchantCharacter;
         if (bySkip)
         {
-            GameObject gameObject = util.Find(_prgEnchantCur.gameObject, "Foreground");
+            GameObject goPrgEnchantCurForeground = util.Find(_prgEnchantCur.gameObject, "Foreground");
             GameObject goPrgEnchantNextForeground = util.Find(_prgEnchantNext.gameObject, "Foreground");
-            TweenAlpha orAddComponent = util.GetOrAddComponent<TweenAlpha>(gameObject);
+            TweenAlpha orAddComponent = util.GetOrAddComponent<TweenAlpha>(goPrgEnchantCurForeground);
             TweenAlpha orAddComponent2 = util.GetOrAddComponent<TweenAlpha>(goPrgEnchantNextForeground);
             orAddComponent.enabled = false;
             orAddComponent2.enabled = false;
