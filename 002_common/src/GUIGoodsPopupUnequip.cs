@@ -32,8 +32,8 @@ public class GUIGoodsPopupUnequip : MonoBehaviour
 		if (!this._initialized)
 		{
 			this.InitComponent();
-			GameObject gameObject = util.AddLockBack(base.gameObject);
-			UIEventListener.Get(gameObject).onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_close);
+			GameObject goLockBack = util.AddLockBack(base.gameObject);
+			UIEventListener.Get(goLockBack).onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_close);
 			this._initialized = true;
 		}
 		// The back button is registered on every Show, because each open needs its own close

@@ -21,8 +21,8 @@ public class GUIPopupGiftPointRewardView : MonoBehaviour
 		this._scrollView = util.GetComponent<UIScrollView>(base.gameObject, "GiftList", false);
 		this._texVip = util.GetComponent<UITexture>(base.gameObject, "tit_bg/texVip", false);
 		// A tap on the backdrop closes the popup, the same as the close button.
-		GameObject gameObject = util.AddLockBack(base.gameObject);
-		UIEventListener.Get(gameObject).onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_close);
+		GameObject goLockBack = util.AddLockBack(base.gameObject);
+		UIEventListener.Get(goLockBack).onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_close);
 		UIEventListener.Get(util.Find(base.gameObject, "btn_close", false)).onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_close);
 	}
 
@@ -55,8 +55,8 @@ public class GUIPopupGiftPointRewardView : MonoBehaviour
 				// Only entries with showBestItem == 1 get a row.
 				if (giftPointRewardList[i].showBestItem == 1)
 				{
-					GameObject gameObject = ResourceManager.Instantiate(original, this._grid.transform, this._grid.gameObject.layer, false);
-					GUIPopupGiftPointRewardViewItem viewItem = gameObject.AddComponent<GUIPopupGiftPointRewardViewItem>();
+					GameObject goRow = ResourceManager.Instantiate(original, this._grid.transform, this._grid.gameObject.layer, false);
+					GUIPopupGiftPointRewardViewItem viewItem = goRow.AddComponent<GUIPopupGiftPointRewardViewItem>();
 					viewItem.Initialize(giftPointRewardList[i]);
 				}
 			}

@@ -17,10 +17,10 @@ public class ITEM_alltype_icon_star : MonoBehaviour
 	private void InitComponet()
 	{
 		_dicGoStar.Clear();
-		GameObject gameObject = util.Find(base.gameObject, "stars");
-		for (int i = 0; i < gameObject.transform.childCount; i++)
+		GameObject goStarGroup = util.Find(base.gameObject, "stars");
+		for (int i = 0; i < goStarGroup.transform.childCount; i++)
 		{
-			GameObject goStar = gameObject.transform.GetChild(i).gameObject;
+			GameObject goStar = goStarGroup.transform.GetChild(i).gameObject;
 			int result;
 			if (!int.TryParse(goStar.name, out result))
 			{
