@@ -848,7 +848,7 @@ public class GUIGuildLobby : MonoBehaviour
         if (GuildManager.instance._ownerGuildInfo == null)
             return;
 
-        string name = GuildManager.instance._ownerGuildInfo.guildname;
+        string guildName = GuildManager.instance._ownerGuildInfo.guildname;
         string str2 = string.Empty;
         string LeaveStr = string.Empty;
         bool use_two_label = false;
@@ -878,14 +878,14 @@ public class GUIGuildLobby : MonoBehaviour
                 return;
             }
 
-            str2 = StringManager.Instance().GetSpecialString("GUILD_MANAGE_DELETE_MSG", name);
+            str2 = StringManager.Instance().GetSpecialString("GUILD_MANAGE_DELETE_MSG", guildName);
             LeaveStr = StringManager.Instance().GetString("s2731");
             use_two_label = true;
             okAction = SendDelete;
         }
         else
         {
-            str2 = StringManager.Instance().GetSpecialString("GUILD_LEAVE_MSG", name);
+            str2 = StringManager.Instance().GetSpecialString("GUILD_LEAVE_MSG", guildName);
             LeaveStr = StringManager.Instance().GetString("s2731");
             use_two_label = true;
             okAction = SendLeave;
