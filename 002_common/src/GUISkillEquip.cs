@@ -601,10 +601,10 @@ public class GUISkillEquip : MonoBehaviour
         large.PlayEquipEffect();
 
         string fmt = StringManager.Instance().GetString("CHANGE_SKILLCARD");
-        string name = StringManager.Instance().GetString(small._SkillCard.skillCardInfo.nameStrID);
+        string skillName = StringManager.Instance().GetString(small._SkillCard.skillCardInfo.nameStrID);
         // The level shown in the toast is capped at 6; for example, level 8 is shown as 6.
         int level = small._SkillCard.skillCardInfo.level >= 6 ? 6 : small._SkillCard.skillCardInfo.level;
-        string s = string.Format(fmt, level, name);
+        string s = string.Format(fmt, level, skillName);
         PopupManager.ShowToast(s);
         // The new layout is sent only after the slot, sort, effects and toast have been updated on
         // screen.
@@ -618,9 +618,9 @@ public class GUISkillEquip : MonoBehaviour
         small.PlayEquipEffect();
 
         string fmt = StringManager.Instance().GetString("CHANGE_SKILLCARD");
-        string name = StringManager.Instance().GetString(small._SkillCard.skillCardInfo.nameStrID);
+        string skillName = StringManager.Instance().GetString(small._SkillCard.skillCardInfo.nameStrID);
         int level = small._SkillCard.skillCardInfo.level >= 6 ? 6 : small._SkillCard.skillCardInfo.level;
-        string s = string.Format(fmt, level, name);
+        string s = string.Format(fmt, level, skillName);
         PopupManager.ShowToast(s);
         _owner.SendEquipSkillcardItem();
     }
