@@ -14,8 +14,8 @@ public class MiniBattleMultiple : MonoBehaviour
 	{
 		for (int i = 0; i < 3; i++)
 		{
-			string name = string.Format("number_position_{0}", i);
-			GameObject positionObj = util.FindChildRecursive(this.gameObject.transform, name, true).gameObject;
+			string positionObjName = string.Format("number_position_{0}", i);
+			GameObject positionObj = util.FindChildRecursive(this.gameObject.transform, positionObjName, true).gameObject;
 			for (int j = 0; j < 10; j++)
 			{
 				string nObjName = string.Format("number_{0}", j);
