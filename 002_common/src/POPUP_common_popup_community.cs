@@ -69,8 +69,8 @@ public class POPUP_common_popup_community : POPUP_Base
 
         public void AddUser(UserInfo userInfo, GameObject objItem, ITEM_common_popup_community_list.State state)
         {
-            GameObject gameObject = ResourceManager.Instantiate(objItem, this._Grid.transform, this._Grid.gameObject.layer, false);
-            ITEM_common_popup_community_list item = gameObject.AddComponent<ITEM_common_popup_community_list>();
+            GameObject goItem = ResourceManager.Instantiate(objItem, this._Grid.transform, this._Grid.gameObject.layer, false);
+            ITEM_common_popup_community_list item = goItem.AddComponent<ITEM_common_popup_community_list>();
             item.InitItem(userInfo);
             item.SetState(state);
             this._LstItem.Add(item);
