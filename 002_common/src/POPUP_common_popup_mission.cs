@@ -174,10 +174,10 @@ public class POPUP_common_popup_mission : POPUP_Base
 		UIEventListener.Get(_c._dicTab[TAB_TYPE.PERIOD]._Go).parameter = TAB_TYPE.PERIOD;
 		UIEventListener.Get(_c._dicTab[TAB_TYPE.PURCHASE]._Go).onClick = OnButton_btn_tab;
 		UIEventListener.Get(_c._dicTab[TAB_TYPE.PURCHASE]._Go).parameter = TAB_TYPE.PURCHASE;
-		GameObject gameObject = util.Find(_c._dicItem[TAB_TYPE.PERIOD]._go, "tab");
-		for (int i = 0; i < gameObject.transform.childCount; i++)
+		GameObject goPeriodTabs = util.Find(_c._dicItem[TAB_TYPE.PERIOD]._go, "tab");
+		for (int i = 0; i < goPeriodTabs.transform.childCount; i++)
 		{
-			GameObject tabObject = gameObject.transform.GetChild(i).gameObject;
+			GameObject tabObject = goPeriodTabs.transform.GetChild(i).gameObject;
 			PeriodTab periodTab = new PeriodTab();
 			periodTab.Initialize(tabObject);
 			// Day tabs are numbered from 1 in child order, matching week_day and the day number of
