@@ -75,17 +75,17 @@ public class POPUP_popup_iap_packages_apple_review : POPUP_Base
 		// rewardItemInfo has entries.
 		for (int i = 0; i < itemPackage.rewardItemInfo.Length; i++)
 		{
-			GameObject gameObject = util.Find(base.gameObject, $"Start_Package/item_start_package/item{i + 1}");
+			GameObject goSlot = util.Find(base.gameObject, $"Start_Package/item_start_package/item{i + 1}");
 			// A reward_ItemType of zero or less marks an empty reward, and its slot is hidden.
 			if (itemPackage.rewardItemInfo[i].reward_ItemType > 0)
 			{
-				ITEM_alltype_icon icon = util.GetOrAddComponent<ITEM_alltype_icon>(util.GetComponent<PrefabInstance>(gameObject, "PI").Instance);
+				ITEM_alltype_icon icon = util.GetOrAddComponent<ITEM_alltype_icon>(util.GetComponent<PrefabInstance>(goSlot, "PI").Instance);
 				icon.Initialize(itemPackage.rewardItemInfo[i]);
-				util.GetComponent<UILabel>(gameObject, "text/Label").text = StringManager.Instance().GetItemCountString(itemPackage.rewardItemInfo[i]);
+				util.GetComponent<UILabel>(goSlot, "text/Label").text = StringManager.Instance().GetItemCountString(itemPackage.rewardItemInfo[i]);
 			}
 			else
 			{
-				gameObject.SetActive(false);
+				goSlot.SetActive(false);
 			}
 		}
 	}
