@@ -136,11 +136,11 @@ namespace Welmeza.Tracker
         {
             if(dradevoTrackerGameObject == null)
             {
-                GameObject gameObject = new GameObject();
-                gameObject.name = "DradevoTrackerFacebookGameroom";
+                GameObject goTracker = new GameObject();
+                goTracker.name = "DradevoTrackerFacebookGameroom";
                 // A separate GameObject owns the coroutines, so requests keep running across scene
                 // loads no matter which object calls in.
-                dradevoTrackerGameObject = gameObject.AddComponent(typeof(DradevoTrackerFacebookGameroomHelper)) as DradevoTrackerFacebookGameroomHelper;
+                dradevoTrackerGameObject = goTracker.AddComponent(typeof(DradevoTrackerFacebookGameroomHelper)) as DradevoTrackerFacebookGameroomHelper;
                 DontDestroyOnLoad(dradevoTrackerGameObject);
             }
             GAME_ID = gameID;
