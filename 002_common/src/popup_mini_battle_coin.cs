@@ -346,18 +346,18 @@ public class popup_mini_battle_coin : popup_mini_battle
 
                 //들어갈 놈.
                 GamePlayer playerInfo = _main.GetPlayInfo(p.AccountId());
-                string name = string.Empty;
+                string playerRowPath = string.Empty;
                 if (PlayTypeHelper.Instance().IsPlayTypeTeam((Define.PLAY_TYPE)GameGlobal.Instance().RoomInfo.playType) == false)
                 {
                     // The observer row is picked by the slot colour. Team games use the team
                     // colour table, so SlotIndex must be within whichever table is used.
-                    name = string.Format("art_3_panel/tournament_observer/grid/player_{0}", util.NormalColorName[playerInfo.SlotIndex]);
+                    playerRowPath = string.Format("art_3_panel/tournament_observer/grid/player_{0}", util.NormalColorName[playerInfo.SlotIndex]);
                 }
                 else
                 {
-                    name = string.Format("art_3_panel/tournament_observer/grid/player_{0}", util.TeamColorName[playerInfo.SlotIndex]);
+                    playerRowPath = string.Format("art_3_panel/tournament_observer/grid/player_{0}", util.TeamColorName[playerInfo.SlotIndex]);
                 }
-                GameObject goPlyer = util.Find(gameObject, name);
+                GameObject goPlyer = util.Find(gameObject, playerRowPath);
                 goPlyer.SetActive(true);
 
                 string str = playerInfo.NickName();
