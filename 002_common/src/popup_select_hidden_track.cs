@@ -112,66 +112,66 @@ public class popup_select_hidden_track : popup_base
 		// ID 11 gives concert_select_title_12.
 		string key = $"concert_select_title_{hiddenTrackID[0] + 1:00}";
 		string key2 = $"concert_select_desc_{hiddenTrackID[0] + 1:00}";
-		GameObject gameObject = util.Find(base.gameObject, "select_01");
+		GameObject goSelect = util.Find(base.gameObject, "select_01");
 		GameObject goSelectDisable = util.Find(base.gameObject, "select_01_disable");
-		if (gameObject != null)
+		if (goSelect != null)
 		{
-			UILabel uILabel = util.GetComponent<UILabel>(gameObject, "cd_title_01/cd01_title");
-			UILabel uILabel2 = util.GetComponent<UILabel>(gameObject, "select_01_info/laon_text_title");
-			if (uILabel != null)
+			UILabel lblTitle = util.GetComponent<UILabel>(goSelect, "cd_title_01/cd01_title");
+			UILabel lblDesc = util.GetComponent<UILabel>(goSelect, "select_01_info/laon_text_title");
+			if (lblTitle != null)
 			{
-				uILabel.text = StringManager.Instance().GetString(key);
+				lblTitle.text = StringManager.Instance().GetString(key);
 			}
-			if (uILabel2 != null)
+			if (lblDesc != null)
 			{
-				uILabel2.text = StringManager.Instance().GetString(key2);
+				lblDesc.text = StringManager.Instance().GetString(key2);
 			}
 			// Cleared here and reassigned in ShowSelectConcert once the intro animation is done.
-			UIEventListener.Get(gameObject).onClick = null;
+			UIEventListener.Get(goSelect).onClick = null;
 		}
 		if (goSelectDisable != null)
 		{
-			UILabel uILabel3 = util.GetComponent<UILabel>(goSelectDisable, "cd_title_01/cd01_title");
-			UILabel uILabel4 = util.GetComponent<UILabel>(goSelectDisable, "select_01_info/laon_text_title");
-			if (uILabel3 != null)
+			UILabel lblDisableTitle = util.GetComponent<UILabel>(goSelectDisable, "cd_title_01/cd01_title");
+			UILabel lblDisableDesc = util.GetComponent<UILabel>(goSelectDisable, "select_01_info/laon_text_title");
+			if (lblDisableTitle != null)
 			{
-				uILabel3.text = StringManager.Instance().GetString(key);
+				lblDisableTitle.text = StringManager.Instance().GetString(key);
 			}
-			if (uILabel4 != null)
+			if (lblDisableDesc != null)
 			{
-				uILabel4.text = StringManager.Instance().GetString(key2);
+				lblDisableDesc.text = StringManager.Instance().GetString(key2);
 			}
 			UIEventListener.Get(goSelectDisable).onClick = null;
 		}
-		gameObject = util.Find(base.gameObject, "select_02");
+		goSelect = util.Find(base.gameObject, "select_02");
 		goSelectDisable = util.Find(base.gameObject, "select_02_disable");
 		key = $"concert_select_title_{hiddenTrackID[1] + 1:00}";
 		key2 = $"concert_select_desc_{hiddenTrackID[1] + 1:00}";
-		if (gameObject != null)
+		if (goSelect != null)
 		{
-			UILabel uILabel5 = util.GetComponent<UILabel>(gameObject, "cd_title_02/cd02_title");
-			UILabel uILabel6 = util.GetComponent<UILabel>(gameObject, "select_02_info/laon_text_title");
-			if (uILabel5 != null)
+			UILabel lblTitle = util.GetComponent<UILabel>(goSelect, "cd_title_02/cd02_title");
+			UILabel lblDesc = util.GetComponent<UILabel>(goSelect, "select_02_info/laon_text_title");
+			if (lblTitle != null)
 			{
-				uILabel5.text = StringManager.Instance().GetString(key);
+				lblTitle.text = StringManager.Instance().GetString(key);
 			}
-			if (uILabel6 != null)
+			if (lblDesc != null)
 			{
-				uILabel6.text = StringManager.Instance().GetString(key2);
+				lblDesc.text = StringManager.Instance().GetString(key2);
 			}
-			UIEventListener.Get(gameObject).onClick = null;
+			UIEventListener.Get(goSelect).onClick = null;
 		}
 		if (goSelectDisable != null)
 		{
-			UILabel uILabel7 = util.GetComponent<UILabel>(goSelectDisable, "cd_title_02/cd02_title");
-			UILabel uILabel8 = util.GetComponent<UILabel>(goSelectDisable, "select_02_info/laon_text_title");
-			if (uILabel7 != null)
+			UILabel lblDisableTitle = util.GetComponent<UILabel>(goSelectDisable, "cd_title_02/cd02_title");
+			UILabel lblDisableDesc = util.GetComponent<UILabel>(goSelectDisable, "select_02_info/laon_text_title");
+			if (lblDisableTitle != null)
 			{
-				uILabel7.text = StringManager.Instance().GetString(key);
+				lblDisableTitle.text = StringManager.Instance().GetString(key);
 			}
-			if (uILabel8 != null)
+			if (lblDisableDesc != null)
 			{
-				uILabel8.text = StringManager.Instance().GetString(key2);
+				lblDisableDesc.text = StringManager.Instance().GetString(key2);
 			}
 			UIEventListener.Get(goSelectDisable).onClick = null;
 		}
