@@ -311,10 +311,10 @@ public class FriendManager : MonoBehaviour {
     public UserInfo GetFriendByNickname(string nickName)
     {
         // The match ignores case. A friend whose nickname is null throws here.
-        string name = nickName.ToLower();
+        string lowerNickName = nickName.ToLower();
 
         for (int i = 0; i < _lstFriend.Count; ++i) {
-            if (_lstFriend[i].nickname.ToLower() == name) {
+            if (_lstFriend[i].nickname.ToLower() == lowerNickName) {
                 return _lstFriend[i];
             }
         }
