@@ -174,8 +174,8 @@ public class GUIGoodsEquip : MonoBehaviour
 
 	public static GUIGoodsEquip Create(Transform trParent)
 	{
-		GameObject gameObject = ResourceManager.Load("Prefab/GUI/Goods/GOODS_UI_EQUIP") as GameObject;
-		GameObject goInstance = ResourceManager.Instantiate(gameObject, trParent, -1, false);
+		GameObject prefab = ResourceManager.Load("Prefab/GUI/Goods/GOODS_UI_EQUIP") as GameObject;
+		GameObject goInstance = ResourceManager.Instantiate(prefab, trParent, -1, false);
 		return goInstance.AddComponent<GUIGoodsEquip>();
 	}
 
