@@ -43,8 +43,8 @@ public class GUIGoodsSell : UIRootEx
 
 	public static GUIGoodsSell Create(Transform trParent)
 	{
-		GameObject gameObject = ResourceManager.Load("Prefab/GUI/Goods/GOODS_UI_SELL") as GameObject;
-		GameObject sellObject = ResourceManager.Instantiate(gameObject, trParent, -1, false);
+		GameObject prefab = ResourceManager.Load("Prefab/GUI/Goods/GOODS_UI_SELL") as GameObject;
+		GameObject sellObject = ResourceManager.Instantiate(prefab, trParent, -1, false);
 		return sellObject.AddComponent<GUIGoodsSell>();
 	}
 
