@@ -22,8 +22,8 @@ public class GUIGuildShop : MonoBehaviour
     public static GUIGuildShop Create(Transform trParent)
     {
         GameObject original = ResourceManager.Load("Prefab/GUI/Guild/GUILD_UI_SHOP") as GameObject;
-        GameObject gameObject = ResourceManager.Instantiate(original, trParent, -1, false);
-        return gameObject.AddComponent<GUIGuildShop>();
+        GameObject goInstance = ResourceManager.Instantiate(original, trParent, -1, false);
+        return goInstance.AddComponent<GUIGuildShop>();
     }
 
     /// <summary>
@@ -108,8 +108,8 @@ public class GUIGuildShop : MonoBehaviour
         for (int j = 0; j < this._lstGuildShopInfo.Count; j++)
         {
             GameObject original = ResourceManager.Load("Prefab/GUI/Guild/ITEM_GUILD_SHOP_LIST") as GameObject;
-            GameObject gameObject = ResourceManager.Instantiate(original, this._grid.transform, this._grid.gameObject.layer, false);
-            ITEM_guild_shop_list orAddComponent = util.GetOrAddComponent<ITEM_guild_shop_list>(gameObject);
+            GameObject goItem = ResourceManager.Instantiate(original, this._grid.transform, this._grid.gameObject.layer, false);
+            ITEM_guild_shop_list orAddComponent = util.GetOrAddComponent<ITEM_guild_shop_list>(goItem);
             this._lstItemGuildShop.Add(orAddComponent);
         }
         // Resets the scroll position before repositioning so the rebuilt grid starts at the top.
