@@ -203,10 +203,10 @@ public class GUIManager : MonoBehaviour
 	{
 		if (_guiChat == null)
 		{
-			GameObject gameObject = ResourceManager.Load("Prefab/COMMON_CHAT") as GameObject;
-			if (gameObject != null)
+			GameObject prefab = ResourceManager.Load("Prefab/COMMON_CHAT") as GameObject;
+			if (prefab != null)
 			{
-				GameObject goChat = UnityEngine.Object.Instantiate(gameObject);
+				GameObject goChat = UnityEngine.Object.Instantiate(prefab);
 				goChat.name = goChat.name.Replace("(Clone)", string.Empty);
 				_guiChat = goChat.AddComponent<GUIChat>();
 				_guiChat.Initialize();
@@ -320,9 +320,9 @@ public class GUIManager : MonoBehaviour
 			return _goCurrentRootUI.GetComponent(componentName) as UIRootEx;
 		}
 		string prefabName = GameGlobal.Instance().currentSceneMsg._PrefabName;
-		GameObject gameObject = ResourceManager.Load(prefabName) as GameObject;
-		GameObject goRoot = UnityEngine.Object.Instantiate(gameObject);
-		goRoot.name = gameObject.name;
+		GameObject prefab = ResourceManager.Load(prefabName) as GameObject;
+		GameObject goRoot = UnityEngine.Object.Instantiate(prefab);
+		goRoot.name = prefab.name;
 		// Instantiate has already run at this point; if the prefab fails to load, the call above
 		// throws before this check is reached.
 		if (goRoot != null)
@@ -492,13 +492,13 @@ public class GUIManager : MonoBehaviour
 			int rank = 0;
 			for (int j = 0; j < _lstCachePanel.Count; j++)
 			{
-				UIPanel uIPanel = _lstCachePanel[j];
-				if (uIPanel.depth != prevDepth)
+				UIPanel panel = _lstCachePanel[j];
+				if (panel.depth != prevDepth)
 				{
 					rank++;
 				}
-				prevDepth = uIPanel.depth;
-				uIPanel.depth = popupRootPanelLayer + rank + addDepth;
+				prevDepth = panel.depth;
+				panel.depth = popupRootPanelLayer + rank + addDepth;
 			}
 			_lstCachePanel.Clear();
 		}
@@ -776,12 +776,12 @@ public class GUIManager : MonoBehaviour
 		{
 			return;
 		}
-		Transform transform = _PivotToast.Find("Camera");
-		if (transform == null)
+		Transform trCamera = _PivotToast.Find("Camera");
+		if (trCamera == null)
 		{
 			return;
 		}
-		transform.gameObject.SetActive(flag);
+		trCamera.gameObject.SetActive(flag);
 	}
 
 	public void SetActiveAlwaysOnTopCamera(bool flag)
@@ -790,22 +790,22 @@ public class GUIManager : MonoBehaviour
 		{
 			return;
 		}
-		Transform transform = _PivotAlwaysOnTop.Find("Camera");
-		if (transform == null)
+		Transform trCamera = _PivotAlwaysOnTop.Find("Camera");
+		if (trCamera == null)
 		{
 			return;
 		}
-		transform.gameObject.SetActive(flag);
+		trCamera.gameObject.SetActive(flag);
 	}
 
 	private void MakeHud()
 	{
 		if (_guiHud == null)
 		{
-			GameObject gameObject = ResourceManager.Load("Prefab/COMMON_HUD") as GameObject;
-			if (gameObject != null)
+			GameObject prefab = ResourceManager.Load("Prefab/COMMON_HUD") as GameObject;
+			if (prefab != null)
 			{
-				GameObject goHud = UnityEngine.Object.Instantiate(gameObject);
+				GameObject goHud = UnityEngine.Object.Instantiate(prefab);
 				goHud.name = goHud.name.Replace("(Clone)", string.Empty);
 				_guiHud = goHud.AddComponent<GUIhud>();
 				goHud.transform.parent = _pivotUIRoot;
@@ -1040,10 +1040,10 @@ public class GUIManager : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject = ResourceManager.Load("Prefab/GUI/IOS_RECORD_BUTTON") as GameObject;
-			if (gameObject != null)
+			GameObject prefab = ResourceManager.Load("Prefab/GUI/IOS_RECORD_BUTTON") as GameObject;
+			if (prefab != null)
 			{
-				GameObject goRecord = UnityEngine.Object.Instantiate(gameObject);
+				GameObject goRecord = UnityEngine.Object.Instantiate(prefab);
 				goRecord.name = goRecord.name.Replace("(Clone)", string.Empty);
 				_guiIOSRecord = util.GetOrAddComponent<GUIIOSRecordComp>(goRecord);
 				goRecord.transform.parent = _PivotAlwaysOnTop;
