@@ -32,8 +32,8 @@ public class GUIguild_popup_write : MonoBehaviour
         this._lblTitle = util.GetComponent<UILabel>(base.gameObject, "tit", false);
         this._lblPopupUserNick = util.GetComponent<UILabel>(base.gameObject, "label", false);
         this._ipPopupComment = util.GetComponent<UIInput>(base.gameObject, "Input", false);
-        GameObject gameObject = util.AddLockBack(base.gameObject);
-        UIEventListener expr_52 = UIEventListener.Get(gameObject);
+        GameObject goLockBack = util.AddLockBack(base.gameObject);
+        UIEventListener expr_52 = UIEventListener.Get(goLockBack);
         expr_52.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_cancel);
         UIEventListener expr_74 = UIEventListener.Get(util.Find(base.gameObject, "btn_cancel", false));
         expr_74.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_cancel);
