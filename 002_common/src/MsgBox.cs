@@ -84,13 +84,13 @@ public class MsgBox : MonoBehaviour
 	/// </summary>
 	public static GameObject ShowSimpleMsg(MsgBox.MSGTYPE popup, MsgBox.MSGSIZE popupSize, string title, string msg, MsgBox.MsgDelegate callBack)
 	{
-		GameObject gameObject = GameObject.Find("MainMessage");
-		if (null == gameObject)
+		GameObject goMainMessage = GameObject.Find("MainMessage");
+		if (null == goMainMessage)
 		{
-			gameObject = new GameObject("MainMessage");
-			gameObject.AddComponent(typeof(MsgBox));
+			goMainMessage = new GameObject("MainMessage");
+			goMainMessage.AddComponent(typeof(MsgBox));
 		}
-		return MsgBox.Show(gameObject, popup, popupSize, title, msg, callBack, true);
+		return MsgBox.Show(goMainMessage, popup, popupSize, title, msg, callBack, true);
 	}
 
 	public static void Close(GameObject parent, GameObject popupObj)
@@ -110,9 +110,9 @@ public class MsgBox : MonoBehaviour
 	private GameObject ShowMsg(MsgBox.MSGTYPE popup, MsgBox.MSGSIZE popupSize, string title, string msg, MsgBox.MsgDelegate callBack, bool isLock)
 	{
 		string msgName = this.GetMsgName(popup, popupSize);
-		GameObject gameObject = GameObject.Find("UI Root").transform.Find("Camera").gameObject;
+		GameObject goCamera = GameObject.Find("UI Root").transform.Find("Camera").gameObject;
 		GameObject original = ResourceManager.Load(msgName) as GameObject;
-		GameObject goMsgBox = NGUITools.AddChild(gameObject, original);
+		GameObject goMsgBox = NGUITools.AddChild(goCamera, original);
 		NGUITools.AddWidgetCollider(goMsgBox);
 		// A locked popup stretches its collider and a dimmed sprite to 10000 units so clicks
 		// behind it are swallowed.
@@ -122,11 +122,11 @@ public class MsgBox : MonoBehaviour
 			boxCollider.center = new Vector3(0f, 0f, 0f);
 			boxCollider.size = new Vector3(10000f, 10000f, 0f);
 			UIAtlas atlas = ResourceManager.Load("UI/Atlas/CommonAtlas", typeof(UIAtlas)) as UIAtlas;
-			UISprite uISprite = NGUITools.AddSprite(goMsgBox, atlas, "frame_blackBox_alpha", 2147483647);
-			uISprite.width = 10000;
-			uISprite.height = 10000;
-			uISprite.depth = 0;
-			uISprite.alpha = 0.6f;
+			UISprite sprDim = NGUITools.AddSprite(goMsgBox, atlas, "frame_blackBox_alpha", 2147483647);
+			sprDim.width = 10000;
+			sprDim.height = 10000;
+			sprDim.depth = 0;
+			sprDim.alpha = 0.6f;
 		}
 		// A panel depth of 100000 keeps the popup drawn above ordinary UI panels.
 		goMsgBox.GetComponent<UIPanel>().depth = 100000;
@@ -156,19 +156,19 @@ public class MsgBox : MonoBehaviour
 
 	private void SetTitle(GameObject obj, string title)
 	{
-		Transform transform = obj.transform.Find("txt_title");
-		if (null != transform)
+		Transform trTitle = obj.transform.Find("txt_title");
+		if (null != trTitle)
 		{
-			transform.GetComponent<UILabel>().text = title;
+			trTitle.GetComponent<UILabel>().text = title;
 		}
 	}
 
 	private void SetMsg(GameObject obj, string msg)
 	{
-		Transform transform = obj.transform.Find("txt_body");
-		if (null != transform)
+		Transform trBody = obj.transform.Find("txt_body");
+		if (null != trBody)
 		{
-			transform.GetComponent<UILabel>().text = msg;
+			trBody.GetComponent<UILabel>().text = msg;
 		}
 	}
 
