@@ -619,17 +619,17 @@ public partial class NetworkProcess
 			{
 				return false;
 			}
-			GameObject uIRoot = ingameMain.GetUIRoot();
-			if (uIRoot == null)
+			GameObject goUIRoot = ingameMain.GetUIRoot();
+			if (goUIRoot == null)
 			{
 				return false;
 			}
-			Transform transform = uIRoot.transform.Find("AnchorRight/ingame_chat");
-			if (transform == null)
+			Transform trChat = goUIRoot.transform.Find("AnchorRight/ingame_chat");
+			if (trChat == null)
 			{
 				return false;
 			}
-			ingame_chat ingameChat = transform.gameObject.GetComponent<ingame_chat>();
+			ingame_chat ingameChat = trChat.gameObject.GetComponent<ingame_chat>();
 			if (ingameChat == null)
 			{
 				return false;
