@@ -263,8 +263,8 @@ public class POPUP_common_gacha_result : POPUP_Base
 		}
 		if (character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_6)
 		{
-			GameObject gameObject = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/5star_gold/img_frame_gold/img_plus", false);
-			gameObject.SetActive(character._isPlus);
+			GameObject goPlus = util.Find(this.gameObject, "art_cam_2/AnchorTop/star/5star_gold/img_frame_gold/img_plus", false);
+			goPlus.SetActive(character._isPlus);
 			return "gacha_character_gold_level_05_gold";
 		}
 		if (character.grade == Define.CHARACTER_GRADE_TYPE.CHARACTER_GRADE_TYPE_7)
@@ -386,12 +386,12 @@ public class POPUP_common_gacha_result : POPUP_Base
 	private void ProcessSkillCardMix(SkillCard skillCard)
 	{
 		UnityEngine.Object original = ResourceManager.Load("Prefab/SKILLCARD_LARGE_LIST");
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
-		NGUITools.SetLayer(gameObject, this._goSkillCardPivot.layer);
-		gameObject.transform.parent = this._goSkillCardPivot.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		ITEM_skillcard_large_list iTEM_skillcard_large_list = gameObject.AddComponent<ITEM_skillcard_large_list>();
+		GameObject goSkillCard = UnityEngine.Object.Instantiate(original) as GameObject;
+		NGUITools.SetLayer(goSkillCard, this._goSkillCardPivot.layer);
+		goSkillCard.transform.parent = this._goSkillCardPivot.transform;
+		goSkillCard.transform.localPosition = Vector3.zero;
+		goSkillCard.transform.localScale = Vector3.one;
+		ITEM_skillcard_large_list iTEM_skillcard_large_list = goSkillCard.AddComponent<ITEM_skillcard_large_list>();
 		iTEM_skillcard_large_list.Initialize(skillCard, -1);
 		string skillCardAnim = this.GetSkillCardAnim(skillCard);
 		this.gameObject.GetComponent<Animation>().Stop();
