@@ -72,7 +72,7 @@ public class POPUP_common_popup_invite : POPUP_Base
 		}
 
 		// Friend data takes precedence over guild data when the host is both.
-		string name = fUI != null ? fUI.nickname : gUI.nickname;
+		string hostName = fUI != null ? fUI.nickname : gUI.nickname;
 		Int64 seq = fUI != null ? fUI.userkey : gUI.account_seq;
 
 		string gradeName = StringManager.Instance().GetStringPlayTypeTitle((Define.PLAY_TYPE)_arg._Packet.pt);
@@ -86,7 +86,7 @@ public class POPUP_common_popup_invite : POPUP_Base
 
 		_lblMapName.text = mapName;
 		_lblGradeName.text = gradeName;
-		_lblName.text = StringManager.Instance().GetSpecialString("ROOM_INVITE_CONFIRM", name, null, null, null);
+		_lblName.text = StringManager.Instance().GetSpecialString("ROOM_INVITE_CONFIRM", hostName, null, null, null);
 
 		if (seq != GameGlobal.Instance().OwnerInfo.accountSeq)
 			_lblName.UseArial = true;
