@@ -81,11 +81,11 @@ public class POPUP_popup_iap_packages : POPUP_Base
 			// hidden.
 			for (int i = 3; i <= 6; i++)
 			{
-				GameObject gameObject = util.Find(base.gameObject, string.Format(itemPathFormat, i));
-				gameObject.SetActive(false);
+				GameObject goItem = util.Find(base.gameObject, string.Format(itemPathFormat, i));
+				goItem.SetActive(false);
 				if (i == setVIP)
 				{
-					gameObject.SetActive(true);
+					goItem.SetActive(true);
 				}
 			}
 		}
