@@ -47,8 +47,8 @@ public class EnchantMaterialInfo: MonoBehaviour
 		long remain_time = Item_Info.limittime - TimeManager.GetCurrntUTCTime();
 		_limit_time.text = StringManager.Instance().TimeToStrDayOrHourMin(remain_time);
 
-		string name = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)Item_Info.itemtype, Item_Info.iteminfo_ID);
-		UtilForNGUI.SetTexture2(_icon, name);
+		string iconName = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)Item_Info.itemtype, Item_Info.iteminfo_ID);
+		UtilForNGUI.SetTexture2(_icon, iconName);
 
 		ITEM_SKILL_ENCHANT_MATERIAL item_info = DataManager.instance.GetSkillEnchantMaterial(Item_Info.iteminfo_ID);
 		if(item_info != null)
