@@ -65,11 +65,11 @@ public class GUIAgitGuildInfo : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = PopupManager.ShowPopupEx(new PopupInfo
+		GameObject goPopup = PopupManager.ShowPopupEx(new PopupInfo
 		{
 			popupType = PopupManager.POPUPTYPE.NATIONAL_FLAG_SETTING
 		});
-		POPUP_lobby_popup_national_flag_setting component = gameObject.GetComponent<POPUP_lobby_popup_national_flag_setting>();
+		POPUP_lobby_popup_national_flag_setting component = goPopup.GetComponent<POPUP_lobby_popup_national_flag_setting>();
 		if (component != null)
 		{
 			// After the flag change succeeds, guild info is fetched again before refreshing, so
