@@ -38,8 +38,8 @@ public class GUIGoodsRight : MonoBehaviour
 
 	public static GUIGoodsRight Create(Transform trParent)
 	{
-		GameObject gameObject = ResourceManager.Load("Prefab/GUI/Goods/GOODS_UI_RIGHT") as GameObject;
-		GameObject goGoodsRight = ResourceManager.Instantiate(gameObject, trParent, -1, false);
+		GameObject goPrefab = ResourceManager.Load("Prefab/GUI/Goods/GOODS_UI_RIGHT") as GameObject;
+		GameObject goGoodsRight = ResourceManager.Instantiate(goPrefab, trParent, -1, false);
 		return goGoodsRight.AddComponent<GUIGoodsRight>();
 	}
 
