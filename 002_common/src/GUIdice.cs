@@ -414,19 +414,19 @@ public class GUIdice : UIRootEx {
 		Define.DICE_GRADE_TYPE dice_grade_type = (Define.DICE_GRADE_TYPE) grade;
 
 	    Texture texImage  = null;
-	    string name = "Bronze";
+	    string textureName = "Bronze";
 
 	    switch (dice_grade_type)
 	    {
-	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_BEGIN: name = "Bronze"; break;
-	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_2: name = "Bronze"; break;
-	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_3: name = "Blue"; break;
-	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_4: name = "Purple"; break;
-	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_5: name = "Gold"; break;
-	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_6: name = "Star_6"; break;
+	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_BEGIN: textureName = "Bronze"; break;
+	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_2: textureName = "Bronze"; break;
+	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_3: textureName = "Blue"; break;
+	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_4: textureName = "Purple"; break;
+	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_5: textureName = "Gold"; break;
+	        case Define.DICE_GRADE_TYPE.DICE_GRADE_TYPE_6: textureName = "Star_6"; break;
 	    }
 
-	    texImage = textureGuider.GetTexture(name);
+	    texImage = textureGuider.GetTexture(textureName);
 
 	    for (int i = 0; i < txtrStar.Length; i++)
 	    {
