@@ -216,9 +216,9 @@ public class ITEM_alltype_icon : MonoBehaviour
 		{
 			GameObject original = ResourceManager.Load("Prefab/ITEM_ALLTYPE_ICON_STAR") as GameObject;
 			GameObject parent = util.Find(base.gameObject, "star");
-			GameObject gameObject = ResourceManager.Instantiate(original, parent.transform, parent.layer);
-			UtilForNGUI.AddDepth(gameObject, _addDepth);
-			_c._star = gameObject.AddComponent<ITEM_alltype_icon_star>();
+			GameObject goView = ResourceManager.Instantiate(original, parent.transform, parent.layer);
+			UtilForNGUI.AddDepth(goView, _addDepth);
+			_c._star = goView.AddComponent<ITEM_alltype_icon_star>();
 		}
 		// Stars derived from grade per type, e.g. goods grade 1 gives 3 stars, dice grade 1 gives
 		// 2; skill cards use level instead.
@@ -274,9 +274,9 @@ public class ITEM_alltype_icon : MonoBehaviour
 		{
 			GameObject original = ResourceManager.Load("Prefab/ITEM_ALLTYPE_ICON_CHARACTER") as GameObject;
 			GameObject parent = util.Find(base.gameObject, "character");
-			GameObject gameObject = ResourceManager.Instantiate(original, parent.transform, parent.layer);
-			UtilForNGUI.AddDepth(gameObject, _addDepth);
-			_c._character = gameObject.AddComponent<ITEM_alltype_icon_character>();
+			GameObject goView = ResourceManager.Instantiate(original, parent.transform, parent.layer);
+			UtilForNGUI.AddDepth(goView, _addDepth);
+			_c._character = goView.AddComponent<ITEM_alltype_icon_character>();
 		}
 		_c._character.Initialize(Character.Create(userItem));
 		SetStar();
@@ -293,9 +293,9 @@ public class ITEM_alltype_icon : MonoBehaviour
 		{
 			GameObject original = ResourceManager.Load("Prefab/ITEM_ALLTYPE_ICON_DICE") as GameObject;
 			GameObject parent = util.Find(base.gameObject, "dice");
-			GameObject gameObject = ResourceManager.Instantiate(original, parent.transform, parent.layer);
-			UtilForNGUI.AddDepth(gameObject, _addDepth);
-			_c._dice = gameObject.AddComponent<ITEM_alltype_icon_dice>();
+			GameObject goView = ResourceManager.Instantiate(original, parent.transform, parent.layer);
+			UtilForNGUI.AddDepth(goView, _addDepth);
+			_c._dice = goView.AddComponent<ITEM_alltype_icon_dice>();
 		}
 		_c._dice.Initialize(itemDice);
 	}
@@ -350,9 +350,9 @@ public class ITEM_alltype_icon : MonoBehaviour
 		{
 			GameObject original = ResourceManager.Load("Prefab/ITEM_ALLTYPE_ICON_SKILLCARD") as GameObject;
 			GameObject parent = util.Find(base.gameObject, "skillcard");
-			GameObject gameObject = ResourceManager.Instantiate(original, parent.transform, parent.layer);
-			UtilForNGUI.AddDepth(gameObject, _addDepth);
-			_c._skill = gameObject.AddComponent<ITEM_alltype_icon_skillcard>();
+			GameObject goView = ResourceManager.Instantiate(original, parent.transform, parent.layer);
+			UtilForNGUI.AddDepth(goView, _addDepth);
+			_c._skill = goView.AddComponent<ITEM_alltype_icon_skillcard>();
 		}
 		_c._skill.Initialize(SkillCard.Create(userItem));
 	}
@@ -368,9 +368,9 @@ public class ITEM_alltype_icon : MonoBehaviour
 		{
 			GameObject original = ResourceManager.Load("Prefab/ITEM_ALLTYPE_ICON_TIMEBOX") as GameObject;
 			GameObject parent = util.Find(base.gameObject, "timebox");
-			GameObject gameObject = ResourceManager.Instantiate(original, parent.transform, parent.layer);
-			UtilForNGUI.AddDepth(gameObject, _addDepth);
-			_c._timeBox = gameObject.AddComponent<ITEM_alltype_icon_timebox>();
+			GameObject goView = ResourceManager.Instantiate(original, parent.transform, parent.layer);
+			UtilForNGUI.AddDepth(goView, _addDepth);
+			_c._timeBox = goView.AddComponent<ITEM_alltype_icon_timebox>();
 		}
 		_c._timeBox.Initialize(TimeBox.Create(userItem));
 	}
