@@ -22,8 +22,8 @@ public class ITEM_alltype_icon_skillcard : MonoBehaviour
 		// Frames exist for star counts 2 to 6 inclusive, keyed by that count.
 		for (int i = 2; i < 7; i++)
 		{
-			string name = string.Format("frame/{0}", SkillCard.GetStarString(i));
-			GameObject value = util.Find(base.gameObject, name);
+			string starPath = string.Format("frame/{0}", SkillCard.GetStarString(i));
+			GameObject value = util.Find(base.gameObject, starPath);
 			_dicGoStar.Add(i, value);
 		}
 	}
@@ -50,17 +50,17 @@ public class ITEM_alltype_icon_skillcard : MonoBehaviour
 		if (_dicGoStar.ContainsKey(key))
 		{
 			_dicGoStar[key].SetActive(true);
-			GameObject gameObject = _dicGoStar[key];
+			GameObject goStar = _dicGoStar[key];
 			// A custom frame replaces the star frame rather than drawing over it.
 			if (!string.IsNullOrEmpty(skillCard.skillCardInfo.customFrame))
 			{
-				gameObject.SetActive(false);
+				goStar.SetActive(false);
 				_goCustomFrame.SetActive(true);
 				UtilForNGUI.SetSprite2(_spCustomFrame, skillCard.skillCardInfo.customFrame);
 			}
 			else
 			{
-				gameObject.SetActive(true);
+				goStar.SetActive(true);
 				_goCustomFrame.SetActive(false);
 			}
 		}
