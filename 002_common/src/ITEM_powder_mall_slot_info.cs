@@ -156,7 +156,7 @@ public class ITEM_powder_mall_slot_info : MonoBehaviour
     public void SetName()
     {
         // Default name from the item type; ticket and skill card cases below override it.
-        string name = StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)_reward_item_info.reward_ItemType, _reward_item_info.reward_iteminfoID);
+        string item_name = StringManager.Instance().GetItemTypeString((Define.ITEM_TYPE)_reward_item_info.reward_ItemType, _reward_item_info.reward_iteminfoID);
         // Ticket은 TicketName이 아닌 캐릭터 아이디를 체크한다.
         if (_reward_item_info.reward_ItemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER_TICKET)
         {
@@ -170,7 +170,7 @@ public class ITEM_powder_mall_slot_info : MonoBehaviour
                 {
                     ITEM_CHARACTER characterInfo;
                     DataManager.instance.GetItemInfo(itemInfo.itemCharacterID, out characterInfo);
-                    name = StringManager.Instance().GetString(characterInfo.nameIndex);
+                    item_name = StringManager.Instance().GetString(characterInfo.nameIndex);
                 }
             }
         }
@@ -178,10 +178,10 @@ public class ITEM_powder_mall_slot_info : MonoBehaviour
         {
             ITEM_SKILLCARD itemInfo;
             DataManager.instance.GetItemInfo(_reward_item_info.reward_iteminfoID, out itemInfo);
-            name = StringManager.Instance().GetString(itemInfo.nameStrID);
+            item_name = StringManager.Instance().GetString(itemInfo.nameStrID);
         }
 
-        _ui_label_name.text = name;
+        _ui_label_name.text = item_name;
     }
     public void SetTexture()
     {
