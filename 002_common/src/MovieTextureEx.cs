@@ -96,9 +96,9 @@ public class MovieTextureEx : MonoBehaviour {
 		UICamera.isEnableInput = false;
 		
 		//	再生キューから最初だけ読み込む
-		string name = movie_names.FirstOrDefault();
+		string file_name = movie_names.FirstOrDefault();
 
-		m_movieTexture.m_strFileName = name;
+		m_movieTexture.m_strFileName = file_name;
 			
 		m_movieTexture.Load(m_movieTexture.m_strFileName);
 	}
