@@ -414,8 +414,8 @@ public class POPUP_common_popup_guide_mission : POPUP_Base
         }
         else
         {
-            string name = StringManager.Instance().GetString(mi.mission_title);
-            DirectMoveManager.Instance.StartMove(DirectMoveManager.TYPE.GUIDE_SHORT_CUT, mi.short_cut, name);
+            string title = StringManager.Instance().GetString(mi.mission_title);
+            DirectMoveManager.Instance.StartMove(DirectMoveManager.TYPE.GUIDE_SHORT_CUT, mi.short_cut, title);
 
         }
 
