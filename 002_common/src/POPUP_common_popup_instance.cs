@@ -278,8 +278,8 @@ public class POPUP_common_popup_instance : POPUP_Base
 		{
 			_lblName.text = StringManager.Instance().GetString(_character.charaterInfo.nameIndex);
 			_lblLevel.text = _character._level.ToString();
-			string name = string.Format("Sprite{0}", _character.charaterInfo.portraitName);
-			UtilForNGUI.SetTexture2(_texImg, name);
+			string textureName = string.Format("Sprite{0}", _character.charaterInfo.portraitName);
+			UtilForNGUI.SetTexture2(_texImg, textureName);
 		}
 
 		private void SetStar()
@@ -373,11 +373,11 @@ public class POPUP_common_popup_instance : POPUP_Base
 
 		public void Initialize()
 		{
-			GameObject gameObject = util.Find(base.gameObject, "dice_main/PI_DICE", false);
+			GameObject goMainDice = util.Find(base.gameObject, "dice_main/PI_DICE", false);
 
-			if (gameObject != null)
+			if (goMainDice != null)
 			{
-				PrefabInstance piMainDice = gameObject.GetComponent<PrefabInstance>();
+				PrefabInstance piMainDice = goMainDice.GetComponent<PrefabInstance>();
 				piMainDice.Initialize();
 				_itemDiceSmall = util.GetOrAddComponent<ITEM_dice_small>(piMainDice.Instance);
 			}
@@ -694,11 +694,11 @@ public class POPUP_common_popup_instance : POPUP_Base
 			_guiSkillPresetInfo.Initialize();
 			_grid = util.GetComponent<UIGrid>(base.gameObject, "ScrollView/Grid", false);
 			_lblPresetName = util.GetComponent<UILabel>(base.gameObject, "label", false);
-			GameObject gameObject = ResourceManager.Load("Prefab/SKILLCARD_SMALL_LIST") as GameObject;
+			GameObject prefab = ResourceManager.Load("Prefab/SKILLCARD_SMALL_LIST") as GameObject;
 			
 			for (int i = 0; i < 9; i++)
 			{
-				GameObject goSkillCard = ResourceManager.Instantiate(gameObject, _grid.transform, _grid.gameObject.layer);
+				GameObject goSkillCard = ResourceManager.Instantiate(prefab, _grid.transform, _grid.gameObject.layer);
 				ITEM_skillcard_small_list iTEM_skillcard_small_list = goSkillCard.AddComponent<ITEM_skillcard_small_list>();
 				iTEM_skillcard_small_list.Initialize(null, i, null, string.Empty);
 				iTEM_skillcard_small_list.gameObject.AddComponent<UIDragScrollView>();
@@ -728,11 +728,11 @@ public class POPUP_common_popup_instance : POPUP_Base
 		{
 			if (item._SkillCard != null)
 			{
-				GameObject gameObject = PopupManager.ShowPopupEx(new PopupInfo
+				GameObject goPopup = PopupManager.ShowPopupEx(new PopupInfo
 				{
 					popupType = PopupManager.POPUPTYPE.SKILL_LARGE
 				});
-				POPUP_common_popup_skill_large popupSkillLarge = gameObject.GetComponent<POPUP_common_popup_skill_large>();
+				POPUP_common_popup_skill_large popupSkillLarge = goPopup.GetComponent<POPUP_common_popup_skill_large>();
 
 				if (popupSkillLarge != null)
 				{
@@ -896,16 +896,16 @@ public class POPUP_common_popup_instance : POPUP_Base
 
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject gameObject = util.Find(base.gameObject, string.Format("start_item/item/item{0}", i + 1), false);
+			GameObject goItem = util.Find(base.gameObject, string.Format("start_item/item/item{0}", i + 1), false);
 
-			if (null == gameObject)
+			if (null == goItem)
 			{
 				_slotItems[i] = null;
 			}
 			else
 			{
 				_slotItems[i] = new SlotItem();
-				_slotItems[i].Init(gameObject);
+				_slotItems[i].Init(goItem);
 				_slotItems[i].SetSlot(i);
 			}
 		}
