@@ -90,8 +90,8 @@ public class POPUP_minigame_popup_score_reward : POPUP_Base
 		for (int i = 0; i < DataManager.instance._minigameFinalRewardMap[dayWeek].Count; i++)
 		{
 			GameObject original = ResourceManager.Load("Prefab/minigame/MINIGAME_POPUP_SCORE_REWARD_LIST") as GameObject;
-			GameObject gameObject = ResourceManager.Instantiate(original, _grid.transform, _grid.gameObject.layer, false);
-			ITEM_minigame_score_reward scoreRewardItem = util.GetOrAddComponent<ITEM_minigame_score_reward>(gameObject);
+			GameObject goItem = ResourceManager.Instantiate(original, _grid.transform, _grid.gameObject.layer, false);
+			ITEM_minigame_score_reward scoreRewardItem = util.GetOrAddComponent<ITEM_minigame_score_reward>(goItem);
 			scoreRewardItem._minigameFinalRewardInfo = DataManager.instance._minigameFinalRewardMap[dayWeek][i];
 			scoreRewardItem.Initialize();
 		}
