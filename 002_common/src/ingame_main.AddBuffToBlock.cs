@@ -662,8 +662,8 @@ using UnityEngine;
 			}
 			else if (info.buffType == BUFF_TYPE.BFT_INCREASE_TOLL_BY_TODAY_EFFECT)
 			{
-				GameObject gameObject = util.AddChild(util.Find(regionGO, "block_ani", false), ResourceManager.Load<GameObject>("Effect/Prefab/ingame/block_loop_ani"));
-				gameObject.name = "today_effect";
+				GameObject goTodayEffect = util.AddChild(util.Find(regionGO, "block_ani", false), ResourceManager.Load<GameObject>("Effect/Prefab/ingame/block_loop_ani"));
+				goTodayEffect.name = "today_effect";
 			}
 			else if (info.buffType == BUFF_TYPE.BFT_INCREASE_TOLL_BY_SUMMER || info.buffType == BUFF_TYPE.BFT_INCRESE_TOLL_BY_TRAVLER)
 			{
