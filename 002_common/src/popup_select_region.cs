@@ -8,10 +8,10 @@ public class popup_select_region : popup_base
 {
 	public override void Show()
 	{
-		GameObject gameObject = util.Find(base.gameObject, "popup/Label");
-		if (gameObject != null)
+		GameObject goPromptLabel = util.Find(base.gameObject, "popup/Label");
+		if (goPromptLabel != null)
 		{
-			UILabel promptLabel = gameObject.GetComponent<UILabel>();
+			UILabel promptLabel = goPromptLabel.GetComponent<UILabel>();
 			if (promptLabel != null)
 			{
 				// IDs 9 and 10 hide the whole prompt panel. Other IDs keep the label text as
