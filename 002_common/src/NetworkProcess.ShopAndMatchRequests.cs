@@ -303,9 +303,9 @@ public partial class NetworkProcess
 
 	public bool Send_CG_USE_ADVERTISING(ADVERTISING_TYPE advertisingType)
 	{
-		P_CG_USE_ADVERTISING p_CG_USE_ADVERTISING = new P_CG_USE_ADVERTISING();
-		p_CG_USE_ADVERTISING.advertisingType = (int)advertisingType;
-		NetworkManager.Instance.Post_Send(p_CG_USE_ADVERTISING);
+		P_CG_USE_ADVERTISING packet = new P_CG_USE_ADVERTISING();
+		packet.advertisingType = (int)advertisingType;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -328,35 +328,35 @@ public partial class NetworkProcess
 
 	public bool Send_CG_EQUIP_CHARACTER_TITLE(long titleID)
 	{
-		P_CG_EQUIP_CHARACTER_TITLE p_CG_EQUIP_CHARACTER_TITLE = new P_CG_EQUIP_CHARACTER_TITLE();
-		p_CG_EQUIP_CHARACTER_TITLE.titleID = titleID;
-		NetworkManager.Instance.Post_Send(p_CG_EQUIP_CHARACTER_TITLE);
+		P_CG_EQUIP_CHARACTER_TITLE packet = new P_CG_EQUIP_CHARACTER_TITLE();
+		packet.titleID = titleID;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_EQUIP_CHARACTER_HIDDEN_CARD(long charSeq, int hiddenCardID)
 	{
-		P_CG_EQUIP_CHARACTER_HIDDEN_CARD p_CG_EQUIP_CHARACTER_HIDDEN_CARD = new P_CG_EQUIP_CHARACTER_HIDDEN_CARD();
-		p_CG_EQUIP_CHARACTER_HIDDEN_CARD.userCharacterSeq = charSeq;
-		p_CG_EQUIP_CHARACTER_HIDDEN_CARD.hiddenCardID = hiddenCardID;
-		NetworkManager.Instance.Post_Send(p_CG_EQUIP_CHARACTER_HIDDEN_CARD);
+		P_CG_EQUIP_CHARACTER_HIDDEN_CARD packet = new P_CG_EQUIP_CHARACTER_HIDDEN_CARD();
+		packet.userCharacterSeq = charSeq;
+		packet.hiddenCardID = hiddenCardID;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_UNLOCK_CHARACTER_HIDDEN_CARD(long charSeq, int hiddenCardID)
 	{
-		P_CG_UNLOCK_CHARACTER_HIDDEN_CARD p_CG_UNLOCK_CHARACTER_HIDDEN_CARD = new P_CG_UNLOCK_CHARACTER_HIDDEN_CARD();
-		p_CG_UNLOCK_CHARACTER_HIDDEN_CARD.userCharacterSeq = charSeq;
-		p_CG_UNLOCK_CHARACTER_HIDDEN_CARD.hiddenCardID = hiddenCardID;
-		NetworkManager.Instance.Post_Send(p_CG_UNLOCK_CHARACTER_HIDDEN_CARD);
+		P_CG_UNLOCK_CHARACTER_HIDDEN_CARD packet = new P_CG_UNLOCK_CHARACTER_HIDDEN_CARD();
+		packet.userCharacterSeq = charSeq;
+		packet.hiddenCardID = hiddenCardID;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_UNLOCK_CHARACTER_TITLE(int titleID)
 	{
-		P_CG_UNLOCK_CHARACTER_TITLE p_CG_UNLOCK_CHARACTER_TITLE = new P_CG_UNLOCK_CHARACTER_TITLE();
-		p_CG_UNLOCK_CHARACTER_TITLE.titleID = titleID;
-		NetworkManager.Instance.Post_Send(p_CG_UNLOCK_CHARACTER_TITLE);
+		P_CG_UNLOCK_CHARACTER_TITLE packet = new P_CG_UNLOCK_CHARACTER_TITLE();
+		packet.titleID = titleID;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -365,109 +365,109 @@ public partial class NetworkProcess
 	/// </summary>
 	public bool Send_CG_EQUIP_USER_DICE(long userItemSeq, int equipSlot = 0)
 	{
-		P_CG_EQUIP_USER_DICE p_CG_EQUIP_USER_DICE = new P_CG_EQUIP_USER_DICE();
-		p_CG_EQUIP_USER_DICE.userItemSeq = userItemSeq;
-		p_CG_EQUIP_USER_DICE.equipSlot = equipSlot;
-		NetworkManager.Instance.Post_Send(p_CG_EQUIP_USER_DICE);
+		P_CG_EQUIP_USER_DICE packet = new P_CG_EQUIP_USER_DICE();
+		packet.userItemSeq = userItemSeq;
+		packet.equipSlot = equipSlot;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_EQUIP_USER_CHARACTER(long userItemSeq)
 	{
-		P_CG_EQUIP_USER_CHARACTER p_CG_EQUIP_USER_CHARACTER = new P_CG_EQUIP_USER_CHARACTER();
-		p_CG_EQUIP_USER_CHARACTER.userItemSeq = userItemSeq;
-		NetworkManager.Instance.Post_Send(p_CG_EQUIP_USER_CHARACTER);
+		P_CG_EQUIP_USER_CHARACTER packet = new P_CG_EQUIP_USER_CHARACTER();
+		packet.userItemSeq = userItemSeq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_EQUIP_USER_SKILLCARD(int index)
 	{
-		P_CG_EQUIP_USER_SKILLCARD p_CG_EQUIP_USER_SKILLCARD = new P_CG_EQUIP_USER_SKILLCARD();
-		p_CG_EQUIP_USER_SKILLCARD.index = index;
-		NetworkManager.Instance.Post_Send(p_CG_EQUIP_USER_SKILLCARD);
+		P_CG_EQUIP_USER_SKILLCARD packet = new P_CG_EQUIP_USER_SKILLCARD();
+		packet.index = index;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_EQUIP_USER_SKILLCARD_DECK(int deckIndex, long[] seqs)
 	{
-		P_CG_EQUIP_USER_SKILLCARD_DECK p_CG_EQUIP_USER_SKILLCARD_DECK = new P_CG_EQUIP_USER_SKILLCARD_DECK();
-		p_CG_EQUIP_USER_SKILLCARD_DECK.index = deckIndex;
-		p_CG_EQUIP_USER_SKILLCARD_DECK.userItemSeq = seqs;
-		NetworkManager.Instance.Post_Send(p_CG_EQUIP_USER_SKILLCARD_DECK);
+		P_CG_EQUIP_USER_SKILLCARD_DECK packet = new P_CG_EQUIP_USER_SKILLCARD_DECK();
+		packet.index = deckIndex;
+		packet.userItemSeq = seqs;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_ENCHANT_CHARACTER(long userItemSeq, long[] feedSeqList)
 	{
-		P_CG_ENCHANT_CHARACTER p_CG_ENCHANT_CHARACTER = new P_CG_ENCHANT_CHARACTER();
-		p_CG_ENCHANT_CHARACTER.userItemSeq = userItemSeq;
+		P_CG_ENCHANT_CHARACTER packet = new P_CG_ENCHANT_CHARACTER();
+		packet.userItemSeq = userItemSeq;
 		// seq_count and seq_list must agree in length. Both come from feedSeqList, which is copied
 		// element by element into a new array. A null list throws here.
-		p_CG_ENCHANT_CHARACTER.seq_count = feedSeqList.Length;
-		p_CG_ENCHANT_CHARACTER.seq_list = new long[feedSeqList.Length];
-		for (int i = 0; i < p_CG_ENCHANT_CHARACTER.seq_list.Length; i++)
+		packet.seq_count = feedSeqList.Length;
+		packet.seq_list = new long[feedSeqList.Length];
+		for (int i = 0; i < packet.seq_list.Length; i++)
 		{
-			p_CG_ENCHANT_CHARACTER.seq_list[i] = feedSeqList[i];
+			packet.seq_list[i] = feedSeqList[i];
 		}
-		NetworkManager.Instance.Post_Send(p_CG_ENCHANT_CHARACTER);
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_SMELT_CHARACTER(long userItemSeq)
 	{
-		P_CG_SMELT_CHARACTER p_CG_SMELT_CHARACTER = new P_CG_SMELT_CHARACTER();
-		p_CG_SMELT_CHARACTER.userItemSeq = userItemSeq;
-		NetworkManager.Instance.Post_Send(p_CG_SMELT_CHARACTER);
+		P_CG_SMELT_CHARACTER packet = new P_CG_SMELT_CHARACTER();
+		packet.userItemSeq = userItemSeq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_SMELT_CHARACTER_MATERIAL(long userItemSeq, long materialSeq)
 	{
-		P_CG_SEMLT_CHARACTER_MATERIAL p_CG_SEMLT_CHARACTER_MATERIAL = new P_CG_SEMLT_CHARACTER_MATERIAL();
-		p_CG_SEMLT_CHARACTER_MATERIAL.userItemSeq = userItemSeq;
-		p_CG_SEMLT_CHARACTER_MATERIAL.materialSeq = materialSeq;
-		NetworkManager.Instance.Post_Send(p_CG_SEMLT_CHARACTER_MATERIAL);
+		P_CG_SEMLT_CHARACTER_MATERIAL packet = new P_CG_SEMLT_CHARACTER_MATERIAL();
+		packet.userItemSeq = userItemSeq;
+		packet.materialSeq = materialSeq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_MIX_CHARACTER(long[] userItemSeq)
 	{
-		P_CG_MIX_CHARACTER p_CG_MIX_CHARACTER = new P_CG_MIX_CHARACTER();
-		p_CG_MIX_CHARACTER.userItemSeq = userItemSeq;
-		NetworkManager.Instance.Post_Send(p_CG_MIX_CHARACTER);
+		P_CG_MIX_CHARACTER packet = new P_CG_MIX_CHARACTER();
+		packet.userItemSeq = userItemSeq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_UNNEW_WINNING_STERAK_INFO()
 	{
-		P_CG_UNNEW_WINNING_STERAK_INFO p_CG_UNNEW_WINNING_STERAK_INFO = new P_CG_UNNEW_WINNING_STERAK_INFO();
-		NetworkManager.Instance.Post_Send(p_CG_UNNEW_WINNING_STERAK_INFO);
+		P_CG_UNNEW_WINNING_STERAK_INFO packet = new P_CG_UNNEW_WINNING_STERAK_INFO();
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_ENCHANT_DICE(long userItemSeq_Dice, long userItemSeq_DiceDust)
 	{
-		P_CG_ENCHANT_DICE p_CG_ENCHANT_DICE = new P_CG_ENCHANT_DICE();
-		p_CG_ENCHANT_DICE.userItemSeq_Dice = userItemSeq_Dice;
-		p_CG_ENCHANT_DICE.userItemSeq_DiceDust = userItemSeq_DiceDust;
-		NetworkManager.Instance.Post_Send(p_CG_ENCHANT_DICE);
+		P_CG_ENCHANT_DICE packet = new P_CG_ENCHANT_DICE();
+		packet.userItemSeq_Dice = userItemSeq_Dice;
+		packet.userItemSeq_DiceDust = userItemSeq_DiceDust;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_REWARD_DICE(long userItemSeq)
 	{
-		P_CG_REWARD_DICE p_CG_REWARD_DICE = new P_CG_REWARD_DICE();
-		p_CG_REWARD_DICE.userItemSeq = userItemSeq;
-		NetworkManager.Instance.Post_Send(p_CG_REWARD_DICE);
+		P_CG_REWARD_DICE packet = new P_CG_REWARD_DICE();
+		packet.userItemSeq = userItemSeq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_RESELL_DICE_DUST(long seq, long sellCount)
 	{
-		P_CG_RESELL_DICE_DUST p_CG_RESELL_DICE_DUST = new P_CG_RESELL_DICE_DUST();
-		p_CG_RESELL_DICE_DUST.userItemSeq = seq;
-		p_CG_RESELL_DICE_DUST.resellValue = sellCount;
-		NetworkManager.Instance.Post_Send(p_CG_RESELL_DICE_DUST);
+		P_CG_RESELL_DICE_DUST packet = new P_CG_RESELL_DICE_DUST();
+		packet.userItemSeq = seq;
+		packet.resellValue = sellCount;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -476,17 +476,17 @@ public partial class NetworkProcess
 	/// </summary>
 	public bool Send_CG_RESELL_CHARACTER(long[] seq)
 	{
-		P_CG_RESELL_CHARACTER p_CG_RESELL_CHARACTER = new P_CG_RESELL_CHARACTER();
-		p_CG_RESELL_CHARACTER.userItemSeq = seq;
-		NetworkManager.Instance.Post_Send(p_CG_RESELL_CHARACTER);
+		P_CG_RESELL_CHARACTER packet = new P_CG_RESELL_CHARACTER();
+		packet.userItemSeq = seq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_RESELL_GOODS(long[] seq)
 	{
-		P_CG_RESELL_GOODS p_CG_RESELL_GOODS = new P_CG_RESELL_GOODS();
-		p_CG_RESELL_GOODS.userItemSeq = seq;
-		NetworkManager.Instance.Post_Send(p_CG_RESELL_GOODS);
+		P_CG_RESELL_GOODS packet = new P_CG_RESELL_GOODS();
+		packet.userItemSeq = seq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
