@@ -510,10 +510,10 @@ public partial class NetworkProcess
 	/// </summary>
 	public bool Send_CG_THROW_DICE(float gaugeValue, bool isForce)
 	{
-		P_CG_THROW_DICE p_CG_THROW_DICE = new P_CG_THROW_DICE();
-		p_CG_THROW_DICE.gaugeValue = gaugeValue;
-		p_CG_THROW_DICE.isForce = isForce;
-		NetworkManager.Instance.Post_Send(p_CG_THROW_DICE);
+		P_CG_THROW_DICE packet = new P_CG_THROW_DICE();
+		packet.gaugeValue = gaugeValue;
+		packet.isForce = isForce;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -526,21 +526,21 @@ public partial class NetworkProcess
 
 	public bool Send_CG_REMOVE_SKILLCARD(int skillIdx)
 	{
-		P_CG_REMOVE_SKILLCARD p_CG_REMOVE_SKILLCARD = new P_CG_REMOVE_SKILLCARD();
-		p_CG_REMOVE_SKILLCARD.skillIdx = skillIdx;
-		NetworkManager.Instance.Post_Send(p_CG_REMOVE_SKILLCARD);
+		P_CG_REMOVE_SKILLCARD packet = new P_CG_REMOVE_SKILLCARD();
+		packet.skillIdx = skillIdx;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_USE_SKILLCARD(int skillIndex, int skillID, int targetBlockID, long targetPlayerID, bool isCahrSkill)
 	{
-		P_CG_USE_SKILLCARD p_CG_USE_SKILLCARD = new P_CG_USE_SKILLCARD();
-		p_CG_USE_SKILLCARD.skillIndex = skillIndex;
-		p_CG_USE_SKILLCARD.skillID = skillID;
-		p_CG_USE_SKILLCARD.targetBlockID = targetBlockID;
-		p_CG_USE_SKILLCARD.targetPlayerID = targetPlayerID;
-		p_CG_USE_SKILLCARD.isCharSkill = isCahrSkill;
-		NetworkManager.Instance.Post_Send(p_CG_USE_SKILLCARD);
+		P_CG_USE_SKILLCARD packet = new P_CG_USE_SKILLCARD();
+		packet.skillIndex = skillIndex;
+		packet.skillID = skillID;
+		packet.targetBlockID = targetBlockID;
+		packet.targetPlayerID = targetPlayerID;
+		packet.isCharSkill = isCahrSkill;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -555,50 +555,50 @@ public partial class NetworkProcess
 
 	public bool Send_CG_BETTING(int bettingType, int blockID)
 	{
-		P_CG_BETTING p_CG_BETTING = new P_CG_BETTING();
-		p_CG_BETTING._bettingType = bettingType;
-		p_CG_BETTING._blockID = blockID;
-		NetworkManager.Instance.Post_Send(p_CG_BETTING);
+		P_CG_BETTING packet = new P_CG_BETTING();
+		packet._bettingType = bettingType;
+		packet._blockID = blockID;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_SELECT_PRISON_BREAK_WAY(bool byMoney)
 	{
-		P_CG_SELECT_PRISON_BREAK_WAY p_CG_SELECT_PRISON_BREAK_WAY = new P_CG_SELECT_PRISON_BREAK_WAY();
-		p_CG_SELECT_PRISON_BREAK_WAY._byMoney = byMoney;
-		NetworkManager.Instance.Post_Send(p_CG_SELECT_PRISON_BREAK_WAY);
+		P_CG_SELECT_PRISON_BREAK_WAY packet = new P_CG_SELECT_PRISON_BREAK_WAY();
+		packet._byMoney = byMoney;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_LOAN(bool useLoan)
 	{
-		P_CG_LOAN p_CG_LOAN = new P_CG_LOAN();
-		p_CG_LOAN._useLoan = useLoan;
-		NetworkManager.Instance.Post_Send(p_CG_LOAN);
+		P_CG_LOAN packet = new P_CG_LOAN();
+		packet._useLoan = useLoan;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_MINI_BATTLE_SELECT(int select)
 	{
-		P_CG_MINI_BATTLE_SELECT p_CG_MINI_BATTLE_SELECT = new P_CG_MINI_BATTLE_SELECT();
-		p_CG_MINI_BATTLE_SELECT._select = select;
-		NetworkManager.Instance.Post_Send(p_CG_MINI_BATTLE_SELECT);
+		P_CG_MINI_BATTLE_SELECT packet = new P_CG_MINI_BATTLE_SELECT();
+		packet._select = select;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_DRAW_SELECT_CARD(int select)
 	{
-		P_CG_DRAW_SELECT_CARD p_CG_DRAW_SELECT_CARD = new P_CG_DRAW_SELECT_CARD();
-		p_CG_DRAW_SELECT_CARD._select = select;
-		NetworkManager.Instance.Post_Send(p_CG_DRAW_SELECT_CARD);
+		P_CG_DRAW_SELECT_CARD packet = new P_CG_DRAW_SELECT_CARD();
+		packet._select = select;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_EMOTICON(int emotionType)
 	{
-		P_CG_EMOTICON p_CG_EMOTICON = new P_CG_EMOTICON();
-		p_CG_EMOTICON._emotionType = emotionType;
-		NetworkManager.Instance.Post_Send(p_CG_EMOTICON);
+		P_CG_EMOTICON packet = new P_CG_EMOTICON();
+		packet._emotionType = emotionType;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -652,18 +652,18 @@ public partial class NetworkProcess
 	/// </summary>
 	public bool Send_CG_AUTO_PLAY(int gameCycle, bool on)
 	{
-		P_CG_AUTO_PLAY p_CG_AUTO_PLAY = new P_CG_AUTO_PLAY();
-		p_CG_AUTO_PLAY._gameCycle = gameCycle;
-		p_CG_AUTO_PLAY._on = on;
-		NetworkManager.Instance.Post_Send(p_CG_AUTO_PLAY);
+		P_CG_AUTO_PLAY packet = new P_CG_AUTO_PLAY();
+		packet._gameCycle = gameCycle;
+		packet._on = on;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_APPLICATION_PAUSE(bool isPause)
 	{
-		P_CG_APPLICATION_PAUSE p_CG_APPLICATION_PAUSE = new P_CG_APPLICATION_PAUSE();
-		p_CG_APPLICATION_PAUSE._isPause = isPause;
-		NetworkManager.Instance.Post_Send(p_CG_APPLICATION_PAUSE);
+		P_CG_APPLICATION_PAUSE packet = new P_CG_APPLICATION_PAUSE();
+		packet._isPause = isPause;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -672,9 +672,9 @@ public partial class NetworkProcess
 	/// </summary>
 	public bool Send_CG_EXIT_PLAY(bool useRankShield)
 	{
-		P_CG_EXIT_PLAY p_CG_EXIT_PLAY = new P_CG_EXIT_PLAY();
-		p_CG_EXIT_PLAY.useRankShield = useRankShield;
-		NetworkManager.Instance.Post_Send(p_CG_EXIT_PLAY);
+		P_CG_EXIT_PLAY packet = new P_CG_EXIT_PLAY();
+		packet.useRankShield = useRankShield;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -690,21 +690,21 @@ public partial class NetworkProcess
 	/// </summary>
 	public bool Send_CG_MIX_SKILLCARD(long[] useSkills, int mixID)
 	{
-		P_CG_MIX_SKILLCARD p_CG_MIX_SKILLCARD = new P_CG_MIX_SKILLCARD();
-		p_CG_MIX_SKILLCARD.userItemSeq = useSkills;
-		p_CG_MIX_SKILLCARD.mixID = mixID;
-		NetworkManager.Instance.Post_Send(p_CG_MIX_SKILLCARD);
+		P_CG_MIX_SKILLCARD packet = new P_CG_MIX_SKILLCARD();
+		packet.userItemSeq = useSkills;
+		packet.mixID = mixID;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_CHEAT_COMMAND(string parameters)
 	{
-		P_CG_CHEAT_COMMAND p_CG_CHEAT_COMMAND = new P_CG_CHEAT_COMMAND();
+		P_CG_CHEAT_COMMAND packet = new P_CG_CHEAT_COMMAND();
 		// The command is lower-cased before encoding, so the server receives case-folded
 		// parameters. A null string throws on ToLower.
 		byte[] b = Utility.StringToByte(parameters.ToLower(), -1, -1);
-		Buffer.BlockCopy(b, 0, p_CG_CHEAT_COMMAND.command, 0, b.Length);
-		NetworkManager.Instance.Post_Send(p_CG_CHEAT_COMMAND);
+		Buffer.BlockCopy(b, 0, packet.command, 0, b.Length);
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
