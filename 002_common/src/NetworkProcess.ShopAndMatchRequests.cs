@@ -710,22 +710,22 @@ public partial class NetworkProcess
 
 	public bool Send_CG_USE_TUTORIAL(int tutorialIndex, int tutorialState, long userItemSeq_DiceDust, int iteminfoID_Dice, long userItemSeq_Character, long userItemSeq_Goods)
 	{
-		P_CG_USE_TUTORIAL p_CG_USE_TUTORIAL = new P_CG_USE_TUTORIAL();
-		p_CG_USE_TUTORIAL.tutorialIndex = tutorialIndex;
-		p_CG_USE_TUTORIAL.state = tutorialState;
-		p_CG_USE_TUTORIAL.userItemSeq_DiceDust = userItemSeq_DiceDust;
-		p_CG_USE_TUTORIAL.iteminfoID_Dice = iteminfoID_Dice;
-		p_CG_USE_TUTORIAL.userItemSeq_character = userItemSeq_Character;
-		p_CG_USE_TUTORIAL.userItemSeq_Goods = userItemSeq_Goods;
-		NetworkManager.Instance.Post_Send(p_CG_USE_TUTORIAL);
+		P_CG_USE_TUTORIAL packet = new P_CG_USE_TUTORIAL();
+		packet.tutorialIndex = tutorialIndex;
+		packet.state = tutorialState;
+		packet.userItemSeq_DiceDust = userItemSeq_DiceDust;
+		packet.iteminfoID_Dice = iteminfoID_Dice;
+		packet.userItemSeq_character = userItemSeq_Character;
+		packet.userItemSeq_Goods = userItemSeq_Goods;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_SKIP_TUTORIAL(int tutorialIndex)
 	{
-		P_CG_SKIP_TUTORIAL p_CG_SKIP_TUTORIAL = new P_CG_SKIP_TUTORIAL();
-		p_CG_SKIP_TUTORIAL.tutorialIndex = tutorialIndex;
-		NetworkManager.Instance.Post_Send(p_CG_SKIP_TUTORIAL);
+		P_CG_SKIP_TUTORIAL packet = new P_CG_SKIP_TUTORIAL();
+		packet.tutorialIndex = tutorialIndex;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -773,9 +773,9 @@ public partial class NetworkProcess
 
 	public bool Send_CG_SKILLMIX_MILEAGE_REWARD(int mixMileageID)
 	{
-		P_CG_SKILLMIX_MILEAGE_REWARD p_CG_SKILLMIX_MILEAGE_REWARD = new P_CG_SKILLMIX_MILEAGE_REWARD();
-		p_CG_SKILLMIX_MILEAGE_REWARD.mixMileageID = mixMileageID;
-		NetworkManager.Instance.Post_Send(p_CG_SKILLMIX_MILEAGE_REWARD);
+		P_CG_SKILLMIX_MILEAGE_REWARD packet = new P_CG_SKILLMIX_MILEAGE_REWARD();
+		packet.mixMileageID = mixMileageID;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -785,27 +785,27 @@ public partial class NetworkProcess
 	/// </summary>
 	public bool Send_CG_USE_MY_CARD_PACK(int typeID, int[] skillcardIDs, int useItemType, int useItemInfoID, long useItemValue)
 	{
-		P_CG_USE_MY_CARD_PACK p_CG_USE_MY_CARD_PACK = new P_CG_USE_MY_CARD_PACK();
-		p_CG_USE_MY_CARD_PACK.typeID = typeID;
-		p_CG_USE_MY_CARD_PACK.skillcardIDs = skillcardIDs;
-		NetworkManager.Instance.Post_Send(p_CG_USE_MY_CARD_PACK);
+		P_CG_USE_MY_CARD_PACK packet = new P_CG_USE_MY_CARD_PACK();
+		packet.typeID = typeID;
+		packet.skillcardIDs = skillcardIDs;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_HALL_OF_FAME_REWARD_LIST(long accountSeq)
 	{
-		P_CG_HALL_OF_FAME_REWARD_LIST p_CG_HALL_OF_FAME_REWARD_LIST = new P_CG_HALL_OF_FAME_REWARD_LIST();
-		p_CG_HALL_OF_FAME_REWARD_LIST.accountSeq = accountSeq;
-		NetworkManager.Instance.Post_Send(p_CG_HALL_OF_FAME_REWARD_LIST);
+		P_CG_HALL_OF_FAME_REWARD_LIST packet = new P_CG_HALL_OF_FAME_REWARD_LIST();
+		packet.accountSeq = accountSeq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_HALL_OF_FAME_REWARD(long accountSeq, int tournamentID)
 	{
-		P_CG_HALL_OF_FAME_REWARD p_CG_HALL_OF_FAME_REWARD = new P_CG_HALL_OF_FAME_REWARD();
-		p_CG_HALL_OF_FAME_REWARD.accountSeq = accountSeq;
-		p_CG_HALL_OF_FAME_REWARD.tournamentID = tournamentID;
-		NetworkManager.Instance.Post_Send(p_CG_HALL_OF_FAME_REWARD);
+		P_CG_HALL_OF_FAME_REWARD packet = new P_CG_HALL_OF_FAME_REWARD();
+		packet.accountSeq = accountSeq;
+		packet.tournamentID = tournamentID;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -818,17 +818,17 @@ public partial class NetworkProcess
 
 	public bool Send_CG_UPDATE_USER_INFO()
 	{
-		P_CG_UPDATE_USER_INFO p_CG_UPDATE_USER_INFO = new P_CG_UPDATE_USER_INFO();
+		P_CG_UPDATE_USER_INFO packet = new P_CG_UPDATE_USER_INFO();
 		USER_INFO ownerInfo = GameGlobal.Instance().OwnerInfo;
-		p_CG_UPDATE_USER_INFO.boast_reject_flag = ownerInfo.boast_reject_flag;
-		p_CG_UPDATE_USER_INFO.spoint_reject_flag = ownerInfo.spoint_reject_flag;
+		packet.boast_reject_flag = ownerInfo.boast_reject_flag;
+		packet.spoint_reject_flag = ownerInfo.spoint_reject_flag;
 		// The profile-photo preference is read from PlayerPrefs, not from OwnerInfo. A missing key
 		// defaults to 1 (show), which means the flag is sent as false.
-		p_CG_UPDATE_USER_INFO.picture_reject_flag = (PlayerPrefs.GetInt("ShowProfilePhoto", 1) == 0);
-		p_CG_UPDATE_USER_INFO.sex = GameGlobal.Instance().OwnerInfo.sex;
-		p_CG_UPDATE_USER_INFO.detail_info_type = ownerInfo.detail_info_type;
-		p_CG_UPDATE_USER_INFO.friend_search_flag = ownerInfo.friend_search_flag;
-		NetworkManager.Instance.Post_Send(p_CG_UPDATE_USER_INFO);
+		packet.picture_reject_flag = (PlayerPrefs.GetInt("ShowProfilePhoto", 1) == 0);
+		packet.sex = GameGlobal.Instance().OwnerInfo.sex;
+		packet.detail_info_type = ownerInfo.detail_info_type;
+		packet.friend_search_flag = ownerInfo.friend_search_flag;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -848,27 +848,27 @@ public partial class NetworkProcess
 
 	public bool Send_CG_UPDATE_USER_MCC(int mcc)
 	{
-		P_CG_UPDATE_USER_MCC p_CG_UPDATE_USER_MCC = new P_CG_UPDATE_USER_MCC();
-		p_CG_UPDATE_USER_MCC.mcc = mcc;
-		NetworkManager.Instance.Post_Send(p_CG_UPDATE_USER_MCC);
+		P_CG_UPDATE_USER_MCC packet = new P_CG_UPDATE_USER_MCC();
+		packet.mcc = mcc;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_SEND_FRIEND_SPOINT(long friendSeq)
 	{
 		MLog.Log("Send_CG_SEND_FRIEND_SPOINT:" + friendSeq);
-		P_CG_SEND_FRIEND_SPOINT p_CG_SEND_FRIEND_SPOINT = new P_CG_SEND_FRIEND_SPOINT();
-		p_CG_SEND_FRIEND_SPOINT.friend_accountSeq = friendSeq;
-		NetworkManager.Instance.Post_Send(p_CG_SEND_FRIEND_SPOINT);
+		P_CG_SEND_FRIEND_SPOINT packet = new P_CG_SEND_FRIEND_SPOINT();
+		packet.friend_accountSeq = friendSeq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
 	public bool Send_CG_RECEIVE_FRIEND_SPOINT(long friendSeq)
 	{
 		MLog.Log("Send_CG_RECEIVE_FRIEND_SPOINT:" + friendSeq);
-		P_CG_RECEIVE_FRIEND_SPOINT p_CG_RECEIVE_FRIEND_SPOINT = new P_CG_RECEIVE_FRIEND_SPOINT();
-		p_CG_RECEIVE_FRIEND_SPOINT.friend_accountSeq = friendSeq;
-		NetworkManager.Instance.Post_Send(p_CG_RECEIVE_FRIEND_SPOINT);
+		P_CG_RECEIVE_FRIEND_SPOINT packet = new P_CG_RECEIVE_FRIEND_SPOINT();
+		packet.friend_accountSeq = friendSeq;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 
@@ -907,9 +907,9 @@ public partial class NetworkProcess
 
 	public bool Send_CG_USE_CHAT_EVENT(int chateventIndex)
 	{
-		P_CG_USE_CHAT_EVENT p_CG_USE_CHAT_EVENT = new P_CG_USE_CHAT_EVENT();
-		p_CG_USE_CHAT_EVENT.chateventIndex = chateventIndex;
-		NetworkManager.Instance.Post_Send(p_CG_USE_CHAT_EVENT);
+		P_CG_USE_CHAT_EVENT packet = new P_CG_USE_CHAT_EVENT();
+		packet.chateventIndex = chateventIndex;
+		NetworkManager.Instance.Post_Send(packet);
 		return true;
 	}
 }
