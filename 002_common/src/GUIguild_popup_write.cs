@@ -33,12 +33,12 @@ public class GUIguild_popup_write : MonoBehaviour
         this._lblPopupUserNick = util.GetComponent<UILabel>(base.gameObject, "label", false);
         this._ipPopupComment = util.GetComponent<UIInput>(base.gameObject, "Input", false);
         GameObject goLockBack = util.AddLockBack(base.gameObject);
-        UIEventListener expr_52 = UIEventListener.Get(goLockBack);
-        expr_52.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_cancel);
-        UIEventListener expr_74 = UIEventListener.Get(util.Find(base.gameObject, "btn_cancel", false));
-        expr_74.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_cancel);
-        UIEventListener expr_96 = UIEventListener.Get(util.Find(base.gameObject, "btn_ok", false));
-        expr_96.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_ok);
+        UIEventListener lockBackListener = UIEventListener.Get(goLockBack);
+        lockBackListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_cancel);
+        UIEventListener cancelListener = UIEventListener.Get(util.Find(base.gameObject, "btn_cancel", false));
+        cancelListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_cancel);
+        UIEventListener okListener = UIEventListener.Get(util.Find(base.gameObject, "btn_ok", false));
+        okListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_ok);
         this._ipPopupComment.label.UseArial = true;
     }
 
