@@ -129,16 +129,16 @@ public class GUIguild : UIRootEx
         this._c._btnShop.Init(util.Find(base.gameObject, "Anchor/tab/btn_tab_shop", false));
         this._guiPopupWrite = util.Find(base.gameObject, "Anchor/pop_wirte", false).AddComponent<GUIguild_popup_write>();
         this._c._goCommunityNew = util.Find(this._c._btnCommunity._Go, "ico_new", false);
-        UIEventListener expr_DB = UIEventListener.Get(this._c._btnLobby._Go);
-        expr_DB.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_lobby);
-        UIEventListener expr_101 = UIEventListener.Get(this._c._btnCommunity._Go);
-        expr_101.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_community);
-        UIEventListener expr_127 = UIEventListener.Get(this._c._btnEmblem._Go);
-        expr_127.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_emblem);
-        UIEventListener expr_14D = UIEventListener.Get(this._c._btnShop._Go);
-        expr_14D.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_shop);
-        UIEventListener expr_174 = UIEventListener.Get(util.Find(base.gameObject, "AnchorTop/title_title/btn_back", false));
-        expr_174.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_back);
+        UIEventListener lobbyListener = UIEventListener.Get(this._c._btnLobby._Go);
+        lobbyListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_lobby);
+        UIEventListener communityListener = UIEventListener.Get(this._c._btnCommunity._Go);
+        communityListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_community);
+        UIEventListener emblemListener = UIEventListener.Get(this._c._btnEmblem._Go);
+        emblemListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_emblem);
+        UIEventListener shopListener = UIEventListener.Get(this._c._btnShop._Go);
+        shopListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_shop);
+        UIEventListener backListener = UIEventListener.Get(util.Find(base.gameObject, "AnchorTop/title_title/btn_back", false));
+        backListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_back);
     }
 
     /// <summary>
