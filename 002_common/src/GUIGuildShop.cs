@@ -72,10 +72,10 @@ public class GUIGuildShop : MonoBehaviour
         this._mlGuildLevel = util.GetComponent<MojitoLocalize>(util.Find(base.gameObject, "guild_lv/lv", false));
         this._lblGuildCoin = util.GetComponent<UILabel>(util.Find(base.gameObject, "coin/label", false));
         this._textureGuildCoin = util.GetComponent<UITexture>(util.Find(base.gameObject, "coin/ico", false));
-        UIEventListener expr_AB = UIEventListener.Get(util.Find(base.gameObject, "btn_info", false));
-        expr_AB.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_help);
-        UIEventListener expr_CA = UIEventListener.Get(util.Find(base.gameObject, "btn_info/detail/TouchClose/BC", false));
-        expr_CA.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_help);
+        UIEventListener helpListener = UIEventListener.Get(util.Find(base.gameObject, "btn_info", false));
+        helpListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_help);
+        UIEventListener helpCloseListener = UIEventListener.Get(util.Find(base.gameObject, "btn_info/detail/TouchClose/BC", false));
+        helpCloseListener.onClick = new UIEventListener.VoidDelegate(this.OnButton_btn_help);
     }
 
     private bool IsEquiped(int productID)
@@ -109,12 +109,12 @@ public class GUIGuildShop : MonoBehaviour
         {
             GameObject original = ResourceManager.Load("Prefab/GUI/Guild/ITEM_GUILD_SHOP_LIST") as GameObject;
             GameObject goItem = ResourceManager.Instantiate(original, this._grid.transform, this._grid.gameObject.layer, false);
-            ITEM_guild_shop_list orAddComponent = util.GetOrAddComponent<ITEM_guild_shop_list>(goItem);
-            this._lstItemGuildShop.Add(orAddComponent);
+            ITEM_guild_shop_list itemGuildShop = util.GetOrAddComponent<ITEM_guild_shop_list>(goItem);
+            this._lstItemGuildShop.Add(itemGuildShop);
         }
         // Resets the scroll position before repositioning so the rebuilt grid starts at the top.
-        UIScrollView orAddComponent2 = util.GetOrAddComponent<UIScrollView>(util.Find(base.gameObject, "ScrollView", false));
-        orAddComponent2.ResetPosition();
+        UIScrollView scrollView = util.GetOrAddComponent<UIScrollView>(util.Find(base.gameObject, "ScrollView", false));
+        scrollView.ResetPosition();
         this._grid.repositionNow = true;
         this._grid.Reposition();
     }
