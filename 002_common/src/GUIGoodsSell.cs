@@ -141,10 +141,10 @@ public class GUIGoodsSell : UIRootEx
 
 	private void OnItemActive(int index, GameObject go)
 	{
-		ITEM_goods_small_list orAddComponent = util.GetOrAddComponent<ITEM_goods_small_list>(go);
+		ITEM_goods_small_list smallItem = util.GetOrAddComponent<ITEM_goods_small_list>(go);
 		Goods goods = this._lstSellList[index];
-		orAddComponent.OnInitialized(goods);
-		orAddComponent._clickCb = new Action<ITEM_goods_small_list>(this.OnSmallItemClick);
+		smallItem.OnInitialized(goods);
+		smallItem._clickCb = new Action<ITEM_goods_small_list>(this.OnSmallItemClick);
 	}
 
 	public void AddList(Goods goods)
