@@ -1241,12 +1241,12 @@ public class GUICharacterEquip : MonoBehaviour
         {
             GameObject goPrgEnchantCurForeground = util.Find(_prgEnchantCur.gameObject, "Foreground");
             GameObject goPrgEnchantNextForeground = util.Find(_prgEnchantNext.gameObject, "Foreground");
-            TweenAlpha orAddComponent = util.GetOrAddComponent<TweenAlpha>(goPrgEnchantCurForeground);
-            TweenAlpha orAddComponent2 = util.GetOrAddComponent<TweenAlpha>(goPrgEnchantNextForeground);
-            orAddComponent.enabled = false;
-            orAddComponent2.enabled = false;
-            orAddComponent.value = 1f;
-            orAddComponent2.value = 1f;
+            TweenAlpha tweenCurForeground = util.GetOrAddComponent<TweenAlpha>(goPrgEnchantCurForeground);
+            TweenAlpha tweenNextForeground = util.GetOrAddComponent<TweenAlpha>(goPrgEnchantNextForeground);
+            tweenCurForeground.enabled = false;
+            tweenNextForeground.enabled = false;
+            tweenCurForeground.value = 1f;
+            tweenNextForeground.value = 1f;
             _prgEnchantNext.value = 0f;
             SoundManager.instance.StopEffectLoopSound("FX_Goods_BuildUp");
             _isEnchantDirectionProgressState = false;
