@@ -346,17 +346,17 @@ public class POPUP_common_gacha_result : POPUP_Base
 		this._goPivotImg.gameObject.SetActive(!is3x2);
 		// A portrait goes on both pivots so either layout works, but stat depth is read from the
 		// visible one only.
-		GUICharacterLargePrefab gUICharacterLargePrefab = GUICharacterLargePrefab.Create(character.iteminfo_char_ID, this._goPivotImg.transform, -1);
-		GUICharacterLargePrefab gUICharacterLargePrefab2 = GUICharacterLargePrefab.Create(character.iteminfo_char_ID, this._goPivotImg3x2.transform, -1);
+		GUICharacterLargePrefab portraitWide = GUICharacterLargePrefab.Create(character.iteminfo_char_ID, this._goPivotImg.transform, -1);
+		GUICharacterLargePrefab portrait3x2 = GUICharacterLargePrefab.Create(character.iteminfo_char_ID, this._goPivotImg3x2.transform, -1);
 		POPUP_common_gacha_result.ShowBuffStatInfo showBuffStatInfo = new POPUP_common_gacha_result.ShowBuffStatInfo();
 		showBuffStatInfo._char_id = character.iteminfo_char_ID;
 		if (is3x2)
 		{
-			showBuffStatInfo._depth = gUICharacterLargePrefab2.GetCharacterTextureDepth();
+			showBuffStatInfo._depth = portrait3x2.GetCharacterTextureDepth();
 		}
 		else
 		{
-			showBuffStatInfo._depth = gUICharacterLargePrefab.GetCharacterTextureDepth();
+			showBuffStatInfo._depth = portraitWide.GetCharacterTextureDepth();
 		}
 		string characterAnimAndAdjustPlus = this.GetCharacterAnimAndAdjustPlus(character);
 		this.gameObject.GetComponent<Animation>().Stop();
@@ -391,8 +391,8 @@ public class POPUP_common_gacha_result : POPUP_Base
 		goSkillCard.transform.parent = this._goSkillCardPivot.transform;
 		goSkillCard.transform.localPosition = Vector3.zero;
 		goSkillCard.transform.localScale = Vector3.one;
-		ITEM_skillcard_large_list iTEM_skillcard_large_list = goSkillCard.AddComponent<ITEM_skillcard_large_list>();
-		iTEM_skillcard_large_list.Initialize(skillCard, -1);
+		ITEM_skillcard_large_list skillCardItem = goSkillCard.AddComponent<ITEM_skillcard_large_list>();
+		skillCardItem.Initialize(skillCard, -1);
 		string skillCardAnim = this.GetSkillCardAnim(skillCard);
 		this.gameObject.GetComponent<Animation>().Stop();
 		this.gameObject.GetComponent<Animation>().Play(skillCardAnim);
@@ -509,10 +509,10 @@ public class POPUP_common_gacha_result : POPUP_Base
 			if (GameGlobal.Instance().GetCurrentScene() == GameGlobal.SCENE.SCENE_SKILL)
 			{
 				SkillSceneMessage skillSceneMessage = GameGlobal.Instance().currentSceneMsg as SkillSceneMessage;
-				GUIskill gUIskill = skillSceneMessage._CurrentRoot as GUIskill;
-				if (gUIskill._guiSkillMixMileage.gameObject.activeSelf)
+				GUIskill guiSkill = skillSceneMessage._CurrentRoot as GUIskill;
+				if (guiSkill._guiSkillMixMileage.gameObject.activeSelf)
 				{
-					gUIskill._guiSkillMixMileage.SetMileageEffect();
+					guiSkill._guiSkillMixMileage.SetMileageEffect();
 				}
 			}
 			this.Close();
