@@ -154,13 +154,13 @@ public class ClientScoket
 			this.Close(false);
 			AddressFamily addressFamily = AddressFamily.InterNetwork;
 			IPHostEntry hostEntry = Dns.GetHostEntry(host);
-			IPAddress iPAddress = hostEntry.AddressList[0];
+			IPAddress address = hostEntry.AddressList[0];
 			// An IPv6 address is preferred; without one the loop ends on the last address and the
 			// family stays IPv4.
-			foreach (IPAddress iPAddress2 in hostEntry.AddressList)
+			foreach (IPAddress candidate in hostEntry.AddressList)
 			{
-				iPAddress = iPAddress2;
-				if (iPAddress2.AddressFamily == AddressFamily.InterNetworkV6)
+				address = candidate;
+				if (candidate.AddressFamily == AddressFamily.InterNetworkV6)
 				{
 					addressFamily = AddressFamily.InterNetworkV6;
 					break;
@@ -168,8 +168,8 @@ public class ClientScoket
 			}
 			AsyncCallback callback = new AsyncCallback(this.Callback_Connected);
 			this._socket = new Socket(addressFamily, SocketType.Stream, ProtocolType.Tcp);
-			IPEndPoint remoteEP = new IPEndPoint(iPAddress, port);
-			MLog.Log("connIpAddress:" + iPAddress.ToString() + ", addressFamily:" + addressFamily.ToString());
+			IPEndPoint remoteEP = new IPEndPoint(address, port);
+			MLog.Log("connIpAddress:" + address.ToString() + ", addressFamily:" + addressFamily.ToString());
 			// A handler is added on every successful Connect call.
 			this._connectTimeout.Elapsed += new ElapsedEventHandler(this.CallBack_ConnectTimeout);
 			this._connectTimeout.Start();
