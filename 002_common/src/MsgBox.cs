@@ -41,12 +41,12 @@ public class MsgBox : MonoBehaviour
 	/// </summary>
 	public string GetMsgName(MsgBox.MSGTYPE popup, MsgBox.MSGSIZE popupSize)
 	{
-		MsgBox.MSGSIZE mSGSIZE = popupSize;
-		if (mSGSIZE != MsgBox.MSGSIZE.SIZE_L)
+		MsgBox.MSGSIZE size = popupSize;
+		if (size != MsgBox.MSGSIZE.SIZE_L)
 		{
-			if (mSGSIZE != MsgBox.MSGSIZE.SIZE_M)
+			if (size != MsgBox.MSGSIZE.SIZE_M)
 			{
-				if (mSGSIZE == MsgBox.MSGSIZE.SIZE_S)
+				if (size == MsgBox.MSGSIZE.SIZE_S)
 				{
 					return string.Format("UI_Prefab/Common_popup/popup_S_Type0{0}", (int)popup);
 				}
