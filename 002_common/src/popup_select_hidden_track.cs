@@ -181,10 +181,10 @@ public class popup_select_hidden_track : popup_base
 		{
 			// This is a dictionary indexer, so an unknown character ID throws here and never
 			// reaches the null check.
-			ITEM_CHARACTER iTEM_CHARACTER = DataManager.instance._itemCharacterMap[player.EquipInfo.character.iteminfo_char_ID];
-			if (iTEM_CHARACTER != null)
+			ITEM_CHARACTER characterInfo = DataManager.instance._itemCharacterMap[player.EquipInfo.character.iteminfo_char_ID];
+			if (characterInfo != null)
 			{
-				Texture tex = ResourceManager.Load($"Sprite/icon_group/icon_character/{iTEM_CHARACTER.largeportraitName}") as Texture;
+				Texture tex = ResourceManager.Load($"Sprite/icon_group/icon_character/{characterInfo.largeportraitName}") as Texture;
 				GameObject goEffSelect1 = util.Find(base.gameObject, "eff_select_01");
 				if (goEffSelect1 != null)
 				{
