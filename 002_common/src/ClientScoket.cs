@@ -192,27 +192,23 @@ public class ClientScoket
 	{
 		this._connectTimeout.Stop();
 		this._socket.Close();
-		lock (this._thisLock)
-		{
-			this._callBackConnect = true;
-		}
 		this._actionConnect = delegate(DelegateConnect _conncet)
 		{
 			_conncet(false);
 		};
-	}
-
-	/// <summary>
-	/// Stops the timeout before flagging the result so the later delegate assignment is what Update
-	/// sees.
-	/// </summary>
-	private void Callback_Connected(IAsyncResult ar)
-	{
-		this._connectTimeout.Stop();
 		lock (this._thisLock)
 		{
 			this._callBackConnect = true;
 		}
+	}
+
+	/// <summary>
+	/// Stops the timeout, then flags the result only once its delegate is assigned, so Update never
+	/// sees the flag without it.
+	/// </summary>
+	private void Callback_Connected(IAsyncResult ar)
+	{
+		this._connectTimeout.Stop();
 		try
 		{
 			Debug.Log("Callback_Connected t");
@@ -232,6 +228,10 @@ public class ClientScoket
 			{
 				action(false);
 			};
+		}
+		lock (this._thisLock)
+		{
+			this._callBackConnect = true;
 		}
 	}
 

@@ -1,3 +1,7 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
 using Xunit;
 
 // The socket receive buffer (ClientScoket writes into it, Update reads one packet a frame).
@@ -24,5 +28,35 @@ public class CircularBufferTests
 		var buffer = new CircularBuffer();
 		buffer.WriteBytes(new byte[] { 1, 2 }, 3);
 		Assert.Equal(0, buffer.Length());
+	}
+
+	// The connect callback runs on a worker thread: an Update on the game thread while it is still at work
+	// (here: at its log line) must leave the result to a later Update, not take the flag without its delegate.
+	[Fact]
+	public void AnUpdateDuringTheConnectCallbackLeavesTheResultToTheNextUpdate()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		var socket = new ClientScoket();
+		bool? connected = null;
+		socket.SetDelegateConnect(ok => connected = ok);
+		Application.LogCallback update = (condition, stackTrace, type) => { if (condition == "Callback_Connected t") socket.Update(); };
+		Application.logMessageReceived += update;
+		try
+		{
+			Assert.True(socket.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, null));
+			for (int i = 0; i < 300 && connected == null; i++)
+			{
+				Thread.Sleep(10);
+				socket.Update();
+			}
+		}
+		finally
+		{
+			Application.logMessageReceived -= update;
+			socket.Close(false);
+			listener.Stop();
+		}
+		Assert.True(connected);
 	}
 }
