@@ -50,4 +50,49 @@ public class StartTests
 			Assert.Equal("2,500", GameObject.Find(Hud + "COMMON_HUD/AnchorTopRight/Panel/gold/cell/label").GetComponent<UILabel>().text);
 		}
 	}
+
+	// A critical log whose message holds a path and runs long (an exception's text, as the platform login's
+	// failure logs it) is still written to its file in the Exceptions folder.
+	[Fact]
+	public void ACriticalLogOfAnExceptionIsWrittenToTheExceptionsFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+		using (Server.Start(Path.Combine(dir, "state.json")))
+		{
+			var account = new Account { Seq = 7002, Nickname = "Logger", Tutorial = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(1, 31)) };
+			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
+			account.EquippedCharacter = 1;
+			Server.State.Accounts[account.Seq] = account;
+			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7002);
+			Host.RegisterScenes();
+			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
+			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+			Host.Boot();
+			var clock = Stopwatch.StartNew();
+			while (!(GameGlobal.Instance().currentSceneMsg is LobbySceneMessage) && clock.Elapsed.TotalSeconds < 30)
+			{
+				Engine.Tick(1f / 30f);
+				Thread.Sleep(5);
+			}
+			NetworkManager.Instance.Disconnect_All();
+			Assert.IsType<LobbySceneMessage>(GameGlobal.Instance().currentSceneMsg);
+
+			string mark = Guid.NewGuid().ToString("N").Substring(0, 8);
+			try
+			{
+				throw new InvalidOperationException("session " + mark + " was not signed in");
+			}
+			catch (Exception e)
+			{
+				GodLib.MLog.LogCritical("DradevoSessionManager.Login Exception:" + e);
+			}
+			string folder = FileUtilEx.PathForDocumentsFile("Exceptions");
+			string file = Assert.Single(Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0], f => f.Contains(mark));
+			string text = File.ReadAllText(file);
+			File.Delete(file);
+			Assert.Contains("session " + mark + " was not signed in", text);
+		}
+	}
 }
