@@ -162,10 +162,13 @@ public class POPUP_lobby_popup_national_flag_setting : POPUP_Base
             if (_cbSelectMcc != null)
                 _cbSelectMcc(_lstNationalFlagInfo[_selectedIndex].mcc);
 		}
+		else if( _type == TYPE.CHARACTER_CREATE )
+		{
+			// Sent even when it is the owner's mcc: the creation scene starts the story on its reply.
+			NetworkProcess.Instance().Send_CG_UPDATE_USER_MCC(_lstNationalFlagInfo[_selectedIndex].mcc);
+		}
 		else
 		{
-			// Character-creation mode reaches this branch and still closes after logging; the mcc
-			// is not sent from here.
 			MLog.LogCritical("Invalid POPUP_lobby_popup_national_flag_setting type: " + _type);
 		}
 
