@@ -1,8 +1,8 @@
 /// <summary>
-/// Carries the mission info after the header; the field is private, so only this class reads it.
+/// Carries the mission info after the header.
 /// </summary>
 public class P_GC_RECEIVE_USER_MISSION_REWARD : PACKET_BASE {
-	private USER_MISSION_INFO	userMissionInfo = new USER_MISSION_INFO();
+	public USER_MISSION_INFO	userMissionInfo = new USER_MISSION_INFO();
 
     public P_GC_RECEIVE_USER_MISSION_REWARD () { }
     
