@@ -256,6 +256,7 @@ public class DirectionTutorialOutGame : MonoBehaviour
             }
             //---------------------------------------------------------------------
             _spotLight.Show(goLightTarget.transform, GetPositionMono.Type.NGUI, type, sizeX, sizeY);
+            goSpotTarget = goLightTarget;
         }
         // 스포트라이트 숨기기: spotLight hide
         else if (phase.type == TUTORIAL_PHASE_TYPE.HIDE_SPOT_LIGHT)
