@@ -53,7 +53,7 @@ public class POPUP_common_popup_begginer_match_guide : POPUP_Base
 		else if (canEnterPro)
 		{
 			playType = Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_PRO;
-			mapId = util.GetRecommendMatchingGuideMapID(arg, Define.PLAY_TYPE.PLAY_TYPE_GRADE_TEAM_4_ROOKIE);
+			mapId = util.GetRecommendMatchingGuideMapID(arg, Define.PLAY_TYPE.PLAY_TYPE_GRADE_INDIVIDUAL_3_PRO);
 		}
 		else
 		{
