@@ -62,7 +62,7 @@ public class POPUP_common_popup_genius_open : POPUP_Base
         Define.RANK_LADDER_GROUP_GRADE currentGrade = (Define.RANK_LADDER_GROUP_GRADE)GameGlobal.Instance().gameRecordInfo.ladder_grade;
         // Counts as a drop only when a previous grade exists; an invalid previous grade always
         // takes the promotion text, since a first placement has nothing to lose from.
-        bool isLose = beforeGrade != Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_NONE && beforeGrade > currentGrade;
+        bool isLose = beforeGrade != Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_NONE && beforeGrade < currentGrade;
         string indexName = isLose ? "Group_Ranking_Set_1" : "Group_Ranking_Set_2";
 
         string gradeString = StringManager.Instance().GetString(GetLadderGradeStringIndex(currentGrade));

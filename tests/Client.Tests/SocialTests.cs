@@ -233,6 +233,37 @@ public class SocialTests : IClassFixture<SocialLobby>
 	}
 
 	[Fact]
+	public void ASeasonOpenedAfterAPromotionShowsThePromotionText()
+	{
+		// Last season gold, now diamond: a smaller grade value is a better tier. A new season's
+		// name opens the season popup from the lobby's ranking button.
+		Account alice = Server.State.Accounts[lobby.Alice];
+		USER_GAME_RECORD record = GameGlobal.Instance().gameRecordInfo;
+		int grade = alice.LadderGrade, rewardGrade = alice.Record.ladder_reward_grade;
+		string shown = PlayerPrefs.GetString(PlayerPrefsKey.SEASON_OPEN_SHOW_WEEK_RANK_NAME, string.Empty);
+		alice.Record.ladder_reward_grade = (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_GOLD;
+		alice.LadderGrade = (int)Define.RANK_LADDER_GROUP_GRADE.RANK_LADDER_GROUP_DIAMOND;
+		System.Text.Encoding.UTF8.GetBytes("season_2").CopyTo(alice.Record.weekRankName, 0);
+		try
+		{
+			UICamera.Click(GameObject.Find("LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_ranking"));
+			Assert.True(lobby.Tick(() => GameObject.Find("COMMON_POPUP_GENIUS_OPEN") != null));
+			GameObject popup = GameObject.Find("COMMON_POPUP_GENIUS_OPEN");
+			Assert.Equal("Group_Ranking_Set_2,alice,group_grade_3", popup.transform.Find("desc/lb_desc").GetComponent<UILabel>().text);
+			PopupManager.ClosePopupEx(popup.GetComponent<POPUP_common_popup_genius_open>()._PopupInfo, popup);
+			lobby.Tick(() => false, 1);
+		}
+		finally
+		{
+			alice.Record.ladder_reward_grade = rewardGrade;
+			alice.Record.ladder_grade = alice.LadderGrade = grade;
+			alice.Record.weekRankName = new byte[51];
+			GameGlobal.Instance().gameRecordInfo = record;
+			PlayerPrefs.SetString(PlayerPrefsKey.SEASON_OPEN_SHOW_WEEK_RANK_NAME, shown);
+		}
+	}
+
+	[Fact]
 	public void AChatLineComesBackToTheSenderWithTheFilteredWordMasked()
 	{
 		UITextListEx lines = GUIManager.Instance.GetChat().GetComponentsInChildren<UITextListEx>(true).First(l => l.transform.parent.name == "outgame");
