@@ -177,7 +177,7 @@ public class POPUP_lobby_popup_promotion : POPUP_Base
         PopupManager.ShowPopupEx(new PopupInfo
         {
             popupType = PopupManager.POPUPTYPE.OK,
-            message = StringManager.Instance().GetString("PROMOTION_REMAIN_TIME"),
+            message = StringManager.Instance().GetString("PROMOTION_CHARACTER_PRODUCT_EXPIRED"),
             okAction = () => 
             {
                 // The OK action may run after this popup is already destroyed; Unity's overloaded
