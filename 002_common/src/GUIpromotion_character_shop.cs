@@ -281,7 +281,7 @@ public class GUIpromotion_character_shop : UIRootEx {
 
         PopupInfo popupInfo = new PopupInfo();
         popupInfo.popupType = PopupManager.POPUPTYPE.OK;
-        popupInfo.message = StringManager.Instance().GetString("PROMOTION_REMAIN_TIME");
+        popupInfo.message = StringManager.Instance().GetString("PROMOTION_CHARACTER_PRODUCT_EXPIRED");
         popupInfo.okAction = () =>
         {
             // The popup can outlive this screen; the check stops Close from running on a destroyed
