@@ -1665,6 +1665,7 @@ public class StringManager
 			if (ability != null) {
 				for (int loop = 0; loop < 2; loop++) {
 					if (ability.abilityType [loop] == (int)Define.ABILITY_TYPE.ABILITY_SKILL_BUFF_INCREASE) {
+						scriptAbilityIndex = -1;
 						for(int i=0; i<targetSkillScript.Count; i++) {
 							// Which arg holds the amount depends on the script name. buff uses arg
 							// 2 and receive uses its last arg. donate uses arg 2 when it has three
@@ -1682,7 +1683,7 @@ public class StringManager
 							}
 
 							if (scriptAbilityIndex != -1) {
-								scriptAbilityValueOld = ability.abilityValue [loop];
+								scriptAbilityValueOld += ability.abilityValue [loop];
 
 								abilityScript = targetSkillScript[i];
 								// The bonus is written into the script's own args array, which
@@ -1690,7 +1691,7 @@ public class StringManager
 								// formatting below reads it from there, and the subtraction at the
 								// end of the method takes it back out. Example: arg "20" with
 								// ability value 5 becomes "25" for this call.
-								abilityScript.args[scriptAbilityIndex] = (System.Convert.ToInt32 (abilityScript.args[scriptAbilityIndex]) + scriptAbilityValueOld).ToString();
+								abilityScript.args[scriptAbilityIndex] = (System.Convert.ToInt32 (abilityScript.args[scriptAbilityIndex]) + ability.abilityValue [loop]).ToString();
 										
 								break;
 							}
