@@ -434,11 +434,10 @@ public class GUISkillEnchantIventory : MonoBehaviour {
                     {
                         if (skillMaterialGroup.group == material.group)
                         {
-                            // multi_bonus_value / 100 is integer division, so the bonus is applied
-                            // in whole steps: a multiplier of 150 gives exp * 1, and anything
-                            // below 100 gives zero, not a fraction. Example: exp 20 with
-                            // multiplier 250 adds 20 * 2 = 40.
-                            expectedEnchant += (material.exp * (multi_bonus_value / 100));
+                            // multi_bonus_value is a percentage of the exp, rounded down only after
+                            // the multiplication: a multiplier of 150 gives exp * 1.5. Example: exp
+                            // 20 with multiplier 250 adds 20 * 250 / 100 = 50.
+                            expectedEnchant += (material.exp * multi_bonus_value / 100);
                         }
                         else
                         {
