@@ -345,7 +345,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
     private void InitRequestGuildUI()
     {
         _marketUIDataGuild.Init(util.Find(gameObject, "guild"), "Prefab/GUI/Guild/Mercenary/MERCENARY_POPUP_MARKET_GUILD_LIST", OnRequestedGuildGridItemActive);
-        _marketUIDataMercenary.InitNationFlagSort(_nationalFlagInfoList.Count, OnGridNationalItemActive);
+        _marketUIDataGuild.InitNationFlagSort(_nationalFlagInfoList.Count, OnGridNationalItemActive);
 
         UISprite spriteRegistDate = util.GetComponent<UISprite>(gameObject, "guild/sort/btn_date/arrow_updown");
         spriteRegistDate.spriteName = "Skill_sort_up";
