@@ -420,11 +420,11 @@ public class POPUP_mercenary_popup_market : POPUP_Base
             _waitMercenaryList = false;
             if (mercenaryUserList != null)
             {
-                for (int i = 0; i < _testMercenaryList.Count; i++)
+                for (int i = 0; i < mercenaryUserList.Count; i++)
                 {
-                    if (_mercenaryList.Exists(x => x.userInfo.userkey == _testMercenaryList[i].userInfo.userkey) == false)
+                    if (_mercenaryList.Exists(x => x.userInfo.userkey == mercenaryUserList[i].userInfo.userkey) == false)
                     {
-                        _mercenaryList.Add(_testMercenaryList[i]);
+                        _mercenaryList.Add(mercenaryUserList[i]);
                     }
                 }
             }
