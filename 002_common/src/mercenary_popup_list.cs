@@ -104,7 +104,13 @@ public class POPUP_mercenary_popup_search_mercenary : POPUP_Base
 		else
 		{
 			if (((ARG)_PopupInfo.arg)._actionSearchUserKey != null)
-				((ARG)_PopupInfo.arg)._actionSearchUserKey(long.Parse(strSearch));
+			{
+				long searchKey;
+				if (long.TryParse(strSearch, out searchKey))
+					((ARG)_PopupInfo.arg)._actionSearchUserKey(searchKey);
+				else
+					PopupManager.ShowToastID("r_account_error_1");
+			}
 		}
 	}
 
