@@ -251,12 +251,13 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 					int enchant_count = 0;
 					for (int j = 0; j < _complete_info._current_complete_item_info[i].Length; ++j)
 					{
-						if (false == GameGlobal.Instance().Inventory.GetSkillSeqInDeck(_complete_info._current_complete_item_info[i][j].seq))
+						if (GameGlobal.Instance().Inventory.GetSkillSeqInDeck(_complete_info._current_complete_item_info[i][j].seq))
 						{
-							++not_skill_card_in_deck_count;
+							continue;
 						}
 						else
 						{
+							++not_skill_card_in_deck_count;
 							SkillCard skill_card = GameGlobal.Instance().Inventory.GetSkillCard(_complete_info._current_complete_item_info[i][j].seq);
 							if (null != skill_card) //(실제 스킬이 아니면 스킬 테이블을 못찾음)
 							{

@@ -179,6 +179,39 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ACompletionThatTakesAnEnchantedSkillCardBesideTheDeckWarnsOfTheEnchant()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			// Three copies of skill card 1: a plain one in the deck, an enchanted and a plain one beside it.
+			Account account = Guest(seq);
+			account.SkillCards.Add(new USER_ITEM_SKILL { seq = 60, iteminfo_skill_ID = 1, grade = 1 });
+			account.SkillCards.Add(new USER_ITEM_SKILL { seq = 61, iteminfo_skill_ID = 1, grade = 1, enchantAbilityID = 1 });
+			account.SkillCards.Add(new USER_ITEM_SKILL { seq = 62, iteminfo_skill_ID = 1, grade = 1 });
+			account.EquippedSkills[0] = 60;
+			Boot(account);
+			// The first completion row asks the two copies beside the deck in place of its craft parts.
+			COMPLETE_ITEM_INFO row = DataManager.instance._completeItemNoLimitInfoList[0];
+			MAKE_ITEM_PARTS_INFO parts = row.partsInfo[0];
+			row.partsInfo[0] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD, itemInfoID = 1, itemValue = 2, grade = -1 };
+			try
+			{
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
+				Run(2);
+				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list/Grid/_grid/COMPLETE_MAIN_LIST/name/btn_on");
+				Assert.Equal("Craft_Go_Alert_enchant", Label("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/set_nick/label"));
+				Click("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_cancel");
+			}
+			finally
+			{
+				row.partsInfo[0] = parts;
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
 	public void AShopBuyIsPaidFromTheWalletAndOneItCannotPayIsRefused()
 	{
 		using (Server.Start(Setup(out long seq)))
