@@ -37,14 +37,17 @@ public class BuildingColorSelector : MonoBehaviour
     }
 
     /// <summary>
-    /// The flag is not read: this always clears and shows Ghost when one is assigned.
+    /// With isGhost, clears and shows Ghost when one is assigned; without it, only hides Ghost.
     /// </summary>
     public void SetGhost(bool isGhost)
     {
-        this.Clear();
+        if (isGhost)
+        {
+            this.Clear();
+        }
         if (this.Ghost != null)
         {
-            this.Ghost.SetActive(true);
+            this.Ghost.SetActive(isGhost);
         }
     }
 
