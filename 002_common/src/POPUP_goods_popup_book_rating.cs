@@ -71,11 +71,10 @@ public class POPUP_goods_popup_book_rating : MonoBehaviour
 
         if (_goBtnRating.activeSelf)
         {
-            // The reward preview here reads the SkillCardRating entries, not the GoodsRating ones
-            // used by the detail panel.
-            int itemType = int.Parse(DataManager.instance._mapMiscServerData[MISC_SERVER_DATA.SkillCardRating_Reward_ItemType.ToString()]);
-            int itemInfo = int.Parse(DataManager.instance._mapMiscServerData[MISC_SERVER_DATA.SkillCardRating_Reward_ItemInfo.ToString()]);
-            int itemCount = int.Parse(DataManager.instance._mapMiscServerData[MISC_SERVER_DATA.SkillCardRating_Reward_ItemValue.ToString()]);
+            // The reward preview reads the GoodsRating entries, as the detail panel does.
+            int itemType = int.Parse(DataManager.instance._mapMiscServerData[MISC_SERVER_DATA.GoodsRating_Reward_ItemType.ToString()]);
+            int itemInfo = int.Parse(DataManager.instance._mapMiscServerData[MISC_SERVER_DATA.GoodsRating_Reward_ItemInfo.ToString()]);
+            int itemCount = int.Parse(DataManager.instance._mapMiscServerData[MISC_SERVER_DATA.GoodsRating_Reward_ItemValue.ToString()]);
             string iconName = StringManager.Instance().GetTextureNameFromItemType((Define.ITEM_TYPE)itemType, itemInfo);
             UtilForNGUI.SetTexture2(_texRewardIco, iconName);
             _lblRewardValue.text = string.Format("+{0}", itemCount);

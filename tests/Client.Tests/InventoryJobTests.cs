@@ -184,6 +184,45 @@ public class InventoryJobTests
 	}
 
 	[Fact]
+	public void AFirstGoodsRatingShowsTheGoodsRatingRewardItMails()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
+		string sourceDir = Tables.SourceDir;
+		Tables.SourceDir = Path.Combine(Host.RepositoryRoot(), "data");
+		using (Server.Start(Path.Combine(dir, "state.json")))
+		{
+			Account account = Boot(dir, a => a.Goods.Add(new USER_ITEM_GOODS { seq = 4, iteminfo_ID = 5, grade = 1 }));
+			// A skill-card rating's reward of 30 beside the goods rating's 100 (MiscServerData), which the stand-in mails.
+			Dictionary<string, string> misc = DataManager.instance._mapMiscServerData;
+			string skillCardReward = misc["SkillCardRating_Reward_ItemValue"];
+			misc["SkillCardRating_Reward_ItemValue"] = "30";
+			try
+			{
+				Open("btn_goods");
+				const string book = "PivotPopup/Popup1/GOODS_POPUP_BOOK/";
+				Click("PivotUIRoot/GOODS_UI_ROOT/Anchor/pivot_right/GOODS_UI_RIGHT(Clone)/tab/btn_book", 3);
+				Click(book + "item_panel/aniPivot/grid_item/GOODS_POPUP_BOOK_LIST(Clone)");
+				Click(book + "popup_detail/rating/btn_rating/Background", 1);
+				string shown = Label(book + "popup_rating/background/btn_rating/gem/Label");
+				Click(book + "popup_rating/background/5star/4", 0);
+				Click(book + "popup_rating/background/btn_rating", 3);
+				Click(book + "btn_close");
+				NetworkManager.Instance.Disconnect_All();
+
+				Assert.Equal("+" + account.Mails.Single().itemValue, shown);
+				Assert.Equal("+100", shown);
+			}
+			finally
+			{
+				misc["SkillCardRating_Reward_ItemValue"] = skillCardReward;
+				Tables.SourceDir = sourceDir;
+			}
+		}
+	}
+
+	[Fact]
 	public void ACharacterSoldFromTheListPaysItsPriceAndLeavesTheCount()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "inventory-test-" + Guid.NewGuid().ToString("N"));
