@@ -362,8 +362,8 @@ public class GUItournamentRoom : UIRootEx
 			if(opponentPlayerInfo.accountSeq == opponentInfo.accountSeq)
 			{
 				yield return new WaitForSeconds(0.5f);
-				// The opponent having a lower stage than the local player means the opponent was
-				// knocked out, so user 1 wins.
+				// A lower stage is further on: an opponent whose stage is below the local player's
+				// went on, so user 1 (the local player) lost.
 				if(opponentPlayerInfo.stage < GameGlobal.Instance().tournamentInfo._tournamentPlayInfo.stage)
 				{
 					_goBlackCover.SetActive(true);
