@@ -577,7 +577,7 @@ public static class Guild
 	}
 
 	/// <summary>
-	/// A master or admin spends the gauge on a guild_emblem row: active for the row's time.
+	/// A master or admin spends the gauge on a guild_emblem row: active for the row's time (in minutes).
 	/// </summary>
 	static void OnUseEmblem(GameSession session, P_CG_USE_GUILD_EMBLEM packet)
 	{
@@ -589,7 +589,7 @@ public static class Guild
 			return;
 		}
 		guild.EmblemCharge -= (long)row["activePoint"];
-		guild.EmblemLimits[packet.emblemID] = Server.Now() + (long)row["activeTime"];
+		guild.EmblemLimits[packet.emblemID] = Server.Now() + (long)row["activeTime"] * 60;
 		Server.State.Save();
 		session.Send(new P_GC_USE_GUILD_EMBLEM { emblemID = packet.emblemID, charge_point = guild.EmblemCharge, limitTime = guild.EmblemLimits[packet.emblemID] });
 	}
