@@ -536,7 +536,7 @@ public static class Inventory
 
 	/// <summary>
 	/// Enchants a card with up to six enchant materials (one of each used up): each gives its
-	/// SkillEnchantMaterial exp, times the card's bonus multiple (in hundreds) when of the card's bonus
+	/// SkillEnchantMaterial exp, times the card's bonus percentage (sent as it is) when of the card's bonus
 	/// group, for its gold. At SkillEnchant's max exp the card gains an enchant (up to its maximum) and,
 	/// on the first, an ability drawn from its SkillEnchantAbilityList.
 	/// </summary>
@@ -554,8 +554,8 @@ public static class Inventory
 			long[] material = other == null ? null : Tables.Row("SkillEnchantMaterial", "i32 i32 i32 i32 s128 s32 s32 s32", other.iteminfo_ID);
 			if (material == null)
 				continue;
-			reply.enchantMultiply[i] = material[1] == item[6] ? (int)item[7] / 100 : 1;
-			exp += material[2] * reply.enchantMultiply[i];
+			reply.enchantMultiply[i] = material[1] == item[6] ? (int)item[7] : 100;
+			exp += material[2] * reply.enchantMultiply[i] / 100;
 			gold += material[3];
 			reply.seq_list[i] = other.seq;
 			reply.userItemOther[i] = other;
