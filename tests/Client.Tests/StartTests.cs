@@ -12,35 +12,46 @@ public class StartTests
 {
 	const string Hud = "GUIManagerContainer/UIRoot/PivotUIRoot/";
 
-	[Fact]
-	public void AReturningGuestBootsIntoTheLobbyWithHisNicknameAndWallet()
+	// A guest who signed in before, with one character, in a new data folder on a server stand-in started there:
+	// the start boots him and the player loop runs until the lobby opens (at most 30 s).
+	static IDisposable BootToLobby(int seq, string nickname, Action<Account> own)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
-		using (Server.Start(Path.Combine(dir, "state.json")))
+		IDisposable server = Server.Start(Path.Combine(dir, "state.json"));
+		var account = new Account { Seq = seq, Nickname = nickname, Tutorial = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(1, 31)) };
+		account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
+		account.EquippedCharacter = 1;
+		own(account);
+		Server.State.Accounts[account.Seq] = account;
+
+		Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, seq);
+		Host.RegisterScenes();
+		// What the first start left: the language picked and the guest sign-in chosen.
+		PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
+		PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
+		Host.Boot();
+
+		var clock = Stopwatch.StartNew();
+		while (!(GameGlobal.Instance().currentSceneMsg is LobbySceneMessage) && clock.Elapsed.TotalSeconds < 30)
 		{
-			var account = new Account { Seq = 7001, Nickname = "Tester", Tutorial = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(1, 31)) };
-			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
-			account.EquippedCharacter = 1;
+			Engine.Tick(1f / 30f);
+			Thread.Sleep(5);
+		}
+		return server;
+	}
+
+	[Fact]
+	public void AReturningGuestBootsIntoTheLobbyWithHisNicknameAndWallet()
+	{
+		using (BootToLobby(7001, "Tester", account =>
+		{
 			account.Wallet.gold_value = 2500;
 			// Past the in-game tutorial: otherwise the lobby starts it (story mode) at once.
 			account.Tutorial[0] = 1;
-			Server.State.Accounts[account.Seq] = account;
-
-			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7001);
-			Host.RegisterScenes();
-			// What the first start left: the language picked and the guest sign-in chosen.
-			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
-			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
-			Host.Boot();
-
-			var clock = Stopwatch.StartNew();
-			while (!(GameGlobal.Instance().currentSceneMsg is LobbySceneMessage) && clock.Elapsed.TotalSeconds < 30)
-			{
-				Engine.Tick(1f / 30f);
-				Thread.Sleep(5);
-			}
+		}))
+		{
 			for (int i = 0; i < 10; i++) Engine.Tick(1f / 30f);
 			NetworkManager.Instance.Disconnect_All();
 
@@ -56,26 +67,8 @@ public class StartTests
 	[Fact]
 	public void ACriticalLogOfAnExceptionIsWrittenToTheExceptionsFolder()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "start-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Tables.DataDir = Path.Combine(Host.RepositoryRoot(), "Resources", "Data");
-		using (Server.Start(Path.Combine(dir, "state.json")))
+		using (BootToLobby(7002, "Logger", account => { }))
 		{
-			var account = new Account { Seq = 7002, Nickname = "Logger", Tutorial = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(1, 31)) };
-			account.Characters.Add(new USER_ITEM_CHARACTER { seq = 1, iteminfo_char_ID = 1, grade = 1 });
-			account.EquippedCharacter = 1;
-			Server.State.Accounts[account.Seq] = account;
-			Host.Configure(Path.Combine(Host.RepositoryRoot(), "Resources"), dir, 7002);
-			Host.RegisterScenes();
-			PlayerPrefs.SetString("LOCAL_LANGUAGE", "en");
-			PlayerPrefs.SetInt("ORDER_ACCOUNT", 1);
-			Host.Boot();
-			var clock = Stopwatch.StartNew();
-			while (!(GameGlobal.Instance().currentSceneMsg is LobbySceneMessage) && clock.Elapsed.TotalSeconds < 30)
-			{
-				Engine.Tick(1f / 30f);
-				Thread.Sleep(5);
-			}
 			NetworkManager.Instance.Disconnect_All();
 			Assert.IsType<LobbySceneMessage>(GameGlobal.Instance().currentSceneMsg);
 
