@@ -214,13 +214,7 @@ public class ExceptionManager : MonoBehaviour
         if (type != LogType.Exception)
             return;
 
-        // Colons and other characters not allowed in file names are replaced, and the message is cut
-        // to 100 characters, so the message can be used in a file name.
-        var exceptionString = log.Replace(':', '.');
-        foreach (var c in System.IO.Path.GetInvalidFileNameChars())
-            exceptionString = exceptionString.Replace(c, '.');
-        if (exceptionString.Length > 100)
-            exceptionString = exceptionString.Substring(0, 100);
+        var exceptionString = FileNamePart(log);
         // Keeps the stack trace up to its first space, so the key names the throwing frame. A
         // trace with no space gives an empty string, and nothing is written.
         var fileString = stackTrace.Substring(0, Mathf.Max(0, stackTrace.IndexOf(' ')));
@@ -232,19 +226,25 @@ public class ExceptionManager : MonoBehaviour
         WriteLogFile(log, stackTrace, filePath);
     }
 
+    /// <summary>
+    /// Colons and other characters not allowed in file names are replaced, and the message is cut to
+    /// 100 characters, so the message can be used in a file name.
+    /// </summary>
+    static string FileNamePart(string message)
+    {
+        var part = message.Replace(':', '.');
+        foreach (var c in System.IO.Path.GetInvalidFileNameChars())
+            part = part.Replace(c, '.');
+        return part.Length > 100 ? part.Substring(0, 100) : part;
+    }
+
     public void WriteCriticalLog(string log, string stackTrace)
     {
         DebugConsole.Instance.OnHandleUnityLog(log, stackTrace, LogType.Exception);
 
         // Drops everything up to the first ']' (for example, a "[tag]" prefix). With no ']',
         // IndexOf gives -1 and the whole message is kept.
-        var exceptionString = log.Substring(log.IndexOf(']') + 1);
-        exceptionString = exceptionString.Replace(':', '.');
-        // As in HandleLog, so the message can be used in a file name.
-        foreach (var c in System.IO.Path.GetInvalidFileNameChars())
-            exceptionString = exceptionString.Replace(c, '.');
-        if (exceptionString.Length > 100)
-            exceptionString = exceptionString.Substring(0, 100);
+        var exceptionString = FileNamePart(log.Substring(log.IndexOf(']') + 1));
 
         // Keeps the stack trace up to and including the first ')'. With no ')', this gives an
         // empty string and the log is not written.
