@@ -8,7 +8,7 @@ public class Timer : MonoBehaviour {
 
 	Action<string> _cb;
 	float _intervalSec;
-	long _remainSec;
+	double _remainSec;
 	
 	public void SetTimer(long remainSec, Action<string> cb )
 	{
@@ -37,15 +37,15 @@ public class Timer : MonoBehaviour {
 		
 		while(true)
 		{
-			// The first call runs at once. Later calls come after each interval, counting down one
-			// second per tick no matter the interval's length.
-			string strTime = StringManager.Instance().TimeToStr(_remainSec, true);
+			// The first call runs at once. Later calls come after each interval, counting down the
+			// interval's length per tick; a part second shows as a whole one.
+			string strTime = StringManager.Instance().TimeToStr((long)Math.Ceiling(_remainSec), true);
 			
 			if( _cb != null )
 				_cb( strTime );
 			
 			yield return new WaitForSeconds( _intervalSec );
-			_remainSec--;
+			_remainSec -= _intervalSec;
 			_remainSec = Math.Max( 0, _remainSec);
 		}
 	}
