@@ -13,7 +13,7 @@ namespace ObveVik.Packet
 
 		public PacketSendGuildMercenaryList() : base()
 		{
-			_SendType = SendType.GuildMercenaryList;
+			_SendType = SendType.GuildMercenaryInfoList;
 		}	
 	}
 }
