@@ -13,7 +13,7 @@ namespace ObveVik.Packet
 
 		public PacketSendRemoveToMercenaryMarket() : base()
 		{
-			_SendType = SendType.RemoveToMercenaryMarket;
+			_SendType = SendType.RemoveFromMercenaryMarket;
 		}
 	}
 }
