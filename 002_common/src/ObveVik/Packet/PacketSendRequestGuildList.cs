@@ -9,7 +9,7 @@ namespace ObveVik.Packet
 		public PacketSendRequestGuildList() : base()
 		{
 			// Carries no fields of its own; the send type alone identifies it.
-			_SendType = SendType.RequestGuildList;
+			_SendType = SendType.MercenaryRequest;
 		}	
 	}
 }
