@@ -64,7 +64,7 @@ namespace ObveVik.Packet
     public enum SendType
     {
         /// <summary>
-        /// The ids are explicit and run without gaps from 0 to 117. A new request should take 118
+        /// The ids are explicit and run without gaps from 0 to 114. A new request should take 115
         /// so that no existing id changes.
         /// </summary>
         GetAllFriendList = 0,
@@ -189,9 +189,6 @@ namespace ObveVik.Packet
         siege_get_daily_reward = 112,
         siege_get_reward_info = 113,
         siege_get_guild_history = 114,
-        GuildMercenaryList = 115,
-        RemoveToMercenaryMarket = 116,
-        RequestGuildList = 117,
         None = -1,
     }
 
