@@ -250,9 +250,6 @@ public class POPUP_guild_popup_cooperation_ranking_reward : POPUP_Base
 							REWARD_ITEM_INFO rewardItem = guildCoopReward.reward[k];
 							if (rewardItem.reward_ItemType <= 0)
 							{
-								// Empty entries still advance itemIndex, so a gap before a real
-								// item can push that item past the end of slotIndices.
-								itemIndex++;
 								continue;
 							}
 							if (itemIndex >= slotIndices.Length)
