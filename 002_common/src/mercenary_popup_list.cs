@@ -157,6 +157,7 @@ public class POPUP_guild_popup_donate : POPUP_Base
 
         // Passing an emblem entry as the argument switches the popup to emblem mode. Any other
         // argument, or none, gives guild shop mode.
+        isEmblem = false;
         _emblemInfo = _PopupInfo.arg as ITEM_guild_emblem_list;
         if (_emblemInfo != null)
         {
