@@ -481,7 +481,9 @@ public class POPUP_mercenary_popup_market : POPUP_Base
             }
 
             _waitRequestGuildList = false;
-            if (requestGuildList == null)
+            // The made-up guild seqs stand in for a failed call in a QA build only; elsewhere a
+            // failed call lists no guild.
+            if (requestGuildList == null && BuildSetting._isQA)
             {
                 for (int i = 0; i < _testRequestedGuildList.Length; i++)
                 {
@@ -491,7 +493,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
                     }
                 }
             }
-            else
+            else if (requestGuildList != null)
             {
                 for (int i = 0; i < requestGuildList.Count; i++)
                 {
