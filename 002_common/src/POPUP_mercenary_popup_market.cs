@@ -512,6 +512,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
 
         if (_requestedGuildSeqList.Count <= 0)
         {
+            _currentTabType = TabType.MERCENARY;
             PopupManager.ShowToastID("NONE_REQUESTED_GUILD_LIST");
             yield break;
         }
@@ -544,7 +545,7 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         }
 
         // The saved index marks where background paging resumes. It is started before the empty
-        // check below, so paging can continue even when this batch produced nothing.
+        // check below, which stops it when this batch produced nothing (the tab turns back).
         if (reqMaxCount >= REQ_REQUESTED_GUILD_COUNT)
         {
             _reqRequestedGuildSeqListIndex = reqCount;
@@ -552,9 +553,10 @@ public class POPUP_mercenary_popup_market : POPUP_Base
         }
 
         // If every guild lookup failed, the tab panels are left unchanged and only a toast is
-        // shown.
+        // shown; the tab turns back to the mercenary tab that stays shown.
         if (_requestedGuildInfoList.Count <= 0)
         {
+            _currentTabType = TabType.MERCENARY;
             PopupManager.ShowToastID("NONE_REQUESTED_GUILD_LIST");
             yield break;
         }
