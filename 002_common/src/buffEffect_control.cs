@@ -229,8 +229,8 @@ public class buffEffect_control : MonoBehaviour
 	}
 
     /// <summary>
-    /// The sub-effect starts only after the main one ends (when auto-clearing), and
-    /// StartSubBuffEffect does nothing if the slot has already been cleared by then.
+    /// The sub-effect starts with the main one; when auto-clearing, both are cleared once the main
+    /// one ends.
     /// </summary>
     public IEnumerator StartBuffEffect(int index, string buffName, string subBuffName, bool bAutoClear = true, bool bAttachParent = false, float delayTime = 0.0f, bool useFullPath = false)
     {
@@ -263,13 +263,13 @@ public class buffEffect_control : MonoBehaviour
             _buffEffectMap.Add(buffName, _curBuffEffect[index]);
         }
 
+        StartCoroutine(StartSubBuffEffect(index, subBuffName));
+
         if( _curBuffEffect[ index ] && bAutoClear )
         {
             yield return StartCoroutine(util.WaitParticleEffectAlive(_curBuffEffect[index]));
             ClearBuffEffect(index);
         }
-
-        StartCoroutine(StartSubBuffEffect(index, subBuffName));
     }
 
     /// <summary>

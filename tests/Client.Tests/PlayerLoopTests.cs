@@ -51,6 +51,21 @@ public class PlayerLoopTests
 	}
 
 	[Fact]
+	public void ABuffEffectThatClearsItselfStillPlaysItsSubEffect()
+	{
+		const string sub = "Effect/Prefab/map/eff_skill_Charm_invoke_loop";
+		BuildSetting._useResources = true;
+		var go = new GameObject("effects");
+		var control = go.AddComponent<buffEffect_control>();
+		control.StartCoroutine(control.StartBuffEffect(3, "eff_skill_WailingWall", sub));
+		for (int i = 0; i < 5; i++)
+			Engine.Tick(0.1f);
+		Assert.Contains(go.GetComponentsInChildren<Transform>(true), t => t.name == sub);
+		Object.Destroy(go);
+		Engine.Tick(0.1f);
+	}
+
+	[Fact]
 	public void AFlipSpriteActivatorFlipsTheSpritesUnderItsOwnObjectOnly()
 	{
 		Sprite front = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero), back = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
