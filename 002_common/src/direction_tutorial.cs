@@ -362,8 +362,8 @@ public class direction_tutorial : MonoBehaviour
 				if (phase._argList[1] == "enemy")
 				{
 					curPlayerID = _enemyPlayerID;
-					// Slot 0 is the enemy and slot 1 the local player for CurrentTurnSlot, which
-					// is the opposite of the Users indices used by MoveToBlock below.
+					// Slot 0 is the enemy and slot 1 the local player, for CurrentTurnSlot as for
+					// the Users indices.
 					_dummyServer.CurrentTurnSlot = 0;
 
 					_charTurnCursor.GetComponent<Animation>().Play("tutorial_ingame_cursor_npc");
@@ -572,13 +572,12 @@ public class direction_tutorial : MonoBehaviour
 				if (phase._argList[1] == "enemy")
 				{
 					packet.playerID = _enemyPlayerID;
-					// Users index 1 is the enemy and index 0 the local player here.
-					GameGlobal.Instance().Users[1]._playInfo._currentBlockId = packet.blockID;
+					GameGlobal.Instance().Users[0]._playInfo._currentBlockId = packet.blockID;
 				}
 				else
 				{
 					packet.playerID = GameGlobal.Instance().OwnerInfo.accountSeq;
-					GameGlobal.Instance().Users[0]._playInfo._currentBlockId = packet.blockID;
+					GameGlobal.Instance().Users[1]._playInfo._currentBlockId = packet.blockID;
 				}
 				if(phase._argList.Count == 4)
 				{
