@@ -679,9 +679,10 @@ public class dummy_server : MonoBehaviour {
 
 		if (needLoan)
 		{
-			// A loan always moves 5000000 from joy money to play money. Refusing it means
+			// A loan always moves 5000000 from joy money to play money, which it sets from 0, as
+			// CalcPlayMoney has already taken the shortfall from joy money. Refusing it means
 			// bankruptcy.
-			GameGlobal.Instance().Users[_currentTurnSlot]._playInfo._playMoney += 5000000;
+			GameGlobal.Instance().Users[_currentTurnSlot]._playInfo._playMoney = 5000000;
 			GameGlobal.Instance().Users[_currentTurnSlot]._playInfo._joyMoney -= 5000000;
 
 			P_GC_LOAN_RESULT p = new P_GC_LOAN_RESULT();
