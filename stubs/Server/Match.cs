@@ -707,10 +707,11 @@ public static class Match
 			Bankrupt(room, seat);
 	}
 
+	// The shortfall is already taken from joy, so the loan sets the play money from 0 (as the client reads it).
 	static void TakeLoan(Room room, Seat seat)
 	{
 		seat.Play._loanCount++;
-		seat.Play._playMoney += room.Logic.loanAmount;
+		seat.Play._playMoney = room.Logic.loanAmount;
 		seat.Play._joyMoney -= room.Logic.loanAmount;
 		Broadcast(room, new P_GC_LOAN_RESULT { playerID = seat.Id, amount = room.Logic.loanAmount });
 	}
