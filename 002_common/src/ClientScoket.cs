@@ -229,6 +229,13 @@ public class ClientScoket
 				action(false);
 			};
 		}
+		catch (ObjectDisposedException ex)
+		{
+			// Thrown (on Mono and before .NET 7) when the timeout or Close closed the socket first: the timeout
+			// flags its own result, Close wants none.
+			global::util.Unused(ex);
+			return;
+		}
 		lock (this._thisLock)
 		{
 			this._callBackConnect = true;
