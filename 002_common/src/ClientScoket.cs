@@ -52,7 +52,7 @@ public class ClientScoket
 	/// </summary>
 	public void Update()
 	{
-		if (this._socket == null)
+		if (this._socket == null && !this._callBackDisconnect)
 		{
 			return;
 		}
@@ -354,8 +354,7 @@ public class ClientScoket
 	}
 
 	/// <summary>
-	/// With callback true the disconnect delegate runs on the next Update, but only if Update still
-	/// sees a socket.
+	/// With callback true the disconnect delegate runs on the next Update.
 	/// </summary>
 	public void Close(bool callback = true)
 	{

@@ -59,4 +59,37 @@ public class CircularBufferTests
 		}
 		Assert.True(connected);
 	}
+
+	// Close(true) on a live connection must reach the disconnect delegate on the next Update, though the socket is gone.
+	[Fact]
+	public void CloseWithCallbackFiresTheDisconnectOnTheNextUpdate()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		var socket = new ClientScoket();
+		bool disconnected = false;
+		socket.SetDelegateDisconnect(() => disconnected = true);
+		Assert.True(ConnectAndWait(socket, listener));
+		socket.Close(true);
+		socket.Update();
+		listener.Stop();
+		Assert.True(disconnected);
+	}
+
+	// Connects and pumps Update until the connect result arrives; false also when Connect itself refuses.
+	private static bool ConnectAndWait(ClientScoket socket, TcpListener listener)
+	{
+		bool? connected = null;
+		socket.SetDelegateConnect(ok => connected = ok);
+		if (!socket.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, null))
+		{
+			return false;
+		}
+		for (int i = 0; i < 300 && connected == null; i++)
+		{
+			Thread.Sleep(10);
+			socket.Update();
+		}
+		return connected == true;
+	}
 }
