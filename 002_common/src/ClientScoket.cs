@@ -390,14 +390,14 @@ public class ClientScoket
 	/// </summary>
 	public static object ByteToStructure(byte[] data, Type type)
 	{
+		if (Marshal.SizeOf(type) != data.Length)
+		{
+			return null;
+		}
 		IntPtr intPtr = Marshal.AllocHGlobal(data.Length);
 		Marshal.Copy(data, 0, intPtr, data.Length);
 		object result = Marshal.PtrToStructure(intPtr, type);
 		Marshal.FreeHGlobal(intPtr);
-		if (Marshal.SizeOf(result) != data.Length)
-		{
-			return null;
-		}
 		return result;
 	}
 }
