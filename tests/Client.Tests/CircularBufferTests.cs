@@ -60,6 +60,26 @@ public class CircularBufferTests
 		Assert.True(connected);
 	}
 
+	// A second Connect after the first has finished and been dropped (as the game's Disconnect does) must connect again.
+	[Fact]
+	public void ASecondConnectAfterTheFirstFinishedConnectsAgain()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		var socket = new ClientScoket();
+		try
+		{
+			Assert.True(ConnectAndWait(socket, listener));
+			socket.Disconnect();
+			Assert.True(ConnectAndWait(socket, listener));
+		}
+		finally
+		{
+			socket.Close(false);
+			listener.Stop();
+		}
+	}
+
 	// Close(true) on a live connection must reach the disconnect delegate on the next Update, though the socket is gone.
 	[Fact]
 	public void CloseWithCallbackFiresTheDisconnectOnTheNextUpdate()
