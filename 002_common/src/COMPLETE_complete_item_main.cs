@@ -251,7 +251,8 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 					int enchant_count = 0;
 					for (int j = 0; j < _complete_info._current_complete_item_info[i].Length; ++j)
 					{
-						if (GameGlobal.Instance().Inventory.GetSkillSeqInDeck(_complete_info._current_complete_item_info[i][j].seq))
+						if (GameGlobal.Instance().Inventory.GetSkillSeqInDeck(_complete_info._current_complete_item_info[i][j].seq) ||
+							GameGlobal.Instance().Inventory.IsLockItem((Define.ITEM_TYPE)item_type, _complete_info._current_complete_item_info[i][j].seq))
 						{
 							continue;
 						}
@@ -269,9 +270,10 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 						}
 					}
 
-					// For a skill card, only copies that are not in a deck count toward the
-					// required itemValue. Example: if the recipe needs 2, the player owns 3 and 2
-					// of them sit in a deck, then 1 < 2 and the claim stops with a toast.
+					// For a skill card, only copies that are neither in a deck nor locked count
+					// toward the required itemValue, as SendRequestReward takes no others. Example:
+					// if the recipe needs 2, the player owns 3 and 2 of them sit in a deck, then
+					// 1 < 2 and the claim stops with a toast.
 					if (not_skill_card_in_deck_count < _complete_info._complete_item_info.partsInfo[i].itemValue)
 					{
 						PopupManager.ShowToastID("Craft_Skill_Mix_Error");

@@ -212,6 +212,36 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ACompletionThatNeedsALockedSkillCardIsRefusedBeforeItsRequest()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			// Of two copies of skill card 1 beside the deck one is locked, so one is usable of the two the row asks.
+			Account account = Guest(seq);
+			account.SkillCards.Add(new USER_ITEM_SKILL { seq = 61, iteminfo_skill_ID = 1, grade = 1, locked = true });
+			account.SkillCards.Add(new USER_ITEM_SKILL { seq = 62, iteminfo_skill_ID = 1, grade = 1 });
+			Boot(account);
+			COMPLETE_ITEM_INFO row = DataManager.instance._completeItemNoLimitInfoList[0];
+			MAKE_ITEM_PARTS_INFO parts = row.partsInfo[0];
+			row.partsInfo[0] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD, itemInfoID = 1, itemValue = 2, grade = -1 };
+			try
+			{
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
+				Run(2);
+				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list/Grid/_grid/COMPLETE_MAIN_LIST/name/btn_on");
+				Assert.Null(Find("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO"));
+				Assert.Equal("Craft_Skill_Mix_Error", Label("PivotToast/COMMON_POPUP_RESIZE_TOAST/pivot/common/lblMessage"));
+			}
+			finally
+			{
+				row.partsInfo[0] = parts;
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
 	public void AShopBuyIsPaidFromTheWalletAndOneItCannotPayIsRefused()
 	{
 		using (Server.Start(Setup(out long seq)))
