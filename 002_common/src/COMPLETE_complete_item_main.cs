@@ -320,15 +320,16 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 				// unit card
 				if(Define.ITEM_TYPE.ITEM_TYPE_CHARACTER == (Define.ITEM_TYPE)itemType)
 				{
-					for (int j = 0; j < _complete_info._complete_item_info.partsInfo[i].itemValue; j++)
+					int count = 0; // + index
+					for (int j = 0; j < _complete_info._current_complete_item_info[i].Length && count < _complete_info._complete_item_info.partsInfo[i].itemValue; j++)
 					{
 						// check islock.
 						if (GameGlobal.Instance().Inventory.IsLockItem((Define.ITEM_TYPE)itemType, _complete_info._current_complete_item_info[i][j].seq))
 						{
 							continue;
 						}
-						requirement[i, j] = new USE_MAKE_ITEM_PARTS();
-						requirement[i, j].Clone(_complete_info._current_complete_item_info[i][j]);
+						requirement[i, count] = new USE_MAKE_ITEM_PARTS();
+						requirement[i, count++].Clone(_complete_info._current_complete_item_info[i][j]);
 					}
 				}
 				// bug fix - dice need card more than itemValue. 20150911
@@ -372,15 +373,16 @@ public class COMPLETE_complete_item_main : MonoBehaviour
 				// goods
 				else if((Define.ITEM_TYPE.ITEM_TYPE_GOODS == (Define.ITEM_TYPE)itemType))
 				{
-					for (int j = 0; j < _complete_info._complete_item_info.partsInfo[i].itemValue; j++)
+					int count = 0; // + index
+					for (int j = 0; j < _complete_info._current_complete_item_info[i].Length && count < _complete_info._complete_item_info.partsInfo[i].itemValue; j++)
 					{
 						// check islock.
 						if (GameGlobal.Instance().Inventory.IsLockItem((Define.ITEM_TYPE)itemType, _complete_info._current_complete_item_info[i][j].seq))
 						{
 							continue;
 						}
-						requirement[i, j] = new USE_MAKE_ITEM_PARTS();
-						requirement[i, j].Clone(_complete_info._current_complete_item_info[i][j]);
+						requirement[i, count] = new USE_MAKE_ITEM_PARTS();
+						requirement[i, count++].Clone(_complete_info._current_complete_item_info[i][j]);
 					}
 				}
 				else

@@ -242,6 +242,42 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ACompletionSendsTheUnlockedGoodsAndCharactersBesideALockedOne()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			// Three goods 1 and three characters 2, the first of each locked; the first row asks two of each.
+			Account account = Guest(seq);
+			for (int n = 0; n < 3; n++)
+			{
+				account.Goods.Add(new USER_ITEM_GOODS { seq = 80 + n, iteminfo_ID = 1, grade = 1, locked = n == 0 });
+				account.Characters.Add(new USER_ITEM_CHARACTER { seq = 70 + n, iteminfo_char_ID = 2, grade = 1, locked = n == 0 });
+			}
+			Boot(account);
+			P_CG_USE_MISSION_COMPLETE_ITEM sent = null;
+			Game.On<P_CG_USE_MISSION_COMPLETE_ITEM>((session, packet) => sent = packet);
+			COMPLETE_ITEM_INFO row = DataManager.instance._completeItemNoLimitInfoList[0];
+			MAKE_ITEM_PARTS_INFO[] parts = (MAKE_ITEM_PARTS_INFO[])row.partsInfo.Clone();
+			row.partsInfo[0] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS, itemInfoID = 1, itemValue = 2, grade = -1, enchantValue = 1 };
+			row.partsInfo[1] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, itemInfoID = 2, itemValue = 2, grade = 1, enchantValue = 1 };
+			try
+			{
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
+				Run(2);
+				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list/Grid/_grid/COMPLETE_MAIN_LIST/name/btn_on");
+				Click("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
+				Assert.Equal(new long[] { 81, 82, 71, 72 }, new[] { sent.info[0, 0], sent.info[0, 1], sent.info[1, 0], sent.info[1, 1] }.Select(p => p?.seq ?? 0));
+			}
+			finally
+			{
+				Array.Copy(parts, row.partsInfo, parts.Length);
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
 	public void AShopBuyIsPaidFromTheWalletAndOneItCannotPayIsRefused()
 	{
 		using (Server.Start(Setup(out long seq)))
