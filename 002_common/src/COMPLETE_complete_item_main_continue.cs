@@ -224,13 +224,14 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                     continue;
                 }
                 
-                // A skill card that is placed in a deck cannot be used as material. If the owned
-                // cards outside decks are fewer than the required itemValue, the request stops
-                // here with a toast and the confirm popup never opens.
+                // A skill card that is placed in a deck or locked cannot be used as material. If
+                // the owned cards outside decks and unlocked are fewer than the required itemValue,
+                // the request stops here with a toast and the confirm popup never opens.
                 if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD) {
                     int useableItemCount = 0;
                     for (int j = 0; j < currentMakeItemData._currentMakeItemList[i].Length; j++) {
-                        if (!GameGlobal.Instance().Inventory.GetSkillSeqInDeck(currentMakeItemData._currentMakeItemList[i][j].seq)) {
+                        if (!GameGlobal.Instance().Inventory.GetSkillSeqInDeck(currentMakeItemData._currentMakeItemList[i][j].seq) &&
+                            !GameGlobal.Instance().Inventory.IsLockItem((Define.ITEM_TYPE)itemType, currentMakeItemData._currentMakeItemList[i][j].seq)) {
                             useableItemCount++;
                         }
                     }
@@ -277,17 +278,17 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                     continue;
                 }
                 
-                // Characters and gacha goods are sent one entry per unit, at the same column j as
-                // the source list. A locked unit leaves a null hole in that column instead of
-                // being replaced by another unit.
+                // Characters and gacha goods are sent one entry per unit, packed from column 0. A
+                // locked unit is passed over and the next unlocked one takes its place.
                 if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER) {
-                    for (int j = 0; j < currentMakeItemData._makeItemDetailInfo.partsInfo[i].itemValue; j++) {
+                    int realItemCount = 0;
+                    for (int j = 0; j < currentMakeItemData._currentMakeItemList[i].Length && realItemCount < currentMakeItemData._makeItemDetailInfo.partsInfo[i].itemValue; j++) {
                         if (GameGlobal.Instance().Inventory.IsLockItem((Define.ITEM_TYPE)itemType, currentMakeItemData._currentMakeItemList[i][j].seq)) {
                             continue;
                         }
                         
-                        arrParts[i,j] = new USE_MAKE_ITEM_PARTS();
-                        arrParts[i,j].Clone(currentMakeItemData._currentMakeItemList[i][j]);
+                        arrParts[i,realItemCount] = new USE_MAKE_ITEM_PARTS();
+                        arrParts[i,realItemCount++].Clone(currentMakeItemData._currentMakeItemList[i][j]);
                     }
                 }
                 else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD) {
@@ -317,13 +318,14 @@ public class COMPLETE_complete_item_main_continue : MonoBehaviour {
                     arrParts[i, 0].itemValue = currentMakeItemData._makeItemDetailInfo.partsInfo[i].itemValue;
                 }
                 else if (itemType == (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS) {
-                    for (int j = 0; j < currentMakeItemData._makeItemDetailInfo.partsInfo[i].itemValue; j++) {
+                    int realItemCount = 0;
+                    for (int j = 0; j < currentMakeItemData._currentMakeItemList[i].Length && realItemCount < currentMakeItemData._makeItemDetailInfo.partsInfo[i].itemValue; j++) {
                         if (GameGlobal.Instance().Inventory.IsLockItem((Define.ITEM_TYPE)itemType, currentMakeItemData._currentMakeItemList[i][j].seq)) {
                             continue;
                         }
 
-                        arrParts[i, j] = new USE_MAKE_ITEM_PARTS();
-                        arrParts[i, j].Clone(currentMakeItemData._currentMakeItemList[i][j]);
+                        arrParts[i, realItemCount] = new USE_MAKE_ITEM_PARTS();
+                        arrParts[i, realItemCount++].Clone(currentMakeItemData._currentMakeItemList[i][j]);
                     }
                 }
                 else {

@@ -278,6 +278,73 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void AContinuousCraftSendsTheUnlockedGoodsAndCharactersBesideALockedOne()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			// As above, for the first step of the continuous craft.
+			Account account = Guest(seq);
+			for (int n = 0; n < 3; n++)
+			{
+				account.Goods.Add(new USER_ITEM_GOODS { seq = 80 + n, iteminfo_ID = 1, grade = 1, locked = n == 0 });
+				account.Characters.Add(new USER_ITEM_CHARACTER { seq = 70 + n, iteminfo_char_ID = 2, grade = 1, locked = n == 0 });
+			}
+			Boot(account);
+			P_CG_USE_MAKE_ITEM sent = null;
+			Game.On<P_CG_USE_MAKE_ITEM>((session, packet) => sent = packet);
+			MAKE_ITEM_DETAIL_INFO step = DataManager.instance._makeItemDetailInfoMap[1][1];
+			MAKE_ITEM_PARTS_INFO[] parts = (MAKE_ITEM_PARTS_INFO[])step.partsInfo.Clone();
+			step.partsInfo[0] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_GOODS, itemInfoID = 1, itemValue = 2, grade = -1, enchantValue = 1 };
+			step.partsInfo[1] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, itemInfoID = 2, itemValue = 2, grade = 1, enchantValue = 1 };
+			try
+			{
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
+				Run(2);
+				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/tab/Tap_btn_continue");
+				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list_continuous/Grid/_grid/COMPLETE_MAIN_LIST_CONTINUE/name/btn_on");
+				Click("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
+				Assert.Equal(new long[] { 81, 82, 71, 72 }, new[] { sent.info[0, 0], sent.info[0, 1], sent.info[1, 0], sent.info[1, 1] }.Select(p => p?.seq ?? 0));
+			}
+			finally
+			{
+				Array.Copy(parts, step.partsInfo, parts.Length);
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
+	public void AContinuousCraftThatNeedsALockedSkillCardIsRefusedBeforeItsRequest()
+	{
+		using (Server.Start(Setup(out long seq)))
+		{
+			Account account = Guest(seq);
+			account.SkillCards.Add(new USER_ITEM_SKILL { seq = 61, iteminfo_skill_ID = 1, grade = 1, locked = true });
+			account.SkillCards.Add(new USER_ITEM_SKILL { seq = 62, iteminfo_skill_ID = 1, grade = 1 });
+			Boot(account);
+			MAKE_ITEM_DETAIL_INFO step = DataManager.instance._makeItemDetailInfoMap[1][1];
+			MAKE_ITEM_PARTS_INFO parts = step.partsInfo[0];
+			step.partsInfo[0] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD, itemInfoID = 1, itemValue = 2, grade = -1 };
+			try
+			{
+				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
+				Run(2);
+				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/tab/Tap_btn_continue");
+				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list_continuous/Grid/_grid/COMPLETE_MAIN_LIST_CONTINUE/name/btn_on");
+				Assert.Null(Find("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO"));
+				Assert.Equal("Craft_Skill_Mix_Error", Label("PivotToast/COMMON_POPUP_RESIZE_TOAST/pivot/common/lblMessage"));
+			}
+			finally
+			{
+				step.partsInfo[0] = parts;
+				NetworkManager.Instance.Disconnect_All();
+			}
+		}
+	}
+
+	[Fact]
 	public void AShopBuyIsPaidFromTheWalletAndOneItCannotPayIsRefused()
 	{
 		using (Server.Start(Setup(out long seq)))
