@@ -86,6 +86,24 @@ public class ShopTests
 			Click("PivotAlwaysOnTop/Anchor/btn_close");
 	}
 
+	/// <summary>
+	/// Opens the completion screen from the lobby and claims the first row of its list, or of the
+	/// continuous craft's list.
+	/// </summary>
+	static void ClaimFirstRow(bool continuous)
+	{
+		Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
+		Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
+		Run(2);
+		if (continuous)
+		{
+			Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/tab/Tap_btn_continue");
+			Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list_continuous/Grid/_grid/COMPLETE_MAIN_LIST_CONTINUE/name/btn_on");
+		}
+		else
+			Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list/Grid/_grid/COMPLETE_MAIN_LIST/name/btn_on");
+	}
+
 	static Account Guest(long seq)
 	{
 		var account = new Account { Seq = seq, Nickname = "Shopper" };
@@ -161,10 +179,7 @@ public class ShopTests
 			try
 			{
 				// Job 23: three parts complete the first row; the second asks five and stays shut.
-				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
-				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
-				Run(2);
-				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list/Grid/_grid/COMPLETE_MAIN_LIST/name/btn_on");
+				ClaimFirstRow(false);
 				Click("PivotPopup/Popup1/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
 				Run(2);
 				Assert.Equal("complete_1", Wire.Text(account.CompleteItems.Single().mission_index));
@@ -196,10 +211,7 @@ public class ShopTests
 			row.partsInfo[0] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD, itemInfoID = 1, itemValue = 2, grade = -1 };
 			try
 			{
-				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
-				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
-				Run(2);
-				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list/Grid/_grid/COMPLETE_MAIN_LIST/name/btn_on");
+				ClaimFirstRow(false);
 				Assert.Equal("Craft_Go_Alert_enchant", Label("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/set_nick/label"));
 				Click("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_cancel");
 			}
@@ -226,10 +238,7 @@ public class ShopTests
 			row.partsInfo[0] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD, itemInfoID = 1, itemValue = 2, grade = -1 };
 			try
 			{
-				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
-				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
-				Run(2);
-				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list/Grid/_grid/COMPLETE_MAIN_LIST/name/btn_on");
+				ClaimFirstRow(false);
 				Assert.Null(Find("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO"));
 				Assert.Equal("Craft_Skill_Mix_Error", Label("PivotToast/COMMON_POPUP_RESIZE_TOAST/pivot/common/lblMessage"));
 			}
@@ -262,10 +271,7 @@ public class ShopTests
 			row.partsInfo[1] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, itemInfoID = 2, itemValue = 2, grade = 1, enchantValue = 1 };
 			try
 			{
-				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
-				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
-				Run(2);
-				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list/Grid/_grid/COMPLETE_MAIN_LIST/name/btn_on");
+				ClaimFirstRow(false);
 				Click("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
 				Assert.Equal(new long[] { 81, 82, 71, 72 }, new[] { sent.info[0, 0], sent.info[0, 1], sent.info[1, 0], sent.info[1, 1] }.Select(p => p?.seq ?? 0));
 			}
@@ -298,11 +304,7 @@ public class ShopTests
 			step.partsInfo[1] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_CHARACTER, itemInfoID = 2, itemValue = 2, grade = 1, enchantValue = 1 };
 			try
 			{
-				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
-				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
-				Run(2);
-				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/tab/Tap_btn_continue");
-				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list_continuous/Grid/_grid/COMPLETE_MAIN_LIST_CONTINUE/name/btn_on");
+				ClaimFirstRow(true);
 				Click("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO/Anchor/btn_ok");
 				Assert.Equal(new long[] { 81, 82, 71, 72 }, new[] { sent.info[0, 0], sent.info[0, 1], sent.info[1, 0], sent.info[1, 1] }.Select(p => p?.seq ?? 0));
 			}
@@ -328,11 +330,7 @@ public class ShopTests
 			step.partsInfo[0] = new MAKE_ITEM_PARTS_INFO { itemType = (int)Define.ITEM_TYPE.ITEM_TYPE_SKILLCARD, itemInfoID = 1, itemValue = 2, grade = -1 };
 			try
 			{
-				Click("PivotUIRoot/LOBBY_UI_ROOT/AnchorBottomRight/bottom_menu/btn_inventory");
-				Click("PivotPopup/Popup1/LOBBY_POPUP_INVENTORY/AnchorRight/ani_pivot/menu_right/btn_complete");
-				Run(2);
-				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/tab/Tap_btn_continue");
-				Click("PivotUIRoot/COMPLETE_UI_ROOT/Anchor/complete_item_list_continuous/Grid/_grid/COMPLETE_MAIN_LIST_CONTINUE/name/btn_on");
+				ClaimFirstRow(true);
 				Assert.Null(Find("PivotPopup/Popup?/COMMON_POPUP_RESIZE_YES_NO"));
 				Assert.Equal("Craft_Skill_Mix_Error", Label("PivotToast/COMMON_POPUP_RESIZE_TOAST/pivot/common/lblMessage"));
 			}
