@@ -38,18 +38,11 @@ public class CircularBufferTests
 		var listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
 		var socket = new ClientScoket();
-		bool? connected = null;
-		socket.SetDelegateConnect(ok => connected = ok);
 		Application.LogCallback update = (condition, stackTrace, type) => { if (condition == "Callback_Connected t") socket.Update(); };
 		Application.logMessageReceived += update;
 		try
 		{
-			Assert.True(socket.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, null));
-			for (int i = 0; i < 300 && connected == null; i++)
-			{
-				Thread.Sleep(10);
-				socket.Update();
-			}
+			Assert.True(ConnectAndWait(socket, listener));
 		}
 		finally
 		{
@@ -57,7 +50,6 @@ public class CircularBufferTests
 			socket.Close(false);
 			listener.Stop();
 		}
-		Assert.True(connected);
 	}
 
 	// A second Connect after the first has finished and been dropped (as the game's Disconnect does) must connect again.
